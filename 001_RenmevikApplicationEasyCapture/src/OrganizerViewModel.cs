@@ -1,0 +1,20 @@
+using Renmevik.Library.Web;
+using Renmevik.Library.WebServicesCommon;
+using Renmevik.Model.Organizer;
+using Renmevik.Model.Presenter;
+using Renmevik.ViewModel.DataSync;
+using Renmevik.ViewModel.Organizer;
+using Renmevik.ViewModel.Presenter;
+using Renmevik.ViewModel.Session;
+using System.Runtime.CompilerServices;
+
+namespace Renmevik.Application.EasyCapture
+{
+	/// <summary>
+	/// Holds no members, so instances carry no state.
+	/// </summary>
+	public class OrganizerViewModel
+	{
+	}
+
+}

@@ -1,0 +1,11 @@
+namespace Renmevik.Model.LocalPresenter
+{
+    /// <summary>
+    /// Whether a match joins or leaves a collection.
+    /// </summary>
+    public enum OwnerAction
+    {
+        Add,
+        Remove
+    }
+}

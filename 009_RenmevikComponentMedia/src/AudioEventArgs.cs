@@ -1,0 +1,23 @@
+using System;
+using System.Linq;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// Generic class for passing events from the audio player
+    /// </summary>
+    public class AudioEventArgs: EventArgs
+    {
+    }
+
+    /// <summary>
+    /// Event arguments for an exception from the audio player
+    /// </summary>
+    public class AudioExceptionEventArgs : AudioEventArgs
+    {
+        /// <summary>
+        /// The exception that triggered this event
+        /// </summary>
+        public Exception ErrorException { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using Renmevik.Library.Base;
+
+namespace Renmevik.Component.Media
+{
+    public static class FrameType
+    {
+        /// <summary>
+        /// Unknown values map to Undefined.
+        /// </summary>
+        public static MediaProperties.FrameTypeKind Convert(FrameTypeEnum ft)
+        {
+            if (ft == FrameTypeEnum.Undefined)
+            {
+                return MediaProperties.FrameTypeKind.Undefined;
+            }
+
+            if (ft == FrameTypeEnum.Progressive)
+            {
+                return MediaProperties.FrameTypeKind.Progressive;
+            }
+
+            if (ft == FrameTypeEnum.Interlaced)
+            {
+                return MediaProperties.FrameTypeKind.Interlaced;
+            }
+
+            return MediaProperties.FrameTypeKind.Undefined;
+        }
+
+    }
+}

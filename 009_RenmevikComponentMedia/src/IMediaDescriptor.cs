@@ -1,0 +1,45 @@
+using System;
+
+
+namespace Renmevik.Component.Media
+{
+	public enum PreviewSource
+	{
+		HighQuality,
+		LowQuality,
+		Thumbnail,
+		/// <summary>
+		/// Falls back to high quality when progressive download is unavailable.
+		/// </summary>
+		ProgressiveDownloadOrHighQuality, // produce a media descriptor with the highest available
+		/// <summary>
+		/// GetPreviewSource maps this back to ProgressiveDownloadOrHighQuality for compositions.
+		/// </summary>
+		Buffer // special media source when buffering data in memory during progressive download, only valid in MediaDescriptor
+	}
+
+	// decriptor for a single or a composition of two different timelines
+	public interface IMediaDescriptor
+	{
+		int MediaCount { get; }
+		
+		bool IsMedialess { get; set; }
+		
+		/// <summary>
+		/// Units are not fixed here; implementations keep them as plain longs.
+		/// </summary>
+		long CueIn { get; set; }
+		long CueOut { get; set; }
+		long SyncOffset { get; set; }
+
+		FrameRate FrameRate { get; set; }
+		
+		VideoOrientationEnum VideoOrientation { get; set; }
+
+		int FrameType { get; set; }
+
+		long MediaDuration { get; set; }
+
+		double PixelAspectRatio { get; set; }
+	}
+}

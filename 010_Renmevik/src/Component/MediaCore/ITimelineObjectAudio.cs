@@ -1,0 +1,10 @@
+namespace Renmevik.Component.MediaCore;
+
+/// <summary>
+/// Audio control for a timeline object; both values are write-only.
+/// </summary>
+public interface ITimelineObjectAudio
+{
+    double Volume { set; }
+    bool IsMute { set; }
+}

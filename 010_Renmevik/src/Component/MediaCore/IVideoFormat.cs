@@ -1,0 +1,10 @@
+namespace Renmevik.Component.MediaCore;
+
+/// <summary>
+/// Pixel dimensions of a video stream.
+/// </summary>
+public interface IVideoFormat
+{
+    int Width { get; }
+    int Height { get; }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Renmevik.ViewModel.Organizer
+{
+    /// <summary>
+    /// A flags type with a single bit defined so far. Give new values distinct powers of two.
+    /// </summary>
+    [Flags]
+    public enum NavigationGroupLayoutEnum
+    {
+        ShowTopicRightThumbnail = 1,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Renmevik.ViewModel.Tagger
+{
+	/// <summary>
+	/// Raised after a still image has been taken; carries no arguments.
+	/// </summary>
+	public delegate void StillshotTakenHandler();
+}

@@ -1,0 +1,10 @@
+namespace Renmevik.Application.EasyCaptureBase
+{
+	public class PromotionViewModel
+	{
+		public PromotionViewModel()
+		{
+			
+		}
+	}
+}

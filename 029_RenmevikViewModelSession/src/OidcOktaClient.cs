@@ -1,0 +1,91 @@
+using Renmevik.DCPSecurity.Base;
+using IdentityModel.Client;
+using IdentityModel.OidcClient;
+using System.Net.Http.Json;
+
+namespace Renmevik.ViewModel.Session
+{
+    /// <summary>
+    /// Signs a user in through a tenant's Okta default authorization server.
+    /// </summary>
+    public class OidcOktaClient : OidcIdentityClient
+    {
+        private string m_oktaAuthority = "https://{0}.okta.com/oauth2/default";
+
+        public override async Task<bool> AuthenticateAsync(ExternalLoginInfo externalLoginInfo)
+        {
+            // Passes true, as this client builds its authority from m_tenant.
+            CheckConfiguration(true);
+
+            LoginResult loginResult = await LoginAsync();
+            if (!CheckLoginResult(loginResult))
+            {
+                return false;
+            }
+
+            IDictionary<string, string> jwtUserInfo = ExtractClaimsFromToken(loginResult.IdentityToken);
+
+            if (loginResult?.User?.Claims != null)
+            {
+                foreach (var claim in loginResult.User.Claims)
+                {
+                    System.Console.WriteLine("User info - " + claim.Type + ": " + claim.Value);
+                }
+            }
+
+            // Email and id come only from the token. A missing "email" or "sub" claim throws
+            // KeyNotFoundException.
+            externalLoginInfo.UserEmail = jwtUserInfo["email"];
+            externalLoginInfo.UserId = jwtUserInfo["sub"];
+
+            return true;
+        }
+
+        protected override async Task<OidcClientOptions> GetAuthenticationOptionsAsync()
+        {
+            OidcClientOptions oidcOptions = new()
+            {
+                Authority = OktaAuthority,
+                Scope = "openid profile email",
+                ClientId = m_clientId,
+                RedirectUri = new System.Uri(m_redirectUri).AbsoluteUri,
+                Browser = WebAuthenticator,
+                RefreshDiscoveryDocumentForLogin = false,
+                RefreshDiscoveryOnSignatureFailure = false,
+                LoadProfile = true
+            };
+
+            var disco = await GetDiscoveryDocument();
+
+            oidcOptions.ProviderInformation = new()
+            {
+                IssuerName = disco.Issuer,
+                KeySet = disco.KeySet,
+                AuthorizeEndpoint = disco.AuthorizeEndpoint,
+                TokenEndpoint = disco.TokenEndpoint,
+                EndSessionEndpoint = disco.EndSessionEndpoint,
+                UserInfoEndpoint = disco.UserInfoEndpoint,
+                TokenEndPointAuthenticationMethods = disco.TokenEndpointAuthenticationMethodsSupported
+            };
+
+            return oidcOptions;
+        }
+
+        protected override DiscoveryDocumentRequest GetDiscoveryDocumentRequest()
+        {
+            // Discovery uses the same tenant-built authority as login, with issuer and endpoint
+            // checks off.
+            return new DiscoveryDocumentRequest
+            {
+                Address = OktaAuthority,
+                Policy = new DiscoveryPolicy
+                {
+                    ValidateIssuerName = false,
+                    ValidateEndpoints = false
+                }
+            };
+        }
+
+        protected string OktaAuthority { get => string.Format(m_oktaAuthority, m_tenant); }
+    }
+}
