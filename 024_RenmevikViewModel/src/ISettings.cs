@@ -1,0 +1,9 @@
+namespace Renmevik.ViewModel
+{
+	/// <summary>
+	/// The base abstraction of a settings object.
+	/// </summary>
+	public interface ISettings
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Common
+{
+	/// <summary>
+	/// Reports errors to the server.
+	/// </summary>
+	public interface IErrorServerReporter
+	{
+	}
+}
