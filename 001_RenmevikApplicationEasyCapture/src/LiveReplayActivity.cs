@@ -5,7 +5,7 @@ using Android.App;
 using Android.Content;
 using AndroidX.AppCompat.App;
 using Renmevik.Common;
-using Renmevik.Common.ExtendedDispatcher;
+using static Renmevik.Common.ExtendedDispatcher;
 using Renmevik.Component.Media;
 using Renmevik.Component.TaggingSession;
 using Renmevik.ViewModel;

@@ -37,7 +37,7 @@ using Renmevik.Library.Base.MyRenmevikSubscription;
 using Renmevik.Library.Synchronization;
 using Renmevik.Model.Session;
 using Renmevik.Application.EasyCaptureBase.Resources;
-using Renmevik.Common.ExtendedDispatcher;
+using static Renmevik.Common.ExtendedDispatcher;
 
 namespace Renmevik.Application.EasyCapture
 

@@ -4,7 +4,7 @@ using Android.Graphics;
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
-using Renmevik.Common.ExtendedDispatcher;
+using static Renmevik.Common.ExtendedDispatcher;
 using Renmevik.Component.Media;
 
 namespace Renmevik.Application.EasyCapture.PrefDialog

@@ -3,7 +3,7 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using AndroidX.AppCompat.App;
-using Renmevik.Common.ExtendedDispatcher;
+using static Renmevik.Common.ExtendedDispatcher;
 using Renmevik.Component.ReporterLib;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.MonoDroidControl.Resources;

@@ -1,5 +1,5 @@
 using Renmevik.Common;
-using Renmevik.Common.ExtendedDispatcher;
+using static Renmevik.Common.ExtendedDispatcher;
 using Renmevik.Network.Onvif;
 using Renmevik.Component.Media;
 using Renmevik.Component.ReporterLib;
