@@ -19,6 +19,7 @@ namespace Renmevik.Tests.Common
             set { m_name = value; RaisePropertyChanged("Name"); }
         }
         public void Validate() { if (Version == null) Version = "1"; }
+        public void Raise(string name) { RaisePropertyChanged(name); }
         public void GetObjectData(SerializationInfo info, StreamingContext context) { }
     }
 
