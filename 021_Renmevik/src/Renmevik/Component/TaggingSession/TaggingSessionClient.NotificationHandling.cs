@@ -24,6 +24,9 @@ namespace Renmevik.Component.TaggingSession
                             ConnectionState = ConnectionState.Connected;
                         }
                         break;
+                    case TaggingSessionService.rpcSessionNotification.NotificationOneofCase.SessionClosed:
+                        { HandleSessionClosed(); }
+                        break;
 
                     case TaggingSessionService.rpcSessionNotification.NotificationOneofCase.TaggingEventAdded:
                         { NotifyTaggingEventAdded(notification.TaggingEventAdded.TaggingEvent); }

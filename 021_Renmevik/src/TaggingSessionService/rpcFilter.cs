@@ -1,0 +1,12 @@
+// Hand-written part of the message that Grpc.Tools generates from TaggingSessionService.proto.
+namespace TaggingSessionService {
+
+public sealed partial class rpcFilter
+{
+  /// <summary>Each new filter gets a unique identifier; a parsed message takes the one it carries.</summary>
+  partial void OnConstruction() {
+    id_ = global::System.Guid.NewGuid().ToString();
+  }
+}
+
+}
