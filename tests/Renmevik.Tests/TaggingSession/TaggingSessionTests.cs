@@ -99,7 +99,9 @@ namespace Renmevik.Tests.TaggingSession
 
             goal.Label = "Own goal";
             await m_a.UpdateTaggingEventAsync(id, goal);
-            Assert.Equal((id, "Own goal"), TaggingSessionServer.Wait(updated) is var (i, d) ? (i, d.Label) : default);
+            (string updatedId, EventDescription update) = TaggingSessionServer.Wait(updated);
+            Assert.Equal(id, updatedId);
+            Assert.Equal("Own goal", update.Label);
             Assert.Equal("Own goal", (await m_b.GetTaggingEventAsync(id)).Label);
 
             await m_a.RemoveTaggingEventAsync(id);
