@@ -29,8 +29,8 @@ namespace Renmevik.Model.Drawing
     /// </summary>
     public enum AngleTextPlacementEnum
     {
-        Inside,
-        Outside,
+        InsideArc,
+        OutsideArc,
         Smart
     }
 

@@ -30,6 +30,7 @@ namespace Renmevik.Model.Drawing
         /// Kept only at runtime and never serialized.
         /// </summary>
         OffsetModified = 0x1,
+        MustReset = 0x2,
     }
 
     public interface IDataGraph : IShape

@@ -72,7 +72,7 @@ namespace Renmevik.ViewModel.Tagger
         private double m_smartArrowStrokeThickness = DefaultThickness;
         private double m_smartSightStrokeThickness = DefaultThickness;
 
-        private LengthUnit m_lengthMeasureUnit = LengthUnit.Metres;
+        private LengthUnit m_lengthMeasureUnit = LengthUnit.Meter;
 
         /// <summary>
         /// Because this is a const, the field initializers above can use it even though it is

@@ -1,0 +1,10 @@
+namespace Renmevik.Model.Drawing
+{
+	/// <summary>
+	/// An object of a drawing document, known by its Id.
+	/// </summary>
+	public interface IObjectBase
+	{
+		string Id { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Renmevik.Model.Drawing
+{
+	public interface IStoryboardItem : ISectionNode
+	{
+	}
+}

@@ -1,0 +1,34 @@
+using Renmevik.Model.Data;
+
+namespace Renmevik.Model.Drawing
+{
+	/// <summary>
+	/// Base of the drawn nodes.
+	/// </summary>
+	public abstract class Shape : Node, IShape
+	{
+		#region IShape Members
+
+		public LineAttribute LineAttribute { get; set; }
+		public FillAttribute FillAttribute { get; set; }
+		public IData<LineAttribute> LineAttributeData { get; set; }
+		public IData<FillAttribute> FillAttributeData { get; set; }
+
+		public override void Accept(object visitor)
+		{
+			if (!Visit<IShape>(visitor, this))
+				base.Accept(visitor);
+		}
+		#endregion
+
+		#region Protected methods
+
+		protected override void CloneMembers()
+		{
+			base.CloneMembers();
+			LineAttribute = LineAttribute != null ? LineAttribute.Clone() : null;
+			FillAttribute = FillAttribute != null ? FillAttribute.Clone() : null;
+		}
+		#endregion
+	}
+}
