@@ -35,7 +35,7 @@ namespace Renmevik.Library.Common
             {
                 // Chunks are cut by UTF-16 length, so a surrogate pair could be split across two
                 // chunks.
-                int stringlength = Math.Min(MAX_LENGTH_STRING_TO_ESCAPE, jsonString.Length);
+                int stringlength = System.Math.Min(MAX_LENGTH_STRING_TO_ESCAPE, jsonString.Length);
                 string subString = jsonString.Substring(0, stringlength);
                 result += Uri.EscapeDataString(subString);
                 jsonString = jsonString.Substring(stringlength, jsonString.Length - stringlength);

@@ -1,0 +1,40 @@
+using System;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace Renmevik.Library.Base
+{
+    /// <summary>
+    /// A spoken comment recorded on a segment; AudioURL may be relative to the media root.
+    /// </summary>
+    public class AudioComment
+    {
+        public int ReferenceId { get; set; }
+        public string NameOrDescription { get; set; }
+        public Uri AudioURL { get; set; }
+
+        public void Accept(ILocalVisitor visitor)
+        {
+            visitor.VisitAudioComment(this);
+        }
+
+        internal void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("AudioComment");
+            DocumentXml.Write(writer, "ReferenceId", ReferenceId);
+            DocumentXml.Write(writer, "NameOrDescription", NameOrDescription);
+            DocumentXml.Write(writer, "AudioURL", AudioURL);
+            writer.WriteEndElement();
+        }
+
+        internal static AudioComment FromXml(XElement element)
+        {
+            return new AudioComment
+            {
+                ReferenceId = DocumentXml.Int(element, "ReferenceId", 0),
+                NameOrDescription = DocumentXml.String(element, "NameOrDescription"),
+                AudioURL = DocumentXml.Uri(element, "AudioURL"),
+            };
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Xml;
+using System.Xml.Linq;
+
+namespace Renmevik.Library.Base
+{
+    /// <summary>
+    /// A file attached to a document: its original name and where to get it (a path relative to
+    /// the media root, or a URL).
+    /// </summary>
+    public class FileDescriptionItem
+    {
+        public string OriginalName { get; set; }
+        public string DownloadURL { get; set; }
+
+        public void Accept(ILocalVisitor visitor)
+        {
+            visitor.VisitFileDescriptionItem(this);
+        }
+
+        internal void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("File");
+            DocumentXml.Write(writer, "OriginalName", OriginalName);
+            DocumentXml.Write(writer, "DownloadURL", DownloadURL);
+            writer.WriteEndElement();
+        }
+
+        internal static FileDescriptionItem FromXml(XElement element)
+        {
+            return new FileDescriptionItem
+            {
+                OriginalName = DocumentXml.String(element, "OriginalName"),
+                DownloadURL = DocumentXml.String(element, "DownloadURL"),
+            };
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Renmevik.Library.Base
+{
+    /// <summary>
+    /// The files attached to a document.
+    /// </summary>
+    public class FileDescriptionList : List<FileDescriptionItem>
+    {
+    }
+}

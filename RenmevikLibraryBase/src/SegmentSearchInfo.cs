@@ -1,0 +1,13 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Renmevik.Library.Base
+{
+    /// <summary>
+    /// A segment found by a search, with the match that holds it.
+    /// </summary>
+    [DataContract]
+    public class SegmentSearchInfo
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Renmevik.Library.Base
+{
+    /// <summary>
+    /// The written comments of a match.
+    /// </summary>
+    public class TextualAnnotationList : List<TextualAnnotation>
+    {
+    }
+}
