@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using Renmevik.Library.Base;
+using Renmevik.Library.Common;
+using Xunit;
+
+namespace Renmevik.Tests.Library
+{
+    public class ContextTests
+    {
+        static NavigationTreeDefinition Tree(string name, params (IFilter.FilterSourceFlags source, string level)[] levels)
+        {
+            return new NavigationTreeDefinition
+            {
+                Name = name,
+                Levels = levels.Select(l => new NavigationTreeDefinitionItem { SearchSource = l.source, Level = new Keyword(new[] { l.level }) }).ToList(),
+            };
+        }
+
+        [Fact]
+        public void NavigationPathBecomesKeywordFiltersAheadOfTheOtherFilters()
+        {
+            var search = new SearchContext();
+            search.FilterContext.ReplaceAllFilter(new StringFilter("rain", IFilter.FilterSourceFlags.Title));
+            search.NavigationContext.NavigationPath.Add(new NavigationPathItem(new NavigationHeader(NavigationHeader.NavigationSourceEnum.Match), new Keyword(new[] { "Team", "Blue" })));
+            search.NavigationContext.NavigationPath.Add(new NavigationPathItem(new NavigationHeader(NavigationHeader.NavigationSourceEnum.Segment), new Keyword(new[] { "Player", "John" })));
+
+            SearchContext converted = NavigationContextLoader.ConvertNavigationContextToFilterContext(search);
+
+            Assert.False(converted.NavigationContext.HasNavigation);
+            List<KeywordFilter> filters = converted.FilterContext.GetAllKeywordFilterList();
+            Assert.Equal(new[] { IFilter.FilterSourceFlags.Match, IFilter.FilterSourceFlags.Segment }, filters.Select(f => f.FilterSource));
+            Assert.Equal("Team|Blue", filters[0].KeywordList.ToDBMappingString());
+            Assert.Equal("rain", converted.FilterContext.GetStringFilter(IFilter.FilterSourceFlags.Title).StringRequest);
+            Assert.Equal(search.SortingContext, converted.SortingContext);
+        }
+
+        [Fact]
+        public void MostCompatibleTreeIsTheOneMatchingTheSavedPath()
+        {
+            var byTeam = Tree("By team", (IFilter.FilterSourceFlags.Match, "Team"), (IFilter.FilterSourceFlags.Segment, "Player"));
+            var byAction = Tree("By action", (IFilter.FilterSourceFlags.Segment, "Action"));
+            var trees = new NavigationTreeDefinitionList { byAction, byTeam };
+            var navigation = new NavigationContext();
+            navigation.NavigationPath.Add(new NavigationPathItem(new NavigationHeader(byTeam.Levels[0]), new Keyword(new[] { "Team", "Blue" })));
+            new NavigationHeader(byTeam.Levels[1]).DeepCopyTo(navigation.NavigationHeader);
+
+            Assert.Same(byTeam, NavigationContextLoader.FindFirstMostCompatibleNavigationTreeDefinition(navigation, 0, trees));
+
+            NavigationContext rebuilt = NavigationContextLoader.BuildCompatibleNavigationContext(byAction, navigation);
+            Assert.Empty(rebuilt.NavigationPath);
+            Assert.Equal(new NavigationHeader(NavigationHeader.NavigationSourceEnum.Segment), rebuilt.NavigationHeader);
+        }
+
+        [Fact]
+        public void InitParamStringCarriesReferenceSearchTreesAndMatch()
+        {
+            var search = new SearchContext();
+            search.FilterContext.ReplaceAllFilter(new StringFilter("a, \"quoted\" & 'b'", IFilter.FilterSourceFlags.Title));
+            var source = new InitParams
+            {
+                ContentReference = new DCPReference(3, 4, 5),
+                MatchSearchContext = search,
+                NavigationTreeDefinitionList = new NavigationTreeDefinitionList { Tree("By team", (IFilter.FilterSourceFlags.Match, "Team")) },
+                MatchBasic = new MatchBasic { Id = 5, Name = "Final, 2nd half", CollectionId = 4 },
+            };
+
+            var values = new Dictionary<string, string>();
+            foreach (string pair in source.GetInitParamString(false, false).Split(','))
+            {
+                int equals = pair.IndexOf('=');
+                values[pair.Substring(0, equals)] = pair.Substring(equals + 1);
+            }
+            var target = new InitParams();
+            target.Init(values);
+
+            Assert.Equal(source.ContentReference, target.ContentReference);
+            Assert.Equal(search, target.MatchSearchContext);
+            Assert.Equal("Team", target.NavigationTreeDefinitionList.Single().Levels.Single().Level.ToString());
+            Assert.Equal("Final, 2nd half", target.MatchBasic.Name);
+        }
+    }
+}
