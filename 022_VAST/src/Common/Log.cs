@@ -326,16 +326,16 @@ namespace VAST.Common
                     {
                         switch (m_componentLogger.InternalLoggingLevel) {
                             case LoggingLevel.Error: 
-                                ComponentLogger.LogError(string.Format(format, args));
+                                ComponentLogger.LogError(string.Format(format, args), stackDepth);
                                 break;
                             case LoggingLevel.Warning:
-                                ComponentLogger.LogWarning(string.Format(format, args));
+                                ComponentLogger.LogWarning(string.Format(format, args), stackDepth);
                                 break;
                             case LoggingLevel.Info: 
-                                ComponentLogger.LogInfo(string.Format(format, args));
+                                ComponentLogger.LogInfo(string.Format(format, args), stackDepth);
                                 break;
                             case LoggingLevel.Verbose: 
-                                ComponentLogger.LogVerbose(string.Format(format, args));
+                                ComponentLogger.LogVerbose(string.Format(format, args), stackDepth);
                                 break;
                         } 
                     }

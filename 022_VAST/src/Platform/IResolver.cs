@@ -1,6 +1,6 @@
 using System;
 using VAST.Common;
-using VAST.Common.Log;
+using static VAST.Common.Log;
 using VAST.Media;
 
 namespace VAST.Platform

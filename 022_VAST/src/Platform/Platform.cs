@@ -4,7 +4,9 @@ using System.IO;
 using VAST.Transport;
 using VAST.Common;
 using VAST.Media;
+#if VAST_MEDIAFOUNDATION
 using VAST.MediaFoundation;
+#endif
 using System.Text;
 
 namespace VAST.Platform
@@ -457,7 +459,12 @@ namespace VAST.Platform
                 // The resolver is created on first access and reused afterwards.
                 if (resolver == null)
                 {
+#if VAST_MEDIAFOUNDATION
                     resolver = new SpecificResolver();
+#else
+                    // Without Media Foundation (Windows only) the platform-neutral resolver serves.
+                    resolver = new DefaultResolver();
+#endif
                 }
 
                 return resolver;
@@ -465,6 +472,7 @@ namespace VAST.Platform
         }
     }
 
+#if VAST_MEDIAFOUNDATION
     internal class SpecificResolver : IResolver
     {
 
@@ -572,6 +580,7 @@ namespace VAST.Platform
         }
     }
 
+#endif
 
     internal class DefaultResolver: IResolver
     {

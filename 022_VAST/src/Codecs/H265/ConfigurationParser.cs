@@ -750,7 +750,7 @@ namespace VAST.Codecs.H265
                 {
                     sliceSegmentHeader.first_slice_segment_in_pic_flag = (int)reader.ReadBits(1);
 
-                    if ((nalUnit >= NalUnitTypes.Irap && nalUnit <= NalUnitTypes.IrapLast)) //u(1)
+                    if ((nalUnit >= NalUnitTypes.BlaWLp && nalUnit <= NalUnitTypes.ReservedVcl23)) //u(1)
                         sliceSegmentHeader.no_output_of_prior_pics_flag = (int)reader.ReadBits(1);
 
                     sliceSegmentHeader.slice_pic_parameter_set_id = (uint)reader.ReadExpGolomb();
@@ -1198,7 +1198,7 @@ namespace VAST.Codecs.H265
                 {
                     p = q + startCodeSize;
                     NalUnitTypes nalUnit = (NalUnitTypes)((inputBuffer[p] >> 1) & 0x3F);
-                    if ((nalUnit >= NalUnitTypes.Irap) && (nalUnit <= NalUnitTypes.IrapLast))
+                    if ((nalUnit >= NalUnitTypes.BlaWLp) && (nalUnit <= NalUnitTypes.ReservedVcl23))
                     {
                         return true;
                     }
@@ -1214,7 +1214,7 @@ namespace VAST.Codecs.H265
                         uint nalUnitCount = reader.ReadUInt32(nalUnitLength);
                         ushort header = reader.ReadUInt16();
                         NalUnitTypes nalUnit = (NalUnitTypes)((header >> 9) & 0x3F);
-                        if ((nalUnit >= NalUnitTypes.Irap) && (nalUnit <= NalUnitTypes.IrapLast))
+                        if ((nalUnit >= NalUnitTypes.BlaWLp) && (nalUnit <= NalUnitTypes.ReservedVcl23))
                         {
                             return true;
                         }

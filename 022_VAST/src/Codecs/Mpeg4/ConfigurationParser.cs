@@ -413,7 +413,7 @@ namespace VAST.Codecs.Mpeg4
                 {
 					// Width and height are read only for this shape. For other shapes Width and
 					// Height keep their previous value, which is 0 on a fresh parser.
-					if (vol.video_object_layer_shape == VideoObjectLayerShapeTypes.BWShape)
+					if (vol.video_object_layer_shape == VideoObjectLayerShapeTypes.Rectangular)
 					{
 						vol.fixed_vop_time_increment_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
 						vol.video_object_layer_width=(int)((EndianBinaryReader)reader).ReadBits(13);
@@ -459,7 +459,7 @@ namespace VAST.Codecs.Mpeg4
 
 					// sadct_disable is present only for layers after version 1 with a shape other
 					// than rectangle.
-					if (vol.video_object_layer_verid!=1 && (int)vol.video_object_layer_shape!=(int)VideoObjectLayerShapeTypes.Rectangle)
+					if (vol.video_object_layer_verid!=1 && (int)vol.video_object_layer_shape!=(int)VideoObjectLayerShapeTypes.Rectangular)
 					{ 
 						vol.sadct_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
 					}
