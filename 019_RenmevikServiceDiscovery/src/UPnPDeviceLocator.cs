@@ -17,7 +17,7 @@ namespace Renmevik.ServiceDiscovery
         public UPnPDeviceLocator()
         {
             m_logger = LoggerContainer.Logger;
-            m_ssdpDeviceLocator = new SsdpDeviceLocator();
+            m_ssdpDeviceLocator = new SsdpDeviceLocator(new SsdpLogger());
         }
 
         /// <summary>
