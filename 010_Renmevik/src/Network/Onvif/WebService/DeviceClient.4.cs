@@ -1,8 +1,6 @@
 namespace Renmevik.Network.Onvif.WebService {
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class DeviceClient : System.ServiceModel.ClientBase<Device>, Device {
         
         private void OnSetClientCertificateModeCompleted(object state) {

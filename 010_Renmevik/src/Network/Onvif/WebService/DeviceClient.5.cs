@@ -1,6 +1,4 @@
 namespace Renmevik.Network.Onvif.WebService {
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class DeviceClient : System.ServiceModel.ClientBase<Renmevik.Network.Onvif.WebService.Device>, Renmevik.Network.Onvif.WebService.Device {
         
         /// <summary>
