@@ -134,6 +134,9 @@ namespace onvif10_deviceio {
         public DeviceIOPortClient() {
         }
 
+#if !NETCOREAPP
+        // ClientBase on .NET has no endpoint-configuration constructors (there is no app.config), so
+        // these three build only where it has them.
         public DeviceIOPortClient(string endpointConfigurationName) : base(endpointConfigurationName) {
         }
 
@@ -142,6 +145,7 @@ namespace onvif10_deviceio {
 
         public DeviceIOPortClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : base(endpointConfigurationName, remoteAddress) {
         }
+#endif
 
         public DeviceIOPortClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : base(binding, remoteAddress) {
         }

@@ -61,6 +61,9 @@ namespace onvif20_ptz {
         private System.Threading.SendOrPostCallback onStopCompletedDelegate;
         public PTZClient() {
         }
+#if !NETCOREAPP
+        // ClientBase on .NET has no endpoint-configuration constructors (there is no app.config), so
+        // these three build only where it has them.
         public PTZClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -70,6 +73,7 @@ namespace onvif20_ptz {
         public PTZClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress) {
         }
+#endif
         public PTZClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -34,6 +34,9 @@ namespace wsn_bw_2 {
         public PausableSubscriptionManagerClient() {
         }
 
+#if !NETCOREAPP
+        // ClientBase on .NET has no endpoint-configuration constructors (there is no app.config), so
+        // these three build only where it has them.
         /// <remarks/>
         public PausableSubscriptionManagerClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
@@ -48,6 +51,7 @@ namespace wsn_bw_2 {
         public PausableSubscriptionManagerClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress) {
         }
+#endif
 
         /// <remarks/>
         public PausableSubscriptionManagerClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 

@@ -383,18 +383,6 @@ namespace Renmevik.Network.Onvif.WebService {
         public MediaClient() {
         }
         
-        public MediaClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        public MediaClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        public MediaClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
         public MediaClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }
