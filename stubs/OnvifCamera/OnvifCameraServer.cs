@@ -184,7 +184,8 @@ namespace OnvifCamera
             throw new SoapFault("Receiver", "ActionNotSupported", "Optional action not implemented: " + op);
         }
 
-        /// <summary>Checks the WS-Security UsernameToken: digest = Base64(SHA1(nonce + created + password)).</summary>
+        /// <summary>Checks the WS-Security UsernameToken: digest = Base64(SHA1(nonce + created + password)),
+        /// created within five minutes of the camera's clock.</summary>
         private bool Authorized(XElement header)
         {
             if (UserName == null)
@@ -193,7 +194,12 @@ namespace OnvifCamera
             if (token == null || (string)token.Element(XName.Get("Username", WsseNs)) != UserName)
                 return false;
             byte[] nonce = Convert.FromBase64String((string)token.Element(XName.Get("Nonce", WsseNs)) ?? "");
-            byte[] created = Encoding.UTF8.GetBytes((string)token.Element(XName.Get("Created", WsuNs)) ?? "");
+            string createdText = (string)token.Element(XName.Get("Created", WsuNs)) ?? "";
+            DateTime createdTime;
+            if (!DateTime.TryParse(createdText, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out createdTime)
+                || (createdTime - (DateTime.UtcNow + ClockOffset)).Duration() > TimeSpan.FromMinutes(5))
+                return false;
+            byte[] created = Encoding.UTF8.GetBytes(createdText);
             byte[] password = Encoding.UTF8.GetBytes(Password ?? "");
             byte[] digest = SHA1.HashData(nonce.Concat(created).Concat(password).ToArray());
             return (string)token.Element(XName.Get("Password", WsseNs)) == Convert.ToBase64String(digest);
