@@ -1,6 +1,7 @@
 // Stand-in for an ONVIF IP camera: a plain SOAP 1.2 server on 127.0.0.1 answering the device,
 // media and PTZ service calls that the app makes (GetSystemDateAndTime, GetDeviceInformation,
-// GetCapabilities, GetScopes, GetProfiles, GetStreamUri, and the PTZ moves, which it records).
+// GetCapabilities, GetScopes, GetProfiles, GetStreamUri, and the PTZ moves, which it records),
+// and the WS-Discovery Probe on a UDP port of 127.0.0.1 (in place of the multicast group).
 // Its answers are built from the identity and profiles it is given; any other call gets a fault.
 using System;
 using System.Collections.Generic;
@@ -26,19 +27,29 @@ namespace OnvifCamera
         private const string ErrorNs = "http://www.onvif.org/ver10/error";
         private const string WsseNs = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
         private const string WsuNs = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd";
+        private const string WsaNs = "http://schemas.xmlsoap.org/ws/2004/08/addressing";
+        private const string WsdNs = "http://schemas.xmlsoap.org/ws/2005/04/discovery";
 
         private readonly HttpListener m_listener = new HttpListener();
         private readonly List<PtzMove> m_ptzMoves = new List<PtzMove>();
         private Thread m_thread;
+        private UdpClient m_discovery;
 
         /// <summary>Listens on 127.0.0.1 at the given port; 0 picks a free one.</summary>
         public OnvifCameraServer(int port = 0)
         {
             Port = port != 0 ? port : FreePort();
             m_listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", Port));
+            m_discovery = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
         }
 
         public int Port { get; private set; }
+
+        /// <summary>The UDP port of 127.0.0.1 it answers WS-Discovery probes on.</summary>
+        public int DiscoveryPort { get { return ((IPEndPoint)m_discovery.Client.LocalEndPoint).Port; } }
+
+        /// <summary>Its WS-Discovery endpoint reference, its identity across address changes.</summary>
+        public string EndpointReference { get; set; } = "urn:uuid:" + Guid.NewGuid();
 
         public string Manufacturer { get; set; } = "StandIn";
         public string Model { get; set; } = "PTZ-1";
@@ -77,6 +88,7 @@ namespace OnvifCamera
             m_listener.Start();
             m_thread = new Thread(Serve) { IsBackground = true, Name = "OnvifCamera" };
             m_thread.Start();
+            new Thread(AnswerProbes) { IsBackground = true, Name = "OnvifCamera discovery" }.Start();
         }
 
         public void Dispose()
@@ -84,6 +96,7 @@ namespace OnvifCamera
             if (m_listener.IsListening)
                 m_listener.Stop();
             m_listener.Close();
+            m_discovery.Close();
         }
 
         private static int FreePort()
@@ -109,6 +122,54 @@ namespace OnvifCamera
                     return;
                 }
                 ThreadPool.QueueUserWorkItem(_ => Answer(context));
+            }
+        }
+
+        /// <summary>Answers a WS-Discovery Probe for network video transmitters (or for any type)
+        /// with a ProbeMatch naming its endpoint reference, device service address and scopes.</summary>
+        private void AnswerProbes()
+        {
+            while (true)
+            {
+                IPEndPoint sender = null;
+                byte[] datagram;
+                try
+                {
+                    datagram = m_discovery.Receive(ref sender);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                try
+                {
+                    XElement probe = XElement.Parse(Encoding.UTF8.GetString(datagram));
+                    XElement types = probe.Element(XName.Get("Body", SoapNs))?.Element(XName.Get("Probe", WsdNs))?.Element(XName.Get("Types", WsdNs));
+                    if (types != null && !types.Value.Contains("NetworkVideoTransmitter"))
+                        continue;
+                    string messageId = (string)probe.Element(XName.Get("Header", SoapNs))?.Element(XName.Get("MessageID", WsaNs));
+                    XElement matches = new XElement(XName.Get("Envelope", SoapNs),
+                        new XAttribute(XNamespace.Xmlns + "s", SoapNs), new XAttribute(XNamespace.Xmlns + "a", WsaNs), new XAttribute(XNamespace.Xmlns + "d", WsdNs),
+                        new XElement(XName.Get("Header", SoapNs),
+                            new XElement(XName.Get("Action", WsaNs), WsdNs + "/ProbeMatches"),
+                            new XElement(XName.Get("MessageID", WsaNs), "urn:uuid:" + Guid.NewGuid()),
+                            new XElement(XName.Get("RelatesTo", WsaNs), messageId),
+                            new XElement(XName.Get("To", WsaNs), "http://schemas.xmlsoap.org/ws/2004/08/addressing/role/anonymous")),
+                        new XElement(XName.Get("Body", SoapNs),
+                            new XElement(XName.Get("ProbeMatches", WsdNs),
+                                new XElement(XName.Get("ProbeMatch", WsdNs),
+                                    new XElement(XName.Get("EndpointReference", WsaNs), new XElement(XName.Get("Address", WsaNs), EndpointReference)),
+                                    new XElement(XName.Get("Types", WsdNs), "dn:NetworkVideoTransmitter", new XAttribute(XNamespace.Xmlns + "dn", "http://www.onvif.org/ver10/network/wsdl")),
+                                    new XElement(XName.Get("Scopes", WsdNs), "onvif://www.onvif.org/name/" + Uri.EscapeDataString(Name)),
+                                    new XElement(XName.Get("XAddrs", WsdNs), DeviceServiceUri),
+                                    new XElement(XName.Get("MetadataVersion", WsdNs), 1)))));
+                    byte[] answer = Encoding.UTF8.GetBytes(matches.ToString(SaveOptions.DisableFormatting));
+                    m_discovery.Send(answer, answer.Length, sender);
+                }
+                catch (Exception)
+                {
+                    // not a probe
+                }
             }
         }
 

@@ -15,7 +15,7 @@ namespace OnvifCamera
                 camera.Profiles.Add(new CameraProfile { Token = "profile_sd", Name = "SD", Width = 640, Height = 360, BitrateLimit = 1024, StreamPath = "sd" });
                 camera.PtzMoveReceived += move => Console.WriteLine(move);
                 camera.Start();
-                Console.WriteLine("ONVIF camera stand-in: device service at {0}", camera.DeviceServiceUri);
+                Console.WriteLine("ONVIF camera stand-in: device service at {0}, WS-Discovery on udp 127.0.0.1:{1}", camera.DeviceServiceUri, camera.DiscoveryPort);
                 Console.WriteLine("Press Enter to stop.");
                 Console.ReadLine();
             }

@@ -1,7 +1,9 @@
 using System;
+using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using OnvifCamera;
 using Renmevik.Network.Onvif;
@@ -137,6 +139,37 @@ namespace Renmevik.Tests.Onvif
 
             Assert.Null(streamUri);
             Assert.IsType<FaultException>(camera.Error);
+        }
+
+        [Fact]
+        public void DiscoveryHandsTheAnsweringCameraToTheList()
+        {
+            CameraList list = new CameraList();
+            ONVIFDiscovery discovery = new ONVIFDiscovery(list) { ProbeEndpoint = new IPEndPoint(IPAddress.Loopback, m_server.DiscoveryPort) };
+
+            discovery.Reset();
+            discovery.InitAndSendProbingMessage();
+            bool found = list.Found.Wait(TimeSpan.FromSeconds(5));
+            discovery.EndProbing();
+
+            Assert.True(found);
+            Assert.Equal(m_server.EndpointReference, list.CameraId);
+            Assert.Equal(m_server.EndpointReference, list.Camera.EndPointAddrRef);
+            Assert.Equal(m_server.DeviceServiceUri, list.Camera.DeviceServiceEndpoint);
+        }
+
+        private class CameraList : ICameraList
+        {
+            public readonly SemaphoreSlim Found = new SemaphoreSlim(0);
+            public string CameraId;
+            public Camera Camera;
+
+            public void AddOrUpdate(string cameraId, Camera newCam, Action<Camera> updateOld)
+            {
+                CameraId = cameraId;
+                Camera = newCam;
+                Found.Release();
+            }
         }
 
         [Fact]
