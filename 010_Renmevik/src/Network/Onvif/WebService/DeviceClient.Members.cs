@@ -753,6 +753,13 @@ namespace Renmevik.Network.Onvif.WebService {
             this.RestoreSystemAsync(request, null);
         }
         
+        /// <summary>
+        /// Calls go through DeviceClientChannel, the channel the pieces of this client implement.
+        /// </summary>
+        protected override Device CreateChannel() {
+            return new DeviceClientChannel(this);
+        }
+        
         private partial class DeviceClientChannel : System.ServiceModel.ClientBase<Device>.ChannelBase<Device>, Device {
             
             SetNetworkInterfacesResponse Device.SetNetworkInterfaces(SetNetworkInterfacesRequest request) {

@@ -567,6 +567,13 @@ namespace Renmevik.Network.Onvif.WebService {
             return base.Channel.AddVideoSourceConfiguration(request);
         }
         
+        /// <summary>
+        /// Calls go through MediaClientChannel, the channel the pieces of this client implement.
+        /// </summary>
+        protected override Media CreateChannel() {
+            return new MediaClientChannel(this);
+        }
+        
         private partial class MediaClientChannel : System.ServiceModel.ClientBase<Media>.ChannelBase<Media>, Media {
             
             RemoveVideoAnalyticsConfigurationResponse Media.RemoveVideoAnalyticsConfiguration(RemoveVideoAnalyticsConfigurationRequest request) {
