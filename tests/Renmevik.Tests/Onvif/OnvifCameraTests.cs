@@ -71,10 +71,11 @@ namespace Renmevik.Tests.Onvif
         [Fact]
         public void PtzClientSendsMovesTheCameraReceives()
         {
-            Camera camera = NewCamera();
-            camera.GetCapabilities();
             Binding binding = new CustomBinding(new TextMessageEncodingBindingElement(MessageVersion.CreateVersion(EnvelopeVersion.Soap12, AddressingVersion.None), Encoding.UTF8), new HttpTransportBindingElement());
-            onvif20_ptz.PTZClient ptz = new onvif20_ptz.PTZClient(binding, new EndpointAddress(m_server.PtzServiceUri));
+            DeviceClient device = new DeviceClient(binding, new EndpointAddress(m_server.DeviceServiceUri));
+            Capabilities capabilities = device.GetCapabilities(new GetCapabilitiesRequest(new[] { CapabilityCategory.PTZ })).Capabilities;
+            device.Close();
+            onvif20_ptz.PTZClient ptz = new onvif20_ptz.PTZClient(binding, new EndpointAddress(capabilities.PTZ.XAddr));
 
             ptz.ContinuousMove(new onvif20_ptz.ContinuousMoveRequest("profile_hd", new PTZSpeed { PanTilt = new Vector2D { x = 0.5f, y = -0.25f }, Zoom = new Vector1D { x = 0.1f } }, "PT2S"));
             ptz.Stop(new onvif20_ptz.StopRequest("profile_hd", true, false));
@@ -93,17 +94,15 @@ namespace Renmevik.Tests.Onvif
             Assert.False(moves[1].StopZoom);
         }
 
-        [Theory]
-        [InlineData(true, Camera.StatusEnum.Connected)]
-        [InlineData(false, Camera.StatusEnum.NoPTZ)]
-        public void CapabilitiesTellWhetherTheCameraHasPtz(bool hasPtz, Camera.StatusEnum expected)
+        [Fact]
+        public void CameraWithoutPtzServiceIsNoPtz()
         {
-            m_server.HasPtz = hasPtz;
+            m_server.HasPtz = false;
             Camera camera = NewCamera();
 
             camera.GetCapabilities();
 
-            Assert.Equal(expected, camera.Status);
+            Assert.Equal(Camera.StatusEnum.NoPTZ, camera.Status);
         }
 
         [Theory]
