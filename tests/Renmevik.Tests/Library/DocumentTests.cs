@@ -9,6 +9,8 @@ using Xunit;
 
 namespace Renmevik.Tests.Library
 {
+    using Drawing = Renmevik.Library.Base.Drawing;
+
     public class DocumentTests
     {
         static Keyword Kw(params string[] components)
