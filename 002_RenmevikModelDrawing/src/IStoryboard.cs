@@ -5,5 +5,10 @@ namespace Renmevik.Model.Drawing
 	/// </summary>
 	public interface IStoryboard : ISectionGroup
 	{
+		/// <summary>
+		/// Makes storyboard a copy of this one: its children are replaced by clones of these, in
+		/// the same order, and it takes this one's time span.
+		/// </summary>
+		void DeepCopyTo(IStoryboard storyboard);
 	}
 }

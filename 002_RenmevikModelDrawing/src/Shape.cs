@@ -7,6 +7,18 @@ namespace Renmevik.Model.Drawing
 	/// </summary>
 	public abstract class Shape : Node, IShape
 	{
+		#region Constructors
+
+		/// <summary>
+		/// The attributes start without brushes, so nothing is drawn until a brush is set.
+		/// </summary>
+		protected Shape()
+		{
+			LineAttribute = new LineAttribute();
+			FillAttribute = new FillAttribute();
+		}
+		#endregion
+
 		#region IShape Members
 
 		public LineAttribute LineAttribute { get; set; }

@@ -33,7 +33,7 @@ namespace Renmevik.Model.Drawing
 		/// </summary>
 		private static readonly HashSet<string> g_structuralProperties = new HashSet<string>
 		{
-			"Parent", "Children", "Points", "Node"
+			"Parent", "Children", "Points", "Node", "DrawingDocumentOwner"
 		};
 
 		public static bool IsTemporary(string propertyName)

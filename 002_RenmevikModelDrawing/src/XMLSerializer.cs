@@ -107,11 +107,12 @@ namespace Renmevik.Model.Drawing
 		}
 
 		/// <summary>
-		/// The classes of the drawing model, save converter data, whose input cannot be written.
+		/// The classes of the drawing model, save converter and expression data, whose input or
+		/// expression cannot be written.
 		/// </summary>
 		private static bool IsKnown(Type type)
 		{
-			if (XMLFormat.FindType(type.Name) != type)
+			if (XMLFormat.FindType(type.Name) != type || type == typeof(DoubleExpressionData))
 				return false;
 			for (var t = type; t != null; t = t.BaseType)
 			{

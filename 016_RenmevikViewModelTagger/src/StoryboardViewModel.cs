@@ -439,9 +439,9 @@ namespace Renmevik.ViewModel.Tagger
 			Vector2 p0 = document.ViewBox.P00;
 			Vector2 p1 = document.ViewBox.P11;
 
-			// The colour is a value passed in and changed here, so each drawing gets a random B0
+			// The colour is a value passed in and changed here, so each drawing gets a random B
 			// component.
-			color.B0 = g_random.NextDouble ();
+			color.B = new DoubleConstData (g_random.NextDouble ());
 			double x = p0.X + (p1.X - p0.X) * f;
 			double y = p0.Y + (p1.Y - p0.Y) * f;
 

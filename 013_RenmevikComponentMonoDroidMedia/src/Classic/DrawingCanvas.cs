@@ -341,7 +341,7 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 
             if (textAttribute.HorizontalAlignment != Model.Drawing.HorizontalAlignment.Left)
             {
-                if (textAttribute.HorizontalAlignment == Model.Drawing.HorizontalAlignment.Middle)
+                if (textAttribute.HorizontalAlignment == Model.Drawing.HorizontalAlignment.Center)
                 {
                     bb = bb.Shift(new Vector2(-bb.Width * 0.5, 0));
                 }
@@ -353,7 +353,7 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 
             if (textAttribute.VerticalAlignment != Model.Drawing.VerticalAlignment.Baseline)
             {
-                if (textAttribute.VerticalAlignment == Model.Drawing.VerticalAlignment.Middle)
+                if (textAttribute.VerticalAlignment == Model.Drawing.VerticalAlignment.Center)
                 {
                     bb = bb.Shift(new Vector2(0, -bb.Height * 0.5));
                 }
@@ -404,7 +404,7 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
             {
                 sy = textBoxSize.Y;
 
-                if (textAttribute.VerticalAlignment == Model.Drawing.VerticalAlignment.Middle)
+                if (textAttribute.VerticalAlignment == Model.Drawing.VerticalAlignment.Center)
                 {
                     p.Y -= sy * 0.5;
                 }
@@ -430,7 +430,7 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
                 sy = textAttribute.Size;
                 double dy = 0;
 
-                if (textAttribute.VerticalAlignment == Model.Drawing.VerticalAlignment.Middle)
+                if (textAttribute.VerticalAlignment == Model.Drawing.VerticalAlignment.Center)
                 {
                     dy = -rowHeight * 0.5;
                 }
@@ -535,7 +535,7 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
             {
                 paint.TextAlign = Paint.Align.Left;
             }
-            else if (textAttribute.HorizontalAlignment == Renmevik.Model.Drawing.HorizontalAlignment.Middle)
+            else if (textAttribute.HorizontalAlignment == Renmevik.Model.Drawing.HorizontalAlignment.Center)
             {
                 paint.TextAlign = Paint.Align.Center;
             }

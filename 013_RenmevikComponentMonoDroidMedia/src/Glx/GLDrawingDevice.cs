@@ -827,7 +827,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
             if (textAttribute.VerticalAlignment != VerticalAlignment.Top)
             {
-                if (textAttribute.VerticalAlignment == VerticalAlignment.Middle)
+                if (textAttribute.VerticalAlignment == VerticalAlignment.Center)
                 {
                     bb = bb.Shift(new Vector2(0, -bb.Height * 0.5));
                 }

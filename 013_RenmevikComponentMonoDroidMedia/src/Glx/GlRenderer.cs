@@ -432,7 +432,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
 			// create text visual object for FPS display
 			m_textVisualObject = drawingDevice.CreateTextVisualObject() as GlTextVisualObject;
-			m_textAttribute = new TextAttribute { FontFamily = "System", FontWeight = FontWeight.Normal, Italic = false, Underline = false, Size = 3.0, Stroke = new Renmevik.Model.Drawing.SolidColorBrush(new Renmevik.Model.Drawing.Color(1, 1, 1, 1)), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top };
+			m_textAttribute = new TextAttribute { FontFamily = "System", FontWeight = FontWeight.Regular, Italic = false, Underline = false, Size = 3.0, Stroke = new Renmevik.Model.Drawing.SolidColorBrush(new Renmevik.Model.Drawing.Color(1, 1, 1, 1)), HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top };
 
 			m_isThrottling = true;
 			m_lastThrottlingTime = DateTime.Now;

@@ -2229,7 +2229,7 @@ namespace Renmevik.Component.MediaCore
 		/// <returns>A stroke coordinate</returns>
 		private Vector2 DrawArrowHead(Vector2 p, Vector2 dir, ArrowAttribute arrowAttribute, LineAttribute lineAttribute, IShapeVisualObject arrowHeadVO)
 		{
-			if (arrowAttribute.ArrowType == ArrowTypeEnum.PolyLine)
+			if (arrowAttribute.ArrowType == ArrowTypeEnum.Arrow)
 			{
 				List<Vector2> arrowPoints = g_vector2ListPool.RequestObject();
 				var dirNorm = dir.Normalized();
