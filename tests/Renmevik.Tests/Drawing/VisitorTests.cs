@@ -4,7 +4,7 @@ using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
 using Xunit;
 
-namespace Renmevik.Tests.Drawing
+namespace Renmevik.Tests.ModelDrawing
 {
     public class VisitorTests
     {

@@ -5,7 +5,7 @@ using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
 using Xunit;
 
-namespace Renmevik.Tests.Drawing
+namespace Renmevik.Tests.ModelDrawing
 {
     public class XmlTests
     {
