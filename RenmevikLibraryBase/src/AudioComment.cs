@@ -27,14 +27,13 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static AudioComment FromXml(XElement element)
+        internal static AudioComment FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            return new AudioComment
-            {
-                ReferenceId = DocumentXml.Int(element, "ReferenceId", 0),
-                NameOrDescription = DocumentXml.String(element, "NameOrDescription"),
-                AudioURL = DocumentXml.Uri(element, "AudioURL"),
-            };
+            AudioComment comment = factory.CreateAudioComment();
+            comment.ReferenceId = DocumentXml.Int(element, "ReferenceId", 0);
+            comment.NameOrDescription = DocumentXml.String(element, "NameOrDescription");
+            comment.AudioURL = DocumentXml.Uri(element, "AudioURL");
+            return comment;
         }
     }
 }

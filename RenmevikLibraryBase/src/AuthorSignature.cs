@@ -5,17 +5,19 @@ using System.Xml.Linq;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// Who last changed an annotation and when.
+    /// Who last changed an annotation (account id and user name) and when.
     /// </summary>
     public class AuthorSignature
     {
-        public string Author { get; set; }
+        public int UserId { get; set; }
+        public string UserName { get; set; }
         public DateTime ModifiedDate { get; set; }
 
         internal void WriteXml(XmlWriter writer)
         {
             writer.WriteStartElement("Signature");
-            DocumentXml.Write(writer, "Author", Author);
+            DocumentXml.Write(writer, "UserId", UserId);
+            DocumentXml.Write(writer, "UserName", UserName);
             DocumentXml.Write(writer, "ModifiedDate", ModifiedDate);
             writer.WriteEndElement();
         }
@@ -26,7 +28,8 @@ namespace Renmevik.Library.Base
                 return null;
             return new AuthorSignature
             {
-                Author = DocumentXml.String(element, "Author"),
+                UserId = DocumentXml.Int(element, "UserId", 0),
+                UserName = DocumentXml.String(element, "UserName"),
                 ModifiedDate = DocumentXml.Date(element, "ModifiedDate"),
             };
         }

@@ -1,25 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// One device track (camera or other source) of a scene; its label is the sync tag shown for it.
+    /// One device track (a camera view) of a scene: the media recorded on it, its offset on the
+    /// scene's time line, and its label (the sync tag shown for it). Kind is Guid.Empty for a
+    /// video track; other kinds belong to library extensions.
     /// </summary>
     public class DeviceTrack
     {
+        public int TrackId { get; set; }
+        public Guid Kind { get; set; }
         public string Label { get; set; }
+        public TimeSpan SynchOffset { get; set; }
+        public List<DeviceTrackMedia> MediaList { get; set; }
 
         internal void WriteXml(XmlWriter writer)
         {
             writer.WriteStartElement("DeviceTrack");
+            DocumentXml.Write(writer, "TrackId", TrackId);
+            DocumentXml.Write(writer, "Kind", Kind.ToString());
             DocumentXml.Write(writer, "Label", Label);
+            DocumentXml.Write(writer, "SynchOffset", SynchOffset.Ticks);
+            if (MediaList != null)
+            {
+                writer.WriteStartElement("MediaList");
+                foreach (DeviceTrackMedia item in MediaList)
+                    item.Media.WriteXml(writer);
+                writer.WriteEndElement();
+            }
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrack FromXml(XElement element)
+        internal static DeviceTrack FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            return new DeviceTrack { Label = DocumentXml.String(element, "Label") };
+            DeviceTrack track = factory.CreateDeviceTrack();
+            track.TrackId = DocumentXml.Int(element, "TrackId", 0);
+            string kind = DocumentXml.String(element, "Kind");
+            track.Kind = kind == null ? Guid.Empty : Guid.Parse(kind);
+            track.Label = DocumentXml.String(element, "Label");
+            track.SynchOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchOffset", 0));
+            XElement medias = element.Element("MediaList");
+            if (medias != null)
+                track.MediaList = medias.Elements("Media").Select(m => new DeviceTrackMedia(Media.FromXml(m, factory))).ToList();
+            return track;
         }
     }
 }

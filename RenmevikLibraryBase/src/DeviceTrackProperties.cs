@@ -43,12 +43,12 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrackProperties FromXml(XElement element)
+        internal static DeviceTrackProperties FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
             if (element == null)
                 return null;
             DeviceTrackProperties properties = new DeviceTrackProperties();
-            properties.AddRange(element.Elements("DeviceTrackProperty").Select(DeviceTrackProperty.FromXml));
+            properties.AddRange(element.Elements("DeviceTrackProperty").Select(e => DeviceTrackProperty.FromXml(e, factory)));
             return properties;
         }
     }

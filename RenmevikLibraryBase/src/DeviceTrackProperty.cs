@@ -33,14 +33,13 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrackProperty FromXml(XElement element)
+        internal static DeviceTrackProperty FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            return new DeviceTrackProperty
-            {
-                DeviceTrackIndex = DocumentXml.Int(element, "DeviceTrackIndex", 0),
-                Thumbnail = DocumentXml.String(element, "Thumbnail"),
-                Drawing = Drawing.FromXml(element.Element("Drawing")),
-            };
+            DeviceTrackProperty property = factory.CreateDeviceTrackProperty();
+            property.DeviceTrackIndex = DocumentXml.Int(element, "DeviceTrackIndex", 0);
+            property.Thumbnail = DocumentXml.String(element, "Thumbnail");
+            property.Drawing = Drawing.FromXml(element.Element("Drawing"), factory);
+            return property;
         }
     }
 }

@@ -10,11 +10,12 @@ using System.Xml.Serialization;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// A recorded match: its media, scenes (each with segments), keywords and attached files.
-    /// It is saved and loaded as XML (WriteXml / ReadXml); paths of its media may be relative to
-    /// MediaRootDir locally and to MediaRootDirRemote on the server.
+    /// A recorded match: its scenes (each with its device tracks and their media), the segments
+    /// tagged in them, keywords and attached files. It is saved and loaded as XML (WriteXml /
+    /// ReadXml), reading its elements through an IDocumentDeserializerFactory; paths of its media
+    /// may be relative to MediaRootDir locally and to MediaRootDirRemote on the server.
     /// </summary>
-    public class Document : IDocument, IXmlSerializable
+    public class Document : IXmlSerializable
     {
         public enum KindEnum
         {
@@ -24,13 +25,17 @@ namespace Renmevik.Library.Base
 
         #region Private Data
         private const string ROOT_ELEMENT = "Document";
+        private readonly IDocumentDeserializerFactory m_factory;
         private readonly SceneList m_scenes;
-        private readonly List<Media> m_medias = new List<Media>();
+        private readonly SegmentList m_segments = new SegmentList();
         #endregion
 
         #region Constructors
-        public Document()
+        public Document() : this(new PlainDocumentDeserializerFactory()) { }
+
+        public Document(IDocumentDeserializerFactory factory)
         {
+            m_factory = factory;
             m_scenes = new SceneList(this);
             Uuid = Guid.NewGuid();
             RemoteDBId = -1L;
@@ -56,9 +61,12 @@ namespace Renmevik.Library.Base
         public long OveralMediaSizeInBytes { get; set; }
         public FileDescriptionList AttachedFileList { get; set; }
 
-        public List<Media> Medias
+        /// <summary>
+        /// The segments of all scenes; each names its scene.
+        /// </summary>
+        public SegmentList Segments
         {
-            get { return m_medias; }
+            get { return m_segments; }
         }
 
         public SceneList Scenes
@@ -75,7 +83,7 @@ namespace Renmevik.Library.Base
         }
 
         /// <summary>
-        /// Visits the document, then its attached files, its media and its scenes (see
+        /// Visits the document, then its attached files, its scenes and its segments (see
         /// ILocalVisitor). Each list is copied before it is walked, so a visitor may change it.
         /// </summary>
         public void Accept(ILocalVisitor visitor)
@@ -86,10 +94,10 @@ namespace Renmevik.Library.Base
                 foreach (FileDescriptionItem item in AttachedFileList.ToList())
                     item.Accept(visitor);
             }
-            foreach (Media media in m_medias.ToList())
-                media.Accept(visitor);
             foreach (Scene scene in m_scenes.ToList())
                 scene.Accept(visitor);
+            foreach (Segment segment in m_segments.ToList())
+                segment.Accept(visitor);
         }
 
         /// <summary>
@@ -138,13 +146,13 @@ namespace Renmevik.Library.Base
                     item.WriteXml(writer);
                 writer.WriteEndElement();
             }
-            writer.WriteStartElement("Medias");
-            foreach (Media media in m_medias)
-                media.WriteXml(writer);
-            writer.WriteEndElement();
             writer.WriteStartElement("Scenes");
             foreach (Scene scene in m_scenes)
                 scene.WriteXml(writer);
+            writer.WriteEndElement();
+            writer.WriteStartElement("Segments");
+            foreach (Segment segment in m_segments)
+                segment.WriteXml(writer, m_scenes.IndexOf(segment.Scene));
             writer.WriteEndElement();
             writer.WriteEndElement();
         }
@@ -177,21 +185,21 @@ namespace Renmevik.Library.Base
             if (files != null)
             {
                 AttachedFileList = new FileDescriptionList();
-                AttachedFileList.AddRange(files.Elements("File").Select(FileDescriptionItem.FromXml));
+                AttachedFileList.AddRange(files.Elements("File").Select(f => FileDescriptionItem.FromXml(f, m_factory)));
             }
-
-            m_medias.Clear();
-            XElement medias = root.Element("Medias");
-            if (medias != null)
-                m_medias.AddRange(medias.Elements("Media").Select(Media.FromXml));
 
             m_scenes.Clear();
             XElement scenes = root.Element("Scenes");
             if (scenes != null)
             {
                 foreach (XElement scene in scenes.Elements("Scene"))
-                    AddScene(Scene.FromXml(scene));
+                    AddScene(Scene.FromXml(scene, m_factory));
             }
+
+            m_segments.Clear();
+            XElement segments = root.Element("Segments");
+            if (segments != null)
+                m_segments.AddRange(segments.Elements("Segment").Select(e => Segment.FromXml(e, m_factory, m_scenes)));
         }
         #endregion
     }

@@ -29,11 +29,13 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Drawing FromXml(XElement element)
+        internal static Drawing FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
             if (element == null)
                 return null;
-            return new Drawing { ImageUri = DocumentXml.Uri(element, "ImageUri") };
+            Drawing drawing = factory.CreateDrawing();
+            drawing.ImageUri = DocumentXml.Uri(element, "ImageUri");
+            return drawing;
         }
     }
 }

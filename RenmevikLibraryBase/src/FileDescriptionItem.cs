@@ -25,13 +25,12 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static FileDescriptionItem FromXml(XElement element)
+        internal static FileDescriptionItem FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            return new FileDescriptionItem
-            {
-                OriginalName = DocumentXml.String(element, "OriginalName"),
-                DownloadURL = DocumentXml.String(element, "DownloadURL"),
-            };
+            FileDescriptionItem item = factory.CreateFileDescriptionItem();
+            item.OriginalName = DocumentXml.String(element, "OriginalName");
+            item.DownloadURL = DocumentXml.String(element, "DownloadURL");
+            return item;
         }
     }
 }

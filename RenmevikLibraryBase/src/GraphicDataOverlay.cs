@@ -23,9 +23,11 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static GraphicDataOverlay FromXml(XElement element)
+        internal static GraphicDataOverlay FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            return new GraphicDataOverlay { Data = DocumentXml.ElementString(element, "Data") };
+            GraphicDataOverlay overlay = factory.CreateGraphicDataOverlay();
+            overlay.Data = DocumentXml.ElementString(element, "Data");
+            return overlay;
         }
     }
 }

@@ -40,18 +40,17 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Media FromXml(XElement element)
+        internal static Media FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            return new Media
-            {
-                Id = DocumentXml.Long(element, "Id", 0),
-                OriginalFilename = DocumentXml.String(element, "OriginalFilename"),
-                Thumbnail = DocumentXml.String(element, "Thumbnail"),
-                PreviewPDURL = DocumentXml.String(element, "PreviewPDURL"),
-                LocalURL = DocumentXml.String(element, "LocalURL"),
-                Keywords = KeywordList.FromXml(element.Element("Keywords")),
-                VideoProperties = MediaProperties.FromXml(element.Element("VideoProperties")),
-            };
+            Media media = factory.CreateMedia();
+            media.Id = DocumentXml.Long(element, "Id", 0);
+            media.OriginalFilename = DocumentXml.String(element, "OriginalFilename");
+            media.Thumbnail = DocumentXml.String(element, "Thumbnail");
+            media.PreviewPDURL = DocumentXml.String(element, "PreviewPDURL");
+            media.LocalURL = DocumentXml.String(element, "LocalURL");
+            media.Keywords = KeywordList.FromXml(element.Element("Keywords"));
+            media.VideoProperties = MediaProperties.FromXml(element.Element("VideoProperties"));
+            return media;
         }
         #endregion
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
@@ -6,15 +7,12 @@ using System.Xml.Linq;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// One recording of a document: its device tracks (views), their properties, overlays and
-    /// the segments tagged in it. SynchTimeOffset places the scene on the document's time line.
+    /// One recording of a document: its device tracks (views, each with its media), their
+    /// properties and the overlays shown over it. SynchTimeOffset places the scene on the
+    /// document's time line. The segments tagged in it are kept in Document.Segments.
     /// </summary>
     public class Scene
     {
-        #region Private Data
-        private SegmentList m_segments = new SegmentList();
-        #endregion
-
         #region Properties
         public long Id { get; set; }
         public int ReferenceId { get; set; }
@@ -24,39 +22,38 @@ namespace Renmevik.Library.Base
         public TimeSpan SynchTimeOffset { get; set; }
         public DeviceTrackList DeviceTracks { get; set; }
         public DeviceTrackProperties DeviceTrackProperties { get; set; } = new DeviceTrackProperties();
-        public System.Collections.Generic.List<GraphicDataOverlay> GraphicDataOverlays { get; } = new System.Collections.Generic.List<GraphicDataOverlay>();
+        public List<GraphicDataOverlay> GraphicDataOverlays { get; } = new List<GraphicDataOverlay>();
 
         /// <summary>
         /// The scene list of the document that holds this scene (its Parent is the document);
         /// null until the scene is added to a document.
         /// </summary>
         public SceneList Parent { get; internal set; }
-
-        public SegmentList Segments
-        {
-            get { return m_segments; }
-        }
         #endregion
 
         #region Methods
-        public void AddSegment(Segment segment)
-        {
-            segment.Scene = this;
-            m_segments.Add(segment);
-        }
-
         /// <summary>
-        /// Visits this scene, then its track properties, its overlays and its segments.
+        /// Visits this scene, then the media of its device tracks, its track properties and its
+        /// overlays.
         /// </summary>
         public void Accept(ILocalVisitor visitor)
         {
             visitor.VisitScene(this);
+            if (DeviceTracks != null)
+            {
+                foreach (DeviceTrack track in DeviceTracks.ToList())
+                {
+                    if (track.MediaList != null)
+                    {
+                        foreach (DeviceTrackMedia item in track.MediaList.ToList())
+                            item.Media.Accept(visitor);
+                    }
+                }
+            }
             if (DeviceTrackProperties != null)
                 DeviceTrackProperties.Accept(visitor);
             foreach (GraphicDataOverlay overlay in GraphicDataOverlays.ToList())
                 overlay.Accept(visitor);
-            foreach (Segment segment in m_segments.ToList())
-                segment.Accept(visitor);
         }
 
         internal void WriteXml(XmlWriter writer)
@@ -80,38 +77,26 @@ namespace Renmevik.Library.Base
                 DeviceTrackProperties.WriteXml(writer, "DeviceTrackProperties");
             foreach (GraphicDataOverlay overlay in GraphicDataOverlays)
                 overlay.WriteXml(writer);
-            writer.WriteStartElement("Segments");
-            foreach (Segment segment in m_segments)
-                segment.WriteXml(writer);
-            writer.WriteEndElement();
             writer.WriteEndElement();
         }
 
-        internal static Scene FromXml(XElement element)
+        internal static Scene FromXml(XElement element, IDocumentDeserializerFactory factory)
         {
-            Scene scene = new Scene
-            {
-                Id = DocumentXml.Long(element, "Id", 0),
-                ReferenceId = DocumentXml.Int(element, "ReferenceId", 0),
-                Name = DocumentXml.String(element, "Name"),
-                SynchTimeOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchTimeOffset", 0)),
-                Description = DocumentXml.ElementString(element, "Description"),
-                Keywords = KeywordList.FromXml(element.Element("Keywords")),
-                DeviceTrackProperties = DeviceTrackProperties.FromXml(element.Element("DeviceTrackProperties")),
-            };
+            Scene scene = factory.CreateScene();
+            scene.Id = DocumentXml.Long(element, "Id", 0);
+            scene.ReferenceId = DocumentXml.Int(element, "ReferenceId", 0);
+            scene.Name = DocumentXml.String(element, "Name");
+            scene.SynchTimeOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchTimeOffset", 0));
+            scene.Description = DocumentXml.ElementString(element, "Description");
+            scene.Keywords = KeywordList.FromXml(element.Element("Keywords"));
+            scene.DeviceTrackProperties = DeviceTrackProperties.FromXml(element.Element("DeviceTrackProperties"), factory);
             XElement tracks = element.Element("DeviceTracks");
             if (tracks != null)
             {
                 scene.DeviceTracks = new DeviceTrackList();
-                scene.DeviceTracks.AddRange(tracks.Elements("DeviceTrack").Select(DeviceTrack.FromXml));
+                scene.DeviceTracks.AddRange(tracks.Elements("DeviceTrack").Select(t => DeviceTrack.FromXml(t, factory)));
             }
-            scene.GraphicDataOverlays.AddRange(element.Elements("GraphicDataOverlay").Select(GraphicDataOverlay.FromXml));
-            XElement segments = element.Element("Segments");
-            if (segments != null)
-            {
-                foreach (XElement segment in segments.Elements("Segment"))
-                    scene.AddSegment(Segment.FromXml(segment));
-            }
+            scene.GraphicDataOverlays.AddRange(element.Elements("GraphicDataOverlay").Select(o => GraphicDataOverlay.FromXml(o, factory)));
             return scene;
         }
         #endregion

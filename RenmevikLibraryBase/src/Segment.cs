@@ -26,7 +26,7 @@ namespace Renmevik.Library.Base
         public AuthorSignature Signature { get; set; }
 
         /// <summary>
-        /// The scene that holds this segment; set by Scene.AddSegment and when a document is read.
+        /// The scene this segment was tagged in (segments are kept in Document.Segments).
         /// </summary>
         public Scene Scene { get; set; }
         #endregion
@@ -49,9 +49,10 @@ namespace Renmevik.Library.Base
                 SecundaryTracksProperties.Accept(visitor);
         }
 
-        internal void WriteXml(XmlWriter writer)
+        internal void WriteXml(XmlWriter writer, int sceneIndex)
         {
             writer.WriteStartElement("Segment");
+            DocumentXml.Write(writer, "SceneIndex", sceneIndex);
             DocumentXml.Write(writer, "Id", Id);
             DocumentXml.Write(writer, "ReferenceId", ReferenceId);
             DocumentXml.Write(writer, "Name", Name);
@@ -78,28 +79,31 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Segment FromXml(XElement element)
+        /// <summary>
+        /// Reads a segment written by WriteXml; its scene is looked up by index in scenes.
+        /// </summary>
+        internal static Segment FromXml(XElement element, IDocumentDeserializerFactory factory, SceneList scenes)
         {
-            Segment segment = new Segment
-            {
-                Id = DocumentXml.Long(element, "Id", 0),
-                ReferenceId = DocumentXml.Int(element, "ReferenceId", 0),
-                Name = DocumentXml.String(element, "Name"),
-                Color = DocumentXml.String(element, "Color"),
-                Thumbnail = DocumentXml.String(element, "Thumbnail"),
-                CueIn = DocumentXml.Long(element, "CueIn", 0),
-                CueOut = DocumentXml.Long(element, "CueOut", 0),
-                CommentDescription = DocumentXml.ElementString(element, "CommentDescription"),
-                Keywords = KeywordList.FromXml(element.Element("Keywords")),
-                Signature = AuthorSignature.FromXml(element.Element("Signature")),
-                Drawing = Drawing.FromXml(element.Element("Drawing")),
-                SecundaryTracksProperties = DeviceTrackProperties.FromXml(element.Element("SecundaryTracksProperties")),
-            };
+            Segment segment = factory.CreateSegment();
+            int sceneIndex = DocumentXml.Int(element, "SceneIndex", -1);
+            segment.Scene = (sceneIndex >= 0 && sceneIndex < scenes.Count) ? scenes[sceneIndex] : null;
+            segment.Id = DocumentXml.Long(element, "Id", 0);
+            segment.ReferenceId = DocumentXml.Int(element, "ReferenceId", 0);
+            segment.Name = DocumentXml.String(element, "Name");
+            segment.Color = DocumentXml.String(element, "Color");
+            segment.Thumbnail = DocumentXml.String(element, "Thumbnail");
+            segment.CueIn = DocumentXml.Long(element, "CueIn", 0);
+            segment.CueOut = DocumentXml.Long(element, "CueOut", 0);
+            segment.CommentDescription = DocumentXml.ElementString(element, "CommentDescription");
+            segment.Keywords = KeywordList.FromXml(element.Element("Keywords"));
+            segment.Signature = AuthorSignature.FromXml(element.Element("Signature"));
+            segment.Drawing = Drawing.FromXml(element.Element("Drawing"), factory);
+            segment.SecundaryTracksProperties = DeviceTrackProperties.FromXml(element.Element("SecundaryTracksProperties"), factory);
             XElement comments = element.Element("AudioComments");
             if (comments != null)
             {
                 segment.AudioComments = new AudioCommentList();
-                segment.AudioComments.AddRange(comments.Elements("AudioComment").Select(AudioComment.FromXml));
+                segment.AudioComments.AddRange(comments.Elements("AudioComment").Select(c => AudioComment.FromXml(c, factory)));
             }
             return segment;
         }

@@ -30,24 +30,24 @@ namespace Renmevik.Tests.Library
                 OveralMediaSizeInBytes = 123456789,
                 AttachedFileList = new FileDescriptionList { new FileDescriptionItem { OriginalName = "lineup.pdf", DownloadURL = "files/lineup.pdf" } },
             };
-            document.Medias.Add(new Media
+            var media = new Media
             {
                 OriginalFilename = "cam1.mp4",
                 LocalURL = "cam1.mp4",
                 VideoProperties = new MediaProperties { Width = 1920, Height = 1080, Duration = 54000000000, FrameType = MediaProperties.FrameTypeKind.Progressive },
-            });
+            };
             var scene = new Scene { Id = 1, ReferenceId = 11, Name = "Kick-off", SynchTimeOffset = TimeSpan.FromSeconds(2.5), Keywords = new KeywordList { Kw("Half", "2") } };
-            scene.DeviceTracks = new DeviceTrackList { new DeviceTrack { Label = "Main" } };
+            scene.DeviceTracks = new DeviceTrackList { new DeviceTrack { Label = "Main", TrackId = 1, MediaList = new List<DeviceTrackMedia> { new DeviceTrackMedia(media) } } };
             scene.DeviceTrackProperties.FindOrCreateItem(1).Thumbnail = "thumbs/track1.jpg";
-            scene.AddSegment(new Segment
+            document.AddScene(scene);
+            document.Segments.Add(new Segment
             {
-                Id = 100, ReferenceId = 21, Name = "Goal", Color = "#FF0000", CueIn = 10, CueOut = 20,
+                Scene = scene, Id = 100, ReferenceId = 21, Name = "Goal", Color = "#FF0000", CueIn = 10, CueOut = 20,
                 Keywords = new KeywordList { Kw("Player", "John"), Kw("Action", "Goal") },
                 Drawing = new Drawing { ImageUri = new Uri("drawings/goal.png", UriKind.Relative) },
                 AudioComments = new AudioCommentList { new AudioComment { ReferenceId = 31, NameOrDescription = "Great", AudioURL = new Uri("audio/1.m4a", UriKind.Relative) } },
             });
-            scene.AddSegment(new Segment { Id = 101, ReferenceId = 22, Name = "Save", CueIn = 30, CueOut = 35 });
-            document.AddScene(scene);
+            document.Segments.Add(new Segment { Scene = scene, Id = 101, ReferenceId = 22, Name = "Save", CueIn = 30, CueOut = 35 });
             return document;
         }
 
@@ -79,7 +79,7 @@ namespace Renmevik.Tests.Library
             public void VisitFileDescriptionItem(FileDescriptionItem item) { Visits.Add("file " + item.OriginalName + " " + item.DownloadURL); }
             public void VisitMedia(Media media) { Visits.Add("media " + media.LocalURL + " " + media.VideoProperties.Width + "x" + media.VideoProperties.Height + " " + media.VideoProperties.FrameType); }
             public void VisitScene(Scene scene) { Visits.Add("scene " + scene.ReferenceId + " " + scene.SynchTimeOffset + " " + scene.Keywords.ToDBMappingString() + " " + scene.DeviceTracks[0].Label); }
-            public void VisitSegment(Segment segment) { Visits.Add("segment " + segment.ReferenceId + " " + segment.Name + " " + segment.CueIn + "-" + segment.CueOut + " " + segment.Keywords?.ToDBMappingString()); }
+            public void VisitSegment(Segment segment) { Visits.Add("segment " + segment.ReferenceId + " in " + segment.Scene.ReferenceId + " " + segment.Name + " " + segment.CueIn + "-" + segment.CueOut + " " + segment.Keywords?.ToDBMappingString()); }
             public void VisitDeviceTrackProperty(DeviceTrackProperty dtp) { Visits.Add("track " + dtp.DeviceTrackIndex + " " + dtp.Thumbnail); }
             public void VisitGraphicDataOverlay(GraphicDataOverlay go) { Visits.Add("overlay"); }
         }
@@ -101,9 +101,9 @@ namespace Renmevik.Tests.Library
             Assert.Equal(-1L, loaded.RemoteDBId);
             Scene scene = Assert.Single(loaded.Scenes);
             Assert.Same(loaded, scene.Parent.Parent);
-            Assert.All(scene.Segments, s => Assert.Same(scene, s.Scene));
-            Assert.Equal(original.Scenes[0].Segments[0].Keywords, scene.Segments[0].Keywords);
-            Assert.Null(scene.Segments[1].Keywords);
+            Assert.All(loaded.Segments, s => Assert.Same(scene, s.Scene));
+            Assert.Equal(original.Segments[0].Keywords, loaded.Segments[0].Keywords);
+            Assert.Null(loaded.Segments[1].Keywords);
         }
 
         [Fact]
@@ -112,10 +112,33 @@ namespace Renmevik.Tests.Library
             Document original = CreateDocument();
             var copy = new Document();
             original.DeepCopyTo(copy);
-            original.Scenes[0].Segments[0].Keywords[0].Add("Penalty");
+            original.Segments[0].Keywords[0].Add("Penalty");
 
-            Assert.Equal(2, copy.Scenes[0].Segments[0].Keywords[0].Count);
-            Assert.Equal("Goal", copy.Scenes[0].Segments[0].Name);
+            Assert.Equal(2, copy.Segments[0].Keywords[0].Count);
+            Assert.Equal("Goal", copy.Segments[0].Name);
+        }
+
+        class TaggedSegment : Segment { }
+
+        class TaggedFactory : IDocumentDeserializerFactory
+        {
+            public Scene CreateScene() { return new Scene(); }
+            public Segment CreateSegment() { return new TaggedSegment(); }
+            public DeviceTrack CreateDeviceTrack() { return new DeviceTrack(); }
+            public Media CreateMedia() { return new Media(); }
+            public Drawing CreateDrawing() { return new Drawing(); }
+            public AudioComment CreateAudioComment() { return new AudioComment(); }
+            public DeviceTrackProperty CreateDeviceTrackProperty() { return new DeviceTrackProperty(); }
+            public GraphicDataOverlay CreateGraphicDataOverlay() { return new GraphicDataOverlay(); }
+            public FileDescriptionItem CreateFileDescriptionItem() { return new FileDescriptionItem(); }
+        }
+
+        [Fact]
+        public void DocumentReadsItsElementsThroughItsFactory()
+        {
+            var loaded = new Document(new TaggedFactory());
+            CreateDocument().DeepCopyTo(loaded);
+            Assert.All(loaded.Segments, s => Assert.IsType<TaggedSegment>(s));
         }
 
         [Fact]
@@ -129,15 +152,15 @@ namespace Renmevik.Tests.Library
         public void ValidatorReportsOnlyTheFirstTooLongSegment()
         {
             Document document = CreateDocument();
-            document.Scenes[0].Segments[0].Name = new string('n', 129);
-            document.Scenes[0].Segments[1].CommentDescription = new string('d', 16385);
+            document.Segments[0].Name = new string('n', 129);
+            document.Segments[1].CommentDescription = new string('d', 16385);
 
             var validator = new FieldLengthValidator();
             document.Accept(validator);
 
             Assert.Equal(FieldLengthValidator.ValidationErrorEnum.NameOrDescTooLong, validator.ErrorStatus);
             Assert.Equal(21, validator.FaultEntityRefId);
-            Assert.Same(document.Scenes[0].Segments[0], validator.FaultEntityReference);
+            Assert.Same(document.Segments[0], validator.FaultEntityReference);
         }
 
         [Fact]
