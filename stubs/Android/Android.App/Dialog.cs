@@ -1,0 +1,48 @@
+// Stand-in for the Android host API (Android.App.Dialog): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using System.Collections.Generic;
+using System;
+
+namespace Android.App;
+
+/// <summary>A window over an activity: shown and dismissed, with its content view and listeners.</summary>
+public class Dialog : Java.Lang.Object, IDialogInterface
+{
+	View m_content;
+	public Dialog(Context context) { Context = context; }
+	public Dialog(Context context, int themeResId) { Context = context; }
+	public Context Context { get; }
+	public Window Window { get; } = new Window();
+	public bool IsShowing { get; private set; }
+	public bool Cancelable { get; private set; } = true;
+	public string Title { get; private set; }
+	public View ContentView => m_content;
+	public event EventHandler DismissEvent;
+	public event EventHandler CancelEvent;
+	public event EventHandler ShowEvent;
+	/// <summary>Raised when any dialog is shown (for the host to show it).</summary>
+	public static event EventHandler Shown;
+	public virtual void SetTitle(int titleId) => Title = Context.GetString(titleId);
+	public virtual void SetTitle(string title) => Title = title;
+	public virtual void SetContentView(int layoutResID) => m_content = LayoutInflater.From(Context).Inflate(layoutResID, null);
+	public virtual void SetContentView(View view) => m_content = view;
+	public void SetCancelable(bool flag) => Cancelable = flag;
+	public void SetCanceledOnTouchOutside(bool cancel) { }
+	public T FindViewById<T>(int id) where T : View => m_content?.FindViewById<T>(id);
+	public View FindViewById(int id) => m_content?.FindViewById(id);
+	public virtual void Show()
+	{
+		if (!IsShowing) { IsShowing = true; OnCreateContent(); ShowEvent?.Invoke(this, EventArgs.Empty); Shown?.Invoke(this, EventArgs.Empty); }
+	}
+	/// <summary>Builds the content before the first show (the AlertDialog builds its buttons here).</summary>
+	protected virtual void OnCreateContent() { }
+	public void Hide() { IsShowing = false; }
+	public virtual void Dismiss()
+	{
+		if (IsShowing) { IsShowing = false; DismissEvent?.Invoke(this, EventArgs.Empty); }
+	}
+	public virtual void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Android host API (Android.App.Notification): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using System.Collections.Generic;
+using System;
+
+namespace Android.App;
+
+public class Notification : Java.Lang.Object
+{
+	public string Title { get; set; }
+	public string Text { get; set; }
+	public PendingIntent ContentIntent { get; set; }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Android host API (Android.App.SearchManager): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using System.Collections.Generic;
+using System;
+
+namespace Android.App;
+
+public class SearchManager : Java.Lang.Object
+{
+	public const string Query = "query";
+	public SearchableInfo GetSearchableInfo(ComponentName componentName) => new SearchableInfo();
+}

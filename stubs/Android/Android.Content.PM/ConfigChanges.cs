@@ -1,0 +1,11 @@
+// Stand-in for the Android host API (Android.Content.PM.ConfigChanges): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using System.Collections.Generic;
+using System;
+
+namespace Android.Content.PM;
+
+[Flags]
+public enum ConfigChanges { Orientation = 128, KeyboardHidden = 32, ScreenSize = 1024, ScreenLayout = 256, Keyboard = 16, UiMode = 512 }

@@ -1,0 +1,18 @@
+// Stand-in for the Android host API (Android.Content.ContentResolver): a plain replacement holding only what the app calls; it does no device work.
+using Android.OS;
+using Android.Runtime;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Content;
+
+/// <summary>Reads content by uri: file uris are read from the file system.</summary>
+public class ContentResolver : Java.Lang.Object
+{
+	public System.IO.Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
+	public System.IO.Stream OpenOutputStream(Android.Net.Uri uri) => File.Create(uri.Path);
+	public string GetType(Android.Net.Uri uri) => null;
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Android host API (Android.Content.IntentFilter): a plain replacement holding only what the app calls; it does no device work.
+using Android.OS;
+using Android.Runtime;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Content;
+
+public class IntentFilter : Java.Lang.Object
+{
+	public IntentFilter() { }
+	public IntentFilter(string action) { Actions.Add(action); }
+	public List<string> Actions { get; } = new List<string>();
+	public void AddAction(string action) => Actions.Add(action);
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Android host API (Android.Database.DataSetObserver): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Database;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace Android.Database;
+
+public abstract class DataSetObserver : Java.Lang.Object
+{
+	public virtual void OnChanged() { }
+	public virtual void OnInvalidated() { }
+}

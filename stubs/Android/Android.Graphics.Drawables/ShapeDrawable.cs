@@ -1,0 +1,14 @@
+// Stand-in for the Android host API (Android.Graphics.Drawables.ShapeDrawable): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using System.IO;
+using System;
+
+namespace Android.Graphics.Drawables;
+
+public class ShapeDrawable : Drawable
+{
+	public ShapeDrawable() { }
+	public ShapeDrawable(Shapes.Shape shape) { Shape = shape; }
+	public Shapes.Shape Shape { get; set; }
+	public Paint Paint { get; } = new Paint();
+}

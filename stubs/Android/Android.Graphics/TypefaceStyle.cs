@@ -1,0 +1,10 @@
+// Stand-in for the Android host API (Android.Graphics.TypefaceStyle): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System;
+
+namespace Android.Graphics;
+
+public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }

@@ -1,0 +1,14 @@
+// Stand-in for the Android host API (Android.Net.ConnectivityManager): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using System.Collections.Generic;
+using System;
+
+namespace Android.Net;
+
+/// <summary>Tells whether the host is online: it is.</summary>
+public class ConnectivityManager : Java.Lang.Object
+{
+	public NetworkInfo ActiveNetworkInfo => new NetworkInfo();
+}

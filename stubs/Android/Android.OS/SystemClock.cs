@@ -1,0 +1,14 @@
+// Stand-in for the Android host API (Android.OS.SystemClock): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+using System;
+
+namespace Android.OS;
+
+public static class SystemClock
+{
+	public static long ElapsedRealtime() => System.Environment.TickCount64;
+	public static long UptimeMillis() => System.Environment.TickCount64;
+}

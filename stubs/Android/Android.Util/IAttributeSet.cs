@@ -1,0 +1,25 @@
+// Stand-in for the Android host API (Android.Util.IAttributeSet): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Util;
+
+public interface IAttributeSet : IJavaObject
+{
+	int AttributeCount { get; }
+	string GetAttributeName(int index);
+	string GetAttributeValue(int index);
+	string GetAttributeValue(string namespaceUri, string name);
+	bool GetAttributeBooleanValue(string namespaceUri, string attribute, bool defaultValue);
+	int GetAttributeIntValue(string namespaceUri, string attribute, int defaultValue);
+	int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue);
+	int GetIdResourceValue(int defaultValue);
+}

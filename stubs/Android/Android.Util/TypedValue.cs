@@ -1,0 +1,21 @@
+// Stand-in for the Android host API (Android.Util.TypedValue): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Util;
+
+public class TypedValue : Java.Lang.Object
+{
+	public const int ComplexUnitDip = 1;
+	public int Data { get; set; }
+	public int ResourceId { get; set; }
+	public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => unit == ComplexUnitType.Dip || unit == ComplexUnitType.Sp ? value * metrics.Density : value;
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Android host API (Android.Views.Display): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Views;
+
+public class Display : Java.Lang.Object
+{
+	public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
+	public void GetMetrics(DisplayMetrics outMetrics) { var m = Android.Content.Res.Resources.System.DisplayMetrics; outMetrics.WidthPixels = m.WidthPixels; outMetrics.HeightPixels = m.HeightPixels; outMetrics.Density = m.Density; }
+	public void GetSize(Point outSize) { var m = Android.Content.Res.Resources.System.DisplayMetrics; outSize.X = m.WidthPixels; outSize.Y = m.HeightPixels; }
+}

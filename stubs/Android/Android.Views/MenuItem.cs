@@ -1,0 +1,41 @@
+// Stand-in for the Android host API (Android.Views.MenuItem): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Views;
+
+public class MenuItem : Java.Lang.Object, IMenuItem
+{
+	readonly Context m_context;
+	Menu m_subMenu;
+	public MenuItem(Context context, int groupId, int itemId, string title) { m_context = context; GroupId = groupId; ItemId = itemId; TitleFormatted = title; }
+	public int ItemId { get; }
+	public int GroupId { get; }
+	public string TitleFormatted { get; private set; }
+	public bool IsVisible { get; private set; } = true;
+	public bool IsEnabled { get; private set; } = true;
+	public bool IsChecked { get; private set; }
+	public bool IsCheckable { get; private set; }
+	public ShowAsAction ShowAsAction { get; private set; }
+	public Android.Graphics.Drawables.Drawable Icon { get; private set; }
+	public View ActionView { get; private set; }
+	public ISubMenu SubMenu => m_subMenu;
+	internal ISubMenu MakeSubMenu() => m_subMenu = new Menu(m_context, this);
+	public IMenuItem SetTitle(string title) { TitleFormatted = title; return this; }
+	public IMenuItem SetIcon(Android.Graphics.Drawables.Drawable icon) { Icon = icon; return this; }
+	public IMenuItem SetIcon(int iconRes) { Icon = m_context.Resources.GetDrawable(iconRes); return this; }
+	public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
+	public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
+	public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
+	public IMenuItem SetCheckable(bool checkable) { IsCheckable = checkable; return this; }
+	public IMenuItem SetActionView(View view) { ActionView = view; return this; }
+	public void SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum) => ShowAsAction = actionEnum;
+}

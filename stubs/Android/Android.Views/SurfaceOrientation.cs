@@ -1,0 +1,15 @@
+// Stand-in for the Android host API (Android.Views.SurfaceOrientation): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Views;
+
+public enum SurfaceOrientation { Rotation0 = 0, Rotation90 = 1, Rotation180 = 2, Rotation270 = 3 }

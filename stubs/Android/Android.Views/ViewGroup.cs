@@ -1,0 +1,76 @@
+// Stand-in for the Android host API (Android.Views.ViewGroup): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using System;
+
+namespace Android.Views;
+
+/// <summary>A view holding child views.</summary>
+public class ViewGroup : View, IViewParent
+{
+	readonly List<View> m_children = new List<View>();
+	public ViewGroup(Context context) : base(context) { }
+	public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+	public ViewGroup(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	IViewParent IViewParent.Parent => Parent;
+	public int ChildCount => m_children.Count;
+	public View GetChildAt(int index) => index >= 0 && index < m_children.Count ? m_children[index] : null;
+	public int IndexOfChild(View child) => m_children.IndexOf(child);
+	public IReadOnlyList<View> Children => m_children;
+	public virtual void AddView(View child) => AddView(child, -1);
+	public virtual void AddView(View child, int index)
+	{
+		if (child.Parent != null) throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+		if (index < 0 || index > m_children.Count) m_children.Add(child); else m_children.Insert(index, child);
+		child.Parent = this;
+		child.Attached(true);
+		OnViewAdded(child);
+	}
+	public virtual void AddView(View child, LayoutParams @params) { child.LayoutParameters = @params; AddView(child); }
+	public virtual void AddView(View child, int index, LayoutParams @params) { child.LayoutParameters = @params; AddView(child, index); }
+	public virtual void AddView(View child, int width, int height) => AddView(child, new LayoutParams(width, height));
+	public virtual void RemoveView(View view) { if (m_children.Remove(view)) Detach(view); }
+	public virtual void RemoveViewAt(int index) { var v = m_children[index]; m_children.RemoveAt(index); Detach(v); }
+	public virtual void RemoveAllViews() { var l = m_children.ToList(); m_children.Clear(); foreach (var v in l) Detach(v); }
+	void Detach(View v) { v.Parent = null; v.Attached(false); OnViewRemoved(v); }
+	public virtual void OnViewAdded(View child) { }
+	public virtual void OnViewRemoved(View child) { }
+	internal override View FindViewTraversal(int id)
+	{
+		if (Id == id) return this;
+		foreach (var c in m_children) { var v = c.FindViewTraversal(id); if (v != null) return v; }
+		return null;
+	}
+	public override View FindFocus() => HasFocus ? this : m_children.Select(c => c.FindFocus()).FirstOrDefault(v => v != null);
+	public override bool DispatchTouchEvent(MotionEvent e) => OnInterceptTouchEvent(e) ? OnTouchEvent(e) : base.DispatchTouchEvent(e);
+	public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+	protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
+	public class LayoutParams : Java.Lang.Object
+	{
+		public const int MatchParent = -1;
+		public const int FillParent = -1;
+		public const int WrapContent = -2;
+		public LayoutParams(int width, int height) { Width = width; Height = height; }
+		public LayoutParams(LayoutParams source) { Width = source.Width; Height = source.Height; }
+		public LayoutParams(Context c, IAttributeSet attrs) { }
+		public int Width { get; set; }
+		public int Height { get; set; }
+	}
+	public class MarginLayoutParams : LayoutParams
+	{
+		public MarginLayoutParams(int width, int height) : base(width, height) { }
+		public MarginLayoutParams(LayoutParams source) : base(source) { }
+		public int LeftMargin { get; set; }
+		public int TopMargin { get; set; }
+		public int RightMargin { get; set; }
+		public int BottomMargin { get; set; }
+		public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
+	}
+}

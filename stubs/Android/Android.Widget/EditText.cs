@@ -1,0 +1,21 @@
+// Stand-in for the Android host API (Android.Widget.EditText): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace Android.Widget;
+
+public class EditText : TextView
+{
+	public EditText(Context context) : base(context) { Focusable = true; }
+	public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
+	public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
+	public void SelectAll() { }
+}

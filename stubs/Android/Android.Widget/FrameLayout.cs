@@ -1,0 +1,28 @@
+// Stand-in for the Android host API (Android.Widget.FrameLayout): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace Android.Widget;
+
+public class FrameLayout : ViewGroup
+{
+	public FrameLayout(Context context) : base(context) { }
+	public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+	public FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public new class LayoutParams : MarginLayoutParams
+	{
+		public LayoutParams(int width, int height) : base(width, height) { }
+		public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
+		public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+		public GravityFlags Gravity { get; set; }
+	}
+}

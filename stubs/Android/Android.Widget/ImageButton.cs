@@ -1,0 +1,20 @@
+// Stand-in for the Android host API (Android.Widget.ImageButton): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace Android.Widget;
+
+public class ImageButton : ImageView
+{
+	public ImageButton(Context context) : base(context) { Clickable = true; }
+	public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+	public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the Android host API (Android.Widget.Spinner): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Database;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace Android.Widget;
+
+public class Spinner : AbsListView
+{
+	public Spinner(Context context) : base(context) { }
+	public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	public Spinner(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+	public ISpinnerAdapter Adapter { get => (ISpinnerAdapter)RawAdapter; set => RawAdapter = value; }
+}

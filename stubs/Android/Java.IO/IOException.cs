@@ -1,0 +1,14 @@
+// Stand-in for the Android host API (Java.IO.IOException): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using System.Globalization;
+using System.IO;
+using System;
+
+namespace Java.IO;
+
+public class IOException : Java.Lang.Exception
+{
+	public IOException() { }
+	public IOException(string message) : base(message) { }
+	public IOException(string message, System.Exception inner) : base(message, inner) { }
+}
