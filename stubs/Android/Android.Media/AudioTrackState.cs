@@ -1,0 +1,8 @@
+// Stand-in for the Android host API (Android.Media.AudioTrackState): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using System.Diagnostics;
+using System;
+
+namespace Android.Media;
+
+public enum AudioTrackState { Uninitialized = 0, Initialized = 1, NoStaticData = 2 }

@@ -1,0 +1,15 @@
+// Stand-in for the Android host API (Android.Media.MediaCodecList): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using Java.Nio;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System;
+
+namespace Android.Media;
+
+public sealed class MediaCodecList : Java.Lang.Object
+{
+	public MediaCodecList([GeneratedEnum] MediaCodecListKind kind) { }
+	public MediaCodecInfo[] GetCodecInfos() => new[] { new MediaCodecInfo("host.decoder", false), new MediaCodecInfo("host.encoder", true) };
+}

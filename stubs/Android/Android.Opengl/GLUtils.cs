@@ -1,0 +1,15 @@
+// Stand-in for the Android host API (Android.Opengl.GLUtils): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System;
+
+namespace Android.Opengl;
+
+public static class GLUtils
+{
+	public static void TexImage2D(int target, int level, Bitmap bitmap, int border) { }
+	public static void TexSubImage2D(int target, int level, int xoffset, int yoffset, Bitmap bitmap) { }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Android host API (Android.Views.Surface): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Util;
+using System.Collections.Generic;
+using System;
+
+namespace Android.Views;
+
+/// <summary>A surface to draw on: locking gives a recording canvas; nothing reaches a screen.</summary>
+public class Surface : Java.Lang.Object
+{
+	public Surface(SurfaceTexture surfaceTexture) { SurfaceTexture = surfaceTexture; }
+	public SurfaceTexture SurfaceTexture { get; }
+	public bool IsValid { get; private set; } = true;
+	public Canvas LockCanvas(Rect inOutDirty) => new Canvas();
+	public void UnlockCanvasAndPost(Canvas canvas) { }
+	public void Release() => IsValid = false;
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Android host API (Java.Nio.BufferUnderflowException): a plain replacement holding only what the app calls; it does no device work.
+using Android.Runtime;
+using System.Buffers.Binary;
+using System;
+
+namespace Java.Nio;
+
+public class BufferUnderflowException : Java.Lang.RuntimeException
+{
+}
