@@ -1,0 +1,36 @@
+// Stand-in for the Android host API (AndroidX.AppCompat.App.ActionBar): a plain replacement holding only what the app calls; it does no device work.
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace AndroidX.AppCompat.App;
+
+/// <summary>The action bar: title and home button state, shown on its toolbar if any.</summary>
+public class ActionBar : Java.Lang.Object
+{
+	readonly AndroidX.AppCompat.Widget.Toolbar m_toolbar;
+	string m_title;
+	internal ActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { m_toolbar = toolbar; }
+	public string Title { get => m_toolbar?.Title ?? m_title; set { m_title = value; if (m_toolbar != null) m_toolbar.Title = value; } }
+	public string Subtitle { get; set; }
+	public bool IsShowing { get; private set; } = true;
+	public bool DisplayHomeAsUpEnabled { get; private set; }
+	public bool HomeButtonEnabled { get; private set; }
+	public Android.Views.View CustomView { get; set; }
+	public int Height => m_toolbar?.Height ?? 0;
+	public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
+	public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
+	public void SetDisplayShowTitleEnabled(bool showTitle) { }
+	public void SetDisplayShowCustomEnabled(bool showCustom) { }
+	public void SetHomeAsUpIndicator(int resId) { }
+	public void Show() => IsShowing = true;
+	public void Hide() => IsShowing = false;
+}

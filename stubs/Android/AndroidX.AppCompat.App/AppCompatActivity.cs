@@ -1,0 +1,24 @@
+// Stand-in for the Android host API (AndroidX.AppCompat.App.AppCompatActivity): a plain replacement holding only what the app calls; it does no device work.
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace AndroidX.AppCompat.App;
+
+/// <summary>An activity with a support action bar (its toolbar).</summary>
+public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
+{
+	public AppCompatActivity() { }
+	public AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public ActionBar SupportActionBar { get; private set; } = new ActionBar(null);
+	public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = new ActionBar(toolbar);
+	public virtual bool OnSupportNavigateUp() { OnBackPressed(); return true; }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the Android host API (AndroidX.AppCompat.View.ActionMode): a plain replacement holding only what the app calls; it does no device work.
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+namespace AndroidX.AppCompat.View;
+
+/// <summary>A contextual action mode of the support library.</summary>
+public abstract class ActionMode : Java.Lang.Object
+{
+	public abstract string Title { get; set; }
+	public abstract void Finish();
+	public abstract IMenu Menu { get; }
+	public interface ICallback : IJavaObject
+	{
+		bool OnCreateActionMode(ActionMode mode, IMenu menu);
+		bool OnPrepareActionMode(ActionMode mode, IMenu menu);
+		bool OnActionItemClicked(ActionMode mode, IMenuItem item);
+		void OnDestroyActionMode(ActionMode mode);
+	}
+}
