@@ -1,0 +1,19 @@
+// Stand-in for the Android host API (Android.Webkit.WebResourceResponse): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System.Collections.Generic;
+using System;
+
+namespace Android.Webkit;
+
+public class WebResourceResponse : Java.Lang.Object
+{
+	public WebResourceResponse(string mimeType, string encoding, System.IO.Stream data) { MimeType = mimeType; Encoding = encoding; Data = data; }
+	public string MimeType { get; }
+	public string Encoding { get; }
+	public System.IO.Stream Data { get; }
+}

@@ -1,0 +1,107 @@
+// Stand-in for the Android host API (AndroidX.Preference.Preference): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using System;
+
+namespace AndroidX.Preference;
+
+/// <summary>
+/// A settings row: key, title, summary and value kept in the app's default shared preferences;
+/// the host taps it (PerformClick) or gives it a new value (SetValueFromUser).
+/// </summary>
+public class Preference : Java.Lang.Object
+{
+	public Preference(Context context) { Context = context; }
+	public Preference(Context context, IAttributeSet attrs) : this(context)
+	{
+		var a = attrs as AttributeSet;
+		Key = attrs?.GetAttributeValue(AttributeSet.AndroidNamespace, "key") ?? attrs?.GetAttributeValue(null, "key");
+		Title = a?.GetText("title");
+		Summary = a?.GetText("summary");
+		DefaultValue = attrs?.GetAttributeValue(AttributeSet.AndroidNamespace, "defaultValue");
+		Dependency = attrs?.GetAttributeValue(AttributeSet.AndroidNamespace, "dependency");
+		if (attrs?.GetAttributeValue(AttributeSet.AndroidNamespace, "enabled") == "false") Enabled = false;
+	}
+	public Preference(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
+	public Preference(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs) { }
+	public Preference(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public Context Context { get; }
+	public string Key { get; set; }
+	public string Title { get; set; }
+	public virtual string Summary { get => SummaryProvider?.ProvideSummary(this)?.ToString() ?? m_summary; set => m_summary = value; }
+	string m_summary;
+	public ISummaryProvider SummaryProvider { get; set; }
+	public bool Enabled { get; set; } = true;
+	public bool Visible { get; set; } = true;
+	public bool Selectable { get; set; } = true;
+	public bool IconSpaceReserved { get; set; } = true;
+	public bool Persistent { get; set; } = true;
+	public string Dependency { get; set; }
+	public int Order { get; set; }
+	public int LayoutResource { get; set; }
+	public int WidgetLayoutResource { get; set; }
+	public Android.Graphics.Drawables.Drawable Icon { get; set; }
+	public object DefaultValue { get; private set; }
+	public PreferenceGroup Parent { get; internal set; }
+	public ISharedPreferences SharedPreferences => PreferenceManager.GetDefaultSharedPreferences(Context);
+	public event EventHandler<PreferenceClickEventArgs> PreferenceClick;
+	public event EventHandler<PreferenceChangeEventArgs> PreferenceChange;
+	public void SetIcon(int iconResId) => Icon = Context.Resources.GetDrawable(iconResId);
+	public void SetDefaultValue(Java.Lang.Object defaultValue) => DefaultValue = defaultValue?.ToString();
+	public void NotifyChanged() { }
+	public virtual void OnBindViewHolder(PreferenceViewHolder holder) { }
+	public virtual void OnAttached() { }
+	public virtual void OnDetached() { }
+	protected virtual void OnClick() { }
+	internal void Attached() => OnAttached();
+	internal void Detached() => OnDetached();
+	/// <summary>Taps the row: click handlers run, then the row's own click.</summary>
+	public virtual bool PerformClick()
+	{
+		if (!Enabled) return false;
+		if (PreferenceClick != null) { var e = new PreferenceClickEventArgs(true, this); PreferenceClick(this, e); if (e.Handled) return true; }
+		OnClick();
+		return true;
+	}
+	/// <summary>Offers a new value as the user would; change handlers may refuse it (Handled false).</summary>
+	public bool CallChangeListener(Java.Lang.Object newValue)
+	{
+		if (PreferenceChange == null) return true;
+		var e = new PreferenceChangeEventArgs(true, this, newValue);
+		PreferenceChange(this, e);
+		return e.Handled;
+	}
+	/// <summary>Builds the row's view (a plain layout holding title and summary) and binds it.</summary>
+	public PreferenceViewHolder BindView(ViewGroup parent)
+	{
+		View item = LayoutResource != 0 ? LayoutInflater.From(Context).Inflate(LayoutResource, parent, false) : new Android.Widget.LinearLayout(Context);
+		var holder = new PreferenceViewHolder(item);
+		OnBindViewHolder(holder);
+		return holder;
+	}
+	protected string GetPersistedString(string defaultReturnValue) => Key == null ? defaultReturnValue : SharedPreferences.GetString(Key, defaultReturnValue);
+	protected bool PersistString(string value) { if (Key == null || !Persistent) return false; SharedPreferences.Edit().PutString(Key, value).Apply(); return true; }
+	protected bool GetPersistedBoolean(bool defaultReturnValue) => Key == null ? defaultReturnValue : SharedPreferences.GetBoolean(Key, defaultReturnValue);
+	protected bool PersistBoolean(bool value) { if (Key == null || !Persistent) return false; SharedPreferences.Edit().PutBoolean(Key, value).Apply(); return true; }
+	public interface ISummaryProvider : IJavaObject { Java.Lang.ICharSequence ProvideSummary(Java.Lang.Object preference); }
+	public interface IOnPreferenceClickListener : IJavaObject { bool OnPreferenceClick(Preference preference); }
+	public class PreferenceClickEventArgs : EventArgs
+	{
+		public PreferenceClickEventArgs(bool handled, Preference preference) { Handled = handled; Preference = preference; }
+		public bool Handled { get; set; }
+		public Preference Preference { get; }
+	}
+	public class PreferenceChangeEventArgs : EventArgs
+	{
+		public PreferenceChangeEventArgs(bool handled, Preference preference, Java.Lang.Object newValue) { Handled = handled; Preference = preference; NewValue = newValue; }
+		public bool Handled { get; set; }
+		public Preference Preference { get; }
+		public Java.Lang.Object NewValue { get; }
+	}
+}
