@@ -24,7 +24,7 @@ namespace VAST.RTSP
         /// <summary>
         /// Marked volatile because State may be read from threads other than the one that sets it.
         /// </summary>
-        volatile MediaState state = MediaState.Connecting;
+        volatile MediaState state = MediaState.Opening;
 
 
 
@@ -384,9 +384,9 @@ namespace VAST.RTSP
         internal void OnDisconnect()
         {
             //If the source has not already disconnected
-            if (state < MediaState.Disconnected)
+            if (state < MediaState.Closed)
             {
-                state = MediaState.Disconnected;
+                state = MediaState.Closed;
                 if (StateChanged != null) StateChanged(this,state);
 
             }

@@ -41,6 +41,21 @@ namespace VAST.RTSP
 
     internal const Byte       InternalExtensionMagicByte= 86;
 
+    internal const String     RTSP_VERSION              = "RTSP/1.0";
+    internal const String     CRLF                      = "\r\n";
+    internal const String     LF                        = "\n";
+    internal const String     CR_LF_CR_LF               = "\r\n\r\n";
+    internal const Char       CR_CHAR                   = '\r';
+    internal const Char       LF_CHAR                   = '\n';
+    internal const Char       SPACE                     = ' ';
+    internal const Char       COLON                     = ':';
+    internal const Char       COMMA                     = ',';
+    internal const Char       SEMICOLON                 = ';';
+    internal const Char       EQUAL                     = '=';
+    // Interleaved RTP/RTCP block: '$', channel, 16-bit length, then the packet.
+    internal const Char       INTERLEAVED_CHAR          = '$';
+    internal const Int32      INTERLEAVED_HEADER_SIZE   = 4;
+
     #endregion
 
     // SUPPORTED

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using VAST.Common;
 using VAST.RTP;
 using VAST.Transport;
-using VAST.RTP.Payload;
 using VAST.Media;
 
 using System.Runtime.InteropServices;
@@ -193,7 +192,7 @@ namespace VAST.RTSP
                                     // session waits in this state.
                                     if (range != null)
                                     {
-                                        if (streamingMode == StreamingMode.Media || isPublishing)
+                                        if (streamingMode == StreamingMode.Live || isPublishing)
                                         {
                                             if (range.Type == RtspHeaderRange.RangeType.Absolute)
                                             {
@@ -206,7 +205,7 @@ namespace VAST.RTSP
                                                     streamNow = true;
                                                 }
                                             }
-                                            else if (range.Type == RtspHeaderRange.RangeType.Clock)
+                                            else if (range.Type == RtspHeaderRange.RangeType.Npt)
                                             {
                                                 if (range.From == -1 || range.From == -2 || (now.Ticks - range.TimerStarted) >= (range.From))
                                                 {
@@ -232,7 +231,7 @@ namespace VAST.RTSP
 
                                             // Initiate the server session state, such as IFrame - catchup startup
                                             // Seek new position in stream (async begin)
-                                            if (streamingMode != StreamingMode.Media)
+                                            if (streamingMode != StreamingMode.Live)
                                             {
                                                 // Wait for acknowledgement
                                                 if (range.From >= 0)

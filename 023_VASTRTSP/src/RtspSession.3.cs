@@ -123,7 +123,7 @@ namespace VAST.RTSP
                         {
                             PacketBufferFlag flags = (PacketBufferFlag)encodedPacket.ExtraData;
 
-                            if (flags.HasFlag(PacketBufferFlag.EndOfStream))
+                            if (flags.HasFlag(PacketBufferFlag.ConfirmedEos))
                             {
                                 this.sdpStreams[streamIndex].ReportLastSequenceNo = true;
                             }
@@ -143,7 +143,7 @@ namespace VAST.RTSP
 
                             long dts = encodedPacket.Dts;
                             long pts = encodedPacket.Pts;
-                            if (this.streamingMode == StreamingMode.FollowUp)
+                            if (this.streamingMode == StreamingMode.Event)
                             {
                                 dts -= this.baseTimestamp;
                                 pts -= this.baseTimestamp;
@@ -249,7 +249,7 @@ namespace VAST.RTSP
                                 if (streamIndex < this.sdpStreams.Count)
                                 {
                                     RtpStream s = this.sdpStreams[streamIndex];
-                                    int pt = s.Packetizer.MediaType.CodecId;
+                                    int pt = (int)s.Packetizer.MediaType.CodecId;
                                     // Each stream waits for its first clean point or key frame
                                     // before it encodes anything, so a viewer never starts
                                     // decoding in the middle of a group of pictures.
@@ -536,7 +536,7 @@ namespace VAST.RTSP
             // fields since the conventions seem to be different
             if (!string.IsNullOrEmpty(msg.UserAgent) && msg.UserAgent.Contains("TordeNex RTSP"))
             {
-                if (peerType == PeerType.Unknown)
+                if (peerType == PeerType.General)
                 {
                     this.peerType = PeerType.TordeNex;
                     Log.DebugFormat(UniqueId, "Remote peer is using {0}", msg.UserAgent);
@@ -544,7 +544,7 @@ namespace VAST.RTSP
             }
             else if (!string.IsNullOrEmpty(msg.Server) && msg.Server.Contains("TordeNex RTSP"))
             {
-                if (peerType == PeerType.Unknown)
+                if (peerType == PeerType.General)
                 {
                     this.peerType = PeerType.TordeNex;
                     Log.DebugFormat(UniqueId, "Remote peer is using {0}", msg.Server);

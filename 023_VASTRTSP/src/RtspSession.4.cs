@@ -7,9 +7,7 @@ using VAST.Common;
 using VAST.Collections;
 using VAST.Transport;
 using VAST.RTP;
-using VAST.Sdp;
 using VAST.Media;
-using VAST.Sockets;
 using System.Net.Sockets;
 
 namespace VAST.RTSP
@@ -368,7 +366,7 @@ namespace VAST.RTSP
             }
             // If no Range header is present on PLAY, presentation MUST be resumed from its latest point.
             // Otherwise, ambiguity occurs if client speed is not 1.0
-            if (streamingMode == StreamingMode.LiveStreaming)
+            if (streamingMode == StreamingMode.Live)
             {
                 if (
                     (msg.Range != null) &&
@@ -405,7 +403,7 @@ namespace VAST.RTSP
                     ranges.Clear();
                     if (ActionRequired != null)
                     {
-                        ActionRequired(this, new ActionRequiredEventArgs { Action = MediaAction.PausePlayback });
+                        ActionRequired(this, new ActionRequiredEventArgs { Action = MediaAction.Pause });
                     }
                     else
                     {
@@ -433,7 +431,7 @@ namespace VAST.RTSP
                 }
                 bool forceZeroTimestamps = false;
                 response.Range = msg.Range;
-                if (streamingMode == StreamingMode.LiveStreaming)
+                if (streamingMode == StreamingMode.Live)
                 {
                     if (response.Range.IsNull())
                     {
@@ -552,7 +550,7 @@ namespace VAST.RTSP
                             s.Packetizer.StartTimestamp = s.StartTimestamp;
                             info.RtpTime = (uint)s.StartTimestamp;
                         }
-                        else if (streamingMode == StreamingMode.LiveStreaming)
+                        else if (streamingMode == StreamingMode.Live)
                         {
                             info.RtpTime = (uint)s.Packetizer.Timestamp;
                         }
@@ -568,7 +566,7 @@ namespace VAST.RTSP
                 }
 
                 // Update playback range.
-                if (streamingMode == StreamingMode.LiveStreaming)
+                if (streamingMode == StreamingMode.Live)
                 {
                     ranges.Clear();
                 }
@@ -605,7 +603,7 @@ namespace VAST.RTSP
             {
                 if (ActionRequired != null)
                 {
-                    ActionRequired(this, new ActionRequiredEventArgs { Action = MediaAction.PausePlayback });
+                    ActionRequired(this, new ActionRequiredEventArgs { Action = MediaAction.Pause });
                 }
                 else
                 {
@@ -633,7 +631,7 @@ namespace VAST.RTSP
                 sendResponse(msg, (int)RtspStatusCode.OnlyAggregateOperationAllowed, "Only Aggregate Operation Allowed");
                 return;
             }
-            if (streamingMode == StreamingMode.LiveStreaming)
+            if (streamingMode == StreamingMode.Live)
             {
                 Log.WarnFormat(UniqueId, "Received PAUSE for live source {0}", msg.Uri.ToString());
                 sendResponse(msg, (int)RtspStatusCode.BadRequest, "Bad Request");
@@ -689,7 +687,7 @@ namespace VAST.RTSP
                 // Without an ActionRequired handler this throws instead of responding.
                 if (ActionRequired != null)
                 {
-                    ActionRequired(this, new ActionRequiredEventArgs { Action = MediaAction.PausePlayback });
+                    ActionRequired(this, new ActionRequiredEventArgs { Action = MediaAction.Pause });
                 }
                 else
                 {

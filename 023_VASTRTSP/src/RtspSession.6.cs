@@ -235,7 +235,7 @@ namespace VAST.RTSP
                 {
                     mediaType.Timescale = new Rational(1, 90000);
                 }
-                else if (mediaType.ContentType == ContentType.Metadata)
+                else if (mediaType.ContentType == ContentType.Binary)
                 {
                     mediaType.Timescale = new Rational(1, 1000);
                 }
@@ -353,7 +353,7 @@ namespace VAST.RTSP
                 {
                     mediaType.Timescale = new Rational(1, 90000);
                 }
-                else if (mediaType.ContentType == ContentType.Metadata)
+                else if (mediaType.ContentType == ContentType.Binary)
                 {
                     mediaType.Timescale = new Rational(1, 1000);
                 }
@@ -362,7 +362,7 @@ namespace VAST.RTSP
                 {
                     Codecs.H264.ConfigurationParser.ConvertCodecPrivateDataToAvc(mediaType);
                 }
-                else if (mediaType.CodecId == Codec.Hevc)
+                else if (mediaType.CodecId == Codec.H265)
                 {
                     Codecs.H265.ConfigurationParser.ConvertCodecPrivateDataToHevc(mediaType);
                 }

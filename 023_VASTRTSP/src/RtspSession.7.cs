@@ -134,7 +134,7 @@ namespace VAST.RTSP
           packet.StreamIndex = stream.Index;
           packet.Dts = stream.LastPushedDts;
           packet.Pts = stream.LastPushedPts;
-          packet.ExtraData = PacketBufferFlag.EndOfStream;
+          packet.ExtraData = PacketBufferFlag.ConfirmedEos;
 
           // The flag is cleared before the packet is sent, so a repeated finalize pass does not
           // emit a second end-of-stream packet.

@@ -103,20 +103,9 @@ namespace VAST.RTSP
         private DateTime finalizeStarted = DateTime.MinValue;
         private bool enableSendControl = true;
 
-        enum TimestampMode
-        {
-            Rtp,
-            Ntp
-        }
         private TimestampMode timestampMode = TimestampMode.Rtp;
 
-        enum PeerType
-        {
-            Unknown,
-            Network,
-            File
-        }
-        private PeerType peerType = PeerType.Unknown;
+        private PeerType peerType = PeerType.General;
         private int currentBandwidth = -1;
         private double maxRtcpBandwidth = -1;
         private double minRtcpSendIntervalSec = 2.5;
@@ -930,7 +919,7 @@ namespace VAST.RTSP
                 // Only a server broadcast session over non-interleaved transport, and not tearing
                 // down, outlives the loss of its control connection. Every other case turns into
                 // Error.
-                if (streamingMode != StreamingMode.Broadcast
+                if (streamingMode != StreamingMode.Live
                     || state == RtspSessionState.RequestTeardown
                     || state == RtspSessionState.RequestingTeardown
                     || mode == Mode.Client

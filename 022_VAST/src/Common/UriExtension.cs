@@ -264,6 +264,16 @@ namespace VAST.Common
         /// </summary>
         /// <param name="uri">Uri.</param>
         /// <returns>String of the Uri without credentials.</returns>
+        /// <summary>
+        /// The stream control part of an RTSP URI: its last path segment when that names a
+        /// stream, e.g. "trackID=1" in rtsp://host/live/trackID=1; empty for an aggregate URI.
+        /// </summary>
+        public static string StreamControl(this Uri uri)
+        {
+            string last = uri.Segments.Length > 0 ? Uri.UnescapeDataString(uri.Segments[uri.Segments.Length - 1]).TrimEnd('/') : string.Empty;
+            return last.Contains("=") ? last : string.Empty;
+        }
+
         public static string ToStringWithoutCredentials(this Uri uri)
         {
             if (string.IsNullOrEmpty(uri.UserInfo))

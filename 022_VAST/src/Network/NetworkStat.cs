@@ -1,18 +1,10 @@
-using System;
-
 namespace VAST.Network
 {
     /// <summary>
-    /// Traffic counters of a network endpoint.
+    /// Traffic figures of a network endpoint, as INetworkStat reports them; no endpoint of the
+    /// library fills any yet.
     /// </summary>
     public class NetworkStat
     {
-        public long BytesSent { get; set; }
-
-        public long BytesReceived { get; set; }
-
-        public long PacketsSent { get; set; }
-
-        public long PacketsReceived { get; set; }
     }
 }

@@ -45,7 +45,7 @@ namespace VAST.RTP
                 AssemblingPacket.StreamIndex = streamIndex;
                 Don = 0;
                 HaveVisualData = false;
-                AssemblingNalUnitType = NalUnitTypes.Reserved0;
+                AssemblingNalUnitType = NalUnitTypes.Unspecified;
                 AssemblingSliceType = 0;
             }
             public void EnsureSize(int requiredSize)
@@ -542,14 +542,14 @@ namespace VAST.RTP
 
             switch (packet_type)
             {
-            case NalUnitTypes.Reserved0:
-            case NalUnitTypes.Unspecified16:
-            case NalUnitTypes.Unspecified17:
-            case NalUnitTypes.Unspecified18:
-            case NalUnitTypes.Reserved22:
-            case NalUnitTypes.Reserved23:
-            case NalUnitTypes.Unspecified30:
-            case NalUnitTypes.Unspecified31:
+            case NalUnitTypes.Unspecified:
+            case NalUnitTypes.Reserved1:
+            case NalUnitTypes.Reserved2:
+            case NalUnitTypes.Reserved3:
+            case NalUnitTypes.Reserved4:
+            case NalUnitTypes.Reserved5:
+            case NalUnitTypes.Reserved6:
+            case NalUnitTypes.Reserved7:
                 Log.WarnFormat(UniqueId, "Unexpected NAL unit type {0}, dropping packet", packet_type);
                 return false;
             case NalUnitTypes.StapA:
@@ -605,22 +605,22 @@ namespace VAST.RTP
                     bool append_packet = true;
                     switch (packet_type)
                     {
-                    case NalUnitTypes.AUD:
+                    case NalUnitTypes.AccessUnitDelimiter:
                         append_packet = false;
                         break;
-                    case NalUnitTypes.SPS:
-                    case NalUnitTypes.PPS:
-                    case NalUnitTypes.SEI:
+                    case NalUnitTypes.Sps:
+                    case NalUnitTypes.Pps:
+                    case NalUnitTypes.Sei:
                         append_packet = false;
                         addInitializationData(packet_type, rtpPacket.Timestamp, rtpPacket.Payload.Buffer, rtpPacket.PayloadPosition, rtpPacket.PayloadLength);
                         break;
-                    case NalUnitTypes.CodedSliceIDR:
+                    case NalUnitTypes.SliceIdr:
                         packet.HaveVisualData = true;
                         packet.AssemblingPacket.KeyFrame = true;
                         packet.AssemblingPacket.CleanPoint = true;
                         cleanPointReceived = true;
                         break;
-                    case NalUnitTypes.CodedSlice:
+                    case NalUnitTypes.SliceNonIdr:
                         packet.HaveVisualData = true;
                         using (EndianBinaryReader reader = new EndianBinaryReader(new PacketBufferStream(
                             rtpPacket.Payload, rtpPacket.PayloadPosition + NalUnitHeaderSize, rtpPacket.Payload.ActualSize - rtpPacket.PayloadPosition - NalUnitHeaderSize)))
@@ -639,12 +639,12 @@ namespace VAST.RTP
                             }
                         }
                         break;
-                    case NalUnitTypes.CodedSliceDPA:
-                    case NalUnitTypes.CodedSliceDPB:
-                    case NalUnitTypes.CodedSliceDPC:
-                    case NalUnitTypes.CodedSliceAux:
-                    case NalUnitTypes.CodedSliceExtension:
-                    case NalUnitTypes.CodedSliceDepthExtension:
+                    case NalUnitTypes.SliceDataPartA:
+                    case NalUnitTypes.SliceDataPartB:
+                    case NalUnitTypes.SliceDataPartC:
+                    case NalUnitTypes.SliceAuxPicture:
+                    case NalUnitTypes.SliceExtension:
+                    case NalUnitTypes.SliceExtensionForDepthView:
                         packet.HaveVisualData = true;
                         break;
                     }
@@ -692,22 +692,22 @@ namespace VAST.RTP
                     bool append_packet = true;
                     switch (packet_type)
                     {
-                    case NalUnitTypes.AUD:
+                    case NalUnitTypes.AccessUnitDelimiter:
                         append_packet = false;
                         break;
-                    case NalUnitTypes.SPS:
-                    case NalUnitTypes.PPS:
-                    case NalUnitTypes.SEI:
+                    case NalUnitTypes.Sps:
+                    case NalUnitTypes.Pps:
+                    case NalUnitTypes.Sei:
                         append_packet = false;
                         addInitializationData(packet_type, rtpPacket.Timestamp, rtpPacket.Payload.Buffer, (int)(reader.Position - NalUnitHeaderSize), unit_size);
                         break;
-                    case NalUnitTypes.CodedSliceIDR:
+                    case NalUnitTypes.SliceIdr:
                         packet.HaveVisualData = true;
                         packet.AssemblingPacket.KeyFrame = true;
                         packet.AssemblingPacket.CleanPoint = true;
                         cleanPointReceived = true;
                         break;
-                    case NalUnitTypes.CodedSlice:
+                    case NalUnitTypes.SliceNonIdr:
                         packet.HaveVisualData = true;
                         long first_mb_in_slice_position = reader.FullBitPosition;
                         uint first_mb_in_slice = reader.ReadExpGolomb();
@@ -724,12 +724,12 @@ namespace VAST.RTP
                             break;
                         }
                         break;
-                    case NalUnitTypes.CodedSliceDPA:
-                    case NalUnitTypes.CodedSliceDPB:
-                    case NalUnitTypes.CodedSliceDPC:
-                    case NalUnitTypes.CodedSliceAux:
-                    case NalUnitTypes.CodedSliceExtension:
-                    case NalUnitTypes.CodedSliceDepthExtension:
+                    case NalUnitTypes.SliceDataPartA:
+                    case NalUnitTypes.SliceDataPartB:
+                    case NalUnitTypes.SliceDataPartC:
+                    case NalUnitTypes.SliceAuxPicture:
+                    case NalUnitTypes.SliceExtension:
+                    case NalUnitTypes.SliceExtensionForDepthView:
                         packet.HaveVisualData = true;
                         break;
                     }
@@ -788,22 +788,22 @@ namespace VAST.RTP
                     bool append_packet = true;
                     switch (packet_type)
                     {
-                    case NalUnitTypes.AUD:
+                    case NalUnitTypes.AccessUnitDelimiter:
                         append_packet = false;
                         break;
-                    case NalUnitTypes.SPS:
-                    case NalUnitTypes.PPS:
-                    case NalUnitTypes.SEI:
+                    case NalUnitTypes.Sps:
+                    case NalUnitTypes.Pps:
+                    case NalUnitTypes.Sei:
                         append_packet = false;
                         addInitializationData(packet_type, timestamp, rtpPacket.Payload.Buffer, (int)(reader.Position - NalUnitHeaderSize), unit_size);
                         break;
-                    case NalUnitTypes.CodedSliceIDR:
+                    case NalUnitTypes.SliceIdr:
                         packet.HaveVisualData = true;
                         packet.AssemblingPacket.KeyFrame = true;
                         packet.AssemblingPacket.CleanPoint = true;
                         cleanPointReceived = true;
                         break;
-                    case NalUnitTypes.CodedSlice:
+                    case NalUnitTypes.SliceNonIdr:
                         packet.HaveVisualData = true;
                         long first_mb_in_slice_position = reader.FullBitPosition;
                         uint first_mb_in_slice = reader.ReadExpGolomb();
@@ -820,12 +820,12 @@ namespace VAST.RTP
                             break;
                         }
                         break;
-                    case NalUnitTypes.CodedSliceDPA:
-                    case NalUnitTypes.CodedSliceDPB:
-                    case NalUnitTypes.CodedSliceDPC:
-                    case NalUnitTypes.CodedSliceAux:
-                    case NalUnitTypes.CodedSliceExtension:
-                    case NalUnitTypes.CodedSliceDepthExtension:
+                    case NalUnitTypes.SliceDataPartA:
+                    case NalUnitTypes.SliceDataPartB:
+                    case NalUnitTypes.SliceDataPartC:
+                    case NalUnitTypes.SliceAuxPicture:
+                    case NalUnitTypes.SliceExtension:
+                    case NalUnitTypes.SliceExtensionForDepthView:
                         packet.HaveVisualData = true;
                         break;
                     }
@@ -877,14 +877,14 @@ namespace VAST.RTP
             NalUnitTypes nalu_type = (NalUnitTypes)(fu_header & 0x1f);
             switch (nalu_type)
             {
-            case NalUnitTypes.SPS:
-            case NalUnitTypes.PPS:
+            case NalUnitTypes.Sps:
+            case NalUnitTypes.Pps:
                 if (stripBitstream) return true;
                 break;
-            case NalUnitTypes.AUD:
+            case NalUnitTypes.AccessUnitDelimiter:
                 return true;
             }
-            if (nalu_type >= NalUnitTypes.Reserved23)
+            if (nalu_type >= NalUnitTypes.Reserved5)
             {
                 Log.WarnFormat(UniqueId, "Unexpected NAL unit type {0}, dropping packet", nalu_type);
                 return false;
@@ -908,11 +908,11 @@ namespace VAST.RTP
                 bool clean_point = false;
                 switch (packet.AssemblingNalUnitType)
                 {
-                case NalUnitTypes.CodedSliceIDR:
+                case NalUnitTypes.SliceIdr:
                     packet.HaveVisualData = true;
                     clean_point = true;
                     break;
-                case NalUnitTypes.CodedSlice:
+                case NalUnitTypes.SliceNonIdr:
                     packet.HaveVisualData = true;
                     using (EndianBinaryReader reader = new EndianBinaryReader(new PacketBufferStream(
                         rtpPacket.Payload, packet_position, packet_length)))
@@ -930,12 +930,12 @@ namespace VAST.RTP
                         }
                     }
                     break;
-                case NalUnitTypes.CodedSliceDPA:
-                case NalUnitTypes.CodedSliceDPB:
-                case NalUnitTypes.CodedSliceDPC:
-                case NalUnitTypes.CodedSliceAux:
-                case NalUnitTypes.CodedSliceExtension:
-                case NalUnitTypes.CodedSliceDepthExtension:
+                case NalUnitTypes.SliceDataPartA:
+                case NalUnitTypes.SliceDataPartB:
+                case NalUnitTypes.SliceDataPartC:
+                case NalUnitTypes.SliceAuxPicture:
+                case NalUnitTypes.SliceExtension:
+                case NalUnitTypes.SliceExtensionForDepthView:
                     packet.HaveVisualData = true;
                     break;
                 }
@@ -951,13 +951,13 @@ namespace VAST.RTP
             {
                 switch (packet.AssemblingNalUnitType)
                 {
-                case NalUnitTypes.CodedSliceIDR:
+                case NalUnitTypes.SliceIdr:
                     packet.HaveVisualData = true;
                     packet.AssemblingPacket.KeyFrame = true;
                     packet.AssemblingPacket.CleanPoint = true;
                     cleanPointReceived = true;
                     break;
-                case NalUnitTypes.CodedSlice:
+                case NalUnitTypes.SliceNonIdr:
                     packet.HaveVisualData = true;
                     switch (packet.AssemblingSliceType)
                     {
@@ -970,12 +970,12 @@ namespace VAST.RTP
                         break;
                     }
                     break;
-                case NalUnitTypes.CodedSliceDPA:
-                case NalUnitTypes.CodedSliceDPB:
-                case NalUnitTypes.CodedSliceDPC:
-                case NalUnitTypes.CodedSliceAux:
-                case NalUnitTypes.CodedSliceExtension:
-                case NalUnitTypes.CodedSliceDepthExtension:
+                case NalUnitTypes.SliceDataPartA:
+                case NalUnitTypes.SliceDataPartB:
+                case NalUnitTypes.SliceDataPartC:
+                case NalUnitTypes.SliceAuxPicture:
+                case NalUnitTypes.SliceExtension:
+                case NalUnitTypes.SliceExtensionForDepthView:
                     packet.HaveVisualData = true;
                     break;
                 }
@@ -990,10 +990,10 @@ namespace VAST.RTP
             {
                 switch (packet.AssemblingNalUnitType)
                 {
-                case NalUnitTypes.Reserved0:
-                case NalUnitTypes.SPS:
-                case NalUnitTypes.PPS:
-                case NalUnitTypes.SEI:
+                case NalUnitTypes.Unspecified:
+                case NalUnitTypes.Sps:
+                case NalUnitTypes.Pps:
+                case NalUnitTypes.Sei:
                     int nal_start = 0;
                     int nal_start_len = ConfigurationParser.FindNextStartCode(packet.AssemblingPacket.Buffer, 4, packet.AssemblingPacket.ActualSize - 4, out nal_start);
                     if (nal_start_len > 0)
@@ -1014,9 +1014,9 @@ namespace VAST.RTP
                                 NalUnitTypes nalType = (NalUnitTypes)(packet.AssemblingPacket.Buffer[i] & 0x1f);
                                 switch (nalType)
                                 {
-                                case NalUnitTypes.SPS:
-                                case NalUnitTypes.PPS:
-                                case NalUnitTypes.SEI:
+                                case NalUnitTypes.Sps:
+                                case NalUnitTypes.Pps:
+                                case NalUnitTypes.Sei:
                                     addInitializationData(nalType, packet.AssemblingPacket.Pts, packet.AssemblingPacket.Buffer, i, poi - i);
                                     break;
                                 }
@@ -1034,12 +1034,12 @@ namespace VAST.RTP
                             packet.HaveVisualData = true;
                             switch (packet.AssemblingNalUnitType)
                             {
-                            case NalUnitTypes.CodedSliceIDR:
+                            case NalUnitTypes.SliceIdr:
                                 packet.AssemblingPacket.KeyFrame = true;
                                 packet.AssemblingPacket.CleanPoint = true;
                                 cleanPointReceived = true;
                                break;
-                            case NalUnitTypes.CodedSlice:
+                            case NalUnitTypes.SliceNonIdr:
                                 if (ConfigurationParser.IsISlice(packet.AssemblingPacket.Buffer, slice_start + NalUnitHeaderSize, packet.AssemblingPacket.ActualSize - slice_start - NalUnitHeaderSize))
                                 {
                                     packet.AssemblingPacket.CleanPoint = true;
@@ -1070,7 +1070,7 @@ namespace VAST.RTP
             }
             switch (nalUnitType)
             {
-            case NalUnitTypes.SPS:
+            case NalUnitTypes.Sps:
                 if (info.Sps != null)
                 {
                     info.Sps.Release();
@@ -1078,7 +1078,7 @@ namespace VAST.RTP
                 info.Sps = MediaGlobal.LockBuffer(length);
                 info.Sps.Append(payload, offset, length);
                 break;
-            case NalUnitTypes.PPS:
+            case NalUnitTypes.Pps:
                 if (info.Pps != null)
                 {
                     info.Pps.Release();
@@ -1086,7 +1086,7 @@ namespace VAST.RTP
                 info.Pps = MediaGlobal.LockBuffer(length);
                 info.Pps.Append(payload, offset, length);
                 break;
-            case NalUnitTypes.SEI:
+            case NalUnitTypes.Sei:
                 if (info.Sei != null)
                 {
                     info.Sei.Release();
@@ -1440,7 +1440,7 @@ namespace VAST.RTP
                     {
                         Log.WarnFormat("RtpH264Packetizer: A frame shall be dropped. " +
                             "Assembled new frame DTS {0:0.000}, PTS {1:0.000}, size {2}{3}{4}",
-                            piClean.AssemblingPacket.Dts / (double)Constants.DSHOW_TIME_BASE, piClean.AssemblingPacket.Pts / (double)Constants.DSHOW_TIME_BASE, piClean.AssemblingPacket.ActualSize,
+                            piClean.AssemblingPacket.Dts / (double)MediaTime.DefaultResolution, piClean.AssemblingPacket.Pts / (double)MediaTime.DefaultResolution, piClean.AssemblingPacket.ActualSize,
                             piClean.AssemblingPacket.KeyFrame ? ", keyframe" : "", is_frame_dropped ? ", dropping" : "");
                     }
                     if (!is_frame_dropped)
@@ -1472,7 +1472,7 @@ namespace VAST.RTP
                         if (discontinuity)
                         {
                             Log.WarnFormat(UniqueId, "Discontinuity in frame DTS {0:0.000}, PTS {1:0.000}, size {2}{3}", 
-                                output.Dts / (double)Constants.DSHOW_TIME_BASE, output.Pts / (double)Constants.DSHOW_TIME_BASE, 
+                                output.Dts / (double)MediaTime.DefaultResolution, output.Pts / (double)MediaTime.DefaultResolution, 
                                 output.ActualSize, output.KeyFrame ? ", keyframe" : "");
                             output.Discontinuity = true;
                             discontinuity = false;
