@@ -7,6 +7,13 @@ namespace Renmevik.Tests.ModelDrawing
 {
     public class ModelTests
     {
+        class Argb : IData<int>
+        {
+            int m_value;
+            public Argb(int value) { m_value = value; }
+            public int GetValue(DataTime time) { return m_value; }
+        }
+
         [Fact]
         public void FrameMapsItsViewBoxOntoItsViewPortAndBack()
         {
@@ -108,7 +115,7 @@ namespace Renmevik.Tests.ModelDrawing
         [Fact]
         public void ABrushFromPackedArgbGivesItsBytesBack()
         {
-            var brush = ColorHelper.CreateBrush(new IntConstData(unchecked((int)0x80FF1020)));
+            var brush = ColorHelper.CreateBrush(new Argb(unchecked((int)0x80FF1020)));
             var c = ColorHelper.GetColorByte(brush, DataTime.Zero);
             Assert.Equal(new ColorByte(0xFF, 0x10, 0x20, 0x80), c);
             Assert.True(ColorHelper.IsDynamicSolidColorBrush(brush));

@@ -84,13 +84,11 @@ namespace Renmevik.Tests.ModelDrawing
         public void ComputedDataIsLeftOutOrRefusedAsAsked()
         {
             var doc = new Document();
-            var rect = new Rectangle { LineAttribute = new LineAttribute { Stroke = ColorHelper.CreateBrush(new IntConstData(0x7f00ff00)) } };
-            doc.AddChild(rect);
+            doc.AddChild(new Rectangle { Opacity = new DoubleExpressionData(t => 0.5) });
 
             Assert.Throws<DrawingException>(() => XMLDumper.DumpToString(doc, false, true));
             var copy = Assert.IsType<Rectangle>(ReadDump(XMLDumper.DumpToString(doc, false, false)).Children[0]);
-            var color = Assert.IsType<SolidColorBrush>(copy.LineAttribute.Stroke).Color;
-            Assert.Null(color.R);
+            Assert.Null(copy.Opacity);
         }
 
         [Theory]
