@@ -2778,7 +2778,7 @@ namespace Renmevik.Component.MediaCore
                 m_drawingDocument = null;
                 m_documentIsTrailer = false;
 
-                Document document = new Document();
+                Model.Drawing.Document document = new Model.Drawing.Document();
                 document.Start = 0;
                 document.End = 0;
 
@@ -2904,7 +2904,7 @@ namespace Renmevik.Component.MediaCore
                 m_drawingDocument = null;
                 m_documentIsTrailer = match.IsTrailer;
 
-                Document document = new Document();
+                Model.Drawing.Document document = new Model.Drawing.Document();
                 document.Start = 0;
                 document.End = 0;
 
