@@ -5,12 +5,13 @@ using System.Xml.Linq;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// Who last changed an annotation (account id and user name) and when.
+    /// Who made an annotation and who changed it last (account id and user name), and when.
     /// </summary>
     public class AuthorSignature
     {
         public int UserId { get; set; }
         public string UserName { get; set; }
+        public DateTime CreationDate { get; set; }
         public DateTime ModifiedDate { get; set; }
 
         internal void WriteXml(XmlWriter writer)
@@ -18,6 +19,7 @@ namespace Renmevik.Library.Base
             writer.WriteStartElement("Signature");
             DocumentXml.Write(writer, "UserId", UserId);
             DocumentXml.Write(writer, "UserName", UserName);
+            DocumentXml.Write(writer, "CreationDate", CreationDate);
             DocumentXml.Write(writer, "ModifiedDate", ModifiedDate);
             writer.WriteEndElement();
         }
@@ -30,6 +32,7 @@ namespace Renmevik.Library.Base
             {
                 UserId = DocumentXml.Int(element, "UserId", 0),
                 UserName = DocumentXml.String(element, "UserName"),
+                CreationDate = DocumentXml.Date(element, "CreationDate"),
                 ModifiedDate = DocumentXml.Date(element, "ModifiedDate"),
             };
         }

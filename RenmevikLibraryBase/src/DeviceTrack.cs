@@ -3,21 +3,23 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
+using Renmevik.Library;
 
 namespace Renmevik.Library.Base
 {
     /// <summary>
     /// One device track (a camera view) of a scene: the media recorded on it, its offset on the
     /// scene's time line, and its label (the sync tag shown for it). Kind is Guid.Empty for a
-    /// video track; other kinds belong to library extensions.
+    /// video track; a track of another kind gets its content from its Extension (not saved).
     /// </summary>
-    public class DeviceTrack
+    public class DeviceTrack : IDeviceTrack
     {
         public int TrackId { get; set; }
         public Guid Kind { get; set; }
         public string Label { get; set; }
         public TimeSpan SynchOffset { get; set; }
-        public List<DeviceTrackMedia> MediaList { get; set; }
+        public List<TrimmedMedia> MediaList { get; set; } = new List<TrimmedMedia>();
+        public IDeviceTrackExtension Extension { get; set; }
 
         internal void WriteXml(XmlWriter writer)
         {
@@ -29,8 +31,11 @@ namespace Renmevik.Library.Base
             if (MediaList != null)
             {
                 writer.WriteStartElement("MediaList");
-                foreach (DeviceTrackMedia item in MediaList)
-                    item.Media.WriteXml(writer);
+                foreach (TrimmedMedia item in MediaList)
+                {
+                    if (item.Media != null)
+                        item.Media.WriteXml(writer);
+                }
                 writer.WriteEndElement();
             }
             writer.WriteEndElement();
@@ -46,7 +51,7 @@ namespace Renmevik.Library.Base
             track.SynchOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchOffset", 0));
             XElement medias = element.Element("MediaList");
             if (medias != null)
-                track.MediaList = medias.Elements("Media").Select(m => new DeviceTrackMedia(Media.FromXml(m, factory))).ToList();
+                track.MediaList = medias.Elements("Media").Select(m => new TrimmedMedia(Media.FromXml(m, factory))).ToList();
             return track;
         }
     }

@@ -45,8 +45,11 @@ namespace Renmevik.Library.Base
                 {
                     if (track.MediaList != null)
                     {
-                        foreach (DeviceTrackMedia item in track.MediaList.ToList())
-                            item.Media.Accept(visitor);
+                        foreach (TrimmedMedia item in track.MediaList.ToList())
+                        {
+                            if (item.Media != null)
+                                item.Media.Accept(visitor);
+                        }
                     }
                 }
             }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Renmevik.Library.Base
 {
     /// <summary>
@@ -18,11 +16,11 @@ namespace Renmevik.Library.Base
             get { return CreateSortingContext(SortingContext.SortOrderEnum.SortByCreationDate, false); }
         }
 
-        public IList<SortingContext> DefaultSortingList
+        public SortingContext[] DefaultSortingList
         {
             get
             {
-                return new List<SortingContext>
+                return new SortingContext[]
                 {
                     CreateSortingContext(SortingContext.SortOrderEnum.SortByCreationDate, false),
                     CreateSortingContext(SortingContext.SortOrderEnum.SortByLastModificationDate, false),
@@ -35,11 +33,11 @@ namespace Renmevik.Library.Base
         /// <summary>
         /// Orders a remote match list offers.
         /// </summary>
-        public IList<SortingContext> MatchSortingList
+        public SortingContext[] MatchSortingList
         {
             get
             {
-                return new List<SortingContext>
+                return new SortingContext[]
                 {
                     CreateSortingContext(SortingContext.SortOrderEnum.Date, false),
                     CreateSortingContext(SortingContext.SortOrderEnum.Name, true),
@@ -53,11 +51,11 @@ namespace Renmevik.Library.Base
         /// <summary>
         /// Orders a remote segment list offers.
         /// </summary>
-        public IList<SortingContext> SegmentSortingList
+        public SortingContext[] SegmentSortingList
         {
             get
             {
-                return new List<SortingContext>
+                return new SortingContext[]
                 {
                     CreateSortingContext(SortingContext.SortOrderEnum.Date, false),
                     CreateSortingContext(SortingContext.SortOrderEnum.Name, true),

@@ -39,7 +39,7 @@ namespace Renmevik.Tests.Library
                 VideoProperties = new MediaProperties { Width = 1920, Height = 1080, Duration = 54000000000, FrameType = MediaProperties.FrameTypeKind.Progressive },
             };
             var scene = new Scene { Id = 1, ReferenceId = 11, Name = "Kick-off", SynchTimeOffset = TimeSpan.FromSeconds(2.5), Keywords = new KeywordList { Kw("Half", "2") } };
-            scene.DeviceTracks = new DeviceTrackList { new DeviceTrack { Label = "Main", TrackId = 1, MediaList = new List<DeviceTrackMedia> { new DeviceTrackMedia(media) } } };
+            scene.DeviceTracks = new DeviceTrackList { new DeviceTrack { Label = "Main", TrackId = 1, MediaList = new List<TrimmedMedia> { new TrimmedMedia(media) } } };
             scene.DeviceTrackProperties.FindOrCreateItem(1).Thumbnail = "thumbs/track1.jpg";
             document.AddScene(scene);
             document.Segments.Add(new Segment

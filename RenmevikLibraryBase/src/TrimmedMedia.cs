@@ -3,13 +3,15 @@ namespace Renmevik.Library.Base
     /// <summary>
     /// One media recorded on a device track.
     /// </summary>
-    public class DeviceTrackMedia
+    public class TrimmedMedia
     {
-        public DeviceTrackMedia(Media media)
+        public TrimmedMedia() { }
+
+        public TrimmedMedia(Media media)
         {
             Media = media;
         }
 
-        public Media Media { get; private set; }
+        public Media Media { get; set; }
     }
 }
