@@ -90,8 +90,8 @@ namespace Rssdp
                     }
 
                     var response = AsSearchResponse(SsdpMessage.Parse(received.Buffer), searchTarget);
-                    if (response != null && !found.ContainsKey(response.Usn + " " + response.DescriptionLocation))
-                        found.Add(response.Usn + " " + response.DescriptionLocation, response);
+                    if (response != null)
+                        found[response.Usn + " " + response.DescriptionLocation] = response;
                 }
             }
             m_logger?.LogVerbose($"SsdpDeviceLocator: {found.Count} answers to {searchTarget}");
