@@ -15,6 +15,7 @@ public class NotificationManager : Java.Lang.Object
 	public Dictionary<string, NotificationChannel> Channels { get; } = new Dictionary<string, NotificationChannel>();
 	public Dictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
 	internal static NotificationManager Instance => s_instance;
+	public static NotificationManager FromContext(Context context) => s_instance;
 	public void CreateNotificationChannel(NotificationChannel channel) { lock (Channels) Channels[channel.Id] = channel; }
 	public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
 	public void Cancel(int id) { lock (Posted) Posted.Remove(id); }

@@ -19,6 +19,8 @@ public class Intent : Java.Lang.Object
 	public const string ActionChooser = "android.intent.action.CHOOSER";
 	public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 	public const string CategoryDefault = "android.intent.category.DEFAULT";
+	public const string CategoryAppBrowser = "android.intent.category.APP_BROWSER";
+	public static Intent MakeMainSelectorActivity(string selectorAction, string selectorCategory) { var i = new Intent(ActionMain); i.AddCategory(selectorCategory); return i; }
 	public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 	public const string ExtraText = "android.intent.extra.TEXT";
 	public const string ExtraSubject = "android.intent.extra.SUBJECT";
@@ -37,6 +39,7 @@ public class Intent : Java.Lang.Object
 	}
 	public string Action { get; set; }
 	public Android.Net.Uri Data { get; set; }
+	public string DataString => Data?.ToString();
 	public string Type { get; set; }
 	public ActivityFlags Flags { get; set; }
 	public ComponentName Component { get; set; }

@@ -11,4 +11,9 @@ public class ShapeDrawable : Drawable
 	public ShapeDrawable(Shapes.Shape shape) { Shape = shape; }
 	public Shapes.Shape Shape { get; set; }
 	public Paint Paint { get; } = new Paint();
+	int m_width = -1, m_height = -1;
+	public override int IntrinsicWidth => m_width;
+	public override int IntrinsicHeight => m_height;
+	public void SetIntrinsicWidth(int width) => m_width = width;
+	public void SetIntrinsicHeight(int height) => m_height = height;
 }

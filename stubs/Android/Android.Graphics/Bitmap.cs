@@ -15,6 +15,7 @@ public sealed class Bitmap : Java.Lang.Object
 	public int[] Pixels { get; }
 	public bool IsRecycled { get; private set; }
 	public int ByteCount => Width * Height * 4;
+	public Config GetConfig() => BitmapConfig;
 	public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height, config);
 	public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height)
 	{

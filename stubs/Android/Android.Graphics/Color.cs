@@ -11,10 +11,10 @@ namespace Android.Graphics;
 public struct Color : IEquatable<Color>
 {
 	public Color(int argb) { ToArgb_ = argb; }
-	public Color(byte r, byte g, byte b) : this(Argb(255, r, g, b)) { }
-	public Color(byte r, byte g, byte b, byte a) : this(Argb(a, r, g, b)) { }
-	public Color(int r, int g, int b) : this(Argb(255, r, g, b)) { }
-	public Color(int r, int g, int b, int a) : this(Argb(a, r, g, b)) { }
+	public Color(byte r, byte g, byte b) : this(Pack(255, r, g, b)) { }
+	public Color(byte r, byte g, byte b, byte a) : this(Pack(a, r, g, b)) { }
+	public Color(int r, int g, int b) : this(Pack(255, r, g, b)) { }
+	public Color(int r, int g, int b, int a) : this(Pack(a, r, g, b)) { }
 	readonly int ToArgb_;
 	public byte A => (byte)(ToArgb_ >> 24);
 	public byte R => (byte)(ToArgb_ >> 16);
@@ -31,8 +31,9 @@ public struct Color : IEquatable<Color>
 	public static Color DarkGray => new Color(unchecked((int)0xff444444));
 	public static Color LightGray => new Color(unchecked((int)0xffcccccc));
 	public static Color Yellow => new Color(unchecked((int)0xffffff00));
-	public static int Argb(int alpha, int red, int green, int blue) => (alpha & 255) << 24 | (red & 255) << 16 | (green & 255) << 8 | (blue & 255);
-	public static int Rgb(int red, int green, int blue) => Argb(255, red, green, blue);
+	public static Color Argb(int alpha, int red, int green, int blue) => new Color(Pack(alpha, red, green, blue));
+	public static Color Rgb(int red, int green, int blue) => Argb(255, red, green, blue);
+	static int Pack(int alpha, int red, int green, int blue) => (alpha & 255) << 24 | (red & 255) << 16 | (green & 255) << 8 | (blue & 255);
 	public static int GetAlphaComponent(int color) => (color >> 24) & 255;
 	public static int GetRedComponent(int color) => (color >> 16) & 255;
 	public static int GetGreenComponent(int color) => (color >> 8) & 255;

@@ -14,6 +14,8 @@ public class Matrix : Java.Lang.Object
 	public void Reset() { float[] id = { 1, 0, 0, 0, 1, 0, 0, 0, 1 }; id.CopyTo(Values, 0); }
 	public void SetValues(float[] values) => Array.Copy(values, Values, 9);
 	public void GetValues(float[] values) => Array.Copy(Values, values, 9);
+	public void SetTranslate(float dx, float dy) { Reset(); PostTranslate(dx, dy); }
+	public void SetScale(float sx, float sy) { Reset(); PostScale(sx, sy); }
 	public bool PostTranslate(float dx, float dy) => PostConcat(new float[] { 1, 0, dx, 0, 1, dy, 0, 0, 1 });
 	public bool PostScale(float sx, float sy) => PostConcat(new float[] { sx, 0, 0, 0, sy, 0, 0, 0, 1 });
 	public bool PostRotate(float degrees)

@@ -12,4 +12,6 @@ public sealed class MediaCodecList : Java.Lang.Object
 {
 	public MediaCodecList([GeneratedEnum] MediaCodecListKind kind) { }
 	public MediaCodecInfo[] GetCodecInfos() => new[] { new MediaCodecInfo("host.decoder", false), new MediaCodecInfo("host.encoder", true) };
+	public string FindEncoderForFormat(MediaFormat format) => "host.encoder";
+	public string FindDecoderForFormat(MediaFormat format) => "host.decoder";
 }

@@ -20,6 +20,7 @@ public class MediaExtractor : Java.Lang.Object
 	int m_index;
 	public int TrackCount => m_tracks.Count;
 	public long CachedDuration => -1;
+	public bool HasCacheReachedEndOfStream() => true;
 	public void SetDataSource(string path) => SetDataSource(path, null);
 	public void SetDataSource(string path, IDictionary<string, string> headers)
 	{

@@ -14,6 +14,7 @@ public class MediaMetadataRetriever : Java.Lang.Object
 	MediaExtractor m_extractor;
 	public void SetDataSource(string path) { m_extractor = new MediaExtractor(); m_extractor.SetDataSource(path); }
 	public void SetDataSource(string path, IDictionary<string, string> headers) => SetDataSource(path);
+	public void SetDataSource(Android.Content.Context context, Android.Net.Uri uri) => SetDataSource(uri.Path);
 	public string ExtractMetadata([GeneratedEnum] MetadataKey keyCode)
 	{
 		if (m_extractor == null) return null;
@@ -36,6 +37,7 @@ public class MediaMetadataRetriever : Java.Lang.Object
 		var v = ExtractMetadata(MetadataKey.VideoWidth); var h = ExtractMetadata(MetadataKey.VideoHeight);
 		return v == null ? null : Android.Graphics.Bitmap.CreateBitmap(Math.Max(1, int.Parse(v)), Math.Max(1, int.Parse(h)), Android.Graphics.Bitmap.Config.Argb8888);
 	}
+	public Android.Graphics.Bitmap GetFrameAtTime(long timeUs, int option) => GetFrameAtTime(timeUs, (Option)option);
 	public Android.Graphics.Bitmap GetFrameAtTime(long timeUs) => GetFrameAtTime(timeUs, Option.ClosestSync);
 	public void Release() { m_extractor?.Release(); m_extractor = null; }
 }

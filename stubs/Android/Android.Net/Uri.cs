@@ -8,8 +8,9 @@ using System;
 namespace Android.Net;
 
 /// <summary>A parsed uri (scheme, authority, path, query).</summary>
-public sealed class Uri : Java.Lang.Object, Android.OS.IParcelable
+public sealed class Uri : Java.Lang.Object, Android.OS.IParcelable, IComparable
 {
+	public int CompareTo(object other) => string.CompareOrdinal(m_text, other?.ToString());
 	readonly string m_text;
 	readonly System.Uri m_uri;
 	Uri(string text) { m_text = text; System.Uri.TryCreate(text, UriKind.RelativeOrAbsolute, out m_uri); }

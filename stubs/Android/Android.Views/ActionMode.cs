@@ -13,6 +13,7 @@ namespace Android.Views;
 /// <summary>A contextual action mode (the host only records it).</summary>
 public abstract class ActionMode : Java.Lang.Object
 {
+	public abstract IMenu Menu { get; }
 	public abstract string Title { get; set; }
 	public abstract void Finish();
 }

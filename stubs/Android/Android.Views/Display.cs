@@ -15,6 +15,7 @@ namespace Android.Views;
 public class Display : Java.Lang.Object
 {
 	public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
+	public float RefreshRate => 60f;
 	public void GetMetrics(DisplayMetrics outMetrics) { var m = Android.Content.Res.Resources.System.DisplayMetrics; outMetrics.WidthPixels = m.WidthPixels; outMetrics.HeightPixels = m.HeightPixels; outMetrics.Density = m.Density; }
 	public void GetSize(Point outSize) { var m = Android.Content.Res.Resources.System.DisplayMetrics; outSize.X = m.WidthPixels; outSize.Y = m.HeightPixels; }
 }

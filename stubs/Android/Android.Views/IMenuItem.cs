@@ -33,4 +33,5 @@ public interface IMenuItem : IJavaObject
 	IMenuItem SetCheckable(bool checkable);
 	IMenuItem SetActionView(View view);
 	void SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum);
+	bool ExpandActionView();
 }

@@ -38,4 +38,6 @@ public class MenuItem : Java.Lang.Object, IMenuItem
 	public IMenuItem SetCheckable(bool checkable) { IsCheckable = checkable; return this; }
 	public IMenuItem SetActionView(View view) { ActionView = view; return this; }
 	public void SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum) => ShowAsAction = actionEnum;
+	public bool IsActionViewExpanded { get; private set; }
+	public bool ExpandActionView() { IsActionViewExpanded = ActionView != null; return IsActionViewExpanded; }
 }

@@ -12,4 +12,4 @@ using System;
 namespace Android.Views;
 
 [Flags]
-public enum SoftInput { StateUnspecified = 0, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48, StateHidden = 2, StateAlwaysHidden = 3 }
+public enum SoftInput { StateUnspecified = 0, StateAlwaysVisible = 5, StateVisible = 4, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48, StateHidden = 2, StateAlwaysHidden = 3 }

@@ -16,6 +16,7 @@ public class TextureView : View
 	public SurfaceTexture SurfaceTexture { get; private set; }
 	public bool IsAvailable => SurfaceTexture != null;
 	public bool Opaque { get; set; } = true;
+	public void SetOpaque(bool opaque) => Opaque = opaque;
 	public ISurfaceTextureListener SurfaceTextureListener { get; set; }
 	public event EventHandler<SurfaceTextureAvailableEventArgs> SurfaceTextureAvailable;
 	public event EventHandler<SurfaceTextureDestroyedEventArgs> SurfaceTextureDestroyed;

@@ -46,6 +46,12 @@ public class View : Java.Lang.Object
 	public float ScaleX { get; set; } = 1f;
 	public float ScaleY { get; set; } = 1f;
 	public float Rotation { get; set; }
+	public float PivotX { get; set; }
+	public float PivotY { get; set; }
+	public bool HorizontalScrollBarEnabled { get; set; }
+	public bool VerticalScrollBarEnabled { get; set; }
+	public Android.Views.Animations.Animation Animation { get; set; }
+	public bool GetGlobalVisibleRect(Rect r) { int[] l = new int[2]; GetLocationOnScreen(l); r.Set(l[0], l[1], l[0] + Width, l[1] + Height); return IsShown; }
 	public float X { get => Left + TranslationX; set => TranslationX = value - Left; }
 	public float Y { get => Top + TranslationY; set => TranslationY = value - Top; }
 	public float GetX() => X;
@@ -150,7 +156,8 @@ public class View : Java.Lang.Object
 	protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
 	protected virtual void OnOverScrolled(int scrollX, int scrollY, bool clampedX, bool clampedY) { }
 	protected virtual void OnDraw(Canvas canvas) { }
-	public virtual void Draw(Canvas canvas) => OnDraw(canvas);
+	protected virtual void DispatchDraw(Canvas canvas) { }
+	public virtual void Draw(Canvas canvas) { OnDraw(canvas); DispatchDraw(canvas); }
 	protected virtual void OnFinishInflate() { }
 	internal void FinishInflate() => OnFinishInflate();
 	protected virtual void OnAttachedToWindow() { }

@@ -19,4 +19,7 @@ public class WebSettings : Java.Lang.Object
 	public bool LoadWithOverviewMode { get; set; }
 	public bool UseWideViewPort { get; set; }
 	public string UserAgentString { get; set; } = "RenmevikHost";
+	public bool BlockNetworkLoads { get; set; }
+	public bool BlockNetworkImage { get; set; }
+	public bool AllowContentAccess { get; set; }
 }

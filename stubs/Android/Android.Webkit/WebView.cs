@@ -36,6 +36,10 @@ public class WebView : ViewGroup
 	public void LoadData(string data, string mimeType, string encoding) => LoadUrl("data:" + mimeType + "," + data);
 	public bool CanGoBack() => false;
 	public void GoBack() { }
+	public bool CanGoForward() => false;
+	public void GoForward() { }
+	public WebBackForwardList SaveState(Android.OS.Bundle outState) { if (Url != null) outState.PutString("host.webview.url", Url); return new WebBackForwardList(); }
+	public WebBackForwardList RestoreState(Android.OS.Bundle inState) { Url = inState.GetString("host.webview.url"); return new WebBackForwardList(); }
 	public void Reload() { if (Url != null) LoadUrl(Url); }
 	public void StopLoading() { }
 	public void ClearCache(bool includeDiskFiles) { }

@@ -17,7 +17,12 @@ public abstract class AbsListView : AdapterView
 	protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 	protected AbsListView(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public ChoiceMode ChoiceMode { get; set; }
-	public int CheckedItemPosition { get; private set; } = InvalidPosition;
+	readonly HashSet<int> m_checked = new HashSet<int>();
+	public int CheckedItemPosition => m_checked.Count == 1 ? m_checked.First() : InvalidPosition;
+	public int CheckedItemCount => m_checked.Count;
+	public bool IsItemChecked(int position) => m_checked.Contains(position);
+	public void ClearChoices() => m_checked.Clear();
+	public DescendantFocusability DescendantFocusability { get; set; }
 	public bool FastScrollEnabled { get; set; }
 	public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
 	public event EventHandler<ScrollEventArgs> Scroll;
@@ -26,7 +31,12 @@ public abstract class AbsListView : AdapterView
 	IMultiChoiceModeListener m_multiChoiceListener;
 	public void SetOnScrollListener(IOnScrollListener l) => m_scrollListener = l;
 	public void SetMultiChoiceModeListener(IMultiChoiceModeListener l) => m_multiChoiceListener = l;
-	public void SetItemChecked(int position, bool value) { if (value) CheckedItemPosition = position; else if (CheckedItemPosition == position) CheckedItemPosition = InvalidPosition; }
+	public void SetItemChecked(int position, bool value)
+	{
+		if (!value) { m_checked.Remove(position); return; }
+		if (ChoiceMode == ChoiceMode.Single) m_checked.Clear();
+		if (ChoiceMode != ChoiceMode.None) m_checked.Add(position);
+	}
 	public void SmoothScrollToPosition(int position) { }
 	public void ReportScrollState(ScrollState state)
 	{

@@ -19,6 +19,9 @@ public class ArrayAdapter<T> : BaseAdapter<T>
 	public ArrayAdapter(Context context, int resource) : this(context, resource, new List<T>()) { }
 	public ArrayAdapter(Context context, int resource, IList<T> objects) { m_context = context; m_resource = resource; m_items = objects.ToList(); }
 	public ArrayAdapter(Context context, int resource, T[] objects) : this(context, resource, (IList<T>)objects) { }
+	public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : this(context, resource, objects) { }
+	public ArrayAdapter(Context context, int resource, int textViewResourceId, T[] objects) : this(context, resource, (IList<T>)objects) { }
+	public override View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
 	public Context Context => m_context;
 	public override int Count => m_items.Count;
 	public override T this[int position] => m_items[position];

@@ -13,6 +13,8 @@ namespace Android.Widget;
 public abstract class BaseExpandableListAdapter : Java.Lang.Object, IExpandableListAdapter
 {
 	readonly List<DataSetObserver> m_observers = new List<DataSetObserver>();
+	public BaseExpandableListAdapter() { }
+	public BaseExpandableListAdapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public abstract int GroupCount { get; }
 	public abstract int GetChildrenCount(int groupPosition);
 	public abstract Java.Lang.Object GetGroup(int groupPosition);

@@ -18,4 +18,6 @@ public class EditText : TextView
 	public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
 	public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
 	public void SelectAll() { }
+	public bool SelectAllOnFocus { get; private set; }
+	public void SetSelectAllOnFocus(bool selectAllOnFocus) => SelectAllOnFocus = selectAllOnFocus;
 }

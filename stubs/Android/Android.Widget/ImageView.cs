@@ -27,6 +27,8 @@ public class ImageView : View
 	public void SetImageResource(int resId) { ImageResource = resId; Drawable = Resources.GetDrawable(resId); }
 	public void SetImageBitmap(Bitmap bm) { ImageBitmap = bm; Drawable = bm == null ? null : new BitmapDrawable(bm); }
 	public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
+	public Android.Net.Uri ImageUri { get; private set; }
+	public void SetImageURI(Android.Net.Uri uri) { ImageUri = uri; var path = uri?.Path; SetImageBitmap(path != null && System.IO.File.Exists(path) ? BitmapFactory.DecodeFile(path) : null); }
 	public void SetColorFilter(ColorFilter cf) => ColorFilter = cf;
 	public void SetColorFilter(Color color) => ColorFilter = new PorterDuffColorFilter(color, PorterDuff.Mode.SrcAtop);
 	public void ClearColorFilter() => ColorFilter = null;

@@ -19,6 +19,8 @@ public class LinearLayout : ViewGroup
 	public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
 	public LinearLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public Orientation Orientation { get; set; }
+	public GravityFlags Gravity { get; set; }
+	public void SetHorizontalGravity(GravityFlags horizontalGravity) => Gravity = (Gravity & ~GravityFlags.FillHorizontal) | horizontalGravity;
 	public new class LayoutParams : MarginLayoutParams
 	{
 		public LayoutParams(int width, int height) : base(width, height) { }

@@ -21,4 +21,12 @@ public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
 	public ActionBar SupportActionBar { get; private set; } = new ActionBar(null);
 	public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = new ActionBar(toolbar);
 	public virtual bool OnSupportNavigateUp() { OnBackPressed(); return true; }
+	/// <summary>Starts a contextual action mode, kept until it is finished.</summary>
+	public AndroidX.AppCompat.View.ActionMode StartSupportActionMode(AndroidX.AppCompat.View.ActionMode.ICallback callback)
+	{
+		var mode = new AndroidX.AppCompat.View.HostActionMode(this, callback);
+		if (!callback.OnCreateActionMode(mode, mode.Menu)) return null;
+		callback.OnPrepareActionMode(mode, mode.Menu);
+		return mode;
+	}
 }

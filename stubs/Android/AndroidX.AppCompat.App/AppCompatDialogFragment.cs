@@ -17,5 +17,6 @@ public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment
 {
 	public AppCompatDialogFragment() { }
 	public AppCompatDialogFragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public AppCompatDialogFragment(int contentLayoutId) : base(contentLayoutId) { }
 	public override Dialog OnCreateDialog(Bundle savedInstanceState) => new AppCompatDialog(Context);
 }

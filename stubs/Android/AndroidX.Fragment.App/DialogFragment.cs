@@ -15,6 +15,7 @@ public class DialogFragment : Fragment, IDialogInterface
 {
 	public DialogFragment() { }
 	public DialogFragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public DialogFragment(int contentLayoutId) : base(contentLayoutId) { }
 	public Dialog Dialog { get; private set; }
 	public bool Cancelable { get; set; } = true;
 	public bool ShowsDialog { get; set; } = true;

@@ -17,6 +17,8 @@ public class Fragment : Java.Lang.Object, AndroidX.Lifecycle.ILifecycleOwner
 	FragmentManager m_child;
 	public Fragment() { }
 	public Fragment(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public Fragment(int contentLayoutId) { m_contentLayoutId = contentLayoutId; }
+	readonly int m_contentLayoutId;
 	public FragmentActivity Activity => FragmentManager?.Activity as FragmentActivity;
 	public Context Context => FragmentManager?.Activity;
 	public View View { get; private set; }
@@ -50,7 +52,7 @@ public class Fragment : Java.Lang.Object, AndroidX.Lifecycle.ILifecycleOwner
 	public void RequestPermissions(string[] permissions, int requestCode) { }
 	public virtual void OnAttach(Context context) { }
 	public virtual void OnCreate(Bundle savedInstanceState) { }
-	public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+	public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => m_contentLayoutId == 0 ? null : inflater.Inflate(m_contentLayoutId, container, false);
 	public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
 	public virtual void OnActivityCreated(Bundle savedInstanceState) { }
 	public virtual void OnViewStateRestored(Bundle savedInstanceState) { }
@@ -64,6 +66,7 @@ public class Fragment : Java.Lang.Object, AndroidX.Lifecycle.ILifecycleOwner
 	public virtual void OnSaveInstanceState(Bundle outState) { }
 	public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
 	public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+	public virtual void OnOptionsMenuClosed(IMenu menu) { }
 	public virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
 	public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
 	public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }

@@ -34,7 +34,7 @@ public class Preference : Java.Lang.Object
 	public Context Context { get; }
 	public string Key { get; set; }
 	public string Title { get; set; }
-	public virtual string Summary { get => SummaryProvider?.ProvideSummary(this)?.ToString() ?? m_summary; set => m_summary = value; }
+	public virtual string Summary { get => SummaryProvider?.ProvideSummaryFormatted(this)?.ToString() ?? m_summary; set => m_summary = value; }
 	string m_summary;
 	public ISummaryProvider SummaryProvider { get; set; }
 	public bool Enabled { get; set; } = true;
@@ -89,7 +89,7 @@ public class Preference : Java.Lang.Object
 	protected bool PersistString(string value) { if (Key == null || !Persistent) return false; SharedPreferences.Edit().PutString(Key, value).Apply(); return true; }
 	protected bool GetPersistedBoolean(bool defaultReturnValue) => Key == null ? defaultReturnValue : SharedPreferences.GetBoolean(Key, defaultReturnValue);
 	protected bool PersistBoolean(bool value) { if (Key == null || !Persistent) return false; SharedPreferences.Edit().PutBoolean(Key, value).Apply(); return true; }
-	public interface ISummaryProvider : IJavaObject { Java.Lang.ICharSequence ProvideSummary(Java.Lang.Object preference); }
+	public interface ISummaryProvider : IJavaObject { Java.Lang.ICharSequence ProvideSummaryFormatted(Preference preference); }
 	public interface IOnPreferenceClickListener : IJavaObject { bool OnPreferenceClick(Preference preference); }
 	public class PreferenceClickEventArgs : EventArgs
 	{

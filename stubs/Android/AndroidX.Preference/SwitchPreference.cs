@@ -15,4 +15,7 @@ public class SwitchPreference : TwoStatePreference
 {
 	public SwitchPreference(Context context) : base(context) { }
 	public SwitchPreference(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	public SwitchPreference(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+	public SwitchPreference(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs) { }
+	public SwitchPreference(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 }

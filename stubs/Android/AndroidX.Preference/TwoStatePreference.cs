@@ -16,6 +16,7 @@ public class TwoStatePreference : Preference
 {
 	public TwoStatePreference(Context context) : base(context) { }
 	public TwoStatePreference(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	public TwoStatePreference(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public bool Checked { get => GetPersistedBoolean(m_checked ?? DefaultValue as string == "true"); set { m_checked = value; PersistBoolean(value); } }
 	bool? m_checked;
 	protected override void OnClick() { bool v = !Checked; if (CallChangeListener(new Java.Lang.String(v ? "true" : "false"))) Checked = v; }

@@ -43,10 +43,14 @@ public class RecyclerView : ViewGroup
 	public void ScrollToPosition(int position) { }
 	public void SmoothScrollToPosition(int position) { }
 	public ViewHolder FindViewHolderForAdapterPosition(int position) => position >= 0 && position < m_holders.Count ? m_holders[position] : null;
+	public ViewHolder FindViewHolderForLayoutPosition(int position) => FindViewHolderForAdapterPosition(position);
+	public event EventHandler<RecyclerEventArgs> RecyclerEvent;
+	public class RecyclerEventArgs : EventArgs { public RecyclerEventArgs(ViewHolder holder) { Holder = holder; } public ViewHolder Holder { get; } }
 	public ViewHolder GetChildViewHolder(View child) => m_holders.Find(h => h.ItemView == child);
 	public int GetChildAdapterPosition(View child) => m_holders.FindIndex(h => h.ItemView == child);
 	internal void Rebuild()
 	{
+		foreach (var h in m_holders) { RecyclerEvent?.Invoke(this, new RecyclerEventArgs(h)); m_adapter?.OnViewRecycled(h); }
 		RemoveAllViews();
 		m_holders.Clear();
 		if (m_adapter == null) return;
@@ -95,6 +99,7 @@ public class RecyclerView : ViewGroup
 	public abstract class ViewHolder : Java.Lang.Object
 	{
 		protected ViewHolder(View itemView) { ItemView = itemView ?? throw new Java.Lang.IllegalArgumentException("itemView may not be null"); }
+		protected ViewHolder(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 		public View ItemView { get; }
 		internal int Position { get; set; } = NoPosition;
 		public int AdapterPosition => Position;

@@ -9,4 +9,5 @@ public class Error : Throwable
 {
 	public Error() { }
 	public Error(string message) : base(message) { }
+	public Error(string message, Throwable cause) : base(message, cause) { }
 }

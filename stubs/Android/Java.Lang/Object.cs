@@ -18,4 +18,8 @@ public class Object : IJavaObject, IDisposable
 	public virtual Class Class => new Class(GetType());
 	public virtual string ToString() => base.ToString();
 	public T JavaCast<T>() where T : class => this as T;
+	public static implicit operator Object(string value) => value == null ? null : new String(value);
+	public static implicit operator Object(int value) => new Integer(value);
+	public static explicit operator string(Object value) => value?.ToString();
+	public static explicit operator int(Object value) => value is Integer i ? i.IntValue() : throw new InvalidCastException();
 }

@@ -13,6 +13,10 @@ public class Thread : Object, IRunnable
 	public Thread() : this((Action)null) { }
 	public Thread(Action action) { m_action = action; m_thread = new System.Threading.Thread(() => Run()) { IsBackground = true }; }
 	public Thread(IRunnable runnable) : this(runnable.Run) { }
+	public Thread(IRunnable runnable, string threadName) : this(runnable.Run) { Name = threadName; }
+	Thread(System.Threading.Thread current) { m_thread = current; }
+	[ThreadStatic] static Thread t_current;
+	public static Thread CurrentThread() => t_current ??= new Thread(System.Threading.Thread.CurrentThread);
 	public string Name { get => m_thread.Name; set => m_thread.Name = value; }
 	public virtual void Run() => m_action?.Invoke();
 	public void Start() => m_thread.Start();
