@@ -107,6 +107,15 @@ namespace Renmevik.ViewModel.Session
       m_sessionContext.SessionManager.CreateActivation(DeviceId, DeviceName, ActivationProductId);
     }
 
+    /// <summary>Revokes this device's activation: the stored code is dropped</summary>
+    public virtual void Revoke()
+    {
+      if(ActivationSettings != null)
+        ActivationSettings.SerializedActivationCode = string.Empty;
+      if(RevokeFinished != null)
+        RevokeFinished(this, EventArgs.Empty);
+    }
+
     public bool ForceActivation
     {
       get { return m_forceActivation; }

@@ -83,7 +83,7 @@ namespace Renmevik.ViewModel.Session
 		/// </summary>
 		public PagingMode PagingMode
 		{
-			get { return PagingMode.Add; }
+			get { return PagingMode.PAGINGMODE_ADD_UPON_NEWPAGE; }
 		}
 
 		/// <summary>

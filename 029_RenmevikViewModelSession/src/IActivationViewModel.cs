@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using Renmevik.Library;
-using Renmevik.Library.CommonViewModel;
 using Renmevik.DCPSecurity.Base;
 
 namespace Renmevik.ViewModel.Session

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using Renmevik.ViewModel;
-using Renmevik.Library.Settings;
 
 namespace Renmevik.ViewModel.Session
 {

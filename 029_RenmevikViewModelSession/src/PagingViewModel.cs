@@ -332,7 +332,7 @@ namespace Renmevik.ViewModel.Session
 					return m_strategy.PagingMode;
 				}
 				// Without a strategy, replace is reported and the numeric getters below return -1.
-				return PagingMode.Replace;
+				return PagingMode.PAGINGMODE_REPLACE_UPON_NEWPAGE;
 			}
 			set
 			{
@@ -344,12 +344,12 @@ namespace Renmevik.ViewModel.Session
 					}
 					switch (value)
 					{
-					case PagingMode.Add:
+					case PagingMode.PAGINGMODE_ADD_UPON_NEWPAGE:
 						// The new strategy takes the current page size but starts from its own
 						// default page and item count.
 						ApplyStrategy(new AddPagingStrategy(m_contentListerViewModel, ItemPerPage));
 						break;
-					case PagingMode.Replace:
+					case PagingMode.PAGINGMODE_REPLACE_UPON_NEWPAGE:
 						ApplyStrategy(new ReplacePagingStrategy(m_contentListerViewModel, ItemPerPage));
 						break;
 					}
@@ -506,11 +506,11 @@ namespace Renmevik.ViewModel.Session
 			}
 			else if (CurrentPageIndex - num < 0)
 			{
-				num3 = Math.Min(TotalPageCount - 1, num2 + pagesCount - 1);
+				num3 = System.Math.Min(TotalPageCount - 1, num2 + pagesCount - 1);
 			}
 			else if (CurrentPageIndex + num >= TotalPageCount)
 			{
-				num2 = Math.Max(0L, num3 - pagesCount + 1);
+				num2 = System.Math.Max(0L, num3 - pagesCount + 1);
 			}
 			long num4 = num3 - num2 + 1;
 			// A window of one page is dropped, so a single page shows no numbers.

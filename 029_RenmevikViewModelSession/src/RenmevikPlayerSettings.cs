@@ -56,6 +56,12 @@ namespace Renmevik.ViewModel.Session
       Version = LATEST_VERSION;
     }
 
+    public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+    {
+      info.AddValue(CHANNELID_OPTION_KEY, m_channelId);
+      info.AddValue("Version", m_version);
+    }
+
     private void ReadSettings()
     {
       // No serialization settings for now

@@ -22,7 +22,7 @@ namespace Renmevik.ViewModel.Session
 		{
 			get
 			{
-				return PagingMode.Replace;
+				return PagingMode.PAGINGMODE_REPLACE_UPON_NEWPAGE;
 			}
 		}
 		public long TotalItemCount
@@ -85,7 +85,7 @@ namespace Renmevik.ViewModel.Session
 				{
 					return 1L;
 				}
-				return (long)Math.Ceiling((double)TotalItemCount / (double)ItemPerPage);
+				return (long)System.Math.Ceiling((double)TotalItemCount / (double)ItemPerPage);
 			}
 		}
 		public long FirstItemIndex
@@ -101,7 +101,7 @@ namespace Renmevik.ViewModel.Session
 			{
 				if (TotalItemCount > 0)
 				{
-					return Math.Min(FirstItemIndex + ItemPerPage - 1, TotalItemCount - 1);
+					return System.Math.Min(FirstItemIndex + ItemPerPage - 1, TotalItemCount - 1);
 				}
 				// -1 marks that there is no last item when the list is empty.
 				return -1L;
@@ -221,11 +221,11 @@ namespace Renmevik.ViewModel.Session
 			}
 			else if (CurrentPageIndex - num < 0)
 			{
-				num3 = Math.Min(TotalPageCount - 1, num2 + pagesCount - 1);
+				num3 = System.Math.Min(TotalPageCount - 1, num2 + pagesCount - 1);
 			}
 			else if (CurrentPageIndex + num >= TotalPageCount)
 			{
-				num2 = Math.Max(0L, num3 - pagesCount + 1);
+				num2 = System.Math.Max(0L, num3 - pagesCount + 1);
 			}
 			long num4 = num3 - num2 + 1;
 			if (num4 > 1)
@@ -245,7 +245,7 @@ namespace Renmevik.ViewModel.Session
 			{
 				// Integer page of the item: item 23 at 10 per page is page 2; the current page is
 				// not reloaded.
-				long num = (long)Math.Floor((double)(itemIndex * 1.0) / (double)ItemPerPage);
+				long num = (long)System.Math.Floor((double)(itemIndex * 1.0) / (double)ItemPerPage);
 				if (CurrentPageIndex != num)
 				{
 					SelectPage(num);
@@ -258,14 +258,14 @@ namespace Renmevik.ViewModel.Session
 			long num = 0L;
 			if (pageIndex >= 0)
 			{
-				num = Math.Min(pageIndex, TotalPageCount - 1);
+				num = System.Math.Min(pageIndex, TotalPageCount - 1);
 			}
 			return num;
 		}
 		private void UpdatePageIndex(long oldItemPerPage, long newItemPerPage)
 		{
 			double num = ((oldItemPerPage != 0) ? ((double)oldItemPerPage / (double)newItemPerPage) : 1.0);
-			long pageIndex = (long)Math.Floor((double)CurrentPageIndex * num);
+			long pageIndex = (long)System.Math.Floor((double)CurrentPageIndex * num);
 			// With no content loaded only the index would change, so the page is not reselected.
 			if (m_contentListerViewModel != null && m_contentListerViewModel.HasContentData)
 			{

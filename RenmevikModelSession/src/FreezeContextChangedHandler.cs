@@ -1,0 +1,4 @@
+namespace Renmevik.Model.Session
+{
+    public delegate void FreezeContextChangedHandler(object sender, FreezeContextChangedArgs e);
+}
