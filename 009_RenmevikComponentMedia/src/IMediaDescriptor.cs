@@ -15,7 +15,25 @@ namespace Renmevik.Component.Media
 		/// <summary>
 		/// GetPreviewSource maps this back to ProgressiveDownloadOrHighQuality for compositions.
 		/// </summary>
-		Buffer // special media source when buffering data in memory during progressive download, only valid in MediaDescriptor
+		Buffer, // special media source when buffering data in memory during progressive download, only valid in MediaDescriptor
+		/// <summary>
+		/// The sources that MediaDescriptor.GetPreviewSource and the players name besides the ones above.
+		/// </summary>
+		HighQualityOrProgressiveDownload,
+		ProgressiveDownload,
+		Streaming,
+		Medialess,
+		Null,
+		Buffered,
+		Stream,
+		HighDefinition,
+		LowDefinition,
+		Normal,
+		Unknown,
+		Match,
+		CompositionPath,
+		MainViewDrawingSource,
+		PreviewDocumentDrawingSource
 	}
 
 	// decriptor for a single or a composition of two different timelines

@@ -180,6 +180,14 @@ namespace Renmevik.Component.Media
         #region IMediaDescriptorProvider Members
 
         /// <summary>
+        /// A descriptor holds a single media.
+        /// </summary>
+        public int MediaCount
+        {
+            get { return 1; }
+        }
+
+        /// <summary>
         /// A descriptor holds a single media, so the only match is index 0. Every other id,
         /// including a different case, gives -1.
         /// </summary>

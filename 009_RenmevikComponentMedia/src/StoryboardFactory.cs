@@ -9,6 +9,7 @@ using Rect2ConstData = Renmevik.Model.Data.Rect2ConstData;
 using Frame = Renmevik.Model.Drawing.Frame;
 using Group = Renmevik.Model.Drawing.Group;
 using StoryboardItem = Renmevik.Model.Drawing.StoryboardItem;
+using IStoryboard = Renmevik.Model.Drawing.IStoryboard;
 
 namespace Renmevik.Component.Media
 {

@@ -1,0 +1,10 @@
+
+namespace Renmevik.Component.Media
+{
+    public interface ICaptureDocumentOutputNode
+    {
+        int Id { get; }
+        IEncodingProfile EncodingProfile { get; }
+        CaptureDocumentOutputNodeType Type { get; }
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace Renmevik.Component.Media
+{
+    public interface IVideoAudioEncodingProfile : IVideoEncodingProfile, IAudioEncodingProfile
+    {
+    }
+}
