@@ -7,6 +7,16 @@ namespace Renmevik.Component.Media
         Local,
         IPCamera,
         Data,
+        /// <summary>
+        /// The names the factories and view models give the same kinds.
+        /// </summary>
+        SourceCaptureDevice = Local,
+        LocalDevices = Local,
+        IPCaptureDevice = IPCamera,
+        IPDevices = IPCamera,
+        IPCapture = IPCamera,
+        Unified_Media_Foundation_Video_Target_IP_Capture = IPCamera,
+        DataCaptureDevice = Data,
     }
     #endregion
 

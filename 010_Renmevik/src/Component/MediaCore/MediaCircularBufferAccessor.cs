@@ -7,10 +7,6 @@ using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Component.MediaCore
 {
-	public interface IMediaCircularBufferAccessor : IMediaCircularBuffer
-	{
-	}
-
 	/// <summary>
 	/// View onto a shared circular buffer, limited to a cue in and cue out window; consumer calls
 	/// pass straight through to the buffer.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using Renmevik.Component.Media;
 
 namespace Renmevik.Component.MediaCore
 {

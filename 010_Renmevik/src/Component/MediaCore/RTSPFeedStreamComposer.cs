@@ -12,8 +12,6 @@ using System.Diagnostics;
 
 namespace Renmevik.Component.MediaCore
 {
-    public delegate void UPnPStreamDiscoveredHandler(ISharedCamera camera);
-
     public class UPnPStreamDiscovery
     {
         public event UPnPStreamDiscoveredHandler UPnPCameraDiscovered;
@@ -97,6 +95,16 @@ namespace Renmevik.Component.MediaCore
         public ICaptureDevice CaptureDevice { get { return m_captureDevice; } }
 
         public bool AutomaticReconnect { get; set; }
+
+        /// <summary>
+        /// The video bitrate of the source, in kbps, when the platform composer knows it (0 otherwise).
+        /// </summary>
+        public virtual int OriginalVideoKps { get; protected set; }
+
+        /// <summary>
+        /// The share of the source bandwidth to take (1 = all of it).
+        /// </summary>
+        public virtual float BandwidthThrottle { get; set; } = 1.0f;
 
         public event ErrorReportedHandler ErrorReported;
 

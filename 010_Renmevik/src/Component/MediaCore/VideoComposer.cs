@@ -5,7 +5,6 @@ using Renmevik.Model.Drawing;
 using Renmevik.Component.Media;
 using Renmevik.Common;
 
-using Renmevik.Component.MediaCore.Common;
 using Renmevik.Component.MediaCore.Utilities;
 
 

@@ -70,6 +70,43 @@ namespace Renmevik.Component.MediaCore
             return viewBox;
         }
 
+        /// <summary>
+        /// A storyboard item's length is fixed (CanAddDuration is false), so nothing changes.
+        /// </summary>
+        public override void AddDuration(long deltaDuration)
+        {
+        }
+
+        /// <summary>
+        /// Moves the item on the composition timeline, with the group of its views.
+        /// </summary>
+        public override void Shift(long delta)
+        {
+            m_start += delta;
+            m_end += delta;
+            m_sectionViewListGroup.Start += delta;
+            m_sectionViewListGroup.End += delta;
+        }
+
+        public override void UpdateFrameRateAndOrientation()
+        {
+            foreach (var viewComposition in m_videoCompositionSectionViewMap.Values)
+                viewComposition.UpdateFrameRateAndOrientation();
+        }
+
+        public override void UpdateViewDrawingDocument(int viewIndex)
+        {
+            VideoCompositionSectionView viewComposition = null;
+            if (m_videoCompositionSectionViewMap.TryGetValue(viewIndex, out viewComposition))
+                viewComposition.UpdateDrawingDocument();
+        }
+
+        public override void UpdateAllViewDrawingDocuments()
+        {
+            foreach (var viewComposition in m_videoCompositionSectionViewMap.Values)
+                viewComposition.UpdateDrawingDocument();
+        }
+
         #endregion
     }
 }

@@ -1,0 +1,10 @@
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// A media converter for audio.
+    /// </summary>
+    public interface IAudioConverter : IMediaConverter
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Threading.Tasks;
+using Renmevik.Component.ReporterLib;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// An ONVIF IP camera.
+    /// </summary>
+    public interface IIPCamera : IIPCaptureDevice
+    {
+        string UserLabel { get; set; }
+        bool IsFavoriteForCapture { get; set; }
+        string AccessAccount { get; set; }
+        string AccessPassword { get; set; }
+        IComponentLogger ComponentLogger { get; set; }
+        IPCameraStatusEnum Status { get; }
+        bool AliveAtLastDiscovery { get; set; }
+        string IPAddressStatus { get; }
+        string PreferredEncodingProfileId { get; set; }
+        string PreferredEncodingProfileDescription { get; set; }
+        MediaRecorderException ToMediaRecorderException();
+        Task GetCameraInfoAsync();
+        Task<IVideoAudioEncodingProfile[]> GetAllEncodingProfilesAsync();
+        Task<Uri> GetRTSPUriAsync(string encodingProfileId);
+    }
+}

@@ -1,0 +1,15 @@
+using System.Xml;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// A network capture device that the enumerator keeps and persists.
+    /// </summary>
+    public interface IIPCaptureDevice : IVideoAudioCaptureDevice
+    {
+        IPCaptureDeviceType IPDeviceType { get; }
+        bool HasPersistableInfo();
+        void ReadXmlEmbedded(XmlReader reader, bool embedded = false);
+        void WriteXml(XmlWriter writer, bool embedded = false);
+    }
+}

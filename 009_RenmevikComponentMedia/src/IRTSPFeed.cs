@@ -1,0 +1,19 @@
+using System;
+using Renmevik.Component.ReporterLib;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// An RTSP stream given by its address.
+    /// </summary>
+    public interface IRTSPFeed : IIPCaptureDevice
+    {
+        string UserLabel { get; set; }
+        bool IsFavoriteForCapture { get; set; }
+        string AccessAccount { get; set; }
+        string AccessPassword { get; set; }
+        IComponentLogger ComponentLogger { get; set; }
+        string UniqueId { get; }
+        Uri Address { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Threading.Tasks;
+using Renmevik.Component.ReporterLib;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// A camera that another device shares on the network (found by UPnP).
+    /// </summary>
+    public interface ISharedCamera : IIPCaptureDevice
+    {
+        string UserLabel { get; set; }
+        bool IsFavoriteForCapture { get; set; }
+        string AccessAccount { get; set; }
+        string AccessPassword { get; set; }
+        IComponentLogger ComponentLogger { get; set; }
+        string UniqueId { get; }
+        Uri Address { get; set; }
+        bool AliveAtLastDiscovery { get; set; }
+        Task<bool> Refresh();
+    }
+}

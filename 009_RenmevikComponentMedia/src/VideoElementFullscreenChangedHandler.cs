@@ -1,0 +1,5 @@
+
+namespace Renmevik.Component.Media
+{
+    public delegate void VideoElementFullscreenChangedHandler(object sender, bool isFullscreen);
+}
