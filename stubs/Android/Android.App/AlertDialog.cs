@@ -37,27 +37,9 @@ public class AlertDialog : Dialog
 		if (m_buttons.TryGetValue(whichButton, out var b)) b.Handler?.Invoke(this, new DialogClickEventArgs(whichButton));
 		Dismiss();
 	}
-	public class Builder : Java.Lang.Object
+	public class Builder : AlertDialogBuilder<Builder, AlertDialog>
 	{
-		readonly AlertDialog m_dialog;
-		public Builder(Context context) { m_dialog = new AlertDialog(context); }
+		public Builder(Context context) : base(new AlertDialog(context)) { }
 		public Builder(Context context, int themeResId) : this(context) { }
-		public Context Context => m_dialog.Context;
-		public Builder SetTitle(string title) { m_dialog.SetTitle(title); return this; }
-		public Builder SetTitle(int titleId) { m_dialog.SetTitle(titleId); return this; }
-		public Builder SetMessage(string message) { m_dialog.SetMessage(message); return this; }
-		public Builder SetMessage(int messageId) { m_dialog.SetMessage(Context.GetString(messageId)); return this; }
-		public Builder SetView(View view) { m_dialog.SetView(view); return this; }
-		public Builder SetView(int layoutResId) { m_dialog.SetView(LayoutInflater.From(Context).Inflate(layoutResId, null)); return this; }
-		public Builder SetCancelable(bool cancelable) { m_dialog.SetCancelable(cancelable); return this; }
-		public Builder SetIcon(int iconId) => this;
-		public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { m_dialog.SetButton(-1, text, handler); return this; }
-		public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(Context.GetString(textId), handler);
-		public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { m_dialog.SetButton(-2, text, handler); return this; }
-		public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(Context.GetString(textId), handler);
-		public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { m_dialog.SetButton(-3, text, handler); return this; }
-		public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(Context.GetString(textId), handler);
-		public AlertDialog Create() => m_dialog;
-		public AlertDialog Show() { m_dialog.Show(); return m_dialog; }
 	}
 }

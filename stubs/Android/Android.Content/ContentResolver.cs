@@ -13,6 +13,7 @@ namespace Android.Content;
 public class ContentResolver : Java.Lang.Object
 {
 	public System.IO.Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
+	public Android.OS.ParcelFileDescriptor OpenFileDescriptor(Android.Net.Uri uri, string mode) => new Android.OS.ParcelFileDescriptor(mode.Contains('w') ? File.Open(uri.Path, FileMode.OpenOrCreate) : File.OpenRead(uri.Path));
 	public System.IO.Stream OpenOutputStream(Android.Net.Uri uri) => File.Create(uri.Path);
 	public string GetType(Android.Net.Uri uri) => null;
 }

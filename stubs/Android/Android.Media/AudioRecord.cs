@@ -14,7 +14,7 @@ public class AudioRecord : Java.Lang.Object
 	public AudioRecord([GeneratedEnum] AudioSource audioSource, int sampleRateInHz, [GeneratedEnum] ChannelIn channelConfig, [GeneratedEnum] Encoding audioFormat, int bufferSizeInBytes)
 	{
 		SampleRate = sampleRateInHz;
-		Format = audioFormat;
+		Format = new AudioFormat(audioFormat, sampleRateInHz);
 		ChannelCount = channelConfig == ChannelIn.Stereo ? 2 : 1;
 		m_bytesPerSecond = sampleRateInHz * ChannelCount * (audioFormat == Encoding.Pcm8bit ? 1 : 2);
 	}
@@ -22,7 +22,7 @@ public class AudioRecord : Java.Lang.Object
 	public const int Error = -1;
 	public int SampleRate { get; }
 	public int ChannelCount { get; }
-	public Encoding Format { get; private set; }
+	public AudioFormat Format { get; private set; }
 	public State State => State.Initialized;
 	public RecordState RecordingState { get; private set; } = RecordState.Stopped;
 	public static int GetMinBufferSize(int sampleRateInHz, [GeneratedEnum] ChannelIn channelConfig, [GeneratedEnum] Encoding audioFormat) => sampleRateInHz <= 0 ? ErrorBadValue : Math.Max(1024, sampleRateInHz / 10 * 2 * (channelConfig == ChannelIn.Stereo ? 2 : 1));

@@ -17,9 +17,9 @@ namespace AndroidX.AppCompat.App;
 public class AlertDialog : Android.App.AlertDialog
 {
 	AlertDialog(Context context) : base(context) { }
-	public new class Builder : Android.App.AlertDialog.Builder
+	public new class Builder : AlertDialogBuilder<Builder, AlertDialog>
 	{
-		public Builder(Context context) : base(context) { }
-		public Builder(Context context, int themeResId) : base(context) { }
+		public Builder(Context context) : base(new AlertDialog(context)) { }
+		public Builder(Context context, int themeResId) : this(context) { }
 	}
 }

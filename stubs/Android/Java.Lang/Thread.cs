@@ -22,7 +22,9 @@ public class Thread : Object, IRunnable
 	public void Start() => m_thread.Start();
 	public void Join() => m_thread.Join();
 	public void Join(long millis) => m_thread.Join((int)millis);
-	public void Interrupt() => m_thread.Interrupt();
+	public void Interrupt() { m_interrupted = true; m_thread.Interrupt(); }
+	volatile bool m_interrupted;
+	public bool IsInterrupted => m_interrupted;
 	public bool IsAlive => m_thread.IsAlive;
 	public static void Sleep(long millis) => System.Threading.Thread.Sleep((int)millis);
 }
