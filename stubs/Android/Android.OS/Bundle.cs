@@ -22,8 +22,8 @@ public class Bundle : Java.Lang.Object
 	public object Get(string key) => m_values.TryGetValue(key, out var v) ? v : null;
 	public void PutAll(Bundle other) { foreach (var kv in other.m_values) m_values[kv.Key] = kv.Value; }
 	public void PutString(string key, string value) => m_values[key] = value;
-	public void PutCharSequence(string key, Java.Lang.ICharSequence value) => m_values[key] = value?.ToString();
-	public Java.Lang.ICharSequence GetCharSequence(string key) => Get(key) is string s ? new Java.Lang.String(s) : null;
+	public void PutCharSequence(string key, string value) => m_values[key] = value;
+	public string GetCharSequence(string key) => Get(key) as string;
 	public void PutInt(string key, int value) => m_values[key] = value;
 	public void PutLong(string key, long value) => m_values[key] = value;
 	public void PutBoolean(string key, bool value) => m_values[key] = value;

@@ -48,7 +48,7 @@ public abstract class AbsListView : AdapterView
 		void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
 		void OnScrollStateChanged(AbsListView view, [GeneratedEnum] ScrollState scrollState);
 	}
-	public interface IMultiChoiceModeListener : IJavaObject
+	public interface IMultiChoiceModeListener : ActionMode.ICallback
 	{
 		void OnItemCheckedStateChanged(ActionMode mode, int position, long id, bool @checked);
 	}

@@ -17,6 +17,7 @@ public class ArrayAdapter<T> : BaseAdapter<T>
 	readonly Context m_context;
 	readonly int m_resource;
 	public ArrayAdapter(Context context, int resource) : this(context, resource, new List<T>()) { }
+	public ArrayAdapter(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { m_items = new List<T>(); }
 	public ArrayAdapter(Context context, int resource, IList<T> objects) { m_context = context; m_resource = resource; m_items = objects.ToList(); }
 	public ArrayAdapter(Context context, int resource, T[] objects) : this(context, resource, (IList<T>)objects) { }
 	public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : this(context, resource, objects) { }

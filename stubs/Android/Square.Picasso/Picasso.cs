@@ -25,7 +25,6 @@ public class Picasso : Java.Lang.Object
 	public RequestCreator Load(Java.IO.File file) => new RequestCreator(this, file?.AbsolutePath, 0);
 	internal void Failed(string path, Java.Lang.Exception e) => m_listener?.OnImageLoadFailed(this, global::Android.Net.Uri.Parse(path ?? ""), e);
 	public interface IListener : IJavaObject { void OnImageLoadFailed(Picasso picasso, global::Android.Net.Uri uri, Java.Lang.Exception exception); }
-	public interface ITransformation : IJavaObject { Bitmap Transform(Bitmap source); string Key(); }
 	public class Builder : Java.Lang.Object
 	{
 		readonly Context m_context;

@@ -16,7 +16,7 @@ public class RequestCreator : Java.Lang.Object
 	readonly string m_path;
 	readonly int m_resourceId;
 	int m_placeholder, m_error;
-	readonly List<Picasso.ITransformation> m_transforms = new List<Picasso.ITransformation>();
+	readonly List<ITransformation> m_transforms = new List<ITransformation>();
 	internal RequestCreator(Picasso picasso, string path, int resourceId) { m_picasso = picasso; m_path = path; m_resourceId = resourceId; }
 	public RequestCreator Placeholder(int placeholderResId) { m_placeholder = placeholderResId; return this; }
 	public RequestCreator Error(int errorResId) { m_error = errorResId; return this; }
@@ -25,7 +25,7 @@ public class RequestCreator : Java.Lang.Object
 	public RequestCreator CenterInside() => this;
 	public RequestCreator Resize(int targetWidth, int targetHeight) => this;
 	public RequestCreator NoFade() => this;
-	public RequestCreator Transform(Picasso.ITransformation transformation) { m_transforms.Add(transformation); return this; }
+	public RequestCreator Transform(ITransformation transformation) { m_transforms.Add(transformation); return this; }
 	public void Into(ImageView target)
 	{
 		if (m_resourceId != 0) { target.SetImageResource(m_resourceId); return; }

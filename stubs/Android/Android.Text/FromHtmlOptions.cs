@@ -1,0 +1,13 @@
+// Stand-in for the Android host API (Android.Text.FromHtmlOptions): a plain replacement holding only what the app calls; it does no device work.
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System.Collections.Generic;
+using System;
+
+namespace Android.Text;
+
+public enum FromHtmlOptions { ModeLegacy = 0, ModeCompact = 63 }
