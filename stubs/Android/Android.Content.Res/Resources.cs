@@ -1,4 +1,5 @@
 // Stand-in for the Android host API (Android.Content.Res.Resources): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Runtime;
 using System.Collections.Generic;
 using System.Globalization;

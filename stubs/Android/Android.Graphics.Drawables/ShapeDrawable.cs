@@ -1,7 +1,4 @@
 // Stand-in for the Android host API (Android.Graphics.Drawables.ShapeDrawable): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
-using System.IO;
-using System;
 
 namespace Android.Graphics.Drawables;
 

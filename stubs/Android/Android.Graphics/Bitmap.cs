@@ -1,5 +1,5 @@
 // Stand-in for the Android host API (Android.Graphics.Bitmap): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
+
 using System.IO;
 using System;
 

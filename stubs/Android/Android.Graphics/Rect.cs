@@ -1,9 +1,4 @@
 // Stand-in for the Android host API (Android.Graphics.Rect): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
-using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System;
 
 namespace Android.Graphics;
 

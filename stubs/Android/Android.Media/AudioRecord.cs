@@ -1,4 +1,5 @@
 // Stand-in for the Android host API (Android.Media.AudioRecord): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Runtime;
 using System.Diagnostics;
 using System;

@@ -1,6 +1,6 @@
 // Stand-in for the Android host API (Android.Media.AudioTrack): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Runtime;
-using System.Diagnostics;
 using System;
 
 namespace Android.Media;

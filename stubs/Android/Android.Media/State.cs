@@ -1,7 +1,4 @@
 // Stand-in for the Android host API (Android.Media.State): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
-using System.Diagnostics;
-using System;
 
 namespace Android.Media;
 

@@ -1,6 +1,6 @@
 // Stand-in for the Android host API (Android.OS.Handler): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Runtime;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the Android host API (Android.Runtime.JNIEnv): a plain replacement holding only what the app calls; it does no device work.
-using System.Collections.Generic;
+
 using System;
 
 namespace Android.Runtime;

@@ -1,6 +1,4 @@
 // Stand-in for the Android host API (Android.Runtime.JniHandleOwnership): a plain replacement holding only what the app calls; it does no device work.
-using System.Collections.Generic;
-using System;
 
 namespace Android.Runtime;
 

@@ -1,8 +1,5 @@
 // Stand-in for the Android host API (Android.Text.InputTypes): a plain replacement holding only what the app calls; it does no device work.
-using Android.Content;
-using Android.Runtime;
-using Android.Views;
-using System.Collections.Generic;
+
 using System;
 
 namespace Android.Text;

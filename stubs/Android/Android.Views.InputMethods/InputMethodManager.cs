@@ -1,9 +1,7 @@
 // Stand-in for the Android host API (Android.Views.InputMethods.InputMethodManager): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
 using Android.Runtime;
-using Android.Views;
-using System.Collections.Generic;
-using System;
 
 namespace Android.Views.InputMethods;
 

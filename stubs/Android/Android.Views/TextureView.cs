@@ -1,9 +1,9 @@
 // Stand-in for the Android host API (Android.Views.TextureView): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
 using Android.Util;
-using System.Collections.Generic;
 using System;
 
 namespace Android.Views;

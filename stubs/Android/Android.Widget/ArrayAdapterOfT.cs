@@ -1,8 +1,7 @@
 // Stand-in for the Android host API (Android.Widget.ArrayAdapterOfT): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
-using Android.Database;
 using Android.Runtime;
-using Android.Util;
 using Android.Views;
 using System.Collections.Generic;
 using System.Linq;

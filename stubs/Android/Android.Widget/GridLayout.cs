@@ -1,14 +1,8 @@
 // Stand-in for the Android host API (Android.Widget.GridLayout): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
-using Android.Graphics.Drawables;
-using Android.Graphics;
-using Android.Runtime;
-using Android.Text;
 using Android.Util;
 using Android.Views;
-using System.Collections.Generic;
-using System.Linq;
-using System;
 
 namespace Android.Widget;
 

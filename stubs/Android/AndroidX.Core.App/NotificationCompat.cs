@@ -1,15 +1,7 @@
 // Stand-in for the Android host API (AndroidX.Core.App.NotificationCompat): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.App;
 using Android.Content;
-using Android.Graphics;
-using Android.OS;
-using Android.Runtime;
-using Android.Util;
-using Android.Views;
-using Android.Widget;
-using System.Collections.Generic;
-using System.Linq;
-using System;
 
 namespace AndroidX.Core.App;
 
@@ -24,6 +16,7 @@ public static class NotificationCompat
 		public Builder SetContentTitle(string title) { m_notification.Title = title; return this; }
 		public Builder SetContentText(string text) { m_notification.Text = text; return this; }
 		public Builder SetSmallIcon(int icon) => this;
+		public Builder SetColor(int argb) => this;
 		public Builder SetAutoCancel(bool autoCancel) => this;
 		public Builder SetPriority(int pri) => this;
 		public Builder SetContentIntent(PendingIntent intent) { m_notification.ContentIntent = intent; return this; }

@@ -1,12 +1,9 @@
 // Stand-in for the Android host API (AndroidX.Fragment.App.FragmentManager): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.App;
-using Android.Content;
-using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using System.Collections.Generic;
 using System.Linq;
-using System;
 
 namespace AndroidX.Fragment.App;
 

@@ -1,11 +1,6 @@
 // Stand-in for the Android host API (AndroidX.RecyclerView.Widget.GridLayoutManager): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
-using Android.Graphics;
-using Android.Runtime;
-using Android.Util;
-using Android.Views;
-using System.Collections.Generic;
-using System;
 
 namespace AndroidX.RecyclerView.Widget;
 

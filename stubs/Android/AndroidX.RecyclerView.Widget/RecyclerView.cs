@@ -1,4 +1,5 @@
 // Stand-in for the Android host API (AndroidX.RecyclerView.Widget.RecyclerView): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;

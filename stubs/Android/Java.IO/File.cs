@@ -1,6 +1,5 @@
 // Stand-in for the Android host API (Java.IO.File): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
-using System.Globalization;
+
 using System.IO;
 using System;
 

@@ -1,4 +1,5 @@
 // Stand-in for the Android host API (Java.Interop.ExportAttribute): a plain replacement holding only what the app calls; it does no device work.
+
 using System;
 
 namespace Java.Interop;

@@ -1,5 +1,4 @@
 // Stand-in for the Android host API (Java.Interop.JavaObjectExtensions): a plain replacement holding only what the app calls; it does no device work.
-using System;
 
 namespace Java.Interop;
 

@@ -1,7 +1,6 @@
 // Stand-in for the Android host API (Java.Lang.IRunnable): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Runtime;
-using System.Threading;
-using System;
 
 namespace Java.Lang;
 

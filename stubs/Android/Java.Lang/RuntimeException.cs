@@ -1,6 +1,6 @@
 // Stand-in for the Android host API (Java.Lang.RuntimeException): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Runtime;
-using System.Threading;
 using System;
 
 namespace Java.Lang;

@@ -1,7 +1,4 @@
 // Stand-in for the Android host API (Java.Nio.ShortBuffer): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
-using System.Buffers.Binary;
-using System;
 
 namespace Java.Nio;
 
