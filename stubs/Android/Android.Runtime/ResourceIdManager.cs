@@ -7,14 +7,35 @@ namespace Android.Runtime;
 
 /// <summary>
 /// The app's resource ids by kind and name, read from its generated Resource class (nested classes
-/// Layout, Id, String, Color, ... holding int constants) once a host registers it.
+/// Layout, Id, String, Color, ... holding int constants), found among the loaded assemblies on the
+/// first lookup or registered by a host.
 /// </summary>
 public static class ResourceIdManager
 {
 	static readonly Dictionary<int, (string Kind, string Name)> s_byId = new Dictionary<int, (string, string)>();
 	static readonly Dictionary<(string, string), int> s_byName = new Dictionary<(string, string), int>();
-	/// <summary>Called by the Resource class's static constructors; the ids are constants already.</summary>
-	public static void UpdateIdValues() { }
+	static readonly string[] s_kinds = { "Layout", "Id", "String", "Boolean", "Color", "Drawable", "Xml", "Menu", "Array" };
+	static bool s_scanned;
+	/// <summary>Reads the ids of every loaded Resource class (a class named Resource holding kind classes such as Layout or Id).</summary>
+	public static void UpdateIdValues()
+	{
+		foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			if (asm == typeof(ResourceIdManager).Assembly || asm.IsDynamic) continue;
+			Type[] types;
+			try { types = asm.GetTypes(); }
+			catch (System.Reflection.ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
+			foreach (var t in types)
+				if (t.Name == "Resource" && Array.Exists(t.GetNestedTypes(), n => Array.IndexOf(s_kinds, n.Name) >= 0)) Register(t);
+		}
+	}
+	/// <summary>Reads the loaded Resource classes on the first lookup.</summary>
+	static void Ensure()
+	{
+		if (s_scanned) return;
+		s_scanned = true;
+		UpdateIdValues();
+	}
 	/// <summary>Reads the ids of a Resource class (its nested classes' int constants).</summary>
 	public static void Register(Type resourceClass)
 	{
@@ -36,6 +57,7 @@ public static class ResourceIdManager
 	{
 		lock (s_byId)
 		{
+			Ensure();
 			bool ok = s_byId.TryGetValue(id, out var v);
 			kind = v.Kind; name = v.Name;
 			return ok;
@@ -44,6 +66,6 @@ public static class ResourceIdManager
 	/// <summary>The id of a resource of a kind, 0 when there is none.</summary>
 	public static int GetId(string kind, string name)
 	{
-		lock (s_byId) return s_byName.TryGetValue((kind, name), out int id) ? id : 0;
+		lock (s_byId) { Ensure(); return s_byName.TryGetValue((kind, name), out int id) ? id : 0; }
 	}
 }
