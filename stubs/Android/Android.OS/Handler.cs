@@ -11,7 +11,7 @@ namespace Android.OS;
 public class Handler : Java.Lang.Object
 {
 	readonly Looper m_looper;
-	readonly HashSet<object> m_removed = new HashSet<object>();
+	readonly List<(object Key, Action Work)> m_pending = new List<(object, Action)>();
 	public Handler() : this(Looper.MyLooper() ?? Looper.MainLooper) { }
 	public Handler(Looper looper) { m_looper = looper; }
 	public Handler(IntPtr handle, JniHandleOwnership transfer) : this() { }
@@ -20,13 +20,22 @@ public class Handler : Java.Lang.Object
 	public bool Post(Java.Lang.IRunnable r) => PostDelayed(r, 0);
 	public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => Schedule(r, r.Run, delayMillis);
 	public bool PostDelayed(Action action, long delayMillis) => Schedule(action, action, delayMillis);
-	public void RemoveCallbacks(Java.Lang.IRunnable r) { lock (m_removed) m_removed.Add(r); }
-	public void RemoveCallbacks(Action action) { lock (m_removed) m_removed.Add(action); }
-	public void RemoveCallbacksAndMessages(Java.Lang.Object token) { lock (m_removed) m_removed.Add(this); }
+	/// <summary>Drops the posts of a runnable that have not run yet.</summary>
+	public void RemoveCallbacks(Java.Lang.IRunnable r) => Remove(p => Equals(p.Key, r));
+	public void RemoveCallbacks(Action action) => Remove(p => Equals(p.Key, action));
+	/// <summary>Drops every post that has not run yet.</summary>
+	public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Remove(p => true);
+	void Remove(Predicate<(object Key, Action Work)> match) { lock (m_pending) m_pending.RemoveAll(match); }
 	bool Schedule(object key, Action work, long delayMillis)
 	{
-		lock (m_removed) { m_removed.Remove(key); m_removed.Remove(this); }
-		Action run = () => { lock (m_removed) if (m_removed.Contains(key) || m_removed.Contains(this)) return; work(); };
+		var entry = (key, work);
+		lock (m_pending) m_pending.Add(entry);
+		Action run = () =>
+		{
+			bool due;
+			lock (m_pending) due = m_pending.Remove(entry);
+			if (due) work();
+		};
 		if (delayMillis <= 0) m_looper.Enqueue(run);
 		else
 		{
