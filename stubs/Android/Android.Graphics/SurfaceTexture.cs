@@ -8,6 +8,9 @@ namespace Android.Graphics;
 /// <summary>A texture fed by a decoder or camera: no frames come on the host.</summary>
 public class SurfaceTexture : Java.Lang.Object
 {
+	// Frame callbacks go to the looper of the thread that made the texture (else the main one).
+	readonly Android.OS.Looper m_looper = Android.OS.Looper.MyLooper();
+	Android.OS.Handler m_handler;
 	public SurfaceTexture(int texName) { TextureName = texName; }
 	public SurfaceTexture(bool singleBufferMode) { }
 	public int TextureName { get; }
@@ -15,7 +18,14 @@ public class SurfaceTexture : Java.Lang.Object
 	public event EventHandler<FrameAvailableEventArgs> FrameAvailable;
 	IOnFrameAvailableListener m_listener;
 	public void SetOnFrameAvailableListener(IOnFrameAvailableListener listener) => m_listener = listener;
-	public void SetOnFrameAvailableListener(IOnFrameAvailableListener listener, Android.OS.Handler handler) => m_listener = listener;
+	public void SetOnFrameAvailableListener(IOnFrameAvailableListener listener, Android.OS.Handler handler) { m_listener = listener; m_handler = handler; }
+	/// <summary>A frame was rendered to a surface over this texture (a decoder released a buffer to it): the frame listeners are told on their looper.</summary>
+	internal void FrameRendered(long timestampNs)
+	{
+		Timestamp = timestampNs;
+		var handler = m_handler ?? new Android.OS.Handler(m_looper ?? Android.OS.Looper.MainLooper);
+		handler.Post(() => { m_listener?.OnFrameAvailable(this); FrameAvailable?.Invoke(this, new FrameAvailableEventArgs(this)); });
+	}
 	public void SetDefaultBufferSize(int width, int height) { }
 	public void UpdateTexImage() { }
 	public void GetTransformMatrix(float[] mtx) { float[] id = { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 }; Array.Copy(id, mtx, 16); }

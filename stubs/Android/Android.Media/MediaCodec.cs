@@ -18,6 +18,8 @@ public class MediaCodec : Java.Lang.Object
 	readonly Queue<(int Index, BufferInfo Info)> m_outputs = new Queue<(int, BufferInfo)>();
 	ByteBuffer[] m_inputBuffers, m_outputBuffers;
 	bool m_formatReported, m_started;
+	Android.Views.Surface m_surface;
+	readonly Dictionary<int, long> m_outputTimes = new Dictionary<int, long>();
 	Callback m_callback;
 	MediaCodec(string name, bool encoder) { Name = name; IsEncoder = encoder; }
 	public string Name { get; }
@@ -30,6 +32,7 @@ public class MediaCodec : Java.Lang.Object
 	public static MediaCodec CreateByCodecName(string name) => new MediaCodec(name, name.Contains("encoder"));
 	public void Configure(MediaFormat format, Android.Views.Surface surface, Android.Media.MediaCrypto crypto, [GeneratedEnum] MediaCodecConfigFlags flags)
 	{
+		m_surface = surface;
 		InputFormat = format ?? new MediaFormat();
 		OutputFormat = InputFormat.Copy();
 		int size = InputFormat.GetInteger(MediaFormat.KeyMaxInputSize, 0);
@@ -80,7 +83,7 @@ public class MediaCodec : Java.Lang.Object
 	public void SignalEndOfInputStream()
 	{
 		var info = new BufferInfo(); info.Set(0, 0, 0, MediaCodecBufferFlags.EndOfStream);
-		lock (m_outputs) m_outputs.Enqueue((0, info));
+		lock (m_outputs) m_outputs.Enqueue((m_freeInputs.Count > 0 ? m_freeInputs.Dequeue() : 0, info));
 		if (m_callback != null) Deliver();
 	}
 	void Deliver()
@@ -89,7 +92,7 @@ public class MediaCodec : Java.Lang.Object
 		while (true)
 		{
 			(int Index, BufferInfo Info) o;
-			lock (m_outputs) { if (m_outputs.Count == 0) return; o = m_outputs.Dequeue(); }
+			lock (m_outputs) { if (m_outputs.Count == 0) return; o = m_outputs.Dequeue(); m_outputTimes[o.Index] = o.Info.PresentationTimeUs; }
 			m_callback.OnOutputBufferAvailable(this, o.Index, o.Info);
 		}
 	}
@@ -101,11 +104,19 @@ public class MediaCodec : Java.Lang.Object
 			if (m_outputs.Count == 0) return (int)MediaCodecInfoState.TryAgainLater;
 			var o = m_outputs.Dequeue();
 			info.Set(o.Info.Offset, o.Info.Size, o.Info.PresentationTimeUs, o.Info.Flags);
+			m_outputTimes[o.Index] = o.Info.PresentationTimeUs;
 			return o.Index;
 		}
 	}
+	/// <summary>Gives a buffer back; rendered to a surface over a texture, the texture is told a frame is available.</summary>
 	public void ReleaseOutputBuffer(int index, bool render)
 	{
+		if (render && m_surface?.SurfaceTexture != null)
+		{
+			long us;
+			lock (m_outputs) m_outputTimes.TryGetValue(index, out us);
+			m_surface.SurfaceTexture.FrameRendered(us * 1000);
+		}
 		lock (m_outputs) m_freeInputs.Enqueue(index);
 		if (m_callback != null && m_started) m_callback.OnInputBufferAvailable(this, index);
 	}
