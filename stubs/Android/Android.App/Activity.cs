@@ -103,8 +103,8 @@ public class Activity : ContextThemeWrapper
 	}
 	public void PerformStart() { OnStart(); State = "Started"; Each(c => c.OnActivityStarted(this)); }
 	public void PerformRestart() { OnRestart(); PerformStart(); }
-	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; Each(c => c.OnActivityResumed(this)); }
-	public void PerformPause() { OnPause(); State = "Paused"; Each(c => c.OnActivityPaused(this)); }
+	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; Each(c => c.OnActivityResumed(this)); AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
+	public void PerformPause() { OnPause(); State = "Paused"; Each(c => c.OnActivityPaused(this)); AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityPaused(); }
 	public void PerformStop() { OnStop(); State = "Stopped"; Each(c => c.OnActivityStopped(this)); }
 	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; Each(c => c.OnActivityDestroyed(this)); }
 	public void PerformSaveInstanceState(Bundle outState) { OnSaveInstanceState(outState); Each(c => c.OnActivitySaveInstanceState(this, outState)); }

@@ -36,7 +36,7 @@ public class Fragment : Java.Lang.Object, AndroidX.Lifecycle.ILifecycleOwner
 	public bool IsHidden { get; internal set; }
 	public bool IsRemoving { get; private set; }
 	public bool RetainInstance { get; set; }
-	public bool HasOptionsMenu { get; private set; }
+	public bool HasOptionsMenu { get; set; }
 	public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.System;
 	public AndroidX.Lifecycle.Lifecycle Lifecycle { get; } = new AndroidX.Lifecycle.Lifecycle();
 	public LayoutInflater LayoutInflater => LayoutInflater.From(Context);

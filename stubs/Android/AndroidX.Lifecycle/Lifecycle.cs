@@ -1,17 +1,35 @@
 // Stand-in for the Android host API (AndroidX.Lifecycle.Lifecycle): a plain replacement holding only what the app calls; it does no device work.
 
+using System;
 using System.Collections.Generic;
 
 namespace AndroidX.Lifecycle;
 
-/// <summary>A life cycle state with its observers (called through their Export-named methods is not done).</summary>
+/// <summary>
+/// A life cycle state with its observers: entering Resumed calls the observers' methods marked
+/// [Lifecycle.Event.OnResume], leaving it those marked [Lifecycle.Event.OnPause].
+/// </summary>
 public class Lifecycle : Java.Lang.Object
 {
 	readonly List<ILifecycleObserver> m_observers = new List<ILifecycleObserver>();
 	public State CurrentState { get; private set; } = State.Initialized;
-	public void AddObserver(ILifecycleObserver observer) => m_observers.Add(observer);
-	public void RemoveObserver(ILifecycleObserver observer) => m_observers.Remove(observer);
-	internal void Set(State state) => CurrentState = state;
+	public void AddObserver(ILifecycleObserver observer) { lock (m_observers) m_observers.Add(observer); }
+	public void RemoveObserver(ILifecycleObserver observer) { lock (m_observers) m_observers.Remove(observer); }
+	internal void Set(State state)
+	{
+		var old = CurrentState;
+		CurrentState = state;
+		if (state == State.Resumed && old != State.Resumed) Dispatch(typeof(Event.OnResumeAttribute));
+		else if (old == State.Resumed && state != State.Resumed) Dispatch(typeof(Event.OnPauseAttribute));
+	}
+	void Dispatch(Type attribute)
+	{
+		ILifecycleObserver[] observers;
+		lock (m_observers) observers = m_observers.ToArray();
+		foreach (var o in observers)
+			foreach (var m in o.GetType().GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
+				if (m.GetParameters().Length == 0 && m.IsDefined(attribute, true)) m.Invoke(o, null);
+	}
 	public sealed class State : Java.Lang.Object
 	{
 		readonly int m_order;
@@ -36,6 +54,10 @@ public class Lifecycle : Java.Lang.Object
 		public static Event OnStop { get; } = new Event("ON_STOP");
 		public static Event OnDestroy { get; } = new Event("ON_DESTROY");
 		public static Event OnAny { get; } = new Event("ON_ANY");
+		[AttributeUsage(AttributeTargets.Method)]
+		public sealed class OnResumeAttribute : Attribute { }
+		[AttributeUsage(AttributeTargets.Method)]
+		public sealed class OnPauseAttribute : Attribute { }
 		public override string ToString() => Name;
 	}
 }

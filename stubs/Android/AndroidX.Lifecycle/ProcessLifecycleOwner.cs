@@ -8,4 +8,8 @@ public sealed class ProcessLifecycleOwner : Java.Lang.Object, ILifecycleOwner
 	static readonly ProcessLifecycleOwner s_instance = new ProcessLifecycleOwner();
 	public static ILifecycleOwner Get() => s_instance;
 	public Lifecycle Lifecycle { get; } = new Lifecycle();
+	int m_resumed;
+	/// <summary>The app is resumed while any of its activities is.</summary>
+	internal static void ActivityResumed() { lock (s_instance) if (++s_instance.m_resumed == 1) s_instance.Lifecycle.Set(Lifecycle.State.Resumed); }
+	internal static void ActivityPaused() { lock (s_instance) if (s_instance.m_resumed > 0 && --s_instance.m_resumed == 0) s_instance.Lifecycle.Set(Lifecycle.State.Started); }
 }

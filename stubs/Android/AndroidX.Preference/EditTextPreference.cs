@@ -18,6 +18,19 @@ public class EditTextPreference : Preference
 	public string Text { get => GetPersistedString(m_text ?? DefaultValue as string); set { m_text = value; PersistString(value); } }
 	string m_text;
 	public string DialogTitle { get; set; }
-	/// <summary>Enters text as the user would: kept when the change handlers accept it.</summary>
-	public void SetValueFromUser(string text) { if (CallChangeListener(new Java.Lang.String(text))) Text = text; }
+	/// <summary>Raised when the edit field of the text dialog is bound, before it is shown.</summary>
+	public event EventHandler<BindEditTextEventArgs> BindEditText;
+	/// <summary>Enters text as the user would: the edit field is bound (BindEditText), then the text is kept when the change handlers accept it.</summary>
+	public void SetValueFromUser(string text)
+	{
+		var field = new Android.Widget.EditText(Context) { Text = Text ?? "" };
+		BindEditText?.Invoke(this, new BindEditTextEventArgs(field));
+		field.Text = text;
+		if (CallChangeListener(new Java.Lang.String(field.Text))) Text = field.Text;
+	}
+	public class BindEditTextEventArgs : EventArgs
+	{
+		public BindEditTextEventArgs(Android.Widget.EditText p0) { P0 = p0; }
+		public Android.Widget.EditText P0 { get; }
+	}
 }
