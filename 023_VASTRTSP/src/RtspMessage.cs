@@ -320,7 +320,7 @@ namespace VAST.RTSP
 			            Log.InfoFormat(objectId, "Received Rtsp message:\n{0}", strBuffer.Substring(0, headerEnd + 4));
                 }        
                     
-                if (message.CSeq == 0 && message.Type != RtspMessageType.Response && message.ParseErrorCode < 400)
+                if (message.CSeq < 0 && message.Type != RtspMessageType.Response && message.ParseErrorCode < 400)
                 {
                     message.ParseErrorCode = 400;
                     message.ParseError = "Missing CSeq";
