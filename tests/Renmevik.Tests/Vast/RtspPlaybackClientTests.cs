@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using VAST.Common;
+using VAST.RTSP;
+using Xunit;
+
+namespace Renmevik.Tests.Vast
+{
+    public class RtspPlaybackClientTests
+    {
+        [Theory]
+        [InlineData("TCP")]
+        [InlineData("UDP")]
+        public async System.Threading.Tasks.Task ClientPullsH264FromAnRtspPeerAndHandsOnItsSamples(string transport)
+        {
+            License.Grant("RTSP");
+            using var peer = new RtspTestPeer();
+            var client = new RtspPlaybackClient(new Uri($"rtsp://127.0.0.1:{peer.Port}/live?transport={transport}"));
+            string error = null;
+            client.Error += (s, e) => error = e;
+            client.Connected += (s, e) => client.StartBuffering();
+            client.MediaParsed += (s, e) =>
+            {
+                client.DiscardStream(new List<bool> { false });
+                client.Play();
+            };
+
+            var samples = new List<PacketBuffer>();
+            try
+            {
+                client.Connect();
+                var watch = Stopwatch.StartNew();
+                while (samples.Count < 15 && error == null && watch.Elapsed.TotalSeconds < 30)
+                {
+                    PacketBuffer sample = await client.GetMediaSampleAsync(0);
+                    if (sample != null)
+                    {
+                        samples.Add(sample);
+                    }
+                }
+
+                Assert.Null(error);
+                Assert.Equal(15, samples.Count);
+                MediaType mt = client.GetStreamMediaType(0);
+                Assert.Equal(Codec.H264, mt.CodecId);
+                Assert.Equal(160, mt.Width);
+                Assert.Equal(120, mt.Height);
+                Assert.Equal("0", mt.Metadata["StreamIndex"]);
+
+                // Frames come in order, 1/25 s apart on the 90 kHz clock, in Annex B form; a key
+                // frame carries the parameter sets before its IDR slice.
+                for (int i = 1; i < samples.Count; i++)
+                {
+                    Assert.Equal(3600, samples[i].Pts - samples[i - 1].Pts);
+                }
+                Assert.All(samples, s => Assert.Equal(new byte[] { 0, 0, 0, 1 }, s.Buffer[0..4]));
+                PacketBuffer key = samples.Find(s => s.KeyFrame);
+                Assert.NotNull(key);
+                Assert.Equal(7, key.Buffer[4] & 0x1F);
+            }
+            finally
+            {
+                foreach (PacketBuffer sample in samples)
+                {
+                    sample.Release();
+                }
+                client.Dispose();
+            }
+        }
+    }
+}
