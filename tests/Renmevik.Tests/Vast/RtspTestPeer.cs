@@ -187,8 +187,10 @@ namespace Renmevik.Tests.Vast
             {
                 while (!disposed)
                 {
-                    int size = from.Receive(buffer);
-                    if (!playing)
+                    EndPoint sender = new IPEndPoint(IPAddress.Any, 0);
+                    int size = from.ReceiveFrom(buffer, ref sender);
+                    // Only ffmpeg's packets go on, not the client's own reports to the server port.
+                    if (!playing || sender.Equals(clientRtp) || sender.Equals(clientRtcp))
                     {
                         continue;
                     }
