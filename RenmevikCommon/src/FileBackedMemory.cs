@@ -8,11 +8,38 @@ namespace Renmevik.Common
 	/// Keeps memory blocks (media sample payloads) in a temporary file instead of in memory.
 	/// PushMemoryBlock appends a block and returns its index (0, 1, 2...); PopMemoryBlock reads a
 	/// block back into a pooled buffer. Each consumer, named by its token, reads through a stream of
-	/// its own so consumers on different threads do not share a file position. The file is deleted
-	/// on Dispose.
+	/// its own so consumers on different threads do not share a file position. The file lives in a
+	/// repository folder of the temporary folder and is deleted on Dispose; CleanRepository deletes
+	/// the files a previous run left behind.
 	/// </summary>
 	public class FileBackedMemory : DisposableObject
 	{
+		#region Static functions
+		/// <summary>
+		/// Deletes the files of the repository which no instance of this process uses.
+		/// </summary>
+		public static void CleanRepository()
+		{
+			if (!Directory.Exists(RepositoryPath))
+				return;
+			foreach (string file in Directory.GetFiles(RepositoryPath))
+			{
+				lock (g_livePaths)
+				{
+					if (!g_livePaths.Contains(file))
+						File.Delete(file);
+				}
+			}
+		}
+
+		private static string RepositoryPath
+		{
+			get { return Path.Combine(Path.GetTempPath(), "Renmevik.FileBackedMemory"); }
+		}
+
+		private static readonly HashSet<string> g_livePaths = new HashSet<string>();
+		#endregion
+
 		#region Public functions
 		/// <summary>
 		/// Appends a block made of the first length bytes of a buffer.
@@ -26,7 +53,10 @@ namespace Renmevik.Common
 					throw new ObjectDisposedException("FileBackedMemory");
 				if (m_writer == null)
 				{
-					m_path = Path.Combine(Path.GetTempPath(), "fbm-" + Guid.NewGuid().ToString("N") + ".tmp");
+					Directory.CreateDirectory(RepositoryPath);
+					m_path = Path.Combine(RepositoryPath, Guid.NewGuid().ToString("N") + ".tmp");
+					lock (g_livePaths)
+						g_livePaths.Add(m_path);
 					m_writer = new FileStream(m_path, FileMode.CreateNew, FileAccess.Write, FileShare.ReadWrite | FileShare.Delete);
 				}
 				long offset = m_writer.Position;
@@ -110,6 +140,8 @@ namespace Renmevik.Common
 					m_writer.Dispose();
 					m_writer = null;
 					File.Delete(m_path);
+					lock (g_livePaths)
+						g_livePaths.Remove(m_path);
 				}
 			}
 		}

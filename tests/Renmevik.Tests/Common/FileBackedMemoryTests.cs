@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Renmevik.Common;
 using Xunit;
 
@@ -19,6 +20,15 @@ namespace Renmevik.Tests.Common
             byte[] block = memory.PopMemoryBlock(1, first, pool, out size);
             Assert.Equal(new byte[] { 4, 5 }, block[..size]);
             block = memory.PopMemoryBlock(0, second, pool, out size);
+            Assert.Equal(new byte[] { 1, 2, 3 }, block[..size]);
+
+            // Cleaning the repository spares the files in use and deletes those left behind.
+            string repository = Path.Combine(Path.GetTempPath(), "Renmevik.FileBackedMemory");
+            string leftOver = Path.Combine(repository, "left-over.tmp");
+            File.WriteAllText(leftOver, "x");
+            FileBackedMemory.CleanRepository();
+            Assert.False(File.Exists(leftOver));
+            block = memory.PopMemoryBlock(0, Guid.NewGuid(), pool, out size);
             Assert.Equal(new byte[] { 1, 2, 3 }, block[..size]);
 
             memory.ReleaseConsumerToken(first);
