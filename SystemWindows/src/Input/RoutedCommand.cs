@@ -120,10 +120,12 @@ namespace System.Windows.Input
 		/// </summary>
 		private static object GetParent(object element)
 		{
-			PropertyInfo parent = element.GetType().GetProperty("Parent", BindingFlags.Public | BindingFlags.Instance);
-			if (parent == null || parent.GetIndexParameters().Length != 0)
-				return null;
-			return parent.GetValue(element);
+			foreach (PropertyInfo parent in element.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (parent.Name == "Parent" && parent.GetIndexParameters().Length == 0)
+					return parent.GetValue(element);
+			}
+			return null;
 		}
 		#endregion
 
