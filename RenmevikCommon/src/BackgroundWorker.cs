@@ -202,6 +202,39 @@ namespace Renmevik.Common
 		}
 
 		/// <summary>
+		/// Prepares a wait for the response of an asynchronous call: call it before starting the
+		/// call, so an earlier acknowledgement is not taken for this one.
+		/// </summary>
+		protected void ResetAsyncCallResponse()
+		{
+			m_asyncCallResponse.Reset();
+		}
+
+		/// <summary>
+		/// Tells the waiting work that the asynchronous call has responded (from the call's
+		/// callback, on any thread).
+		/// </summary>
+		protected void AcknowledgeAsyncCallResponse()
+		{
+			m_asyncCallResponse.Set();
+		}
+
+		/// <summary>
+		/// Waits until AcknowledgeAsyncCallResponse is called, then makes the next wait wait for a new
+		/// acknowledgement.
+		/// </summary>
+		/// <param name="checkUserRequest">true to end the wait (the work ends as Cancelled) when Cancel is called meanwhile.</param>
+		protected void WaitAsyncCallResponse(bool checkUserRequest)
+		{
+			while (!m_asyncCallResponse.Wait(ASYNC_CALL_POLL_MS))
+			{
+				if (checkUserRequest)
+					CheckUserRequest();
+			}
+			m_asyncCallResponse.Reset();
+		}
+
+		/// <summary>
 		/// Called on the worker's thread with the failure which ended the work; logs it.
 		/// </summary>
 		protected virtual void HandleAsyncException(Exception ex)
@@ -316,6 +349,8 @@ namespace Renmevik.Common
 		#endregion
 
 		#region Private attributes
+		private const int ASYNC_CALL_POLL_MS = 100;
+		private readonly ManualResetEventSlim m_asyncCallResponse = new ManualResetEventSlim(false);
 		private readonly Guid m_id;
 		private readonly Guid m_sessionId;
 		private volatile BackgroundWorkerState m_state;

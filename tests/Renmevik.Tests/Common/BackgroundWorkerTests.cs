@@ -77,5 +77,37 @@ namespace Renmevik.Tests.Common
             Assert.Equal(0, job.Progress);
             Assert.Empty(events);
         }
+
+        class AsyncCallJob : BackgroundWorker
+        {
+            public Action StartCall;
+            public bool Responded;
+
+            protected override void DoWorkInternal()
+            {
+                ResetAsyncCallResponse();
+                StartCall();
+                WaitAsyncCallResponse(true);
+                Responded = true;
+            }
+
+            public void Respond() { AcknowledgeAsyncCallResponse(); }
+        }
+
+        [Fact]
+        public void WaitsForTheAsynchronousResponseUnlessCancelled()
+        {
+            AsyncCallJob job = new AsyncCallJob();
+            job.StartCall = () => System.Threading.Tasks.Task.Delay(50).ContinueWith(t => job.Respond());
+            job.Run();
+            Assert.True(job.Responded);
+            Assert.Equal(BackgroundWorkerState.Completed, job.State);
+
+            AsyncCallJob cancelled = new AsyncCallJob();
+            cancelled.StartCall = () => System.Threading.Tasks.Task.Delay(50).ContinueWith(t => cancelled.Cancel());
+            cancelled.Run();
+            Assert.False(cancelled.Responded);
+            Assert.Equal(BackgroundWorkerState.Cancelled, cancelled.State);
+        }
     }
 }
