@@ -7,10 +7,11 @@ namespace Renmevik.Library.Base
     /// What a scene or segment keeps for one of its device tracks (camera views): the view's
     /// thumbnail and drawing.
     /// </summary>
-    public class DeviceTrackProperty
+    public class DeviceTrackProperty : IDeviceTrackProperty
     {
         public int DeviceTrackIndex { get; set; }
         public string Thumbnail { get; set; }
+        public string ThumbnailRemote { get; set; }
         public Drawing Drawing { get; set; }
 
         /// <summary>
@@ -28,6 +29,7 @@ namespace Renmevik.Library.Base
             writer.WriteStartElement("DeviceTrackProperty");
             DocumentXml.Write(writer, "DeviceTrackIndex", DeviceTrackIndex);
             DocumentXml.Write(writer, "Thumbnail", Thumbnail);
+            DocumentXml.Write(writer, "ThumbnailRemote", ThumbnailRemote);
             if (Drawing != null)
                 Drawing.WriteXml(writer);
             writer.WriteEndElement();
@@ -38,6 +40,7 @@ namespace Renmevik.Library.Base
             DeviceTrackProperty property = factory.CreateDeviceTrackProperty();
             property.DeviceTrackIndex = DocumentXml.Int(element, "DeviceTrackIndex", 0);
             property.Thumbnail = DocumentXml.String(element, "Thumbnail");
+            property.ThumbnailRemote = DocumentXml.String(element, "ThumbnailRemote");
             property.Drawing = Drawing.FromXml(element.Element("Drawing"), factory);
             return property;
         }

@@ -15,7 +15,7 @@ namespace Renmevik.Library.Base
     /// ReadXml), reading its elements through an IDocumentDeserializerFactory; paths of its media
     /// may be relative to MediaRootDir locally and to MediaRootDirRemote on the server.
     /// </summary>
-    public class Document : IXmlSerializable
+    public class Document : IDocument, IXmlSerializable
     {
         public enum KindEnum
         {

@@ -8,9 +8,10 @@ namespace Renmevik.Library.Base
     /// A drawing laid over a segment or a device track: its rendered image (ImageUri, may be
     /// relative to the media root) and, while edited, the drawing document it was made from.
     /// </summary>
-    public class Drawing
+    public class Drawing : IDrawing
     {
         public Uri ImageUri { get; set; }
+        public Uri ImageUriRemote { get; set; }
 
         /// <summary>
         /// The live drawing document of the editor; it is not saved with the document.
@@ -26,6 +27,7 @@ namespace Renmevik.Library.Base
         {
             writer.WriteStartElement("Drawing");
             DocumentXml.Write(writer, "ImageUri", ImageUri);
+            DocumentXml.Write(writer, "ImageUriRemote", ImageUriRemote);
             writer.WriteEndElement();
         }
 
@@ -35,6 +37,7 @@ namespace Renmevik.Library.Base
                 return null;
             Drawing drawing = factory.CreateDrawing();
             drawing.ImageUri = DocumentXml.Uri(element, "ImageUri");
+            drawing.ImageUriRemote = DocumentXml.Uri(element, "ImageUriRemote");
             return drawing;
         }
     }

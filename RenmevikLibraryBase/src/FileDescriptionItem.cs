@@ -7,10 +7,11 @@ namespace Renmevik.Library.Base
     /// A file attached to a document: its original name and where to get it (a path relative to
     /// the media root, or a URL).
     /// </summary>
-    public class FileDescriptionItem
+    public class FileDescriptionItem : IAttachedFile
     {
         public string OriginalName { get; set; }
         public string DownloadURL { get; set; }
+        public string DownloadURLRemote { get; set; }
 
         public void Accept(ILocalVisitor visitor)
         {
@@ -22,6 +23,7 @@ namespace Renmevik.Library.Base
             writer.WriteStartElement("File");
             DocumentXml.Write(writer, "OriginalName", OriginalName);
             DocumentXml.Write(writer, "DownloadURL", DownloadURL);
+            DocumentXml.Write(writer, "DownloadURLRemote", DownloadURLRemote);
             writer.WriteEndElement();
         }
 
@@ -30,6 +32,7 @@ namespace Renmevik.Library.Base
             FileDescriptionItem item = factory.CreateFileDescriptionItem();
             item.OriginalName = DocumentXml.String(element, "OriginalName");
             item.DownloadURL = DocumentXml.String(element, "DownloadURL");
+            item.DownloadURLRemote = DocumentXml.String(element, "DownloadURLRemote");
             return item;
         }
     }

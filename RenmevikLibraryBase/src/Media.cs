@@ -7,16 +7,27 @@ namespace Renmevik.Library.Base
     /// One media file of a document: the recorded video, its progressive-download preview and
     /// thumbnail (paths relative to the document's media root, or absolute), and its properties.
     /// </summary>
-    public class Media
+    public class Media : IMedia
     {
         #region Properties
         public long Id { get; set; }
         public string OriginalFilename { get; set; }
         public KeywordList Keywords { get; set; }
         public string Thumbnail { get; set; }
+        public string ThumbnailRemote { get; set; }
         public string PreviewPDURL { get; set; }
+        public string PreviewPDURLRemote { get; set; }
         public string LocalURL { get; set; }
+        public string LocalURLRemote { get; set; }
         public MediaProperties VideoProperties { get; set; }
+
+        /// <summary>
+        /// True when the server holds the video (its local or preview copy).
+        /// </summary>
+        public bool HasRemoteMedia
+        {
+            get { return !string.IsNullOrEmpty(LocalURLRemote) || !string.IsNullOrEmpty(PreviewPDURLRemote); }
+        }
         #endregion
 
         #region Methods
@@ -33,6 +44,9 @@ namespace Renmevik.Library.Base
             DocumentXml.Write(writer, "Thumbnail", Thumbnail);
             DocumentXml.Write(writer, "PreviewPDURL", PreviewPDURL);
             DocumentXml.Write(writer, "LocalURL", LocalURL);
+            DocumentXml.Write(writer, "ThumbnailRemote", ThumbnailRemote);
+            DocumentXml.Write(writer, "PreviewPDURLRemote", PreviewPDURLRemote);
+            DocumentXml.Write(writer, "LocalURLRemote", LocalURLRemote);
             if (Keywords != null)
                 Keywords.WriteXml(writer, "Keywords");
             if (VideoProperties != null)
@@ -48,6 +62,9 @@ namespace Renmevik.Library.Base
             media.Thumbnail = DocumentXml.String(element, "Thumbnail");
             media.PreviewPDURL = DocumentXml.String(element, "PreviewPDURL");
             media.LocalURL = DocumentXml.String(element, "LocalURL");
+            media.ThumbnailRemote = DocumentXml.String(element, "ThumbnailRemote");
+            media.PreviewPDURLRemote = DocumentXml.String(element, "PreviewPDURLRemote");
+            media.LocalURLRemote = DocumentXml.String(element, "LocalURLRemote");
             media.Keywords = KeywordList.FromXml(element.Element("Keywords"));
             media.VideoProperties = MediaProperties.FromXml(element.Element("VideoProperties"));
             return media;

@@ -8,7 +8,7 @@ namespace Renmevik.Library.Base
     /// A tagged part of a scene, from CueIn to CueOut (reference time units), with its name,
     /// comment, colour, keywords, thumbnail, drawing and audio comments.
     /// </summary>
-    public class Segment
+    public class Segment : ISegment
     {
         #region Properties
         public long Id { get; set; }
@@ -18,6 +18,7 @@ namespace Renmevik.Library.Base
         public string Color { get; set; }
         public KeywordList Keywords { get; set; }
         public string Thumbnail { get; set; }
+        public string ThumbnailRemote { get; set; }
         public long CueIn { get; set; }
         public long CueOut { get; set; }
         public Drawing Drawing { get; set; }
@@ -58,6 +59,7 @@ namespace Renmevik.Library.Base
             DocumentXml.Write(writer, "Name", Name);
             DocumentXml.Write(writer, "Color", Color);
             DocumentXml.Write(writer, "Thumbnail", Thumbnail);
+            DocumentXml.Write(writer, "ThumbnailRemote", ThumbnailRemote);
             DocumentXml.Write(writer, "CueIn", CueIn);
             DocumentXml.Write(writer, "CueOut", CueOut);
             DocumentXml.WriteElement(writer, "CommentDescription", CommentDescription);
@@ -92,6 +94,7 @@ namespace Renmevik.Library.Base
             segment.Name = DocumentXml.String(element, "Name");
             segment.Color = DocumentXml.String(element, "Color");
             segment.Thumbnail = DocumentXml.String(element, "Thumbnail");
+            segment.ThumbnailRemote = DocumentXml.String(element, "ThumbnailRemote");
             segment.CueIn = DocumentXml.Long(element, "CueIn", 0);
             segment.CueOut = DocumentXml.Long(element, "CueOut", 0);
             segment.CommentDescription = DocumentXml.ElementString(element, "CommentDescription");

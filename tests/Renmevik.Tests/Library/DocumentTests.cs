@@ -36,6 +36,7 @@ namespace Renmevik.Tests.Library
             {
                 OriginalFilename = "cam1.mp4",
                 LocalURL = "cam1.mp4",
+                LocalURLRemote = "https://media.videoportal.example/7/cam1.mp4",
                 VideoProperties = new MediaProperties { Width = 1920, Height = 1080, Duration = 54000000000, FrameType = MediaProperties.FrameTypeKind.Progressive },
             };
             var scene = new Scene { Id = 1, ReferenceId = 11, Name = "Kick-off", SynchTimeOffset = TimeSpan.FromSeconds(2.5), Keywords = new KeywordList { Kw("Half", "2") } };
@@ -46,7 +47,7 @@ namespace Renmevik.Tests.Library
             {
                 Scene = scene, Id = 100, ReferenceId = 21, Name = "Goal", Color = "#FF0000", CueIn = 10, CueOut = 20,
                 Keywords = new KeywordList { Kw("Player", "John"), Kw("Action", "Goal") },
-                Drawing = new Drawing { ImageUri = new Uri("drawings/goal.png", UriKind.Relative) },
+                Drawing = new Drawing { ImageUri = new Uri("drawings/goal.png", UriKind.Relative), ImageUriRemote = new Uri("https://media.videoportal.example/7/goal.png") },
                 AudioComments = new AudioCommentList { new AudioComment { ReferenceId = 31, NameOrDescription = "Great", AudioURL = new Uri("audio/1.m4a", UriKind.Relative) } },
             });
             document.Segments.Add(new Segment { Scene = scene, Id = 101, ReferenceId = 22, Name = "Save", CueIn = 30, CueOut = 35 });
@@ -77,9 +78,9 @@ namespace Renmevik.Tests.Library
             public readonly List<string> Visits = new List<string>();
             public void VisitAudioComment(AudioComment comment) { Visits.Add("audio " + comment.ReferenceId + " " + comment.AudioURL); }
             public void VisitDocument(Document document) { Visits.Add("doc " + document.Name + " " + document.Keywords.ToDBMappingString() + " " + document.ModifiedDate.ToString("o") + " " + document.OveralMediaSizeInBytes); }
-            public void VisitDrawing(Drawing drawing) { Visits.Add("drawing " + drawing.ImageUri); }
+            public void VisitDrawing(Drawing drawing) { Visits.Add("drawing " + drawing.ImageUri + " " + ((IDrawing)drawing).ImageUriRemote); }
             public void VisitFileDescriptionItem(FileDescriptionItem item) { Visits.Add("file " + item.OriginalName + " " + item.DownloadURL); }
-            public void VisitMedia(Media media) { Visits.Add("media " + media.LocalURL + " " + media.VideoProperties.Width + "x" + media.VideoProperties.Height + " " + media.VideoProperties.FrameType); }
+            public void VisitMedia(Media media) { Visits.Add("media " + media.LocalURL + " " + ((IMedia)media).HasRemoteMedia + " " + media.VideoProperties.Width + "x" + media.VideoProperties.Height + " " + media.VideoProperties.FrameType); }
             public void VisitScene(Scene scene) { Visits.Add("scene " + scene.ReferenceId + " " + scene.SynchTimeOffset + " " + scene.Keywords.ToDBMappingString() + " " + scene.DeviceTracks[0].Label); }
             public void VisitSegment(Segment segment) { Visits.Add("segment " + segment.ReferenceId + " in " + segment.Scene.ReferenceId + " " + segment.Name + " " + segment.CueIn + "-" + segment.CueOut + " " + segment.Keywords?.ToDBMappingString()); }
             public void VisitDeviceTrackProperty(DeviceTrackProperty dtp) { Visits.Add("track " + dtp.DeviceTrackIndex + " " + dtp.Thumbnail); }
