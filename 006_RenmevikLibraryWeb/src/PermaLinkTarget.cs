@@ -19,5 +19,8 @@ namespace Renmevik.Library.Web
       RenewMyRenmevikPremium,
       UpgradeMyRenmevikPremium,
       DisplayContent,
+      Passport,
+      Preferences,
+      RedirectToStore,
    }
 }

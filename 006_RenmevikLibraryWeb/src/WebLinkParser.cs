@@ -134,7 +134,7 @@ namespace Renmevik.Library.Web
             var appContext = WebQueryStringParser.GetApplicationContextFromUrlFragmentOrUrlParam(dcpReference, m_uri.AbsoluteUri);
             var viewMode = GetApplicationMode(dcpReference, appContext);
 
-            if (viewMode == ApplicationMode.ViewModeEnum.Match)
+            if (viewMode == ApplicationMode.ViewModeEnum.Player)
             {
                var contentContext = appContext?.ContentContext;
                var playerContext = appContext?.PlayerContext;
@@ -156,7 +156,7 @@ namespace Renmevik.Library.Web
                   // create a default one
                   contentContext = new ContentContext(new SearchContext(), true, dcpReference.CollectionId <= 0 ? (long?)null : dcpReference.CollectionId);
                }
-               return new ApplicationContext(dcpReference.PoolId, viewMode, contentContext);
+               return new ApplicationContext(dcpReference.PoolId, viewMode, contentContext, null);
             }
          }
          return null;
@@ -169,19 +169,19 @@ namespace Renmevik.Library.Web
             // give prority to ApplicationContent if exist
             if (appContext != null)
             {
-               // A context that is present takes priority: when it is not in match mode the result
-               // is Collection, even if the reference carries a match id.
-               if (appContext.ApplicationMode.ViewMode == ApplicationMode.ViewModeEnum.Match)
+               // A context that is present takes priority: when it is not in player mode the result
+               // is Organizer, even if the reference carries a match id.
+               if (appContext.ApplicationMode.ViewMode == ApplicationMode.ViewModeEnum.Player)
                {
-                  return ApplicationMode.ViewModeEnum.Match;
+                  return ApplicationMode.ViewModeEnum.Player;
                }
             }
             else if (dcpReference.MatchId > 0)
             {
-               return ApplicationMode.ViewModeEnum.Match;
+               return ApplicationMode.ViewModeEnum.Player;
             }
          }
-         return ApplicationMode.ViewModeEnum.Collection;
+         return ApplicationMode.ViewModeEnum.Organizer;
       }
 
       public LimitedAccessRequest GetLimitedAccessRequest()

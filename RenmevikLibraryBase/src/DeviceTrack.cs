@@ -8,7 +8,8 @@ using Renmevik.Library;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// One device track (a camera view) of a scene: the media recorded on it, its offset on the
+    /// One device track (a camera view) of a scene: the media recorded on it (media of the
+    /// document's Medias), its offset on the
     /// scene's time line, and its label (the sync tag shown for it). Kind is Guid.Empty for a
     /// video track; a track of another kind gets its content from its Extension (not saved).
     /// </summary>
@@ -21,7 +22,11 @@ namespace Renmevik.Library.Base
         public List<TrimmedMedia> MediaList { get; set; } = new List<TrimmedMedia>();
         public IDeviceTrackExtension Extension { get; set; }
 
-        internal void WriteXml(XmlWriter writer)
+        /// <summary>
+        /// A media of the document is written as its index in medias; any other one is written
+        /// in place.
+        /// </summary>
+        internal void WriteXml(XmlWriter writer, List<Media> medias)
         {
             writer.WriteStartElement("DeviceTrack");
             DocumentXml.Write(writer, "TrackId", TrackId);
@@ -33,15 +38,20 @@ namespace Renmevik.Library.Base
                 writer.WriteStartElement("MediaList");
                 foreach (TrimmedMedia item in MediaList)
                 {
-                    if (item.Media != null)
+                    writer.WriteStartElement("TrimmedMedia");
+                    int index = medias.IndexOf(item.Media);
+                    if (index >= 0)
+                        DocumentXml.Write(writer, "MediaIndex", index);
+                    else if (item.Media != null)
                         item.Media.WriteXml(writer);
+                    writer.WriteEndElement();
                 }
                 writer.WriteEndElement();
             }
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrack FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static DeviceTrack FromXml(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
         {
             DeviceTrack track = factory.CreateDeviceTrack();
             track.TrackId = DocumentXml.Int(element, "TrackId", 0);
@@ -49,10 +59,19 @@ namespace Renmevik.Library.Base
             track.Kind = kind == null ? Guid.Empty : Guid.Parse(kind);
             track.Label = DocumentXml.String(element, "Label");
             track.SynchOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchOffset", 0));
-            XElement medias = element.Element("MediaList");
-            if (medias != null)
-                track.MediaList = medias.Elements("Media").Select(m => new TrimmedMedia(Media.FromXml(m, factory))).ToList();
+            XElement mediaList = element.Element("MediaList");
+            if (mediaList != null)
+                track.MediaList = mediaList.Elements("TrimmedMedia").Select(m => new TrimmedMedia(ReadMedia(m, factory, medias))).ToList();
             return track;
+        }
+
+        private static Media ReadMedia(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
+        {
+            int index = DocumentXml.Int(element, "MediaIndex", -1);
+            if (index >= 0 && index < medias.Count)
+                return medias[index];
+            XElement media = element.Element("Media");
+            return media == null ? null : Media.FromXml(media, factory);
         }
     }
 }

@@ -10,10 +10,11 @@ using System.Xml.Serialization;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// A recorded match: its scenes (each with its device tracks and their media), the segments
-    /// tagged in them, keywords and attached files. It is saved and loaded as XML (WriteXml /
-    /// ReadXml), reading its elements through an IDocumentDeserializerFactory; paths of its media
-    /// may be relative to MediaRootDir locally and to MediaRootDirRemote on the server.
+    /// A recorded match: its media, its scenes (whose device tracks refer to the media), the
+    /// segments tagged in them, keywords and attached files. It is saved and loaded as XML
+    /// (WriteXml / ReadXml), reading its elements through an IDocumentDeserializerFactory; paths
+    /// of its media may be relative to MediaRootDir locally and to MediaRootDirRemote on the
+    /// server.
     /// </summary>
     public class Document : IDocument, IXmlSerializable
     {
@@ -28,6 +29,7 @@ namespace Renmevik.Library.Base
         private readonly IDocumentDeserializerFactory m_factory;
         private readonly SceneList m_scenes;
         private readonly SegmentList m_segments = new SegmentList();
+        private readonly List<Media> m_medias = new List<Media>();
         #endregion
 
         #region Constructors
@@ -62,6 +64,14 @@ namespace Renmevik.Library.Base
         public FileDescriptionList AttachedFileList { get; set; }
 
         /// <summary>
+        /// The media files of the document; the device tracks of its scenes refer to them.
+        /// </summary>
+        public List<Media> Medias
+        {
+            get { return m_medias; }
+        }
+
+        /// <summary>
         /// The segments of all scenes; each names its scene.
         /// </summary>
         public SegmentList Segments
@@ -83,7 +93,7 @@ namespace Renmevik.Library.Base
         }
 
         /// <summary>
-        /// Visits the document, then its attached files, its scenes and its segments (see
+        /// Visits the document, then its attached files, its media, its scenes and its segments (see
         /// ILocalVisitor). Each list is copied before it is walked, so a visitor may change it.
         /// </summary>
         public void Accept(ILocalVisitor visitor)
@@ -94,6 +104,8 @@ namespace Renmevik.Library.Base
                 foreach (FileDescriptionItem item in AttachedFileList.ToList())
                     item.Accept(visitor);
             }
+            foreach (Media media in m_medias.ToList())
+                media.Accept(visitor);
             foreach (Scene scene in m_scenes.ToList())
                 scene.Accept(visitor);
             foreach (Segment segment in m_segments.ToList())
@@ -146,9 +158,13 @@ namespace Renmevik.Library.Base
                     item.WriteXml(writer);
                 writer.WriteEndElement();
             }
+            writer.WriteStartElement("Medias");
+            foreach (Media media in m_medias)
+                media.WriteXml(writer);
+            writer.WriteEndElement();
             writer.WriteStartElement("Scenes");
             foreach (Scene scene in m_scenes)
-                scene.WriteXml(writer);
+                scene.WriteXml(writer, m_medias);
             writer.WriteEndElement();
             writer.WriteStartElement("Segments");
             foreach (Segment segment in m_segments)
@@ -188,12 +204,17 @@ namespace Renmevik.Library.Base
                 AttachedFileList.AddRange(files.Elements("File").Select(f => FileDescriptionItem.FromXml(f, m_factory)));
             }
 
+            m_medias.Clear();
+            XElement medias = root.Element("Medias");
+            if (medias != null)
+                m_medias.AddRange(medias.Elements("Media").Select(m => Media.FromXml(m, m_factory)));
+
             m_scenes.Clear();
             XElement scenes = root.Element("Scenes");
             if (scenes != null)
             {
                 foreach (XElement scene in scenes.Elements("Scene"))
-                    AddScene(Scene.FromXml(scene, m_factory));
+                    AddScene(Scene.FromXml(scene, m_factory, m_medias));
             }
 
             m_segments.Clear();

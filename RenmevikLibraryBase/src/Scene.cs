@@ -33,33 +33,18 @@ namespace Renmevik.Library.Base
 
         #region Methods
         /// <summary>
-        /// Visits this scene, then the media of its device tracks, its track properties and its
-        /// overlays.
+        /// Visits this scene, then its track properties and its overlays.
         /// </summary>
         public void Accept(ILocalVisitor visitor)
         {
             visitor.VisitScene(this);
-            if (DeviceTracks != null)
-            {
-                foreach (DeviceTrack track in DeviceTracks.ToList())
-                {
-                    if (track.MediaList != null)
-                    {
-                        foreach (TrimmedMedia item in track.MediaList.ToList())
-                        {
-                            if (item.Media != null)
-                                item.Media.Accept(visitor);
-                        }
-                    }
-                }
-            }
             if (DeviceTrackProperties != null)
                 DeviceTrackProperties.Accept(visitor);
             foreach (GraphicDataOverlay overlay in GraphicDataOverlays.ToList())
                 overlay.Accept(visitor);
         }
 
-        internal void WriteXml(XmlWriter writer)
+        internal void WriteXml(XmlWriter writer, List<Media> medias)
         {
             writer.WriteStartElement("Scene");
             DocumentXml.Write(writer, "Id", Id);
@@ -73,7 +58,7 @@ namespace Renmevik.Library.Base
             {
                 writer.WriteStartElement("DeviceTracks");
                 foreach (DeviceTrack track in DeviceTracks)
-                    track.WriteXml(writer);
+                    track.WriteXml(writer, medias);
                 writer.WriteEndElement();
             }
             if (DeviceTrackProperties != null)
@@ -83,7 +68,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Scene FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static Scene FromXml(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
         {
             Scene scene = factory.CreateScene();
             scene.Id = DocumentXml.Long(element, "Id", 0);
@@ -97,7 +82,7 @@ namespace Renmevik.Library.Base
             if (tracks != null)
             {
                 scene.DeviceTracks = new DeviceTrackList();
-                scene.DeviceTracks.AddRange(tracks.Elements("DeviceTrack").Select(t => DeviceTrack.FromXml(t, factory)));
+                scene.DeviceTracks.AddRange(tracks.Elements("DeviceTrack").Select(t => DeviceTrack.FromXml(t, factory, medias)));
             }
             scene.GraphicDataOverlays.AddRange(element.Elements("GraphicDataOverlay").Select(o => GraphicDataOverlay.FromXml(o, factory)));
             return scene;

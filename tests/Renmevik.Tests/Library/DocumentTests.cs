@@ -42,6 +42,7 @@ namespace Renmevik.Tests.Library
             var scene = new Scene { Id = 1, ReferenceId = 11, Name = "Kick-off", SynchTimeOffset = TimeSpan.FromSeconds(2.5), Keywords = new KeywordList { Kw("Half", "2") } };
             scene.DeviceTracks = new DeviceTrackList { new DeviceTrack { Label = "Main", TrackId = 1, MediaList = new List<TrimmedMedia> { new TrimmedMedia(media) } } };
             scene.DeviceTrackProperties.FindOrCreateItem(1).Thumbnail = "thumbs/track1.jpg";
+            document.Medias.Add(media);
             document.AddScene(scene);
             document.Segments.Add(new Segment
             {
@@ -103,6 +104,7 @@ namespace Renmevik.Tests.Library
             Assert.Equal(original.Uuid, loaded.Uuid);
             Assert.Equal(-1L, loaded.RemoteDBId);
             Scene scene = Assert.Single(loaded.Scenes);
+            Assert.Same(Assert.Single(loaded.Medias), scene.DeviceTracks[0].MediaList[0].Media);
             Assert.Same(loaded, scene.Parent.Parent);
             Assert.All(loaded.Segments, s => Assert.Same(scene, s.Scene));
             Assert.Equal(original.Segments[0].Keywords, loaded.Segments[0].Keywords);
