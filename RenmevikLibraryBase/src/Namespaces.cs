@@ -1,0 +1,2 @@
+// Namespaces that files name in a using directive while using none of their types yet.
+namespace Renmevik.Library.Base.MyRenmevikSubscription { }
