@@ -28,6 +28,34 @@ namespace Renmevik.Library.Base
         public IComponentLogger Logger { get; set; }
         #endregion
 
+        #region Properties
+        public string Name { get; set; }
+        public string Description { get; set; }
+
+        /// <summary>
+        /// Weight of this job in the progress of the job that runs it as one of its steps.
+        /// </summary>
+        public float WorkLoad { get; set; } = 1F;
+        #endregion
+
+        #region Retry
+        /// <summary>
+        /// True when the exception, or one it wraps, comes from the network (a failed or timed out
+        /// web request, socket or service call); jobs retry those.
+        /// </summary>
+        protected bool IsNetworkException(Exception ex)
+        {
+            for (Exception e = ex; e != null; e = e.InnerException)
+            {
+                if (e is System.Net.WebException || e is System.Net.Http.HttpRequestException ||
+                    e is System.Net.Sockets.SocketException || e is TimeoutException ||
+                    e is System.ServiceModel.CommunicationException)
+                    return true;
+            }
+            return false;
+        }
+        #endregion
+
         #region Logging
         protected override void LogError(Exception ex)
         {
