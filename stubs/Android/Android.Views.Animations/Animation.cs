@@ -1,11 +1,5 @@
 // Stand-in for the Android host API (Android.Views.Animations.Animation): a plain replacement holding only what the app calls; it does no device work.
-using Android.Content;
-using Android.Database;
-using Android.Runtime;
-using Android.Util;
-using Android.Views;
-using System.Collections.Generic;
-using System.Linq;
+
 using System;
 
 namespace Android.Views.Animations;
@@ -16,6 +10,12 @@ public class Animation : Java.Lang.Object
 	public long Duration { get; set; }
 	public bool FillAfter { get; set; }
 	public int RepeatCount { get; set; }
+	public long StartOffset { get; set; }
+	public IInterpolator Interpolator { get; set; }
+	public event EventHandler<AnimationEndEventArgs> AnimationEnd;
+	/// <summary>Starts the animation: it ends at once.</summary>
+	public void Start() => AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this));
+	public class AnimationEndEventArgs : EventArgs { public AnimationEndEventArgs(Animation animation) { Animation = animation; } public Animation Animation { get; } }
 	public void Cancel() { }
 	public void Reset() { }
 }
