@@ -31,7 +31,7 @@ namespace Renmevik.ViewModel.Session
 	/// <summary>
 	/// Capture settings, holding separate encoding profiles for recording and for streaming.
 	/// </summary>
-	public interface IEasyCaptureSettings : ISettings, INotifyPropertyChanged
+	public interface IEasyCaptureSettings : ISettings, INotifyPropertyChanged, IVersionableSettings
 	{
 		bool ShowHelp { get; set; }
 		bool ShowIntro { get; set; }

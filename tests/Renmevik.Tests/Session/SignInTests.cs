@@ -1,0 +1,99 @@
+using System;
+using System.Threading.Tasks;
+using Renmevik.DCPSecurity.Base;
+using Renmevik.Model.Session;
+using Renmevik.ViewModel.Session;
+using Xunit;
+
+namespace Renmevik.Tests.Session
+{
+    public class SignInTests : IClassFixture<BackEndFixture>
+    {
+        private readonly BackEndFixture m_backEnd;
+
+        public SignInTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        [Fact]
+        public async Task SignInKeepsTheTokenAndUserAndStoresTheAutomaticLoginId()
+        {
+            await m_backEnd.CreateAccountAsync("ann@example.org", "secret-1");
+            TestSessionContext session = m_backEnd.CreateSession();
+            var settings = new TestLoginSettings();
+            var login = new LoginViewModel(session) { LoginSettings = settings, UserName = "ann@example.org", Password = "secret-1" };
+
+            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, login.Login));
+
+            Assert.True(login.IsUserLoggedIn);
+            Assert.False(login.HasLoginFailed);
+            Assert.False(string.IsNullOrEmpty(session.SessionManager.SecurityToken));
+            Assert.Equal("ann@example.org", session.SessionManager.UserInfo.UserName);
+            Assert.Equal(session.SessionManager.UserInfo.AccountId, settings.AccountId);
+            Assert.False(string.IsNullOrEmpty(settings.AutomaticLoginId));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public async Task BadCredentialsAreRefused(bool knownUser)
+        {
+            string userName = "bob" + Guid.NewGuid().ToString("N") + "@example.org";
+            await m_backEnd.CreateAccountAsync(userName, "secret-2");
+            TestSessionContext session = m_backEnd.CreateSession();
+            var login = new LoginViewModel(session) { LoginSettings = new TestLoginSettings() };
+            // A known user with a wrong password, or an unknown user with the right one.
+            login.UserName = knownUser ? userName : "x" + userName;
+            login.Password = knownUser ? "wrong" : "secret-2";
+
+            Assert.False(await BackEndFixture.SignInAsync(session.SessionManager, login.Login));
+
+            Assert.False(login.IsUserLoggedIn);
+            Assert.True(login.HasLoginFailed);
+            Assert.Null(session.SessionManager.SecurityToken);
+            Assert.Equal(CreateSecurityTokenOperationStatusEnum.InvalidCredentials, login.LoginResponse.OperationStatusFromInt);
+        }
+
+        [Fact]
+        public async Task AutomaticLoginSignsInAgainAndARefusedOneDropsTheStoredId()
+        {
+            await m_backEnd.CreateAccountAsync("cid@example.org", "secret-3");
+            var settings = new TestLoginSettings();
+            TestSessionContext first = m_backEnd.CreateSession();
+            var firstLogin = new LoginViewModel(first) { LoginSettings = settings, UserName = "cid@example.org", Password = "secret-3" };
+            Assert.True(await BackEndFixture.SignInAsync(first.SessionManager, firstLogin.Login));
+            string automaticLoginId = settings.AutomaticLoginId;
+
+            TestSessionContext second = m_backEnd.CreateSession();
+            var secondLogin = new LoginViewModel(second) { LoginSettings = settings };
+            Assert.True(await BackEndFixture.SignInAsync(second.SessionManager, secondLogin.TryAutomaticLogin));
+            Assert.Equal("cid@example.org", secondLogin.UserName);
+
+            // The second sign-in replaced the id on the server: the first one is refused now.
+            settings.AutomaticLoginId = automaticLoginId;
+            TestSessionContext third = m_backEnd.CreateSession();
+            var thirdLogin = new LoginViewModel(third) { LoginSettings = settings };
+            Assert.False(await BackEndFixture.SignInAsync(third.SessionManager, thirdLogin.TryAutomaticLogin));
+            Assert.Null(settings.AutomaticLoginId);
+        }
+
+        [Fact]
+        public async Task LogoutEndsTheSessionOnTheServer()
+        {
+            await m_backEnd.CreateAccountAsync("dee@example.org", "secret-4");
+            TestSessionContext session = m_backEnd.CreateSession();
+            var login = new LoginViewModel(session) { LoginSettings = new TestLoginSettings(), UserName = "dee@example.org", Password = "secret-4" };
+            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, login.Login));
+            string token = session.SessionManager.SecurityToken;
+
+            login.Logout();
+
+            Assert.False(login.IsUserLoggedIn);
+            Assert.Null(login.AutomaticLoginId);
+            for (int i = 0; i < 100 && m_backEnd.Server.Store.FindBySecurityToken(token) != null; i++)
+                await Task.Delay(20);
+            Assert.Null(m_backEnd.Server.Store.FindBySecurityToken(token));
+        }
+    }
+}
