@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using Renmevik.Library.Base;
+
+namespace Renmevik.Model.Presenter
+{
+    /// <summary>
+    /// A channel that holds collections.
+    /// </summary>
+    public interface IPresenterItemChannel : IPresenterItem
+    {
+        string WebUrl { get; }
+        bool HasPublicReadAccess { get; }
+    }
+}

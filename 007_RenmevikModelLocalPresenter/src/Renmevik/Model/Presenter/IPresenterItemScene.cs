@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using Renmevik.Library.Base;
+
+namespace Renmevik.Model.Presenter
+{
+    /// <summary>
+    /// A scene of a match: one recording with its device tracks and cues.
+    /// </summary>
+    public interface IPresenterItemScene : IPresenterItemSection
+    {
+        IPresenterItemMatch ParentMatch { get; }
+        ReadOnlyObservableCollection<IPresenterItemSegment> SegmentList { get; }
+        int NormalSegmentCount { get; }
+        int ReferenceId { get; }
+        DeviceTrackList DeviceTrackList { get; }
+        string MediaPath { get; }
+        string MediaRootDir { get; }
+        string PreviewPath { get; }
+        string PDPreviewPath { get; }
+
+        void AddSegment(IPresenterItemSegment piSegment);
+        void AddDeviceTrack(Uri media, MediaProperties mediaProperties);
+        void RemoveDeviceTrack(Uri media);
+        string GetThumbnail(int viewIndex);
+        void SetThumbnail(int viewIndex, Uri imageMedia);
+        void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document);
+        void ConnectDataSourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument);
+        void ConnectImageResourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument);
+    }
+}

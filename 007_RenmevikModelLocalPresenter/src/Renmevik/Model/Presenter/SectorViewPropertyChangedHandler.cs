@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using Renmevik.Library.Base;
+
+namespace Renmevik.Model.Presenter
+{
+    /// <summary>
+    /// Raised when a property of one view of a sector changes.
+    /// </summary>
+    public delegate void SectorViewPropertyChangedHandler(IPresenterItemSector sector, int viewIndex, string propertyName);
+}

@@ -1,0 +1,32 @@
+using Renmevik.Library.Base;
+using Renmevik.Model.Presenter;
+
+namespace Renmevik.Model.PresenterCommon
+{
+    /// <summary>
+    /// The one cache of presenter items of a presenter context: each content reference maps to
+    /// one presenter item, so every screen sees the same object for the same content.
+    /// </summary>
+    public interface ICommonPresenterDataGlobalCache
+    {
+        event PresenterItemAddedHandler PresenterItemAdded;
+        event PresenterItemMatchAddedHandler PresenterItemMatchAdded;
+        event PresenterItemMatchRemovedHandler PresenterItemMatchRemoved;
+        event PresenterItemMatchMovedToHandler PresenterItemMatchMovedTo;
+
+        /// <summary>
+        /// The cached item of the reference, or null.
+        /// </summary>
+        IPresenterItem FindPresenterItem(DCPReference contentReference);
+
+        /// <summary>
+        /// The cached item of the reference; if there is none, creates it from the store, caches
+        /// and returns it (null when the store has no such content).
+        /// </summary>
+        IPresenterItem FindOrCreatePresenterItem(DCPReference contentReference);
+
+        void AddPresenterItem(IPresenterItem presenterItem, bool notify);
+
+        void RemovePresenterItem(IPresenterItem presenterItem);
+    }
+}
