@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
 using Renmevik.Library.Base;
+using Renmevik.Model.Session;
 
 namespace Renmevik.Model.Presenter
 {
@@ -13,11 +12,22 @@ namespace Renmevik.Model.Presenter
     {
         IGlobalCacheManager GlobalCacheManager { get; }
         ILocationManager LocationManager { get; }
+        ISessionManager SessionManager { get; }
+        IFreezeManager FreezeManager { get; }
+        ILibrarySession LibrarySession { get; }
+        IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
         SearchContext SearchContext { get; }
+        IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
+        bool DocumentIsTarget { get; }
+        System.Globalization.CultureInfo UICulture { get; }
+        System.Globalization.CultureInfo Culture { get; }
 
         /// <summary>
         /// True for the web (remote) content, false for the local library.
         /// </summary>
         bool IsWeb { get; }
+        bool IsEmbedded { get; }
+
+        void ResetDocumentIsTarget(bool documentIsTarget);
     }
 }
