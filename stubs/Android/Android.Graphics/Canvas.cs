@@ -30,7 +30,7 @@ public class Canvas : Java.Lang.Object
 	public void Restore() { if (m_saved.Count > 0) m_matrix.SetValues(m_saved.Pop()); }
 	public void Translate(float dx, float dy) => m_matrix.PreTranslate(dx, dy);
 	public void Scale(float sx, float sy) => m_matrix.PreScale(sx, sy);
-	public void Concat(Matrix matrix) { var t = new Matrix(); t.SetValues(m_matrix.Values); m_matrix.SetValues(matrix.Values); m_matrix.PostConcatValues(t); }
+	public void Concat(Matrix matrix) => m_matrix.PreConcat(matrix);
 	public void DrawColor(Color color) => Add("Color " + color);
 	public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) => Add("Line " + Pts(startX, startY, stopX, stopY) + P(paint));
 	public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Add("Rect " + Pts(left, top, right, bottom) + P(paint));

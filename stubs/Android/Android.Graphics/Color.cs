@@ -8,17 +8,17 @@ namespace Android.Graphics;
 /// <summary>An ARGB colour.</summary>
 public struct Color : IEquatable<Color>
 {
-	public Color(int argb) { ToArgb_ = argb; }
+	public Color(int argb) { m_argb = argb; }
 	public Color(byte r, byte g, byte b) : this(Pack(255, r, g, b)) { }
 	public Color(byte r, byte g, byte b, byte a) : this(Pack(a, r, g, b)) { }
 	public Color(int r, int g, int b) : this(Pack(255, r, g, b)) { }
 	public Color(int r, int g, int b, int a) : this(Pack(a, r, g, b)) { }
-	readonly int ToArgb_;
-	public byte A => (byte)(ToArgb_ >> 24);
-	public byte R => (byte)(ToArgb_ >> 16);
-	public byte G => (byte)(ToArgb_ >> 8);
-	public byte B => (byte)ToArgb_;
-	public int ToArgb() => ToArgb_;
+	int m_argb;
+	public byte A { get => (byte)(m_argb >> 24); set => m_argb = Pack(value, R, G, B); }
+	public byte R { get => (byte)(m_argb >> 16); set => m_argb = Pack(A, value, G, B); }
+	public byte G { get => (byte)(m_argb >> 8); set => m_argb = Pack(A, R, value, B); }
+	public byte B { get => (byte)m_argb; set => m_argb = Pack(A, R, G, value); }
+	public int ToArgb() => m_argb;
 	public static Color Black => new Color(unchecked((int)0xff000000));
 	public static Color White => new Color(unchecked((int)0xffffffff));
 	public static Color Transparent => new Color(0);
@@ -52,11 +52,11 @@ public struct Color : IEquatable<Color>
 			default: throw new Java.Lang.IllegalArgumentException("Unknown color");
 		}
 	}
-	public static implicit operator int(Color c) => c.ToArgb_;
-	public bool Equals(Color other) => ToArgb_ == other.ToArgb_;
+	public static implicit operator int(Color c) => c.m_argb;
+	public bool Equals(Color other) => m_argb == other.m_argb;
 	public override bool Equals(object obj) => obj is Color c && Equals(c);
-	public override int GetHashCode() => ToArgb_;
-	public static bool operator ==(Color a, Color b) => a.ToArgb_ == b.ToArgb_;
-	public static bool operator !=(Color a, Color b) => a.ToArgb_ != b.ToArgb_;
-	public override string ToString() => "#" + ((uint)ToArgb_).ToString("x8");
+	public override int GetHashCode() => m_argb;
+	public static bool operator ==(Color a, Color b) => a.m_argb == b.m_argb;
+	public static bool operator !=(Color a, Color b) => a.m_argb != b.m_argb;
+	public override string ToString() => "#" + ((uint)m_argb).ToString("x8");
 }

@@ -22,7 +22,8 @@ public class Matrix : Java.Lang.Object
 	}
 	public bool PreTranslate(float dx, float dy) => PreConcat(new float[] { 1, 0, dx, 0, 1, dy, 0, 0, 1 });
 	public bool PreScale(float sx, float sy) => PreConcat(new float[] { sx, 0, 0, 0, sy, 0, 0, 0, 1 });
-	internal void PostConcatValues(Matrix m) => PostConcat(m.Values);
+	public bool PostConcat(Matrix other) => PostConcat(other.Values);
+	public bool PreConcat(Matrix other) => PreConcat(other.Values);
 	bool PostConcat(float[] m) { Multiply(m, (float[])Values.Clone()); return true; }
 	bool PreConcat(float[] m) { Multiply((float[])Values.Clone(), m); return true; }
 	void Multiply(float[] a, float[] b)
