@@ -126,7 +126,9 @@ public class View : Java.Lang.Object
 	public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
 	public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
 	public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
-	public void SetWillNotDraw(bool willNotDraw) { }
+	bool m_willNotDraw;
+	public void SetWillNotDraw(bool willNotDraw) => m_willNotDraw = willNotDraw;
+	public bool WillNotDraw() => m_willNotDraw;
 	public void SetLayerType(LayerType layerType, Paint paint) { }
 	public void Invalidate() { }
 	public void PostInvalidate() { }
