@@ -124,9 +124,10 @@ namespace Renmevik.Common
 		}
 
 		/// <summary>
-		/// Gets or sets the wait in milliseconds between two attempts of RetryOnExceptionType.
+		/// Gets or sets the wait in milliseconds between two attempts of RetryOnExceptionType
+		/// (1000 unless set).
 		/// </summary>
-		public int WaitRetryTimeOut { get; set; }
+		public int WaitRetryTimeOut { get; set; } = 1000;
 		#endregion
 
 		#region Public functions

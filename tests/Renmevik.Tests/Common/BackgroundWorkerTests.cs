@@ -41,7 +41,7 @@ namespace Renmevik.Tests.Common
         [Fact]
         public void RetriesRetryableFailuresThenCompletes()
         {
-            Job job = new Job { FailuresBeforeSuccess = 2 };
+            Job job = new Job { FailuresBeforeSuccess = 2, WaitRetryTimeOut = 0 };
             List<string> events = Track(job);
             job.Run();
             Assert.Equal(3, job.Attempts);
@@ -55,7 +55,7 @@ namespace Renmevik.Tests.Common
         [InlineData(true, 1, BackgroundWorkerState.Error)]
         public void GivesUpAfterTheLastAttemptOrAtOnceOnOtherFailures(bool otherFailure, int attempts, BackgroundWorkerState end)
         {
-            Job job = new Job { FailuresBeforeSuccess = 5 };
+            Job job = new Job { FailuresBeforeSuccess = 5, WaitRetryTimeOut = 0 };
             if (otherFailure)
                 job.Failure = () => new InvalidOperationException("bug");
             List<string> events = Track(job);
