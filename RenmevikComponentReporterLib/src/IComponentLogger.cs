@@ -1,3 +1,5 @@
+using System;
+
 namespace Renmevik.Component.ReporterLib
 {
 	/// <summary>
@@ -11,12 +13,16 @@ namespace Renmevik.Component.ReporterLib
 		/// </summary>
 		LoggingLevel InternalLoggingLevel { get; }
 
-		void LogError(string message, int skipFramesCount);
+		void LogError(string message, int skipFramesCount = 0);
 
-		void LogWarning(string message, int skipFramesCount);
+		void LogError(string message, Exception exception);
 
-		void LogInfo(string message, int skipFramesCount);
+		void LogError(Exception exception);
 
-		void LogVerbose(string message, int skipFramesCount);
+		void LogWarning(string message, int skipFramesCount = 0);
+
+		void LogInfo(string message, int skipFramesCount = 0);
+
+		void LogVerbose(string message, int skipFramesCount = 0);
 	}
 }
