@@ -1,11 +1,6 @@
 // Stand-in for the Android host API (Android.Content.ContentResolver): a plain replacement holding only what the app calls; it does no device work.
-using Android.OS;
-using Android.Runtime;
-using System.Collections.Generic;
+
 using System.IO;
-using System.Linq;
-using System.Xml.Linq;
-using System;
 
 namespace Android.Content;
 
@@ -13,6 +8,7 @@ namespace Android.Content;
 public class ContentResolver : Java.Lang.Object
 {
 	public System.IO.Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
+	public Android.OS.ParcelFileDescriptor OpenFileDescriptor(Android.Net.Uri uri, string mode) => new Android.OS.ParcelFileDescriptor(mode.Contains('w') ? File.Open(uri.Path, FileMode.OpenOrCreate) : File.OpenRead(uri.Path));
 	public System.IO.Stream OpenOutputStream(Android.Net.Uri uri) => File.Create(uri.Path);
 	public string GetType(Android.Net.Uri uri) => null;
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Android host API (Java.Lang.Thread): a plain replacement holding only what the app calls; it does no device work.
-using Android.Runtime;
-using System.Threading;
+
 using System;
 
 namespace Java.Lang;
@@ -22,7 +21,9 @@ public class Thread : Object, IRunnable
 	public void Start() => m_thread.Start();
 	public void Join() => m_thread.Join();
 	public void Join(long millis) => m_thread.Join((int)millis);
-	public void Interrupt() => m_thread.Interrupt();
+	public void Interrupt() { m_interrupted = true; m_thread.Interrupt(); }
+	volatile bool m_interrupted;
+	public bool IsInterrupted => m_interrupted;
 	public bool IsAlive => m_thread.IsAlive;
 	public static void Sleep(long millis) => System.Threading.Thread.Sleep((int)millis);
 }

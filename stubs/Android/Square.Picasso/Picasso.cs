@@ -1,12 +1,7 @@
 // Stand-in for the Android host API (Square.Picasso.Picasso): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
-using Android.Graphics;
 using Android.Runtime;
-using Android.Util;
-using Android.Views;
-using Android.Widget;
-using System.Collections.Generic;
-using System;
 
 namespace Square.Picasso;
 
@@ -25,7 +20,6 @@ public class Picasso : Java.Lang.Object
 	public RequestCreator Load(Java.IO.File file) => new RequestCreator(this, file?.AbsolutePath, 0);
 	internal void Failed(string path, Java.Lang.Exception e) => m_listener?.OnImageLoadFailed(this, global::Android.Net.Uri.Parse(path ?? ""), e);
 	public interface IListener : IJavaObject { void OnImageLoadFailed(Picasso picasso, global::Android.Net.Uri uri, Java.Lang.Exception exception); }
-	public interface ITransformation : IJavaObject { Bitmap Transform(Bitmap source); string Key(); }
 	public class Builder : Java.Lang.Object
 	{
 		readonly Context m_context;

@@ -41,7 +41,7 @@ namespace Renmevik.Tests.Common
         [Fact]
         public void RetriesRetryableFailuresThenCompletes()
         {
-            Job job = new Job { FailuresBeforeSuccess = 2 };
+            Job job = new Job { FailuresBeforeSuccess = 2, WaitRetryTimeOut = 0 };
             List<string> events = Track(job);
             job.Run();
             Assert.Equal(3, job.Attempts);
@@ -55,7 +55,7 @@ namespace Renmevik.Tests.Common
         [InlineData(true, 1, BackgroundWorkerState.Error)]
         public void GivesUpAfterTheLastAttemptOrAtOnceOnOtherFailures(bool otherFailure, int attempts, BackgroundWorkerState end)
         {
-            Job job = new Job { FailuresBeforeSuccess = 5 };
+            Job job = new Job { FailuresBeforeSuccess = 5, WaitRetryTimeOut = 0 };
             if (otherFailure)
                 job.Failure = () => new InvalidOperationException("bug");
             List<string> events = Track(job);
@@ -76,6 +76,38 @@ namespace Renmevik.Tests.Common
             Assert.Equal(BackgroundWorkerState.Cancelled, job.State);
             Assert.Equal(0, job.Progress);
             Assert.Empty(events);
+        }
+
+        class AsyncCallJob : BackgroundWorker
+        {
+            public Action StartCall;
+            public bool Responded;
+
+            protected override void DoWorkInternal()
+            {
+                ResetAsyncCallResponse();
+                StartCall();
+                WaitAsyncCallResponse(true);
+                Responded = true;
+            }
+
+            public void Respond() { AcknowledgeAsyncCallResponse(); }
+        }
+
+        [Fact]
+        public void WaitsForTheAsynchronousResponseUnlessCancelled()
+        {
+            AsyncCallJob job = new AsyncCallJob();
+            job.StartCall = () => System.Threading.Tasks.Task.Delay(50).ContinueWith(t => job.Respond());
+            job.Run();
+            Assert.True(job.Responded);
+            Assert.Equal(BackgroundWorkerState.Completed, job.State);
+
+            AsyncCallJob cancelled = new AsyncCallJob();
+            cancelled.StartCall = () => System.Threading.Tasks.Task.Delay(50).ContinueWith(t => cancelled.Cancel());
+            cancelled.Run();
+            Assert.False(cancelled.Responded);
+            Assert.Equal(BackgroundWorkerState.Cancelled, cancelled.State);
         }
     }
 }
