@@ -9,7 +9,8 @@ namespace Renmevik.Component.Media
         MPEGLayer1,
         G711,
         G726,
-        Others
+        Others,
+        UNDEFINED
     }
 
     #region Audio Event
@@ -45,7 +46,12 @@ namespace Renmevik.Component.Media
     {
         NotInit = -1,
         Stopped = 0,
-        Playing = 1
+        Playing = 1,
+        /// <summary>
+        /// The audio player's names: Stop is Stopped; Error follows a media failure.
+        /// </summary>
+        Stop = Stopped,
+        Error = 2
     }
 
     #endregion

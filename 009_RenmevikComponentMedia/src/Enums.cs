@@ -45,7 +45,12 @@ namespace Renmevik.Component.Media
         TagHeuerPocketPro = 0,
         SuntooMoveSense = 1,
         AsiFieldWiz = 2,
-        Unknown = 3
+        Unknown = 3,
+        /// <summary>
+        /// The names the data capture templates use.
+        /// </summary>
+        WahooMoveSense = SuntooMoveSense,
+        UNKNOWN = Unknown
     }
 
     public enum CommunicationError

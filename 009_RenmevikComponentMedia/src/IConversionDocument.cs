@@ -1,6 +1,5 @@
 using System;
 using Renmevik.Library.Base;
-using Renmevik.Model.Drawing;
 
 namespace Renmevik.Component.Media
 {
@@ -10,7 +9,7 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IConversionDocument
     {
-        IDocument InputDrawingDocument { get; set; }
+        Renmevik.Model.Drawing.IDocument InputDrawingDocument { get; set; }
         Uri InputPath { get; set; }
         Uri OutputPath { get; set; }
         IEncodingProfile EncodingProfile { get; set; }

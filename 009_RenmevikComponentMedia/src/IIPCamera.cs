@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Component.Media
 {
@@ -13,8 +12,8 @@ namespace Renmevik.Component.Media
         bool IsFavoriteForCapture { get; set; }
         string AccessAccount { get; set; }
         string AccessPassword { get; set; }
-        IComponentLogger ComponentLogger { get; set; }
         IPCameraStatusEnum Status { get; }
+        Exception Error { get; }
         bool AliveAtLastDiscovery { get; set; }
         string IPAddressStatus { get; }
         string PreferredEncodingProfileId { get; set; }

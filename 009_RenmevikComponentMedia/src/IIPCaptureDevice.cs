@@ -1,4 +1,5 @@
 using System.Xml;
+using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Component.Media
 {
@@ -8,6 +9,7 @@ namespace Renmevik.Component.Media
     public interface IIPCaptureDevice : IVideoAudioCaptureDevice
     {
         IPCaptureDeviceType IPDeviceType { get; }
+        IComponentLogger ComponentLogger { get; set; }
         bool HasPersistableInfo();
         void ReadXmlEmbedded(XmlReader reader, bool embedded = false);
         void WriteXml(XmlWriter writer, bool embedded = false);

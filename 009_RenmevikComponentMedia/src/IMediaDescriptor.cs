@@ -59,5 +59,9 @@ namespace Renmevik.Component.Media
 		long MediaDuration { get; set; }
 
 		double PixelAspectRatio { get; set; }
+
+		MediaPathList GetMediaPath(PreviewSource previewSource);
+
+		PreviewSource GetPreviewSource(PreviewSource previewSource);
 	}
 }

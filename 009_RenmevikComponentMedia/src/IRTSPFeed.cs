@@ -1,5 +1,4 @@
 using System;
-using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Component.Media
 {
@@ -12,7 +11,6 @@ namespace Renmevik.Component.Media
         bool IsFavoriteForCapture { get; set; }
         string AccessAccount { get; set; }
         string AccessPassword { get; set; }
-        IComponentLogger ComponentLogger { get; set; }
         string UniqueId { get; }
         Uri Address { get; set; }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Component.Media
 {
@@ -13,7 +12,6 @@ namespace Renmevik.Component.Media
         bool IsFavoriteForCapture { get; set; }
         string AccessAccount { get; set; }
         string AccessPassword { get; set; }
-        IComponentLogger ComponentLogger { get; set; }
         string UniqueId { get; }
         Uri Address { get; set; }
         bool AliveAtLastDiscovery { get; set; }

@@ -15,7 +15,7 @@ namespace Renmevik.Component.Media
         IAudioConverter CreateAudioConverter();
         IEncodingProfileEnumerator CreateConversionEncodingProfileEnumerator();
         IMediaPropertiesRetriever CreateMediaPropertiesRetriever();
-        Renmevik.Component.MediaCore.IMediaStreamComposer CreateMediaStreamComposer(ICaptureDevice captureDevice);
+        IMediaStreamComposer CreateMediaStreamComposer(ICaptureDevice captureDevice);
         IMediaBufferDevice CreateMediaBufferDevice();
     }
 }

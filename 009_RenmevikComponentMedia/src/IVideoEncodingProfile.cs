@@ -11,5 +11,6 @@ namespace Renmevik.Component.Media
         int VideoKbps { get; set; }
         int KeyFrameInterval { get; set; }
         VideoFormatType VideoFormatType { get; set; }
+        FrameTypeEnum FrameType { get; set; }
     }
 }

@@ -1,4 +1,3 @@
-using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
 
 namespace Renmevik.Component.Media
@@ -16,7 +15,7 @@ namespace Renmevik.Component.Media
         void PreloadDocument(IPresenterItemDocument document);
         void SetViewConfiguration(int sectionIndex, ViewConfiguration viewConfiguration);
         int GetEnabledViewIndex(IPresenterItemSection section);
-        IDocument GetCompositionDrawingDocument(IPresenterItemSector sector, int viewIndex, bool absoluteTimeline);
+        Renmevik.Model.Drawing.IDocument GetCompositionDrawingDocument(IPresenterItemSector sector, int viewIndex, bool absoluteTimeline);
         void RepaintVideo();
         void RepaintVideo(bool bAsync);
         bool IsVideoReady();

@@ -31,6 +31,7 @@ namespace Renmevik.Component.Media
         void Pause();
         void TogglePlayPause();
         void Stop();
+        void Stop(long stopPosition);
         void StepFrames(int nFrames, PositioningMode positioningMode);
         bool SetVideoPosition(long videoPosition, SetPositionPlayMode newPlayMode, PositioningMode positioningMode, VideoPositionRoundingMode vprm);
         long RoundVideoPosition(long videoPosition, VideoPositionRoundingMode vprm);

@@ -30,5 +30,11 @@ namespace Renmevik.Component.Media
         {
             get { return m_errorType; }
         }
+
+        /// <summary>
+        /// Whether the file recorded before the failure can still be used (false unless the
+        /// recorder says so).
+        /// </summary>
+        public bool IsRecordedFileValid { get; set; }
     }
 }

@@ -15,6 +15,7 @@ namespace Renmevik.Component.Media
         private int m_videoKbps;
         private int m_keyFrameInterval;
         private VideoFormatType m_videoFormatType = VideoFormatType.H264;
+        private FrameTypeEnum m_frameType = FrameTypeEnum.Progressive;
 
         public VideoAudioEncodingProfile()
         {
@@ -74,6 +75,12 @@ namespace Renmevik.Component.Media
         {
             get { return m_videoFormatType; }
             set { m_videoFormatType = value; }
+        }
+
+        public FrameTypeEnum FrameType
+        {
+            get { return m_frameType; }
+            set { m_frameType = value; }
         }
     }
 }

@@ -17,6 +17,14 @@ namespace Renmevik.Component.Media
             m_videoOrientation = videoOrientation;
         }
 
+        /// <summary>
+        /// From a rotation in degrees, as the drawing model's nodes store it.
+        /// </summary>
+        public VideoOrientation(int rotation)
+            : this(GetVideoOrientation(rotation))
+        {
+        }
+
         public VideoOrientationEnum Value
         {
             get { return m_videoOrientation; }

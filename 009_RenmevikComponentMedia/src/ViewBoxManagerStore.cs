@@ -4,6 +4,7 @@ using Renmevik.Model.Drawing;
 using Renmevik.Model.Session;
 using System;
 using System.Collections.Generic;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.Component.Media
 {

@@ -126,7 +126,7 @@ namespace Renmevik.Publishing.MediaGenerationService
 
                 // A running job stays registered. The caller has to wait for it to finish before
                 // removing it.
-                if (m_mediaGenerationJobs[identifier].IsRunning)
+                if (m_mediaGenerationJobs[identifier].IsAlive)
                 {
                     throw new InvalidOperationException("Cannot remove job while it is running");
                 }

@@ -8,8 +8,10 @@ namespace Renmevik.Component.MediaCore;
 [Flags]
 public enum MediaElementFlag
 {
+    None = 0,
     IsIFrameFlag = 0x1,
-    StopCaptureFlag = 0x2
+    StopCaptureFlag = 0x2,
+    Reference = IsIFrameFlag
 }
 public interface IMediaSampleStore
 {

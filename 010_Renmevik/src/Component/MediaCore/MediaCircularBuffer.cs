@@ -20,11 +20,11 @@ namespace Renmevik.Component.MediaCore
             : base(nbrOfElements)
         {
             // Set up logging
-            if (Logger.LoggingLevel >= Logger.ELoggingLevel.Info)
+            if (Logger.LoggingLevel >= Renmevik.Component.ReporterLib.LoggingLevel.Info)
                 LogInfo = Logger.LogInfo;
-            if (Logger.LoggingLevel >= Logger.ELoggingLevel.Warning)
+            if (Logger.LoggingLevel >= Renmevik.Component.ReporterLib.LoggingLevel.Warning)
                 LogWarning = Logger.LogWarning;
-            if (Logger.LoggingLevel >= Logger.ELoggingLevel.Verbose)
+            if (Logger.LoggingLevel >= Renmevik.Component.ReporterLib.LoggingLevel.Verbose)
                 LogVerbose = Logger.Log;
 
             m_mediaType = mediaType;
@@ -159,7 +159,7 @@ namespace Renmevik.Component.MediaCore
             int startIndexSecondSearch = mathingStart + 1;
             // The second search is clamped so it never runs past the end of the array and never
             // wraps around.
-            int secondSearchCount = (int)Math.Min(SearchMaxOffset, m_nbrOfElements - startIndexSecondSearch);
+            int secondSearchCount = (int)System.Math.Min(SearchMaxOffset, m_nbrOfElements - startIndexSecondSearch);
             matchingLast = Array.FindIndex(m_elementInfoArray,
                                            startIndexSecondSearch, // try just after latest element
                                            secondSearchCount, // in a range of SearchMaxOffset

@@ -109,7 +109,7 @@ namespace Renmevik.Component.MediaCore
             return retriever;
         }
 
-        public IMediaStreamComposer CreateMediaStreamComposer(ICaptureDevice captureDevice)
+        public Renmevik.Component.Media.IMediaStreamComposer CreateMediaStreamComposer(ICaptureDevice captureDevice)
         {
             return m_platformVideoComponentFactory.CreateMediaStreamComposer(captureDevice);
         }

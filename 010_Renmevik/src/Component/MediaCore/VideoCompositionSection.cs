@@ -8,6 +8,7 @@ using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.Component.MediaCore
 {

@@ -11,6 +11,7 @@ using Renmevik.Model.Data;
 using Renmevik.Library.Base;
 using Renmevik.Math;
 using Renmevik.Model.Session;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.Component.MediaCore
 {
