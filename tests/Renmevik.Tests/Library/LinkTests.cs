@@ -2,6 +2,7 @@ using System;
 using Renmevik.Library.Base;
 using Renmevik.Library.Common;
 using Renmevik.Library.Web;
+using Renmevik.LibraryCore.WebServices;
 using Xunit;
 
 namespace Renmevik.Tests.Library
@@ -37,6 +38,50 @@ namespace Renmevik.Tests.Library
             Assert.NotNull(parsedContext);
             Assert.True(context.ReferToSameContext(parsedContext));
             Assert.False(CreateContext(12).ReferToSameContext(new ApplicationContext(12)));
+        }
+
+        [Fact]
+        public void LinkParserGivesThePlayerContextOfAMatchLinkAndTheOrganizerForACollection()
+        {
+            var builder = new WebLinkBuilder("https://www.videoportal.example");
+            var context = CreateContext(12);
+            var matchLink = new WebLinkParser(builder.AppendApplicationContextBookmark(builder.BuildPresenterUrl(new DCPReference(12, 34, 56), false), context));
+
+            Assert.True(matchLink.MustBeHandledByApps);
+            Assert.True(context.ReferToSameContext(matchLink.GetApplicationContext()));
+
+            IApplicationContext collection = new WebLinkParser(builder.BuildPresenterUrl(new DCPReference(12, 34), false)).GetApplicationContext();
+            Assert.Equal(ApplicationMode.ViewModeEnum.Organizer, collection.ApplicationMode.ViewMode);
+            Assert.Equal(34, collection.ContentContext.ContentCollectionId);
+            Assert.Null(new WebLinkParser(builder.BuildPresenterUrl(new DCPReference(0, 34), false)).GetApplicationContext());
+        }
+
+        [Fact]
+        public void LinkParserReadsAnInvitationOnlyWithShareModeAccessIdAndCollection()
+        {
+            var accessId = Guid.NewGuid();
+            string link = "https://www.videoportal.example/Dispatch?sh=li&aid=" + accessId + "&CR=" + Uri.EscapeDataString("12/34");
+
+            var request = new WebLinkParser(link).GetLimitedAccessRequest();
+            Assert.Equal(accessId, request.AccessId);
+            Assert.Equal(34, request.CollectionId);
+            Assert.True(new WebLinkParser(link).MustBeHandledByApps);
+            Assert.Null(new WebLinkParser(link.Replace("sh=li", "sh=x")).GetLimitedAccessRequest());
+            Assert.Null(new WebLinkParser(link.Replace(Uri.EscapeDataString("12/34"), "12")).GetLimitedAccessRequest());
+        }
+
+        [Fact]
+        public void PushNotificationOpensThePlayerOnAMatchAndTheOrganizerOnACollection()
+        {
+            var match = PushNotificationToApplicationContext.CreateApplicationContext(new ContentPushNotification { DCPReference = new DCPReference(12, 34, 56) });
+            Assert.Equal(ApplicationMode.ViewModeEnum.Player, match.ApplicationMode.ViewMode);
+            Assert.Equal(new DCPReference(12, 34, 56), match.PlayerContext.PlayerContentReference);
+
+            var collection = PushNotificationToApplicationContext.CreateApplicationContext(new ContentPushNotification { DCPReference = new DCPReference(12, 34) });
+            Assert.Equal(ApplicationMode.ViewModeEnum.Organizer, collection.ApplicationMode.ViewMode);
+            Assert.Equal(34, collection.ContentContext.ContentCollectionId);
+            Assert.Equal(SortingContext.SortOrderEnum.Date, collection.ContentContext.SearchContext.SortingContext.SortOrder);
+            Assert.Null(PushNotificationToApplicationContext.CreateApplicationContext(new ContentPushNotification { DCPReference = new DCPReference(0, 34) }));
         }
 
         [Fact]
