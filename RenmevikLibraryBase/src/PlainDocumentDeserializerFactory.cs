@@ -1,18 +1,19 @@
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// Reads a document into the plain element types of this library.
+    /// Reads a document into the plain element types of this library; a library extension
+    /// derives from it to create its own types of some elements.
     /// </summary>
-    internal class PlainDocumentDeserializerFactory : IDocumentDeserializerFactory
+    public class PlainDocumentDeserializerFactory : IDocumentDeserializerFactory
     {
-        public Scene CreateScene() { return new Scene(); }
-        public Segment CreateSegment() { return new Segment(); }
-        public DeviceTrack CreateDeviceTrack() { return new DeviceTrack(); }
-        public Media CreateMedia() { return new Media(); }
-        public Drawing CreateDrawing() { return new Drawing(); }
-        public AudioComment CreateAudioComment() { return new AudioComment(); }
-        public DeviceTrackProperty CreateDeviceTrackProperty() { return new DeviceTrackProperty(); }
-        public GraphicDataOverlay CreateGraphicDataOverlay() { return new GraphicDataOverlay(); }
-        public FileDescriptionItem CreateFileDescriptionItem() { return new FileDescriptionItem(); }
+        public virtual Scene CreateScene() { return new Scene(); }
+        public virtual Segment CreateSegment() { return new Segment(); }
+        public virtual DeviceTrack CreateDeviceTrack() { return new DeviceTrack(); }
+        public virtual Media CreateMedia() { return new Media(); }
+        public virtual Drawing CreateDrawing() { return new Drawing(); }
+        public virtual AudioComment CreateAudioComment() { return new AudioComment(); }
+        public virtual DeviceTrackProperty CreateDeviceTrackProperty() { return new DeviceTrackProperty(); }
+        public virtual GraphicDataOverlay CreateGraphicDataOverlay() { return new GraphicDataOverlay(); }
+        public virtual FileDescriptionItem CreateFileDescriptionItem() { return new FileDescriptionItem(); }
     }
 }

@@ -125,17 +125,9 @@ namespace Renmevik.Tests.Library
 
         class TaggedSegment : Segment { }
 
-        class TaggedFactory : IDocumentDeserializerFactory
+        class TaggedFactory : PlainDocumentDeserializerFactory
         {
-            public Scene CreateScene() { return new Scene(); }
-            public Segment CreateSegment() { return new TaggedSegment(); }
-            public DeviceTrack CreateDeviceTrack() { return new DeviceTrack(); }
-            public Media CreateMedia() { return new Media(); }
-            public Drawing CreateDrawing() { return new Drawing(); }
-            public AudioComment CreateAudioComment() { return new AudioComment(); }
-            public DeviceTrackProperty CreateDeviceTrackProperty() { return new DeviceTrackProperty(); }
-            public GraphicDataOverlay CreateGraphicDataOverlay() { return new GraphicDataOverlay(); }
-            public FileDescriptionItem CreateFileDescriptionItem() { return new FileDescriptionItem(); }
+            public override Segment CreateSegment() { return new TaggedSegment(); }
         }
 
         [Fact]
