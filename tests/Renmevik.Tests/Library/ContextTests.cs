@@ -52,6 +52,35 @@ namespace Renmevik.Tests.Library
             Assert.Equal(new NavigationHeader(NavigationHeader.NavigationSourceEnum.Segment), rebuilt.NavigationHeader);
         }
 
+        static InitParams RoundTrip(InitParams source, bool forEmbedCode)
+        {
+            var values = new Dictionary<string, string>();
+            foreach (string pair in source.GetInitParamString(forEmbedCode, true).Split(','))
+            {
+                int equals = pair.IndexOf('=');
+                values[pair.Substring(0, equals)] = pair.Substring(equals + 1);
+            }
+            var target = new InitParams();
+            target.Init(values);
+            return target;
+        }
+
+        [Fact]
+        public void EmbedCodeInitParamsCarrySmartPlaylistsWithTheirSearch()
+        {
+            var search = new SearchContext();
+            search.FilterContext.ReplaceAllKeywordFilter(new[] { new KeywordFilter(new KeywordList { new Keyword(new[] { "Action", "Goal" }) }, IFilter.FilterSourceFlags.Segment, KeywordFilter.LogicEnum.Or) });
+            var playlist = new SmartPlayList { Name = "Goals, all", MaxResultItemCount = 20, Query = new SmartPlayListQuery { Context = new DCPReference(3, 4), SearchContext = search } };
+
+            InitParams target = RoundTrip(new InitParams { PlaylistList = new PlaylistList { playlist } }, true);
+
+            SmartPlayList read = Assert.Single(target.PlaylistList);
+            Assert.Equal("Goals, all", read.Name);
+            Assert.Equal(20, read.MaxResultItemCount);
+            Assert.Equal(new DCPReference(3, 4), read.Query.Context);
+            Assert.Equal(search, read.Query.SearchContext);
+        }
+
         [Fact]
         public void InitParamStringCarriesReferenceSearchTreesAndMatch()
         {
@@ -65,14 +94,7 @@ namespace Renmevik.Tests.Library
                 MatchBasic = new MatchBasic { Id = 5, Name = "Final, 2nd half", CollectionId = 4 },
             };
 
-            var values = new Dictionary<string, string>();
-            foreach (string pair in source.GetInitParamString(false, false).Split(','))
-            {
-                int equals = pair.IndexOf('=');
-                values[pair.Substring(0, equals)] = pair.Substring(equals + 1);
-            }
-            var target = new InitParams();
-            target.Init(values);
+            InitParams target = RoundTrip(source, false);
 
             Assert.Equal(source.ContentReference, target.ContentReference);
             Assert.Equal(search, target.MatchSearchContext);
