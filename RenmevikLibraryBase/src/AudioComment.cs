@@ -29,7 +29,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static AudioComment FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static AudioComment FromXml(XElement element, IElementFactory factory)
         {
             AudioComment comment = factory.CreateAudioComment();
             comment.ReferenceId = DocumentXml.Int(element, "ReferenceId", 0);

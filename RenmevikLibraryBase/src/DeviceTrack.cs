@@ -51,21 +51,28 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrack FromXml(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
+        internal static DeviceTrack FromXml(XElement element, IElementFactory factory, List<Media> medias)
         {
-            DeviceTrack track = factory.CreateDeviceTrack();
-            track.TrackId = DocumentXml.Int(element, "TrackId", 0);
             string kind = DocumentXml.String(element, "Kind");
-            track.Kind = kind == null ? Guid.Empty : Guid.Parse(kind);
+            DeviceTrack track = factory.CreateDeviceTrack(kind == null ? Guid.Empty : Guid.Parse(kind));
+            track.TrackId = DocumentXml.Int(element, "TrackId", 0);
             track.Label = DocumentXml.String(element, "Label");
             track.SynchOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchOffset", 0));
             XElement mediaList = element.Element("MediaList");
             if (mediaList != null)
-                track.MediaList = mediaList.Elements("TrimmedMedia").Select(m => new TrimmedMedia(ReadMedia(m, factory, medias))).ToList();
+            {
+                track.MediaList = new List<TrimmedMedia>();
+                foreach (XElement item in mediaList.Elements("TrimmedMedia"))
+                {
+                    TrimmedMedia trimmed = factory.CreateTrimmedMedia();
+                    trimmed.Media = ReadMedia(item, factory, medias);
+                    track.MediaList.Add(trimmed);
+                }
+            }
             return track;
         }
 
-        private static Media ReadMedia(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
+        private static Media ReadMedia(XElement element, IElementFactory factory, List<Media> medias)
         {
             int index = DocumentXml.Int(element, "MediaIndex", -1);
             if (index >= 0 && index < medias.Count)

@@ -43,7 +43,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrackProperties FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static DeviceTrackProperties FromXml(XElement element, IElementFactory factory)
         {
             if (element == null)
                 return null;

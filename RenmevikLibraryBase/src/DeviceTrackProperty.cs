@@ -35,7 +35,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrackProperty FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static DeviceTrackProperty FromXml(XElement element, IElementFactory factory)
         {
             DeviceTrackProperty property = factory.CreateDeviceTrackProperty();
             property.DeviceTrackIndex = DocumentXml.Int(element, "DeviceTrackIndex", 0);

@@ -12,7 +12,7 @@ namespace Renmevik.Library.Base
     /// <summary>
     /// A recorded match: its media, its scenes (whose device tracks refer to the media), the
     /// segments tagged in them, keywords and attached files. It is saved and loaded as XML
-    /// (WriteXml / ReadXml), reading its elements through an IDocumentDeserializerFactory; paths
+    /// (WriteXml / ReadXml), reading its elements through an IElementFactory; paths
     /// of its media may be relative to MediaRootDir locally and to MediaRootDirRemote on the
     /// server.
     /// </summary>
@@ -26,16 +26,16 @@ namespace Renmevik.Library.Base
 
         #region Private Data
         private const string ROOT_ELEMENT = "Document";
-        private readonly IDocumentDeserializerFactory m_factory;
+        private readonly IElementFactory m_factory;
         private readonly SceneList m_scenes;
         private readonly SegmentList m_segments = new SegmentList();
         private readonly List<Media> m_medias = new List<Media>();
         #endregion
 
         #region Constructors
-        public Document() : this(new PlainDocumentDeserializerFactory()) { }
+        public Document() : this(new PlainElementFactory()) { }
 
-        public Document(IDocumentDeserializerFactory factory)
+        public Document(IElementFactory factory)
         {
             m_factory = factory;
             m_scenes = new SceneList(this);

@@ -31,7 +31,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Drawing FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static Drawing FromXml(XElement element, IElementFactory factory)
         {
             if (element == null)
                 return null;

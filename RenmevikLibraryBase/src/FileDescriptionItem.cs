@@ -27,7 +27,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static FileDescriptionItem FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static FileDescriptionItem FromXml(XElement element, IElementFactory factory)
         {
             FileDescriptionItem item = factory.CreateFileDescriptionItem();
             item.OriginalName = DocumentXml.String(element, "OriginalName");

@@ -23,7 +23,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static GraphicDataOverlay FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static GraphicDataOverlay FromXml(XElement element, IElementFactory factory)
         {
             GraphicDataOverlay overlay = factory.CreateGraphicDataOverlay();
             overlay.Data = DocumentXml.ElementString(element, "Data");

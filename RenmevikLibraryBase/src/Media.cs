@@ -54,7 +54,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Media FromXml(XElement element, IDocumentDeserializerFactory factory)
+        internal static Media FromXml(XElement element, IElementFactory factory)
         {
             Media media = factory.CreateMedia();
             media.Id = DocumentXml.Long(element, "Id", 0);

@@ -68,7 +68,7 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static Scene FromXml(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
+        internal static Scene FromXml(XElement element, IElementFactory factory, List<Media> medias)
         {
             Scene scene = factory.CreateScene();
             scene.Id = DocumentXml.Long(element, "Id", 0);

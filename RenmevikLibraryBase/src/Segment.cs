@@ -84,7 +84,7 @@ namespace Renmevik.Library.Base
         /// <summary>
         /// Reads a segment written by WriteXml; its scene is looked up by index in scenes.
         /// </summary>
-        internal static Segment FromXml(XElement element, IDocumentDeserializerFactory factory, SceneList scenes)
+        internal static Segment FromXml(XElement element, IElementFactory factory, SceneList scenes)
         {
             Segment segment = factory.CreateSegment();
             int sceneIndex = DocumentXml.Int(element, "SceneIndex", -1);

@@ -125,7 +125,7 @@ namespace Renmevik.Tests.Library
 
         class TaggedSegment : Segment { }
 
-        class TaggedFactory : PlainDocumentDeserializerFactory
+        class TaggedFactory : PlainElementFactory
         {
             public override Segment CreateSegment() { return new TaggedSegment(); }
         }
