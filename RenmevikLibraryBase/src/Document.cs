@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using System.Xml.Schema;
-using System.Xml.Serialization;
 
 namespace Renmevik.Library.Base
 {
@@ -16,7 +14,7 @@ namespace Renmevik.Library.Base
     /// of its media may be relative to MediaRootDir locally and to MediaRootDirRemote on the
     /// server.
     /// </summary>
-    public class Document : IDocument, IXmlSerializable
+    public class Document : IDocument
     {
         public enum KindEnum
         {
@@ -125,12 +123,7 @@ namespace Renmevik.Library.Base
         }
         #endregion
 
-        #region IXmlSerializable Members
-        public XmlSchema GetSchema()
-        {
-            return null;
-        }
-
+        #region XML
         /// <summary>
         /// Writes the whole document as one Document element.
         /// </summary>
