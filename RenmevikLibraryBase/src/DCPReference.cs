@@ -6,8 +6,9 @@ namespace Renmevik.Library.Base
 {
     /// <summary>
     /// Reference to one content of the platform: a pool (channel), a collection in it, a match
-    /// (document), a scene and a segment of that match, and a position in the segment. Its path
-    /// form "pool/collection/match/scene/segment[/position]" is what links and saved contexts carry.
+    /// (document), a scene and a segment of that match, and a position in the segment; a match
+    /// may also be named by its UUID. Its path form "pool/collection/match/scene/segment[/position]
+    /// [/uuid]" is what links and saved contexts carry.
     /// </summary>
     [DataContract]
     public class DCPReference
@@ -20,6 +21,7 @@ namespace Renmevik.Library.Base
         private long m_sceneId;
         private long m_segmentId;
         private long m_position = -1;
+        private Guid m_matchUuid = Guid.Empty;
         #endregion
 
         #region Constructors
@@ -37,8 +39,9 @@ namespace Renmevik.Library.Base
         }
 
         /// <summary>
-        /// Parses the path form written by ToPathStringForm; a value still URL-escaped (as an app
-        /// link's query carries it) is unescaped first. Throws FormatException on anything else.
+        /// Parses the path form written by ToPathStringForm (the ids in order, then the position;
+        /// a part that is a UUID is the match UUID); a value still URL-escaped (as an app link's
+        /// query carries it) is unescaped first. Throws FormatException on anything else.
         /// </summary>
         public DCPReference(string pathStringForm)
         {
@@ -47,13 +50,16 @@ namespace Renmevik.Library.Base
 
             string path = pathStringForm.IndexOf('%') >= 0 ? Uri.UnescapeDataString(pathStringForm) : pathStringForm;
             string[] parts = path.Trim().Trim(PATH_SEPARATOR).Split(PATH_SEPARATOR);
-            if (parts.Length > 6)
-                throw new FormatException("Too many parts in content reference: " + pathStringForm);
-
             long[] values = new long[] { 0, 0, 0, 0, 0, -1 };
-            for (int i = 0; i < parts.Length; ++i)
+            int count = 0;
+            foreach (string part in parts)
             {
-                if (!long.TryParse(parts[i], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out values[i]))
+                Guid uuid;
+                if (part.Length > 20 && Guid.TryParse(part, out uuid) && m_matchUuid == Guid.Empty)
+                    m_matchUuid = uuid;
+                else if (count < values.Length && long.TryParse(part, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out values[count]))
+                    ++count;
+                else
                     throw new FormatException("Invalid content reference: " + pathStringForm);
             }
 
@@ -82,6 +88,8 @@ namespace Renmevik.Library.Base
         /// </summary>
         [DataMember]
         public long Position { get { return m_position; } set { m_position = value; } }
+        [DataMember]
+        public Guid MatchUuid { get { return m_matchUuid; } set { m_matchUuid = value; } }
 
         /// <summary>
         /// The deepest level that the reference names decides what it is.
@@ -99,7 +107,7 @@ namespace Renmevik.Library.Base
         /// </summary>
         public DCPReference MatchOf()
         {
-            return new DCPReference(m_poolId, m_collectionId, m_matchId);
+            return new DCPReference(m_poolId, m_collectionId, m_matchId) { MatchUuid = m_matchUuid };
         }
 
         public void DeepCopyTo(DCPReference target)
@@ -110,11 +118,12 @@ namespace Renmevik.Library.Base
             target.m_sceneId = m_sceneId;
             target.m_segmentId = m_segmentId;
             target.m_position = m_position;
+            target.m_matchUuid = m_matchUuid;
         }
 
         /// <summary>
         /// Writes the ids separated by '/', leaving out trailing zero ids; the position is written
-        /// (after all five ids) only when it is set.
+        /// (after all five ids) only when it is set, and the match UUID last when there is one.
         /// </summary>
         public string ToPathStringForm()
         {
@@ -126,11 +135,13 @@ namespace Renmevik.Library.Base
                     --count;
             }
 
-            string[] parts = new string[m_position == -1 ? count : count + 1];
+            var parts = new System.Collections.Generic.List<string>();
             for (int i = 0; i < count; ++i)
-                parts[i] = values[i].ToString(CultureInfo.InvariantCulture);
+                parts.Add(values[i].ToString(CultureInfo.InvariantCulture));
             if (m_position != -1)
-                parts[count] = m_position.ToString(CultureInfo.InvariantCulture);
+                parts.Add(m_position.ToString(CultureInfo.InvariantCulture));
+            if (m_matchUuid != Guid.Empty)
+                parts.Add(m_matchUuid.ToString());
 
             return string.Join(PATH_SEPARATOR.ToString(), parts);
         }
@@ -145,12 +156,13 @@ namespace Renmevik.Library.Base
             DCPReference other = obj as DCPReference;
             return other != null && other.m_poolId == m_poolId && other.m_collectionId == m_collectionId &&
                 other.m_matchId == m_matchId && other.m_sceneId == m_sceneId &&
-                other.m_segmentId == m_segmentId && other.m_position == m_position;
+                other.m_segmentId == m_segmentId && other.m_position == m_position &&
+                other.m_matchUuid == m_matchUuid;
         }
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(m_poolId, m_collectionId, m_matchId, m_sceneId, m_segmentId, m_position);
+            return HashCode.Combine(m_poolId, m_collectionId, m_matchId, m_sceneId, m_segmentId, m_position, m_matchUuid);
         }
         #endregion
     }

@@ -16,6 +16,7 @@ namespace Renmevik.Library.Base
     public class DeviceTrack : IDeviceTrack
     {
         public int TrackId { get; set; }
+        public int ReferenceId { get; set; }
         public Guid Kind { get; set; }
         public string Label { get; set; }
         public TimeSpan SynchOffset { get; set; }
@@ -30,6 +31,7 @@ namespace Renmevik.Library.Base
         {
             writer.WriteStartElement("DeviceTrack");
             DocumentXml.Write(writer, "TrackId", TrackId);
+            DocumentXml.Write(writer, "ReferenceId", ReferenceId);
             DocumentXml.Write(writer, "Kind", Kind.ToString());
             DocumentXml.Write(writer, "Label", Label);
             DocumentXml.Write(writer, "SynchOffset", SynchOffset.Ticks);
@@ -56,6 +58,7 @@ namespace Renmevik.Library.Base
             string kind = DocumentXml.String(element, "Kind");
             DeviceTrack track = factory.CreateDeviceTrack(kind == null ? Guid.Empty : Guid.Parse(kind));
             track.TrackId = DocumentXml.Int(element, "TrackId", 0);
+            track.ReferenceId = DocumentXml.Int(element, "ReferenceId", 0);
             track.Label = DocumentXml.String(element, "Label");
             track.SynchOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchOffset", 0));
             XElement mediaList = element.Element("MediaList");

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -7,15 +8,18 @@ namespace Renmevik.Library.Base
 {
     /// <summary>
     /// Where the user is while browsing by keywords: the path of chosen groups and the header of
-    /// the level shown now.
+    /// the level shown now. Moves raise PropertyChanged for "NavigationPath" and/or
+    /// "NavigationHeader".
     /// </summary>
-    public class NavigationContext
+    public class NavigationContext : INotifyPropertyChanged
     {
         public NavigationContext()
         {
             NavigationPath = new NavigationPath();
             NavigationHeader = new NavigationHeader();
         }
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public NavigationPath NavigationPath { get; private set; }
         public NavigationHeader NavigationHeader { get; private set; }
@@ -26,6 +30,93 @@ namespace Renmevik.Library.Base
         public bool HasNavigation
         {
             get { return NavigationPath.Count > 0 || NavigationHeader.NavigationSource != NavigationHeader.NavigationSourceEnum.Undefined; }
+        }
+
+        /// <summary>
+        /// Steps into the chosen group: the current level and the group's keyword join the path,
+        /// and nextNavigationHeader (or an empty header) becomes the level shown.
+        /// </summary>
+        public void GoNavigationPathForward(Keyword keywordValue, NavigationHeader nextNavigationHeader)
+        {
+            NavigationPath.Add(new NavigationPathItem(NavigationHeader, keywordValue));
+            NavigationHeader = CopyOf(nextNavigationHeader);
+            RaisePropertyChanged("NavigationPath");
+            RaisePropertyChanged("NavigationHeader");
+        }
+
+        /// <summary>
+        /// Goes back to the level of the given path item: that item and every one below it leave
+        /// the path, and its header is shown again. An item not in the path changes nothing.
+        /// </summary>
+        public void NavigateBack(NavigationPathItem navigationPathItem)
+        {
+            int index = NavigationPath.IndexOf(navigationPathItem);
+            if (index < 0)
+                return;
+            NavigationHeader = CopyOf(NavigationPath[index].NavigationHeader);
+            NavigationPath.RemoveRange(index, NavigationPath.Count - index);
+            RaisePropertyChanged("NavigationPath");
+            RaisePropertyChanged("NavigationHeader");
+        }
+
+        /// <summary>
+        /// Shows the given source with no keyword level, keeping the path.
+        /// </summary>
+        public void ResetNavigationHeader(NavigationHeader.NavigationSourceEnum navigationSource, bool notify)
+        {
+            NavigationHeader = new NavigationHeader(navigationSource);
+            if (notify)
+                RaisePropertyChanged("NavigationHeader");
+        }
+
+        /// <summary>
+        /// Goes back to the root, showing the given header.
+        /// </summary>
+        public void ResetNavigationPath(NavigationHeader navigationHeader)
+        {
+            NavigationPath.Clear();
+            NavigationHeader = CopyOf(navigationHeader);
+            RaisePropertyChanged("NavigationPath");
+            RaisePropertyChanged("NavigationHeader");
+        }
+
+        /// <summary>
+        /// Goes back to the root, showing the given source with no keyword level.
+        /// </summary>
+        public void ResetNavigationPathAndHeader(NavigationHeader.NavigationSourceEnum navigationSource, bool notify)
+        {
+            NavigationPath.Clear();
+            NavigationHeader = new NavigationHeader(navigationSource);
+            if (notify)
+            {
+                RaisePropertyChanged("NavigationPath");
+                RaisePropertyChanged("NavigationHeader");
+            }
+        }
+
+        /// <summary>
+        /// Takes the path and header of another context (for example one restored from a link).
+        /// </summary>
+        public void UpdateNavigationPathAndHeader(NavigationContext navigationContext)
+        {
+            NavigationPath = navigationContext.NavigationPath.DeepClone();
+            NavigationHeader = CopyOf(navigationContext.NavigationHeader);
+            RaisePropertyChanged("NavigationPath");
+            RaisePropertyChanged("NavigationHeader");
+        }
+
+        private static NavigationHeader CopyOf(NavigationHeader navigationHeader)
+        {
+            NavigationHeader copy = new NavigationHeader();
+            if (navigationHeader != null)
+                navigationHeader.DeepCopyTo(copy);
+            return copy;
+        }
+
+        private void RaisePropertyChanged(string propertyName)
+        {
+            if (PropertyChanged != null)
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public void DeepCopyTo(NavigationContext target)

@@ -24,8 +24,8 @@ namespace Renmevik.Library.Base
             KeywordList result = new KeywordList();
             foreach (NavigationPathItem item in this)
             {
-                if (item.NavigationHeader.NavigationSource == navigationSource && !item.GroupTopic.IsEmpty)
-                    result.Add(new Keyword(item.GroupTopic));
+                if (item.NavigationHeader.NavigationSource == navigationSource && !item.KeywordValue.IsEmpty)
+                    result.Add(new Keyword(item.KeywordValue));
             }
             return result;
         }
@@ -33,8 +33,14 @@ namespace Renmevik.Library.Base
         public NavigationPath DeepClone()
         {
             NavigationPath clone = new NavigationPath();
-            clone.AddRange(this.Select(i => new NavigationPathItem(i.NavigationHeader, i.GroupTopic)));
+            DeepCopyTo(clone);
             return clone;
+        }
+
+        public void DeepCopyTo(NavigationPath target)
+        {
+            target.Clear();
+            target.AddRange(this.Select(i => new NavigationPathItem(i.NavigationHeader, i.KeywordValue)));
         }
 
         public override bool Equals(object obj)

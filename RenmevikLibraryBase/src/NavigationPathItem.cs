@@ -5,38 +5,39 @@ using System.Xml.Linq;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// One step of a navigation path: the header of the level and the group chosen in it.
+    /// One step of a navigation path: the header of the level and the keyword of the group
+    /// chosen in it.
     /// </summary>
     public class NavigationPathItem
     {
-        public NavigationPathItem(NavigationHeader navigationHeader, Keyword groupTopic)
+        public NavigationPathItem(NavigationHeader navigationHeader, Keyword keywordValue)
         {
             NavigationHeader = new NavigationHeader();
             if (navigationHeader != null)
                 navigationHeader.DeepCopyTo(NavigationHeader);
-            GroupTopic = new Keyword();
-            if (groupTopic != null)
-                groupTopic.DeepCopyTo(GroupTopic);
+            KeywordValue = new Keyword();
+            if (keywordValue != null)
+                keywordValue.DeepCopyTo(KeywordValue);
         }
 
         public NavigationHeader NavigationHeader { get; private set; }
-        public Keyword GroupTopic { get; private set; }
+        public Keyword KeywordValue { get; private set; }
 
         public override bool Equals(object obj)
         {
             NavigationPathItem other = obj as NavigationPathItem;
-            return other != null && other.NavigationHeader.Equals(NavigationHeader) && other.GroupTopic.CompareTo(GroupTopic) == 0;
+            return other != null && other.NavigationHeader.Equals(NavigationHeader) && other.KeywordValue.CompareTo(KeywordValue) == 0;
         }
 
         public override int GetHashCode()
         {
-            return NavigationHeader.GetHashCode() ^ GroupTopic.GetHashCode();
+            return NavigationHeader.GetHashCode() ^ KeywordValue.GetHashCode();
         }
 
         internal void SerializeBinaryTo(BinaryWriter writer)
         {
             NavigationHeader.SerializeBinaryTo(writer);
-            GroupTopic.SerializeBinaryTo(writer);
+            KeywordValue.SerializeBinaryTo(writer);
         }
 
         internal static NavigationPathItem DeserializeBinaryFrom(BinaryReader reader)
@@ -53,7 +54,7 @@ namespace Renmevik.Library.Base
             writer.WriteStartElement("Step");
             NavigationHeader.WriteXml(writer);
             writer.WriteStartElement("Topic");
-            GroupTopic.WriteXml(writer);
+            KeywordValue.WriteXml(writer);
             writer.WriteEndElement();
             writer.WriteEndElement();
         }

@@ -36,6 +36,26 @@ namespace Renmevik.Tests.Library
         }
 
         [Fact]
+        public void NavigatingForwardAndBackKeepsPathAndHeaderInStep()
+        {
+            var byTeam = Tree("By team", (IFilter.FilterSourceFlags.Match, "Team"), (IFilter.FilterSourceFlags.Segment, "Player"));
+            var navigation = new NavigationContext();
+            var changes = new List<string>();
+            navigation.PropertyChanged += (s, e) => changes.Add(e.PropertyName);
+            navigation.ResetNavigationPath(NavigationHeader.CreateDefaultNavigationHeader(byTeam));
+
+            navigation.GoNavigationPathForward(new Keyword(new[] { "Team", "Blue" }), new NavigationHeader(byTeam.Levels[1]));
+            navigation.GoNavigationPathForward(new Keyword(new[] { "Player", "John" }), null);
+            Assert.Equal(2, navigation.NavigationPath.NavigationLevel);
+            Assert.Equal("Team|Blue", navigation.NavigationPath.GetNavigationPathFullKeywordList(NavigationHeader.NavigationSourceEnum.Match).ToDBMappingString());
+
+            navigation.NavigateBack(navigation.NavigationPath[0]);
+            Assert.Equal(0, navigation.NavigationPath.NavigationLevel);
+            Assert.Equal(new NavigationHeader(byTeam.Levels[0]), navigation.NavigationHeader);
+            Assert.Equal(8, changes.Count);
+        }
+
+        [Fact]
         public void MostCompatibleTreeIsTheOneMatchingTheSavedPath()
         {
             var byTeam = Tree("By team", (IFilter.FilterSourceFlags.Match, "Team"), (IFilter.FilterSourceFlags.Segment, "Player"));

@@ -112,14 +112,15 @@ namespace Renmevik.Tests.Library
         }
 
         [Theory]
-        [InlineData("12", 12, 0, 0, 0, 0, -1)]
-        [InlineData("12/34/56", 12, 34, 56, 0, 0, -1)]
-        [InlineData("-1/-1/5/6/7/250", -1, -1, 5, 6, 7, 250)]
-        [InlineData("12%2F34%2F56", 12, 34, 56, 0, 0, -1)]
-        public void PathFormParsesAndIsWrittenBackTheSame(string path, long pool, long collection, long match, long scene, long segment, long position)
+        [InlineData("12", 12, 0, 0, 0, 0, -1, "")]
+        [InlineData("12/34/56", 12, 34, 56, 0, 0, -1, "")]
+        [InlineData("-1/-1/5/6/7/250", -1, -1, 5, 6, 7, 250, "")]
+        [InlineData("12%2F34%2F56", 12, 34, 56, 0, 0, -1, "")]
+        [InlineData("1/4bf8329e-4fab-11e0-82be-5ce699b3bf5b", 1, 0, 0, 0, 0, -1, "4bf8329e-4fab-11e0-82be-5ce699b3bf5b")]
+        public void PathFormParsesAndIsWrittenBackTheSame(string path, long pool, long collection, long match, long scene, long segment, long position, string uuid)
         {
             var reference = new DCPReference(path);
-            Assert.Equal(new DCPReference(pool, collection, match, scene, segment) { Position = position }, reference);
+            Assert.Equal(new DCPReference(pool, collection, match, scene, segment) { Position = position, MatchUuid = uuid == "" ? Guid.Empty : Guid.Parse(uuid) }, reference);
             Assert.Equal(Uri.UnescapeDataString(path), reference.ToPathStringForm());
         }
 
