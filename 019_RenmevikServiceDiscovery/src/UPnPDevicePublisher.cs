@@ -39,9 +39,8 @@ namespace Renmevik.ServiceDiscovery
             SsdpRootDevice rootDevice;
             lock (m_publishedDevices)
             {
-                if (!m_publishedDevices.TryGetValue(token, out rootDevice))
+                if (!m_publishedDevices.Remove(token, out rootDevice))
                     return;
-                m_publishedDevices.Remove(token);
             }
             m_ssdpDevicePublisher.RemoveDevice(rootDevice);
         }
