@@ -17,17 +17,17 @@ namespace Renmevik.Tests.Common
             bool onUIThread = false;
             using (ManualResetEventSlim done = new ManualResetEventSlim())
             {
-                timer.TimedInvoke(30, () => ran.Add("first"));
+                timer.TimedInvoke(300, () => ran.Add("first"));
                 timer.TimedInvoke(30, () => { ran.Add("second"); onUIThread = ExtendedDispatcher.Dispatcher.CheckAccess(); done.Set(); });
                 Assert.True(done.Wait(5000));
             }
-            Thread.Sleep(100);
+            Thread.Sleep(500);
             Assert.Equal(new[] { "second" }, ran);
             Assert.True(onUIThread);
 
-            timer.TimedInvoke(30, () => ran.Add("cancelled"));
+            timer.TimedInvoke(300, () => ran.Add("cancelled"));
             timer.Cancel();
-            Thread.Sleep(100);
+            Thread.Sleep(500);
             Assert.Single(ran);
         }
 
