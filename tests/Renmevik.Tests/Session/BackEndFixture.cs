@@ -38,14 +38,20 @@ namespace Renmevik.Tests.Session
         }
 
         /// <summary>Creates an account, licensed for the given products.</summary>
-        public async Task CreateAccountAsync(string userName, string password, params Guid[] licensedProducts)
+        public Task CreateAccountAsync(string userName, string password, params Guid[] licensedProducts)
+        {
+            return CreateAccountAsync(userName, password, new object[0], licensedProducts);
+        }
+
+        /// <summary>Creates an account with outside sign-in links ({ Provider, UserId }).</summary>
+        public async Task CreateAccountAsync(string userName, string password, object[] externalLogins, params Guid[] licensedProducts)
         {
             var licenses = new List<object>();
             foreach (Guid productId in licensedProducts)
                 licenses.Add(new { ProductId = productId });
             using (var http = new HttpClient())
             {
-                var response = await http.PostAsJsonAsync(Server.BaseUrl + "admin/accounts", new { UserName = userName, Password = password, Licenses = licenses });
+                var response = await http.PostAsJsonAsync(Server.BaseUrl + "admin/accounts", new { UserName = userName, Password = password, Licenses = licenses, ExternalLogins = externalLogins });
                 response.EnsureSuccessStatusCode();
             }
         }

@@ -78,6 +78,21 @@ namespace Renmevik.Tests.Session
             Assert.Null(settings.AutomaticLoginId);
         }
 
+        [Theory]
+        [InlineData("ms-id-1", true)]
+        [InlineData("ms-id-2", false)]
+        public async Task AnExternalLoginSignsInOnlyTheAccountLinkedToIt(string providerUserId, bool linked)
+        {
+            await m_backEnd.CreateAccountAsync("hal" + providerUserId + "@example.org", "secret-8",
+                new object[] { new { Provider = (int)ExternalLoginProviderEnum.microsoft, UserId = linked ? providerUserId : "other" } });
+            TestSessionContext session = m_backEnd.CreateSession();
+            var login = new LoginViewModel(session) { LoginSettings = new TestLoginSettings() };
+            var info = new ExternalLoginInfo { ProviderName = ExternalLoginProviderEnum.microsoft, UserId = providerUserId, UserEmail = "hal@example.org" };
+
+            Assert.Equal(linked, await BackEndFixture.SignInAsync(session.SessionManager, () => login.TryExternalLogin(info)));
+            Assert.Equal(linked, login.IsUserLoggedIn);
+        }
+
         [Fact]
         public async Task LogoutEndsTheSessionOnTheServer()
         {

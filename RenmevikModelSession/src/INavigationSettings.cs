@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using Renmevik.Library.Base;
+
+namespace Renmevik.Model.Session
+{
+    /// <summary>
+    /// The navigation trees that the user may browse content by, and the default one.
+    /// </summary>
+    public interface INavigationSettings : INotifyPropertyChanged
+    {
+        NavigationTreeDefinition DefaultNavigationTreeDefinition { get; }
+        bool IsRetrievingNavigationDefinitionTreeList { get; }
+        bool HasNavigationTreeDefinitionList { get; }
+        IList<NavigationTreeDefinition> NavigationTreeDefinitionList { get; }
+    }
+}
