@@ -1,6 +1,6 @@
 // Stand-in for the Android host API (Android.Widget.AbsListView): a plain replacement holding only what the app calls; it does no device work.
+
 using Android.Content;
-using Android.Database;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
@@ -48,7 +48,7 @@ public abstract class AbsListView : AdapterView
 		void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
 		void OnScrollStateChanged(AbsListView view, [GeneratedEnum] ScrollState scrollState);
 	}
-	public interface IMultiChoiceModeListener : IJavaObject
+	public interface IMultiChoiceModeListener : ActionMode.ICallback
 	{
 		void OnItemCheckedStateChanged(ActionMode mode, int position, long id, bool @checked);
 	}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using Renmevik.Library.Base;
+using Renmevik.Model.Session;
+
+namespace Renmevik.Model.Presenter
+{
+    /// <summary>
+    /// What the screens reach the content through: caches, factories, managers.
+    /// </summary>
+    public interface IPresenterContext
+    {
+        IGlobalCacheManager GlobalCacheManager { get; }
+        ILocationManager LocationManager { get; }
+        ISessionManager SessionManager { get; }
+        IFreezeManager FreezeManager { get; }
+        ILibrarySession LibrarySession { get; }
+        IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
+        SearchContext SearchContext { get; }
+        IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
+        bool DocumentIsTarget { get; }
+        System.Globalization.CultureInfo UICulture { get; }
+        System.Globalization.CultureInfo Culture { get; }
+
+        /// <summary>
+        /// True for the web (remote) content, false for the local library.
+        /// </summary>
+        bool IsWeb { get; }
+        bool IsEmbedded { get; }
+
+        void ResetDocumentIsTarget(bool documentIsTarget);
+    }
+}
