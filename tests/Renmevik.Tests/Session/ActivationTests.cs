@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.Threading.Tasks;
+using Renmevik.Common;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Model.Session;
 using Renmevik.ViewModel.Session;
@@ -85,5 +87,68 @@ namespace Renmevik.Tests.Session
             // The device already activated gets its code again.
             Assert.Equal(CreateActivationOperationStatusEnum.Success, (await ActivateAsync(session, "device-1", productId)).OperationStatusFromInt);
         }
+            [Fact]
+        public async Task SigningInALicensedAccountActivatesTheDeviceThroughTheActivationViewModel()
+        {
+            Guid productId = Guid.NewGuid();
+            string publicKey = await m_backEnd.CreateProductAsync(productId, 2);
+            await m_backEnd.CreateAccountAsync("ida@example.org", "secret-9", productId);
+            TestSessionContext session = m_backEnd.CreateSession();
+            var settings = new TestActivationSettings();
+            var activation = new ActivationViewModel(session)
+            {
+                ActivationProductId = productId, ActivationProductPublicKey = publicKey, DeviceId = "device-1", ActivationSettings = settings,
+            };
+            var finished = new TaskCompletionSource<CreateActivationOperationStatusEnum>(TaskCreationOptions.RunContinuationsAsynchronously);
+            activation.ActivateFinished += (s, status) => finished.TrySetResult(status);
+
+            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "ida@example.org", Password = "secret-9" }.Login));
+
+            Assert.Equal(CreateActivationOperationStatusEnum.Success, await finished.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            Assert.Equal(session.SessionManager.UserInfo.AccountId, settings.AccountId);
+            Assert.False(string.IsNullOrEmpty(settings.SerializedActivationCode));
+            Assert.False(activation.IsActivationNeeded());
+            Assert.Equal(Guid.Empty, activation.IsFeatureActivated(Guid.NewGuid(), publicKey, settings.AccountId));
+
+            // A code issued for another account, or one that the product's key does not verify,
+            // needs a new activation; logging out drops the code.
+            settings.AccountId = settings.AccountId + 1000;
+            Assert.True(activation.IsActivationNeeded());
+            settings.AccountId = session.SessionManager.UserInfo.AccountId;
+            activation.ActivationProductPublicKey = await m_backEnd.CreateProductAsync(Guid.NewGuid(), 1);
+            Assert.True(activation.IsActivationNeeded());
+            session.SessionManager.Logout();
+            Assert.Equal(string.Empty, settings.SerializedActivationCode);
+        }
+
+        [Fact]
+        public async Task WithoutALicenceNoActivationIsRequested()
+        {
+            Guid productId = Guid.NewGuid();
+            string publicKey = await m_backEnd.CreateProductAsync(productId, 2);
+            await m_backEnd.CreateAccountAsync("joe@example.org", "secret-10");
+            TestSessionContext session = m_backEnd.CreateSession();
+            var settings = new TestActivationSettings();
+            var activation = new ActivationViewModel(session)
+            {
+                ActivationProductId = productId, ActivationProductPublicKey = publicKey, DeviceId = "device-1", ActivationSettings = settings,
+            };
+            bool activated = false;
+            activation.ActivateFinished += (s, status) => activated = true;
+
+            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "joe@example.org", Password = "secret-10" }.Login));
+
+            Assert.False(activation.IsActivationNeeded());
+            Assert.False(activated);
+            Assert.True(string.IsNullOrEmpty(settings.SerializedActivationCode));
+        }
+    }
+
+    public class TestActivationSettings : BindableObject, IActivationSettings
+    {
+        public int AccountId { get; set; }
+        public string DeviceId { get; set; }
+        public string SerializedActivationCode { get; set; }
+        public DateTime ActivationRequestTime { get; set; }
     }
 }
