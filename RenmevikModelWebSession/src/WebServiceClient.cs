@@ -14,7 +14,7 @@ namespace Renmevik.Model.WebSession
     /// caller's synchronization context. The server is WebServiceClientMobileAdapter.ServerBaseUrl
     /// unless given.
     /// </summary>
-    public class WebServiceClient
+    public partial class WebServiceClient
     {
         public static WebServiceClient Create()
         {

@@ -27,7 +27,7 @@ namespace BackEndServer
     public record CreateAccountRequest(string UserName, string Password, List<LicenseData> Licenses, List<ExternalLoginData> ExternalLogins);
     public record CreateProductRequest(Guid ProductId, int MaxActivations, long RefreshPeriodSeconds);
 
-    public sealed class BackEndServer : IAsyncDisposable
+    public sealed partial class BackEndServer : IAsyncDisposable
     {
         // The status numbers of Renmevik.DCPSecurity.Base.CreateSecurityTokenOperationStatusEnum
         // and CreateActivationOperationStatusEnum.
@@ -42,6 +42,8 @@ namespace BackEndServer
         }
 
         public BackEndStore Store { get; }
+
+        public ContentStore Content { get; } = new ContentStore();
 
         /// <summary>The server's base address, "http://127.0.0.1:PORT/".</summary>
         public string BaseUrl { get; private set; }
@@ -86,12 +88,14 @@ namespace BackEndServer
             m_app.MapPost("/admin/accounts", (CreateAccountRequest r) =>
             {
                 Account account = Store.CreateAccount(r.UserName, r.Password);
+                account.PersonalChannelId = Content.AddChannel(new Channel { OwnerAccountId = account.AccountId, Name = r.UserName }).Id;
                 foreach (LicenseData license in r.Licenses ?? new List<LicenseData>())
                     account.Licenses[license.ProductId] = license.ExpiresUtc;
                 foreach (ExternalLoginData login in r.ExternalLogins ?? new List<ExternalLoginData>())
                     account.ExternalLogins.Add(login.Provider + "/" + login.UserId);
-                return new { AccountId = account.AccountId };
+                return new { AccountId = account.AccountId, PersonalChannelId = account.PersonalChannelId };
             });
+            MapContent();
         }
 
         private object SignIn(Account account, int refusal)

@@ -45,7 +45,6 @@ namespace BackEndServer
                     AccountId = m_accounts.Count + 1,
                     UserName = userName,
                     PasswordSalt = RandomNumberGenerator.GetBytes(16),
-                    PersonalChannelId = 1000 + m_accounts.Count + 1,
                 };
                 account.PasswordHash = Hash(password, account.PasswordSalt);
                 m_accounts.Add(account);

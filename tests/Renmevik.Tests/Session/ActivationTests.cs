@@ -9,7 +9,8 @@ using Xunit;
 
 namespace Renmevik.Tests.Session
 {
-    public class ActivationTests : IClassFixture<BackEndFixture>
+    [Collection("BackEnd")]
+    public class ActivationTests
     {
         private readonly BackEndFixture m_backEnd;
 

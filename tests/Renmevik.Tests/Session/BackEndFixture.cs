@@ -11,6 +11,13 @@ using Xunit;
 
 namespace Renmevik.Tests.Session
 {
+    /// <summary>
+    /// The session tests share one back-end: the web service clients go to the one server that
+    /// the last session set (WebServiceClientMobileAdapter.ServerBaseUrl).
+    /// </summary>
+    [CollectionDefinition("BackEnd")]
+    public class BackEndCollection : ICollectionFixture<BackEndFixture> { }
+
     /// <summary>Starts the back-end stand-in on a free port of 127.0.0.1 for the session tests.</summary>
     public sealed class BackEndFixture : IAsyncLifetime
     {
@@ -38,13 +45,13 @@ namespace Renmevik.Tests.Session
         }
 
         /// <summary>Creates an account, licensed for the given products.</summary>
-        public Task CreateAccountAsync(string userName, string password, params Guid[] licensedProducts)
+        public Task<long> CreateAccountAsync(string userName, string password, params Guid[] licensedProducts)
         {
             return CreateAccountAsync(userName, password, new object[0], licensedProducts);
         }
 
         /// <summary>Creates an account with outside sign-in links ({ Provider, UserId }).</summary>
-        public async Task CreateAccountAsync(string userName, string password, object[] externalLogins, params Guid[] licensedProducts)
+        public async Task<long> CreateAccountAsync(string userName, string password, object[] externalLogins, params Guid[] licensedProducts)
         {
             var licenses = new List<object>();
             foreach (Guid productId in licensedProducts)
@@ -53,6 +60,18 @@ namespace Renmevik.Tests.Session
             {
                 var response = await http.PostAsJsonAsync(Server.BaseUrl + "admin/accounts", new { UserName = userName, Password = password, Licenses = licenses, ExternalLogins = externalLogins });
                 response.EnsureSuccessStatusCode();
+                return (await response.Content.ReadFromJsonAsync<Dictionary<string, long>>())["personalChannelId"];
+            }
+        }
+
+        /// <summary>Posts an admin call of the server; gives the named number of its answer.</summary>
+        public async Task<long> AdminAsync(string call, object request, string answer)
+        {
+            using (var http = new HttpClient())
+            {
+                var response = await http.PostAsJsonAsync(Server.BaseUrl + "admin/" + call, request);
+                response.EnsureSuccessStatusCode();
+                return (await response.Content.ReadFromJsonAsync<Dictionary<string, long>>())[answer];
             }
         }
 

@@ -7,7 +7,8 @@ using Xunit;
 
 namespace Renmevik.Tests.Session
 {
-    public class SignInTests : IClassFixture<BackEndFixture>
+    [Collection("BackEnd")]
+    public class SignInTests
     {
         private readonly BackEndFixture m_backEnd;
 
