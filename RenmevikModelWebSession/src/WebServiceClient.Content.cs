@@ -8,8 +8,9 @@ namespace Renmevik.Model.WebSession
 {
     /// <summary>
     /// The content calls of the web service (channels, collections, matches, their scenes and
-    /// segments, playlists, favorites, access). Each posts its arguments, named as here, to
-    /// "{server}api/{Operation}"; the calls without a result complete with the plain
+    /// segments, playlists, favorites, access) and the edition calls, which name their match by an
+    /// edition context (the user's token and the content's ids). Each posts its arguments, named
+    /// as here, to "{server}api/{Operation}"; the calls without a result complete with the plain
     /// System.ComponentModel.AsyncCompletedEventArgs.
     /// </summary>
     public partial class WebServiceClient
@@ -335,6 +336,82 @@ namespace Renmevik.Model.WebSession
         }
 
         public event EventHandler<AsyncCompletedEventArgs<string>> GetLimitedSharingUrlCompleted;
+
+        #endregion
+
+        #region Edition
+
+        /// <summary>Renames the match of the edition context and sets its description.</summary>
+        public void ModifyMatchInfoAsync(EditionContext editionContext, string name, string description, object userState = null)
+        {
+            Invoke<bool>("ModifyMatchInfo", new { EditionContext = editionContext, Name = name, Description = description }, userState, e => ModifyMatchInfoCompleted?.Invoke(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState)));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs> ModifyMatchInfoCompleted;
+
+        /// <summary>Sets the keywords of the match of the edition context.</summary>
+        public void ModifyMatchKeywordsAsync(EditionContext editionContext, KeywordList keywords, object userState = null)
+        {
+            Invoke<bool>("ModifyMatchKeywords", new { EditionContext = editionContext, Keywords = keywords }, userState, e => ModifyMatchKeywordsCompleted?.Invoke(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState)));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs> ModifyMatchKeywordsCompleted;
+
+        /// <summary>Takes the match's thumbnail from a scene at a video position; gives the thumbnail's address.</summary>
+        public void ModifyMatchThumbnailAsync(EditionContext editionContext, long sceneId, long videoPosition, object userState = null)
+        {
+            Invoke<string>("ModifyMatchThumbnail", new { EditionContext = editionContext, SceneId = sceneId, VideoPosition = videoPosition }, userState, e => ModifyMatchThumbnailCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<string>> ModifyMatchThumbnailCompleted;
+
+        /// <summary>Promotes the match in the collection of the edition context, or stops promoting it.</summary>
+        public void PromoteMatchAsync(EditionContext editionContext, long matchId, bool promoted, object userState = null)
+        {
+            Invoke<bool>("PromoteMatch", new { EditionContext = editionContext, MatchId = matchId, Promoted = promoted }, userState, e => PromoteMatchCompleted?.Invoke(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState)));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs> PromoteMatchCompleted;
+
+        /// <summary>Attaches a file already on the media server to the match of the edition context.</summary>
+        public void AddAttachmentAsync(EditionContext editionContext, string filenameOnMediaServer, string originalFilename, object userState = null)
+        {
+            Invoke<DownloadFileInfo>("AddAttachment", new { EditionContext = editionContext, FilenameOnMediaServer = filenameOnMediaServer, OriginalFilename = originalFilename }, userState, e => AddAttachmentCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<DownloadFileInfo>> AddAttachmentCompleted;
+
+        /// <summary>Removes an attached file from the match of the edition context.</summary>
+        public void DeleteAttachmentAsync(EditionContext editionContext, string directUrl, string originalFilename, object userState = null)
+        {
+            Invoke<bool>("DeleteAttachment", new { EditionContext = editionContext, DirectUrl = directUrl, OriginalFilename = originalFilename }, userState, e => DeleteAttachmentCompleted?.Invoke(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState)));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs> DeleteAttachmentCompleted;
+
+        /// <summary>Adds a text annotation to the match; gives its id.</summary>
+        public void AddDocumentAnnotationAsync(EditionContext editionContext, TextualAnnotation annotation, object userState = null)
+        {
+            Invoke<long>("AddDocumentAnnotation", new { EditionContext = editionContext, Annotation = annotation }, userState, e => AddDocumentAnnotationCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<long>> AddDocumentAnnotationCompleted;
+
+        /// <summary>Changes a text annotation of the match.</summary>
+        public void EditDocumentAnnotationAsync(EditionContext editionContext, TextualAnnotation annotation, object userState = null)
+        {
+            Invoke<bool>("EditDocumentAnnotation", new { EditionContext = editionContext, Annotation = annotation }, userState, e => EditDocumentAnnotationCompleted?.Invoke(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState)));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs> EditDocumentAnnotationCompleted;
+
+        /// <summary>Removes a text annotation of the match.</summary>
+        public void DeleteDocumentAnnotationAsync(EditionContext editionContext, long annotationId, object userState = null)
+        {
+            Invoke<bool>("DeleteDocumentAnnotation", new { EditionContext = editionContext, AnnotationId = annotationId }, userState, e => DeleteDocumentAnnotationCompleted?.Invoke(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState)));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs> DeleteDocumentAnnotationCompleted;
 
         #endregion
     }

@@ -16,6 +16,10 @@ namespace BackEndServer
     public record MatchListRequest(long[] MatchIds, string SecurityToken);
     public record ReferenceData(long PoolId, long CollectionId, long MatchId);
     public record ReferenceRequest(ReferenceData ContentReference, string SecurityToken);
+    public record EditionContextData(string SecurityToken, long ChannelId, long CollectionId, long MatchId);
+    public record ModifyMatchInfoRequest(EditionContextData EditionContext, string Name, string Description);
+    public record PromoteMatchRequest(EditionContextData EditionContext, long MatchId, bool Promoted);
+    public record AttachmentRequest(EditionContextData EditionContext, string FilenameOnMediaServer, string DirectUrl, string OriginalFilename);
     public record CreateChannelSubscriptionRequest(long ChannelId, DateTime? SubscriptionEndUtc, long MaximalQuotaInMB, long CurrentQuotaInMB);
     public record CreateCollectionRequest(long ChannelId, string Name, string Description, bool IsPublic);
     public record CreateMatchRequest(long ChannelId, long CollectionId, string Name, string Description, DateTime Date, bool Promoted, List<AttachedFile> AttachedFiles);
@@ -132,6 +136,28 @@ namespace BackEndServer
                 return ContentExists | (Content.CanRead(Store.FindBySecurityToken(r.SecurityToken), collection) ? HasReadAccessRight : 0);
             });
 
+            m_app.MapPost("/api/ModifyMatchInfo", (ModifyMatchInfoRequest r) => EditMatch(r.EditionContext, (collection, match) =>
+            {
+                match.Name = r.Name;
+                match.Description = r.Description;
+                return true;
+            }));
+            m_app.MapPost("/api/PromoteMatch", (PromoteMatchRequest r) => EditMatch(r.EditionContext with { MatchId = r.MatchId }, (collection, match) =>
+            {
+                collection.PromotedMatchIds.Remove(match.Id);
+                if (r.Promoted)
+                    collection.PromotedMatchIds.Add(match.Id);
+                return true;
+            }));
+            m_app.MapPost("/api/AddAttachment", (AttachmentRequest r) => EditMatch(r.EditionContext, (collection, match) =>
+            {
+                var file = new AttachedFile { DirectUrl = BaseUrl + "media/" + Uri.EscapeDataString(r.FilenameOnMediaServer), OriginalFilename = r.OriginalFilename };
+                match.AttachedFiles.Add(file);
+                return file;
+            }));
+            m_app.MapPost("/api/DeleteAttachment", (AttachmentRequest r) => EditMatch(r.EditionContext, (collection, match) =>
+                match.AttachedFiles.RemoveAll(f => f.DirectUrl == r.DirectUrl && f.OriginalFilename == r.OriginalFilename) > 0));
+
             m_app.MapPost("/admin/channels", (CreateChannelSubscriptionRequest r) =>
             {
                 Channel channel = Content.FindChannel(r.ChannelId);
@@ -168,6 +194,21 @@ namespace BackEndServer
             if (!Content.CanRead(Store.FindBySecurityToken(r.SecurityToken), collection))
                 return Results.StatusCode(403);
             return Results.Json(answer(match));
+        }
+
+        /// <summary>Changes a match in the store; only the owner of its channel may.</summary>
+        private IResult EditMatch(EditionContextData context, Func<Collection, Match, object> edit)
+        {
+            if (context == null)
+                return Results.BadRequest();
+            Match match = Content.FindMatch(context.MatchId);
+            Collection collection = match == null ? null : Content.FindCollection(context.ChannelId, context.CollectionId);
+            if (collection == null || match.CollectionId != collection.Id)
+                return Results.NotFound();
+            if (!Content.IsOwner(Store.FindBySecurityToken(context.SecurityToken), collection.ChannelId))
+                return Results.StatusCode(403);
+            lock (match)
+                return Results.Json(edit(collection, match));
         }
 
         private IResult Favorite(MatchRequest r, bool favorite)

@@ -58,6 +58,40 @@ namespace Renmevik.Tests.Session
             Assert.Equal(ContentAccessFlags.CONTENT_EXISTS | ContentAccessFlags.HAS_READ_ACCESS_RIGHT, await CallAsync<ContentAccessFlags>(h => client.CheckContentAccessCompleted += h, () => client.CheckContentAccessAsync(reference, owner)));
         }
 
+        /// <summary>Runs a web service call without a result; gives its error, or null.</summary>
+        private static async Task<Exception> CallAsync(Action<EventHandler<System.ComponentModel.AsyncCompletedEventArgs>> subscribe, Action start)
+        {
+            var done = new TaskCompletionSource<Exception>(TaskCreationOptions.RunContinuationsAsynchronously);
+            subscribe((s, e) => done.TrySetResult(e.Error));
+            start();
+            return await done.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        }
+
+        [Fact]
+        public async Task OnlyTheChannelOwnerEditsAMatch()
+        {
+            long channel = await m_backEnd.CreateAccountAsync("oli@example.org", "pw");
+            await m_backEnd.CreateAccountAsync("pat@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Shared", IsPublic = true }, "collectionId");
+            long match = await m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = "Draft" }, "matchId");
+            string owner = await SignInAsync("oli@example.org");
+            string other = await SignInAsync("pat@example.org");
+            var client = WebServiceClient.Create();
+            Func<string, EditionContext> context = token => new EditionContext { SecurityToken = token, ChannelId = channel, CollectionId = collection, MatchId = match };
+
+            Assert.IsType<WebServiceClientResultException>(await CallAsync(h => client.ModifyMatchInfoCompleted += h, () => client.ModifyMatchInfoAsync(context(other), "Taken", null)));
+            Assert.Null(await CallAsync(h => client.ModifyMatchInfoCompleted += h, () => client.ModifyMatchInfoAsync(context(owner), "Final", "Cup final")));
+            Assert.Null(await CallAsync(h => client.PromoteMatchCompleted += h, () => client.PromoteMatchAsync(context(owner), match, true)));
+            Renmevik.Library.Base.DownloadFileInfo file = await CallAsync<Renmevik.Library.Base.DownloadFileInfo>(h => client.AddAttachmentCompleted += h, () => client.AddAttachmentAsync(context(owner), "f-1.pdf", "plan.pdf"));
+
+            MatchBasic info = await CallAsync<MatchBasic>(h => client.GetMatchInfoCompleted += h, () => client.GetMatchInfoAsync(channel, collection, match, other));
+            Assert.Equal("Final", info.Name);
+            Assert.Equal(1, info.AttachmentCount);
+            Assert.Equal(new[] { match }, await CallAsync<long[]>(h => client.GetPromoMatchesListInCollectionCompleted += h, () => client.GetPromoMatchesListInCollectionAsync(channel, collection, other)));
+            Assert.Null(await CallAsync(h => client.DeleteAttachmentCompleted += h, () => client.DeleteAttachmentAsync(context(owner), file.DirectUrl, file.OriginalFilename)));
+            Assert.Empty(await CallAsync<Renmevik.Library.Base.DownloadFileInfo[]>(h => client.GetAttachedFileListCompleted += h, () => client.GetAttachedFileListAsync(channel, collection, match, owner, false)));
+        }
+
         [Fact]
         public async Task FavoritesAreAddedListedAndRemoved()
         {
