@@ -39,11 +39,15 @@ namespace BackEndServer
         {
             m_app = app;
             Store = store;
+            IdentityProvider = new IdentityProvider(() => BaseUrl);
         }
 
         public BackEndStore Store { get; }
 
         public ContentStore Content { get; } = new ContentStore();
+
+        /// <summary>The outside sign-in service that the server also plays.</summary>
+        public IdentityProvider IdentityProvider { get; private set; }
 
         /// <summary>The server's base address, "http://127.0.0.1:PORT/".</summary>
         public string BaseUrl { get; private set; }
@@ -96,6 +100,7 @@ namespace BackEndServer
                 return new { AccountId = account.AccountId, PersonalChannelId = account.PersonalChannelId };
             });
             MapContent();
+            IdentityProvider.Map(m_app);
         }
 
         private object SignIn(Account account, int refusal)

@@ -71,7 +71,7 @@ namespace Renmevik.Tests.Session
             {
                 var response = await http.PostAsJsonAsync(Server.BaseUrl + "admin/" + call, request);
                 response.EnsureSuccessStatusCode();
-                return (await response.Content.ReadFromJsonAsync<Dictionary<string, long>>())[answer];
+                return answer == null ? 0 : (await response.Content.ReadFromJsonAsync<Dictionary<string, long>>())[answer];
             }
         }
 
