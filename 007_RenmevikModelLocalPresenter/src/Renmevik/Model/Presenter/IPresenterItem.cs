@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using Renmevik.Common;
 using Renmevik.Library.Base;
 
 namespace Renmevik.Model.Presenter
@@ -21,7 +22,7 @@ namespace Renmevik.Model.Presenter
         /// <summary>
         /// The object the view model layer hangs on the item (its view model); null until one is set.
         /// </summary>
-        object Extension { get; set; }
+        IAggregatedObject Extension { get; set; }
         DateTime CreatedDate { get; }
         DateTime ModifiedDate { get; set; }
         PresenterItemStateEnum State { get; }

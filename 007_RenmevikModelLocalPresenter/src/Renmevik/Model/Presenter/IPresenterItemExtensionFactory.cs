@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using Renmevik.Library.Base;
+using Renmevik.Common;
 
 namespace Renmevik.Model.Presenter
 {
@@ -11,6 +7,6 @@ namespace Renmevik.Model.Presenter
     /// </summary>
     public interface IPresenterItemExtensionFactory
     {
-        object CreateExtension(IPresenterItem presenterItem);
+        IAggregatedObject CreateExtension(IPresenterItem presenterItem);
     }
 }

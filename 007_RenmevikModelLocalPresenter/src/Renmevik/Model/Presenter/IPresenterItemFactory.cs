@@ -1,19 +1,43 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
 using Renmevik.Library.Base;
 
 namespace Renmevik.Model.Presenter
 {
     /// <summary>
-    /// Creates presenter items.
+    /// Creates the presenter items of a presenter context; with bCreateExtension, each gets its
+    /// extension from PresenterItemExtensionFactory.
     /// </summary>
     public interface IPresenterItemFactory
     {
+        IPresenterItemExtensionFactory PresenterItemExtensionFactory { get; set; }
+
+        /// <summary>
+        /// Gives the default name of a new match, scene or segment; the checkers tell whether an
+        /// item still has its default name.
+        /// </summary>
+        Func<IPresenterItemMatch, string> DefaultNameSetterForPIMatch { get; set; }
+        Func<IPresenterItemMatch, bool> DefaultNameCheckerForPIMatch { get; set; }
+        Func<IPresenterItemScene, string> DefaultNameSetterForPIScene { get; set; }
+        Func<IPresenterItemScene, bool> DefaultNameCheckerForPIScene { get; set; }
+        Func<IPresenterItemSegment, string> DefaultNameSetterForPISegment { get; set; }
+        Func<IPresenterItemSegment, bool> DefaultNameCheckerForPISegment { get; set; }
+
+        IPresenterItem CreatePresenterItem(DCPReference contentReference, bool bCreateExtension);
+
         IPresenterItemMatch CreateTempMatch(bool bCreateExtension);
+        IPresenterItemMatch CreateTempMatch(bool bCreateExtension, DateTimeOffset createdDate);
+        IPresenterItemMatch CreateTempMatch(bool bCreateExtension, DateTimeOffset createdDate, long collectionId);
+        IPresenterItemMatch CreateTempMatch(bool bCreateExtension, DateTimeOffset createdDate, IEnumerable<long> collectionIds);
         IPresenterItemScene CreateTempScene(bool bCreateExtension);
         IPresenterItemSegment CreateTempSegment(bool bCreateExtension);
+
+        /// <summary>
+        /// Creates a segment in a scene, from cueIn to cueOut; without a name it gets the default
+        /// one.
+        /// </summary>
+        IPresenterItemSegment CreateSegment(IPresenterItemScene scene, long cueIn, long cueOut, string name);
+
         IStoryboard CreateStoryboard(IPresenterItemMatch container, bool bCreateExtension);
         IDirectStoryboard CreateDirectStoryboard(bool bCreateExtension);
         IPresenterItemMatch LoadMatch(string serializationFile, bool bCreateExtension);

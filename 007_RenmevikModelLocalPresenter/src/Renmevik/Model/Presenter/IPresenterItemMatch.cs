@@ -9,7 +9,7 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A match: a document made of scenes and segments.
     /// </summary>
-    public interface IPresenterItemMatch : IPresenterItemDocument
+    public interface IPresenterItemMatch : IPresenterItemDocument, IPresenterItemPersist
     {
         ReadOnlyObservableCollection<IPresenterItemScene> SceneList { get; }
         ObservableCollection<IPresenterItemCollection> OwnerCollectionList { get; }
@@ -37,16 +37,5 @@ namespace Renmevik.Model.Presenter
         void ReleaseLock();
         bool TryAcquireLock2();
         void ReleaseLock2();
-
-        /// <summary>
-        /// Saves the given properties of the match (flags combine) to where the match is kept.
-        /// </summary>
-        void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination);
-
-        /// <summary>
-        /// As UpdateDB, with a hint that names the one element changed, so that the store can update it
-        /// alone.
-        /// </summary>
-        void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination, IDocumentFastUpdateHint hint);
     }
 }

@@ -9,7 +9,7 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A tagged segment of a match.
     /// </summary>
-    public interface IPresenterItemSegment : IPresenterItemSector, IAnnotatableItem
+    public interface IPresenterItemSegment : IPresenterItemSector, IAnnotatableItem, IPresenterItemPersist
     {
         IPresenterItemScene ParentScene { get; }
         int ReferenceId { get; }

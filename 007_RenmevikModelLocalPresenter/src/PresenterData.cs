@@ -1,0 +1,84 @@
+using System.Globalization;
+using Renmevik.Common;
+using Renmevik.Library.Base;
+using Renmevik.Model.Presenter;
+using Renmevik.Model.Session;
+
+namespace Renmevik.Model.LocalPresenter
+{
+    /// <summary>
+    /// The presenter context of the local library: the matches recorded on this device, kept by
+    /// TxManager.
+    /// </summary>
+    public class PresenterData : BindableObject, IPresenterContext
+    {
+        #region Fields
+        private bool m_documentIsTarget;
+        #endregion
+
+        public PresenterData(string uiCulture, string[] supportedUICultures)
+        {
+            UICulture = new CultureInfo(uiCulture);
+            Culture = CultureInfo.CurrentCulture;
+            SearchContext = new SearchContext();
+            FreezeManager = new FreezeManager();
+            GlobalCacheManager = new GlobalCacheManager(this);
+        }
+
+        #region IPresenterContext Members
+        public IGlobalCacheManager GlobalCacheManager { get; private set; }
+
+        /// <summary>
+        /// The local library has one location: no location manager.
+        /// </summary>
+        public ILocationManager LocationManager
+        {
+            get { return null; }
+        }
+
+        public ISessionManager SessionManager { get; set; }
+
+        public IFreezeManager FreezeManager { get; private set; }
+
+        public ILibrarySession LibrarySession { get; set; }
+
+        public IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; set; }
+
+        public SearchContext SearchContext { get; private set; }
+
+        public IFilter.FilterSourceFlags DocumentFilterSourceFlag
+        {
+            get { return m_documentIsTarget ? IFilter.FilterSourceFlags.IsSourceMatch : IFilter.FilterSourceFlags.IsSourceSegment; }
+        }
+
+        public bool DocumentIsTarget
+        {
+            get { return m_documentIsTarget; }
+        }
+
+        public CultureInfo UICulture { get; private set; }
+
+        public CultureInfo Culture { get; private set; }
+
+        public bool IsWeb
+        {
+            get { return false; }
+        }
+
+        public bool IsEmbedded
+        {
+            get { return false; }
+        }
+
+        public void ResetDocumentIsTarget(bool documentIsTarget)
+        {
+            if (m_documentIsTarget != documentIsTarget)
+            {
+                m_documentIsTarget = documentIsTarget;
+                RaisePropertyChanged("DocumentIsTarget");
+                RaisePropertyChanged("DocumentFilterSourceFlag");
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Linq;
+using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using Xunit;
+
+namespace Renmevik.Tests.Presenter
+{
+    /// <summary>
+    /// The local presenter: a match of the local store opened as presenter items, and changes made
+    /// through them landing in the document. TxManager is one store for the process, so these
+    /// tests share one class (xunit runs them one after another).
+    /// </summary>
+    public class LocalPresenterTests : IDisposable
+    {
+        readonly string m_libraryPath = Path.Combine(Path.GetTempPath(), "presenter-tests-" + Guid.NewGuid().ToString("N"));
+
+        public LocalPresenterTests()
+        {
+            TxManager.Instance.LibraryPath = m_libraryPath;
+            TxManager.Instance.MediaBasePath = m_libraryPath;
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(m_libraryPath))
+            {
+                Directory.Delete(m_libraryPath, true);
+            }
+        }
+
+        static Scene NewScene(long id, string media, long duration)
+        {
+            var track = new DeviceTrack();
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = media, VideoProperties = new MediaProperties { Duration = duration } }));
+            return new Scene { Id = id, ReferenceId = (int)id, Name = "scene" + id, DeviceTracks = new DeviceTrackList { track } };
+        }
+
+        /// <summary>
+        /// A match of two scenes; scene 1 holds segments 11 and 12, scene 2 holds segment 21.
+        /// </summary>
+        static void StoreMatch(long id)
+        {
+            var document = new Document { Id = id, Name = "Cup final", MediaRootDir = "match" + id };
+            Scene first = NewScene(1, "first.mp4", 1000);
+            Scene second = NewScene(2, "second.mp4", 2000);
+            document.AddScene(first);
+            document.AddScene(second);
+            document.Segments.Add(new Segment { Id = 11, ReferenceId = 11, Name = "goal", CueIn = 100, CueOut = 200, Scene = first });
+            document.Segments.Add(new Segment { Id = 12, ReferenceId = 12, Name = "foul", CueIn = 300, CueOut = 400, Color = "Red", Scene = first });
+            document.Segments.Add(new Segment { Id = 21, ReferenceId = 21, Name = "corner", CueIn = 50, CueOut = 60, Scene = second });
+            TxManager.Instance.SaveMatch(document, false);
+        }
+
+        static IPresenterItem Open(PresenterData context, DCPReference reference)
+        {
+            return context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(reference);
+        }
+
+        [Fact]
+        public void LocalMatchOpensWithItsScenesAndSegments()
+        {
+            StoreMatch(5);
+            var context = new PresenterData("en-US", new[] { "en-US" });
+
+            var match = (IPresenterItemMatch)Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 5));
+
+            Assert.Equal("Cup final", match.Name);
+            Assert.Equal(new[] { "scene1", "scene2" }, match.SceneList.Select(s => s.Name));
+            Assert.Equal(new[] { "goal", "foul" }, match.SceneList[0].SegmentList.Select(s => s.Name));
+            Assert.Equal(new[] { "corner" }, match.SceneList[1].SectorList.Select(s => s.Name));
+            Assert.Equal("first.mp4", match.SceneList[0].MediaPath);
+            Assert.Equal(1000, match.SceneList[0].CueOut);
+            Assert.Equal(ColorTag.Red, match.SceneList[0].SegmentList[1].Color);
+
+            // The same content gives the same objects, also when asked for by a segment reference.
+            var segment = Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 5, 2, 21));
+            Assert.Same(match.SceneList[1].SegmentList[0], segment);
+            Assert.Same(match, Open(context, segment.ContentReference.MatchOf()));
+            Assert.Null(Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 6)));
+        }
+
+        [Fact]
+        public void ChangesMadeThroughTheItemsLandInTheStoredDocument()
+        {
+            StoreMatch(5);
+            var match = (IPresenterItemMatch)Open(new PresenterData("en-US", new string[0]), new DCPReference(PIMatch.LocalPoolId, 0, 5));
+            IPresenterItemSegment goal = match.SceneList[0].SegmentList[0];
+            goal.Name = "own goal";
+            goal.CueOut = 250;
+            goal.Color = ColorTag.Blue;
+            match.SceneList[0].SegmentList[1].Color = ColorTag.INVALID;
+            match.MediaAreLocal = true;
+            match.UpdateDB(PresenterItemPropertyEnum.SubStructure | PresenterItemPropertyEnum.MediaAreLocal);
+
+            bool mediaAreLocal;
+            Document stored = TxManager.Instance.LoadMatch(5, out mediaAreLocal);
+            Assert.True(mediaAreLocal);
+            Segment storedGoal = stored.Segments.Single(s => s.Id == 11);
+            Assert.Equal(("own goal", 250L, "Blue"), (storedGoal.Name, storedGoal.CueOut, storedGoal.Color));
+            Assert.Null(stored.Segments.Single(s => s.Id == 12).Color);
+
+            // A fresh context reads the saved state; GetMatch drops what was not saved.
+            var reopened = (PIMatch)Open(new PresenterData("en-US", new string[0]), new DCPReference(PIMatch.LocalPoolId, 0, 5));
+            Assert.Equal(ColorTag.INVALID, reopened.SceneList[0].SegmentList[1].Color);
+            reopened.Name = "not saved";
+            reopened.GetMatch();
+            Assert.Equal("Cup final", reopened.Name);
+        }
+
+        [Fact]
+        public void NewSegmentsAndScenesJoinTheDocumentInOrder()
+        {
+            StoreMatch(5);
+            var context = new PresenterData("en-US", new string[0]);
+            var match = (IPresenterItemMatch)Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 5));
+            IPresenterItemScene first = match.SceneList[0];
+            IPresenterItem added = null;
+            first.ChildAdded += item => added = item;
+            context.GlobalCacheManager.PresenterItemFactory.DefaultNameSetterForPISegment = s => "tag";
+
+            IPresenterItemSegment segment = context.GlobalCacheManager.PresenterItemFactory.CreateSegment(first, 150, 160, null);
+
+            Assert.Same(segment, added);
+            Assert.Equal(new[] { "goal", "tag", "foul" }, first.SegmentList.Select(s => s.Name));
+            Assert.Equal(22, segment.Id);
+            Assert.Same(first, segment.ParentScene);
+
+            IPresenterItemScene scene = context.GlobalCacheManager.PresenterItemFactory.CreateTempScene(false);
+            match.AddScene(scene);
+            scene.AddDeviceTrack(new Uri("/media/third.mp4"), new MediaProperties { Duration = 500 });
+            Assert.Equal(3, scene.Id);
+            Assert.Equal(500, scene.CueOut);
+            Assert.Throws<ArgumentException>(() => match.AddScene(scene));
+
+            Assert.True(match.RemoveChild(match.SceneList[1]));
+            match.UpdateDB(PresenterItemPropertyEnum.SubStructure);
+
+            bool mediaAreLocal;
+            Document stored = TxManager.Instance.LoadMatch(5, out mediaAreLocal);
+            Assert.Equal(new long[] { 1, 3 }, stored.Scenes.Select(s => s.Id));
+            Assert.Equal(new long[] { 11, 12, 22 }, stored.Segments.Select(s => s.Id));
+            Assert.Equal("/media/third.mp4", stored.Scenes[1].DeviceTracks[0].MediaList[0].Media.LocalURL);
+        }
+    }
+}
