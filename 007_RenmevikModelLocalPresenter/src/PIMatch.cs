@@ -31,6 +31,7 @@ namespace Renmevik.Model.LocalPresenter
         private bool m_lock2Taken;
         private bool m_isContainerForStoryboard;
         private string m_externalSerialization;
+        private IPresenterItemJobStatus m_jobStatus;
         #endregion
 
         public PIMatch(IPresenterContext presenterContext, Document document, bool mediaAreLocal)
@@ -244,6 +245,22 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         public ObservableCollection<IPresenterItemStatusInfo> StatusInfoList { get; private set; }
+
+        /// <summary>
+        /// Set by the synchronization job that works on the match, cleared when it is done.
+        /// </summary>
+        public IPresenterItemJobStatus JobStatus
+        {
+            get { return m_jobStatus; }
+            set
+            {
+                if (m_jobStatus != value)
+                {
+                    m_jobStatus = value;
+                    RaisePropertyChanged("JobStatus");
+                }
+            }
+        }
 
         /// <summary>
         /// The match's media folder, relative to the library's media base path.

@@ -13,5 +13,7 @@ namespace Renmevik.Model.Presenter
     {
         string WebUrl { get; }
         bool HasPublicReadAccess { get; }
+        Renmevik.DCPSecurity.Base.UserChannelRights UserChannelBond { get; }
+        bool IsChannelStatusRetrieved { get; }
     }
 }

@@ -15,5 +15,17 @@ namespace Renmevik.Model.Presenter
         string LimitedSharingUrl { get; }
         bool HasPublicReadAccess { get; }
         bool IsBrowsable { get; }
+        Renmevik.DCPSecurity.Base.UserCollectionRights UserCollectionBond { get; }
+
+        /// <summary>
+        /// The ids of the collection's promoted matches; null until known.
+        /// </summary>
+        List<long> PromotionalMatchIdList { get; }
+
+        /// <summary>
+        /// Marks the given matches promoted or not promoted in the collection.
+        /// </summary>
+        void UpdatePromotionalMatchIdList(long[] matchIdList, bool promoted);
+        void DeleteCollection();
     }
 }

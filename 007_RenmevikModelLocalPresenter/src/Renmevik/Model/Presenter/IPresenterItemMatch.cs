@@ -15,6 +15,11 @@ namespace Renmevik.Model.Presenter
         ObservableCollection<IPresenterItemCollection> OwnerCollectionList { get; }
         IPresenterItemCollection ParentCollection { get; }
         ObservableCollection<IPresenterItemStatusInfo> StatusInfoList { get; }
+
+        /// <summary>
+        /// The status of the background job working on the match; null when none is.
+        /// </summary>
+        IPresenterItemJobStatus JobStatus { get; }
         string MediaRootDir { get; }
         bool MediaAreLocal { get; set; }
         bool IsLocked { get; }

@@ -11,6 +11,6 @@ namespace Renmevik.Model.Presenter
     /// </summary>
     public interface IPresenterItemStatusInfo
     {
-        PresenterItemStatusInfoEnum Status { get; }
+        PresenterItemStatusInfoEnum StatusInfo { get; }
     }
 }
