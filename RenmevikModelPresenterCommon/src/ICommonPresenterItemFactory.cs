@@ -1,0 +1,25 @@
+using System;
+using Renmevik.Model.Presenter;
+
+namespace Renmevik.Model.PresenterCommon
+{
+    /// <summary>
+    /// The item factory of a presenter context, with the creators of empty items (filled
+    /// afterwards, for instance from synchronization data) and of single-scene documents.
+    /// </summary>
+    public interface ICommonPresenterItemFactory : IPresenterItemFactory
+    {
+        IPresenterItemChannel CreateChannel(bool bCreateExtension);
+        IPresenterItemCollection CreateCollection(bool bCreateExtension);
+        IPresenterItemMatch CreateMatch(bool bCreateExtension);
+        IPresenterItemScene CreateScene(bool bCreateExtension);
+        IPresenterItemSegment CreateSegment(bool bCreateExtension);
+
+        /// <summary>
+        /// A new match with one scene.
+        /// </summary>
+        IPresenterItemMatch CreateSingleSceneDocument();
+        IPresenterItemMatch CreateSingleSceneDocument(long collectionId);
+        IPresenterItemMatch CreateSingleSceneDocument(DateTimeOffset createdDate, long collectionId);
+    }
+}
