@@ -144,5 +144,26 @@ namespace Renmevik.Tests.Presenter
             Assert.Equal(new long[] { 11, 12, 22 }, stored.Segments.Select(s => s.Id));
             Assert.Equal("/media/third.mp4", stored.Scenes[1].DeviceTracks[0].MediaList[0].Media.LocalURL);
         }
+
+        [Fact]
+        public void DeletedMatchLeavesTheStoreAndTheCache()
+        {
+            StoreMatch(5);
+            StoreMatch(6);
+            var context = new PresenterData("en-US", new string[0]);
+            var cache = context.GlobalCacheManager.PresenterDataGlobalCache;
+            Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 5));
+            var match = (IPresenterItemMatch)Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 6));
+            int removedIndex = -1;
+            cache.PresenterItemMatchRemoved += (m, index) => removedIndex = index;
+
+            match.DeleteMatch();
+
+            Assert.Equal(1, removedIndex);
+            Assert.Equal(PresenterItemStateEnum.Deleted, match.State);
+            Assert.False(TxManager.Instance.MatchExists(6));
+            Assert.Null(Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 6)));
+            Assert.Equal(6, TxManager.Instance.CreateMatchId());
+        }
     }
 }
