@@ -247,6 +247,25 @@ namespace Renmevik.Model.LocalPresenter
         public ObservableCollection<IPresenterItemStatusInfo> StatusInfoList { get; private set; }
 
         /// <summary>
+        /// The files attached to the match document, as they are now.
+        /// </summary>
+        public ObservableCollection<DownloadFileInfo> AttachedFileList
+        {
+            get
+            {
+                ObservableCollection<DownloadFileInfo> files = new ObservableCollection<DownloadFileInfo>();
+                if (m_document.AttachedFileList != null)
+                {
+                    foreach (FileDescriptionItem file in m_document.AttachedFileList)
+                    {
+                        files.Add(new DownloadFileInfo(file.DownloadURL, file.OriginalName));
+                    }
+                }
+                return files;
+            }
+        }
+
+        /// <summary>
         /// Set by the synchronization job that works on the match, cleared when it is done.
         /// </summary>
         public IPresenterItemJobStatus JobStatus

@@ -338,6 +338,15 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// None while the local SceneDataSourceManager is not in the build (see
+        /// ConnectDataSourceManager).
+        /// </summary>
+        public Renmevik.Model.Data.IDataSourceManager DataSourceManager
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// The media of the first view; null when the scene has none.
         /// </summary>
         public string MediaPath

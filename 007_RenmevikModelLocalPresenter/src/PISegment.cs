@@ -169,6 +169,14 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// The library document keeps tagged segments only.
+        /// </summary>
+        public SegmentTypeEnum SegmentType
+        {
+            get { return SegmentTypeEnum.NormalSegment; }
+        }
+
+        /// <summary>
         /// The colour is kept by name in the library segment; none (or a name not known) reads as
         /// INVALID, and setting INVALID clears it.
         /// </summary>

@@ -15,6 +15,7 @@ namespace Renmevik.Model.Presenter
         ObservableCollection<IPresenterItemCollection> OwnerCollectionList { get; }
         IPresenterItemCollection ParentCollection { get; }
         ObservableCollection<IPresenterItemStatusInfo> StatusInfoList { get; }
+        ObservableCollection<DownloadFileInfo> AttachedFileList { get; }
 
         /// <summary>
         /// The status of the background job working on the match; null when none is.

@@ -16,6 +16,7 @@ namespace Renmevik.Model.Presenter
         int NormalSegmentCount { get; }
         int ReferenceId { get; }
         DeviceTrackList DeviceTrackList { get; }
+        Renmevik.Model.Data.IDataSourceManager DataSourceManager { get; }
         string MediaPath { get; }
         string MediaRootDir { get; }
         string PreviewPath { get; }

@@ -13,6 +13,7 @@ namespace Renmevik.Model.Presenter
     {
         IPresenterItemScene ParentScene { get; }
         int ReferenceId { get; }
+        SegmentTypeEnum SegmentType { get; }
         ColorTag Color { get; set; }
         bool HasColor { get; }
 
