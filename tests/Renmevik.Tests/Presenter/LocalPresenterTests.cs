@@ -80,6 +80,9 @@ namespace Renmevik.Tests.Presenter
             Assert.Same(match.SceneList[1].SegmentList[0], segment);
             Assert.Same(match, Open(context, segment.ContentReference.MatchOf()));
             Assert.Null(Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 6)));
+            Assert.Same(segment, PIHelper.FindSegment(21, match));
+            Assert.Same(segment, PIHelper.FindPresenterItem(segment.ContentReference, match));
+            Assert.Null(PIHelper.FindPresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 5, 1, 21), match));
         }
 
         [Fact]

@@ -1,0 +1,67 @@
+using System.Linq;
+using Renmevik.Library.Base;
+
+namespace Renmevik.Model.Presenter
+{
+    /// <summary>
+    /// Finds presenter items by their place in the content tree.
+    /// </summary>
+    public static class PIHelper
+    {
+        /// <summary>
+        /// The channel above an item (the item itself when it is one); null when there is none.
+        /// </summary>
+        public static IPresenterItemChannel GetParentChannel(IPresenterItem presenterItem)
+        {
+            IPresenterItem item = presenterItem;
+            while (item != null && !(item is IPresenterItemChannel))
+            {
+                IPresenterItemSector sector = item as IPresenterItemSector;
+                IPresenterItemSection section = item as IPresenterItemSection;
+                if (item.Parent != null)
+                {
+                    item = item.Parent;
+                }
+                else if (sector != null && sector.ParentSection != null)
+                {
+                    item = sector.ParentSection;
+                }
+                else if (section != null && section.ParentDocument != null)
+                {
+                    item = section.ParentDocument;
+                }
+                else
+                {
+                    item = null;
+                }
+            }
+            return item as IPresenterItemChannel;
+        }
+
+        /// <summary>
+        /// The segment of a match with the given id; null when the match has none.
+        /// </summary>
+        public static IPresenterItemSegment FindSegment(long segmentId, IPresenterItemMatch match)
+        {
+            return match.SceneList.SelectMany(scene => scene.SegmentList).FirstOrDefault(segment => segment.Id == segmentId);
+        }
+
+        /// <summary>
+        /// The item of a document that a content reference names: the document, one of its
+        /// sections, or a sector of one; null when the document has no such item.
+        /// </summary>
+        public static IPresenterItem FindPresenterItem(DCPReference contentReference, IPresenterItemDocument document)
+        {
+            if (contentReference.IsMatch)
+            {
+                return contentReference.MatchId == document.Id ? document : null;
+            }
+            IPresenterItemSection section = document.SectionList.FirstOrDefault(s => s.Id == contentReference.SceneId);
+            if (section == null || contentReference.IsScene)
+            {
+                return section;
+            }
+            return section.SectorList.FirstOrDefault(s => s.Id == contentReference.SegmentId);
+        }
+    }
+}
