@@ -9,12 +9,18 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A match: a document made of scenes and segments.
     /// </summary>
-    public interface IPresenterItemMatch : IPresenterItemDocument
+    public interface IPresenterItemMatch : IPresenterItemDocument, IPresenterItemPersist
     {
         ReadOnlyObservableCollection<IPresenterItemScene> SceneList { get; }
         ObservableCollection<IPresenterItemCollection> OwnerCollectionList { get; }
         IPresenterItemCollection ParentCollection { get; }
         ObservableCollection<IPresenterItemStatusInfo> StatusInfoList { get; }
+        ObservableCollection<DownloadFileInfo> AttachedFileList { get; }
+
+        /// <summary>
+        /// The status of the background job working on the match; null when none is.
+        /// </summary>
+        IPresenterItemJobStatus JobStatus { get; }
         string MediaRootDir { get; }
         bool MediaAreLocal { get; set; }
         bool IsLocked { get; }
@@ -37,16 +43,5 @@ namespace Renmevik.Model.Presenter
         void ReleaseLock();
         bool TryAcquireLock2();
         void ReleaseLock2();
-
-        /// <summary>
-        /// Saves the given properties of the match (flags combine) to where the match is kept.
-        /// </summary>
-        void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination);
-
-        /// <summary>
-        /// As UpdateDB, with a hint that names the one element changed, so that the store can update it
-        /// alone.
-        /// </summary>
-        void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination, IDocumentFastUpdateHint hint);
     }
 }
