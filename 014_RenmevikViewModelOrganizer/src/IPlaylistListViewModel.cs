@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using Renmevik.ViewModel.Session;
 
 namespace Renmevik.ViewModel.Organizer
 {

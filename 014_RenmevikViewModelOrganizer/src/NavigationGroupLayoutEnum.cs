@@ -8,6 +8,8 @@ namespace Renmevik.ViewModel.Organizer
     [Flags]
     public enum NavigationGroupLayoutEnum
     {
+        None = 0,
+        Default = None,
         ShowTopicRightThumbnail = 1,
     }
 }

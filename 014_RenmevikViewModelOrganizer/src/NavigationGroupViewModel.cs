@@ -192,6 +192,14 @@ namespace Renmevik.ViewModel.Organizer
             }
         }
 
+        /// <summary>
+        /// Groups sort by their name.
+        /// </summary>
+        public virtual int CompareTo(object obj)
+        {
+            return string.Compare(GroupName, ((INavigationGroupViewModel)obj).GroupName, StringComparison.CurrentCulture);
+        }
+
         #endregion
     }
 }

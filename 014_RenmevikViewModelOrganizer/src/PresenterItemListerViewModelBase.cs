@@ -862,7 +862,7 @@ namespace Renmevik.ViewModel.Organizer
         private bool m_hasAlwaysCurrentItem = true;
         protected IPresenterItem m_currentItem;
         private bool m_isRefreshing = false;
-        private int m_tokenIdBeforeRefresh = 0;
+        private long m_tokenIdBeforeRefresh = 0;
         #endregion
     }
 }
