@@ -7,6 +7,6 @@ namespace Renmevik.Library
     /// </summary>
     public interface IScene
     {
-        IDocument Document { get; }
+        Document Document { get; }
     }
 }
