@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using Renmevik.Library.Base;
 using Renmevik.Model.Drawing;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 #endregion
 

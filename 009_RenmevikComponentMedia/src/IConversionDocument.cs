@@ -1,6 +1,7 @@
 using System;
 using Renmevik.Library.Base;
 using Renmevik.Model.Drawing;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.Component.Media
 {
