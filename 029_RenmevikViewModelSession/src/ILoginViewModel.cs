@@ -11,6 +11,8 @@ namespace Renmevik.ViewModel.Session
     public interface ILoginViewModel : INotifyPropertyChanged, IDisposable
     {
         string UserName { get; set; }
+        /// <summary>The signed-in user's e-mail address; null when signed out.</summary>
+        string Email { get; }
         string Password { get; set; }
         string AutomaticLoginId { get; set; }
         ILoginSettings LoginSettings { get; set; }

@@ -43,6 +43,11 @@ namespace Renmevik.ViewModel.Session
             }
         }
 
+        public string Email
+        {
+            get { return m_sessionManager.UserInfo != null ? m_sessionManager.UserInfo.Email : null; }
+        }
+
         public string Password
         {
             get { return m_password; }
@@ -188,6 +193,7 @@ namespace Renmevik.ViewModel.Session
 
             HasLoginFailed = false;
             IsRetrievingToken = false;
+            RaisePropertyChanged("Email");
             RaisePropertyChanged("IsUserLoggedIn");
             RaisePropertyChanged("IsAnonymouslyLoggedIn");
             RaisePropertyChanged("AccountId");
@@ -208,6 +214,7 @@ namespace Renmevik.ViewModel.Session
         private void SessionManager_LoggedOut(object sender)
         {
             Password = string.Empty;
+            RaisePropertyChanged("Email");
             RaisePropertyChanged("IsUserLoggedIn");
             RaisePropertyChanged("IsAnonymouslyLoggedIn");
             RaisePropertyChanged("AccountId");

@@ -24,7 +24,7 @@ namespace BackEndServer
     public record CreateActivationRequest(string DeviceId, string DeviceName, Guid ProductId, string SecurityToken);
     public record LicenseData(Guid ProductId, DateTime? ExpiresUtc);
     public record ExternalLoginData(int Provider, string UserId);
-    public record CreateAccountRequest(string UserName, string Password, List<LicenseData> Licenses, List<ExternalLoginData> ExternalLogins);
+    public record CreateAccountRequest(string UserName, string Password, string Email, List<LicenseData> Licenses, List<ExternalLoginData> ExternalLogins);
     public record CreateProductRequest(Guid ProductId, int MaxActivations, long RefreshPeriodSeconds);
 
     public sealed partial class BackEndServer : IAsyncDisposable
@@ -92,6 +92,7 @@ namespace BackEndServer
             m_app.MapPost("/admin/accounts", (CreateAccountRequest r) =>
             {
                 Account account = Store.CreateAccount(r.UserName, r.Password);
+                account.Email = r.Email ?? (r.UserName != null && r.UserName.Contains('@') ? r.UserName : null);
                 account.PersonalChannelId = Content.AddChannel(new Channel { OwnerAccountId = account.AccountId, Name = r.UserName }).Id;
                 foreach (LicenseData license in r.Licenses ?? new List<LicenseData>())
                     account.Licenses[license.ProductId] = license.ExpiresUtc;
@@ -118,6 +119,7 @@ namespace BackEndServer
                 {
                     AccountId = account.AccountId,
                     UserName = account.UserName,
+                    Email = account.Email,
                     PersonalChannelId = account.PersonalChannelId,
                     HasLicense = account.Licenses.Count > 0,
                 },

@@ -14,6 +14,7 @@ namespace BackEndServer
     {
         public int AccountId { get; set; }
         public string UserName { get; set; }
+        public string Email { get; set; }
         public byte[] PasswordSalt { get; set; }
         public byte[] PasswordHash { get; set; }
         public long PersonalChannelId { get; set; }

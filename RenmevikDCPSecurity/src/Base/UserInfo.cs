@@ -7,6 +7,7 @@ namespace Renmevik.DCPSecurity.Base
     {
         public int AccountId { get; set; }
         public string UserName { get; set; }
+        public string Email { get; set; }
         public long PersonalChannelId { get; set; }
         /// <summary>True when the account holds a licence of the product.</summary>
         public bool HasLicense { get; set; }

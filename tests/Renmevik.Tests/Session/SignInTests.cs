@@ -31,6 +31,7 @@ namespace Renmevik.Tests.Session
             Assert.False(login.HasLoginFailed);
             Assert.False(string.IsNullOrEmpty(session.SessionManager.SecurityToken));
             Assert.Equal("ann@example.org", session.SessionManager.UserInfo.UserName);
+            Assert.Equal("ann@example.org", login.Email);
             Assert.Equal(session.SessionManager.UserInfo.AccountId, settings.AccountId);
             Assert.False(string.IsNullOrEmpty(settings.AutomaticLoginId));
         }
