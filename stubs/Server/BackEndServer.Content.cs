@@ -22,7 +22,9 @@ namespace BackEndServer
     public record AttachmentRequest(EditionContextData EditionContext, string FilenameOnMediaServer, string DirectUrl, string OriginalFilename);
     public record CreateChannelSubscriptionRequest(long ChannelId, DateTime? SubscriptionEndUtc, long MaximalQuotaInMB, long CurrentQuotaInMB);
     public record CreateCollectionRequest(long ChannelId, string Name, string Description, bool IsPublic);
-    public record CreateMatchRequest(long ChannelId, long CollectionId, string Name, string Description, DateTime Date, bool Promoted, List<AttachedFile> AttachedFiles);
+    public record CreateMatchRequest(long ChannelId, long CollectionId, string Name, string Description, DateTime Date, bool Promoted, List<AttachedFile> AttachedFiles, List<Scene> Scenes);
+    public record MatchPartsRequest(long CollectionId, long MatchId, bool ExcludeAnnotationSegments, string SecurityToken);
+    public record IdListRequest(long[] SceneIds, long[] SegmentIds, string SecurityToken);
 
     public sealed partial class BackEndServer
     {
@@ -103,6 +105,25 @@ namespace BackEndServer
                     .Select(MatchBasic).ToArray();
             });
 
+            m_app.MapPost("/api/GetSceneInfoList", (MatchPartsRequest r) => ReadMatch(new MatchRequest(Content.FindMatch(r.MatchId)?.ChannelId ?? 0, r.CollectionId, r.MatchId, r.SecurityToken),
+                match => match.Scenes.Select(scene => SceneBasic(scene)).ToArray()));
+            m_app.MapPost("/api/GetSegmentInfoList", (MatchPartsRequest r) => ReadMatch(new MatchRequest(Content.FindMatch(r.MatchId)?.ChannelId ?? 0, r.CollectionId, r.MatchId, r.SecurityToken),
+                match => match.Scenes.SelectMany(scene => scene.Segments.Where(s => !(r.ExcludeAnnotationSegments && s.IsAnnotation)).Select(s => SegmentBasic(match, scene, s))).ToArray()));
+            m_app.MapPost("/api/GetScenesInfoList", (IdListRequest r) =>
+            {
+                Account account = Store.FindBySecurityToken(r.SecurityToken);
+                return (r.SceneIds ?? new long[0]).Select(Content.FindScene)
+                    .Where(found => found.Item1 != null && Content.CanRead(account, Content.FindCollection(found.Item1.ChannelId, found.Item1.CollectionId)))
+                    .Select(found => SceneBasic(found.Item2)).ToArray();
+            });
+            m_app.MapPost("/api/GetSegmentsInfoList", (IdListRequest r) =>
+            {
+                Account account = Store.FindBySecurityToken(r.SecurityToken);
+                return (r.SegmentIds ?? new long[0]).Select(Content.FindSegment)
+                    .Where(found => found.Item1 != null && Content.CanRead(account, Content.FindCollection(found.Item1.ChannelId, found.Item1.CollectionId)))
+                    .Select(found => SegmentBasic(found.Item1, found.Item2, found.Item3)).ToArray();
+            });
+
             m_app.MapPost("/api/AddMatchToFavorite", (MatchRequest r) => Favorite(r, true));
             m_app.MapPost("/api/RemoveMatchFromFavorite", (MatchRequest r) => Favorite(r, false));
             m_app.MapPost("/api/IsMatchFavorite", (MatchRequest r) =>
@@ -178,6 +199,7 @@ namespace BackEndServer
                     return Results.NotFound();
                 var match = new Match { ChannelId = r.ChannelId, CollectionId = r.CollectionId, Name = r.Name, Description = r.Description, Date = r.Date };
                 match.AttachedFiles.AddRange(r.AttachedFiles ?? new List<AttachedFile>());
+                match.Scenes.AddRange(r.Scenes ?? new List<Scene>());
                 Content.AddMatch(match);
                 if (r.Promoted)
                     collection.PromotedMatchIds.Add(match.Id);
@@ -222,6 +244,16 @@ namespace BackEndServer
         private static object CollectionBasic(Collection c)
         {
             return new { Id = c.Id, ContentPoolId = c.ChannelId, Name = c.Name, Description = c.Description };
+        }
+
+        private static object SceneBasic(Scene scene)
+        {
+            return new { Id = scene.Id, MediaPath = scene.MediaPath, CueIn = scene.CueIn, CueOut = scene.CueOut };
+        }
+
+        private static object SegmentBasic(Match match, Scene scene, Segment segment)
+        {
+            return new { Id = segment.Id, DocumentId = match.Id, SceneId = scene.Id, Name = segment.Name, Description = segment.Description, CueIn = segment.CueIn, CueOut = segment.CueOut };
         }
 
         private static object MatchBasic(Match m)

@@ -35,6 +35,26 @@ namespace BackEndServer
         public string OriginalFilename { get; set; }
     }
 
+    public class Segment
+    {
+        public long Id { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public long CueIn { get; set; }
+        public long CueOut { get; set; }
+        /// <summary>A segment made to carry an annotation rather than a tagged action.</summary>
+        public bool IsAnnotation { get; set; }
+    }
+
+    public class Scene
+    {
+        public long Id { get; set; }
+        public string MediaPath { get; set; }
+        public long CueIn { get; set; }
+        public long CueOut { get; set; }
+        public List<Segment> Segments { get; set; } = new List<Segment>();
+    }
+
     public class Match
     {
         public long Id { get; set; }
@@ -45,6 +65,7 @@ namespace BackEndServer
         public DateTime Date { get; set; }
         public int ViewCount { get; set; }
         public List<AttachedFile> AttachedFiles { get; } = new List<AttachedFile>();
+        public List<Scene> Scenes { get; } = new List<Scene>();
     }
 
     public class ContentStore
@@ -76,6 +97,16 @@ namespace BackEndServer
             {
                 match.Id = m_nextId++;
                 m_matches[match.Id] = match;
+                foreach (Scene scene in match.Scenes)
+                {
+                    scene.Id = m_nextId++;
+                    m_sceneMatches[scene.Id] = match;
+                    foreach (Segment segment in scene.Segments)
+                    {
+                        segment.Id = m_nextId++;
+                        m_segmentScenes[segment.Id] = scene;
+                    }
+                }
                 return match;
             }
         }
@@ -96,6 +127,28 @@ namespace BackEndServer
         {
             lock (m_lock)
                 return m_matches.TryGetValue(id, out Match match) ? match : null;
+        }
+
+        /// <summary>The match a scene belongs to, and the scene; null when unknown.</summary>
+        public (Match, Scene) FindScene(long sceneId)
+        {
+            lock (m_lock)
+            {
+                if (!m_sceneMatches.TryGetValue(sceneId, out Match match))
+                    return (null, null);
+                return (match, match.Scenes.First(s => s.Id == sceneId));
+            }
+        }
+
+        /// <summary>The match and scene a segment belongs to, and the segment; nulls when unknown.</summary>
+        public (Match, Scene, Segment) FindSegment(long segmentId)
+        {
+            lock (m_lock)
+            {
+                if (!m_segmentScenes.TryGetValue(segmentId, out Scene scene))
+                    return (null, null, null);
+                return (m_sceneMatches[scene.Id], scene, scene.Segments.First(s => s.Id == segmentId));
+            }
         }
 
         public List<Collection> CollectionsOf(long channelId)
@@ -154,6 +207,8 @@ namespace BackEndServer
         private readonly Dictionary<long, Channel> m_channels = new Dictionary<long, Channel>();
         private readonly Dictionary<long, Collection> m_collections = new Dictionary<long, Collection>();
         private readonly Dictionary<long, Match> m_matches = new Dictionary<long, Match>();
+        private readonly Dictionary<long, Match> m_sceneMatches = new Dictionary<long, Match>();
+        private readonly Dictionary<long, Scene> m_segmentScenes = new Dictionary<long, Scene>();
         private readonly Dictionary<int, List<long>> m_favorites = new Dictionary<int, List<long>>();
     }
 }

@@ -93,6 +93,33 @@ namespace Renmevik.Tests.Session
         }
 
         [Fact]
+        public async Task AMatchGivesItsScenesAndSegmentsToThoseWhoMayReadIt()
+        {
+            long channel = await m_backEnd.CreateAccountAsync("rob@example.org", "pw");
+            await m_backEnd.CreateAccountAsync("sue@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Training" }, "collectionId");
+            var scenes = new[]
+            {
+                new { MediaPath = "a.mp4", CueIn = 0, CueOut = 600, Segments = new[] { new { Name = "Goal", CueIn = 10, CueOut = 20, IsAnnotation = false }, new { Name = "Note", CueIn = 30, CueOut = 31, IsAnnotation = true } } },
+                new { MediaPath = "b.mp4", CueIn = 0, CueOut = 300, Segments = new[] { new { Name = "Save", CueIn = 40, CueOut = 50, IsAnnotation = false } } },
+            };
+            long match = await m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = "Drill", Scenes = scenes }, "matchId");
+            string owner = await SignInAsync("rob@example.org");
+            string other = await SignInAsync("sue@example.org");
+            var client = WebServiceClient.Create();
+
+            SceneBasic[] sceneList = await CallAsync<SceneBasic[]>(h => client.GetSceneInfoListCompleted += h, () => client.GetSceneInfoListAsync(collection, match, owner));
+            Assert.Equal(new[] { "a.mp4", "b.mp4" }, Array.ConvertAll(sceneList, s => s.MediaPath));
+            SegmentBasic[] segments = await CallAsync<SegmentBasic[]>(h => client.GetSegmentInfoListCompleted += h, () => client.GetSegmentInfoListAsync(collection, match, true, owner));
+            Assert.Equal(new[] { "Goal", "Save" }, Array.ConvertAll(segments, s => s.Name));
+            Assert.Equal(sceneList[1].Id, segments[1].SceneId);
+
+            long[] segmentIds = Array.ConvertAll(segments, s => s.Id);
+            Assert.Equal(2, (await CallAsync<SegmentBasic[]>(h => client.GetSegmentsInfoListCompleted += h, () => client.GetSegmentsInfoListAsync(segmentIds, owner))).Length);
+            Assert.Empty(await CallAsync<SegmentBasic[]>(h => client.GetSegmentsInfoListCompleted += h, () => client.GetSegmentsInfoListAsync(segmentIds, other)));
+        }
+
+        [Fact]
         public async Task FavoritesAreAddedListedAndRemoved()
         {
             long channel = await m_backEnd.CreateAccountAsync("max@example.org", "pw");
