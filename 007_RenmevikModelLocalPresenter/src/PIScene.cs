@@ -20,7 +20,6 @@ namespace Renmevik.Model.LocalPresenter
         private PIMatch m_match;
         private readonly ObservableCollection<IPresenterItemSegment> m_segments = new ObservableCollection<IPresenterItemSegment>();
         private readonly ObservableCollection<IPresenterItemSector> m_sectors = new ObservableCollection<IPresenterItemSector>();
-        private readonly Dictionary<int, Renmevik.Model.Drawing.IDocument> m_viewDrawingDocuments = new Dictionary<int, Renmevik.Model.Drawing.IDocument>();
         private long? m_cueIn;
         private long? m_cueOut;
         #endregion
@@ -299,14 +298,20 @@ namespace Renmevik.Model.LocalPresenter
 
         public Renmevik.Model.Drawing.IDocument GetViewDrawingDocument(int viewIndex)
         {
-            Renmevik.Model.Drawing.IDocument document;
-            m_viewDrawingDocuments.TryGetValue(viewIndex, out document);
-            return document;
+            return ViewDrawings.Get(m_scene.DeviceTrackProperties, viewIndex);
         }
 
+        /// <summary>
+        /// Keeps the drawing document in the Drawing of the view's track property.
+        /// </summary>
         public void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document)
         {
-            m_viewDrawingDocuments[viewIndex] = document;
+            if (m_scene.DeviceTrackProperties == null)
+            {
+                m_scene.DeviceTrackProperties = new DeviceTrackProperties();
+            }
+            DeviceTrackProperty property = m_scene.DeviceTrackProperties.FindOrCreateItem(viewIndex);
+            property.Drawing = ViewDrawings.Set(property.Drawing, document);
             if (ViewPropertyChanged != null)
             {
                 ViewPropertyChanged(this, viewIndex, "DrawingDocument");

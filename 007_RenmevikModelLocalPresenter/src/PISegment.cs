@@ -14,7 +14,6 @@ namespace Renmevik.Model.LocalPresenter
         #region Fields
         private readonly Segment m_segment;
         private PIScene m_scene;
-        private readonly Dictionary<int, Renmevik.Model.Drawing.IDocument> m_viewDrawingDocuments = new Dictionary<int, Renmevik.Model.Drawing.IDocument>();
         #endregion
 
         /// <summary>
@@ -121,19 +120,37 @@ namespace Renmevik.Model.LocalPresenter
 
         public bool HasViewDrawingDocument(int viewIndex)
         {
-            return m_viewDrawingDocuments.ContainsKey(viewIndex);
+            return GetViewDrawingDocument(viewIndex) != null;
         }
 
+        /// <summary>
+        /// The first view's drawing is the segment's own Drawing, the others' are those of the
+        /// segment's secondary track properties.
+        /// </summary>
         public Renmevik.Model.Drawing.IDocument GetViewDrawingDocument(int viewIndex)
         {
-            Renmevik.Model.Drawing.IDocument document;
-            m_viewDrawingDocuments.TryGetValue(viewIndex, out document);
-            return document;
+            if (viewIndex == 0)
+            {
+                return ViewDrawings.Get(m_segment.Drawing);
+            }
+            return ViewDrawings.Get(m_segment.SecundaryTracksProperties, viewIndex);
         }
 
         public void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document)
         {
-            m_viewDrawingDocuments[viewIndex] = document;
+            if (viewIndex == 0)
+            {
+                m_segment.Drawing = ViewDrawings.Set(m_segment.Drawing, document);
+            }
+            else
+            {
+                if (m_segment.SecundaryTracksProperties == null)
+                {
+                    m_segment.SecundaryTracksProperties = new DeviceTrackProperties();
+                }
+                DeviceTrackProperty property = m_segment.SecundaryTracksProperties.FindOrCreateItem(viewIndex);
+                property.Drawing = ViewDrawings.Set(property.Drawing, document);
+            }
             if (ViewPropertyChanged != null)
             {
                 ViewPropertyChanged(this, viewIndex, "DrawingDocument");

@@ -168,5 +168,29 @@ namespace Renmevik.Tests.Presenter
             Assert.Null(Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 6)));
             Assert.Equal(6, TxManager.Instance.CreateMatchId());
         }
+
+        [Fact]
+        public void ViewDrawingsAreKeptInTheLibraryDocument()
+        {
+            StoreMatch(5);
+            var match = (PIMatch)Open(new PresenterData("en-US", new string[0]), new DCPReference(PIMatch.LocalPoolId, 0, 5));
+            IPresenterItemScene scene = match.SceneList[0];
+            IPresenterItemSegment segment = scene.SegmentList[0];
+            var sceneDrawing = new Renmevik.Model.Drawing.Document();
+            var firstView = new Renmevik.Model.Drawing.Document();
+            var secondView = new Renmevik.Model.Drawing.Document();
+
+            scene.SetViewDrawingDocument(1, sceneDrawing);
+            segment.SetViewDrawingDocument(0, firstView);
+            segment.SetViewDrawingDocument(1, secondView);
+
+            Segment librarySegment = match.Match.Segments.Single(s => s.Id == 11);
+            Assert.Same(firstView, ((Renmevik.Model.LibraryExtension.DrawingDocumentWrapper)librarySegment.Drawing.DrawingDocument).DrawingDocument);
+            Assert.Same(secondView, segment.GetViewDrawingDocument(1));
+            Assert.Equal(1, librarySegment.SecundaryTracksProperties.Single().DeviceTrackIndex);
+            Assert.Same(sceneDrawing, scene.GetViewDrawingDocument(1));
+            Assert.Null(scene.GetViewDrawingDocument(0));
+            Assert.False(scene.SegmentList[1].HasViewDrawingDocument(0));
+        }
     }
 }
