@@ -4,19 +4,17 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using System.Xml.Schema;
-using System.Xml.Serialization;
 
 namespace Renmevik.Library.Base
 {
     /// <summary>
     /// A recorded match: its media, its scenes (whose device tracks refer to the media), the
     /// segments tagged in them, keywords and attached files. It is saved and loaded as XML
-    /// (WriteXml / ReadXml), reading its elements through an IDocumentDeserializerFactory; paths
+    /// (WriteXml / ReadXml), reading its elements through an IElementFactory; paths
     /// of its media may be relative to MediaRootDir locally and to MediaRootDirRemote on the
     /// server.
     /// </summary>
-    public class Document : IDocument, IXmlSerializable
+    public class Document : IDocument
     {
         public enum KindEnum
         {
@@ -26,16 +24,16 @@ namespace Renmevik.Library.Base
 
         #region Private Data
         private const string ROOT_ELEMENT = "Document";
-        private readonly IDocumentDeserializerFactory m_factory;
+        private readonly IElementFactory m_factory;
         private readonly SceneList m_scenes;
         private readonly SegmentList m_segments = new SegmentList();
         private readonly List<Media> m_medias = new List<Media>();
         #endregion
 
         #region Constructors
-        public Document() : this(new PlainDocumentDeserializerFactory()) { }
+        public Document() : this(new PlainElementFactory()) { }
 
-        public Document(IDocumentDeserializerFactory factory)
+        public Document(IElementFactory factory)
         {
             m_factory = factory;
             m_scenes = new SceneList(this);
@@ -125,12 +123,7 @@ namespace Renmevik.Library.Base
         }
         #endregion
 
-        #region IXmlSerializable Members
-        public XmlSchema GetSchema()
-        {
-            return null;
-        }
-
+        #region XML
         /// <summary>
         /// Writes the whole document as one Document element.
         /// </summary>
