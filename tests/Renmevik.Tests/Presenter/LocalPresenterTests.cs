@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Renmevik.Library;
 using Renmevik.Library.Base;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
@@ -191,6 +192,33 @@ namespace Renmevik.Tests.Presenter
             Assert.Same(sceneDrawing, scene.GetViewDrawingDocument(1));
             Assert.Null(scene.GetViewDrawingDocument(0));
             Assert.False(scene.SegmentList[1].HasViewDrawingDocument(0));
+        }
+
+        [Fact]
+        public void FastUpdateHintsLocateTheChangedElement()
+        {
+            StoreMatch(5);
+            var match = (IPresenterItemMatch)Open(new PresenterData("en-US", new string[0]), new DCPReference(PIMatch.LocalPoolId, 0, 5));
+            IPresenterItemSegment segment = match.SceneList[1].SegmentList[0];
+            ((PISegment)segment).Segment.ReferenceId = 3;
+            var factory = new LocalDocumentFastUpdateHintFactory();
+
+            DocumentFastUpdateHint Hint(IDocumentFastUpdateHint hint) => ((LocalDocumentFastUpdateHint)hint).LibraryDocumentFastUpdateHint;
+            DocumentFastUpdateHint added = Hint(factory.CreateSegmentAddedHint(segment));
+            DocumentFastUpdateHint deleted = Hint(factory.CreateSegmentDeletedHint(segment));
+            DocumentFastUpdateHint scene = Hint(factory.CreateSceneModifiedHint(match.SceneList[1]));
+
+            // An added segment is found by its reference id in the collection, the others by their own id.
+            Assert.Equal((DocumentFastUpdateHint.UpdateOperationKind.Add, 3, DocumentFastUpdateHint.LocatorKindKind.CollectionId), (added.Operation, added.Locator, added.LocatorKind));
+            Assert.Equal((DocumentFastUpdateHint.UpdateOperationKind.Delete, 21, DocumentFastUpdateHint.LocatorKindKind.ElementId), (deleted.Operation, deleted.Locator, deleted.LocatorKind));
+            Assert.Equal((DocumentFastUpdateHint.UpdatedElementKind.Scene, 2), (scene.ElementKind, scene.Locator));
+            Assert.Equal(DocumentFastUpdateHint.LocatorKindKind.None, Hint(factory.CreateMatchModifiedHint()).LocatorKind);
+
+            // A segment saved with its hint lands in the stored document.
+            segment.Name = "short corner";
+            match.UpdateDB(PresenterItemPropertyEnum.SubStructure, factory.CreateSegmentModifiedHint(segment));
+            bool mediaAreLocal;
+            Assert.Equal("short corner", TxManager.Instance.LoadMatch(5, out mediaAreLocal).Segments.Single(s => s.Id == 21).Name);
         }
     }
 }
