@@ -22,6 +22,7 @@ namespace Renmevik.Model.LocalPresenter
             Culture = CultureInfo.CurrentCulture;
             SearchContext = new SearchContext();
             FreezeManager = new FreezeManager();
+            MediaManager = new MediaManager();
             GlobalCacheManager = new GlobalCacheManager(this);
         }
 
@@ -37,6 +38,13 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         public ISessionManager SessionManager { get; set; }
+
+        /// <summary>
+        /// Where the local media are: the folders of the matches' media and the cached media.
+        /// </summary>
+        public IMediaManager MediaManager { get; private set; }
+
+        public INavigationManager NavigationManager { get; set; }
 
         public IFreezeManager FreezeManager { get; private set; }
 

@@ -51,6 +51,8 @@ namespace Renmevik.Model.LocalPresenter
         public long PersonalChannelId { get; set; }
 
         public IComponentLogger ComponentLogger { get; set; }
+
+        public Renmevik.Model.Session.IMediaManager MediaManager { get; set; }
         #endregion
 
         #region Methods

@@ -13,6 +13,8 @@ namespace Renmevik.Model.Presenter
         IGlobalCacheManager GlobalCacheManager { get; }
         ILocationManager LocationManager { get; }
         ISessionManager SessionManager { get; }
+        IMediaManager MediaManager { get; }
+        INavigationManager NavigationManager { get; }
         IFreezeManager FreezeManager { get; }
         ILibrarySession LibrarySession { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }

@@ -11,6 +11,7 @@ namespace Renmevik.Model.Presenter
     public interface IPresenterItemCollectionListDataRetriever
     {
         event PresenterItemCollectionListRetrievedHandler ManageablePresenterItemCollectionListRetrieved;
+        event DataAccessorErrorHandler PresenterItemCollectionListDataRetrieverError;
 
         void RetrieveManageablePresenterItemCollectionList(ISessionManager sessionManager, ILocationManager locationManager, QueryToken queryToken);
     }

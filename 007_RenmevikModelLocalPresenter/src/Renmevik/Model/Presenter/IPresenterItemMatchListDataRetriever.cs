@@ -13,6 +13,7 @@ namespace Renmevik.Model.Presenter
         event PresenterItemMatchListRetrievedHandler PresenterItemMatchListRetrieved;
         event PresenterItemMatchTotalCountRetrievedHandler PresenterItemMatchTotalCountRetrieved;
         event PresenterItemMatchRetrievedHandler PresenterItemMatchRetrieved;
+        event DataAccessorErrorHandler PresenterItemMatchListDataRetrieverError;
 
         void RetrievePresenterItemMatchList(ISessionManager sessionManager, ILocationManager locationManager, SearchContext searchContext, long startIndex, long endIndex, QueryToken queryToken, Document.KindEnum? documentKind);
         void RetrievePresenterItemMatchTotalCount(ISessionManager sessionManager, ILocationManager locationManager, SearchContext searchContext, QueryToken queryToken);

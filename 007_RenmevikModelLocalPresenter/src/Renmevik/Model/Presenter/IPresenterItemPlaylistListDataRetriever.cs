@@ -11,6 +11,7 @@ namespace Renmevik.Model.Presenter
     public interface IPresenterItemPlaylistListDataRetriever
     {
         event PresenterItemPlaylistListRetrievedHandler PresenterItemPlaylistListRetrieved;
+        event DataAccessorErrorHandler PresenterItemPlaylistListError;
 
         void RetrieveUserStaticPlaylistList(ISessionManager sessionManager, int startindex, int endindex, PlaylistSortOrder order, QueryToken queryToken = null, string searchString = null, long? poolId = null);
         void RetrieveUserSmartPlaylistList(ISessionManager sessionManager, int startindex, int endindex, PlaylistSortOrder order, QueryToken queryToken = null, string searchString = null, long? poolId = null);

@@ -12,6 +12,7 @@ namespace Renmevik.Model.Presenter
     {
         event PresenterItemSegmentListRetrievedHandler PresenterItemSegmentListRetrieved;
         event PresenterItemSegmentTotalCountRetrievedHandler PresenterItemSegmentTotalCountRetrieved;
+        event DataAccessorErrorHandler PresenterItemSegmentListDataRetrieverError;
 
         void RetrievePresenterItemSegmentList(ISessionManager sessionManager, ILocationManager locationManager, SearchContext searchContext, long startIndex, long endIndex, QueryToken queryToken);
         void RetrievePresenterItemSegmentTotalCount(ISessionManager sessionManager, ILocationManager locationManager, SearchContext searchContext, QueryToken queryToken);
