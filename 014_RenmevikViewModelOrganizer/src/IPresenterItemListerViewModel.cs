@@ -10,7 +10,7 @@ namespace Renmevik.ViewModel.Organizer
 	/// <summary>
 	/// Sortable and selectable list of presenter items with a layout and a current item.
 	/// </summary>
-	public interface IPresenterItemListerViewModel : IContentListerWithSortingViewModel,
+	public interface IPresenterItemListerViewModel : IContentListerWithSortingViewModel, IContentListerWithPagingViewModel,
 	IContentListerLayoutViewModel, IPresenterItemSelectionViewModel
 	{
 		IList<IPresenterItem> PresenterItemList { get; }

@@ -401,7 +401,7 @@ namespace Renmevik.ViewModel.Organizer
 
             // Caps the page at the playlist's result limit. With MaxResultItemCount 50 and a page
             // end of 99, EndIndex becomes 49.
-            m_strategy.EndIndex = Math.Min(m_strategy.EndIndex, m_smartPlaylist.MaxResultItemCount - 1);
+            m_strategy.EndIndex = System.Math.Min(m_strategy.EndIndex, m_smartPlaylist.MaxResultItemCount - 1);
 
 
             m_strategy.Refresh(GetSmartPlayListSearchContext());
