@@ -8,7 +8,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.Model.WebSession;
 using Renmevik.Library.Base;
 using Renmevik.Library.Web;
-using Renmevik.Library.Base.Document;
+using static Renmevik.Library.Base.Document;
 
 namespace Renmevik.Model.WebPresenter
 {
