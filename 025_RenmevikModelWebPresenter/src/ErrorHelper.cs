@@ -31,6 +31,11 @@ namespace Renmevik.Model.WebPresenter
             return GetWCFClientResultException(e);
         }
 
+        public static Exception ValidateDataServiceWCFClientResult<T>(Renmevik.Model.WebSession.AsyncCompletedEventArgs<T> e)
+        {
+            return GetWCFClientResultException(e);
+        }
+
         public static void ReportException(Exception ex)
         {
             ReportException(ex, null);
