@@ -1,9 +1,11 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// Summary of a static playlist (a list of items chosen one by one).
+    /// A static playlist as the service lists it, from which a presenter item factory builds the
+    /// playlist item.
     /// </summary>
     [DataContract]
     public class StaticPlaylistBasic

@@ -1,9 +1,10 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// What the server adds to a static playlist item: its description.
+    /// The details of a static playlist item that are fetched on demand: its description.
     /// </summary>
     [DataContract]
     public class StaticPlaylistItemExtended
