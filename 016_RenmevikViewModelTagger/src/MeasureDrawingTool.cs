@@ -123,7 +123,7 @@ namespace Renmevik.ViewModel.Tagger
             m_drawingEventSource.SetAnchorPos(m_shape, 1, time, e.Position);
 
             // A click without a drag gives zero length and is rolled back.
-            if (MustRollback(e) || Math.Abs((m_shape.P1.GetValue(time) - m_shape.P0.GetValue(time)).Length()) < LENGTH_THRESHOLD)
+            if (MustRollback(e) || System.Math.Abs((m_shape.P1.GetValue(time) - m_shape.P0.GetValue(time)).Length()) < LENGTH_THRESHOLD)
             {
                 m_drawingEventSource.Rollback();
                 m_shape = null;

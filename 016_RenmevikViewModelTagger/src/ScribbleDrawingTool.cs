@@ -262,7 +262,9 @@ namespace Renmevik.ViewModel.Tagger
 				}
 				else if (currentPolylineSize > newPolylineSize)
 				{
-					m_shape.Points.RemoveRange(newPolylineSize, currentPolylineSize - newPolylineSize);
+					// Points is an IList (no RemoveRange): the surplus is removed from the end.
+					for (int index = currentPolylineSize - 1; index >= newPolylineSize; index--)
+						m_shape.Points.RemoveAt(index);
 				}
 
 				// Free temporary lists

@@ -1,0 +1,85 @@
+using Renmevik.Math;
+using Renmevik.Model.Data;
+
+namespace Renmevik.ViewModel.Tagger
+{
+	/// <summary>
+	/// What the drawing tools share: the event source they are activated against, the last mouse
+	/// position of the gesture in progress, and the rules for ending or cancelling it.
+	/// </summary>
+	public abstract class DrawingToolBase
+	{
+		/// <summary>
+		/// The surface the tool is activated against (null when not active).
+		/// </summary>
+		protected IDrawingEventSource m_drawingEventSource;
+
+		private bool m_isMouseDown;
+		private Vector2 m_lastMousePosition;
+
+		//---------------------------------------------------------------------
+		protected DrawingToolBase()
+		{
+			m_lastMousePosition = Vector2.Invalid();
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// True between a press and its release.
+		/// </summary>
+		protected bool IsMouseDown
+		{
+			get { return m_isMouseDown; }
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// A press starts a gesture: no position has been moved to yet.
+		/// </summary>
+		protected void DoMouseDown()
+		{
+			m_isMouseDown = true;
+			m_lastMousePosition = Vector2.Invalid();
+		}
+
+		//---------------------------------------------------------------------
+		protected void DoMouseMove(Vector2 position)
+		{
+			m_lastMousePosition = position;
+		}
+
+		//---------------------------------------------------------------------
+		protected void DoMouseUp()
+		{
+			m_isMouseDown = false;
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// The media time at which the tool edits the drawing.
+		/// </summary>
+		protected DataTime GetTime()
+		{
+			return m_drawingEventSource.GetTime();
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// A gesture is undone when it was cancelled (e.g. Finish before the mouse ever moved).
+		/// </summary>
+		protected bool MustRollback(MouseDrawingEventArgs e)
+		{
+			return e == null || e.IsCancelled || !e.Position.IsValid;
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// The release that Finish simulates: at the last position moved to, or a cancelled one
+		/// when the gesture has not moved since the press.
+		/// </summary>
+		protected MouseDrawingEventArgs CreateFinishMouseDrawingEventArgs()
+		{
+			return new MouseDrawingEventArgs(m_lastMousePosition, !m_lastMousePosition.IsValid);
+		}
+	}
+}
