@@ -9,10 +9,11 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A tagged segment of a match.
     /// </summary>
-    public interface IPresenterItemSegment : IPresenterItemSector, IAnnotatableItem
+    public interface IPresenterItemSegment : IPresenterItemSector, IAnnotatableItem, IPresenterItemPersist
     {
         IPresenterItemScene ParentScene { get; }
         int ReferenceId { get; }
+        SegmentTypeEnum SegmentType { get; }
         ColorTag Color { get; set; }
         bool HasColor { get; }
 
