@@ -14,6 +14,7 @@ namespace BackEndServer
     {
         public int AccountId { get; set; }
         public string UserName { get; set; }
+        public string Email { get; set; }
         public byte[] PasswordSalt { get; set; }
         public byte[] PasswordHash { get; set; }
         public long PersonalChannelId { get; set; }
@@ -45,7 +46,6 @@ namespace BackEndServer
                     AccountId = m_accounts.Count + 1,
                     UserName = userName,
                     PasswordSalt = RandomNumberGenerator.GetBytes(16),
-                    PersonalChannelId = 1000 + m_accounts.Count + 1,
                 };
                 account.PasswordHash = Hash(password, account.PasswordSalt);
                 m_accounts.Add(account);

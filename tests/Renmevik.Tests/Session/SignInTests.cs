@@ -7,7 +7,8 @@ using Xunit;
 
 namespace Renmevik.Tests.Session
 {
-    public class SignInTests : IClassFixture<BackEndFixture>
+    [Collection("BackEnd")]
+    public class SignInTests
     {
         private readonly BackEndFixture m_backEnd;
 
@@ -30,6 +31,7 @@ namespace Renmevik.Tests.Session
             Assert.False(login.HasLoginFailed);
             Assert.False(string.IsNullOrEmpty(session.SessionManager.SecurityToken));
             Assert.Equal("ann@example.org", session.SessionManager.UserInfo.UserName);
+            Assert.Equal("ann@example.org", login.Email);
             Assert.Equal(session.SessionManager.UserInfo.AccountId, settings.AccountId);
             Assert.False(string.IsNullOrEmpty(settings.AutomaticLoginId));
         }
@@ -76,6 +78,21 @@ namespace Renmevik.Tests.Session
             var thirdLogin = new LoginViewModel(third) { LoginSettings = settings };
             Assert.False(await BackEndFixture.SignInAsync(third.SessionManager, thirdLogin.TryAutomaticLogin));
             Assert.Null(settings.AutomaticLoginId);
+        }
+
+        [Theory]
+        [InlineData("ms-id-1", true)]
+        [InlineData("ms-id-2", false)]
+        public async Task AnExternalLoginSignsInOnlyTheAccountLinkedToIt(string providerUserId, bool linked)
+        {
+            await m_backEnd.CreateAccountAsync("hal" + providerUserId + "@example.org", "secret-8",
+                new object[] { new { Provider = (int)ExternalLoginProviderEnum.microsoft, UserId = linked ? providerUserId : "other" } });
+            TestSessionContext session = m_backEnd.CreateSession();
+            var login = new LoginViewModel(session) { LoginSettings = new TestLoginSettings() };
+            var info = new ExternalLoginInfo { ProviderName = ExternalLoginProviderEnum.microsoft, UserId = providerUserId, UserEmail = "hal@example.org" };
+
+            Assert.Equal(linked, await BackEndFixture.SignInAsync(session.SessionManager, () => login.TryExternalLogin(info)));
+            Assert.Equal(linked, login.IsUserLoggedIn);
         }
 
         [Fact]
