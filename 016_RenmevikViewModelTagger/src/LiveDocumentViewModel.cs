@@ -8,7 +8,6 @@ using Renmevik.Component.Media;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Component.ReporterLib;
-using Renmevik.Model.Media;
 
 namespace Renmevik.ViewModel.Tagger
 {

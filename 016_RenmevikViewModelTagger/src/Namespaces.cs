@@ -4,7 +4,6 @@
 namespace Renmevik.ViewModel.DrawingTools { }
 namespace Renmevik.MathLib { }
 namespace Renmevik.Model.Pixel { }
-namespace Renmevik.Model.Media { }
 namespace Renmevik.Model.FileManager { }
 namespace Renmevik.Model.Instrument { }
 namespace Renmevik.Component.DrawingLib { }
