@@ -16,7 +16,7 @@ namespace Renmevik.Component.MediaCore
             m_status = status;
         }
 
-        public PresenterItemStatusInfoEnum Status
+        public PresenterItemStatusInfoEnum StatusInfo
         {
             get { return m_status; }
         }
@@ -65,7 +65,7 @@ namespace Renmevik.Component.MediaCore
                 SceneStatusInfo info = infoList[statusIndex] as SceneStatusInfo;
                 if (info != null)
                 {
-                    if (info.Scene == scene && info.Status == status)
+                    if (info.Scene == scene && info.StatusInfo == status)
                     {
                         infoList.RemoveAt(statusIndex);
                         return true;
@@ -92,7 +92,7 @@ namespace Renmevik.Component.MediaCore
                 SceneStatusInfo info = infoList[statusIndex] as SceneStatusInfo;
                 if (info != null)
                 {
-                    if (info.Scene == scene && info.Status == status)
+                    if (info.Scene == scene && info.StatusInfo == status)
                         return true;
                 }
             }
