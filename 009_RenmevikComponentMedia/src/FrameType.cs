@@ -5,6 +5,11 @@ namespace Renmevik.Component.Media
     public static class FrameType
     {
         /// <summary>
+        /// The frame type of a media descriptor whose player works it out from the media itself.
+        /// </summary>
+        public const int Automatic = (int)MediaProperties.FrameTypeKind.Undefined;
+
+        /// <summary>
         /// Unknown values map to Undefined.
         /// </summary>
         public static MediaProperties.FrameTypeKind Convert(FrameTypeEnum ft)

@@ -2148,11 +2148,13 @@ namespace Renmevik.Component.MediaCore
 		/// </summary>
 		/// <param name="visualObject">The visual object</param>
 		/// <param name="updateId">The update id</param>
-		private void UpdateVisualObject(IVisualObject visualObject, int updateId)
+		private void UpdateVisualObject(IVisualObject visualObject, long updateId)
 		{
 			if (visualObject != null)
 			{
-				visualObject.Update(updateId);
+				// Node update ids are long; a visual object keeps the low part, which is enough to
+				// tell one update from the next.
+				visualObject.Update((int)updateId);
 			}
 		}
 

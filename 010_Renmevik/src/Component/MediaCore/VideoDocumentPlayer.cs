@@ -3030,7 +3030,7 @@ namespace Renmevik.Component.MediaCore
 
 
                     IPresenterItemSection section = m_sections[sectionIndex].Section;
-                    SectionViewMap sectionViewMap = section.SectionViewMap;
+                    Dictionary<int, SectionView> sectionViewMap = section.SectionViewMap;
                     if (sectionViewMap is null)
                     {
                         return;
