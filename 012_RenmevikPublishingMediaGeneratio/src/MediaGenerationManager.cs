@@ -171,6 +171,8 @@ namespace Renmevik.Publishing.MediaGenerationService
                         this.ConditionalImageCreatorInstantiate();
                         job = new ThumbnailGeneratorJob(sessionId, this.m_imageCreator);
                         job.Logger = this.Logger;
+                        // The job resolves its paths through the manager's media manager.
+                        job.MediaManager = this.m_mediaManager;
                         break;
                     default:
                         // An unsupported type throws before anything is registered, so no job is
