@@ -24,18 +24,19 @@ namespace Renmevik.Model.LocalPresenter
             FreezeManager = new FreezeManager();
             MediaManager = new MediaManager();
             GlobalCacheManager = new GlobalCacheManager(this);
+            LocationManager = new LocationManager(GlobalCacheManager);
         }
 
         #region IPresenterContext Members
         public IGlobalCacheManager GlobalCacheManager { get; private set; }
 
+        public ILocationManager LocationManager { get; private set; }
+
         /// <summary>
-        /// The local library has one location: no location manager.
+        /// Changes to local content are made on this device: none unless the application sets
+        /// one.
         /// </summary>
-        public ILocationManager LocationManager
-        {
-            get { return null; }
-        }
+        public Presenter.IEditionContextFactory EditionContextFactory { get; set; }
 
         public ISessionManager SessionManager { get; set; }
 

@@ -16,7 +16,11 @@ namespace Renmevik.ViewModel.Presenter
 	[Flags]
 	public enum PresenterItemLayoutEnum
 	{
-		ShowNameRightThumbnail = 0x0001
+		None = 0x0000,
+		ShowNameRightThumbnail = 0x0001,
+		ListItem = 0x0002,
+		Normal = 0x0004,
+		IconShowsMatchThumbnail = 0x0008
 	}
 
 	public interface IPresenterItemViewModel : INotifyPropertyChanged, IAggregatedObject, ISystemUIHandlerClient, IExpandable

@@ -1,16 +1,19 @@
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
-using Renmevik.Library.Base;
 
 namespace Renmevik.Model.Presenter
 {
     /// <summary>
-    /// Resolves where content lives.
+    /// Where the user is in the content: the current channel and collection.
     /// </summary>
-    public interface ILocationManager
+    public interface ILocationManager : INotifyPropertyChanged
     {
+        LocationContext LocationContext { get; }
 
+        /// <summary>
+        /// Moves to a location; raises PropertyChanged for LocationContext.
+        /// </summary>
+        void Init(LocationContext locationContext);
+        IPresenterItemChannel GetCurrentChannel();
+        IPresenterItemCollection GetCurrentCollection();
     }
 }

@@ -12,6 +12,7 @@ namespace Renmevik.Model.Presenter
     {
         IGlobalCacheManager GlobalCacheManager { get; }
         ILocationManager LocationManager { get; }
+        IEditionContextFactory EditionContextFactory { get; }
         ISessionManager SessionManager { get; }
         IMediaManager MediaManager { get; }
         INavigationManager NavigationManager { get; }
