@@ -55,15 +55,28 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// For a match, scene or segment not cached yet, reads the match from the local store and
-        /// caches it.
+        /// For a collection, or a match, scene or segment, not cached yet, reads the collection or
+        /// the match from the local store and caches it.
         /// </summary>
         public IPresenterItem FindOrCreatePresenterItem(DCPReference contentReference)
         {
             IPresenterItem item = FindPresenterItem(contentReference);
-            if (item != null || contentReference.MatchId == 0)
+            if (item != null)
             {
                 return item;
+            }
+            if (contentReference.IsCollection)
+            {
+                item = m_presenterItemFactory.CreatePresenterItem(contentReference, true);
+                if (item != null)
+                {
+                    AddPresenterItem(item, true);
+                }
+                return item;
+            }
+            if (contentReference.MatchId == 0)
+            {
+                return null;
             }
             IPresenterItemMatch match = m_presenterItemFactory.CreatePresenterItem(new DCPReference(contentReference.PoolId, contentReference.CollectionId, contentReference.MatchId), true) as IPresenterItemMatch;
             if (match == null)

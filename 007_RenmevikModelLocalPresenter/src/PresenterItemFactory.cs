@@ -34,11 +34,22 @@ namespace Renmevik.Model.LocalPresenter
         public Func<IPresenterItemSegment, bool> DefaultNameCheckerForPISegment { get; set; }
 
         /// <summary>
-        /// The match of the reference as the local store has it, or its scene or segment; null
-        /// when the store has no such content.
+        /// The collection, or the match (or its scene or segment) of the reference as the local
+        /// store has it; null when the store has no such content.
         /// </summary>
         public IPresenterItem CreatePresenterItem(DCPReference contentReference, bool bCreateExtension)
         {
+            if (contentReference.IsCollection)
+            {
+                LocalCollectionRecord record = TxManager.Instance.LoadCollections().FirstOrDefault(c => c.Id == contentReference.CollectionId);
+                if (record == null)
+                {
+                    return null;
+                }
+                PICollection collection = new PICollection(m_presenterContext, record);
+                AttachExtension(collection, bCreateExtension);
+                return collection;
+            }
             bool mediaAreLocal;
             Document document = TxManager.Instance.LoadMatch(contentReference.MatchId, out mediaAreLocal);
             if (document == null)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
 
@@ -146,6 +147,69 @@ namespace Renmevik.Model.LocalPresenter
         {
             List<long> ids = GetMatchIds();
             return ids.Count == 0 ? 1 : ids.Max() + 1;
+        }
+
+        /// <summary>
+        /// The local collections, as the store keeps them (collections.xml under LibraryPath).
+        /// </summary>
+        public List<LocalCollectionRecord> LoadCollections()
+        {
+            string path = GetCollectionsFilePath();
+            lock (m_lock)
+            {
+                if (!File.Exists(path))
+                {
+                    return new List<LocalCollectionRecord>();
+                }
+                return XElement.Load(path).Elements("Collection").Select(element => new LocalCollectionRecord()
+                {
+                    Id = (long)element.Attribute("Id"),
+                    RemoteDBId = (long)element.Attribute("RemoteDBId"),
+                    Name = (string)element.Element("Name"),
+                    Description = (string)element.Element("Description"),
+                    MatchIds = element.Elements("Match").Select(match => (long)match).ToList()
+                }).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Adds the collection to the store, or replaces the one of the same id.
+        /// </summary>
+        public void SaveCollection(LocalCollectionRecord collection)
+        {
+            lock (m_lock)
+            {
+                List<LocalCollectionRecord> collections = LoadCollections();
+                collections.RemoveAll(c => c.Id == collection.Id);
+                collections.Add(collection);
+                WriteCollections(collections);
+            }
+        }
+
+        public void DeleteCollection(long collectionId)
+        {
+            lock (m_lock)
+            {
+                List<LocalCollectionRecord> collections = LoadCollections();
+                collections.RemoveAll(c => c.Id == collectionId);
+                WriteCollections(collections);
+            }
+        }
+
+        private void WriteCollections(List<LocalCollectionRecord> collections)
+        {
+            Directory.CreateDirectory(LibraryPath);
+            new XElement("Collections", collections.Select(c => new XElement("Collection",
+                new XAttribute("Id", c.Id),
+                new XAttribute("RemoteDBId", c.RemoteDBId),
+                new XElement("Name", c.Name ?? String.Empty),
+                new XElement("Description", c.Description ?? String.Empty),
+                c.MatchIds.Select(id => new XElement("Match", id))))).Save(GetCollectionsFilePath());
+        }
+
+        private string GetCollectionsFilePath()
+        {
+            return Path.Combine(LibraryPath ?? String.Empty, "collections.xml");
         }
 
         public void DeleteMatch(long matchId)

@@ -220,5 +220,36 @@ namespace Renmevik.Tests.Presenter
             bool mediaAreLocal;
             Assert.Equal("short corner", TxManager.Instance.LoadMatch(5, out mediaAreLocal).Segments.Single(s => s.Id == 21).Name);
         }
+
+        [Fact]
+        public void OwnerVisitorTurnsLinkSynchronizationIntoCollectionChanges()
+        {
+            StoreMatch(5);
+            var context = new PresenterData("en-US", new string[0]);
+            var cache = context.GlobalCacheManager.PresenterDataGlobalCache;
+            var first = new PICollection(context, new LocalCollectionRecord { Id = 1, RemoteDBId = 100, Name = "first" });
+            var second = new PICollection(context, new LocalCollectionRecord { Id = 2, RemoteDBId = 200, Name = "second" });
+            first.UpdateDB(PresenterItemPropertyEnum.AllProperties);
+            second.UpdateDB(PresenterItemPropertyEnum.AllProperties);
+            cache.AddPresenterItem(first, false);
+            cache.AddPresenterItem(second, false);
+            var match = (IPresenterItemMatch)Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 5));
+
+            // To create: server collection ids (999 is not local); to delete: local ids (3 is not cached).
+            var links = new CollDocLinkSynchInfoSet();
+            links.LocalToCreate[5] = new System.Collections.Generic.List<long> { 200, 999 };
+            links.LocalToDelete[5] = new System.Collections.Generic.List<long> { 1, 3 };
+            var visitor = new PIMatchUpdateOwnerVisitor(links);
+            match.Accept(visitor);
+            match.Accept(visitor);
+
+            Assert.Equal(new[] { (OwnerAction.Add, "second"), (OwnerAction.Remove, "first") },
+                visitor.Result.Select(a => (a.OwnerAction, a.PICollection.Name)));
+            Assert.All(visitor.Result, a => Assert.Same(match, a.PIMatch));
+
+            // Another context reads the collections back from the store.
+            var reopened = Open(new PresenterData("en-US", new string[0]), new DCPReference(PIMatch.LocalPoolId, 2));
+            Assert.Equal(("second", 200L), (reopened.Name, ((PICollection)reopened).RemoteDBId));
+        }
     }
 }
