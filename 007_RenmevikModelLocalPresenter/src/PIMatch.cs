@@ -317,6 +317,14 @@ namespace Renmevik.Model.LocalPresenter
             get { return false; }
         }
 
+        /// <summary>
+        /// Promotion is a channel's: local matches are not promoted.
+        /// </summary>
+        public bool IsPromoted
+        {
+            get { return false; }
+        }
+
         public bool IsContainerForStoryboard
         {
             get { return m_isContainerForStoryboard; }

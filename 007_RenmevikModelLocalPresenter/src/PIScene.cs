@@ -247,6 +247,16 @@ namespace Renmevik.Model.LocalPresenter
             }
         }
 
+        public void SetClippedCueIn(long clippedCueIn)
+        {
+            CueIn = clippedCueIn;
+        }
+
+        public void SetClippedCueOut(long clippedCueOut)
+        {
+            CueOut = clippedCueOut;
+        }
+
         /// <summary>
         /// Moves a segment to its place in the order of the segments' CueIn.
         /// </summary>

@@ -53,6 +53,13 @@ namespace Renmevik.Model.LocalPresenter
 
         public IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; set; }
 
+        public IDataUpdaterFactory DataUpdaterFactory { get; set; }
+
+        /// <summary>
+        /// Playlists are the web's: none for the local library unless the application sets one.
+        /// </summary>
+        public IPlaylistManager PlaylistManager { get; set; }
+
         public SearchContext SearchContext { get; private set; }
 
         public IFilter.FilterSourceFlags DocumentFilterSourceFlag

@@ -19,6 +19,8 @@ namespace Renmevik.Model.Presenter
         IFreezeManager FreezeManager { get; }
         ILibrarySession LibrarySession { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
+        IDataUpdaterFactory DataUpdaterFactory { get; }
+        IPlaylistManager PlaylistManager { get; }
         SearchContext SearchContext { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
         bool DocumentIsTarget { get; }

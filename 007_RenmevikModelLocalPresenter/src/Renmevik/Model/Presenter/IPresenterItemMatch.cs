@@ -26,6 +26,7 @@ namespace Renmevik.Model.Presenter
         bool IsLocked { get; }
         bool IsRetrieved { get; }
         bool IsTrailer { get; }
+        bool IsPromoted { get; }
         bool IsContainerForStoryboard { get; set; }
         string ExternalSerialization { get; set; }
         int SegmentCount { get; }

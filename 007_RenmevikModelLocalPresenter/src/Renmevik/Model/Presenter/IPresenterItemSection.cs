@@ -32,6 +32,12 @@ namespace Renmevik.Model.Presenter
         SectionView GetSectionView(int viewIndex);
         bool CanAddDuration(long deltaDuration);
         void ClipSectors();
+
+        /// <summary>
+        /// Narrow the section's play range to an interval (the sectors follow with ClipSectors).
+        /// </summary>
+        void SetClippedCueIn(long clippedCueIn);
+        void SetClippedCueOut(long clippedCueOut);
         void RepositionSector(IPresenterItemSector sector);
         void AddChild(IPresenterItem item);
         bool RemoveChild(IPresenterItem item);
