@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Renmevik.Tests.Session
 {
-    public class KeywordAndPushTests
+    public class SessionPartsTests
     {
         [Fact]
         public void ATemplatedKeywordListKeepsRequiredKeywordsFilledAndGivesCategoryValuePairs()
@@ -34,6 +34,13 @@ namespace Renmevik.Tests.Session
             list.TemplatedKeywordEditViewModels[1].RemoveValue("windy");
             list.Restore();
             Assert.Equal("Team|Home;Note|windy", string.Join(";", list.Keywords.ConvertAll(k => string.Join("|", k))));
+        }
+
+        [Fact]
+        public void TheSessionStringsAreEmbeddedUnderTheNameTheirClassReads()
+        {
+            Assert.Equal("OK", Renmevik.ViewModel.Session.Resources.SessionCommonViewModelStrings.IDS_OK);
+            Assert.Equal("Your subscription is expired", Renmevik.ViewModel.Session.Resources.SessionCommonViewModelStrings.IDS_SIGNIN_SUBSCRIPTIONEXPIRED);
         }
 
         [Theory]
