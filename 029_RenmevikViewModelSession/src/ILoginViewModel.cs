@@ -13,6 +13,13 @@ namespace Renmevik.ViewModel.Session
         string UserName { get; set; }
         /// <summary>The signed-in user's e-mail address; null when signed out.</summary>
         string Email { get; }
+        /// <summary>True for a signed-in user without a picture: the initial is shown instead.</summary>
+        bool HasDefaultAvatar { get; }
+        string AvatarUrl { get; }
+        /// <summary>The first letter of the user's name, upper case.</summary>
+        string AvatarInitial { get; }
+        /// <summary>The colour ("#RRGGBB") behind the initial.</summary>
+        string AvatarBgdColor { get; }
         string Password { get; set; }
         string AutomaticLoginId { get; set; }
         ILoginSettings LoginSettings { get; set; }

@@ -48,6 +48,31 @@ namespace Renmevik.ViewModel.Session
             get { return m_sessionManager.UserInfo != null ? m_sessionManager.UserInfo.Email : null; }
         }
 
+        public bool HasDefaultAvatar
+        {
+            get { return m_sessionManager.UserInfo != null && string.IsNullOrEmpty(m_sessionManager.UserInfo.AvatarUrl); }
+        }
+
+        public string AvatarUrl
+        {
+            get { return m_sessionManager.UserInfo != null ? m_sessionManager.UserInfo.AvatarUrl : null; }
+        }
+
+        public string AvatarInitial
+        {
+            get
+            {
+                UserInfo userInfo = m_sessionManager.UserInfo;
+                string name = userInfo == null ? null : (!string.IsNullOrEmpty(userInfo.UserName) ? userInfo.UserName : userInfo.Email);
+                return string.IsNullOrEmpty(name) ? null : name.Substring(0, 1).ToUpperInvariant();
+            }
+        }
+
+        public string AvatarBgdColor
+        {
+            get { return m_sessionManager.UserInfo != null ? m_sessionManager.UserInfo.AvatarBackgroundColor : null; }
+        }
+
         public string Password
         {
             get { return m_password; }

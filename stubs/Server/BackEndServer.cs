@@ -120,6 +120,8 @@ namespace BackEndServer
                     AccountId = account.AccountId,
                     UserName = account.UserName,
                     Email = account.Email,
+                    AvatarUrl = account.AvatarUrl,
+                    AvatarBackgroundColor = account.AvatarBackgroundColor,
                     PersonalChannelId = account.PersonalChannelId,
                     HasLicense = account.Licenses.Count > 0,
                 },

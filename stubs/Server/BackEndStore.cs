@@ -15,6 +15,8 @@ namespace BackEndServer
         public int AccountId { get; set; }
         public string UserName { get; set; }
         public string Email { get; set; }
+        public string AvatarUrl { get; set; }
+        public string AvatarBackgroundColor { get; set; }
         public byte[] PasswordSalt { get; set; }
         public byte[] PasswordHash { get; set; }
         public long PersonalChannelId { get; set; }
@@ -48,6 +50,7 @@ namespace BackEndServer
                     PasswordSalt = RandomNumberGenerator.GetBytes(16),
                 };
                 account.PasswordHash = Hash(password, account.PasswordSalt);
+                account.AvatarBackgroundColor = AvatarColors[account.AccountId % AvatarColors.Length];
                 m_accounts.Add(account);
                 return account;
             }
@@ -172,6 +175,9 @@ namespace BackEndServer
         {
             return Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
         }
+
+        /// <summary>The colours given in turn to new accounts, behind their initial.</summary>
+        private static readonly string[] AvatarColors = { "#1E88E5", "#43A047", "#E53935", "#FB8C00", "#8E24AA", "#00897B" };
 
         private readonly object m_lock = new object();
         private readonly List<Account> m_accounts = new List<Account>();

@@ -32,6 +32,8 @@ namespace Renmevik.Tests.Session
             Assert.False(string.IsNullOrEmpty(session.SessionManager.SecurityToken));
             Assert.Equal("ann@example.org", session.SessionManager.UserInfo.UserName);
             Assert.Equal("ann@example.org", login.Email);
+            Assert.True(login.HasDefaultAvatar);
+            Assert.Equal("A", login.AvatarInitial);
             Assert.Equal(session.SessionManager.UserInfo.AccountId, settings.AccountId);
             Assert.False(string.IsNullOrEmpty(settings.AutomaticLoginId));
         }
