@@ -424,7 +424,7 @@ namespace Renmevik.ViewModel.Organizer
 
         private void ConfigPresenterItemListLayout()
         {
-            ContentListLayoutEnum contentLayout = OrganizerModuleLayout == OrganizerModuleLayoutEnum.Small ? ContentListLayoutEnum.Vertical : ContentListLayoutEnum.Horizontal;
+            ContentListLayoutEnum contentLayout = OrganizerModuleLayout == OrganizerModuleLayoutEnum.Small ? ContentListLayoutEnum.MiniList : ContentListLayoutEnum.Block;
             if (PresenterItemListerViewModel.CanDisplayContentListLayout(contentLayout))
             {
                 PresenterItemListerViewModel.DisplayContentListLayout(contentLayout);

@@ -377,7 +377,7 @@ namespace Renmevik.ViewModel.Organizer
 
             // The layout must be List before ConfigDefaultPresenterItemLayoutFlags runs, or the
             // thumbnail flag is not added.
-            DisplayContentListLayout(ContentListLayoutEnum.List);
+            DisplayContentListLayout(ContentListLayoutEnum.MiniList);
 
             ConfigDefaultPresenterItemLayoutFlags();
         }
@@ -412,7 +412,7 @@ namespace Renmevik.ViewModel.Organizer
             PresenterItemLayoutEnum presenterItemLayoutFlags = PresenterItemLayoutEnum.Normal;
 
             // Match thumbnails are shown as icons only in the list layout.
-            if (this.ContentListLayout == ContentListLayoutEnum.List)
+            if (this.ContentListLayout == ContentListLayoutEnum.MiniList)
             {
                     presenterItemLayoutFlags = presenterItemLayoutFlags |
                         PresenterItemLayoutEnum.IconShowsMatchThumbnail;

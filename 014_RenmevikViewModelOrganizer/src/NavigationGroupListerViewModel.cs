@@ -224,7 +224,7 @@ namespace Renmevik.ViewModel.Organizer
             {
                 // Paging stays visible for any non-vertical layout, even when the base would hide
                 // it.
-                return base.ShowPaging || ContentListLayout != ContentListLayoutEnum.Vertical;
+                return base.ShowPaging || ContentListLayout != ContentListLayoutEnum.MiniList;
             }
         }
 
@@ -537,7 +537,7 @@ namespace Renmevik.ViewModel.Organizer
         {
            NavigationGroupLayoutEnum flags = NavigationGroupLayoutEnum.None;
 
-            if (ContentListLayout == ContentListLayoutEnum.Vertical)
+            if (ContentListLayout == ContentListLayoutEnum.MiniList)
             {
                 flags |= NavigationGroupLayoutEnum.ShowTopicRightThumbnail;
             }

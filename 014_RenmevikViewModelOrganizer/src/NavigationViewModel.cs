@@ -427,7 +427,7 @@ namespace Renmevik.ViewModel.Organizer
 		private void ConfigNavigationGroupListLayout()
 		{
 			// Small layout shows a plain item list; any other layout shows thumbnails.
-			var contentListLayout = OrganizerModuleLayout == OrganizerModuleLayoutEnum.Small ? ContentListLayoutEnum.Items : ContentListLayoutEnum.Thumbnails;
+			var contentListLayout = OrganizerModuleLayout == OrganizerModuleLayoutEnum.Small ? ContentListLayoutEnum.MiniList : ContentListLayoutEnum.Block;
 
 			if (m_navigationGroupListerViewModel.CanDisplayContentListLayout(contentListLayout))
 			{

@@ -238,7 +238,7 @@ namespace Renmevik.ViewModel.Organizer
     {
       PresenterItemLayoutEnum presenterItemLayoutFlags = PresenterItemLayoutEnum.None;
 
-      if (ContentListLayout == ContentListLayoutEnum.List)
+      if (ContentListLayout == ContentListLayoutEnum.MiniList)
       {
         presenterItemLayoutFlags |= PresenterItemLayoutEnum.ListItem;
       }
