@@ -83,6 +83,7 @@ namespace BackEndServer
                 SignIn(Store.FindByExternalLogin(r.ProviderName, r.UserId), UnknownExternalLogin));
             m_app.MapPost("/api/DeleteSecurityToken", (SecurityTokenRequest r) => Store.CloseSession(r.SecurityToken));
             m_app.MapPost("/api/CreateActivation", (CreateActivationRequest r) => CreateActivation(r));
+            MapMedia();
 
             m_app.MapPost("/admin/products", (CreateProductRequest r) =>
             {

@@ -1,0 +1,8 @@
+namespace Renmevik.Publishing.BackgroundTransferService
+{
+    public enum BackgroundTransferDirection
+    {
+        Download,
+        Upload
+    }
+}

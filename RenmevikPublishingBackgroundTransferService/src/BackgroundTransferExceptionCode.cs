@@ -1,0 +1,11 @@
+namespace Renmevik.Publishing.BackgroundTransferService
+{
+    public enum BackgroundTransferExceptionCode
+    {
+        Unknown,
+        MissingFile,
+        ReportedMissing = MissingFile,
+        SessionNotOpen,
+        ServerRefused
+    }
+}
