@@ -20,6 +20,24 @@ namespace Renmevik.Library.Publishing
         DataSource = 512, // local or preview PD
         ImageResource = 1024,
         AllButVideo = 1983,
-        All = 2047
+        All = 2047,
+
+        // The names the synchronization visitors give the same referers and sets: a document
+        // brought in step gets all its media but the video, which only an offline request fetches.
+        Sequence_AudioComment = AudioComment,
+        Document_Thumbnail = DocumentThumbnail,
+        Drawing = DrawingImage,
+        Drawing_Source = DrawingImage,
+        AttachedFile = FileAttachment,
+        AttachedFile_CommitedFile = FileAttachment,
+        Media_ThumbnailJpg = MediaThumbnail,
+        LocalMedia = Video,
+        Media_OriginalVideoFile = Video,
+        PiMediaLocalURL = DataSource,
+        Media_OriginalFile = DataSource,
+        Segment_Thumbnail = SegmentThumbnail,
+        ReferenceSetMedia = AllButVideo,
+        DocumentMediaManager = AllButVideo,
+        SynchronizationExtract = AllButVideo
     }
 }

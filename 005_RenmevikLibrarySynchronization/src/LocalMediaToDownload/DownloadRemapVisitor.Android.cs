@@ -3,7 +3,7 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDownload
     using System;
     using Library.Base;
     using Library.Publishing;
-    using Publishing.BackgroundTransferService;
+    using Renmevik.Publishing.BackgroundTransferService;
     using Common;
     using Component.ReporterLib;
     using Model.Session;

@@ -1,3 +1,4 @@
+using System;
 using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;

@@ -3,6 +3,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
     using System;
 
     using Renmevik.Component.Media;
+    using Renmevik.Component.ReporterLib;
     using Renmevik.Common;
     using Renmevik.Library.Base;
     using Renmevik.Library.Publishing;

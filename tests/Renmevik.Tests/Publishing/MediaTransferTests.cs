@@ -21,24 +21,22 @@ namespace Renmevik.Tests.Publishing
     /// Media of documents moved to the back-end stand-in and back by the background transfer
     /// service, as the synchronization jobs drive it.
     /// </summary>
-    public sealed class MediaTransferTests : IClassFixture<BackEndFixture>, IDisposable
+    [Collection("BackEnd")]
+    public sealed class MediaTransferTests : IDisposable
     {
         private readonly BackEndFixture m_backEnd;
         private readonly string m_root;
-        private readonly string m_savedServer;
 
         public MediaTransferTests(BackEndFixture backEnd)
         {
             m_backEnd = backEnd;
             m_root = Path.Combine(Path.GetTempPath(), "renmevik-transfer-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_root);
-            m_savedServer = WebServiceClientMobileAdapter.ServerBaseUrl;
             WebServiceClientMobileAdapter.ServerBaseUrl = backEnd.Server.BaseUrl;
         }
 
         public void Dispose()
         {
-            WebServiceClientMobileAdapter.ServerBaseUrl = m_savedServer;
             Directory.Delete(m_root, true);
         }
 
