@@ -143,13 +143,9 @@ namespace Renmevik.Tests.Publishing
             return document;
         }
 
-        private async Task<TestSessionContext> SignInAsync(string userName)
+        private Task<TestSessionContext> SignInAsync(string userName)
         {
-            await m_backEnd.CreateAccountAsync(userName, "secret-1");
-            TestSessionContext session = m_backEnd.CreateSession();
-            var login = new LoginViewModel(session) { LoginSettings = new TestLoginSettings(), UserName = userName, Password = "secret-1" };
-            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, login.Login));
-            return session;
+            return SignedInSession.CreateAsync(m_backEnd, userName);
         }
     }
 }
