@@ -54,7 +54,7 @@ namespace Renmevik.ViewModel.Publisher
     /// <summary>
     /// Only these access types may be offered when creating a collection in this channel.
     /// </summary>
-    CollectionAccessTypeEnum[] AllowedCollectionAccessTypes { get; }
+    CollectionAccessType[] AllowedCollectionAccessTypes { get; }
 
     #endregion
 

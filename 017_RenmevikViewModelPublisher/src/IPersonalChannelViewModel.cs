@@ -1,0 +1,9 @@
+namespace Renmevik.ViewModel.Publisher
+{
+  /// <summary>
+  /// The personal channel that comes with a new account.
+  /// </summary>
+  public interface IPersonalChannelViewModel
+  {
+  }
+}
