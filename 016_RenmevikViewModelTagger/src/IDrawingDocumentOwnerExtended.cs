@@ -1,6 +1,5 @@
 using System.Dynamic;
 using Renmevik.Model.Drawing;
-using Renmevik.Model.Media;
 using Renmevik.Model.Presenter;
 
 namespace Renmevik.ViewModel.Tagger

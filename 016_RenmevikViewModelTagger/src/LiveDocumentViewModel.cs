@@ -8,12 +8,9 @@ using Renmevik.Component.Media;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Component.ReporterLib;
-using Renmevik.Model.Media;
 
 namespace Renmevik.ViewModel.Tagger
 {
-	public delegate void LiveDocumentClosingHandler(ILiveDocumentViewModel sender, IPresenterItemMatch closingMatch, bool isList);
-
 	public class LiveDocumentViewModel: BindableObject, ILiveDocumentViewModel
 	{
 		/// <summary>

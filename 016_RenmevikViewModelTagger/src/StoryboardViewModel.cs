@@ -10,6 +10,7 @@ using Renmevik.Common;
 using System;
 using IStoryboard = Renmevik.Model.Drawing.IStoryboard;
 using IStoryboardItem = Renmevik.Model.Drawing.IStoryboardItem;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.ViewModel.Tagger
 {
