@@ -672,7 +672,7 @@ namespace Renmevik.ViewModel.Tagger
                         }
                         else if (smartPlaylist != null)
                         {
-                            sectorCount += smartPlaylist.TotalItemsCount;
+                            sectorCount += (int)smartPlaylist.TotalItemsCount;
                         }
                         else if (staticPlaylist != null)
                         {
