@@ -9,3 +9,12 @@ namespace Renmevik.Model.Instrument { }
 namespace Renmevik.Component.DrawingLib { }
 namespace Renmevik.Presenter.Model { }
 namespace Renmevik.Reporter { }
+namespace Renmevik.ViewModel.Media { }
+namespace Renmevik.Model.Video { }
+namespace Renmevik.Player { }
+namespace Renmevik.DrawingLib { }
+namespace Renmevik.Model.Annotation { }
+namespace Renmevik.Api { }
+namespace Renmevik.Controls { }
+namespace Renmevik.Tools.Interaction { }
+namespace Renmevik.DCP.Utilities { }
