@@ -2,20 +2,14 @@ using System;
 using System.ComponentModel;
 using Renmevik.Common;
 using Renmevik.Component.Media;
-using Renmevik.DataLib;
-using Renmevik.Drawing;
 using Renmevik.Library.Base;
 using Renmevik.Math;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
-using Renmevik.Presenter.Command;
-using Renmevik.PresenterViewModelBase.Common;
 using Renmevik.WindowsX;
 using System.IO;
-using Renmevik.Component.Renderer;
 using Renmevik.Reporter;
 using Renmevik.Common.Filtering;
-using Renmevik.ViewModelCommon;
 
 namespace Renmevik.ViewModel.Media
 {

@@ -1,6 +1,5 @@
 using System;
 
-using Renmevik.Event;
 using Renmevik.Component.Media;
 using Renmevik.Math;
 using Renmevik.UICommon;

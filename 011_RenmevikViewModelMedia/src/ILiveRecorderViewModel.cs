@@ -1,12 +1,10 @@
 using System;
 
-using Renmevik.Event;
 using Renmevik.Component.Media;
 using Renmevik.Math;
 using Renmevik.UICommon;
 using Renmevik.Model.Session;
 using Renmevik.Library.Base;
-using Renmevik.Model.Syncing;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
 
