@@ -7,6 +7,6 @@ namespace Renmevik.Library
     /// </summary>
     public interface IScene
     {
-        Document Document { get; }
+        IDocument Document { get; }
     }
 }

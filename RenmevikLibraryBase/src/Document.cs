@@ -14,7 +14,7 @@ namespace Renmevik.Library.Base
     /// of its media may be relative to MediaRootDir locally and to MediaRootDirRemote on the
     /// server.
     /// </summary>
-    public class Document
+    public class Document : IDocument
     {
         public enum KindEnum
         {
