@@ -11,8 +11,6 @@ using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.ViewModel.Tagger
 {
-	public delegate void LiveDocumentClosingHandler(ILiveDocumentViewModel sender, IPresenterItemMatch closingMatch, bool isList);
-
 	public class LiveDocumentViewModel: BindableObject, ILiveDocumentViewModel
 	{
 		/// <summary>
