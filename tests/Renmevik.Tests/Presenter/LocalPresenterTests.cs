@@ -14,6 +14,7 @@ namespace Renmevik.Tests.Presenter
     /// through them landing in the document. TxManager is one store for the process, so these
     /// tests share one class (xunit runs them one after another).
     /// </summary>
+    [Collection("LocalStore")]
     public class LocalPresenterTests : IDisposable
     {
         readonly string m_libraryPath = Path.Combine(Path.GetTempPath(), "presenter-tests-" + Guid.NewGuid().ToString("N"));
