@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using IdentityModel.OidcClient.Browser;
 
 namespace Renmevik.ViewModel.Session
