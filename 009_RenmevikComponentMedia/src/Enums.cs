@@ -7,6 +7,16 @@ namespace Renmevik.Component.Media
         Local,
         IPCamera,
         Data,
+        /// <summary>
+        /// The names the factories and view models give the same kinds.
+        /// </summary>
+        SourceCaptureDevice = Local,
+        LocalDevices = Local,
+        IPCaptureDevice = IPCamera,
+        IPDevices = IPCamera,
+        IPCapture = IPCamera,
+        Unified_Media_Foundation_Video_Target_IP_Capture = IPCamera,
+        DataCaptureDevice = Data,
     }
     #endregion
 
@@ -35,7 +45,12 @@ namespace Renmevik.Component.Media
         TagHeuerPocketPro = 0,
         SuntooMoveSense = 1,
         AsiFieldWiz = 2,
-        Unknown = 3
+        Unknown = 3,
+        /// <summary>
+        /// The names the data capture templates use.
+        /// </summary>
+        WahooMoveSense = SuntooMoveSense,
+        UNKNOWN = Unknown
     }
 
     public enum CommunicationError

@@ -15,7 +15,25 @@ namespace Renmevik.Component.Media
 		/// <summary>
 		/// GetPreviewSource maps this back to ProgressiveDownloadOrHighQuality for compositions.
 		/// </summary>
-		Buffer // special media source when buffering data in memory during progressive download, only valid in MediaDescriptor
+		Buffer, // special media source when buffering data in memory during progressive download, only valid in MediaDescriptor
+		/// <summary>
+		/// The sources that MediaDescriptor.GetPreviewSource and the players name besides the ones above.
+		/// </summary>
+		HighQualityOrProgressiveDownload,
+		ProgressiveDownload,
+		Streaming,
+		Medialess,
+		Null,
+		Buffered,
+		Stream,
+		HighDefinition,
+		LowDefinition,
+		Normal,
+		Unknown,
+		Match,
+		CompositionPath,
+		MainViewDrawingSource,
+		PreviewDocumentDrawingSource
 	}
 
 	// decriptor for a single or a composition of two different timelines
@@ -41,5 +59,9 @@ namespace Renmevik.Component.Media
 		long MediaDuration { get; set; }
 
 		double PixelAspectRatio { get; set; }
+
+		MediaPathList GetMediaPath(PreviewSource previewSource);
+
+		PreviewSource GetPreviewSource(PreviewSource previewSource);
 	}
 }

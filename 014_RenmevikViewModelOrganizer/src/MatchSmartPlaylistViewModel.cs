@@ -377,7 +377,7 @@ namespace Renmevik.ViewModel.Organizer
 
             // The layout must be List before ConfigDefaultPresenterItemLayoutFlags runs, or the
             // thumbnail flag is not added.
-            DisplayContentListLayout(ContentListLayoutEnum.List);
+            DisplayContentListLayout(ContentListLayoutEnum.MiniList);
 
             ConfigDefaultPresenterItemLayoutFlags();
         }
@@ -401,7 +401,7 @@ namespace Renmevik.ViewModel.Organizer
 
             // Caps the page at the playlist's result limit. With MaxResultItemCount 50 and a page
             // end of 99, EndIndex becomes 49.
-            m_strategy.EndIndex = Math.Min(m_strategy.EndIndex, m_smartPlaylist.MaxResultItemCount - 1);
+            m_strategy.EndIndex = System.Math.Min(m_strategy.EndIndex, m_smartPlaylist.MaxResultItemCount - 1);
 
 
             m_strategy.Refresh(GetSmartPlayListSearchContext());
@@ -412,7 +412,7 @@ namespace Renmevik.ViewModel.Organizer
             PresenterItemLayoutEnum presenterItemLayoutFlags = PresenterItemLayoutEnum.Normal;
 
             // Match thumbnails are shown as icons only in the list layout.
-            if (this.ContentListLayout == ContentListLayoutEnum.List)
+            if (this.ContentListLayout == ContentListLayoutEnum.MiniList)
             {
                     presenterItemLayoutFlags = presenterItemLayoutFlags |
                         PresenterItemLayoutEnum.IconShowsMatchThumbnail;

@@ -16,6 +16,7 @@ namespace Renmevik.Library.Base
     public class DeviceTrack : IDeviceTrack
     {
         public int TrackId { get; set; }
+        public int ReferenceId { get; set; }
         public Guid Kind { get; set; }
         public string Label { get; set; }
         public TimeSpan SynchOffset { get; set; }
@@ -30,6 +31,7 @@ namespace Renmevik.Library.Base
         {
             writer.WriteStartElement("DeviceTrack");
             DocumentXml.Write(writer, "TrackId", TrackId);
+            DocumentXml.Write(writer, "ReferenceId", ReferenceId);
             DocumentXml.Write(writer, "Kind", Kind.ToString());
             DocumentXml.Write(writer, "Label", Label);
             DocumentXml.Write(writer, "SynchOffset", SynchOffset.Ticks);
@@ -51,21 +53,29 @@ namespace Renmevik.Library.Base
             writer.WriteEndElement();
         }
 
-        internal static DeviceTrack FromXml(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
+        internal static DeviceTrack FromXml(XElement element, IElementFactory factory, List<Media> medias)
         {
-            DeviceTrack track = factory.CreateDeviceTrack();
-            track.TrackId = DocumentXml.Int(element, "TrackId", 0);
             string kind = DocumentXml.String(element, "Kind");
-            track.Kind = kind == null ? Guid.Empty : Guid.Parse(kind);
+            DeviceTrack track = factory.CreateDeviceTrack(kind == null ? Guid.Empty : Guid.Parse(kind));
+            track.TrackId = DocumentXml.Int(element, "TrackId", 0);
+            track.ReferenceId = DocumentXml.Int(element, "ReferenceId", 0);
             track.Label = DocumentXml.String(element, "Label");
             track.SynchOffset = TimeSpan.FromTicks(DocumentXml.Long(element, "SynchOffset", 0));
             XElement mediaList = element.Element("MediaList");
             if (mediaList != null)
-                track.MediaList = mediaList.Elements("TrimmedMedia").Select(m => new TrimmedMedia(ReadMedia(m, factory, medias))).ToList();
+            {
+                track.MediaList = new List<TrimmedMedia>();
+                foreach (XElement item in mediaList.Elements("TrimmedMedia"))
+                {
+                    TrimmedMedia trimmed = factory.CreateTrimmedMedia();
+                    trimmed.Media = ReadMedia(item, factory, medias);
+                    track.MediaList.Add(trimmed);
+                }
+            }
             return track;
         }
 
-        private static Media ReadMedia(XElement element, IDocumentDeserializerFactory factory, List<Media> medias)
+        private static Media ReadMedia(XElement element, IElementFactory factory, List<Media> medias)
         {
             int index = DocumentXml.Int(element, "MediaIndex", -1);
             if (index >= 0 && index < medias.Count)

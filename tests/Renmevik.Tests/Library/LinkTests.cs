@@ -2,6 +2,7 @@ using System;
 using Renmevik.Library.Base;
 using Renmevik.Library.Common;
 using Renmevik.Library.Web;
+using Renmevik.LibraryCore.WebServices;
 using Xunit;
 
 namespace Renmevik.Tests.Library
@@ -40,6 +41,50 @@ namespace Renmevik.Tests.Library
         }
 
         [Fact]
+        public void LinkParserGivesThePlayerContextOfAMatchLinkAndTheOrganizerForACollection()
+        {
+            var builder = new WebLinkBuilder("https://www.videoportal.example");
+            var context = CreateContext(12);
+            var matchLink = new WebLinkParser(builder.AppendApplicationContextBookmark(builder.BuildPresenterUrl(new DCPReference(12, 34, 56), false), context));
+
+            Assert.True(matchLink.MustBeHandledByApps);
+            Assert.True(context.ReferToSameContext(matchLink.GetApplicationContext()));
+
+            IApplicationContext collection = new WebLinkParser(builder.BuildPresenterUrl(new DCPReference(12, 34), false)).GetApplicationContext();
+            Assert.Equal(ApplicationMode.ViewModeEnum.Organizer, collection.ApplicationMode.ViewMode);
+            Assert.Equal(34, collection.ContentContext.ContentCollectionId);
+            Assert.Null(new WebLinkParser(builder.BuildPresenterUrl(new DCPReference(0, 34), false)).GetApplicationContext());
+        }
+
+        [Fact]
+        public void LinkParserReadsAnInvitationOnlyWithShareModeAccessIdAndCollection()
+        {
+            var accessId = Guid.NewGuid();
+            string link = "https://www.videoportal.example/Dispatch?sh=li&aid=" + accessId + "&CR=" + Uri.EscapeDataString("12/34");
+
+            var request = new WebLinkParser(link).GetLimitedAccessRequest();
+            Assert.Equal(accessId, request.AccessId);
+            Assert.Equal(34, request.CollectionId);
+            Assert.True(new WebLinkParser(link).MustBeHandledByApps);
+            Assert.Null(new WebLinkParser(link.Replace("sh=li", "sh=x")).GetLimitedAccessRequest());
+            Assert.Null(new WebLinkParser(link.Replace(Uri.EscapeDataString("12/34"), "12")).GetLimitedAccessRequest());
+        }
+
+        [Fact]
+        public void PushNotificationOpensThePlayerOnAMatchAndTheOrganizerOnACollection()
+        {
+            var match = PushNotificationToApplicationContext.CreateApplicationContext(new ContentPushNotification { DCPReference = new DCPReference(12, 34, 56) });
+            Assert.Equal(ApplicationMode.ViewModeEnum.Player, match.ApplicationMode.ViewMode);
+            Assert.Equal(new DCPReference(12, 34, 56), match.PlayerContext.PlayerContentReference);
+
+            var collection = PushNotificationToApplicationContext.CreateApplicationContext(new ContentPushNotification { DCPReference = new DCPReference(12, 34) });
+            Assert.Equal(ApplicationMode.ViewModeEnum.Organizer, collection.ApplicationMode.ViewMode);
+            Assert.Equal(34, collection.ContentContext.ContentCollectionId);
+            Assert.Equal(SortingContext.SortOrderEnum.Date, collection.ContentContext.SearchContext.SortingContext.SortOrder);
+            Assert.Null(PushNotificationToApplicationContext.CreateApplicationContext(new ContentPushNotification { DCPReference = new DCPReference(0, 34) }));
+        }
+
+        [Fact]
         public void ContextStringRepresentationKeepsChannelAndDropsAPlayerOfAnotherPool()
         {
             var context = CreateContext(12);
@@ -67,14 +112,15 @@ namespace Renmevik.Tests.Library
         }
 
         [Theory]
-        [InlineData("12", 12, 0, 0, 0, 0, -1)]
-        [InlineData("12/34/56", 12, 34, 56, 0, 0, -1)]
-        [InlineData("-1/-1/5/6/7/250", -1, -1, 5, 6, 7, 250)]
-        [InlineData("12%2F34%2F56", 12, 34, 56, 0, 0, -1)]
-        public void PathFormParsesAndIsWrittenBackTheSame(string path, long pool, long collection, long match, long scene, long segment, long position)
+        [InlineData("12", 12, 0, 0, 0, 0, -1, "")]
+        [InlineData("12/34/56", 12, 34, 56, 0, 0, -1, "")]
+        [InlineData("-1/-1/5/6/7/250", -1, -1, 5, 6, 7, 250, "")]
+        [InlineData("12%2F34%2F56", 12, 34, 56, 0, 0, -1, "")]
+        [InlineData("1/4bf8329e-4fab-11e0-82be-5ce699b3bf5b", 1, 0, 0, 0, 0, -1, "4bf8329e-4fab-11e0-82be-5ce699b3bf5b")]
+        public void PathFormParsesAndIsWrittenBackTheSame(string path, long pool, long collection, long match, long scene, long segment, long position, string uuid)
         {
             var reference = new DCPReference(path);
-            Assert.Equal(new DCPReference(pool, collection, match, scene, segment) { Position = position }, reference);
+            Assert.Equal(new DCPReference(pool, collection, match, scene, segment) { Position = position, MatchUuid = uuid == "" ? Guid.Empty : Guid.Parse(uuid) }, reference);
             Assert.Equal(Uri.UnescapeDataString(path), reference.ToPathStringForm());
         }
 

@@ -1,0 +1,26 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// An ONVIF IP camera.
+    /// </summary>
+    public interface IIPCamera : IIPCaptureDevice
+    {
+        string UserLabel { get; set; }
+        bool IsFavoriteForCapture { get; set; }
+        string AccessAccount { get; set; }
+        string AccessPassword { get; set; }
+        IPCameraStatusEnum Status { get; }
+        Exception Error { get; }
+        bool AliveAtLastDiscovery { get; set; }
+        string IPAddressStatus { get; }
+        string PreferredEncodingProfileId { get; set; }
+        string PreferredEncodingProfileDescription { get; set; }
+        MediaRecorderException ToMediaRecorderException();
+        Task GetCameraInfoAsync();
+        Task<IVideoAudioEncodingProfile[]> GetAllEncodingProfilesAsync();
+        Task<Uri> GetRTSPUriAsync(string encodingProfileId);
+    }
+}
