@@ -13,5 +13,8 @@ namespace Renmevik.Model.Session
         bool IsRetrievingNavigationDefinitionTreeList { get; }
         bool HasNavigationTreeDefinitionList { get; }
         IList<NavigationTreeDefinition> NavigationTreeDefinitionList { get; }
+
+        /// <summary>Raised when the list of navigation trees could not be retrieved.</summary>
+        event DataAccessorErrorHandler NavigationTreeDefinitionListRetrieveError;
     }
 }

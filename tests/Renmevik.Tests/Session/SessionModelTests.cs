@@ -26,6 +26,21 @@ namespace Renmevik.Tests.Session
             Assert.Equal(new[] { FreezeContext.ServicesDetailsFreeze, FreezeContext.ServicesDetailsFreeze }, changes);
         }
 
+        [Theory]
+        [InlineData(1920, 1080, 1.0, 56.25)]
+        [InlineData(1440, 1080, 4 / 3.0, 56.25)]
+        [InlineData(1080, 1920, 1.0, 177.78)]
+        [InlineData(0, 0, 1.0, 56.25)]
+        public void AVideosViewBoxIsAHundredWideAndAsHighAsItsDisplayedAspectGives(int width, int height, double pixelAspectRatio, double viewBoxHeight)
+        {
+            var mediaProperties = new Renmevik.Library.Base.MediaProperties { Width = width, Height = height, PixelAspectRatio = pixelAspectRatio };
+
+            Renmevik.Math.Rect2 viewBox = ViewBoxHelper.ComputeViewBoxFromMediaProperties(mediaProperties);
+
+            Assert.Equal(100, viewBox.Width, 2);
+            Assert.Equal(viewBoxHeight, viewBox.Height, 2);
+        }
+
         [Fact]
         public void MediaPathsUnderTheRootAreStoredRelativeAndOthersAsTheyAre()
         {
