@@ -12,7 +12,7 @@ namespace Renmevik.Model.Session
     {
         ImyRenmevikSubscriptionSettings Settings { get; set; }
         int AccountId { get; set; }
-        long ChannelId { get; set; }
+        long ChannelId { get; }
         bool IsConnectedTo { get; }
         bool HasSubscription { get; }
         UserInfo UserInfo { get; }
