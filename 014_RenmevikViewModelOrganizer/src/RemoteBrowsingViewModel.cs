@@ -49,7 +49,9 @@ namespace Renmevik.ViewModel.Organizer
             m_presenterItemSegmentListerViewModel = new PresenterItemSegmentListerViewModel(m_presenterItemCounterViewModel);
             InitLister(m_presenterItemSegmentListerViewModel);
 
-            ConfigPresenterItemListModeEnum();
+            // Set directly rather than through the overridable ConfigPresenterItemListModeEnum,
+            // whose overrides read fields that their constructors have not set yet.
+            PresenterItemListerViewModel = ListerForTarget;
         }
 
         #endregion
