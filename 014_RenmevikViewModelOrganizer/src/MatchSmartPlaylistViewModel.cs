@@ -372,7 +372,7 @@ namespace Renmevik.ViewModel.Organizer
         {
             base.InitPresenterContext(presenterContext);
 
-            IContentListStrategy strategy = new PresenterItemListerMatchStrategy(this, presenterContext);
+            IPresenterItemListerStrategy strategy = new PresenterItemListerMatchStrategy(this, presenterContext);
             ApplyStrategy(strategy);
 
             // The layout must be List before ConfigDefaultPresenterItemLayoutFlags runs, or the
