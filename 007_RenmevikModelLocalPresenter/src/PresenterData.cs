@@ -22,21 +22,30 @@ namespace Renmevik.Model.LocalPresenter
             Culture = CultureInfo.CurrentCulture;
             SearchContext = new SearchContext();
             FreezeManager = new FreezeManager();
+            MediaManager = new MediaManager();
             GlobalCacheManager = new GlobalCacheManager(this);
+            LocationManager = new LocationManager(GlobalCacheManager);
         }
 
         #region IPresenterContext Members
         public IGlobalCacheManager GlobalCacheManager { get; private set; }
 
+        public ILocationManager LocationManager { get; private set; }
+
         /// <summary>
-        /// The local library has one location: no location manager.
+        /// Changes to local content are made on this device: none unless the application sets
+        /// one.
         /// </summary>
-        public ILocationManager LocationManager
-        {
-            get { return null; }
-        }
+        public Presenter.IEditionContextFactory EditionContextFactory { get; set; }
 
         public ISessionManager SessionManager { get; set; }
+
+        /// <summary>
+        /// Where the local media are: the folders of the matches' media and the cached media.
+        /// </summary>
+        public IMediaManager MediaManager { get; private set; }
+
+        public INavigationManager NavigationManager { get; set; }
 
         public IFreezeManager FreezeManager { get; private set; }
 

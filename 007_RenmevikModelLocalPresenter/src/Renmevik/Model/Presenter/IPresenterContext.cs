@@ -12,7 +12,10 @@ namespace Renmevik.Model.Presenter
     {
         IGlobalCacheManager GlobalCacheManager { get; }
         ILocationManager LocationManager { get; }
+        IEditionContextFactory EditionContextFactory { get; }
         ISessionManager SessionManager { get; }
+        IMediaManager MediaManager { get; }
+        INavigationManager NavigationManager { get; }
         IFreezeManager FreezeManager { get; }
         ILibrarySession LibrarySession { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
