@@ -32,7 +32,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToDelete
             m_localPresenterContext     = localPresenterContext;
 
             // Set the state to preparing
-            this.State                  = Common.BackgroundWorkerState.Preparing;
+            this.State                  = Renmevik.Common.BackgroundWorkerState.Preparing;
         }
 
         #region ISynchronizationJob Members

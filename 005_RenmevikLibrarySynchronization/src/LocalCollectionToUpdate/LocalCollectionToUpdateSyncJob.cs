@@ -38,7 +38,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToUpdate
             m_remoteSessionContext      = remoteSessionContext;
 
             // Set the state to preparing
-            this.State                  = Common.BackgroundWorkerState.Preparing;
+            this.State                  = Renmevik.Common.BackgroundWorkerState.Preparing;
         }
 
         #region ISynchronizationJob Members

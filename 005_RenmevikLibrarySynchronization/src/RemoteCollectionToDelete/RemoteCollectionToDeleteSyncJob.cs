@@ -30,7 +30,7 @@ namespace Renmevik.Library.Synchronization.RemoteCollectionToDelete
             m_localSessionContext      = localPresenterContext;
 
             // Set the state to preparing
-            this.State                 = Common.BackgroundWorkerState.Preparing;
+            this.State                 = Renmevik.Common.BackgroundWorkerState.Preparing;
         }
 
         #region ISynchronizationJob Members

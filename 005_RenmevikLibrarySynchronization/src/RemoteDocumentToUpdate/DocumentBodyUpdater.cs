@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.ComponentModel;
 using System.Xml;
 
@@ -28,7 +29,7 @@ public class DocumentBodyUpdater : PublishingJobImp
         m_destinationCollectionIds = collectionIds;
         m_sessionManager = sessionManager;
         m_directMediaUpload = directMediaUpload;
-        State = Common.BackgroundWorkerState.Idle;
+        State = Renmevik.Common.BackgroundWorkerState.Idle;
         RemoteDocumentURL = null;
     }
 
@@ -45,7 +46,7 @@ public class DocumentBodyUpdater : PublishingJobImp
         {
             // Progress is all or nothing: 0 while idle and 1 in any other state, because a single
             // service call has no intermediate steps.
-            if (State == Common.BackgroundWorkerState.Idle)
+            if (State == Renmevik.Common.BackgroundWorkerState.Idle)
                 return 0;
             // else        
             return 1;
@@ -134,7 +135,7 @@ public class DocumentBodyUpdater : PublishingJobImp
         webClient.SynchronizeDocumentAsync(m_serializedDocument, m_sessionManager.SecurityToken, m_directMediaUpload);
 
         // Wait for response
-        WaitAsyncCallResponse(throwExceptionIfCancelled: true);
+        WaitAsyncCallResponse(true);
 
         if (asyncException != null)
         {

@@ -19,7 +19,7 @@ public class DocumentMediaConverter : DocumentMediaConverterBase
     {
         m_localDocument = localDocument;
         m_remoteDocument = remoteDocument;
-        State = Common.BackgroundWorkerState.Idle;
+        State = Renmevik.Common.BackgroundWorkerState.Idle;
     }
 
     /// <summary>

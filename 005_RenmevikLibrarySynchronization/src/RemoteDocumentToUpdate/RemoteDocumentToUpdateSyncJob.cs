@@ -51,7 +51,7 @@ public class RemoteDocumentToUpdateSyncJob : SynchronizationJobContractor
         m_remoteReference = remoteReference;
         m_localPresenterContext = localPresenterContext;
         m_remoteSessionContext = remoteSessionContext;
-        State = Common.BackgroundWorkerState.Idle;
+        State = Renmevik.Common.BackgroundWorkerState.Idle;
     }
 
     #region  ISynchronizationJob Members
