@@ -18,10 +18,6 @@ using Exception = System.Exception;
 
 namespace Renmevik.ViewModel.Tagger
 {
-    public delegate void OpenPresenterItemInfoEditorRequestedHandler(OpenPresenterItemInfoEditorParams presenterItemInfoEditorParams);
-    public delegate void StillshotTakenHandler();
-    public delegate void ImportPresenterItemRequestedHandler(IPresenterItem presenterItem);
-
     public class TaggerViewModel : TaggerViewModelBase, ITaggerViewModel
     {
         public event OpenPresenterItemInfoEditorRequestedHandler OpenPresenterItemInfoEditorRequested;
