@@ -83,6 +83,7 @@ namespace BackEndServer
                 SignIn(Store.FindByExternalLogin(r.ProviderName, r.UserId), UnknownExternalLogin));
             m_app.MapPost("/api/DeleteSecurityToken", (SecurityTokenRequest r) => Store.CloseSession(r.SecurityToken));
             m_app.MapPost("/api/CreateActivation", (CreateActivationRequest r) => CreateActivation(r));
+            MapMedia();
 
             m_app.MapPost("/admin/products", (CreateProductRequest r) =>
             {
@@ -120,6 +121,8 @@ namespace BackEndServer
                     AccountId = account.AccountId,
                     UserName = account.UserName,
                     Email = account.Email,
+                    AvatarUrl = account.AvatarUrl,
+                    AvatarBackgroundColor = account.AvatarBackgroundColor,
                     PersonalChannelId = account.PersonalChannelId,
                     HasLicense = account.Licenses.Count > 0,
                 },
