@@ -1,8 +1,6 @@
 namespace Renmevik.ViewModel.Media
 {
     /// <summary>
-    /// How a player opens or goes to a document, section or sector: play it, show a still, loop,
-    /// follow the live recording, review, and so on.
     /// How a player presents what it is asked to show (a document, a section or a sector): the
     /// play, loop, review and positioning modes the player view models are given.
     /// </summary>
@@ -16,16 +14,6 @@ namespace Renmevik.ViewModel.Media
         PlayMulti,
         LoopPlay,
         RepeatThenNormal,
-        AutoPlayWholeDocument,
-        Select,
-        SetPosition,
-        FollowLive,
-        Review,
-        Reference,
-        Camera,
-        MediumToFast,
-        DisplayDocument,
-        DrawingDocument,
         MediumToFast,
         SetPosition,
         Select,
