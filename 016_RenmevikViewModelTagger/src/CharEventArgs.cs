@@ -13,7 +13,5 @@ namespace Renmevik.ViewModel.Tagger
 		}
 
 		public char Char { get; private set; }
-
-		public bool Handled { get; set; }
 	}
 }

@@ -14,7 +14,6 @@ namespace Renmevik.ViewModel.Tagger
 		/// </summary>
 		protected IDrawingEventSource m_drawingEventSource;
 
-		private bool m_isMouseDown;
 		private Vector2 m_lastMousePosition;
 
 		//---------------------------------------------------------------------
@@ -25,20 +24,10 @@ namespace Renmevik.ViewModel.Tagger
 
 		//---------------------------------------------------------------------
 		/// <summary>
-		/// True between a press and its release.
-		/// </summary>
-		protected bool IsMouseDown
-		{
-			get { return m_isMouseDown; }
-		}
-
-		//---------------------------------------------------------------------
-		/// <summary>
 		/// A press starts a gesture: no position has been moved to yet.
 		/// </summary>
 		protected void DoMouseDown()
 		{
-			m_isMouseDown = true;
 			m_lastMousePosition = Vector2.Invalid();
 		}
 
@@ -49,9 +38,12 @@ namespace Renmevik.ViewModel.Tagger
 		}
 
 		//---------------------------------------------------------------------
+		/// <summary>
+		/// A release ends the gesture: its positions no longer count.
+		/// </summary>
 		protected void DoMouseUp()
 		{
-			m_isMouseDown = false;
+			m_lastMousePosition = Vector2.Invalid();
 		}
 
 		//---------------------------------------------------------------------

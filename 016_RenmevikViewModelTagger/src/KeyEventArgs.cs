@@ -17,7 +17,5 @@ namespace Renmevik.ViewModel.Tagger
 		public Key Key { get; private set; }
 
 		public ModifierKeys Modifiers { get; private set; }
-
-		public bool Handled { get; set; }
 	}
 }
