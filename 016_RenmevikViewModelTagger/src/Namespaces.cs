@@ -9,7 +9,6 @@ namespace Renmevik.Model.Instrument { }
 namespace Renmevik.Component.DrawingLib { }
 namespace Renmevik.Presenter.Model { }
 namespace Renmevik.Reporter { }
-namespace Renmevik.ViewModel.Media { }
 namespace Renmevik.Model.Video { }
 namespace Renmevik.Player { }
 namespace Renmevik.DrawingLib { }
