@@ -70,8 +70,8 @@ namespace Renmevik.ViewModel.Media
 					best = audioProfile;
 					continue;
 				}
-				long distance = Math.Abs((long)audioProfile.AudioKbps - audioKbps);
-				long bestDistance = Math.Abs((long)best.AudioKbps - audioKbps);
+				long distance = System.Math.Abs((long)audioProfile.AudioKbps - audioKbps);
+				long bestDistance = System.Math.Abs((long)best.AudioKbps - audioKbps);
 				if (distance < bestDistance || (distance == bestDistance && audioProfile.AudioKbps > best.AudioKbps))
 				{
 					best = audioProfile;
@@ -109,13 +109,13 @@ namespace Renmevik.ViewModel.Media
 			}
 
 			double desiredArea = desired.VideoSize.Width * desired.VideoSize.Height;
-			double candidateDistance = Math.Abs(candidateArea - desiredArea);
-			double bestDistance = Math.Abs(bestArea - desiredArea);
+			double candidateDistance = System.Math.Abs(candidateArea - desiredArea);
+			double bestDistance = System.Math.Abs(bestArea - desiredArea);
 			if (candidateDistance != bestDistance)
 			{
 				return candidateDistance < bestDistance;
 			}
-			return Math.Abs((long)candidate.VideoKbps - desired.VideoKbps) < Math.Abs((long)best.VideoKbps - desired.VideoKbps);
+			return System.Math.Abs((long)candidate.VideoKbps - desired.VideoKbps) < System.Math.Abs((long)best.VideoKbps - desired.VideoKbps);
 		}
 
 		// ********************************************************************

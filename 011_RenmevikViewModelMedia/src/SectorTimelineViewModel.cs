@@ -7,6 +7,8 @@ using Renmevik.Common;
 
 namespace Renmevik.ViewModel.Media
 {
+	using Math = System.Math;
+
 	/// <summary>Viewmodel for a tag player that displays a timeline with a zoom range feature.</summary>
 	public class SectorTimelineViewModel : PlayerViewModelBase, ISectorTimelineViewModel
 	{

@@ -4,6 +4,8 @@ using Renmevik.Component.Media;
 
 namespace Renmevik.ViewModel.Media
 {
+    using Math = System.Math;
+
     /// <summary>
     /// Viewmodel for timelines of Season player, Competition player, and Match player.
     /// </summary>
