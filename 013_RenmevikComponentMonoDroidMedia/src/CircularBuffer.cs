@@ -66,7 +66,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			if (count > m_buffer.Length - m_byteCount)
 				throw new System.Exception("CircularBuffer.Write: count > m_buffer.Length - m_byteCount");
 
-			int toCopy = Math.Min(m_buffer.Length - m_writePosition, count);
+			int toCopy = System.Math.Min(m_buffer.Length - m_writePosition, count);
 
 			Array.Copy(data, offset, m_buffer, m_writePosition, toCopy);
 
@@ -142,7 +142,7 @@ namespace Renmevik.Component.MonoDroidMedia
 
 			int totalCopied = 0;
 
-			int toCopy = Math.Min(m_buffer.Length - m_readPosition, count);
+			int toCopy = System.Math.Min(m_buffer.Length - m_readPosition, count);
 
 			if (data != null)
 				Array.Copy(m_buffer, m_readPosition, data, offset, toCopy);

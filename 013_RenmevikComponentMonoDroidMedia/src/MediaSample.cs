@@ -60,7 +60,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			if (Buf == null || Buf.Length < bufferInfo.Size)
 			{
 				int minBufferSize = (int)MediaType == (int)MediaType.Video ? 100000 : 1000;
-				int newLen = Math.Max((int)(bufferInfo.Size * 1.3), minBufferSize);
+				int newLen = System.Math.Max((int)(bufferInfo.Size * 1.3), minBufferSize);
 				Buf = new byte[newLen];
 				Buffer = ByteBuffer.Allocate(newLen);
 			}
@@ -103,7 +103,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			if (Buf == null || Buf.Length < bufLen)
 			{
 				int minBufferSize = (int)MediaType == (int)MediaType.Video ? 100000 : 1000;
-				int newLen = Math.Max((int)(bufLen * 1.3), minBufferSize);
+				int newLen = System.Math.Max((int)(bufLen * 1.3), minBufferSize);
 				Buf = new byte[newLen];
 				Buffer = ByteBuffer.Allocate(newLen);
 			}

@@ -127,7 +127,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			else if (mediaSample.MediaType != m_mediaType)
 				throw new System.Exception("MediaSampleQueue.Enqueue mediaSample.MediaType != m_mediaType");
 
-			m_maxEnqueuedSampleTimeUs = Math.Max(m_maxEnqueuedSampleTimeUs, mediaSample.SampleTimeUs);
+			m_maxEnqueuedSampleTimeUs = System.Math.Max(m_maxEnqueuedSampleTimeUs, mediaSample.SampleTimeUs);
 
 			m_queue.Enqueue(mediaSample);
 		}
@@ -143,7 +143,7 @@ namespace Renmevik.Component.MonoDroidMedia
 				m_currentBlockFirstDequeuedSampleTimesUs = sample.SampleTimeUs;
 
 			m_lastDequeuedSampleTimeUs = sample.SampleTimeUs;
-			m_maxDequeuedSampleTimeUs = Math.Max(m_maxDequeuedSampleTimeUs, sample.SampleTimeUs);
+			m_maxDequeuedSampleTimeUs = System.Math.Max(m_maxDequeuedSampleTimeUs, sample.SampleTimeUs);
 			return sample;
 		}
 
