@@ -1,7 +1,6 @@
 using Android.Media;
 using Java.Nio;
 using System.Text;
-using Renmevik.DrawingLib;
 using Renmevik.Common;
 using Renmevik.Component.Media;
 using Java.Lang;
