@@ -9,24 +9,14 @@ namespace Renmevik.Tests.Presenter
 {
     /// <summary>
     /// A live recording's match whose scene still plays from the recording buffer is repointed to
-    /// the mp4 left in its media folder. Shares TxManager's store, so it runs in the presenter
-    /// tests' collection.
+    /// the mp4 left in its media folder.
     /// </summary>
     [Collection("LocalStore")]
-    public class LiveDocumentFixerTests : IDisposable
+    public class LiveDocumentFixerTests : LocalStoreTestBase
     {
-        readonly string m_libraryPath = Path.Combine(Path.GetTempPath(), "fixer-tests-" + Guid.NewGuid().ToString("N"));
-
         public LiveDocumentFixerTests()
         {
-            TxManager.Instance.LibraryPath = m_libraryPath;
-            TxManager.Instance.MediaBasePath = m_libraryPath;
             Directory.CreateDirectory(Path.Combine(m_libraryPath, "match9"));
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(m_libraryPath, true);
         }
 
         static void StoreLiveMatch(string mediaUrl)

@@ -11,28 +11,11 @@ namespace Renmevik.Tests.Presenter
 {
     /// <summary>
     /// The local presenter: a match of the local store opened as presenter items, and changes made
-    /// through them landing in the document. TxManager is one store for the process, so these
-    /// tests share one class (xunit runs them one after another).
+    /// through them landing in the document.
     /// </summary>
     [Collection("LocalStore")]
-    public class LocalPresenterTests : IDisposable
+    public class LocalPresenterTests : LocalStoreTestBase
     {
-        readonly string m_libraryPath = Path.Combine(Path.GetTempPath(), "presenter-tests-" + Guid.NewGuid().ToString("N"));
-
-        public LocalPresenterTests()
-        {
-            TxManager.Instance.LibraryPath = m_libraryPath;
-            TxManager.Instance.MediaBasePath = m_libraryPath;
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(m_libraryPath))
-            {
-                Directory.Delete(m_libraryPath, true);
-            }
-        }
-
         static Scene NewScene(long id, string media, long duration)
         {
             var track = new DeviceTrack();
