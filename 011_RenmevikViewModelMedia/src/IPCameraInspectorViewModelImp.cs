@@ -93,6 +93,17 @@ namespace Renmevik.ViewModel.Media
       get { return m_baseEnumerator.Count; }
     }
 
+    public System.Collections.Generic.List<ICaptureDevice> CaptureDevices
+    {
+      get { return m_baseEnumerator.CaptureDevices; }
+    }
+
+    public event CaptureDeviceListChangedHandler CaptureDeviceListChanged
+    {
+      add { m_baseEnumerator.CaptureDeviceListChanged += value; }
+      remove { m_baseEnumerator.CaptureDeviceListChanged -= value; }
+    }
+
     public ICaptureDevice CaptureDefaultCamera 
     { 
       get { return m_baseEnumerator.CaptureDefaultCamera; }
