@@ -8,7 +8,6 @@ using System.Diagnostics;
 using Android.Runtime;
 using Renmevik.Common;
 using Renmevik.Component.Media;
-using Renmevik.DrawingLib;
 using Android.Content;
 using Android.Net;
 

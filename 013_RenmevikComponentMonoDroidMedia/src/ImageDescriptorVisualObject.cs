@@ -1,10 +1,6 @@
-using Renmevik.DataLib;
-using Renmevik.Development;
-using Renmevik.DrawingLib;
 using Renmevik.Common;
 using Renmevik.LibraryCore;
 using Renmevik.Math;
-using Renmevik.WindowsX;
 using Renmevik.Component.MediaCore;
 using Android.Util;
 using Android.Content;

@@ -9,8 +9,6 @@ using Java.Interop;
 using Java.IO;
 
 using Renmevik.Component.Media;
-using Renmevik.DataLib;
-using Renmevik.DrawingLib;
 using Android.Util;
 using System.ComponentModel;
 using System.Threading;

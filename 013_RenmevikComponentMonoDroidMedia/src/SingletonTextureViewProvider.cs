@@ -10,7 +10,6 @@ using Android.Graphics;
 using Renmevik.Math;
 using Color = Android.Graphics.Color;
 using Renmevik.Common;
-using Renmevik.Development;
 
 namespace Renmevik.Component.MonoDroidMedia
 {

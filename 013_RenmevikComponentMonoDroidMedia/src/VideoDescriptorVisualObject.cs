@@ -1,6 +1,5 @@
 using System;
 
-using Renmevik.Development;
 using Renmevik.Component.Media;
 using Renmevik.Component.MediaCore;
 

@@ -12,7 +12,6 @@ using Renmevik.Math;
 using Android.Content;
 using Renmevik.Component.MonoDroidMedia.Glx;
 using Android.Hardware;
-using DrawingLib.Driod.Imaging;
 using System.Collections.Concurrent;
 using System.Timers;
 using Java.Util;
