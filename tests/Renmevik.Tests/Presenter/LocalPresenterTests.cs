@@ -11,27 +11,11 @@ namespace Renmevik.Tests.Presenter
 {
     /// <summary>
     /// The local presenter: a match of the local store opened as presenter items, and changes made
-    /// through them landing in the document. TxManager is one store for the process, so these
-    /// tests share one class (xunit runs them one after another).
+    /// through them landing in the document.
     /// </summary>
-    public class LocalPresenterTests : IDisposable
+    [Collection("LocalStore")]
+    public class LocalPresenterTests : LocalStoreTestBase
     {
-        readonly string m_libraryPath = Path.Combine(Path.GetTempPath(), "presenter-tests-" + Guid.NewGuid().ToString("N"));
-
-        public LocalPresenterTests()
-        {
-            TxManager.Instance.LibraryPath = m_libraryPath;
-            TxManager.Instance.MediaBasePath = m_libraryPath;
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(m_libraryPath))
-            {
-                Directory.Delete(m_libraryPath, true);
-            }
-        }
-
         static Scene NewScene(long id, string media, long duration)
         {
             var track = new DeviceTrack();
@@ -219,6 +203,37 @@ namespace Renmevik.Tests.Presenter
             match.UpdateDB(PresenterItemPropertyEnum.SubStructure, factory.CreateSegmentModifiedHint(segment));
             bool mediaAreLocal;
             Assert.Equal("short corner", TxManager.Instance.LoadMatch(5, out mediaAreLocal).Segments.Single(s => s.Id == 21).Name);
+        }
+
+        [Fact]
+        public void OwnerVisitorTurnsLinkSynchronizationIntoCollectionChanges()
+        {
+            StoreMatch(5);
+            var context = new PresenterData("en-US", new string[0]);
+            var cache = context.GlobalCacheManager.PresenterDataGlobalCache;
+            var first = new PICollection(context, new LocalCollectionRecord { Id = 1, RemoteDBId = 100, Name = "first" });
+            var second = new PICollection(context, new LocalCollectionRecord { Id = 2, RemoteDBId = 200, Name = "second" });
+            first.UpdateDB(PresenterItemPropertyEnum.AllProperties);
+            second.UpdateDB(PresenterItemPropertyEnum.AllProperties);
+            cache.AddPresenterItem(first, false);
+            cache.AddPresenterItem(second, false);
+            var match = (IPresenterItemMatch)Open(context, new DCPReference(PIMatch.LocalPoolId, 0, 5));
+
+            // To create: server collection ids (999 is not local); to delete: local ids (3 is not cached).
+            var links = new CollDocLinkSynchInfoSet();
+            links.LocalToCreate[5] = new System.Collections.Generic.List<long> { 200, 999 };
+            links.LocalToDelete[5] = new System.Collections.Generic.List<long> { 1, 3 };
+            var visitor = new PIMatchUpdateOwnerVisitor(links);
+            match.Accept(visitor);
+            match.Accept(visitor);
+
+            Assert.Equal(new[] { (OwnerAction.Add, "second"), (OwnerAction.Remove, "first") },
+                visitor.Result.Select(a => (a.OwnerAction, a.PICollection.Name)));
+            Assert.All(visitor.Result, a => Assert.Same(match, a.PIMatch));
+
+            // Another context reads the collections back from the store.
+            var reopened = Open(new PresenterData("en-US", new string[0]), new DCPReference(PIMatch.LocalPoolId, 2));
+            Assert.Equal(("second", 200L), (reopened.Name, ((PICollection)reopened).RemoteDBId));
         }
     }
 }

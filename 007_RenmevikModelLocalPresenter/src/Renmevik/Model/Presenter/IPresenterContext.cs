@@ -12,12 +12,15 @@ namespace Renmevik.Model.Presenter
     {
         IGlobalCacheManager GlobalCacheManager { get; }
         ILocationManager LocationManager { get; }
+        IEditionContextFactory EditionContextFactory { get; }
         ISessionManager SessionManager { get; }
         IMediaManager MediaManager { get; }
         INavigationManager NavigationManager { get; }
         IFreezeManager FreezeManager { get; }
         ILibrarySession LibrarySession { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
+        IDataUpdaterFactory DataUpdaterFactory { get; }
+        IPlaylistManager PlaylistManager { get; }
         SearchContext SearchContext { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
         bool DocumentIsTarget { get; }
