@@ -713,8 +713,8 @@ namespace Renmevik.ViewModel.Organizer
             {
                 foreach (IPresenterItem presenterItem in m_strategy.PresenterItemList)
                 {
-                    if (presenterItem != null && presenterItem.Extension is PresenterItemViewModelBase)
-                        (presenterItem.Extension as PresenterItemViewModelBase).IsEditable = isEditable;
+                    if (presenterItem != null && presenterItem.Extension is IPresenterItemViewModel)
+                        (presenterItem.Extension as IPresenterItemViewModel).IsEditable = isEditable;
                 }
             }
         }
@@ -756,7 +756,7 @@ namespace Renmevik.ViewModel.Organizer
         {
             // A new navigation tree or navigation path invalidates the listed content, so
             // everything is reset.
-            if (sender.IsProperty(e, "CurrentNavigationTree"))
+            if (BindableObject.IsProperty(sender, e, "CurrentNavigationTree"))
                 Reset();
         }
 
@@ -768,7 +768,7 @@ namespace Renmevik.ViewModel.Organizer
 
         private void NavigationContext_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "NavigationPath"))
+            if (BindableObject.IsProperty(sender, e, "NavigationPath"))
                 Reset();
         }
 
@@ -783,7 +783,7 @@ namespace Renmevik.ViewModel.Organizer
 
         private void FilterContext_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "FormattedFilter"))
+            if (BindableObject.IsProperty(sender, e, "FormattedFilter"))
             {
                 // A filter change refreshes when searching in context, when there is no
                 // navigation, or when the filter has no string filter source for this context's
@@ -842,9 +842,9 @@ namespace Renmevik.ViewModel.Organizer
             // activation.
             if (IsActivated)
             {
-                if (sender.IsProperty(e, "PresenterItemList"))
+                if (BindableObject.IsProperty(sender, e, "PresenterItemList"))
                     PresenterItemListHasChanged();
-                else if (sender.IsProperty(e, "TotalItemCount"))
+                else if (BindableObject.IsProperty(sender, e, "TotalItemCount"))
                     TotalItemCountHasChanged();
             }
         }
