@@ -86,6 +86,13 @@ namespace Renmevik.Math
             }
             return new Vector2(m_x / l, m_y / l);
         }
+        /// <summary>
+        /// The vector with X scaled by sx and Y by sy.
+        /// </summary>
+        public Vector2 Scale(double sx, double sy)
+        {
+            return new Vector2(m_x * sx, m_y * sy);
+        }
         public static Vector2 operator +(Vector2 a, Vector2 b)
         {
             return new Vector2(a.m_x + b.m_x, a.m_y + b.m_y);
