@@ -241,7 +241,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
             {
                 inPath = MediaPropertiesRetriever.GetFixedContentPath(inPath);
                 using (ParcelFileDescriptor contentParc = inPath.StartsWith("content:") ?
-                    Application.Context.ContentResolver.OpenFileDescriptor(Android.Net.Uri.Parse(inPath), "r") : null)
+                    global::Android.App.Application.Context.ContentResolver.OpenFileDescriptor(Android.Net.Uri.Parse(inPath), "r") : null)
                 using (FileInputStream inStream = inPath.StartsWith("content:") ?
                     new FileInputStream(contentParc.FileDescriptor) :
                     new FileInputStream(inPath))

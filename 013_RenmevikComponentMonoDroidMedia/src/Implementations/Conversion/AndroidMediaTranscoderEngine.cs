@@ -271,7 +271,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                     {
                         filePath = MediaPropertiesRetriever.GetFixedContentPath(filePath);
 
-                        Android.OS.ParcelFileDescriptor pFD = Application.Context.ContentResolver.
+                        Android.OS.ParcelFileDescriptor pFD = global::Android.App.Application.Context.ContentResolver.
                             OpenFileDescriptor(Android.Net.Uri.Parse(filePath), "r");
                         pFd = pFD.FileDescriptor;
                     }
