@@ -104,8 +104,8 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 
             // Both angles are negated so that counter-clockwise input maps onto the canvas's
             // clockwise angle convention.
-            float currentStartAngle = -(float)Util.Deg(startAngle);
-            float currentSweepAngle = -(float)Util.Deg(endAngle - startAngle);
+            float currentStartAngle = -(float)Math.Util.Deg(startAngle);
+            float currentSweepAngle = -(float)Math.Util.Deg(endAngle - startAngle);
 
             
             if (IsValid(fillAttribute))
