@@ -392,7 +392,7 @@ namespace Renmevik.Component.MonoDroidMedia
                     if (!m_mediaExtractor.HasVariableDuration)
                     {
                         m_videoDuration = USecsToReferenceTime(format.GetLong(MediaFormat.KeyDuration));
-                        m_duration = Math.Min(m_duration, m_videoDuration);
+                        m_duration = System.Math.Min(m_duration, m_videoDuration);
                         decoderState.m_duration = m_videoDuration;
                     }
                     else
@@ -432,7 +432,7 @@ namespace Renmevik.Component.MonoDroidMedia
                     if (!m_mediaExtractor.HasVariableDuration)
                     {
                         m_audioDuration = USecsToReferenceTime (format.GetLong (MediaFormat.KeyDuration));
-                        m_duration = Math.Min (m_duration, m_audioDuration);
+                        m_duration = System.Math.Min (m_duration, m_audioDuration);
                         decoderState.m_duration = m_audioDuration;
                     }
                     else

@@ -2153,11 +2153,11 @@ namespace Renmevik.Component.MonoDroidMedia
 
                     if (m_mediaExtractor.TrackCount == 2)
                     {
-                        m_spanInAudioBasePosition = Math.Max (0, m_mediaExtractor.AudioSpanIn);
+                        m_spanInAudioBasePosition = System.Math.Max (0, m_mediaExtractor.AudioSpanIn);
                     }
                     else
                     {
-                        m_spanInAudioBasePosition = Math.Max (0, m_mediaExtractor.VideoSpanIn);
+                        m_spanInAudioBasePosition = System.Math.Max (0, m_mediaExtractor.VideoSpanIn);
                     }
                     m_mustApplyCatchupDeblocking = true;
 					LogInfo("DoExtraction START: SpanIn={0:F3}={1} SpanOut={2:F3} AudioSpanIn={3:F3}={4} m_seekToPosition={5:F3}={6}", 

@@ -98,8 +98,8 @@ namespace Renmevik.Component.MonoDroidMedia
                     dheight = dwidth / aspect;
                 }
             }
-            var iwidth = (int)Math.Round(dwidth);
-            var iheight = (int)Math.Round(dheight);
+            var iwidth = (int)System.Math.Round(dwidth);
+            var iheight = (int)System.Math.Round(dheight);
 
             // don't resize when the size hasn't changed
             if (iwidth == inputImage.Width && iheight == inputImage.Height)

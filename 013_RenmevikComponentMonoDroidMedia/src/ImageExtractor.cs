@@ -164,8 +164,8 @@ namespace Renmevik.Component.MonoDroidMedia
 				    // The surface takes the rotated size, so 90 and 270 degree orientations swap
 				    // width and height.
 				    System.Windows.Point newDimension = videoOrientaion.GetTransformedSize(new System.Windows.Size(m_videoWidth, m_videoHeight));
-				    int newWidth = (int) Math.Abs(newDimension.X);
-				    int newHeight = (int) Math.Abs(newDimension.Y);
+				    int newWidth = (int) System.Math.Abs(newDimension.X);
+				    int newHeight = (int) System.Math.Abs(newDimension.Y);
 
                     outputSurface = new OutputSurface(newWidth, newHeight);
 					outputSurface.FrameAvailable += OutputSurface_FrameAvailable;

@@ -543,10 +543,10 @@ namespace Renmevik.Component.MonoDroidMedia {
 						switch (mediaSample.MediaType)
 						{
 							case MediaType.Video:
-								m_maxWrittenVideoPresentationTime = Math.Max(m_maxWrittenVideoPresentationTime, pts);
+								m_maxWrittenVideoPresentationTime = System.Math.Max(m_maxWrittenVideoPresentationTime, pts);
 								break;
 							case MediaType.Audio:
-								m_maxWrittenAudioPresentationTime = Math.Max(m_maxWrittenAudioPresentationTime, pts);
+								m_maxWrittenAudioPresentationTime = System.Math.Max(m_maxWrittenAudioPresentationTime, pts);
 								lastWrittenAudioPresentationTime = m_maxWrittenAudioPresentationTime;
 								break;
 						}
@@ -800,7 +800,7 @@ namespace Renmevik.Component.MonoDroidMedia {
 						sample.Release();
 
 						m_lastEnqueuedVideoPresentationTime = videoPts;
-						m_maxEnqueuedVideoPresentationTime = Math.Max(m_maxEnqueuedVideoPresentationTime, videoPts);
+						m_maxEnqueuedVideoPresentationTime = System.Math.Max(m_maxEnqueuedVideoPresentationTime, videoPts);
 
 
 						// Back-pressure: the producer sleeps while the smart queue holds more than

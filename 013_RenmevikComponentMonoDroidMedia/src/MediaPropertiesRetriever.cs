@@ -152,7 +152,7 @@ namespace Renmevik.Component.MonoDroidMedia
 					FrameType = MediaProperties.FrameTypeKind.Progressive,
 					FrameRateNumerator = frameRate.Numerator,
 					FrameRateDenominator = frameRate.Denominator,
-					AverageTimePerFrame = (long)Math.Round( frameRate.AverageTimePerFrame ),
+					AverageTimePerFrame = (long)System.Math.Round( frameRate.AverageTimePerFrame ),
 					Duration = duration,
 					PixelAspectRatio = 1.0
 				};

@@ -104,7 +104,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			catch (Exception)
 			{
 				format.SetInteger(AM.MediaFormat.KeyFrameRate,
-					(int)Math.Round(m_frameRate));
+					(int)System.Math.Round(m_frameRate));
 			}
 
 			// The interval is raised to at least one second before rounding, so the integer key
@@ -114,7 +114,7 @@ namespace Renmevik.Component.MonoDroidMedia
 				m_iFrameIntervalSecs = 1;
 			}
 			format.SetInteger(AM.MediaFormat.KeyIFrameInterval,
-				(int)Math.Round(m_iFrameIntervalSecs));
+				(int)System.Math.Round(m_iFrameIntervalSecs));
 
 			// Create encoder
 			m_callback = new MediaCodecCallback(this);

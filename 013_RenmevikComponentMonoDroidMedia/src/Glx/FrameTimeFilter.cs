@@ -63,8 +63,8 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 				int count = Deltas.Count;
 				// Keeps the sorted deltas from floor(5%) to ceil(95%). Example: 100 deltas keep
 				// indices 5 through 95.
-				int num = (int)Math.Floor((double)count * lowPercentile);
-				int num2 = (int)Math.Ceiling((double)count * highPercentile);
+				int num = (int)System.Math.Floor((double)count * lowPercentile);
+				int num2 = (int)System.Math.Ceiling((double)count * highPercentile);
 				if (num <= 0 && num2 >= count)
 				{
 					return;
@@ -235,7 +235,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			}
 			double num2 = 1.0 / m_inputFramerate;
 			double num3 = 1.0 / m_outputFramerate;
-			double num4 = Math.Min(num2, num3);
+			double num4 = System.Math.Min(num2, num3);
 			double num5 = m_lastOutputFrameTime + num3;
 			double num6 = 0.25 * num4;
 			// The frame comes earlier than the next output slot, by more than a quarter of the
@@ -257,8 +257,8 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			// whole number, the frame keeps its own timestamp, and every slot it spans counts
 			// toward m_frameCount.
 			double num7 = (num - m_lastOutputFrameTime) / num3;
-			double num8 = Math.Round(num7);
-			if (Math.Abs(num7 - num8) < 0.1)
+			double num8 = System.Math.Round(num7);
+			if (System.Math.Abs(num7 - num8) < 0.1)
 			{
 				m_lastOutputFrameTime = num;
 				m_frameCount += (int)num8;
@@ -267,7 +267,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			}
 			// The frame is off-grid. It is passed with its timestamp moved back to the last whole
 			// output slot, so output timestamps stay on multiples of the output period.
-			int num9 = (int)Math.Floor(num7);
+			int num9 = (int)System.Math.Floor(num7);
 			if (num9 >= 1)
 			{
 				double num10 = m_lastOutputFrameTime + (double)num9 * num3;
@@ -298,7 +298,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 				for (int j = 0; j < list.Count; j++)
 				{
 					InputDeltaDescriptor inputDeltaDescriptor2 = list[j];
-					if (Math.Abs(delta - inputDeltaDescriptor2.Delta) < num)
+					if (System.Math.Abs(delta - inputDeltaDescriptor2.Delta) < num)
 					{
 						inputDeltaDescriptor = inputDeltaDescriptor2;
 						break;
@@ -343,7 +343,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			{
 				InputDeltaDescriptor inputDeltaDescriptor4 = list[m];
 				InputDeltaDescriptor inputDeltaDescriptor5 = list[m + 1];
-				if (Math.Abs(inputDeltaDescriptor4.DeltaMean - inputDeltaDescriptor5.DeltaMean) < num)
+				if (System.Math.Abs(inputDeltaDescriptor4.DeltaMean - inputDeltaDescriptor5.DeltaMean) < num)
 				{
 					Logger.LogInfo($"Merge [{m}] into [{m + 1}]");
 					inputDeltaDescriptor5.Merge(inputDeltaDescriptor4);
@@ -377,7 +377,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 					num2 = num5;
 				}
 			}
-			int num6 = Math.Min(num4, num2);
+			int num6 = System.Math.Min(num4, num2);
 			if (num2 < 0)
 			{
 				num6 = num4;

@@ -190,7 +190,7 @@ namespace Renmevik.Component.MonoDroidMedia.VideoComposition
             {
                 // Both cues shift by the same amount, so the earlier one lands at 0. For example,
                 // cues of -2 s and 1 s become 0 s and 3 s, and the output loses 2 s.
-                long cueInCorrUs = -Math.Min(cueIn0Us, cueIn1Us);
+                long cueInCorrUs = -System.Math.Min(cueIn0Us, cueIn1Us);
                 if (cueInCorrUs<= 0)
                 {
                     try
@@ -233,7 +233,7 @@ namespace Renmevik.Component.MonoDroidMedia.VideoComposition
                 // The larger overshoot wins, so neither source is read past its end. For example,
                 // with a cue of 3 s, an output of 8 s and a source of 10 s, cueOut is 11 s, so the
                 // output is cut to 7 s. Only the duration is shortened; the cues stay put.
-                long cueOutCorrUs = Math.Max(cueOut0Us - edit0DurationUs, cueOut1Us - edit1DurationUs);
+                long cueOutCorrUs = System.Math.Max(cueOut0Us - edit0DurationUs, cueOut1Us - edit1DurationUs);
                 cueOut0Us -= cueOutCorrUs;
                 cueOut1Us -= cueOutCorrUs;
                 m_outputDurationUs -= cueOutCorrUs;
@@ -359,13 +359,13 @@ namespace Renmevik.Component.MonoDroidMedia.VideoComposition
                     outputWidth = width;
                     outputHeight = height;
                 }
-                outputFrameRate = Math.Min(outputFrameRate, frameRate);
+                outputFrameRate = System.Math.Min(outputFrameRate, frameRate);
                 if (m_mediaExtractorAndDecoders[i].HasAudio)
                 {
                     int sampleRate = m_mediaExtractorAndDecoders[i].AudioSampleRate;
                     int channelCount = m_mediaExtractorAndDecoders[i].AudioChannelCount;
-                    outputAudioSampleRate = Math.Max(sampleRate, outputAudioSampleRate);
-                    outputAudioChannelCount = Math.Max(channelCount, outputAudioChannelCount);
+                    outputAudioSampleRate = System.Math.Max(sampleRate, outputAudioSampleRate);
+                    outputAudioChannelCount = System.Math.Max(channelCount, outputAudioChannelCount);
                 }
             }
 
@@ -1055,14 +1055,14 @@ namespace Renmevik.Component.MonoDroidMedia.VideoComposition
                 long acceptableErrorUs = 10;
 
                 // video track does not really match encoder bufferinfo!?
-                if (mediaType == MediaType.Video && localLastVideoSampleTime >= 0 && Math.Abs(sampleTime - localLastVideoSampleTime) < acceptableErrorUs)
+                if (mediaType == MediaType.Video && localLastVideoSampleTime >= 0 && System.Math.Abs(sampleTime - localLastVideoSampleTime) < acceptableErrorUs)
                 {
                     Util.Log("@@@@@@@@@@@@@@@@@@@@@@@ MediaComposer.WriteEncodedSample: m_lastEncodedVideoSampleReceived = true lastVideoSampleTimeSentToEncoderUs={0}",
                             localLastVideoSampleTime);
                     isLastSample = true;
                     m_lastEncodedVideoSampleReceived = true;
                 }
-                else if (mediaType == MediaType.Audio && localLastAudioSampleTime >= 0 && Math.Abs(sampleTime - localLastAudioSampleTime) < acceptableErrorUs)
+                else if (mediaType == MediaType.Audio && localLastAudioSampleTime >= 0 && System.Math.Abs(sampleTime - localLastAudioSampleTime) < acceptableErrorUs)
                 {
                     Util.Log("@@@@@@@@@@@@@@@@@@@@@@@ MediaComposer.WriteEncodedSample: m_lastEncodedAudioSampleReceived = true lastAudioSampleTimeSentToEncoderUs={0}",
                             localLastAudioSampleTime);
