@@ -1,0 +1,21 @@
+using Renmevik.Common;
+using Renmevik.Model.Presenter;
+
+namespace Renmevik.ViewModel.Presenter
+{
+	/// <summary>
+	/// Creates the view model that a presenter item carries as its Extension: a match view model
+	/// for a local match, the common presenter item view model for the other kinds.
+	/// </summary>
+	public class PresenterItemViewModelFactory : IPresenterItemExtensionFactory
+	{
+		public IAggregatedObject CreateExtension(IPresenterItem presenterItem)
+		{
+			if (presenterItem == null)
+				return null;
+			if (presenterItem is Renmevik.Model.LocalPresenter.PIMatch)
+				return new LocalPIMatchViewModel((IPresenterItemMatch)presenterItem);
+			return new PresenterItemViewModelBase(presenterItem);
+		}
+	}
+}
