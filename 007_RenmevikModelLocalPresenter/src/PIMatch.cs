@@ -411,14 +411,14 @@ namespace Renmevik.Model.LocalPresenter
             }
         }
 
-        public void SetThumbnail(int viewIndex, Uri imageMedia)
+        public void SetThumbnail(Uri imageMedia)
         {
             SetDocumentValue(m_document.Thumbnail, imageMedia == null ? null : imageMedia.OriginalString, v => m_document.Thumbnail = v, "Thumbnail");
         }
 
         public void ResetThumbnail(int viewIndex)
         {
-            SetThumbnail(viewIndex, null);
+            SetThumbnail(null);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace Renmevik.Tests.MediaComponent
             public IEncodingProfileEnumerator CreateConversionEncodingProfileEnumerator() { throw new NotSupportedException(); }
             public IMediaPropertiesRetriever CreateMediaPropertiesRetriever() { throw new NotSupportedException(); }
             public IMediaStreamComposer CreateMediaStreamComposer(ICaptureDevice captureDevice) { throw new NotSupportedException(); }
-            public Renmevik.Component.MediaCore.IMediaBufferDevice CreateMediaBufferDevice() { throw new NotSupportedException(); }
+            public IMediaBufferDevice CreateMediaBufferDevice() { throw new NotSupportedException(); }
             public Renmevik.Component.MediaCore.IVideoComposer CreateVideoComposer(ICompositionView compositionView) { throw new NotSupportedException(); }
             public IVideoPlayerInterfaceProvider CreateVideoDocumentPlayer(ICompositionView compositionView) { throw new NotSupportedException(); }
             public IAudioPlayer CreateAudioPlayer(ICompositionView compositionView) { throw new NotSupportedException(); }

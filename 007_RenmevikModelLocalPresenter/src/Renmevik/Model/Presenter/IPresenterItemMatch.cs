@@ -36,7 +36,7 @@ namespace Renmevik.Model.Presenter
         void AddScene(IPresenterItemScene piScene);
         void AddKeyword(Keyword keyword);
         void AddAttachedFile(System.IO.FileInfo fileInfo);
-        void SetThumbnail(int viewIndex, Uri imageMedia);
+        void SetThumbnail(Uri imageMedia);
         void ResetThumbnail(int viewIndex);
         void DeleteMatch();
         void ResetMatch();
