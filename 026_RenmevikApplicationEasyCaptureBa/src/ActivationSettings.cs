@@ -12,7 +12,7 @@ namespace Renmevik.Application.EasyCaptureBase
 	/// Activation Settings Object
 	/// </summary>
 	[Serializable]
-	public class ActivationSettings : BindableObject, IActivationSettings
+	public class ActivationSettings : BindableObject, IActivationSettings, IVersionableSettings
 	{
 		#region Lifecycle
 

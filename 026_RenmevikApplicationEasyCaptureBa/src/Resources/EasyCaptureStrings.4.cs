@@ -1,10 +1,7 @@
 namespace Renmevik.Application.EasyCaptureBase.Resources
 {
-    using DMKSoftware.LocalizationManagement;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("DMKSoftware.CodeGenerators.Tools.StronglyTypedResourceBuilderEx", "3.0.0.0")]
-    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [System.Reflection.ObfuscationAttribute(Exclude=true, ApplyToMembers=true)]
     public partial class EasyCaptureStrings
