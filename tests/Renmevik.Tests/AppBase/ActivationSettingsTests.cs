@@ -7,6 +7,14 @@ using Xunit;
 
 namespace Renmevik.Tests.AppBase
 {
+    // The settings persister writes under LocalApplicationData, which other tests move (XDG_DATA_HOME):
+    // this class runs alone.
+    [CollectionDefinition("AppBaseSettings", DisableParallelization = true)]
+    public class AppBaseSettingsCollection
+    {
+    }
+
+    [Collection("AppBaseSettings")]
     public class ActivationSettingsTests
     {
         [Fact]
