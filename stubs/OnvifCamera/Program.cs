@@ -17,7 +17,9 @@ namespace OnvifCamera
                 camera.Start();
                 Console.WriteLine("ONVIF camera stand-in: device service at {0}, WS-Discovery on udp 127.0.0.1:{1}", camera.DeviceServiceUri, camera.DiscoveryPort);
                 Console.WriteLine("Press Enter to stop.");
-                Console.ReadLine();
+                // With no console input (started in the background) it runs until the process is stopped.
+                if (Console.ReadLine() == null)
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
             return 0;
         }

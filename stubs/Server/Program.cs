@@ -14,7 +14,9 @@ namespace BackEndServer
             {
                 Console.WriteLine("Back-end stand-in at {0} (set up products and accounts with POST {0}admin/products and {0}admin/accounts).", server.BaseUrl);
                 Console.WriteLine("Press Enter to stop.");
-                Console.ReadLine();
+                // With no console input (started in the background) it runs until the process is stopped.
+                if (Console.ReadLine() == null)
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
             return 0;
         }
