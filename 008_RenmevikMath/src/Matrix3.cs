@@ -46,7 +46,6 @@ namespace Renmevik.Math
         public double this[int row, int column]
         {
             get { return m_m[row, column]; }
-            set { m_m[row, column] = value; }
         }
         /// <summary>
         /// The point p transformed by m (row vector times matrix); invalid if either is.
