@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -8,6 +7,7 @@ using System.ServiceModel.Channels;
 using System.Text;
 using System.Threading.Tasks;
 
+using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Network.Onvif.WebService;
 
@@ -18,7 +18,7 @@ namespace Renmevik.Network.Onvif
     /// fixed address, favourite) and the calls that read its identity, capabilities, media profiles
     /// and stream URIs. The probing calls report through Status and Error.
     /// </summary>
-    public class Camera : INotifyPropertyChanged
+    public class Camera : BindableObject
     {
         /// <summary>
         /// Where the probing of the camera stands. The values are read as numbers by the media
@@ -51,8 +51,6 @@ namespace Renmevik.Network.Onvif
         {
             InitializeNoNotify();
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         #region properties
 
@@ -370,7 +368,7 @@ namespace Renmevik.Network.Onvif
 
         protected void NotifyPropertyChanged(string propertyName)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            RaisePropertyChanged(propertyName);
         }
 
         #endregion
