@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
 using Renmevik.Model.Session;
@@ -62,19 +61,7 @@ namespace Renmevik.Library.Publishing
         /// </summary>
         protected string GetFullLocalPath(string path)
         {
-            if (string.IsNullOrEmpty(path))
-                return path;
-            Uri uri;
-            if (Uri.TryCreate(path, UriKind.Absolute, out uri) && uri.IsFile)
-                return uri.LocalPath;
-            if (Path.IsPathRooted(path))
-                return path;
-            if (!string.IsNullOrEmpty(MediaRootDir))
-            {
-                string root = Path.IsPathRooted(MediaRootDir) || m_mediaManager == null ? MediaRootDir : m_mediaManager.GetFullPath(MediaRootDir);
-                return Path.Combine(root, path);
-            }
-            return m_mediaManager != null ? m_mediaManager.GetFullPath(path) : path;
+            return LocalPathHelper.GetFullLocalPath(path, MediaRootDir, m_mediaManager);
         }
         #endregion
 

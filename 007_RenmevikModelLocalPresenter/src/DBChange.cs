@@ -62,6 +62,7 @@ namespace Renmevik.Model.LocalPresenter
         ResetTaggingTemplateThumbnail = 54,
         UpdateTemplateTaggingPanel = 55,
         CommentTaggingTemplate = 56,
-        KindTaggingTemplate = 57
+        KindTaggingTemplate = 57,
+        MatchBody = 58
     }
 }

@@ -26,6 +26,27 @@ namespace Renmevik.Model.LocalPresenter
 
         #region Static members
         /// <summary>
+        /// The remote id of a collection that has none on the server.
+        /// </summary>
+        public const long DefaultRemoteDBId = -1;
+
+        /// <summary>
+        /// Reads the collection of the cache again from the store, after the store's record was
+        /// changed (by a synchronization).
+        /// </summary>
+        public static void UpdateSynchronizedCollection(IPresenterContext presenterContext, long collectionId)
+        {
+            PICollection collection = presenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindPresenterItem(new DCPReference(PIMatch.LocalPoolId, collectionId)) as PICollection;
+            LocalCollectionRecord record = TxManager.Instance.LoadCollections().FirstOrDefault(c => c.Id == collectionId);
+            if (collection != null && record != null)
+            {
+                collection.RemoteDBId = record.RemoteDBId;
+                collection.Name = record.Name;
+                collection.Description = record.Description;
+            }
+        }
+
+        /// <summary>
         /// The name the application gives the default local collection.
         /// </summary>
         public static string DefaultLocalCollectionNameStatic { get; set; }
@@ -68,6 +89,14 @@ namespace Renmevik.Model.LocalPresenter
         public bool IsLocked
         {
             get { return m_lockCount > 0; }
+        }
+
+        /// <summary>
+        /// Sets the collection from its server copy (a synchronization) and saves it.
+        /// </summary>
+        public Renmevik.LibraryCore.WebServices.CollectionFullSynchData CollectionFullSynchData
+        {
+            set { UpdateSynchronizedCollection(value); }
         }
         #endregion
 
@@ -181,6 +210,17 @@ namespace Renmevik.Model.LocalPresenter
             {
                 m_lockCount--;
             }
+        }
+
+        /// <summary>
+        /// Takes the server copy's id and texts and saves the collection.
+        /// </summary>
+        public void UpdateSynchronizedCollection(Renmevik.LibraryCore.WebServices.CollectionFullSynchData synchData)
+        {
+            RemoteDBId = synchData.Id;
+            Name = synchData.Name;
+            Description = synchData.Description;
+            UpdateDB(PresenterItemPropertyEnum.None);
         }
 
         /// <summary>

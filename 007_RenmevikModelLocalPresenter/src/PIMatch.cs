@@ -20,6 +20,11 @@ namespace Renmevik.Model.LocalPresenter
         /// Pool id of the local library's content references.
         /// </summary>
         public const long LocalPoolId = -1;
+
+        /// <summary>
+        /// The remote id of a match that has none on the server.
+        /// </summary>
+        public const long DefaultRemoteDBId = -1;
         #endregion
 
         #region Fields
@@ -439,6 +444,15 @@ namespace Renmevik.Model.LocalPresenter
         /// Drops the changes not saved: reads the match again from the store.
         /// </summary>
         public void ResetMatch()
+        {
+            GetMatch();
+        }
+
+        /// <summary>
+        /// Reads the match again from the store: after a commit, its new version; on a rollback,
+        /// the version before the changes not saved.
+        /// </summary>
+        public void ResetMatch(bool rollback)
         {
             GetMatch();
         }

@@ -57,6 +57,23 @@ namespace Renmevik.Model.LocalPresenter
         #endregion
 
         #region Methods
+        /// <summary>
+        /// Opens the store for a run of changes (a synchronization): makes sure its folder exists.
+        /// </summary>
+        public void StartSession()
+        {
+            Directory.CreateDirectory(LibraryPath);
+        }
+
+        /// <summary>
+        /// Marks a change of the match: its document counts as modified now (saved by the
+        /// match's UpdateDB).
+        /// </summary>
+        public void IsDirty(PIMatch match, DBChange change)
+        {
+            match.Match.ModifiedDate = DateTime.UtcNow;
+        }
+
         public bool MatchExists(long matchId)
         {
             return File.Exists(GetMatchFilePath(matchId));

@@ -1,3 +1,4 @@
+using System;
 using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Model.Session;

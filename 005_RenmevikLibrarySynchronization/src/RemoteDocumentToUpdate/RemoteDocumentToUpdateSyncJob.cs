@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Threading;
 
 using Renmevik.Common;
@@ -122,7 +123,7 @@ public class RemoteDocumentToUpdateSyncJob : SynchronizationJobContractor
 
 
         // Set up media uploader
-        var backgroundUploadManager = AmazonS3UploadManager.Instance;
+        var backgroundUploadManager = BackgroundUploadManager.Instance;
 
         // The local document is the source and the remote copy is the target, so the remote copy
         // is the one whose media is uploaded.

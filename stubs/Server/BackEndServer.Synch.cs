@@ -1,0 +1,204 @@
+// Stand-in for the back-end web service: the synchronization calls of WebServiceClient
+// (snapshots of a channel's collections or documents, and the calls that create, read, update
+// and delete them for a device's library, with the channel's uploader settings), answered from
+// the SynchStore. Only the channel's owner may synchronize it (else 403); unknown items are 404.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace BackEndServer
+{
+    public record SynchInfoRequest(long ChannelId, int ItemType, string SecurityToken);
+    public record CollectionIdsRequest(long[] CollectionIds, string SecurityToken);
+    public record CollectionSynchData(string Name, string Description, DateTime CreationDate, DateTime ModifiedDate);
+    public record AddSynchronizedCollectionRequest(long ChannelId, CollectionSynchData Collection, string SecurityToken);
+    public record SynchronizeCollectionRequest(long CollectionId, CollectionSynchData Collection, string SecurityToken);
+    public record DeleteSynchronizedCollectionRequest(long CollectionId, string SecurityToken, DateTime ModifiedUtc);
+    public record DocumentIdRequest(long DocumentId, string SecurityToken);
+    public record SynchronizeDocumentRequest(string SerializedDocument, string SecurityToken, bool DirectMediaUpload);
+    public record DeleteDocumentInPoolRequest(long DocumentId, string SecurityToken, DateTime ModifiedUtc);
+    public record SetUploaderSettingsRequest(long ChannelId, UploaderSettingsData Settings);
+
+    public sealed partial class BackEndServer
+    {
+        // The item types of a snapshot (Renmevik.LibraryCore.WebServices.SynchSnapshot.ItemType).
+        private const int DocumentItems = 0, CollectionItems = 1;
+
+        /// <summary>The synchronized collections and documents.</summary>
+        public SynchStore Synch { get; } = new SynchStore();
+
+        private void MapSynch()
+        {
+            m_app.MapPost("/api/GetLibraryItemSynchInfo", (SynchInfoRequest r) =>
+            {
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), r.ChannelId))
+                    return Results.StatusCode(403);
+                DateTimeOffset now = DateTimeOffset.UtcNow;
+                object[] items = r.ItemType == CollectionItems
+                    ? Synch.CollectionsOf(r.ChannelId).Select(c => (object)new { RemoteDBId = c.Id, ModifiedUTC = c.ModifiedUTC, IsDeleted = c.IsDeleted }).ToArray()
+                    : Synch.DocumentsOf(r.ChannelId).Select(d => (object)new { RemoteDBId = d.Id, ModifiedUTC = d.ModifiedUTC, IsDeleted = d.IsDeleted, CollectionIds = d.CollectionIds.ToArray() }).ToArray();
+                return Results.Json(new { ItemType = r.ItemType, SynchUTCTSRemote = now, Items = items });
+            });
+
+            m_app.MapPost("/api/GetCollectionForSynchronization", (CollectionIdsRequest r) =>
+            {
+                Account account = Store.FindBySecurityToken(r.SecurityToken);
+                return (r.CollectionIds ?? new long[0]).Select(id => Synch.FindCollection(id))
+                    .Where(c => c != null && !c.IsDeleted && Content.IsOwner(account, c.ChannelId))
+                    .Select(c => new { Id = c.Id, Name = c.Name, Description = c.Description, ModifiedUTC = c.ModifiedUTC }).ToArray();
+            });
+
+            m_app.MapPost("/api/AddSynchronizedCollection", (AddSynchronizedCollectionRequest r) =>
+            {
+                if (r.Collection == null)
+                    return Results.BadRequest();
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), r.ChannelId))
+                    return Results.StatusCode(403);
+                Collection added = Content.AddCollection(new Collection { ChannelId = r.ChannelId, Name = r.Collection.Name, Description = r.Collection.Description });
+                Synch.Add(new SynchCollection { Id = added.Id, ChannelId = r.ChannelId, Name = added.Name, Description = added.Description, ModifiedUTC = r.Collection.ModifiedDate });
+                return Results.Json(new { CollectionId = added.Id, ModifiedUTC = r.Collection.ModifiedDate });
+            });
+
+            m_app.MapPost("/api/SynchronizeCollection", (SynchronizeCollectionRequest r) =>
+            {
+                SynchCollection collection = Synch.FindCollection(r.CollectionId);
+                if (collection == null || collection.IsDeleted || r.Collection == null)
+                    return Results.NotFound();
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), collection.ChannelId))
+                    return Results.StatusCode(403);
+                Synch.Change(() =>
+                {
+                    collection.Name = r.Collection.Name;
+                    collection.Description = r.Collection.Description;
+                    collection.ModifiedUTC = r.Collection.ModifiedDate;
+                    return true;
+                });
+                Collection content = Content.FindCollection(collection.ChannelId, collection.Id);
+                if (content != null)
+                {
+                    content.Name = collection.Name;
+                    content.Description = collection.Description;
+                }
+                return Results.Json(true);
+            });
+
+            m_app.MapPost("/api/DeleteSynchronizedCollection", (DeleteSynchronizedCollectionRequest r) =>
+            {
+                SynchCollection collection = Synch.FindCollection(r.CollectionId);
+                if (collection == null)
+                    return Results.NotFound();
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), collection.ChannelId))
+                    return Results.StatusCode(403);
+                Synch.Change(() =>
+                {
+                    collection.IsDeleted = true;
+                    collection.ModifiedUTC = r.ModifiedUtc;
+                    return true;
+                });
+                return Results.Json(true);
+            });
+
+            m_app.MapPost("/api/GetDocumentForSynchronization", (DocumentIdRequest r) =>
+            {
+                SynchDocument document = Synch.FindDocument(r.DocumentId);
+                if (document == null || document.IsDeleted)
+                    return Results.NotFound();
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), document.ChannelId))
+                    return Results.StatusCode(403);
+                return Results.Json(document.SerializedDocument);
+            });
+
+            m_app.MapPost("/api/SynchronizeDocument", (SynchronizeDocumentRequest r) => SynchronizeDocument(r));
+
+            m_app.MapPost("/api/DeleteDocumentInPool", (DeleteDocumentInPoolRequest r) =>
+            {
+                SynchDocument document = Synch.FindDocument(r.DocumentId);
+                if (document == null)
+                    return Results.NotFound();
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), document.ChannelId))
+                    return Results.StatusCode(403);
+                Synch.Change(() =>
+                {
+                    document.IsDeleted = true;
+                    document.ModifiedUTC = r.ModifiedUtc;
+                    return true;
+                });
+                return Results.Json(true);
+            });
+
+            m_app.MapPost("/api/GetUploaderSettings", (ChannelRequest r) =>
+            {
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.SecurityToken), r.ChannelId))
+                    return Results.StatusCode(403);
+                UploaderSettingsData s = Synch.UploaderSettingsOf(r.ChannelId);
+                return Results.Json(new
+                {
+                    EncodingProfiles = new { VideoWidth = s.VideoWidth, VideoHeight = s.VideoHeight, VideoKbps = s.VideoKbps, AudioKbps = s.AudioKbps, ImageMaxSize = s.ImageMaxSize },
+                    ThumbnailSettings = new { Width = s.ThumbnailWidth, Height = s.ThumbnailHeight, Quality = s.ThumbnailQuality },
+                });
+            });
+
+            m_app.MapPost("/admin/uploader-settings", (SetUploaderSettingsRequest r) =>
+            {
+                Synch.SetUploaderSettings(r.ChannelId, r.Settings);
+                return Results.Ok();
+            });
+        }
+
+        /// <summary>
+        /// Creates (no remote id yet) or updates a document from its XML form. A new document goes
+        /// into the collection its media were uploaded to (its remote media root,
+        /// ".../media/{collection}/{document}/"); its time is the document's modification date.
+        /// </summary>
+        private IResult SynchronizeDocument(SynchronizeDocumentRequest r)
+        {
+            Account account = Store.FindBySecurityToken(r.SecurityToken);
+            if (account == null)
+                return Results.StatusCode(403);
+            XElement root;
+            try
+            {
+                root = XElement.Parse(r.SerializedDocument ?? string.Empty);
+            }
+            catch (System.Xml.XmlException)
+            {
+                return Results.BadRequest();
+            }
+            long remoteId = long.TryParse((string)root.Attribute("RemoteDBId"), out long id) ? id : 0;
+            string modified = (string)root.Attribute("ModifiedDate");
+            DateTime modifiedUtc = modified == null ? DateTime.UtcNow : DateTime.Parse(modified, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).ToUniversalTime();
+
+            SynchDocument document = remoteId > 0 ? Synch.FindDocument(remoteId) : null;
+            if (document == null || document.IsDeleted)
+            {
+                System.Text.RegularExpressions.Match media = Regex.Match((string)root.Attribute("MediaRootDirRemote") ?? string.Empty, @"/media/(\d+)/");
+                long collectionId = media.Success ? long.Parse(media.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
+                SynchCollection collection = Synch.FindCollection(collectionId);
+                if (collection == null || collection.IsDeleted)
+                    return Results.BadRequest();
+                if (!Content.IsOwner(account, collection.ChannelId))
+                    return Results.StatusCode(403);
+                Match match = Content.AddMatch(new Match { ChannelId = collection.ChannelId, CollectionId = collection.Id, Name = (string)root.Attribute("Name"), Date = modifiedUtc });
+                document = new SynchDocument { Id = match.Id, ChannelId = collection.ChannelId };
+                document.CollectionIds.Add(collection.Id);
+                Synch.Add(document);
+            }
+            else if (!Content.IsOwner(account, document.ChannelId))
+            {
+                return Results.StatusCode(403);
+            }
+            root.SetAttributeValue("RemoteDBId", document.Id.ToString(CultureInfo.InvariantCulture));
+            Synch.Change(() =>
+            {
+                document.SerializedDocument = root.ToString(SaveOptions.DisableFormatting);
+                document.ModifiedUTC = modifiedUtc;
+                return true;
+            });
+            return Results.Json(new { DocumentId = document.Id, CollectionIds = document.CollectionIds.ToArray(), ModifiedUTC = modifiedUtc });
+        }
+    }
+}
