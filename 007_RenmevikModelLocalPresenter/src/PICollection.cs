@@ -43,6 +43,8 @@ namespace Renmevik.Model.LocalPresenter
                 collection.RemoteDBId = record.RemoteDBId;
                 collection.Name = record.Name;
                 collection.Description = record.Description;
+                collection.MatchIds.Clear();
+                collection.MatchIds.AddRange(record.MatchIds);
             }
         }
 

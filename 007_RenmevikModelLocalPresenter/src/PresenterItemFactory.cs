@@ -12,7 +12,7 @@ namespace Renmevik.Model.LocalPresenter
     /// Creates the presenter items of the local library: matches read from the local store
     /// (TxManager) or new ones, and their scenes and segments.
     /// </summary>
-    public class PresenterItemFactory : IPresenterItemFactory
+    public partial class PresenterItemFactory : IPresenterItemFactory
     {
         #region Fields
         private readonly IPresenterContext m_presenterContext;

@@ -19,13 +19,14 @@ namespace Renmevik.Library.Synchronization.RemoteCollectionToDelete
     {
         private DCPReference m_remoteReference;
         private ISessionContext m_remoteSessionContext;
-        private IPresenterContext m_localSessionContext;
+        private ISessionContext m_localSessionContext;
 
         public RemoteCollectionToDeleteSyncJob(DCPReference remoteReference, IPresenterContext localPresenterContext, ISessionContext remoteSessionContext)
         {
             m_remoteReference          = remoteReference;
             m_remoteSessionContext     = remoteSessionContext;
-            // Only the presenter context's library session is used, for the snapshot time.
+            // The presenter context is kept as a session context, which is all the delete needs
+            // for the snapshot time.
             m_localSessionContext      = localPresenterContext;
 
             // Set the state to preparing

@@ -6,9 +6,10 @@ using Renmevik.Model.Session;
 namespace Renmevik.Model.Presenter
 {
     /// <summary>
-    /// What the screens reach the content through: caches, factories, managers.
+    /// What the screens reach the content through: caches, factories, managers; as a session
+    /// context, its session manager and library session.
     /// </summary>
-    public interface IPresenterContext
+    public interface IPresenterContext : ISessionContext
     {
         IGlobalCacheManager GlobalCacheManager { get; }
         ILocationManager LocationManager { get; }

@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using Renmevik.Model.Presenter;
+using Renmevik.Model.PresenterCommon;
+
+namespace Renmevik.Model.LocalPresenter
+{
+    /// <summary>
+    /// The common item creations of the local library's factory: a new collection gets the next
+    /// free id of the local store and is saved at once; matches, scenes and segments are the
+    /// factory's new (temporary) ones.
+    /// </summary>
+    public partial class PresenterItemFactory : ICommonPresenterItemFactory
+    {
+        #region ICommonPresenterItemFactory Members
+        /// <summary>
+        /// The local library has no channels.
+        /// </summary>
+        public IPresenterItemChannel CreateChannel(bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter has no channels");
+        }
+
+        public IPresenterItemCollection CreateCollection(bool bCreateExtension)
+        {
+            LocalCollectionRecord record = new LocalCollectionRecord();
+            record.Id = TxManager.Instance.LoadCollections().Select(c => c.Id).DefaultIfEmpty(0).Max() + 1;
+            TxManager.Instance.SaveCollection(record);
+            PICollection collection = new PICollection(m_presenterContext, record);
+            AttachExtension(collection, bCreateExtension);
+            return collection;
+        }
+
+        public IPresenterItemMatch CreateMatch(bool bCreateExtension)
+        {
+            return CreateTempMatch(bCreateExtension);
+        }
+
+        public IPresenterItemScene CreateScene(bool bCreateExtension)
+        {
+            return CreateTempScene(bCreateExtension);
+        }
+
+        public IPresenterItemSegment CreateSegment(bool bCreateExtension)
+        {
+            return CreateTempSegment(bCreateExtension);
+        }
+
+        public IPresenterItemMatch CreateSingleSceneDocument()
+        {
+            return CreateSingleSceneDocument(DateTimeOffset.UtcNow, 0);
+        }
+
+        public IPresenterItemMatch CreateSingleSceneDocument(long collectionId)
+        {
+            return CreateSingleSceneDocument(DateTimeOffset.UtcNow, collectionId);
+        }
+
+        public IPresenterItemMatch CreateSingleSceneDocument(DateTimeOffset createdDate, long collectionId)
+        {
+            IPresenterItemMatch match = CreateTempMatch(true, createdDate, collectionId);
+            match.AddScene(CreateTempScene(true));
+            return match;
+        }
+        #endregion
+    }
+}
