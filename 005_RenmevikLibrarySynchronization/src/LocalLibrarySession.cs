@@ -5,6 +5,7 @@ namespace Renmevik.Library.Synchronization
    using System.Globalization;
    using System.IO;
    using System.Linq;
+   using System.Text;
    using System.Xml;
    using System.Xml.Linq;
 
@@ -243,7 +244,7 @@ namespace Renmevik.Library.Synchronization
 
       private static string CollectionFingerprint(LocalCollectionRecord collection)
       {
-         return (collection.Name ?? string.Empty) + "\u0001" + (collection.Description ?? string.Empty);
+         return Convert.ToBase64String(Encoding.UTF8.GetBytes(collection.Name ?? string.Empty)) + ":" + Convert.ToBase64String(Encoding.UTF8.GetBytes(collection.Description ?? string.Empty));
       }
 
       private static string DocumentFingerprint(IDocument document)
