@@ -13,5 +13,10 @@ namespace Renmevik.Model.Data
 		/// Null when no stream has the tag.
 		/// </summary>
 		IDataStream GetDataStreamFromTag(string tag);
+		/// <summary>
+		/// Moves every recorded sample of every stream by offset (in the streams' time unit), e.g.
+		/// by minus the recording's start time so the samples start with the media file.
+		/// </summary>
+		void ShiftSampleTimes(long offset);
 	}
 }

@@ -175,6 +175,7 @@ namespace Renmevik.Tests.ModelDrawing
             public IDataSource CreateDataSource(DataSourceInfo info) { return null; }
             public void RemoveDataSource(IDataSource dataSource) { }
             public IDataStream GetDataStreamFromTag(string tag) { IDataStream s; Streams.TryGetValue(tag, out s); return s; }
+            public void ShiftSampleTimes(long offset) { }
         }
 
         [Fact]

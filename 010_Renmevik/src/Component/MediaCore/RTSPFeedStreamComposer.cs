@@ -33,7 +33,7 @@ namespace Renmevik.Component.MediaCore
         {
             var locator = new ServiceDiscovery.UPnPDeviceLocator();
 
-            var allDevices = await locator.ScanAsync(ServiceDiscovery.UPnPDeviceType.MediaServer, scanTime);
+            var allDevices = await locator.ScanAsync(ServiceDiscovery.UPnPDeviceType.rtspstreaming, scanTime);
 
             List<ISharedCamera> cameras = new List<ISharedCamera>();
 
@@ -820,9 +820,9 @@ namespace Renmevik.Component.MediaCore
 
                 // Leading AUD, SPS and PPS units are skipped. Conversion starts at the first NAL
                 // of any other type, so those parameter units are not copied into the output.
-                if ( (nalUnitType != VAST.Codecs.H264.NalUnitTypes.AUD) &&
-                     (nalUnitType != VAST.Codecs.H264.NalUnitTypes.SPS) &&
-                     (nalUnitType != VAST.Codecs.H264.NalUnitTypes.PPS) )
+                if ( (nalUnitType != VAST.Codecs.H264.NalUnitTypes.AccessUnitDelimiter) &&
+                     (nalUnitType != VAST.Codecs.H264.NalUnitTypes.Sps) &&
+                     (nalUnitType != VAST.Codecs.H264.NalUnitTypes.Pps) )
                 {
                     break;
                 }
