@@ -375,7 +375,7 @@ namespace Renmevik.Component.MonoDroidMedia {
       }
       
       // Accepts only elements flagged as sync frames.
-      Predicate<MediaBufferElementInfo> isSyncFrame = cbe => ((((MediaBufferElementInfo)cbe).Flags & MediaBufferElementInfoFlags.SyncFrame) != 0);
+      Predicate<MediaBufferElementInfo> isSyncFrame = cbe => ((((MediaBufferElementInfo)cbe).Flags & MediaElementFlag.IsIFrameFlag) != 0);
       // Video seeks first and only stops on a sync frame, so the decoder can start from it. Audio
       // then seeks to that frame's presentation time with PrevSync and accepts any element, so it
       // starts at or before the first video frame.

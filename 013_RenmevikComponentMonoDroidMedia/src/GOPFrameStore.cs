@@ -32,7 +32,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			}
 			// A key frame closes the previous group of pictures; the first key frame only sets the
 			// start bound.
-			if ((element.Flags & MediaBufferFlags.CODEC_FLAG_KeyFrame) != 0)
+			if ((element.Flags & MediaElementFlag.IsIFrameFlag) != 0)
 			{
 				//found end of gop
 				m_endGopPt = element.PresentationTime;

@@ -747,7 +747,7 @@ namespace Renmevik.Component.MonoDroidMedia {
 			m_videoRecordRegistrationToken = m_videoBuffer.GetRegistrationToken("RecordingConsumerThread.Video");
 			m_videoBuffer.AddEventToConsumer(m_videoRecordRegistrationToken, m_stopRecordEvent);
 
-			Predicate<MediaBufferElementInfo> videoKeyFilter = cbe => (cbe.Flags & (uint)MediaBufferElementFlags.KeyFrame) != 0;
+			Predicate<MediaBufferElementInfo> videoKeyFilter = cbe => (cbe.Flags & MediaElementFlag.IsIFrameFlag) != 0;
 
 			uint videoFilterIndex = (uint)m_videoBuffer.NativePositionToIndex(m_videoBuffer.SpanIn);
 			long producerPos = m_videoBuffer.IndexToNativePosition((int)m_videoBuffer.ProducerIndex);
@@ -786,7 +786,7 @@ namespace Renmevik.Component.MonoDroidMedia {
 					if (tempInfo.IsValid)
 					{
 						long videoPts = tempInfo.PresentationTime - m_startRecordingPresentationTime;
-						bool isKeyFrame = (tempInfo.Flags & (uint)MediaBufferElementFlags.KeyFrame) != 0;
+						bool isKeyFrame = (tempInfo.Flags & MediaElementFlag.IsIFrameFlag) != 0;
 
 						AMMediaSample sample = m_videoSampleStore.RestoreMediaSample(tempInfo, m_videoSampleAccessId) as AMMediaSample;
 

@@ -238,9 +238,9 @@ namespace Renmevik.Component.MonoDroidMedia
         public void SeekToRaw(long position, SeekMode seekMode)
         {
             // This performs the seek without the workaround and without updating the last-seek
-            // bookkeeping. SEEK_CLOSEST maps to the previous sync frame and anything else maps to
+            // bookkeeping. AbsolutePrevSync maps to the previous sync frame and anything else maps to
             // the next.
-            m_mediaExtractor.SeekTo(ExtractorMediaPlayer.ReferenceTimeToUSecs(position), seekMode == SeekMode.SEEK_CLOSEST ? MediaExtractorSeekTo.PreviousSync : MediaExtractorSeekTo.NextSync);
+            m_mediaExtractor.SeekTo(ExtractorMediaPlayer.ReferenceTimeToUSecs(position), seekMode == SeekMode.AbsolutePrevSync ? MediaExtractorSeekTo.PreviousSync : MediaExtractorSeekTo.NextSync);
         }
 
         public void SeekTo(long position, SeekMode seekMode)
@@ -347,7 +347,7 @@ namespace Renmevik.Component.MonoDroidMedia
             {
             }
 
-            m_mediaExtractor.SeekTo(ExtractorMediaPlayer.ReferenceTimeToUSecs(position), seekMode == SeekMode.SEEK_CLOSEST ? MediaExtractorSeekTo.PreviousSync : MediaExtractorSeekTo.NextSync);
+            m_mediaExtractor.SeekTo(ExtractorMediaPlayer.ReferenceTimeToUSecs(position), seekMode == SeekMode.AbsolutePrevSync ? MediaExtractorSeekTo.PreviousSync : MediaExtractorSeekTo.NextSync);
             // The landed position is recorded here, not the requested one. The next forward seek's
             // 5 s check depends on it.
             m_lastSeekToExtractorPos = ExtractorMediaPlayer.USecsToReferenceTime(m_mediaExtractor.SampleTime);
