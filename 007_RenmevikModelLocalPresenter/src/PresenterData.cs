@@ -56,6 +56,16 @@ namespace Renmevik.Model.LocalPresenter
         public IDataUpdaterFactory DataUpdaterFactory { get; set; }
 
         /// <summary>
+        /// The local library's navigation groups: none unless the application sets one.
+        /// </summary>
+        public ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; set; }
+
+        /// <summary>
+        /// Local content has no web site link: none unless the application sets one.
+        /// </summary>
+        public IWebUrlBuilder WebUrlBuilder { get; set; }
+
+        /// <summary>
         /// Playlists are the web's: none for the local library unless the application sets one.
         /// </summary>
         public IPlaylistManager PlaylistManager { get; set; }

@@ -12,7 +12,7 @@ namespace Renmevik.Model.Session
         NavigationTreeDefinition DefaultNavigationTreeDefinition { get; }
         bool IsRetrievingNavigationDefinitionTreeList { get; }
         bool HasNavigationTreeDefinitionList { get; }
-        IList<NavigationTreeDefinition> NavigationTreeDefinitionList { get; }
+        NavigationTreeDefinitionList NavigationTreeDefinitionList { get; }
 
         /// <summary>Raised when the list of navigation trees could not be retrieved.</summary>
         event DataAccessorErrorHandler NavigationTreeDefinitionListRetrieveError;

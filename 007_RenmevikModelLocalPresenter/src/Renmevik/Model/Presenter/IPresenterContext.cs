@@ -20,6 +20,8 @@ namespace Renmevik.Model.Presenter
         ILibrarySession LibrarySession { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
         IDataUpdaterFactory DataUpdaterFactory { get; }
+        ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; }
+        IWebUrlBuilder WebUrlBuilder { get; }
         IPlaylistManager PlaylistManager { get; }
         SearchContext SearchContext { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
