@@ -65,15 +65,15 @@ namespace Renmevik.ViewModel.Tagger
             };
 
             g_colorFlags = new FilterMask[] {
-                FilterMask.ColorRed,
-                FilterMask.ColorOrange,
-                FilterMask.ColorYellow,
-                FilterMask.ColorGreen,
-                FilterMask.ColorBlue,
-                FilterMask.ColorPurple,
-                FilterMask.ColorPink,
-                FilterMask.ColorBlackAndWhite,
-                FilterMask.ColorUndefined
+                FilterMask.FilterByColor1,
+                FilterMask.FilterByColor2,
+                FilterMask.FilterByColor3,
+                FilterMask.FilterByColor4,
+                FilterMask.FilterByColor5,
+                FilterMask.FilterByColor6,
+                FilterMask.FilterByColor7,
+                FilterMask.FilterByColor8,
+                FilterMask.FilterByColorUndefined
             };
 
             // The favourite filter matches sectors whose keyword list contains this two-part
@@ -101,7 +101,7 @@ namespace Renmevik.ViewModel.Tagger
 
             m_stringToSearch = string.Empty;
             m_isSearchExpanded = false;
-            m_filterMask = FilterMask.All;
+            m_filterMask = FilterMask.NoFilter;
 
             InitDefaultFilterDisplay();
         }
@@ -955,7 +955,7 @@ namespace Renmevik.ViewModel.Tagger
 
         public void ClearFiltersAndSearchStringAndFilterMask()
         {
-            SetSearchStringAndFilterMaskPrivate(string.Empty, FilterMask.All, false);
+            SetSearchStringAndFilterMaskPrivate(string.Empty, FilterMask.NoFilter, false);
         }
 
         public ICommand SearchCommand
@@ -1002,7 +1002,7 @@ namespace Renmevik.ViewModel.Tagger
         {
             get
             {
-                return m_filters.Count > 0 || !string.IsNullOrEmpty(m_stringToSearch) || m_filterMask != FilterMask.All;
+                return m_filters.Count > 0 || !string.IsNullOrEmpty(m_stringToSearch) || m_filterMask != FilterMask.NoFilter;
             }
         }
 
@@ -1063,19 +1063,19 @@ namespace Renmevik.ViewModel.Tagger
             {
                 FilterMask filterMask = m_filterMask;
                 // Clear the favorite filter
-                filterMask &= ~FilterMask.Favorite;
+                filterMask &= ~FilterMask.ShowFavorites;
                 // Set every non-color filter of the default mask
-                FilterMask nonColorFilters = ~(FilterMask.ColorRed | FilterMask.ColorOrange | FilterMask.ColorYellow | FilterMask.ColorGreen
-                    | FilterMask.ColorBlue | FilterMask.ColorPurple | FilterMask.ColorPink | FilterMask.ColorBlackAndWhite | FilterMask.ColorUndefined);
+                FilterMask nonColorFilters = ~(FilterMask.FilterByColor1 | FilterMask.FilterByColor2 | FilterMask.FilterByColor3 | FilterMask.FilterByColor4
+                    | FilterMask.FilterByColor5 | FilterMask.FilterByColor6 | FilterMask.FilterByColor7 | FilterMask.FilterByColor8 | FilterMask.FilterByColorUndefined);
                 // The complement also sets bits outside the defined flags. Masking with All keeps
                 // the result within known values.
-                nonColorFilters &= FilterMask.All;
+                nonColorFilters &= FilterMask.NoFilter;
                 filterMask |= nonColorFilters;
                 SetSearchStringAndFilterMaskPrivate(stringToSearch, filterMask, this.KeepKeywordFiltersWhenSearchingString);
             }
             else
             {
-                SetSearchStringAndFilterMaskPrivate(stringToSearch, FilterMask.All, this.KeepKeywordFiltersWhenSearchingString);
+                SetSearchStringAndFilterMaskPrivate(stringToSearch, FilterMask.NoFilter, this.KeepKeywordFiltersWhenSearchingString);
             }
         }
 
@@ -1106,7 +1106,7 @@ namespace Renmevik.ViewModel.Tagger
 
         public void ClearSearch()
         {
-            SetSearchStringAndFilterMaskPrivate(string.Empty, FilterMask.All, false);
+            SetSearchStringAndFilterMaskPrivate(string.Empty, FilterMask.NoFilter, false);
         }
 
         #endregion // IFilterStatsAndSearchViewModel implementation
@@ -1236,7 +1236,7 @@ namespace Renmevik.ViewModel.Tagger
 
             // The mask stage walks filteredStats, which is still m_fullStats when no keyword
             // filter is set. Its result replaces whatever came before.
-            if (m_filterMask != FilterMask.All)
+            if (m_filterMask != FilterMask.NoFilter)
             {
                 KeywordStats maskedFilteredStats = new KeywordStats();
                 foreach (KeyValuePair<IPresenterItemSector, int> flatSectorMapItem in filteredStats.FlatSectorMap)
@@ -1246,14 +1246,14 @@ namespace Renmevik.ViewModel.Tagger
                     // A sector passes the type check when its kind (clip or point) has its bit
                     // set. If neither the Points bit nor the Clips bit is set, nothing passes
                     // except temporary sectors.
-                    if ((m_filterMask & FilterMask.Points) != 0)
+                    if ((m_filterMask & FilterMask.FilterByStillShots) != 0)
                     {
                         if (!sector.IsDurationNotZero)
                         {
                             matchesFilterMask = true;
                         }
                     }
-                    if ((m_filterMask & FilterMask.Clips) != 0)
+                    if ((m_filterMask & FilterMask.FilterByEvents) != 0)
                     {
                         if (sector.IsDurationNotZero)
                         {
@@ -1265,14 +1265,14 @@ namespace Renmevik.ViewModel.Tagger
                         // Favourite and Annotations can only narrow a sector that already passed
                         // the type check, never widen it. A sector that is not an IAnnotatableItem
                         // keeps its result under Annotations.
-                        if ((m_filterMask & FilterMask.Favorite) != 0)
+                        if ((m_filterMask & FilterMask.ShowFavorites) != 0)
                         {
                             matchesFilterMask = sector.KeywordList.Contains(m_favoriteKeyword);
                         }
                     }
                     if (matchesFilterMask)
                     {
-                        if ((m_filterMask & FilterMask.Annotations) != 0)
+                        if ((m_filterMask & FilterMask.FilterByComments) != 0)
                         {
                             IAnnotatableItem annotatableItem = sector as IAnnotatableItem;
                             if (annotatableItem != null)
@@ -1839,12 +1839,12 @@ namespace Renmevik.ViewModel.Tagger
                     return g_colorFlags[i];
                 }
             }
-            return FilterMask.ColorUndefined;
+            return FilterMask.FilterByColorUndefined;
         }
 
         public static FilterMask GetColorMaskFromColorTagMap(Dictionary<ColorTag, int> colorTagMap)
         {
-            FilterMask filterMask= FilterMask.None;
+            FilterMask filterMask= FilterMask.Zero;
             foreach (KeyValuePair<ColorTag, int> colorTagMapPair in colorTagMap)
             {
                 FilterMask colorFlag = GetColorFlagFromColorTag(colorTagMapPair.Key);

@@ -31,7 +31,8 @@ namespace Renmevik.Tests.Tagger
         public void Move(double x, double y) => MouseMove?.Invoke(this, new MouseDrawingEventArgs(new Vector2(x, y)));
         public void Up(double x, double y, bool cancel = false) => MouseUp?.Invoke(this, new MouseDrawingEventArgs(new Vector2(x, y), cancel));
 
-        public DataTime GetTime() => DataTime.Zero;
+        public DataTime Time = DataTime.Zero;
+        public DataTime GetTime() => Time;
         public bool MustCorrectSectionTime() => false;
         public DataTime GetSectionTime() => DataTime.Zero;
         public void PushDocument(bool pendingUndo) => m_pending.Clear();
