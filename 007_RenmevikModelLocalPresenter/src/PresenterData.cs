@@ -27,6 +27,17 @@ namespace Renmevik.Model.LocalPresenter
             LocationManager = new LocationManager(GlobalCacheManager);
         }
 
+        /// <summary>
+        /// The local context over the given local library session. Its session manager is a local
+        /// one, which the application keeps signed in as its remote session is.
+        /// </summary>
+        public PresenterData(string uiCulture, string[] supportedUICultures, ILibrarySession librarySession)
+            : this(uiCulture, supportedUICultures)
+        {
+            LibrarySession = librarySession;
+            SessionManager = new Renmevik.Model.LocalSession.SessionManager();
+        }
+
         #region IPresenterContext Members
         public IGlobalCacheManager GlobalCacheManager { get; private set; }
 

@@ -3,26 +3,16 @@ using Renmevik.Component.ReporterLib;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Base;
 using Renmevik.Library.Common;
-using Renmevik.Library.Document;
-using Renmevik.Library.Pagination;
-using Renmevik.Library.Session;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.LocalSession;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.RemotePresenter;
 using Renmevik.Model.WebSession;
 using Renmevik.Model.WebSession.Query;
-using Renmevik.MyRenmevik.Subscription;
-using Renmevik.MyRenmevik.Subscription.DeviceActivation;
-using Renmevik.Organizer;
 using Renmevik.ViewModel;
-using Renmevik.ViewModel.MediaComponent;
 using Renmevik.ViewModel.Organizer;
 using Renmevik.ViewModel.Presenter;
-using Renmevik.ViewModel.Presenter.Attachments;
 using Renmevik.ViewModel.Session;
-using Renmevik.ViewModel.Settings;
-using Renmevik.Windows.Command;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -1250,7 +1240,7 @@ namespace Renmevik.Application.EasyCaptureBase
         /// </summary>
         private void InitSystemUIHandler(ISystemUIHandler systemUIHandler)
         {
-            ServerErrorHandler errHandler = systemUIHandler.ServerErrorHandler;
+            IServerErrorHandler errHandler = systemUIHandler.ServerErrorHandler;
             errHandler.LogErrorOnServer = false;
             errHandler.ErrorServerReporter = null;
             systemUIHandler.Context = m_applicationViewModel.PresenterContext;

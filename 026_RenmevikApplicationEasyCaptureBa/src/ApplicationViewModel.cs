@@ -15,10 +15,10 @@ using Renmevik.ViewModel.Publisher;
 using Renmevik.ViewModel.Session;
 using Renmevik.ViewModel.Tagger;
 using Renmevik.Library.Synchronization;
-using PresenterCommon.Model.RemotePresenter;
-using PresenterCommon.ViewModel.Organizer;
-using PresenterCommon.ViewModel.Session;
 using Configuration = Renmevik.Model.WebPresenter.PIMatch.Configuration;
+using PIScene = Renmevik.Model.RemotePresenter.PIScene;
+using PISegment = Renmevik.Model.RemotePresenter.PISegment;
+using PresenterItemFactory = Renmevik.Model.RemotePresenter.PresenterItemFactory;
 
 namespace Renmevik.Application.EasyCaptureBase
 {
@@ -285,6 +285,9 @@ namespace Renmevik.Application.EasyCaptureBase
 
             DataUpdaterScheduler.Instance.Initialize(m_remotePresenterData, Renmevik.Common.ApplicationLifeCycle.Instance, m_logger);
 
+            // The local session follows the remote session's sign-in.
+            m_remotePresenterData.SessionManager.PropertyChanged += RemoteSessionManager_PropertyChanged;
+
             //Set logout strategy
             var bAnonymousLogin = m_applicationConfiguration != null && m_applicationConfiguration.AllowAnonymousLogin;
             m_remotePresenterData.SessionManager.LogoutStrategy = bAnonymousLogin ? LogoutStrategy.Stay : LogoutStrategy.Quit;
@@ -297,7 +300,7 @@ namespace Renmevik.Application.EasyCaptureBase
             m_myRenmevikSubscription.Settings = new myRenmevikSubscriptionSettings();
             // The account id is copied once at construction; later changes in TxManager are not
             // picked up here.
-            m_myRenmevikSubscription.AccountId = TxManager.Instance.AccountId;
+            m_myRenmevikSubscription.AccountId = (int)TxManager.Instance.AccountId;
                 
 
             m_loginViewModel = new LoginViewModel(m_remotePresenterData);
