@@ -60,6 +60,8 @@ namespace Renmevik.Model.LocalPresenter
         /// </summary>
         public IPlaylistManager PlaylistManager { get; set; }
 
+        public IErrorManager ErrorManager { get; set; } = new ErrorManager();
+
         public SearchContext SearchContext { get; private set; }
 
         public IFilter.FilterSourceFlags DocumentFilterSourceFlag

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Renmevik.Library.Base;
@@ -143,6 +144,32 @@ namespace Renmevik.Model.LocalPresenter
             {
                 PresenterItemMatchRemoved(match, index);
             }
+        }
+        #endregion
+
+        #region Summaries of the server
+        /// <summary>
+        /// The local cache holds the items of the local store only: it is not filled from the
+        /// summaries of the server.
+        /// </summary>
+        public IEnumerable<IPresenterItemCollection> UpdateOrCreatePresenterItemCollectionList(IEnumerable<CollectionBasic> collectionBasicList)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
+        }
+
+        public IEnumerable<IPresenterItemMatch> UpdateOrCreatePresenterItemMatchList(IEnumerable<MatchBasic> matchBasicList)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
+        }
+
+        public IEnumerable<IPresenterItemScene> UpdateOrCreatePresenterItemSceneList(IEnumerable<SceneBasic> sceneBasicList, long poolId, long collectionId, long matchId)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
+        }
+
+        public IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentBasic> segmentBasicList, long poolId, long collectionId)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
         }
         #endregion
 

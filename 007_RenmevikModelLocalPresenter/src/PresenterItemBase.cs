@@ -31,6 +31,22 @@ namespace Renmevik.Model.LocalPresenter
         public abstract KeywordList KeywordList { get; }
         public abstract string Thumbnail { get; }
 
+        /// <summary>
+        /// A local item's reference and parent come from its library document: they are not set
+        /// from outside (the remote items are the ones placed by reference and parent).
+        /// </summary>
+        DCPReference IPresenterItem.ContentReference
+        {
+            get { return ContentReference; }
+            set { throw new NotSupportedException("A local presenter item's reference comes from its document."); }
+        }
+
+        IPresenterItem IPresenterItem.Parent
+        {
+            get { return Parent; }
+            set { throw new NotSupportedException("A local presenter item is placed by its parent's AddChild."); }
+        }
+
         public IPresenterContext PresenterContext { get; private set; }
 
         public IAggregatedObject Extension

@@ -248,7 +248,7 @@ namespace Renmevik.Model.WebPresenter
 				// step is marked complete without a call.
 				if ( !this.m_parentChannel.IsChannelStatusRetrieved)
 				{
-					service.GetChannelStatusCompleted += new EventHandler<AsyncCompletedEventArgs<DCPSecurityBase.ChannelStatus>>(service_GetChannelStatusCompleted);
+					service.GetChannelStatusCompleted += new EventHandler<AsyncCompletedEventArgs<DCPSecurity.Base.ChannelStatus>>(service_GetChannelStatusCompleted);
 					service.GetChannelStatusAsync( contentRef.PoolId, this.m_securityToken);
 					m_presenterContext.FreezeManager.Freeze( FreezeContext.MediaOrDataBufferingOrDownloading);
 				}
@@ -416,7 +416,7 @@ namespace Renmevik.Model.WebPresenter
 		/// </summary>
 		/// <param name="sender">Object that caused this event</param>
 		/// <param name="e">Async result</param>
-		private void service_GetChannelStatusCompleted(object sender, AsyncCompletedEventArgs<DCPSecurityBase.ChannelStatus> e)
+		private void service_GetChannelStatusCompleted(object sender, AsyncCompletedEventArgs<DCPSecurity.Base.ChannelStatus> e)
 		{
 			this.m_presenterContext.FreezeManager.Unfreeze( FreezeContext.MediaOrDataBufferingOrDownloading);
 			lock (this)

@@ -817,7 +817,7 @@ namespace Renmevik.Model.WebPresenter
                 ContentAccessFlags aFlags = e.Result;
                 // The collection counts as browsable only if both the browsable flag and the read
                 // right are set. For example, browsable without the read right gives false.
-                if (((aFlags & ContentAccessFlags.IsBrowsable) != 0) && ((aFlags & ContentAccessFlags.HasReadRight) != 0)) 
+                if (((aFlags & ContentAccessFlags.CONTENT_EXISTS) != 0) && ((aFlags & ContentAccessFlags.HAS_READ_ACCESS_RIGHT) != 0)) 
                 {
                     this.IsBrowsable = true;
                 }

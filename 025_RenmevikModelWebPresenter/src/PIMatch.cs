@@ -15,7 +15,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.Model.WebSession;
 using Renmevik.Model.Drawing;
 
-using Renmevik.SessionCommonViewModel;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 #endregion
 

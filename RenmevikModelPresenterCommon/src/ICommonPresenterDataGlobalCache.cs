@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 
@@ -28,5 +29,14 @@ namespace Renmevik.Model.PresenterCommon
         void AddPresenterItem(IPresenterItem presenterItem, bool notify);
 
         void RemovePresenterItem(IPresenterItem presenterItem);
+
+        /// <summary>
+        /// The cached item of each summary retrieved from the server, brought up to date with it,
+        /// or created from it, cached and placed under its cached parent; in the summaries' order.
+        /// </summary>
+        IEnumerable<IPresenterItemCollection> UpdateOrCreatePresenterItemCollectionList(IEnumerable<CollectionBasic> collectionBasicList);
+        IEnumerable<IPresenterItemMatch> UpdateOrCreatePresenterItemMatchList(IEnumerable<MatchBasic> matchBasicList);
+        IEnumerable<IPresenterItemScene> UpdateOrCreatePresenterItemSceneList(IEnumerable<SceneBasic> sceneBasicList, long poolId, long collectionId, long matchId);
+        IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentBasic> segmentBasicList, long poolId, long collectionId);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 
 namespace Renmevik.Model.PresenterCommon
@@ -14,6 +15,15 @@ namespace Renmevik.Model.PresenterCommon
         IPresenterItemMatch CreateMatch(bool bCreateExtension);
         IPresenterItemScene CreateScene(bool bCreateExtension);
         IPresenterItemSegment CreateSegment(bool bCreateExtension);
+
+        /// <summary>
+        /// An item of the server's content, made from its summary.
+        /// </summary>
+        IPresenterItemChannel CreateChannel(ChannelBasic channelBasic, bool bCreateExtension);
+        IPresenterItemCollection CreateCollection(CollectionBasic collectionBasic, bool bCreateExtension);
+        IPresenterItemMatch CreateMatch(MatchBasic matchBasic, bool bCreateExtension);
+        IPresenterItemScene CreateScene(SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension);
+        IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension);
 
         /// <summary>
         /// A new match with one scene.

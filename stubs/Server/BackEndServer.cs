@@ -102,6 +102,7 @@ namespace BackEndServer
                 return new { AccountId = account.AccountId, PersonalChannelId = account.PersonalChannelId };
             });
             MapContent();
+            MapLists();
             IdentityProvider.Map(m_app);
         }
 

@@ -44,6 +44,8 @@ namespace BackEndServer
         public long CueOut { get; set; }
         /// <summary>A segment made to carry an annotation rather than a tagged action.</summary>
         public bool IsAnnotation { get; set; }
+        /// <summary>The segment's keywords, each a path of components (category, value).</summary>
+        public List<List<string>> Keywords { get; set; } = new List<List<string>>();
     }
 
     public class Scene
@@ -149,6 +151,13 @@ namespace BackEndServer
                     return (null, null, null);
                 return (m_sceneMatches[scene.Id], scene, scene.Segments.First(s => s.Id == segmentId));
             }
+        }
+
+        /// <summary>The matches of a collection, oldest first.</summary>
+        public List<Match> MatchesOf(long collectionId)
+        {
+            lock (m_lock)
+                return m_matches.Values.Where(m => m.CollectionId == collectionId).OrderBy(m => m.Id).ToList();
         }
 
         public List<Collection> CollectionsOf(long channelId)

@@ -21,6 +21,7 @@ namespace Renmevik.Model.Presenter
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
         IDataUpdaterFactory DataUpdaterFactory { get; }
         IPlaylistManager PlaylistManager { get; }
+        IErrorManager ErrorManager { get; }
         SearchContext SearchContext { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
         bool DocumentIsTarget { get; }

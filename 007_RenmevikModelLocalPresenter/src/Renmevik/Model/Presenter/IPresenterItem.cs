@@ -15,8 +15,8 @@ namespace Renmevik.Model.Presenter
         long Id { get; }
         string Name { get; set; }
         string Description { get; set; }
-        DCPReference ContentReference { get; }
-        IPresenterItem Parent { get; }
+        DCPReference ContentReference { get; set; }
+        IPresenterItem Parent { get; set; }
         IPresenterContext PresenterContext { get; }
 
         /// <summary>
