@@ -23,6 +23,7 @@ namespace Renmevik.Model.Presenter
         ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; }
         IWebUrlBuilder WebUrlBuilder { get; }
         IPlaylistManager PlaylistManager { get; }
+        IErrorManager ErrorManager { get; }
         SearchContext SearchContext { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
         bool DocumentIsTarget { get; }
