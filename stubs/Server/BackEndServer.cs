@@ -103,6 +103,7 @@ namespace BackEndServer
             });
             MapContent();
             MapLists();
+            MapSynch();
             IdentityProvider.Map(m_app);
         }
 
