@@ -362,6 +362,15 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// None while the local SceneImageResourceManager is not in the build (see
+        /// ConnectImageResourceManager).
+        /// </summary>
+        public Renmevik.Model.Drawing.IImageResourceManager ImageResourceManager
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// The media of the first view; null when the scene has none.
         /// </summary>
         public string MediaPath

@@ -1,10 +1,9 @@
 
 namespace Renmevik.Component.Media
 {
-    public interface IVideoAudioCaptureDevice : ICaptureDevice
+    public interface IVideoAudioCaptureDevice : IAudioCaptureDevice
     {
         bool IsFront { get; }
         bool HasVideo { get; }
-        bool HasAudio { get; }
     }
 }

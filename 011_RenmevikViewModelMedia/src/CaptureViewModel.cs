@@ -10,6 +10,7 @@ using Renmevik.WindowsX;
 using System.IO;
 using Renmevik.Reporter;
 using Renmevik.Common.Filtering;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.ViewModel.Media
 {

@@ -138,9 +138,9 @@ namespace Renmevik.ViewModel.Media
         }
 
         /// <summary>
-        /// Fully qualified, because Renmevik.Component.Media may also define a VideoOrientationEnum.
+        /// Fully qualified: Renmevik.Component.Media.VideoOrientationEnum is the one orientation enum.
         /// </summary>
-        Renmevik.Model.Drawing.VideoOrientationEnum PreviewOrientation
+        Renmevik.Component.Media.VideoOrientationEnum PreviewOrientation
         {
             get;
             set;

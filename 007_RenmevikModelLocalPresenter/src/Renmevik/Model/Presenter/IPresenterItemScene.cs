@@ -17,6 +17,7 @@ namespace Renmevik.Model.Presenter
         int ReferenceId { get; }
         DeviceTrackList DeviceTrackList { get; }
         Renmevik.Model.Data.IDataSourceManager DataSourceManager { get; }
+        Renmevik.Model.Drawing.IImageResourceManager ImageResourceManager { get; }
         string MediaPath { get; }
         string MediaRootDir { get; }
         string PreviewPath { get; }
