@@ -13,58 +13,6 @@ namespace Renmevik.Tests.MediaComponent
     public class SceneRecorderTests
     {
         /// <summary>
-        /// The platform's capture factory: hands out the one video recorder.
-        /// </summary>
-        public class PlatformProxy : DispatchProxy
-        {
-            public VideoRecorder Recorder;
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                if (method.Name == "CreateVideoRecorder")
-                {
-                    Recorder.CaptureDocument = (ICaptureDocument)args[0];
-                    return Recorder;
-                }
-                throw new NotImplementedException(method.Name);
-            }
-        }
-
-        /// <summary>
-        /// A recorder whose clock stands at 7000 and that reports the recording's end when told.
-        /// </summary>
-        public class VideoRecorder : IVideoRecorder, IClock
-        {
-            public event MediaRecorderStateChangedHandler StateChanged;
-            public event RecordingStoppedHandler RecordingStopped;
-            public ICaptureDocument CaptureDocument { get; set; }
-            public IRecordingDocument RecordingDocument { get; private set; }
-            public IClock MasterClock { get { return this; } }
-            public long Time { get { return 7000; } }
-            public bool CanPauseRecord { get { return false; } }
-            public RecorderState State { get; private set; }
-            public long RecordedDuration { get; private set; }
-
-            public void StartRecord(IRecordingDocument recordingDocument)
-            {
-                RecordingDocument = recordingDocument;
-                State = RecorderState.Recording;
-                StateChanged?.Invoke(this, RecorderState.PreviewReady, State);
-            }
-
-            public void Stopped(long firstSampleTimestamp, long duration)
-            {
-                RecordedDuration = duration;
-                RecordingStopped?.Invoke(this, firstSampleTimestamp, duration, null);
-            }
-
-            public void StopRecord(bool stopImmediately = false) { }
-            public void PauseRecord() { }
-            public void ResumeRecord() { }
-            public void Dispose() { }
-        }
-
-        /// <summary>
         /// A scene without a match, keeping the track, cues and sample shift it is given.
         /// </summary>
         public class SceneProxy : DispatchProxy
@@ -102,9 +50,8 @@ namespace Renmevik.Tests.MediaComponent
         [Fact]
         public void ARecordedSceneGetsItsFileWithTheProfileTurnedByTheOrientation()
         {
-            var platform = DispatchProxy.Create<IPlatformCaptureComponentFactory, PlatformProxy>();
-            var recorder = new VideoRecorder();
-            ((PlatformProxy)(object)platform).Recorder = recorder;
+            var recorder = new CaptureFakes.VideoRecorder();
+            IPlatformCaptureComponentFactory platform = CaptureFakes.Platform(recorder);
             var scene = DispatchProxy.Create<IPresenterItemScene, SceneProxy>();
             var sceneProxy = (SceneProxy)(object)scene;
             var sources = DispatchProxy.Create<IDataSourceManager, SourcesProxy>();
