@@ -25,6 +25,7 @@ namespace Renmevik.Model.LocalPresenter
             MediaManager = new MediaManager();
             GlobalCacheManager = new GlobalCacheManager(this);
             LocationManager = new LocationManager(GlobalCacheManager);
+            PresenterItemRetrieverFactory = new PresenterItemRetrieverFactory(GlobalCacheManager);
         }
 
         #region IPresenterContext Members

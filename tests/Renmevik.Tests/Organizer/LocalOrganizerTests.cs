@@ -1,0 +1,60 @@
+using System;
+using System.Linq;
+using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Tests.Presenter;
+using Renmevik.ViewModel.Organizer;
+using Xunit;
+
+namespace Renmevik.Tests.Organizer
+{
+    /// <summary>
+    /// The local organizer over matches of the local store: listed, sorted and searched through
+    /// its view models.
+    /// </summary>
+    [Collection("LocalStore")]
+    public class LocalOrganizerTests : LocalStoreTestBase
+    {
+        static void StoreMatch(long id, string name, int day, string segmentName)
+        {
+            var document = new Document { Id = id, Name = name, MediaRootDir = "match" + id, ModifiedDate = new DateTime(2026, 3, day) };
+            var scene = new Scene { Id = 1, ReferenceId = 1, Name = "scene", DeviceTracks = new DeviceTrackList { new DeviceTrack() } };
+            document.AddScene(scene);
+            document.Segments.Add(new Segment { Id = 10 + id, ReferenceId = (int)(10 + id), Name = segmentName, CueIn = 0, CueOut = 100, Scene = scene });
+            TxManager.Instance.SaveMatch(document, false);
+        }
+
+        [Fact]
+        public void LocalMatchesAreListedSortedAndSearched()
+        {
+            StoreMatch(1, "Émile cup", 2, "goal");
+            StoreMatch(2, "Derby", 9, "corner");
+            StoreMatch(3, "Cup final", 5, "penalty");
+
+            var organizer = new LocalOrganizerViewModel();
+            organizer.Init(new OrganizerInitParams { PresenterContext = new PresenterData("en-US", new string[0]) });
+            var lister = organizer.BrowsingViewModel.PresenterItemListerViewModel;
+            Func<string[]> names = () => lister.PresenterItemList.Select(item => item.Name).ToArray();
+
+            organizer.Refresh();
+            // Newest first by default.
+            Assert.Equal(new[] { "Derby", "Cup final", "Émile cup" }, names());
+
+            lister.SortingViewModel.Sort(new SortingContext(SortingContext.SortOrderEnum.Name, true));
+            Assert.Equal(new[] { "Cup final", "Derby", "Émile cup" }, names());
+
+            // Titles are searched without case or accents; segments by their names.
+            organizer.SearchViewModel.Search("EMILE");
+            Assert.Equal(new[] { "Émile cup" }, names());
+            ((QueryManagerBase)organizer.QueryManager).FilterSource = IFilter.FilterSourceFlags.Segment;
+            organizer.SearchViewModel.Search("corn");
+            Assert.Equal(new[] { "Derby" }, names());
+            organizer.SearchViewModel.ClearAllFilter();
+            Assert.Equal(3, lister.PresenterItemList.Count());
+
+            // Left empty: the lister follows the (static) current match for as long as the process runs.
+            organizer.SearchViewModel.Search("no such match");
+            Assert.Empty(lister.PresenterItemList);
+        }
+    }
+}
