@@ -119,6 +119,8 @@ namespace Renmevik.ViewModel.Media
 
         void SetVideoPosition(Int64 videoPosition, SetPositionPlayMode playMode);
 
+        void SetVideoPosition(Int64 videoPosition, SetPositionPlayMode playMode, PositioningMode positioningMode);
+
         void SetRelativeVideoPosition(Double relativeVideoPosition, PositioningMode positioningMode);
 
         /// <summary>

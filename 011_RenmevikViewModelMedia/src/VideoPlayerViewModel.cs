@@ -701,7 +701,12 @@ namespace Renmevik.ViewModel.Media
 
         public void SetVideoPosition(long videoPosition, SetPositionPlayMode playMode)
         {
-            Transport.SetVideoPosition(videoPosition, playMode, PositioningMode.MainNavigation, VideoPositionRoundingMode.Fine);
+            SetVideoPosition(videoPosition, playMode, PositioningMode.MainNavigation);
+        }
+
+        public void SetVideoPosition(long videoPosition, SetPositionPlayMode playMode, PositioningMode positioningMode)
+        {
+            Transport.SetVideoPosition(videoPosition, playMode, positioningMode, VideoPositionRoundingMode.Fine);
         }
 
         public void SetRelativeVideoPosition(double relativeVideoPosition, PositioningMode positioningMode)

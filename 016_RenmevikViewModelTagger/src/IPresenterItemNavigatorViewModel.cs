@@ -1,5 +1,7 @@
 using Renmevik.Model.Presenter;
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 
 namespace Renmevik.ViewModel.Tagger
 {
@@ -7,7 +9,7 @@ namespace Renmevik.ViewModel.Tagger
 	/// Contract for the list of a document's items: selection, filtering, sections, and growing the
 	/// playlist.
 	/// </summary>
-	public interface IPresenterItemNavigatorViewModel : IViewModelBase
+	public interface IPresenterItemNavigatorViewModel : IViewModelBase, INotifyPropertyChanged, IDisposable
 	{
 		#region Events
 
