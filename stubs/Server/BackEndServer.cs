@@ -102,6 +102,7 @@ namespace BackEndServer
                 return new { AccountId = account.AccountId, PersonalChannelId = account.PersonalChannelId };
             });
             MapContent();
+            MapBranding();
             IdentityProvider.Map(m_app);
         }
 

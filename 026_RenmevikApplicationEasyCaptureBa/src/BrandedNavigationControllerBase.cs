@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Renmevik.Common;
+using Renmevik.Library.Base;
+using Renmevik.Model.WebSession;
+using Renmevik.ViewModel.Organizer;
+
+namespace Renmevik.Application.EasyCaptureBase
+{
+    /// <summary>
+    /// The navigation of a branded product: the channels the back-end lists for the product
+    /// (ChannelList, retrieved when the controller is built), the selected one (ChannelId,
+    /// CurrentChannelInfo) and the navigation tree of the remote organizer, walked forward and back.
+    /// ChannelList stays null until the list arrives; a failed retrieval leaves it null.
+    /// </summary>
+    public abstract class BrandedNavigationControllerBase : BindableObject, IInnerNavigation
+    {
+        #region Constructor
+
+        protected BrandedNavigationControllerBase(ProductInfo productInfo, IRemoteOrganizerViewModel organizerViewModel, IApplicationNavigation applicationNavigation)
+        {
+            m_productInfo = Guard.ArgumentNull("productInfo", productInfo);
+            m_organizerViewModel = organizerViewModel;
+            m_applicationNavigation = applicationNavigation;
+
+            RetrieveChannelList();
+        }
+
+        #endregion
+
+        #region Properties
+
+        public ProductInfo ProductInfo
+        {
+            get { return m_productInfo; }
+        }
+
+        public IRemoteOrganizerViewModel OrganizerViewModel
+        {
+            get { return m_organizerViewModel; }
+        }
+
+        public INavigationViewModel NavigationViewModel
+        {
+            get { return m_organizerViewModel != null ? m_organizerViewModel.NavigationViewModel : null; }
+        }
+
+        protected IApplicationNavigation ApplicationNavigation
+        {
+            get { return m_applicationNavigation; }
+        }
+
+        /// <summary>
+        /// The product's channels; null until the back-end has answered.
+        /// </summary>
+        public List<MDContentPoolInfo> ChannelList
+        {
+            get { return m_channelList; }
+            private set
+            {
+                m_channelList = value;
+                RaisePropertyChanged("ChannelList");
+                RaisePropertyChanged("CurrentChannelInfo");
+            }
+        }
+
+        /// <summary>
+        /// The selected channel; -1 when none is.
+        /// </summary>
+        public virtual long ChannelId
+        {
+            get { return m_channelId; }
+            set
+            {
+                if (m_channelId == value)
+                    return;
+                m_channelId = value;
+                RaisePropertyChanged("ChannelId");
+                RaisePropertyChanged("CurrentChannelInfo");
+            }
+        }
+
+        /// <summary>
+        /// The entry of ChannelList for ChannelId; null when the list has not arrived or does not
+        /// hold the channel.
+        /// </summary>
+        public MDContentPoolInfo CurrentChannelInfo
+        {
+            get { return m_channelList != null ? m_channelList.Find(channel => channel.Id == m_channelId) : null; }
+        }
+
+        #endregion
+
+        #region Navigation
+
+        public bool CanNavigateBack()
+        {
+            return NavigationViewModel != null && NavigationViewModel.CanNavigateBack();
+        }
+
+        public void NavigateBack()
+        {
+            NavigationViewModel.NavigateBack();
+        }
+
+        public void NavigateForward(NavigationGroupViewModel navigationGroup)
+        {
+            NavigationViewModel.NavigateForward(navigationGroup);
+        }
+
+        #endregion
+
+        #region Implementation
+
+        void RetrieveChannelList()
+        {
+            var client = WebServiceClient.Create();
+            client.GetProductChannelListCompleted += OnGetProductChannelListCompleted;
+            client.GetProductChannelListAsync(m_productInfo.ProductId, null);
+        }
+
+        void OnGetProductChannelListCompleted(object sender, AsyncCompletedEventArgs<ChannelBasic[]> e)
+        {
+            ((WebServiceClient)sender).GetProductChannelListCompleted -= OnGetProductChannelListCompleted;
+            if (e.Error != null || e.Result == null)
+                return;
+
+            ChannelList = e.Result.Select(channel => new MDContentPoolInfo { Id = channel.Id, Name = channel.Name, LogoUrl = channel.Thumbnail }).ToList();
+        }
+
+        #endregion
+
+        #region Fields
+
+        ProductInfo m_productInfo;
+        IRemoteOrganizerViewModel m_organizerViewModel;
+        IApplicationNavigation m_applicationNavigation;
+        List<MDContentPoolInfo> m_channelList;
+        long m_channelId = -1;
+
+        #endregion
+    }
+}
