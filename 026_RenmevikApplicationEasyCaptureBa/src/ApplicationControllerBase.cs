@@ -1902,6 +1902,7 @@ namespace Renmevik.Application.EasyCaptureBase
         /// </summary>
         protected void InitCommandBindings()
         {
+            this.AddGlobalCommandBinding(SwitchNavigationRootCommand, SwitchNavigationRoot_Execute, SwitchNavigationRoot_CanExecute);
             this.AddGlobalCommandBinding(EnterLiveRecorderModeCommand, EnterLiveRecorderMode_Execute, EnterLiveRecorderMode_CanExecute);
             this.AddGlobalCommandBinding(LeaveLiveRecorderModeCommand, LeaveLiveRecorderMode_Execute, LeaveLiveRecorderMode_CanExecute);
             this.AddGlobalCommandBinding(EnterTaggerModeCommand, EnterTaggerMode_Execute, EnterTaggerMode_CanExecute);
