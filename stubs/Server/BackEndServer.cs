@@ -104,6 +104,7 @@ namespace BackEndServer
             MapContent();
             MapLists();
             MapSynch();
+            MapBranding();
             IdentityProvider.Map(m_app);
         }
 
