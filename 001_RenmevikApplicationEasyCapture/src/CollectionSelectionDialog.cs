@@ -15,7 +15,6 @@ using Renmevik.Common;
 using Renmevik.Library.Synchronization;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
-using Renmevik.ViewModel.Helpers;
 using Renmevik.ViewModel.Presenter;
 
 namespace Renmevik.Application.EasyCapture

@@ -1,4 +1,3 @@
-using Renmevik.Control.Presenter;
 
 namespace Renmevik.Application.EasyCapture
 {

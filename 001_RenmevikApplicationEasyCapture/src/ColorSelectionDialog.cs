@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
-using Renmevik.UI;
 
 namespace Renmevik.Application.EasyCapture
 {

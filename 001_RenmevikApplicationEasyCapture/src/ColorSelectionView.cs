@@ -5,10 +5,7 @@ using Android.Content;
 using Android.Views;
 using Android.Util;
 using Android.Widget;
-using Renmevik.UI.Node;
 using Renmevik.ViewModel.Tagger;
-using Renmevik.ViewModel.Controls;
-using Renmevik.Model.Common;
 using Android.Graphics;
 
 namespace Renmevik.Application.EasyCapture

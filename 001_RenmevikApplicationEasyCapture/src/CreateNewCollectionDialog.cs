@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Views.InputMethods;
 using Renmevik.ViewModel.Publisher;
-using Renmevik.ViewModelCommon.Interfaces;
 using AndroidX.AppCompat.App;
 using Renmevik.Application.EasyCaptureBase.Resources;
 

@@ -9,9 +9,6 @@ using Renmevik.Model.Presenter;
 
 namespace Renmevik.Application.EasyCapture
 {
-	public delegate void DocumentDeletionSuccessfulHandler(IPresenterItemMatch pim);
-	public delegate void DocumentDeletionExceptionHandler(System.Exception exception);
-	public delegate void DocumentDeletionCanceledHandler();
 
 	public static class DocumentDeleter
 	{

@@ -8,21 +8,13 @@ using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 
 
-using Renmevik.Library.DataLib;
 
 using EasyCaptureMobile.netcoreandroid.Resources;
 
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
-using Renmevik.ViewModel.Layout;
 using Renmevik.Library.Web;
-using Renmevik.LW.Common;
-using Renmevik.Library.Web.OutboundPublish;
-using Renmevik.Web.ComService.Device;
-using Renmevik.Web.Client;
-using Renmevik.ViewModel.EasyCapture.GoogleAnalytics;
-using Renmevik.Library.Web.GoogleAnalytics;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -7,8 +7,6 @@ using Android.Views;
 using Android.Content;
 
 
-using Renmevik.Library.Presenter;
-using Renmevik.Library.Utilities;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Presenter;
 

@@ -11,20 +11,11 @@ using AndroidX.Fragment.App;
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
-using Renmevik.Library.DataLib;
 using Renmevik.Library.Web;
-using Renmevik.Web.ComService.Device;
-using Renmevik.Library.Web.OutboundPublish;
-using Renmevik.Library.Web.GoogleAnalytics;
 using Renmevik.Component;
 using Renmevik.Component.ReporterLib;
-using Renmevik.Library.Publishing.Base;
-using Renmevik.LW.Common;
 using EasyCaptureMobile.netcoreandroid.Resources;
 using System.IO;
-using Renmevik.WindowsX.Forms;
-using Renmevik.Library.Web.AnalyticsModel;
-using Renmevik.Library.Web.GoogleAnalyticsOnLine;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -4,12 +4,9 @@ using Android.Content;
 using Android.Widget;
 using Android.Util;
 using Android.Views;
-using Renmevik.Media;
-using Renmevik.UI;
 using Renmevik.Math;
 using Renmevik.Component.Media;
 using Renmevik.ViewModel.Media;
-using Renmevik.Document;
 using Renmevik.ViewModel;
 
 namespace Renmevik.Application.EasyCapture

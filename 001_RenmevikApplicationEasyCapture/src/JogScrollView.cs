@@ -4,9 +4,6 @@ using Android.Views;
 
 namespace Renmevik.Application.EasyCapture
 {
-	public delegate void JogScrollViewScrolledHandler(int left, int top, int oldLeft, int oldTop);
-	public delegate void JogScrollViewDraggingStartedHandler();
-	public delegate void JogScrollViewDraggingEndedHandler();
 
 	/// <summary>
 	/// A horizontal scroll view that reports scrolling and the start and end of a drag through

@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Renmevik.Common;
-using Renmevik.Graphic;
 using Renmevik.Math;
 using Renmevik.ViewModel.Media;
 using Android.Graphics;

@@ -9,13 +9,8 @@ using Android.Graphics;
 using Android.OS;
 using Android.Preferences;
 using AndroidX.Preference;
-using Renmevik.ApplicationBase;
-using Renmevik.ApplicationBase.EasyCaptureIO;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Component.Media;
-using Renmevik.LibraryCore.Base;
-using Renmevik.LibraryCore.Utilities;
-using Renmevik.TaggingSession.Settings;
 using Renmevik.ViewModel.Media;
 using FileHelper = Renmevik.TaggingSession.Settings.FileHelper;
 

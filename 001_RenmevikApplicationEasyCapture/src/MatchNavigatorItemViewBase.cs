@@ -8,10 +8,7 @@ using System.Windows;
 using Android.Widget;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Presenter;
-using Renmevik.Reporter.Model;
-using Renmevik.Presentation.Messages;
 using Renmevik.ViewModel.Tagger;
-using Renmevik.WindowsX;
 
 namespace Renmevik.Application.EasyCapture
 {

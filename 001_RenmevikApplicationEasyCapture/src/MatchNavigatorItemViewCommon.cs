@@ -12,9 +12,7 @@ using Renmevik.ViewModel.Tagger;
 using Renmevik.ViewModel;
 using System.Windows;
 using Renmevik.Common;
-using Renmevik.WindowsX;
 using Renmevik.Application.EasyCaptureBase.Resources;
-using Renmevik.ErrorHandling;
 
 namespace Renmevik.Application.EasyCapture
 {

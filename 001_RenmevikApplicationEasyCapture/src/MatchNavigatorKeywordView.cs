@@ -13,10 +13,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.ViewModel.Tagger;
-using Renmevik.WindowsX;
 using System.Windows;
-using Renmevik.Presentation.UserInterface;
-using Renmevik.ErrorHandling;
 
 namespace Renmevik.Application.EasyCapture
 {

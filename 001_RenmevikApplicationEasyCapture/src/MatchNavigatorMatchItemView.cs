@@ -8,15 +8,11 @@ using Android.Widget;
 
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
-using Renmevik.ErrorHandling;
 using Renmevik.Model.Presenter;
-using Renmevik.Presentation.Messages;
-using Renmevik.Reporter.Model;
 using Renmevik.ViewModel;
 using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.ViewModel.Tagger;
-using Renmevik.WindowsX;
 
 using System.ComponentModel;
 using System.Windows;

@@ -3,22 +3,12 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Renmevik.Application.Tagger.Resources;
 using Renmevik.Common;
 using Renmevik.Model.Presenter;
-using Renmevik.Model.Structure;
-using Renmevik.Service;
-using Renmevik.Service.Tagging;
-using Renmevik.ControlUtils;
-using Renmevik.Login;
 using Renmevik.ViewModel;
-using Renmevik.ViewModel.Base;
 using Renmevik.ViewModel.Tagger;
 using Renmevik.ViewModel.Presenter;
-using Renmevik.WindowsX;
-using Renmevik.Collections;
 using Renmevik.Application.EasyCaptureBase.Resources;
-using Renmevik.Application.EasyCapture.Tagger.MatchNavigator;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -19,7 +19,6 @@ using Renmevik.Common;
 using Renmevik.Library.Synchronization;
 using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.Session;
-using Renmevik.MonoDroidControl.Helpers;
 using Renmevik.ViewModel.Session;
 using Google.Android.Material.Navigation;
 using Square.Picasso;

@@ -6,9 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using Renmevik.Library.Within;
 using Renmevik.ViewModel.Presenter;
-using Renmevik.Library.Package;
 
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;

@@ -33,7 +33,6 @@ using Renmevik.Model.Presenter;
 
 using Debug = System.Diagnostics.Debug;
 using Renmevik.Common.Statistics;
-using Renmevik.Library.Base.MyRenmevikSubscription;
 using Renmevik.Library.Synchronization;
 using Renmevik.Model.Session;
 using Renmevik.Application.EasyCaptureBase.Resources;

@@ -1,8 +1,6 @@
 using Renmevik.Library.Web;
-using Renmevik.Library.WebServicesCommon;
 using Renmevik.Model.Organizer;
 using Renmevik.Model.Presenter;
-using Renmevik.ViewModel.DataSync;
 using Renmevik.ViewModel.Organizer;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.ViewModel.Session;

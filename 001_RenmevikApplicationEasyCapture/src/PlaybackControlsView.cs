@@ -12,7 +12,6 @@ using Renmevik.Common;
 using Renmevik.ViewModel;
 using Renmevik.ViewModel.Tagger;
 using Renmevik.ViewModel.Media;
-using Renmevik.UI.Commands;
 
 
 namespace Renmevik.Application.EasyCapture

@@ -7,8 +7,6 @@ using Android.Views;
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 using Google.Android.Material.Navigation;
-using Renmevik.Application.EasyCaptureBase.Model;
-using Renmevik.Presenter.Common;
 using Renmevik.Common.Statistics;
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;

@@ -10,17 +10,8 @@ using Android.Widget;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Tagger;
-using Renmevik.ViewModel.Controls;
-using Renmevik.UI.Node;
-using Renmevik.Model.Common;
-using Renmevik.Model.Common.Interop;
 using Renmevik.ViewModel.Media;
-using Renmevik.ViewModel.Common;
-using Renmevik.ViewModel.Common.Interop;
-using Renmevik.ViewModel.Media.Interop;
-using Renmevik.ViewModel.Nodes;
 using Renmevik.Common;
-using Renmevik.HighLights.ViewModel;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -24,7 +24,6 @@ using Android.Provider;
 using Android.Content.Res;
 using Android.Text.Style;
 using System.IO;
-using Renmevik.Control.MonoDroid.Presenter;
 
 
 namespace Renmevik.Application.EasyCapture

@@ -5,7 +5,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Renmevik.Library.Base;
-using Renmevik.Library.Document;
 using System;
 
 namespace Renmevik.Application.EasyCapture

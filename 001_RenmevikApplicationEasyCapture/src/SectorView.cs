@@ -9,7 +9,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Renmevik.ViewModel.Presenter;
-using Renmevik.Control.Presenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Common;
 

@@ -13,7 +13,6 @@ using Android.Widget;
 using Android.Net;
 using AndroidX.Preference;
 using Renmevik.ViewModel.Tagger;
-using Renmevik.Control.MonoDroid.Presenter;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -15,12 +15,8 @@ using Square.Picasso;
 using Renmevik.Common;
 using Renmevik.Common.Statistics;
 using Renmevik.Library.Common;
-using Renmevik.MonoX;
-using Renmevik.MonoX.AlertDialog;
-using Renmevik.MonoX.Toast;
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;
-using Renmevik.Library.Document;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.ViewModel;
@@ -28,7 +24,6 @@ using Renmevik.ViewModel.Organizer;
 using AndroidX.Core.View;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.AppCompat.Widget;
-using Renmevik.TaggingSession.ViewModel;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -14,7 +14,6 @@ using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
 using Renmevik.Common.Statistics;
 using Renmevik.Library.Synchronization;
-using Renmevik.MonoX;
 
 namespace Renmevik.Application.EasyCapture
 {

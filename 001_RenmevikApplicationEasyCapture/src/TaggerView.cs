@@ -14,7 +14,6 @@ using Renmevik.Component.Media;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
-using Renmevik.MonoX;
 using Renmevik.ViewModel;
 using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Session;
@@ -2097,8 +2096,6 @@ namespace Renmevik.Application.EasyCapture
 
     #region Events
 
-    public delegate void CloseTaggerRequestedHandler();
-    public delegate void ReviewDocumentRequestedHandler(Model.Presenter.IPresenterItemMatch match);
 
     #endregion
 

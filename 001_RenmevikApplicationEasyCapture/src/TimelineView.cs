@@ -8,7 +8,6 @@ using Android.App;
 using Android.Graphics;
 using System.ComponentModel;
 using System.Linq;
-using Renmevik.LibraryCore.Base;
 using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Tagger;
 using Renmevik.Component.Media;

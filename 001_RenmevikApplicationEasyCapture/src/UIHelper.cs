@@ -10,7 +10,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
 using Renmevik.Common;
 using Renmevik.Library.Common;
-using Renmevik.MonoX;
 
 namespace Renmevik.Application.EasyCapture
 {

@@ -21,15 +21,10 @@ using Android.Widget;
 using AndroidX.DrawerLayout.Widget;
 using ActionBarDrawerToggle = AndroidX.AppCompat.App.ActionBarDrawerToggle;
 
-using Renmevik.Application.EasyCapture.BaseControls;
-using Renmevik.Application.EasyCapture.MainMenuControls;
-using Renmevik.Application.EasyCapture.SearchControls;
-using Renmevik.Application.EasyCapture.ViewModelControls;
 using Renmevik.Application.EasyCaptureBase.Resources;
 
 using Renmevik.Library.Common;
 
-using Renmevik.Model.Home;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.Model.Organizer;
@@ -40,9 +35,7 @@ using Renmevik.ViewModel.Session;
 using Renmevik.ViewModel.Organizer;
 
 using Renmevik.Application.EasyCaptureBase;
-using Renmevik.Account;
 using Renmevik.Component.ReporterLib;
-using Renmevik.Common.Log;
 
 using AndroidX.AppCompat.App;
 using Google.Android.Material.Navigation;
@@ -50,7 +43,6 @@ using AndroidX.AppCompat.Widget;
 using Renmevik.Common.Statistics;
 using Renmevik.Common;
 using Renmevik.ViewModel;
-using Renmevik.Library.Document;
 using AndroidX.Core.Content;
 
 namespace Renmevik.Application.EasyCapture

@@ -1,13 +1,10 @@
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
-using Renmevik.Common.Logging;
 using Renmevik.Common.Statistics;
 using Renmevik.Library.Synchronization;
 using Renmevik.Library.Web;
 using Renmevik.Model.WebSession;
-using Renmevik.MonoDroidControl.Resources;
-using Renmevik.MonoDroidControl.UIResources;
 using Renmevik.ViewModel.Session;
 using System;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Text;
 using Android.Graphics;
 using AndroidX.Preference;
 using Renmevik.Component.Media;
-using Renmevik.Model.Settings;
 
 namespace Renmevik.Application.EasyCapture.PrefDialog
 {

@@ -12,6 +12,7 @@ public sealed class Looper : Java.Lang.Object
 	static readonly ThreadLocal<Looper> s_current = new ThreadLocal<Looper>();
 	static Looper s_main;
 	readonly BlockingCollection<Action> m_queue = new BlockingCollection<Action>();
+	Action<Action> m_post;
 	Looper(System.Threading.Thread thread) { Thread = thread; }
 	public System.Threading.Thread Thread { get; private set; }
 	public bool IsCurrentThread => System.Threading.Thread.CurrentThread == Thread;
@@ -49,6 +50,12 @@ public sealed class Looper : Java.Lang.Object
 			s_main = s_current.Value;
 		}
 	}
+	/// <summary>Makes the current thread's looper the main one, its work handed to the host's own loop on that thread (post).</summary>
+	public static void PrepareMainLooper(Action<Action> post)
+	{
+		PrepareMainLooper();
+		s_main.m_post = post;
+	}
 	/// <summary>Runs the current thread's posted work until Quit.</summary>
 	public static void Loop()
 	{
@@ -63,7 +70,8 @@ public sealed class Looper : Java.Lang.Object
 	}
 	internal void Enqueue(Action work)
 	{
-		if (!m_queue.IsAddingCompleted) m_queue.Add(work);
+		if (m_post != null) m_post(work);
+		else if (!m_queue.IsAddingCompleted) m_queue.Add(work);
 	}
 	public void Quit() => m_queue.CompleteAdding();
 	public void QuitSafely() => m_queue.CompleteAdding();

@@ -1,0 +1,30 @@
+// The host example: starts the app and reads typed commands (see AppHost.Help).
+
+using System;
+
+namespace Renmevik.Host
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			using (var host = new AppHost(Console.Out))
+			{
+				host.Start();
+				Console.Out.WriteLine(host.Execute("screens"));
+				Console.Out.WriteLine("Type 'help' for the commands.");
+				string line;
+				while ((line = Console.In.ReadLine()) != null)
+				{
+					line = line.Trim();
+					if (line == "quit" || line == "exit")
+						break;
+					if (line.Length == 0)
+						continue;
+					Console.Out.WriteLine(host.Execute(line));
+				}
+			}
+			return 0;
+		}
+	}
+}
