@@ -21,7 +21,10 @@ namespace Renmevik.Model.Presenter
         ILibrarySession LibrarySession { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
         IDataUpdaterFactory DataUpdaterFactory { get; }
+        ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; }
+        IWebUrlBuilder WebUrlBuilder { get; }
         IPlaylistManager PlaylistManager { get; }
+        IErrorManager ErrorManager { get; }
         SearchContext SearchContext { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
         bool DocumentIsTarget { get; }
