@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 
@@ -8,7 +9,8 @@ namespace Renmevik.Model.LocalPresenter
     /// <summary>
     /// The common item creations of the local library's factory: a new collection gets the next
     /// free id of the local store and is saved at once; matches, scenes and segments are the
-    /// factory's new (temporary) ones.
+    /// factory's new (temporary) ones. Items of server summaries (the *Basic overloads) are the
+    /// web presenter's; the local library makes none.
     /// </summary>
     public partial class PresenterItemFactory : ICommonPresenterItemFactory
     {
@@ -44,6 +46,31 @@ namespace Renmevik.Model.LocalPresenter
         public IPresenterItemSegment CreateSegment(bool bCreateExtension)
         {
             return CreateTempSegment(bCreateExtension);
+        }
+
+        public IPresenterItemChannel CreateChannel(ChannelBasic channelBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter has no channels");
+        }
+
+        public IPresenterItemCollection CreateCollection(CollectionBasic collectionBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of server summaries");
+        }
+
+        public IPresenterItemMatch CreateMatch(MatchBasic matchBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of server summaries");
+        }
+
+        public IPresenterItemScene CreateScene(SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of server summaries");
+        }
+
+        public IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of server summaries");
         }
 
         public IPresenterItemMatch CreateSingleSceneDocument()
