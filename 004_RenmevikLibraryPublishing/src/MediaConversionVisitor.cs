@@ -13,7 +13,8 @@ namespace Renmevik.Library.Publishing
     /// Queues a conversion job for each media file of a document that the channel wants in its
     /// own encoding: videos (ConvertVideos) with the video profile of EncodingProfiles, thumbnails
     /// and drawing images (ConvertThumbnails) with the image profiles. A job writes its file
-    /// under DestinationFolder with the profile's extension.
+    /// under DestinationFolder with the profile's extension. Relative paths are under the media
+    /// manager's root, as the upload visitors take them.
     /// </summary>
     public class MediaConversionVisitor : ConversionVisitorBase
     {
@@ -37,7 +38,6 @@ namespace Renmevik.Library.Publishing
 
         public override void VisitDocument(Document document)
         {
-            MediaRootDir = document.MediaRootDir;
             ConvertImage(document.Thumbnail, typeof(Document));
         }
 

@@ -10,7 +10,8 @@ namespace Renmevik.Publishing.MediaConversionService
     /// <summary>
     /// Converts one file: a video through the media component's video converter (started on a
     /// conversion document, followed until it ends), an image through its image converter (resized
-    /// to the image profile). The target is written beside as ".part" and moved in place when done.
+    /// to the image profile). The target is written beside as "NAME.part.EXT" and moved in place
+    /// when done.
     /// </summary>
     public class MediaConversionJob : PublishingJobImp, IMediaConversionJob
     {
@@ -59,7 +60,8 @@ namespace Renmevik.Publishing.MediaConversionService
             string folder = Path.GetDirectoryName(Target);
             if (!string.IsNullOrEmpty(folder))
                 Directory.CreateDirectory(folder);
-            string partial = Target + ".part";
+            // The converters give their output the profile's extension, so the partial file keeps it.
+            string partial = Path.Combine(folder ?? string.Empty, Path.GetFileNameWithoutExtension(Target) + ".part" + Path.GetExtension(Target));
             if (MediaType == MediaType.Image)
             {
                 using (IImageConverter converter = m_videoComponentFactory.CreateImageConverter())
