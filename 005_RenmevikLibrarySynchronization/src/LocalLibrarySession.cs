@@ -226,11 +226,11 @@ namespace Renmevik.Library.Synchronization
 
       /// <summary>
       /// Saves a document to the store, keeping whether its media are on the device (a new
-      /// document's are).
+      /// document's are not: its video is fetched only when it is made available off line).
       /// </summary>
       public void Commit(IDocument document, DocumentFastUpdateHint hint)
       {
-         bool mediaAreLocal = true;
+         bool mediaAreLocal = false;
          if (TxManager.Instance.MatchExists(document.Id))
          {
             TxManager.Instance.LoadMatch(document.Id, out mediaAreLocal);

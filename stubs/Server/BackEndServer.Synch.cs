@@ -193,12 +193,16 @@ namespace BackEndServer
                 return Results.StatusCode(403);
             }
             root.SetAttributeValue("RemoteDBId", document.Id.ToString(CultureInfo.InvariantCulture));
-            // The back-end's copy names each file it holds in the file's remote field as well
-            // (Thumbnail -> ThumbnailRemote, LocalURL -> LocalURLRemote, ...), where devices fetch it.
+            // The back-end's copy names each file it holds in the file's remote field
+            // (Thumbnail -> ThumbnailRemote, LocalURL -> LocalURLRemote, ...), where devices fetch
+            // it; the local fields are each device's own.
             foreach (XElement element in root.DescendantsAndSelf())
             {
                 foreach (XAttribute path in element.Attributes().Where(a => !a.Name.LocalName.EndsWith("Remote") && a.Value.Contains("/media/")).ToList())
+                {
                     element.SetAttributeValue(path.Name.LocalName + "Remote", path.Value);
+                    path.Remove();
+                }
             }
             Synch.Change(() =>
             {

@@ -18,49 +18,6 @@ namespace Renmevik.Tests.Synchronization
     /// </summary>
     public sealed class MediaConversionTests : IDisposable
     {
-        // The platform's video converter (a device codec on the phone): writes half its input, or
-        // fails when told to.
-        class HalvingConverter : IVideoConverter
-        {
-            public IEncodingProfile Profile;
-            public bool Fail;
-            public event MediaConverterStateChangedHandler StateChanged;
-            public event MediaConverterProgressChangedHandler ProgressChanged;
-            public MediaConverterState State { get; private set; }
-            public Progress Progress { get { return new Progress(1, 1); } }
-            public Exception Error { get { return null; } }
-            public void Start(IConversionDocument document)
-            {
-                Profile = document.EncodingProfile;
-                byte[] input = File.ReadAllBytes(document.InputPath.LocalPath);
-                File.WriteAllBytes(document.OutputPath.LocalPath, input[..(input.Length / 2)]);
-                ProgressChanged?.Invoke(this);
-                State = Fail ? MediaConverterState.Failed : MediaConverterState.Completed;
-                StateChanged?.Invoke(this, document, MediaConverterState.Running, State);
-            }
-            public void Cancel() { }
-            public void Reset() { }
-            public void Dispose() { }
-        }
-
-        class Factory : IVideoComponentFactory
-        {
-            public HalvingConverter Converter = new HalvingConverter();
-            public IVideoConverter CreateVideoConverter() { return Converter; }
-            public IImageCreator CreateImageCreator() { throw new NotSupportedException(); }
-            public IImageComposer CreateImageComposer() { throw new NotSupportedException(); }
-            public IPresenterItemThumbnailCreator CreatePresenterItemThumbnailCreator() { throw new NotSupportedException(); }
-            public IImageConverter CreateImageConverter() { throw new NotSupportedException(); }
-            public IAudioConverter CreateAudioConverter() { throw new NotSupportedException(); }
-            public IEncodingProfileEnumerator CreateConversionEncodingProfileEnumerator() { throw new NotSupportedException(); }
-            public IMediaPropertiesRetriever CreateMediaPropertiesRetriever() { throw new NotSupportedException(); }
-            public IMediaStreamComposer CreateMediaStreamComposer(ICaptureDevice captureDevice) { throw new NotSupportedException(); }
-            public IMediaBufferDevice CreateMediaBufferDevice() { throw new NotSupportedException(); }
-            public Renmevik.Component.MediaCore.IVideoComposer CreateVideoComposer(ICompositionView compositionView) { throw new NotSupportedException(); }
-            public IVideoPlayerInterfaceProvider CreateVideoDocumentPlayer(ICompositionView compositionView) { throw new NotSupportedException(); }
-            public IAudioPlayer CreateAudioPlayer(ICompositionView compositionView) { throw new NotSupportedException(); }
-        }
-
         private readonly string m_root = Path.Combine(Path.GetTempPath(), "renmevik-conversion-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
@@ -77,7 +34,7 @@ namespace Renmevik.Tests.Synchronization
             local.Medias.Add(new Media { LocalURL = Path.Combine("match1", "clip.mov") });
             var remote = new Document();
             local.DeepCopyTo(remote);
-            var factory = new Factory();
+            var factory = new TestCodec();
             var converter = new Converter(local, remote, new MediaManager { MediaRootDirBasePath = m_root }, new MediaConversionManager { VideoComponentFactory = factory })
             {
                 ConvertVideos = true,
@@ -108,7 +65,7 @@ namespace Renmevik.Tests.Synchronization
             local.Medias.Add(new Media { LocalURL = Path.Combine(m_root, "clip.mov") });
             var remote = new Document();
             local.DeepCopyTo(remote);
-            var factory = new Factory();
+            var factory = new TestCodec();
             factory.Converter.Fail = true;
             var converter = new Converter(local, remote, new MediaManager { MediaRootDirBasePath = m_root }, new MediaConversionManager { VideoComponentFactory = factory })
             {

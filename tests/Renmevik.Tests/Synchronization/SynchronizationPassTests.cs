@@ -8,6 +8,7 @@ using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
+using Renmevik.Publishing.MediaConversionService;
 using Renmevik.Tests.Publishing;
 using Renmevik.Tests.Session;
 using Xunit;
@@ -47,12 +48,14 @@ namespace Renmevik.Tests.Synchronization
                 Directory.CreateDirectory(root);
                 Context = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession(), SessionManager = session.SessionManager };
                 ((MediaManager)Context.MediaManager).MediaRootDirBasePath = root;
-                Manager = new SynchronizationManager(Context, session, null, new SynchronizationJobScheduler(Context, session, null));
+                Scheduler = new SynchronizationJobScheduler(Context, session, null);
+                Manager = new SynchronizationManager(Context, session, null, Scheduler);
             }
 
             public string Root { get; }
             public PresenterData Context { get; }
             public SynchronizationManager Manager { get; }
+            public SynchronizationJobScheduler Scheduler { get; }
 
             public void Use()
             {
@@ -72,6 +75,19 @@ namespace Renmevik.Tests.Synchronization
                 await Manager.InternalReconciliateAsync().WaitAsync(TimeSpan.FromSeconds(60));
                 Manager.ReconciliationCompleted -= completed;
                 return failed == false;
+            }
+
+            /// <summary>Makes a match available off line or not; true when its job succeeded.</summary>
+            public async Task<bool> SetAvailableOffLineAsync(IPresenterItemMatch match, bool available)
+            {
+                Use();
+                var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                SynchronizationSessionCompletedHandler completed = (sessionId, withErrors) => done.TrySetResult(!withErrors);
+                Scheduler.SynchronizationSessionCompleted += completed;
+                Manager.SetAvailableOffLine(match, available);
+                bool result = await done.Task.WaitAsync(TimeSpan.FromSeconds(30));
+                Scheduler.SynchronizationSessionCompleted -= completed;
+                return result;
             }
 
             public LocalCollectionRecord Collection(string name)
@@ -98,7 +114,9 @@ namespace Renmevik.Tests.Synchronization
             var a = new Device(Path.Combine(m_root, "deviceA"), session, accountId, channelId);
             var b = new Device(Path.Combine(m_root, "deviceB"), session, accountId, channelId);
 
-            // Device A: a new collection with a new match whose thumbnail is a file of the device.
+            // Device A: a new collection with a new match whose thumbnail and video are files of the
+            // device; the video is converted (by the platform's codec) before it is uploaded.
+            MediaConversionManager.Instance.VideoComponentFactory = new TestCodec();
             a.Use();
             var factory = (PresenterItemFactory)a.Context.GlobalCacheManager.PresenterItemFactory;
             var collection = (PICollection)factory.CreateCollection(false);
@@ -109,6 +127,8 @@ namespace Renmevik.Tests.Synchronization
             Directory.CreateDirectory(Path.Combine(a.Root, match.Match.MediaRootDir));
             File.WriteAllBytes(Path.Combine(a.Root, match.Match.MediaRootDir, "thumb.jpg"), new byte[] { 1, 2, 3 });
             match.Match.Thumbnail = Path.Combine(match.Match.MediaRootDir, "thumb.jpg");
+            File.WriteAllBytes(Path.Combine(a.Root, match.Match.MediaRootDir, "clip.mov"), new byte[1000]);
+            match.Match.Medias.Add(new Media { LocalURL = Path.Combine(match.Match.MediaRootDir, "clip.mov"), VideoProperties = new MediaProperties { Width = 1280, Height = 720 } });
             match.UpdateDB(PresenterItemPropertyEnum.Media);
             collection.MatchIds.Add(match.Id);
             collection.UpdateDB(PresenterItemPropertyEnum.None);
@@ -130,6 +150,17 @@ namespace Renmevik.Tests.Synchronization
             Assert.Equal(uploaded.RemoteDBId, downloaded.RemoteDBId);
             Assert.Contains(downloaded.Id, b.Collection("Season").MatchIds);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(b.Root, downloaded.MediaRootDir, Path.GetFileName(downloaded.Thumbnail))));
+
+            // The video comes down only when the match is made available off line, and goes again.
+            var offline = (PIMatch)b.Context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, downloaded.Id));
+            Assert.False(offline.MediaAreLocal);
+            Assert.True(await b.SetAvailableOffLineAsync(offline, true));
+            string video = Path.Combine(b.Root, downloaded.MediaRootDir, Path.GetFileName(b.Match("Final").Medias[0].LocalURL));
+            Assert.Equal(500, new FileInfo(video).Length);
+            Assert.True(offline.MediaAreLocal);
+            Assert.True(await b.SetAvailableOffLineAsync(offline, false));
+            Assert.False(File.Exists(video));
+            Assert.False(offline.MediaAreLocal);
 
             // Changed on A: updated on the back-end, then on B.
             a.Use();
