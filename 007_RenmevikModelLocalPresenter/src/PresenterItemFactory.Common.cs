@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 
@@ -61,6 +62,34 @@ namespace Renmevik.Model.LocalPresenter
             IPresenterItemMatch match = CreateTempMatch(true, createdDate, collectionId);
             match.AddScene(CreateTempScene(true));
             return match;
+        }
+        /// <summary>
+        /// Items built from the server's records belong to the web and remote presenters: the
+        /// local library creates its items from its own store.
+        /// </summary>
+        public IPresenterItemChannel CreateChannel(ChannelBasic channelBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter creates no items from server records");
+        }
+
+        public IPresenterItemCollection CreateCollection(CollectionBasic collectionBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter creates no items from server records");
+        }
+
+        public IPresenterItemMatch CreateMatch(MatchBasic matchBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter creates no items from server records");
+        }
+
+        public IPresenterItemScene CreateScene(SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter creates no items from server records");
+        }
+
+        public IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter creates no items from server records");
         }
         #endregion
     }

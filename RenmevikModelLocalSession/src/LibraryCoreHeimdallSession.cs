@@ -1,11 +1,12 @@
-using Renmevik.Model.Session;
+using Renmevik.Library.Synchronization;
 
 namespace Renmevik.Model.LocalSession
 {
     /// <summary>
-    /// The session of the local library store that the local presenter context works on.
+    /// The session of the local library store that the local presenter context works on: the
+    /// local library session with its synchronization state.
     /// </summary>
-    public class LibraryCoreHeimdallSession : ILibrarySession
+    public class LibraryCoreHeimdallSession : LocalLibrarySession
     {
     }
 }

@@ -10,6 +10,7 @@ using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 
+using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 namespace Renmevik.Library.Synchronization.LocalCollectionToCreate
 {
     /// <summary>

@@ -12,6 +12,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
 
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 {
     /// <summary>
