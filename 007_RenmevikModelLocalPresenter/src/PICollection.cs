@@ -112,6 +112,14 @@ namespace Renmevik.Model.LocalPresenter
 
         #region IPresenterItemCollection Members
         /// <summary>
+        /// A local collection is in no channel of the server.
+        /// </summary>
+        public IPresenterItemChannel ParentChannel
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// A local collection has no web page.
         /// </summary>
         public string WebUrl

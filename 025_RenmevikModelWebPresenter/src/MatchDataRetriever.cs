@@ -154,7 +154,7 @@ namespace Renmevik.Model.WebPresenter
 			if ( bOK)
 			{
 				ContentAccessFlags flags = e.Result;
-				if ((flags & ContentAccessFlags.IsAccessAllowed) != 0 && (flags & ContentAccessFlags.IsSourceFileReady) != 0)
+				if ((flags & ContentAccessFlags.HAS_READ_ACCESS_RIGHT) != 0 && (flags & ContentAccessFlags.CONTENT_EXISTS) != 0)
 				{
 					this.GetMatchAndScenesAndSegments();
 				}
@@ -163,7 +163,7 @@ namespace Renmevik.Model.WebPresenter
 					// A missing access flag is reported as AccessDenied, and a missing source-file
 					// flag as MediaNotFound. In both cases the match is removed from the cache and
 					// the Error event is not raised.
-					if ( (flags & ContentAccessFlags.IsAccessAllowed) ==0)
+					if ( (flags & ContentAccessFlags.HAS_READ_ACCESS_RIGHT) ==0)
 					{
 						// remove it from the cache
 						if( this.m_presenterDataGlobalCache != null)

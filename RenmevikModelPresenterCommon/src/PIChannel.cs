@@ -125,7 +125,11 @@ namespace Renmevik.Model.PresenterCommon
         public ChannelStatus ChannelStatus
         {
             get { return GetChannelStatus() ? m_channelStatus : null; }
-            protected set { m_channelStatus = value; }
+            set
+            {
+                m_channelStatus = value;
+                RaisePropertyChanged("ChannelStatus");
+            }
         }
 
         /// <summary>

@@ -91,6 +91,22 @@ namespace Renmevik.Model.PresenterCommon
         #endregion
 
         #region IPresenterItemCollection Members
+        /// <summary>
+        /// The channel of the collection: its parent, else the cached channel of its pool.
+        /// </summary>
+        public IPresenterItemChannel ParentChannel
+        {
+            get
+            {
+                IPresenterItemChannel channel = Parent as IPresenterItemChannel;
+                if (channel == null && ContentReference != null && PresenterContext != null && PresenterContext.GlobalCacheManager != null)
+                {
+                    channel = PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(ContentReference.PoolId)) as IPresenterItemChannel;
+                }
+                return channel;
+            }
+        }
+
         public abstract string WebUrl { get; }
         public abstract bool IsUpdatingData { get; }
         public abstract bool IsCommentable { get; set; }

@@ -32,5 +32,63 @@ namespace Renmevik.Model.WebSession
         public event EventHandler<AsyncCompletedEventArgs<KeywordManagerRawItem[]>> GetSegmentKeywordManagerCompleted;
 
         #endregion
+
+        #region Match lists
+
+        /// <summary>
+        /// The matches of the channel (of one of its collections when collectionId is not 0) that
+        /// the search finds, in its order, from startIndex to endIndex (both included).
+        /// </summary>
+        public void GetMatchInfoListAsync(long channelId, long collectionId, SearchContext searchContext, long startIndex, long endIndex, string securityToken, object userState = null, Document.KindEnum? documentKind = null)
+        {
+            Invoke<MatchBasic[]>("GetMatchInfoList", MatchSearch(channelId, collectionId, searchContext, startIndex, endIndex, securityToken, documentKind), userState, e => GetMatchInfoListCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<MatchBasic[]>> GetMatchInfoListCompleted;
+
+        /// <summary>The number of matches the search finds.</summary>
+        public void GetMatchInfoCountAsync(long channelId, long collectionId, SearchContext searchContext, string securityToken, object userState = null)
+        {
+            Invoke<long>("GetMatchInfoCount", MatchSearch(channelId, collectionId, searchContext, 0, -1, securityToken, null), userState, e => GetMatchInfoCountCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<long>> GetMatchInfoCountCompleted;
+
+        /// <summary>A page of the matches the search finds, with their number.</summary>
+        public void GetMatchInfoListPageAsync(long channelId, long collectionId, SearchContext searchContext, long startIndex, long endIndex, string securityToken, object userState = null, Document.KindEnum? documentKind = null)
+        {
+            Invoke<MatchBasicListPage>("GetMatchInfoListPage", MatchSearch(channelId, collectionId, searchContext, startIndex, endIndex, securityToken, documentKind), userState, e => GetMatchInfoListPageCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<MatchBasicListPage>> GetMatchInfoListPageCompleted;
+
+        /// <summary>
+        /// A match search as the service takes it: the sort order, and the text asked for in the
+        /// matches' names and descriptions (the string filters of the search context).
+        /// </summary>
+        private static object MatchSearch(long channelId, long collectionId, SearchContext searchContext, long startIndex, long endIndex, string securityToken, Document.KindEnum? documentKind)
+        {
+            SortingContext sorting = searchContext == null ? null : searchContext.SortingContext;
+            string text = null;
+            if (searchContext != null)
+            {
+                StringFilter filter = searchContext.FilterContext.GetStringFilter(IFilter.FilterSourceFlags.IsSourceMatch) ?? searchContext.FilterContext.GetStringFilter(IFilter.FilterSourceFlags.Title);
+                text = filter == null ? null : filter.StringRequest;
+            }
+            return new
+            {
+                ChannelId = channelId,
+                CollectionId = collectionId,
+                SortOrder = sorting == null ? SortingContext.SortOrderEnum.Date : sorting.SortOrder,
+                IsAscending = sorting != null && sorting.IsAscending,
+                Text = text,
+                StartIndex = startIndex,
+                EndIndex = endIndex,
+                DocumentKind = documentKind,
+                SecurityToken = securityToken,
+            };
+        }
+
+        #endregion
     }
 }

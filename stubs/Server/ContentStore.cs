@@ -66,6 +66,8 @@ namespace BackEndServer
         public string Description { get; set; }
         public DateTime Date { get; set; }
         public int ViewCount { get; set; }
+        /// <summary>The match's keywords, each a path of components (category, value).</summary>
+        public List<List<string>> Keywords { get; set; } = new List<List<string>>();
         public List<AttachedFile> AttachedFiles { get; } = new List<AttachedFile>();
         public List<Scene> Scenes { get; } = new List<Scene>();
     }

@@ -17,7 +17,7 @@ namespace Renmevik.Model.Presenter
             get { lock (m_errors) return m_errors.ToArray(); }
         }
 
-        public void ReportError(Exception exception)
+        public void RaiseError(object sender, Exception exception)
         {
             lock (m_errors)
             {

@@ -10,6 +10,6 @@ namespace Renmevik.Model.Presenter
     {
         event EventHandler<ErrorReportedEventArgs> ErrorReported;
 
-        void ReportError(Exception exception);
+        void RaiseError(object sender, Exception exception);
     }
 }

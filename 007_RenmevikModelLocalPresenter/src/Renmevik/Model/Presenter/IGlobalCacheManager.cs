@@ -13,5 +13,14 @@ namespace Renmevik.Model.Presenter
     {
         Renmevik.Model.PresenterCommon.ICommonPresenterDataGlobalCache PresenterDataGlobalCache { get; }
         IPresenterItemFactory PresenterItemFactory { get; }
+
+        event MatchLoadedHandler MatchLoaded;
+        event MatchLoadErrorHandler MatchLoadError;
+
+        /// <summary>
+        /// Loads the match of the reference with its scenes and segments (from the cache when
+        /// they are there) and raises MatchLoaded, or MatchLoadError, with the user state.
+        /// </summary>
+        void LoadMatch(DCPReference matchReference, object userState);
     }
 }

@@ -15,5 +15,6 @@ namespace Renmevik.Model.Presenter
         bool HasPublicReadAccess { get; }
         Renmevik.DCPSecurity.Base.UserChannelRights UserChannelBond { get; }
         bool IsChannelStatusRetrieved { get; }
+        Renmevik.DCPSecurity.Base.ChannelStatus ChannelStatus { get; set; }
     }
 }

@@ -11,6 +11,7 @@ namespace Renmevik.Model.Presenter
     /// </summary>
     public interface IPresenterItemCollection : IPresenterItem
     {
+        IPresenterItemChannel ParentChannel { get; }
         string WebUrl { get; }
         string LimitedSharingUrl { get; }
         bool HasPublicReadAccess { get; }

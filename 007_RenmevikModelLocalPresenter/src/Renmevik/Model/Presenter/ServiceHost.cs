@@ -62,7 +62,7 @@ namespace Renmevik.Model.Presenter
         {
             if (error != null && m_errorManager != null)
             {
-                m_errorManager.ReportError(error);
+                m_errorManager.RaiseError(this, error);
             }
             UploadFileCompletedHandler handler = UploadFileCompleted;
             if (handler != null)
