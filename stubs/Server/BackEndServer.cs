@@ -103,6 +103,8 @@ namespace BackEndServer
             });
             MapContent();
             MapLists();
+            MapSynch();
+            MapBranding();
             IdentityProvider.Map(m_app);
         }
 
