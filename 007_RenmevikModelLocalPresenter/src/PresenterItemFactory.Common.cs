@@ -46,6 +46,34 @@ namespace Renmevik.Model.LocalPresenter
             return CreateTempSegment(bCreateExtension);
         }
 
+        /// <summary>
+        /// The local library's items come from its store, not from the server's summaries.
+        /// </summary>
+        public IPresenterItemChannel CreateChannel(Renmevik.Library.Base.ChannelBasic channelBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemCollection CreateCollection(Renmevik.Library.Base.CollectionBasic collectionBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemMatch CreateMatch(Renmevik.Library.Base.MatchBasic matchBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemScene CreateScene(Renmevik.Library.Base.SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemSegment CreateSegment(Renmevik.Library.Base.SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
         public IPresenterItemMatch CreateSingleSceneDocument()
         {
             return CreateSingleSceneDocument(DateTimeOffset.UtcNow, 0);

@@ -449,6 +449,14 @@ namespace Renmevik.Model.WebPresenter
 			get { return null; }
 		}
 
+		/// <summary>
+		/// The image resources of the scene's drawings: a scene of the server holds none.
+		/// </summary>
+		public Renmevik.Model.Drawing.IImageResourceManager ImageResourceManager
+		{
+			get { return null; }
+		}
+
 		public string MediaPath
 		{
 			get { return m_sceneBasic == null ? null : m_sceneBasic.MediaPath; }

@@ -7,6 +7,7 @@ using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
+using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 

@@ -10,6 +10,7 @@ using Renmevik.Library.Publishing;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 using Renmevik.Model.Session;
 
 namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate

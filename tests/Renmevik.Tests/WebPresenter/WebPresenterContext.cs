@@ -37,6 +37,8 @@ namespace Renmevik.Tests.WebPresenter
         public IDataUpdaterFactory DataUpdaterFactory { get { return null; } }
         public IPlaylistManager PlaylistManager { get { return null; } }
         public IErrorManager ErrorManager { get; } = new ErrorManager();
+        public ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get { return null; } }
+        public IWebUrlBuilder WebUrlBuilder { get { return null; } }
         public SearchContext SearchContext { get; } = new SearchContext();
         public IFilter.FilterSourceFlags DocumentFilterSourceFlag { get { return IFilter.FilterSourceFlags.IsSourceMatch; } }
         public bool DocumentIsTarget { get { return true; } }
