@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Linq;
 using Renmevik.Model.PresenterCommon;
+using Renmevik.Model.Presenter;
 using Renmevik.Model.LibraryExtension;
 using Renmevik.Model.WebSession;
 using System.Xml;

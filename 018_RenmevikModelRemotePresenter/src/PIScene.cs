@@ -6,6 +6,7 @@ using Renmevik.Library.Base;
 using Renmevik.Model.LibraryExtension;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 namespace Renmevik.Model.RemotePresenter
 {

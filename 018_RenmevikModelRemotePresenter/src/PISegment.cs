@@ -6,7 +6,6 @@ using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebPresenter;
-using Renmevik.Reporter.Interfaces;
 using System.Collections.Generic;
 using System.IO;
 

@@ -193,6 +193,28 @@ namespace Renmevik.Model.PresenterCommon
             get { return false; }
         }
 
+        /// <summary>
+        /// Takes a segment out of its scene; a derived match that edits the document removes it
+        /// there too.
+        /// </summary>
+        public virtual void DeleteSegment(IPresenterItemSegment piSegment)
+        {
+            IPresenterItemSection scene = piSegment.ParentScene;
+            if (scene != null)
+            {
+                scene.RemoveChild(piSegment);
+            }
+        }
+
+        /// <summary>
+        /// Loads the match's document for editing; a match of the server keeps none here (a
+        /// derived match that edits a copy of it loads it).
+        /// </summary>
+        public virtual bool LoadDocument()
+        {
+            return false;
+        }
+
         public bool IsPromoted
         {
             get { return m_isPromoted; }

@@ -1,0 +1,27 @@
+using Renmevik.Library.Base;
+using Renmevik.Model.Session;
+
+namespace Renmevik.Model.LibraryExtension
+{
+    /// <summary>
+    /// The element factory of the library documents that the presenter reads: each drawing it
+    /// creates holds a DrawingDocumentWrapper, ready for the live drawing document of its view;
+    /// the media manager is the one that places the documents' media.
+    /// </summary>
+    public class DocumentDeserializerFactory : PlainElementFactory
+    {
+        public DocumentDeserializerFactory(IMediaManager mediaManager)
+        {
+            MediaManager = mediaManager;
+        }
+
+        public IMediaManager MediaManager { get; private set; }
+
+        public override Library.Base.Drawing CreateDrawing()
+        {
+            Library.Base.Drawing drawing = base.CreateDrawing();
+            drawing.DrawingDocument = new DrawingDocumentWrapper();
+            return drawing;
+        }
+    }
+}
