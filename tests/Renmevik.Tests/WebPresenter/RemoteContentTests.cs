@@ -41,8 +41,35 @@ namespace Renmevik.Tests.WebPresenter
             return m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = name, Date = new DateTime(2026, 3, day), Scenes = scenes }, "matchId");
         }
 
+        [Fact]
+        public async Task TheFavoriteMatchesOfTheUserAreListedInTheOrderTheyWereMarked()
+        {
+            long channel = await m_backEnd.CreateAccountAsync("web-fav@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Friendlies" }, "collectionId");
+            long first = await AddMatchAsync(channel, collection, "Away", 1);
+            await AddMatchAsync(channel, collection, "Home", 2);
+            long third = await AddMatchAsync(channel, collection, "Cup", 3);
+            WebPresenterContext context = await SignInAsync("web-fav@example.org");
+            var client = WebServiceClient.Create();
+            foreach (long match in new[] { third, first })
+            {
+                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
+                client.AddMatchToFavoriteCompleted += onMarked;
+                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
+                Assert.True(await marked.Task.WaitAsync(Timeout));
+                client.AddMatchToFavoriteCompleted -= onMarked;
+            }
+            var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
+
+            var favorites = await RetrieveAsync(retriever, context, 0, 1);
+
+            Assert.Equal(2, favorites.Count);
+            Assert.Equal(new[] { "Cup", "Away" }, favorites.Matches.Select(m => m.Name));
+        }
+
         /// <summary>Asks a match list retriever for a range (and the count) and waits for the answer.</summary>
-        private static async Task<(long Count, List<IPresenterItemMatch> Matches)> RetrieveAsync(MatchListDataRetriever retriever, WebPresenterContext context, long start, long end)
+        private static async Task<(long Count, List<IPresenterItemMatch> Matches)> RetrieveAsync(IPresenterItemMatchListDataRetriever retriever, WebPresenterContext context, long start, long end)
         {
             var token = new QueryToken();
             var count = new TaskCompletionSource<long>(TaskCreationOptions.RunContinuationsAsynchronously);
