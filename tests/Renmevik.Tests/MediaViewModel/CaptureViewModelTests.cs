@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Renmevik.Component.Media;
+using Renmevik.Component.MediaCore;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using Renmevik.Tests.MediaComponent;
+using Renmevik.Tests.Presenter;
+using Renmevik.ViewModel.Media;
+using Xunit;
+
+namespace Renmevik.Tests.MediaViewModel
+{
+    /// <summary>
+    /// Recording from a camera into the first scene of a new local match.
+    /// </summary>
+    [Collection("LocalStore")]
+    public class CaptureViewModelTests : LocalStoreTestBase
+    {
+        [Fact]
+        public void RecordingGoesToTheSceneFolderAndABrokenFileGivesAFreshMatch()
+        {
+            Directory.CreateDirectory(m_libraryPath);
+            var context = new PresenterData("en-US", new[] { "en-US" });
+            var recorder = new CaptureFakes.VideoRecorder();
+            var camera = new CaptureFakes.Device { Path = "back", HasVideo = true, HasAudio = true };
+            var profile = new VideoAudioEncodingProfile("hd", "HD", MediaContainerType.MP4, 1280, 720, new FrameRate(30, 1), 4000, 128, 30);
+            var platform = CaptureFakes.Platform(recorder, new List<ICaptureDevice> { camera }, new List<IEncodingProfile> { profile });
+            var capture = new CaptureViewModel(new CaptureComponentFactory(platform, null), context.GlobalCacheManager);
+            var states = new List<RecorderState>();
+            capture.RecorderStateChanged += (oldState, newState) => states.Add(newState);
+            Exception stopError = null;
+            capture.RecordingStopped += error => stopError = error;
+
+            capture.SelectDevice(camera, null);
+            IPresenterItemMatch match = capture.CurrentDocument;
+            IPresenterItemScene scene = match.SceneList[0];
+            capture.StartRecord(VideoOrientationEnum.Rotated90);
+
+            Assert.Equal(new[] { RecorderState.PreviewReady, RecorderState.Recording }, states);
+            Assert.Same(profile, recorder.CaptureDocument.CaptureDocumentOutputNodes[0].EncodingProfile);
+            RecordingDestFileDescriptor dest = recorder.RecordingDocument.DestFileDescriptorMap[0];
+            Assert.Equal(Path.Combine(scene.MediaRootDir, scene.Name + ".mp4"), dest.DestPath.LocalPath);
+            Assert.Equal(VideoOrientationEnum.Rotated90, dest.VideoOrientation.Value);
+            Assert.Equal("back", recorder.RecordingDocument.ThumbnailDescriptor.CaptureDevicePath);
+
+            var broken = new MediaRecorderException(MediaRecorderErrorType.Unknown) { IsRecordedFileValid = false };
+            recorder.Stopped(0, 1000, broken);
+
+            Assert.Same(broken, stopError);
+            Assert.Null(capture.LastRecordedDocument);
+            Assert.NotSame(match, capture.CurrentDocument);
+            Assert.Empty(capture.CurrentDocument.SceneList[0].DeviceTrackList);
+        }
+    }
+}
