@@ -13,7 +13,7 @@ namespace Renmevik.Model.LocalPresenter
     /// scene's device tracks, its segments the document's segments that name the scene. The cues
     /// span the media of the first view unless set.
     /// </summary>
-    public class PIScene : PresenterItemBase, IPresenterItemScene
+    public class PIScene : PresenterItemBase, IPresenterItemScene, Renmevik.Model.Drawing.IMultiViewDrawingDocumentOwner
     {
         #region Fields
         private readonly Scene m_scene;
@@ -304,6 +304,11 @@ namespace Renmevik.Model.LocalPresenter
                 ChildRemoved(segment, index);
             }
             return true;
+        }
+
+        public bool HasViewDrawingDocument(int viewIndex)
+        {
+            return GetViewDrawingDocument(viewIndex) != null;
         }
 
         public Renmevik.Model.Drawing.IDocument GetViewDrawingDocument(int viewIndex)

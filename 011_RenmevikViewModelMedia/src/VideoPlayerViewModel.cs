@@ -582,6 +582,8 @@ namespace Renmevik.ViewModel.Media
             ClearSpecialSector();
             m_document = document;
             m_playMode = playMode;
+            // The player builds its section and sector maps on Reset, so each document starts on a reset player.
+            m_videoPlayerInterfaceProvider.VideoPlayer.Reset();
             m_videoPlayerInterfaceProvider.VideoPlayer.SetDocument(document);
             RebuildTimelineSectionViewModels();
 

@@ -9,7 +9,7 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A time range of a document: a segment, a playlist or storyboard sector.
     /// </summary>
-    public interface IPresenterItemSector : IPresenterItem
+    public interface IPresenterItemSector : IPresenterItem, Renmevik.Model.Drawing.IMultiViewDrawingDocumentOwner
     {
         IPresenterItemSection ParentSection { get; }
         long CueIn { get; set; }
