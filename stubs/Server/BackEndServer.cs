@@ -102,6 +102,9 @@ namespace BackEndServer
                 return new { AccountId = account.AccountId, PersonalChannelId = account.PersonalChannelId };
             });
             MapContent();
+            MapLists();
+            MapSynch();
+            MapBranding();
             IdentityProvider.Map(m_app);
         }
 
