@@ -46,11 +46,11 @@ namespace Renmevik.Component.MonoDroidMedia
                 {
                     // Output properties are optional, so a read failure leaves them null instead
                     // of failing the completed conversion.
-                    this.mConversionDocument.OutputMediaProperties = retriever.GetMediaProperties(this.mConversionDocument.OutputPath.LocalPath);
+                    this.m_conversionDocument.OutputMediaProperties = retriever.GetMediaProperties(this.m_conversionDocument.OutputPath.LocalPath);
                 }
                 catch (Exception)
                 {
-                    this.mConversionDocument.OutputMediaProperties = null;
+                    this.m_conversionDocument.OutputMediaProperties = null;
                 }
             }
             base.AndroidMediaTranscoder_transcodeCompleted(sender);

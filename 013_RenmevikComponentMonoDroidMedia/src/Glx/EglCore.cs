@@ -117,6 +117,17 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
             return eglSurface;
         }
 
+        /// <summary>Makes an off-screen (pbuffer) surface of the given size.</summary>
+        public EGLSurface createOffscreenSurface(int width, int height)
+        {
+            int[] surfaceAttribs = { EGL14.EglWidth, width, EGL14.EglHeight, height, EGL14.EglNone };
+            EGLSurface eglSurface = EGL14.EglCreatePbufferSurface(m_eglDisplay, m_eglConfig, surfaceAttribs, 0);
+            CheckEglError("eglCreatePbufferSurface");
+            if (eglSurface == null)
+                throw new MediaComponentException("EglCore.createOffscreenSurface: surface was null");
+            return eglSurface;
+        }
+
         public void releaseSurface(EGLSurface eglSurface)
         {
             EGL14.EglDestroySurface(m_eglDisplay, eglSurface);

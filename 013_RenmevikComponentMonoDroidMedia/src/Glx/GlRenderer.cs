@@ -1,5 +1,4 @@
 using System;
-using System.Ext;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
@@ -13,7 +12,6 @@ using Android.Views;
 
 using Renmevik.Common;
 using Renmevik.Math;
-using Renmevik.Model.Document;
 using Renmevik.Model.Drawing;
 
 using Logger = Renmevik.Component.Media.Logger;
@@ -207,7 +205,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			int orientation = 0; // ORIENTATION_UNKNOWN
 			// The last view visited is the outermost parent, so its aspect decides the result.
 			// Square counts as portrait (1). With no container, the result is 0.
-			for (var v = this.CompositionContainer; v != null; v = v.Parent as View)
+			for (View v = this.CompositionContainer; v != null; v = v.Parent as View)
 			{
 				var w = v.Width;
 				var h = v.Height;

@@ -8,7 +8,6 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
     using System.Threading;
     using Renmevik.Component.MonoDroidMedia.Classic;
     using Renmevik.Component.MonoDroidMedia.VideoComposition;
-    using Renmevik.Component.MonoDroidMedia.Glx.OpenGL20;
     using Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents;
 
     /// <summary>

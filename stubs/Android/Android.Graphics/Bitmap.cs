@@ -35,6 +35,14 @@ public sealed class Bitmap : Java.Lang.Object
 	public void SetPixel(int x, int y, int color) => Pixels[y * Width + x] = color;
 	public void EraseColor(int color) => Array.Fill(Pixels, color);
 	public void Recycle() => IsRecycled = true;
+	/// <summary>Takes the pixels from RGBA bytes (as GL reads them), row by row from the buffer's position.</summary>
+	public void CopyPixelsFromBuffer(Java.Nio.Buffer src)
+	{
+		var bytes = new byte[Width * Height * 4];
+		((Java.Nio.ByteBuffer)src).Get(bytes);
+		for (int i = 0; i < Pixels.Length; i++)
+			Pixels[i] = (bytes[i * 4 + 3] << 24) | (bytes[i * 4] << 16) | (bytes[i * 4 + 1] << 8) | bytes[i * 4 + 2];
+	}
 	/// <summary>Writes the pixels as a plain stream: width, height, then ARGB ints (no encoding is done).</summary>
 	public bool Compress(CompressFormat format, int quality, Stream stream)
 	{

@@ -8,6 +8,7 @@ public static class EGL14
 {
 	public const int EglDefaultDisplay = 0, EglSuccess = 0x3000, EglNone = 0x3038;
 	public const int EglRedSize = 0x3024, EglGreenSize = 0x3023, EglBlueSize = 0x3022, EglAlphaSize = 0x3021;
+	public const int EglWidth = 0x3057, EglHeight = 0x3056;
 	public const int EglRenderableType = 0x3040, EglOpenglEs2Bit = 4, EglContextClientVersion = 0x3098;
 	public static readonly EGLDisplay EglNoDisplay = new EGLDisplay();
 	public static readonly EGLContext EglNoContext = new EGLContext();
@@ -26,6 +27,7 @@ public static class EGL14
 	}
 	public static EGLContext EglCreateContext(EGLDisplay dpy, EGLConfig config, EGLContext shareContext, int[] attribList, int offset) => new EGLContext();
 	public static EGLSurface EglCreateWindowSurface(EGLDisplay dpy, EGLConfig config, Java.Lang.Object win, int[] attribList, int offset) => new EGLSurface();
+	public static EGLSurface EglCreatePbufferSurface(EGLDisplay dpy, EGLConfig config, int[] attribList, int offset) => new EGLSurface();
 	public static bool EglMakeCurrent(EGLDisplay dpy, EGLSurface draw, EGLSurface read, EGLContext ctx) => true;
 	public static bool EglSwapBuffers(EGLDisplay dpy, EGLSurface surface) => true;
 	public static bool EglDestroySurface(EGLDisplay dpy, EGLSurface surface) => true;

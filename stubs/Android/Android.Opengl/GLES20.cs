@@ -18,7 +18,8 @@ public static class GLES20
 	public static void GlDisable(int cap) { }
 	public static void GlEnable(int cap) { }
 	public static void GlGenerateMipmap(int target) { }
-	public static void GlGetIntegerv(int pname, int[] @params, int offset) => @params[offset] = 0;
+	/// <summary>Reports 4096 as the largest texture side, 0 for anything else.</summary>
+	public static void GlGetIntegerv(int pname, int[] @params, int offset) => @params[offset] = pname == GlMaxTextureSize ? 4096 : 0;
 	public static void GlScissor(int x, int y, int width, int height) { }
 	public static void GlViewport(int x, int y, int width, int height) { }
 	public static void GlGenTextures(int n, int[] textures, int offset) { for (int i = 0; i < n; i++) textures[offset + i] = System.Threading.Interlocked.Increment(ref s_nextName); }
@@ -26,4 +27,32 @@ public static class GLES20
 	public static void GlTexParameteri(int target, int pname, int param) { }
 	public static void GlTexParameterf(int target, int pname, float param) { }
 	public static int GlGetError() => GlNoError;
+	public const int GlMaxTextureSize = 3379, GlActiveUniforms = 35718;
+	public static int GlCreateShader(int type) => System.Threading.Interlocked.Increment(ref s_nextName);
+	public static void GlShaderSource(int shader, string source) { }
+	public static void GlCompileShader(int shader) { }
+	public static void GlGetShaderiv(int shader, int pname, int[] @params, int offset) => @params[offset] = pname == GlCompileStatus ? 1 : 0;
+	public static string GlGetShaderInfoLog(int shader) => "";
+	public static void GlDeleteShader(int shader) { }
+	public static int GlCreateProgram() => System.Threading.Interlocked.Increment(ref s_nextName);
+	public static void GlAttachShader(int program, int shader) { }
+	public static void GlLinkProgram(int program) { }
+	public static void GlGetProgramiv(int program, int pname, int[] @params, int offset) => @params[offset] = pname == GlLinkStatus ? 1 : 0;
+	public static string GlGetProgramInfoLog(int program) => "";
+	public static void GlDeleteProgram(int program) { }
+	public static void GlUseProgram(int program) { }
+	/// <summary>Attribute and uniform locations: one number per name.</summary>
+	public static int GlGetAttribLocation(int program, string name) => (name.GetHashCode() & 0x7fff) + 1;
+	public static int GlGetUniformLocation(int program, string name) => (name.GetHashCode() & 0x7fff) + 1;
+	public static void GlUniformMatrix4fv(int location, int count, bool transpose, float[] value, int offset) { }
+	public static void GlUniform4fv(int location, int count, float[] v, int offset) { }
+	public static void GlUniform1f(int location, float x) { }
+	public static void GlUniform1i(int location, int x) { }
+	public static void GlEnableVertexAttribArray(int index) { }
+	public static void GlDisableVertexAttribArray(int index) { }
+	public static void GlVertexAttribPointer(int indx, int size, int type, bool normalized, int stride, Java.Nio.Buffer ptr) { }
+	public static void GlDrawArrays(int mode, int first, int count) { }
+	public static void GlActiveTexture(int texture) { }
+	/// <summary>Nothing is drawn on the host, so the pixels read are left as they were.</summary>
+	public static void GlReadPixels(int x, int y, int width, int height, int format, int type, Java.Nio.Buffer pixels) { }
 }

@@ -7,6 +7,7 @@ public static class Math
 	public static int Min(int a, int b) => System.Math.Min(a, b);
 	public static long Min(long a, long b) => System.Math.Min(a, b);
 	public static float Min(float a, float b) => System.Math.Min(a, b);
+	public static double Min(double a, double b) => System.Math.Min(a, b);
 	public static int Max(int a, int b) => System.Math.Max(a, b);
 	public static float Max(float a, float b) => System.Math.Max(a, b);
 	public static int Abs(int a) => System.Math.Abs(a);
