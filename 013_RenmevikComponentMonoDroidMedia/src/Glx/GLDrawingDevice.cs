@@ -13,7 +13,7 @@ using Renmevik.Component.MonoDroidMedia.Classic;
 
 namespace Renmevik.Component.MonoDroidMedia.Glx
 {
-    public class GlDrawingDevice : DisposableObject, IDrawingDevice, IGlDrawingDevice
+    public class GlDrawingDevice : DisposableObject, IDrawingDevice, IGlDrawingDevice, IVisualObjectFactory
     {
         private IGroupVisualObject m_rootVisualObject;
 
