@@ -25,6 +25,18 @@ namespace Renmevik.Model.LocalPresenter
             MediaManager = new MediaManager();
             GlobalCacheManager = new GlobalCacheManager(this);
             LocationManager = new LocationManager(GlobalCacheManager);
+            PresenterItemRetrieverFactory = new PresenterItemRetrieverFactory(GlobalCacheManager);
+        }
+
+        /// <summary>
+        /// The local context over the given local library session. Its session manager is a local
+        /// one, which the application keeps signed in as its remote session is.
+        /// </summary>
+        public PresenterData(string uiCulture, string[] supportedUICultures, ILibrarySession librarySession)
+            : this(uiCulture, supportedUICultures)
+        {
+            LibrarySession = librarySession;
+            SessionManager = new Renmevik.Model.LocalSession.SessionManager();
         }
 
         #region IPresenterContext Members
@@ -56,9 +68,21 @@ namespace Renmevik.Model.LocalPresenter
         public IDataUpdaterFactory DataUpdaterFactory { get; set; }
 
         /// <summary>
+        /// The local library's navigation groups: none unless the application sets one.
+        /// </summary>
+        public ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; set; }
+
+        /// <summary>
+        /// Local content has no web site link: none unless the application sets one.
+        /// </summary>
+        public IWebUrlBuilder WebUrlBuilder { get; set; }
+
+        /// <summary>
         /// Playlists are the web's: none for the local library unless the application sets one.
         /// </summary>
         public IPlaylistManager PlaylistManager { get; set; }
+
+        public IErrorManager ErrorManager { get; set; } = new ErrorManager();
 
         public SearchContext SearchContext { get; private set; }
 
