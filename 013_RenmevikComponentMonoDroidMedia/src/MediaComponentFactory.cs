@@ -5,6 +5,7 @@ using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.MediaCore;
 using Renmevik.Component.MonoDroidMedia.Glx;
+using IMediaStreamComposer = Renmevik.Component.Media.IMediaStreamComposer;
 
 namespace Renmevik.Component.MonoDroidMedia
 {

@@ -56,7 +56,7 @@ namespace Renmevik.Component.MonoDroidMedia
             string mimeType = null;
             // H.264 is the only video codec accepted; any other codec ends the stream setup with
             // UnsupportedFormat.
-            if (mt.CodecId == Codec.H264Video)
+            if (mt.CodecId == Codec.H264)
             {
                 mimeType = "video/avc";
             }
@@ -113,23 +113,23 @@ namespace Renmevik.Component.MonoDroidMedia
             string mimeType = null;
             // Both AAC variants map to the same MIME type; the AAC profile is passed through csd-0
             // instead.
-            if (mt.CodecId == Codec.AacAudio || mt.CodecId == Codec.AacLcAudio)
+            if (mt.CodecId == Codec.AAC || mt.CodecId == Codec.AAC_LATM)
             {
                 mimeType = "audio/mp4a-latm";
             }
-            else if (mt.CodecId == Codec.Mp3Audio)
+            else if (mt.CodecId == Codec.MP3)
             {
                 mimeType = "audio/mpeg";
             }
-            else if (mt.CodecId == Codec.G711ALawAudio)
+            else if (mt.CodecId == Codec.G711A)
             {
                 mimeType = "audio/g711-alaw";
             }
-            else if (mt.CodecId == Codec.G711MuLawAudio)
+            else if (mt.CodecId == Codec.G711U)
             {
                 mimeType = "audio/g711-mlaw";
             }
-            else if (mt.CodecId == Codec.GsmAudio)
+            else if (mt.CodecId == Codec.GSM)
             {
                 mimeType = "audio/gsm";
             }
