@@ -84,10 +84,11 @@ namespace Renmevik.Model.LocalPresenter
             try
             {
                 long collectionId = locationManager.LocationContext.CollectionId;
+                PICollection currentCollection = collectionId == 0 ? null : m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, collectionId)) as PICollection;
                 IEnumerable<IPresenterItemMatch> found = TxManager.Instance.GetMatchIds()
                     .Select(id => m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, id)) as IPresenterItemMatch)
                     .Where(match => match != null)
-                    .Where(match => collectionId == 0 || match.OwnerCollectionList.Any(collection => collection.Id == collectionId))
+                    .Where(match => collectionId == 0 || IsInCollection(match, collectionId, currentCollection))
                     .Where(match => !documentKind.HasValue || match.IsTrailer == (documentKind.Value == Document.KindEnum.Trailer));
 
                 if (searchContext != null)
@@ -105,6 +106,15 @@ namespace Renmevik.Model.LocalPresenter
                 PresenterItemMatchListDataRetrieverError?.Invoke(exception);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// A match belongs to the collection that the store lists it in, or that it names as its
+        /// owner.
+        /// </summary>
+        private static bool IsInCollection(IPresenterItemMatch match, long collectionId, PICollection collection)
+        {
+            return (collection != null && collection.MatchIds.Contains(match.Id)) || match.OwnerCollectionList.Any(owner => owner.Id == collectionId);
         }
 
         #region Search

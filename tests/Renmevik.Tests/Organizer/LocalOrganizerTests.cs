@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Renmevik.Library.Base;
 using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
 using Renmevik.Tests.Presenter;
 using Renmevik.ViewModel.Organizer;
 using Xunit;
@@ -51,6 +52,12 @@ namespace Renmevik.Tests.Organizer
             Assert.Equal(new[] { "Derby" }, names());
             organizer.SearchViewModel.ClearAllFilter();
             Assert.Equal(3, lister.PresenterItemList.Count());
+
+            // A collection lists the matches the store keeps in it.
+            TxManager.Instance.SaveCollection(new LocalCollectionRecord { Id = 4, Name = "Cups", MatchIds = { 1, 3 } });
+            organizer.PresenterContext.LocationManager.Init(new LocationContext(PIMatch.LocalPoolId, 4));
+            organizer.Refresh();
+            Assert.Equal(new[] { "Cup final", "Émile cup" }, names());
 
             // Left empty: the lister follows the (static) current match for as long as the process runs.
             organizer.SearchViewModel.Search("no such match");
