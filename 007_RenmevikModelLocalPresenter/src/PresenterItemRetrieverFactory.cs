@@ -5,8 +5,8 @@ using Renmevik.Model.Presenter;
 namespace Renmevik.Model.LocalPresenter
 {
     /// <summary>
-    /// The retrievers of the local library: its matches. Favorites and playlists are the web's;
-    /// the local segment and collection lists are not written yet.
+    /// The retrievers of the local library: its matches and collections. Favorites and playlists
+    /// are the web's; the local segment list is not written yet (no local screen lists segments).
     /// </summary>
     public class PresenterItemRetrieverFactory : IPresenterItemRetrieverFactory
     {
@@ -29,7 +29,7 @@ namespace Renmevik.Model.LocalPresenter
 
         public IPresenterItemCollectionListDataRetriever CreatePresenterItemCollectionListDataRetriever()
         {
-            throw new NotSupportedException("The local library has no collection list retriever yet.");
+            return new CollectionListDataRetriever(m_globalCacheManager);
         }
 
         public IPresenterItemMatchListDataRetriever CreateFavoritePresenterItemMatchDataRetriever()
