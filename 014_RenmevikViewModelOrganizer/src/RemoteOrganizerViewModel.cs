@@ -77,8 +77,11 @@ namespace Renmevik.ViewModel.Organizer
             m_favoritePresenterItemMatchViewModel = new PresenterItemMatchListerViewModel(m_presenterItemCounterViewModel, m_organizerSessionViewModel);
             m_favoritePresenterItemMatchViewModel.PagingViewModel = new PagingViewModel(m_favoritePresenterItemMatchViewModel, FAVORITE_PER_PAGE);
             m_favoritePresenterItemMatchViewModel.SortingViewModel = new RemoteSortingViewModel(m_queryManager, m_favoritePresenterItemMatchViewModel);
-            m_favoritePresenterItemMatchViewModel.InitPresenterItemMatchListDataRetriever(m_presenterContext.PresenterItemRetrieverFactory.CreateFavoritePresenterItemMatchDataRetriever());
             m_favoritePresenterItemMatchViewModel.InitPresenterContext(m_presenterContext);
+            // The match lister ignores a retriever given to InitPresenterItemMatchListDataRetriever
+            // (its edition strategy lists the context's matches); favorites, never edited here, are
+            // listed by a strategy over the favorites retriever.
+            m_favoritePresenterItemMatchViewModel.ApplyStrategy(new PresenterItemListerMatchStrategy(m_favoritePresenterItemMatchViewModel, m_presenterContext, m_presenterContext.PresenterItemRetrieverFactory.CreateFavoritePresenterItemMatchDataRetriever()));
 
             m_navigationContextShareItem = new NavigationContextShareItem();
             m_navigationContextShareItem.Init(organizerInitParams, m_presenterItemCounterViewModel);
