@@ -18,7 +18,7 @@ namespace Renmevik.Tests.Organizer
     {
         static void StoreMatch(long id, string name, int day, string segmentName)
         {
-            var document = new Document { Id = id, Name = name, MediaRootDir = "match" + id, ModifiedDate = new DateTime(2026, 3, day) };
+            var document = new Document { Id = id, Name = name, MediaRootDir = "match" + id, ModifiedDate = new DateTime(2026, 3, day), Keywords = new KeywordList { new Keyword(new[] { "Team", name.Split(' ')[0] }) } };
             var scene = new Scene { Id = 1, ReferenceId = 1, Name = "scene", DeviceTracks = new DeviceTrackList { new DeviceTrack() } };
             document.AddScene(scene);
             document.Segments.Add(new Segment { Id = 10 + id, ReferenceId = (int)(10 + id), Name = segmentName, CueIn = 0, CueOut = 100, Scene = scene });
@@ -52,6 +52,18 @@ namespace Renmevik.Tests.Organizer
             Assert.Equal(new[] { "Derby" }, names());
             organizer.SearchViewModel.ClearAllFilter();
             Assert.Equal(3, lister.PresenterItemList.Count());
+
+            // Keyword filters (a navigation's path) keep the matches holding all (And) or any (Or) of their keywords.
+            var derby = new Keyword(new[] { "Team", "Derby" });
+            var cup = new Keyword(new[] { "Team", "Cup" });
+            FilterContext filters = organizer.QueryManager.SearchContext.FilterContext;
+            filters.ReplaceAllKeywordFilter(new[] { new KeywordFilter(new KeywordList { derby, cup }, IFilter.FilterSourceFlags.Match, KeywordFilter.LogicEnum.Or) });
+            organizer.Refresh();
+            Assert.Equal(new[] { "Cup final", "Derby" }, names());
+            filters.ReplaceAllKeywordFilter(new[] { new KeywordFilter(new KeywordList { derby, cup }, IFilter.FilterSourceFlags.Match, KeywordFilter.LogicEnum.And) });
+            organizer.Refresh();
+            Assert.Empty(lister.PresenterItemList);
+            filters.ReplaceAllKeywordFilter(new KeywordFilter[0]);
 
             // A collection lists the matches the store keeps in it.
             TxManager.Instance.SaveCollection(new LocalCollectionRecord { Id = 4, Name = "Cups", MatchIds = { 1, 3 } });
