@@ -1267,7 +1267,7 @@ namespace Renmevik.ViewModel.Tagger
                         // keeps its result under Annotations.
                         if ((m_filterMask & FilterMask.ShowFavorites) != 0)
                         {
-                            matchesFilterMask = sector.KeywordList.Contains(m_favoriteKeyword);
+                            matchesFilterMask = !sector.IsKeywordListNull && sector.KeywordList.Contains(m_favoriteKeyword);
                         }
                     }
                     if (matchesFilterMask)
