@@ -8,7 +8,7 @@ namespace Renmevik.ViewModel.Tagger
 	/// Contract for presentation playback of a playlist of presenter items, with an optional audio
 	/// comment.
 	/// </summary>
-	public interface IPresentationViewModel : IViewModelBase
+	public interface IPresentationViewModel : IViewModelBase, IDisposable
 	{
 		#region Events
 

@@ -8,7 +8,7 @@ namespace Renmevik.ViewModel.Tagger
 	/// Contract for the paged editor of presenter items. One editor is kept for the current page
 	/// and one for the next page.
 	/// </summary>
-	public interface IPresenterItemEditorPageControlViewModel : IViewModelBase
+	public interface IPresenterItemEditorPageControlViewModel : IViewModelBase, System.IDisposable
 	{
 		#region Events
 

@@ -3,7 +3,7 @@ namespace Renmevik.ViewModel.Tagger
 	/// <summary>
 	/// One track of a composition, with its range in the composition and in its own media.
 	/// </summary>
-	public interface IVideoTrackViewModel : IViewModelBase
+	public interface IVideoTrackViewModel : IViewModelBase, System.IDisposable
 	{
 		#region Properties
 

@@ -447,7 +447,7 @@ namespace Renmevik.ViewModel.Tagger
 
                 var section = m_videoComposition.Document.SectionList[0];
                 long from = 0L, to = 0L;
-                m_videoPlayerViewModel.GetPlayRange(section, out from, out to);
+                m_videoPlayerViewModel.GetPlayRange(section, ref from, ref to);
 
                 return from;
             }
@@ -467,7 +467,7 @@ namespace Renmevik.ViewModel.Tagger
 
                 var section = m_videoComposition.Document.SectionList[0];
                 long from = 0L, to = 0L;
-                m_videoPlayerViewModel.GetPlayRange(section, out from, out to);
+                m_videoPlayerViewModel.GetPlayRange(section, ref from, ref to);
 
                 return to;
             }
@@ -1218,7 +1218,7 @@ namespace Renmevik.ViewModel.Tagger
             if (MustHideTimeCodesForExport)
             {
                 HideAllTimeCodesVisitor visitor = new HideAllTimeCodesVisitor();
-                ((IVisitable)m_videoCompositionForExport.Document.DrawingDocument).Accept(visitor);
+                ((INode)m_videoCompositionForExport.Document.DrawingDocument).Accept(visitor);
             }
 
             var conversionDocument = new ConversionDocument();
