@@ -25,6 +25,7 @@ namespace Renmevik.Model.LocalPresenter
             MediaManager = new MediaManager();
             GlobalCacheManager = new GlobalCacheManager(this);
             LocationManager = new LocationManager(GlobalCacheManager);
+            PresenterItemRetrieverFactory = new PresenterItemRetrieverFactory(GlobalCacheManager);
         }
 
         /// <summary>
@@ -80,6 +81,8 @@ namespace Renmevik.Model.LocalPresenter
         /// Playlists are the web's: none for the local library unless the application sets one.
         /// </summary>
         public IPlaylistManager PlaylistManager { get; set; }
+
+        public IErrorManager ErrorManager { get; set; } = new ErrorManager();
 
         public SearchContext SearchContext { get; private set; }
 
