@@ -1,7 +1,6 @@
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using System;
 
-using Renmevik.Model.Component;
 using Renmevik.Component.Media;
 using Renmevik.Model.Session;
 using Renmevik.Model.Presenter;
