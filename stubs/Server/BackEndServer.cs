@@ -103,6 +103,8 @@ namespace BackEndServer
             });
             MapContent();
             MapBranding();
+            MapLists();
+            MapSynch();
             IdentityProvider.Map(m_app);
         }
 
