@@ -102,9 +102,9 @@ namespace BackEndServer
                 return new { AccountId = account.AccountId, PersonalChannelId = account.PersonalChannelId };
             });
             MapContent();
-            MapBranding();
             MapLists();
             MapSynch();
+            MapBranding();
             IdentityProvider.Map(m_app);
         }
 
