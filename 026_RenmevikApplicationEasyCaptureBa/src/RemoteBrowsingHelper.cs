@@ -46,7 +46,7 @@ namespace Renmevik.Application.EasyCaptureBase
 		{
 			if (applicationContext == null)
 				return false;
-			if (applicationContext.ApplicationMode.ViewMode != ApplicationMode.ViewModeEnum.PlayerView)
+			if (applicationContext.ApplicationMode.ViewMode != ApplicationMode.ViewModeEnum.Player)
 				return false;
 			if (applicationContext.PlayerContext == null)
 				return false;
