@@ -9,7 +9,7 @@ namespace Renmevik.Application.EasyCaptureBase
     /// <summary>
     /// The application's navigation between its modes (recorder, tagger, match hub, organizer,
     /// publish, share, settings, ...) and its dialogs, each with its Can check.
-    /// ApplicationControllerBase implements it; a branded navigation controller drives it.
+    /// ApplicationControllerBase implements it; the branded navigation controller is given it.
     /// </summary>
     public interface IApplicationNavigation
     {
