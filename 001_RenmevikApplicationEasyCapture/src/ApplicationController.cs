@@ -10,6 +10,7 @@ using Android.Content.PM;
 using Android.Net;
 using Android.OS;
 using Renmevik.Common;
+using Renmevik.MonoX;
 using Renmevik.Common.Statistics;
 using Renmevik.Component.Media;
 using Renmevik.Component.MediaCore;

@@ -5,6 +5,7 @@ using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Common;
 using Renmevik.Common.Statistics;
 using Renmevik.DCPSecurity.Base;
+using Renmevik.Platform.Common.NetAndroid;
 using Firebase.Analytics;
 using Java.Security;
 using System;

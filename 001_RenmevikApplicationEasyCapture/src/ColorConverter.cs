@@ -1,3 +1,4 @@
+using Renmevik.Control.Presenter;
 
 namespace Renmevik.Application.EasyCapture
 {
@@ -5,7 +6,7 @@ namespace Renmevik.Application.EasyCapture
     {
         public static Android.Graphics.Color ToColor(Color c)
         {
-            return new Android.Graphics.Color(c.Red, c.Green, c.Blue, 255);
+            return new Android.Graphics.Color(c.Red, c.Green, c.Blue, (byte)255);
         }
 
         public static Android.Graphics.Color ToColor(Color c, int alpha)

@@ -11,6 +11,7 @@ using Renmevik.ViewModel.Tagger;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using System;
+using Renmevik.Control.Presenter;
 using Renmevik.Model.Presenter;
 using Android.Content;
 using Android.Graphics;
@@ -185,7 +186,7 @@ namespace Renmevik.Application.EasyCapture
         /// </summary>
         private void FillPrefFromTimeSpan(EditTextPreference pref, TimeSpan ts)
         {
-            double totalSeconds = Math.Floor(ts.TotalSeconds);
+            double totalSeconds = System.Math.Floor(ts.TotalSeconds);
             string srtTime = string.Format("{0:F0}", totalSeconds);
             pref.Text = srtTime;
             pref.Summary = DataFormatter.FormatDurationNatural(ts);

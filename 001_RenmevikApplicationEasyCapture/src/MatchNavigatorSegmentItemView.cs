@@ -8,6 +8,7 @@ using Android.Graphics.Drawables.Shapes;
 using Android.Views;
 using Android.Widget;
 using Renmevik.Common;
+using Renmevik.Control.Presenter;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel;
 using Renmevik.ViewModel.Media;

@@ -10,6 +10,7 @@ using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Synchronization;
 using Renmevik.Model.WebSession;
 using Renmevik.MonoDroidControl;
+using Renmevik.Platform.Common.NetAndroid;
 using Renmevik.ViewModel.Session;
 using Java.Lang;
 using Microsoft.AppCenter;

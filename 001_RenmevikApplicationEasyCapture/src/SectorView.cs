@@ -9,6 +9,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Renmevik.ViewModel.Presenter;
+using Renmevik.Control.Presenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Common;
 

@@ -12,6 +12,7 @@ using Android.Widget;
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
+using Renmevik.MonoX;
 using Renmevik.Common.Statistics;
 using Renmevik.Library.Synchronization;
 

@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.OS;
+using Android.Runtime;
 using AndroidX.AppCompat.App;
 using Renmevik.Library.Common;
 using System;
@@ -55,7 +56,7 @@ namespace Renmevik.Application.EasyCapture
                 IsRecreationIntentConsumed = savedInstanceState.GetBoolean(RECREATION_INTENT_CONSUMED_KEY, IsRecreationIntentConsumed);
                 // The deferred context is rebuilt from the string written in OnSaveInstanceState,
                 // so both methods must use the same key and representation.
-                DeferredRecreationContext = ApplicationContext.FromStringRepresentation(savedInstanceState.GetString(DEFERRED_RECREATION_CONTEXT_KEY));
+                DeferredRecreationContext = Renmevik.Library.Common.ApplicationContext.FromStringRepresentation(savedInstanceState.GetString(DEFERRED_RECREATION_CONTEXT_KEY));
             }
         }
 
@@ -67,7 +68,7 @@ namespace Renmevik.Application.EasyCapture
             outState.PutBoolean(RECREATION_INTENT_CONSUMED_KEY, IsRecreationIntentConsumed);
             // Saving the consumed flag keeps a recreation intent from being honoured a second time
             // after, for example, a rotation.
-            outState.PutString(DEFERRED_RECREATION_CONTEXT_KEY, ApplicationContext.ToStringRepresentation(DeferredRecreationContext));
+            outState.PutString(DEFERRED_RECREATION_CONTEXT_KEY, Renmevik.Library.Common.ApplicationContext.ToStringRepresentation(DeferredRecreationContext));
         }
 
         protected abstract void TryHonorIntentAsTvContextRecreation();

@@ -9,6 +9,7 @@ using Android.Views;
 using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
 using Renmevik.Common;
+using Renmevik.MonoX;
 using Renmevik.Library.Common;
 
 namespace Renmevik.Application.EasyCapture

@@ -5,6 +5,7 @@ using Renmevik.Common.Statistics;
 using Renmevik.Library.Synchronization;
 using Renmevik.Library.Web;
 using Renmevik.Model.WebSession;
+using Renmevik.MonoDroidControl.Resources;
 using Renmevik.ViewModel.Session;
 using System;
 using System.Linq;

@@ -5,6 +5,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Preference;
 using Renmevik.Application.EasyCaptureBase.Resources;
+using Renmevik.Common;
 using static Renmevik.Common.ExtendedDispatcher;
 
 namespace Renmevik.Application.EasyCapture.PrefDialog

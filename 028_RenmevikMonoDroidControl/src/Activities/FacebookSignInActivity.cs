@@ -6,6 +6,7 @@ using AndroidX.AppCompat.App;
 using static Renmevik.Common.ExtendedDispatcher;
 using Renmevik.Component.ReporterLib;
 using Renmevik.DCPSecurity.Base;
+using Renmevik.MonoDroidControl.Resources;
 using Renmevik.ViewModel;
 using Renmevik.ViewModel.Session;
 using Org.Json;

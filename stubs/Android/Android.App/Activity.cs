@@ -75,16 +75,17 @@ public class Activity : ContextThemeWrapper
 	public virtual void OnWindowFocusChanged(bool hasFocus) { }
 	public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
 	public virtual bool DispatchTouchEvent(MotionEvent ev) => m_content?.DispatchTouchEvent(ev) ?? false;
-	protected virtual void OnCreate(Bundle savedInstanceState) { }
-	protected virtual void OnStart() { }
+	// As on Android, the base methods (super.onCreate, ...) tell the application's life cycle callbacks.
+	protected virtual void OnCreate(Bundle savedInstanceState) { Each(c => c.OnActivityCreated(this, savedInstanceState)); }
+	protected virtual void OnStart() { Each(c => c.OnActivityStarted(this)); }
 	protected virtual void OnRestart() { }
-	protected virtual void OnResume() { }
+	protected virtual void OnResume() { Each(c => c.OnActivityResumed(this)); }
 	protected virtual void OnPostResume() { }
-	protected virtual void OnPause() { }
-	protected virtual void OnStop() { }
-	protected virtual void OnDestroy() { }
+	protected virtual void OnPause() { Each(c => c.OnActivityPaused(this)); }
+	protected virtual void OnStop() { Each(c => c.OnActivityStopped(this)); }
+	protected virtual void OnDestroy() { Each(c => c.OnActivityDestroyed(this)); }
 	protected virtual void OnNewIntent(Intent intent) { }
-	protected virtual void OnSaveInstanceState(Bundle outState) { }
+	protected virtual void OnSaveInstanceState(Bundle outState) { Each(c => c.OnActivitySaveInstanceState(this, outState)); }
 	protected virtual void OnRestoreInstanceState(Bundle savedInstanceState) { }
 	protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
 	void Each(Action<Application.IActivityLifecycleCallbacks> a)
@@ -98,16 +99,16 @@ public class Activity : ContextThemeWrapper
 	// The host drives the life cycle through these.
 	public void PerformCreate(Bundle savedInstanceState)
 	{
-		OnCreate(savedInstanceState); State = "Created"; Each(c => c.OnActivityCreated(this, savedInstanceState));
+		OnCreate(savedInstanceState); State = "Created";
 		if (savedInstanceState != null) OnRestoreInstanceState(savedInstanceState);
 	}
-	public void PerformStart() { OnStart(); State = "Started"; Each(c => c.OnActivityStarted(this)); }
+	public void PerformStart() { OnStart(); State = "Started"; }
 	public void PerformRestart() { OnRestart(); PerformStart(); }
-	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; Each(c => c.OnActivityResumed(this)); AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
-	public void PerformPause() { OnPause(); State = "Paused"; Each(c => c.OnActivityPaused(this)); AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityPaused(); }
-	public void PerformStop() { OnStop(); State = "Stopped"; Each(c => c.OnActivityStopped(this)); }
-	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; Each(c => c.OnActivityDestroyed(this)); }
-	public void PerformSaveInstanceState(Bundle outState) { OnSaveInstanceState(outState); Each(c => c.OnActivitySaveInstanceState(this, outState)); }
+	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
+	public void PerformPause() { OnPause(); State = "Paused"; AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityPaused(); }
+	public void PerformStop() { OnStop(); State = "Stopped"; }
+	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; }
+	public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
 	public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 	public void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 	/// <summary>Builds the options menu (OnCreateOptionsMenu, OnPrepareOptionsMenu) for the host to show.</summary>

@@ -14,7 +14,13 @@ public class NavigationView : FrameLayout
 {
 	readonly List<View> m_headers = new List<View>();
 	public NavigationView(Context context) : base(context) { Menu = new global::Android.Views.Menu(context); }
-	public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs) { Menu = new global::Android.Views.Menu(context); }
+	public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
+	{
+		Menu = new global::Android.Views.Menu(context);
+		// app:headerLayout names the header the view inflates.
+		int header = attrs?.GetAttributeResourceValue("http://schemas.android.com/apk/res-auto", "headerLayout", 0) ?? 0;
+		if (header != 0) InflateHeaderView(header);
+	}
 	public IMenu Menu { get; }
 	public int HeaderCount => m_headers.Count;
 	public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
