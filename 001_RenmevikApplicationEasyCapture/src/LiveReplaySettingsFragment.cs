@@ -12,7 +12,6 @@ using AndroidX.Preference;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Component.Media;
 using Renmevik.ViewModel.Media;
-using FileHelper = Renmevik.TaggingSession.Settings.FileHelper;
 
 namespace Renmevik.Application.EasyCapture
 {

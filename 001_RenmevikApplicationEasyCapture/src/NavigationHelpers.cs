@@ -407,7 +407,7 @@ namespace Renmevik.Application.EasyCapture
     {
         public Bitmap Transform(Bitmap source)
         {
-            int size = Math.Min(source.Width, source.Height);
+            int size = System.Math.Min(source.Width, source.Height);
 
             int x = (source.Width - size) / 2;
             int y = (source.Height - size) / 2;
