@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 
@@ -9,8 +8,7 @@ namespace Renmevik.Model.LocalPresenter
     /// <summary>
     /// The common item creations of the local library's factory: a new collection gets the next
     /// free id of the local store and is saved at once; matches, scenes and segments are the
-    /// factory's new (temporary) ones. Items of server summaries (the *Basic overloads) are the
-    /// web presenter's; the local library makes none.
+    /// factory's new (temporary) ones.
     /// </summary>
     public partial class PresenterItemFactory : ICommonPresenterItemFactory
     {
@@ -48,29 +46,32 @@ namespace Renmevik.Model.LocalPresenter
             return CreateTempSegment(bCreateExtension);
         }
 
-        public IPresenterItemChannel CreateChannel(ChannelBasic channelBasic, bool bCreateExtension)
+        /// <summary>
+        /// The local library's items come from its store, not from the server's summaries.
+        /// </summary>
+        public IPresenterItemChannel CreateChannel(Renmevik.Library.Base.ChannelBasic channelBasic, bool bCreateExtension)
         {
-            throw new NotSupportedException("The local presenter has no channels");
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
         }
 
-        public IPresenterItemCollection CreateCollection(CollectionBasic collectionBasic, bool bCreateExtension)
+        public IPresenterItemCollection CreateCollection(Renmevik.Library.Base.CollectionBasic collectionBasic, bool bCreateExtension)
         {
-            throw new NotSupportedException("The local presenter makes no items of server summaries");
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
         }
 
-        public IPresenterItemMatch CreateMatch(MatchBasic matchBasic, bool bCreateExtension)
+        public IPresenterItemMatch CreateMatch(Renmevik.Library.Base.MatchBasic matchBasic, bool bCreateExtension)
         {
-            throw new NotSupportedException("The local presenter makes no items of server summaries");
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
         }
 
-        public IPresenterItemScene CreateScene(SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
+        public IPresenterItemScene CreateScene(Renmevik.Library.Base.SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
         {
-            throw new NotSupportedException("The local presenter makes no items of server summaries");
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
         }
 
-        public IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
+        public IPresenterItemSegment CreateSegment(Renmevik.Library.Base.SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
         {
-            throw new NotSupportedException("The local presenter makes no items of server summaries");
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
         }
 
         public IPresenterItemMatch CreateSingleSceneDocument()
