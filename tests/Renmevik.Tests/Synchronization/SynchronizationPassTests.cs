@@ -162,7 +162,8 @@ namespace Renmevik.Tests.Synchronization
             Assert.False(File.Exists(video));
             Assert.False(offline.MediaAreLocal);
 
-            // Changed on A: updated on the back-end, then on B.
+            // Changed on A, while B renames the collection and synchronizes first: A's changes,
+            // the collection edited on both sides too, win on the back-end, then reach B.
             a.Use();
             collection.Name = "Season 2026";
             collection.UpdateDB(PresenterItemPropertyEnum.Name);
@@ -170,6 +171,12 @@ namespace Renmevik.Tests.Synchronization
             edited.CommentDescription = "extra time";
             edited.ModifiedDate = DateTime.UtcNow;
             match.UpdateDB(PresenterItemPropertyEnum.Description);
+            b.Use();
+            var collectionOnB = (PICollection)b.Context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, b.Collection("Season").Id));
+            collectionOnB.Name = "Season B";
+            collectionOnB.UpdateDB(PresenterItemPropertyEnum.Name);
+            Assert.True(await b.SynchronizeAsync());
+            Assert.Equal("Season B", m_backEnd.Server.Synch.FindCollection(remoteCollectionId).Name);
             Assert.True(await a.SynchronizeAsync());
             Assert.Equal("Season 2026", m_backEnd.Server.Synch.FindCollection(remoteCollectionId).Name);
             Assert.True(await b.SynchronizeAsync());
