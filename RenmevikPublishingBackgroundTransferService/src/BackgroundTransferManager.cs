@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading;
 using Renmevik.Common;
 
 namespace Renmevik.Publishing.BackgroundTransferService
@@ -15,30 +11,19 @@ namespace Renmevik.Publishing.BackgroundTransferService
     {
         protected BackgroundTransferManager()
         {
-            m_thread = new Thread(RunQueue) { IsBackground = true, Name = GetType().Name };
-            m_thread.Start();
+            m_jobs = new JobSessionQueue<IBackgroundTransferJob>(GetType().Name);
         }
 
         public IBackgroundTransferJob CreateJobInSession(Guid sessionId)
         {
             BackgroundTransferJob job = CreateJob(sessionId);
-            lock (m_sessions)
-            {
-                List<IBackgroundTransferJob> jobs;
-                if (!m_sessions.TryGetValue(sessionId, out jobs))
-                    m_sessions[sessionId] = jobs = new List<IBackgroundTransferJob>();
-                jobs.Add(job);
-            }
+            m_jobs.Add(sessionId, job);
             return job;
         }
 
         public IJobSession GetJobsInSession(Guid sessionId)
         {
-            lock (m_sessions)
-            {
-                List<IBackgroundTransferJob> jobs;
-                return new JobSession(m_sessions.TryGetValue(sessionId, out jobs) ? jobs : Enumerable.Empty<IBackgroundTransferJob>());
-            }
+            return new JobSession(m_jobs.JobsOf(sessionId));
         }
 
         /// <summary>
@@ -46,14 +31,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
         /// </summary>
         public void StartSession(Guid sessionId)
         {
-            foreach (IBackgroundTransferJob job in GetJobsInSession(sessionId))
-            {
-                if (job.State == BackgroundWorkerState.Ready)
-                {
-                    ((BackgroundTransferJob)job).Enqueue();
-                    m_queue.Add(job);
-                }
-            }
+            m_jobs.Start(sessionId, job => ((BackgroundTransferJob)job).Enqueue());
         }
 
         /// <summary>
@@ -61,25 +39,11 @@ namespace Renmevik.Publishing.BackgroundTransferService
         /// </summary>
         public virtual void ClearSession(Guid sessionId)
         {
-            foreach (IBackgroundTransferJob job in GetJobsInSession(sessionId))
-                job.Cancel();
-            lock (m_sessions)
-                m_sessions.Remove(sessionId);
+            m_jobs.Clear(sessionId);
         }
 
         protected abstract BackgroundTransferJob CreateJob(Guid sessionId);
 
-        private void RunQueue()
-        {
-            foreach (IBackgroundTransferJob job in m_queue.GetConsumingEnumerable())
-            {
-                if (job.State == BackgroundWorkerState.Enqueued)
-                    job.Run();
-            }
-        }
-
-        private readonly Dictionary<Guid, List<IBackgroundTransferJob>> m_sessions = new Dictionary<Guid, List<IBackgroundTransferJob>>();
-        private readonly BlockingCollection<IBackgroundTransferJob> m_queue = new BlockingCollection<IBackgroundTransferJob>();
-        private readonly Thread m_thread;
+        private readonly JobSessionQueue<IBackgroundTransferJob> m_jobs;
     }
 }

@@ -1,10 +1,6 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading;
-using Renmevik.Common;
 using Renmevik.Component.Media;
+using Renmevik.Publishing.BackgroundTransferService;
 
 namespace Renmevik.Publishing.MediaConversionService
 {
@@ -16,8 +12,7 @@ namespace Renmevik.Publishing.MediaConversionService
     {
         public MediaConversionManager()
         {
-            m_thread = new Thread(RunQueue) { IsBackground = true, Name = GetType().Name };
-            m_thread.Start();
+            m_jobs = new JobSessionQueue<IMediaConversionJob>(GetType().Name);
         }
 
         /// <summary>
@@ -37,23 +32,13 @@ namespace Renmevik.Publishing.MediaConversionService
         public IMediaConversionJob CreateJobInSession(Guid sessionId, MediaType mediaType)
         {
             MediaConversionJob job = new MediaConversionJob(sessionId, mediaType, m_videoComponentFactory);
-            lock (m_sessions)
-            {
-                List<IMediaConversionJob> jobs;
-                if (!m_sessions.TryGetValue(sessionId, out jobs))
-                    m_sessions[sessionId] = jobs = new List<IMediaConversionJob>();
-                jobs.Add(job);
-            }
+            m_jobs.Add(sessionId, job);
             return job;
         }
 
         public IConversionJobSession GetJobsInSession(Guid sessionId)
         {
-            lock (m_sessions)
-            {
-                List<IMediaConversionJob> jobs;
-                return new ConversionJobSession(m_sessions.TryGetValue(sessionId, out jobs) ? jobs : Enumerable.Empty<IMediaConversionJob>());
-            }
+            return new ConversionJobSession(m_jobs.JobsOf(sessionId));
         }
 
         /// <summary>
@@ -61,14 +46,7 @@ namespace Renmevik.Publishing.MediaConversionService
         /// </summary>
         public void StartSession(Guid sessionId)
         {
-            foreach (IMediaConversionJob job in GetJobsInSession(sessionId))
-            {
-                if (job.State == BackgroundWorkerState.Ready)
-                {
-                    ((MediaConversionJob)job).Enqueue();
-                    m_queue.Add(job);
-                }
-            }
+            m_jobs.Start(sessionId, job => ((MediaConversionJob)job).Enqueue());
         }
 
         /// <summary>
@@ -76,25 +54,11 @@ namespace Renmevik.Publishing.MediaConversionService
         /// </summary>
         public void ClearSession(Guid sessionId)
         {
-            foreach (IMediaConversionJob job in GetJobsInSession(sessionId))
-                job.Cancel();
-            lock (m_sessions)
-                m_sessions.Remove(sessionId);
-        }
-
-        private void RunQueue()
-        {
-            foreach (IMediaConversionJob job in m_queue.GetConsumingEnumerable())
-            {
-                if (job.State == BackgroundWorkerState.Enqueued)
-                    job.Run();
-            }
+            m_jobs.Clear(sessionId);
         }
 
         private IVideoComponentFactory m_videoComponentFactory = new Renmevik.Component.MediaCore.VideoComponentFactory();
-        private readonly Dictionary<Guid, List<IMediaConversionJob>> m_sessions = new Dictionary<Guid, List<IMediaConversionJob>>();
-        private readonly BlockingCollection<IMediaConversionJob> m_queue = new BlockingCollection<IMediaConversionJob>();
-        private readonly Thread m_thread;
+        private readonly JobSessionQueue<IMediaConversionJob> m_jobs;
         private static readonly Lazy<MediaConversionManager> s_instance = new Lazy<MediaConversionManager>(() => new MediaConversionManager());
     }
 }
