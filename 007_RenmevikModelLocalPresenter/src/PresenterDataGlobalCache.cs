@@ -171,6 +171,11 @@ namespace Renmevik.Model.LocalPresenter
         {
             throw new NotSupportedException("The local presenter cache holds no content of the server.");
         }
+
+        public IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentBasic> segmentBasicList, IEnumerable<DCPReference> segmentReferences)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
+        }
         #endregion
 
         /// <summary>

@@ -155,14 +155,18 @@ namespace Renmevik.Model.WebPresenter
 			get { return !IsEmpty && !String.IsNullOrEmpty(MediaPath); }
 		}
 
+		/// <summary>
+		/// The scene's keywords come with its extended data (none are kept for a scene of the
+		/// server): null until that is retrieved.
+		/// </summary>
 		public KeywordList KeywordList
 		{
-			get { return null; }
+			get { return m_sceneExtended == null ? null : new KeywordList(); }
 		}
 
 		public bool IsKeywordListNull
 		{
-			get { return true; }
+			get { return m_sceneExtended == null; }
 		}
 
 		public override int GetChildCount()

@@ -13,7 +13,7 @@ namespace Renmevik.Model.WebPresenter
 	/// The cache of the presenter items of the server's content: one item per content reference,
 	/// so every list and screen gets the same object for the same content. Summaries retrieved
 	/// from the server bring the cached items up to date, or create them through the item factory;
-	/// a created scene joins its cached match, a created segment its cached scene.
+	/// a scene in no match yet joins its cached match, a segment its cached scene.
 	/// </summary>
 	public class PresenterDataGlobalCache : ICommonPresenterDataGlobalCache
 	{
@@ -153,11 +153,33 @@ namespace Renmevik.Model.WebPresenter
 				reference => FindPresenterItem(new DCPReference(poolId, collectionId, reference.MatchId, reference.SceneId)) as IPresenterItemSection);
 		}
 
+		/// <summary>
+		/// The segments of a playlist: each summary with the reference the playlist names it by,
+		/// which the segment's item then holds (the playlist finds its items by that reference).
+		/// </summary>
+		public IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentBasic> segmentBasicList, IEnumerable<DCPReference> segmentReferences)
+		{
+			List<IPresenterItemSegment> segments = new List<IPresenterItemSegment>();
+			foreach (var pair in segmentBasicList.Zip(segmentReferences, (basic, reference) => new { basic, reference }))
+			{
+				foreach (IPresenterItemSegment segment in UpdateOrCreatePresenterItemSegmentList(new[] { pair.basic }, pair.reference.PoolId, pair.reference.CollectionId))
+				{
+					if (segment.ContentReference.Equals(pair.reference))
+					{
+						segment.ContentReference = pair.reference;
+					}
+					segments.Add(segment);
+				}
+			}
+			return segments;
+		}
+
 		#endregion
 
 		/// <summary>
 		/// For each summary: the cached item of its reference, updated from it, or a new item made
-		/// from it, cached, and added to the parent that findParent gives (when there is one).
+		/// from it and cached; an item in no parent yet is added to the parent that findParent
+		/// gives (when there is one).
 		/// </summary>
 		private IEnumerable<TItem> UpdateOrCreate<TBasic, TItem, TCached>(IEnumerable<TBasic> basicList,
 			Func<TBasic, DCPReference> referenceOf, Action<TCached, TBasic> update, Func<TBasic, TItem> create,
@@ -187,17 +209,17 @@ namespace Renmevik.Model.WebPresenter
 					item = create(basic);
 					AddPresenterItem(item, true);
 					item = (TItem)FindPresenterItem(reference);
-					if (item.Parent == null && findParent != null)
+				}
+				if (item.Parent == null && findParent != null)
+				{
+					object parent = findParent(reference);
+					if (parent is IPresenterItemDocument)
 					{
-						object parent = findParent(reference);
-						if (parent is IPresenterItemDocument)
-						{
-							((IPresenterItemDocument)parent).AddChild(item);
-						}
-						else if (parent is IPresenterItemSection)
-						{
-							((IPresenterItemSection)parent).AddChild(item);
-						}
+						((IPresenterItemDocument)parent).AddChild(item);
+					}
+					else if (parent is IPresenterItemSection)
+					{
+						((IPresenterItemSection)parent).AddChild(item);
 					}
 				}
 				items.Add(item);

@@ -12,11 +12,43 @@ namespace BackEndServer
     public record MatchSearchRequest(long ChannelId, long CollectionId, int SortOrder, bool IsAscending, string Text, long StartIndex, long EndIndex, int? DocumentKind, string SecurityToken);
     public record MatchIdRequest(long ChannelId, long MatchId, bool IncludeKeywords, bool IncludeEmpty, string SecurityToken);
     public record ModifyMatchKeywordsRequest(EditionContextData EditionContext, List<List<string>> Keywords);
+    public record PlaylistItemsRequest(long PlaylistId, long StartIndex, long EndIndex, string SecurityToken);
 
     public sealed partial class BackEndServer
     {
+        /// <summary>The static playlists.</summary>
+        public PlaylistStore Playlists { get; } = new PlaylistStore();
+
         private void MapLists()
         {
+            m_app.MapPost("/admin/playlists", (StaticPlaylist r) => Results.Json(new { PlaylistId = Playlists.Add(r).Id }));
+            // A playlist is read by its channel's owner, or by anyone when the channel shares a
+            // collection; its items are given from StartIndex to EndIndex (both included), each
+            // with the reference of its segment (0s for a segment gone from the store).
+            m_app.MapPost("/api/GetStaticPlaylistItemInfoList", (PlaylistItemsRequest r) =>
+            {
+                StaticPlaylist playlist = Playlists.Find(r.PlaylistId);
+                if (playlist == null)
+                    return Results.NotFound();
+                Account account = Store.FindBySecurityToken(r.SecurityToken);
+                if (!Content.IsOwner(account, playlist.ChannelId) && !Content.CollectionsOf(playlist.ChannelId).Any(c => c.IsPublic))
+                    return Results.StatusCode(403);
+                var items = playlist.Items.Skip((int)Math.Max(0, r.StartIndex)).Take((int)Math.Min(int.MaxValue, Math.Max(0, r.EndIndex - Math.Max(0, r.StartIndex) + 1)))
+                    .Select(item =>
+                    {
+                        var (match, scene, segment) = Content.FindSegment(item.SegmentId);
+                        return new
+                        {
+                            Id = item.Id,
+                            Name = item.Name ?? segment?.Name,
+                            Reference = new { PoolId = match?.ChannelId ?? 0, CollectionId = match?.CollectionId ?? 0, MatchId = match?.Id ?? 0, SceneId = scene?.Id ?? 0, SegmentId = item.SegmentId },
+                            CueIn = segment?.CueIn ?? -1,
+                            CueOut = segment?.CueOut ?? -1,
+                            Rights = segment == null ? 0 : 1,
+                        };
+                    }).ToArray();
+                return Results.Json(items);
+            });
             m_app.MapPost("/api/GetChannelExtendedInfo", (ChannelRequest r) =>
             {
                 Channel channel = Content.FindChannel(r.ChannelId);

@@ -17,7 +17,7 @@ namespace Renmevik.Tests.WebPresenter
         public WebPresenterContext(ISessionManager sessionManager)
         {
             SessionManager = sessionManager;
-            var factory = new Renmevik.Model.WebPresenter.PresenterItemFactory(null, this, null);
+            var factory = new Renmevik.Model.WebPresenter.PresenterItemFactory(new Renmevik.ViewModel.Presenter.PresenterItemViewModelFactory(), this, null);
             GlobalCacheManager = new Renmevik.Model.WebPresenter.GlobalCacheManager(this, factory);
             var locationManager = new LocationManager(GlobalCacheManager);
             LocationManager = locationManager;

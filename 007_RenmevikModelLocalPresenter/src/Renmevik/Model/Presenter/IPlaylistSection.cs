@@ -12,5 +12,7 @@ namespace Renmevik.Model.Presenter
     public interface IPlaylistSection : IPresenterItemSection
     {
         ReadOnlyObservableCollection<IPlaylistSector> PlaylistSectorList { get; }
+
+        new MediaProperties MediaProperties { get; set; }
     }
 }

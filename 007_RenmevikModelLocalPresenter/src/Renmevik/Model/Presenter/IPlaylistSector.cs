@@ -12,5 +12,10 @@ namespace Renmevik.Model.Presenter
     public interface IPlaylistSector : IPresenterItemSector
     {
         IPresenterItem PresenterItem { get; }
+
+        /// <summary>The index of the sector's section in its playlist.</summary>
+        int IndexInParentPlaylist { get; set; }
+
+        new bool IsPlayable { get; set; }
     }
 }
