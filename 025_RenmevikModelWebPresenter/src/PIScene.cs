@@ -454,7 +454,7 @@ namespace Renmevik.Model.WebPresenter
 		}
 
 		/// <summary>
-		/// The image resources of the scene's drawings: a scene of the server holds none.
+		/// The image resources of the scene: a scene of the server holds none.
 		/// </summary>
 		public Renmevik.Model.Drawing.IImageResourceManager ImageResourceManager
 		{
