@@ -44,6 +44,7 @@ namespace Renmevik.Model.WebPresenter
 		private DeviceTrackList m_deviceTracks;
 		private Dictionary<int, Renmevik.Model.Drawing.IDocument> m_viewDrawingDocuments = new Dictionary<int, Renmevik.Model.Drawing.IDocument>();
 		private DateTime m_modifiedDate;
+		private SceneImageResourceManager m_imageResourceManager;
 
 		#endregion
 
@@ -454,11 +455,18 @@ namespace Renmevik.Model.WebPresenter
 		}
 
 		/// <summary>
-		/// The image resources of the scene: a scene of the server holds none.
+		/// The image resources that the scene's drawings name.
 		/// </summary>
 		public Renmevik.Model.Drawing.IImageResourceManager ImageResourceManager
 		{
-			get { return null; }
+			get
+			{
+				if (m_imageResourceManager == null)
+				{
+					m_imageResourceManager = new SceneImageResourceManager(this);
+				}
+				return m_imageResourceManager;
+			}
 		}
 
 		public string MediaPath
@@ -532,15 +540,22 @@ namespace Renmevik.Model.WebPresenter
 		}
 
 		/// <summary>
-		/// A scene of the server records no data sources and holds no image resources: there is
-		/// nothing to connect to the view's drawing document.
+		/// A scene of the server records no data sources: there is none to connect to the view's
+		/// drawing document.
 		/// </summary>
 		public void ConnectDataSourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument)
 		{
 		}
 
+		/// <summary>
+		/// Points the image nodes of the view's drawing at the scene's image resources they name.
+		/// </summary>
 		public void ConnectImageResourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument)
 		{
+			if (viewDrawingDocument != null)
+			{
+				viewDrawingDocument.Accept(new Renmevik.Model.Drawing.ImageResourceVisitor(ImageResourceManager));
+			}
 		}
 
 		#endregion

@@ -1,3 +1,4 @@
+using System;
 using Renmevik.Library.Base;
 using Renmevik.Model.Session;
 
@@ -6,7 +7,8 @@ namespace Renmevik.Model.LibraryExtension
     /// <summary>
     /// The element factory of the library documents that the presenter reads: each drawing it
     /// creates holds a DrawingDocumentWrapper, ready for the live drawing document of its view;
-    /// the media manager is the one that places the documents' media.
+    /// a device track of the image resource kind holds an ImageResourceWrapper; the media manager
+    /// is the one that places the documents' media.
     /// </summary>
     public class DocumentDeserializerFactory : PlainElementFactory
     {
@@ -16,6 +18,16 @@ namespace Renmevik.Model.LibraryExtension
         }
 
         public IMediaManager MediaManager { get; private set; }
+
+        public override DeviceTrack CreateDeviceTrack(Guid kind)
+        {
+            DeviceTrack deviceTrack = base.CreateDeviceTrack(kind);
+            if (kind == ImageResourceWrapper.sKind)
+            {
+                deviceTrack.Extension = new ImageResourceWrapper();
+            }
+            return deviceTrack;
+        }
 
         public override Library.Base.Drawing CreateDrawing()
         {
