@@ -33,6 +33,7 @@ namespace Renmevik.Tests.MediaComponent
                 switch (method.Name)
                 {
                     case "CreateVideoRecorder":
+                    case "CreateAudioRecorder":
                         Recorder.CaptureDocument = (ICaptureDocument)args[0];
                         return Recorder;
                     case "CreateCaptureDeviceEnumerator": return new DeviceEnumerator { CaptureDevices = Devices };
@@ -65,9 +66,10 @@ namespace Renmevik.Tests.MediaComponent
         }
 
         /// <summary>
-        /// A recorder whose clock stands at 7000 and that reports the recording's end when told.
+        /// A recorder (of video, or of sound alone) whose clock stands at 7000 and that reports the
+        /// recording's end when told.
         /// </summary>
-        public class VideoRecorder : IVideoRecorder, IClock
+        public class VideoRecorder : IVideoRecorder, IAudioRecorder, IClock
         {
             public event MediaRecorderStateChangedHandler StateChanged;
             public event RecordingStoppedHandler RecordingStopped;
@@ -82,8 +84,9 @@ namespace Renmevik.Tests.MediaComponent
             public void StartRecord(IRecordingDocument recordingDocument)
             {
                 RecordingDocument = recordingDocument;
+                RecorderState oldState = State;
                 State = RecorderState.Recording;
-                StateChanged?.Invoke(this, RecorderState.PreviewReady, State);
+                StateChanged?.Invoke(this, oldState, State);
             }
 
             public void Stopped(long firstSampleTimestamp, long duration, Exception error = null)
