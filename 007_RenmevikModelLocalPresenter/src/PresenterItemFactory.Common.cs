@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 
@@ -47,6 +46,34 @@ namespace Renmevik.Model.LocalPresenter
             return CreateTempSegment(bCreateExtension);
         }
 
+        /// <summary>
+        /// The local library's items come from its store, not from the server's summaries.
+        /// </summary>
+        public IPresenterItemChannel CreateChannel(Renmevik.Library.Base.ChannelBasic channelBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemCollection CreateCollection(Renmevik.Library.Base.CollectionBasic collectionBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemMatch CreateMatch(Renmevik.Library.Base.MatchBasic matchBasic, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemScene CreateScene(Renmevik.Library.Base.SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
+        public IPresenterItemSegment CreateSegment(Renmevik.Library.Base.SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
         public IPresenterItemMatch CreateSingleSceneDocument()
         {
             return CreateSingleSceneDocument(DateTimeOffset.UtcNow, 0);
@@ -62,34 +89,6 @@ namespace Renmevik.Model.LocalPresenter
             IPresenterItemMatch match = CreateTempMatch(true, createdDate, collectionId);
             match.AddScene(CreateTempScene(true));
             return match;
-        }
-        /// <summary>
-        /// Items built from the server's records belong to the web and remote presenters: the
-        /// local library creates its items from its own store.
-        /// </summary>
-        public IPresenterItemChannel CreateChannel(ChannelBasic channelBasic, bool bCreateExtension)
-        {
-            throw new NotSupportedException("The local presenter creates no items from server records");
-        }
-
-        public IPresenterItemCollection CreateCollection(CollectionBasic collectionBasic, bool bCreateExtension)
-        {
-            throw new NotSupportedException("The local presenter creates no items from server records");
-        }
-
-        public IPresenterItemMatch CreateMatch(MatchBasic matchBasic, bool bCreateExtension)
-        {
-            throw new NotSupportedException("The local presenter creates no items from server records");
-        }
-
-        public IPresenterItemScene CreateScene(SceneBasic sceneBasic, long poolId, long collectionId, long matchId, bool bCreateExtension)
-        {
-            throw new NotSupportedException("The local presenter creates no items from server records");
-        }
-
-        public IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
-        {
-            throw new NotSupportedException("The local presenter creates no items from server records");
         }
         #endregion
     }
