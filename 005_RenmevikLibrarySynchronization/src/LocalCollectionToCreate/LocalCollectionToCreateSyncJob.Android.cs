@@ -11,7 +11,6 @@ using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 
-using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 namespace Renmevik.Library.Synchronization.LocalCollectionToCreate
 {
     /// <summary>

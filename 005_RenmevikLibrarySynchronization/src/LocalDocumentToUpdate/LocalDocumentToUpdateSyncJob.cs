@@ -13,7 +13,6 @@ using Renmevik.Model.PresenterCommon;
 using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 using Renmevik.Model.Session;
 
-using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 {
     /// <summary>
