@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.MediaCore;
 using Renmevik.Component.MediaCore.Utilities;
@@ -92,23 +93,27 @@ namespace Renmevik.Tests.MediaViewModel
             var context = new PresenterData("en-US", new[] { "en-US" });
             var match = (IPresenterItemMatch)context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 8));
 
-            BasicVideoComponentFactory.PlatformBasicVideoComponentFactory = DispatchProxy.Create<IPlatformBasicVideoComponentFactory, PlatformProxy>();
-            var player = new MatchPlayerViewModel(new BasicVideoComponentFactory(), DispatchProxy.Create<ICompositionView, ViewProxy>(), new PlaybackSettings(false, false, 0));
-            player.OpenDocument(match);
-            player.Activate(true);
-            player.GotoSection(match.SceneList[0], PlayModeEnum.Normal);
+            // The player is driven from the UI thread, where its render loop runs too.
+            ExtendedDispatcher.Dispatcher.Invoke(() =>
+            {
+                BasicVideoComponentFactory.PlatformBasicVideoComponentFactory = DispatchProxy.Create<IPlatformBasicVideoComponentFactory, PlatformProxy>();
+                var player = new MatchPlayerViewModel(new BasicVideoComponentFactory(), DispatchProxy.Create<ICompositionView, ViewProxy>(), new PlaybackSettings(false, false, 0));
+                player.Activate(true);
+                player.OpenDocument(match);
+                player.GotoSection(match.SceneList[0], PlayModeEnum.Normal);
 
-            player.GotoNextSector();
-            Assert.Equal("goal", player.SpecialSector.Name);
-            player.GotoNextSector();
-            Assert.Equal("corner", player.SpecialSector.Name);
-            player.GotoPrevSector();
-            Assert.Equal("goal", player.SpecialSector.Name);
-            // Through a clip filter over the player (as the tagger navigates clips) the event is passed over.
-            ISectionNavigation navigation = player.VideoPlayerInterfaceProvider.SectionNavigation;
-            Assert.Equal("foul", navigation.GetNextSector(false, new NonZeroDurationSectorNavigationFilter(player)).Name);
-            Assert.Equal("corner", navigation.GetNextSector(false, new ZeroDurationSectorNavigationFilter(player)).Name);
-            player.Dispose();
+                player.GotoNextSector();
+                Assert.Equal("goal", player.SpecialSector.Name);
+                player.GotoNextSector();
+                Assert.Equal("corner", player.SpecialSector.Name);
+                player.GotoPrevSector();
+                Assert.Equal("goal", player.SpecialSector.Name);
+                // Through a clip filter over the player (as the tagger navigates clips) the event is passed over.
+                ISectionNavigation navigation = player.VideoPlayerInterfaceProvider.SectionNavigation;
+                Assert.Equal("foul", navigation.GetNextSector(false, new NonZeroDurationSectorNavigationFilter(player)).Name);
+                Assert.Equal("corner", navigation.GetNextSector(false, new ZeroDurationSectorNavigationFilter(player)).Name);
+                player.Dispose();
+            });
         }
     }
 }
