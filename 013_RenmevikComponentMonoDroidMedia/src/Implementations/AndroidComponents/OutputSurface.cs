@@ -29,7 +29,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents
     /// EGL surface of the given size and CreateBitmap reads that back. Made, used and released on
     /// one thread (its EGL context is current there).
     /// </summary>
-    internal class OutputSurface : Java.Lang.Object, SurfaceTexture.IOnFrameAvailableListener
+    internal class OutputSurface : IFrameAvailableCallback
     {
         private const int FrameWaitTimeoutMs = 2500;
 
@@ -37,13 +37,8 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents
         private int m_height;
         private EglCore m_eglCore;
         private EGLSurface m_eglSurface;
-        private Texture2dProgram m_program;
-        private Drawable2d m_rect;
-        private Sprite2d m_sprite;
-        private int m_textureId;
-        private SurfaceTexture m_surfaceTexture;
-        private Surface m_surface;
-        private float[] m_texMatrix = new float[16];
+        private ExternalTextureSprite m_decodedFrame;
+        private Rect2 m_clipSpace = new Rect2(new Vector2(-1, 1), new Vector2(1, -1));
         private float[] m_mvpMatrix = { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
         private object m_frameSyncObject = new object();
         private bool m_frameAvailable;
@@ -63,22 +58,12 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents
             m_eglSurface = m_eglCore.createOffscreenSurface(width, height);
             m_eglCore.makeCurrent(m_eglSurface);
 
-            m_program = new Texture2dProgram(Texture2dProgram.ProgramType.TEXTURE_EXT);
-            // The whole viewport, the texture's top row at the top (GL's y points up).
-            m_rect = new Drawable2d(Drawable2d.Prefab.RECT);
-            m_rect.setRect(new Rect2(new Vector2(-1, 1), new Vector2(1, -1)));
-            m_sprite = new Sprite2d(m_rect);
-            m_textureId = m_program.createTextureObject();
-            m_sprite.setTexture(m_textureId);
-
-            m_surfaceTexture = new SurfaceTexture(m_textureId);
-            m_surfaceTexture.SetOnFrameAvailableListener(this);
-            m_surface = new Surface(m_surfaceTexture);
+            m_decodedFrame = new ExternalTextureSprite(this);
         }
 
         public Surface GetSurface()
         {
-            return m_surface;
+            return m_decodedFrame.DecoderSurface;
         }
 
         /// <summary>
@@ -97,7 +82,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents
                 }
                 m_frameAvailable = false;
             }
-            m_surfaceTexture.UpdateTexImage();
+            m_decodedFrame.LatchFrame();
         }
 
         /// <summary>
@@ -106,16 +91,11 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents
         /// </summary>
         public void DrawImage(bool invert)
         {
-            m_surfaceTexture.GetTransformMatrix(m_texMatrix);
-            if (invert)
-            {
-                m_texMatrix[5] = -m_texMatrix[5];
-                m_texMatrix[13] = 1.0f - m_texMatrix[13];
-            }
             GLES20.GlViewport(0, 0, m_width, m_height);
             GLES20.GlClearColor(0f, 0f, 0f, 1f);
             GLES20.GlClear(GLES20.GlColorBufferBit);
-            m_sprite.draw(m_program, m_mvpMatrix, m_texMatrix);
+            // the whole viewport, the texture's top row at the top (GL's y points up)
+            m_decodedFrame.Draw(m_clipSpace, m_mvpMatrix, invert);
         }
 
         /// <summary>
@@ -135,21 +115,10 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.AndroidComponents
 
         public void Release()
         {
-            if (m_surface != null)
+            if (m_decodedFrame != null)
             {
-                m_surface.Release();
-                m_surface = null;
-            }
-            if (m_surfaceTexture != null)
-            {
-                m_surfaceTexture.Release();
-                m_surfaceTexture = null;
-            }
-            if (m_program != null)
-            {
-                GlUtil.deleteTexture(m_textureId);
-                m_program.release();
-                m_program = null;
+                m_decodedFrame.Release();
+                m_decodedFrame = null;
             }
             if (m_eglCore != null)
             {

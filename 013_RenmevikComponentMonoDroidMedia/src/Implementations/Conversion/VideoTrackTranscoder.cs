@@ -3,7 +3,6 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
     using System.Threading;
     using Android.Graphics;
     using Android.Media;
-    using Renmevik.Component.MonoDroidMedia.Classic;
     using Renmevik.Component.MonoDroidMedia.VideoComposition;
     using Renmevik.Math;
 
@@ -12,40 +11,13 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
     /// on the encoder's input surface (at the frame's time), encoder, muxer. Each step moves what
     /// can move without waiting, but for a rendered frame, which it waits for (2.5 s at most).
     /// </summary>
-    internal class VideoTrackTranscoder : CodecTrackTranscoderBase
+    internal class VideoTrackTranscoder : CodecTrackTranscoderBase, IFrameAvailableCallback
     {
         private const int FrameWaitTimeoutMs = 2500;
 
-        /// <summary>
-        /// Tells the transcoder a decoded frame reached the texture.
-        /// </summary>
-        private class FrameListener : Java.Lang.Object, SurfaceTexture.IOnFrameAvailableListener
-        {
-            private VideoTrackTranscoder m_owner;
-
-            public FrameListener(VideoTrackTranscoder owner)
-            {
-                m_owner = owner;
-            }
-
-            public void OnFrameAvailable(SurfaceTexture surfaceTexture)
-            {
-                lock (m_owner.m_frameSyncObject)
-                {
-                    m_owner.m_frameAvailable = true;
-                    Monitor.PulseAll(m_owner.m_frameSyncObject);
-                }
-            }
-        }
-
         private InputSurface m_inputSurface;
-        private Texture2dProgram m_program;
-        private Drawable2d m_rect;
-        private Sprite2d m_sprite;
-        private int m_textureId;
-        private SurfaceTexture m_surfaceTexture;
-        private Android.Views.Surface m_decoderSurface;
-        private float[] m_texMatrix = new float[16];
+        private Glx.ExternalTextureSprite m_decodedFrame;
+        private Rect2 m_clipSpace = new Rect2(new Vector2(-1, 1), new Vector2(1, -1));
         private float[] m_mvpMatrix = { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
         private object m_frameSyncObject = new object();
         private bool m_frameAvailable;
@@ -67,19 +39,11 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
             m_encoderStarted = true;
 
             // the decoder renders into a texture of the encoder surface's context
-            m_program = new Texture2dProgram(Texture2dProgram.ProgramType.TEXTURE_EXT);
-            m_rect = new Drawable2d(Drawable2d.Prefab.RECT);
-            m_rect.setRect(new Rect2(new Vector2(-1, 1), new Vector2(1, -1)));
-            m_sprite = new Sprite2d(m_rect);
-            m_textureId = m_program.createTextureObject();
-            m_sprite.setTexture(m_textureId);
-            m_surfaceTexture = new SurfaceTexture(m_textureId);
-            m_surfaceTexture.SetOnFrameAvailableListener(new FrameListener(this));
-            m_decoderSurface = new Android.Views.Surface(m_surfaceTexture);
+            m_decodedFrame = new Glx.ExternalTextureSprite(this);
 
             MediaFormat inputFormat = m_extractor.GetTrackFormat(m_trackIndex);
             m_decoder = MediaCodec.CreateDecoderByType(inputFormat.GetString(MediaFormat.KeyMime));
-            m_decoder.Configure(inputFormat, m_decoderSurface, null, 0);
+            m_decoder.Configure(inputFormat, m_decodedFrame.DecoderSurface, null, 0);
             m_decoder.Start();
             m_decoderStarted = true;
         }
@@ -117,6 +81,18 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
             return DrainStateConsumed;
         }
 
+        /// <summary>
+        /// Tells the transcoder a decoded frame reached the texture.
+        /// </summary>
+        public void OnFrameAvailable(SurfaceTexture surfaceTexture)
+        {
+            lock (m_frameSyncObject)
+            {
+                m_frameAvailable = true;
+                Monitor.PulseAll(m_frameSyncObject);
+            }
+        }
+
         private void AwaitNewImage()
         {
             lock (m_frameSyncObject)
@@ -130,32 +106,20 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                 }
                 m_frameAvailable = false;
             }
-            m_surfaceTexture.UpdateTexImage();
+            m_decodedFrame.LatchFrame();
         }
 
         private void DrawImage()
         {
-            m_surfaceTexture.GetTransformMatrix(m_texMatrix);
-            m_sprite.draw(m_program, m_mvpMatrix, m_texMatrix);
+            m_decodedFrame.Draw(m_clipSpace, m_mvpMatrix, false);
         }
 
         public override void Release()
         {
-            if (m_decoderSurface != null)
+            if (m_decodedFrame != null)
             {
-                m_decoderSurface.Release();
-                m_decoderSurface = null;
-            }
-            if (m_surfaceTexture != null)
-            {
-                m_surfaceTexture.Release();
-                m_surfaceTexture = null;
-            }
-            if (m_program != null)
-            {
-                Glx.GlUtil.deleteTexture(m_textureId);
-                m_program.release();
-                m_program = null;
+                m_decodedFrame.Release();
+                m_decodedFrame = null;
             }
             if (m_inputSurface != null)
             {
