@@ -287,11 +287,16 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// The match's media folder, relative to the library's media base path.
+        /// The match's media folder, under the library's media base path (the document keeps it
+        /// relative to that path); its callers build media file names in it.
         /// </summary>
         public string MediaRootDir
         {
-            get { return m_document.MediaRootDir; }
+            get
+            {
+                string basePath = TxManager.Instance.MediaBasePath;
+                return String.IsNullOrEmpty(basePath) ? m_document.MediaRootDir : Path.Combine(basePath, m_document.MediaRootDir ?? String.Empty);
+            }
         }
 
         public bool MediaAreLocal

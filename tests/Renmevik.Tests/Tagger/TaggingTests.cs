@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Renmevik.Common;
@@ -5,6 +6,7 @@ using Renmevik.Library.Base;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Tests.Presenter;
+using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Tagger;
 using Xunit;
 
@@ -32,6 +34,17 @@ namespace Renmevik.Tests.Tagger
             return match.SceneList[0];
         }
 
+        /// <summary>A player standing on the scene at the position.</summary>
+        static IVideoPlayerViewModel PlayerOnScene(IPresenterItemScene scene, long position)
+        {
+            return Fake.Of<IVideoPlayerViewModel>(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_CurrentSection"] = a => scene,
+                ["get_VideoPosition"] = a => position,
+                ["get_VideoFieldPosition"] = a => position,
+            });
+        }
+
         static Segment StoredSegment(long matchId, string name)
         {
             bool mediaAreLocal;
@@ -42,7 +55,7 @@ namespace Renmevik.Tests.Tagger
         public void TaggingAnEventSavesASegmentStartingItsPrerollBeforeThePlayhead()
         {
             IPresenterItemScene scene = StoreAndOpenScene(7);
-            var tagging = new TaggingViewModel(PlayerOnScene.Create(scene, S(30)), null, new LocalDocumentFastUpdateHintFactory(), null);
+            var tagging = new TaggingViewModel(PlayerOnScene(scene, S(30)), null, new LocalDocumentFastUpdateHintFactory(), null);
             var created = new List<IPresenterItemSegment>();
             tagging.SegmentCreated += (sender, e) => created.Add(e.Segment);
 
@@ -61,7 +74,7 @@ namespace Renmevik.Tests.Tagger
         public void APrerollReachingBeforeTheSceneStartsAtTheSceneAndKeepsItsEnd()
         {
             IPresenterItemScene scene = StoreAndOpenScene(8);
-            var tagging = new TaggingViewModel(PlayerOnScene.Create(scene, S(2)), null, null, null);
+            var tagging = new TaggingViewModel(PlayerOnScene(scene, S(2)), null, null, null);
 
             tagging.CreateSegment("Early", S(2), S(5), S(8), ColorTag.Default, null, false, false, false);
 
@@ -75,7 +88,7 @@ namespace Renmevik.Tests.Tagger
         {
             IPresenterItemScene scene = StoreAndOpenScene(9);
             IPresenterItemScene notebookScene = StoreAndOpenScene(10);
-            var tagging = new TaggingViewModel(PlayerOnScene.Create(scene, 0), null, null, null);
+            var tagging = new TaggingViewModel(PlayerOnScene(scene, 0), null, null, null);
             bool allowed;
 
             var imported = tagging.ImportNotebook(notebookScene.ParentMatch, 0, SynchronizationMethod.PlayheadOnFirstEvent, S(20), false, false, out allowed);
