@@ -343,11 +343,13 @@ namespace Renmevik.ViewModel.Tagger
 		}
 
 		/// <summary>
-		/// Draws the first view of the sector that has a drawing into an image in memory.
+		/// Draws the first view of the sector that has a drawing (else view 0) into an image in
+		/// memory.
 		/// </summary>
 		public void CreateMemoryDrawingImageAsync(IPresenterItemSector sector, CreateMemoryImageCompletedHandler completedHandler, ICreateMemoryImageClientObject clientObject)
 		{
-			int viewIndex = GetDrawingViewIndices(sector, null).Find(index => true);
+			List<int> drawingViewIndices = GetDrawingViewIndices(sector, null);
+			int viewIndex = drawingViewIndices.Count > 0 ? drawingViewIndices[0] : 0;
 			IImageComposer imageComposer = m_videoComponentFactory.CreateImageComposer();
 			imageComposer.CreateMemoryImageAsync(sector.GetViewDrawingDocument(viewIndex), MediaHelper.CreateDrawingImageThumbnailDescriptor(sector, viewIndex, false),
 				(image, client) =>

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Renmevik.Common;
+using Renmevik.Component.Media;
 using Renmevik.Library.Base;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
@@ -81,6 +83,32 @@ namespace Renmevik.Tests.Tagger
             Segment stored = StoredSegment(8, "Early");
             Assert.Equal(0, stored.CueIn);
             Assert.Equal(S(5), stored.CueOut);
+        }
+
+        [Fact]
+        public void TheThumbnailOfANewSegmentIsMadeBetweenAStartedAndAFinishedEvent()
+        {
+            IPresenterItemScene scene = StoreAndOpenScene(11);
+            var thumbnailed = new List<IPresenterItem>();
+            var creator = Fake.Of<IPresenterItemThumbnailCreator>(new Dictionary<string, Func<object[], object>>
+            {
+                ["CreateThumbnail"] = a => { thumbnailed.Add((IPresenterItem)a[0]); return null; },
+            });
+            var factory = Fake.Of<IVideoComponentFactory>(new Dictionary<string, Func<object[], object>>
+            {
+                ["CreatePresenterItemThumbnailCreator"] = a => creator,
+            });
+            var tagging = new TaggingViewModel(PlayerOnScene(scene, S(30)), factory, null, null);
+            var events = new List<string>();
+            var finished = new ManualResetEventSlim();
+            tagging.SegmentImageCreationStarted += (sender, e) => events.Add("started");
+            tagging.SegmentImageCreationFinished += (sender, e) => { events.Add("finished"); finished.Set(); };
+
+            IPresenterItemSegment segment = tagging.CreateSegment("Shot", S(30), 0, 0, ColorTag.Blue, null, true, false, false);
+
+            Assert.True(finished.Wait(5000));
+            Assert.Equal(new[] { "started", "finished" }, events);
+            Assert.Same(segment, Assert.Single(thumbnailed));
         }
 
         [Fact]
