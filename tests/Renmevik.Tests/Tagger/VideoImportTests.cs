@@ -91,5 +91,23 @@ namespace Renmevik.Tests.Tagger
             bool mediaAreLocal;
             Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Scenes);
         }
+
+        [Fact]
+        public void AFileWhoseMediaCannotBeReadAddsNoScene()
+        {
+            var context = new PresenterData("en-US", new string[0]);
+            IPresenterItemMatch match = context.GlobalCacheManager.PresenterItemFactory.CreateTempMatch(true);
+            var unreadable = Fake.Of<IMediaPropertiesRetriever>(new Dictionary<string, Func<object[], object>>
+            {
+                ["GetMediaProperties"] = a => throw new MediaFailedException(MediaFailedErrorType.FileNotFound),
+            });
+            var factory = Fake.Of<IVideoComponentFactory>(new Dictionary<string, Func<object[], object>>
+            {
+                ["CreateMediaPropertiesRetriever"] = a => unreadable,
+            });
+
+            Assert.False(TaggerViewModelBase.StaticAddScene(match, Path.Combine(m_libraryPath, "broken.mp4"), factory));
+            Assert.Empty(match.SceneList);
+        }
     }
 }
