@@ -349,7 +349,7 @@ namespace Renmevik.Application.EasyCapture
                 return;
             }
 
-            var dialog = OrganizerCollListCreateNewCollectionDialog.CreateDialog();
+            var dialog = CreateNewCollectionDialog.CreateDialog();
             dialog.Show(this.SupportFragmentManager, "OrganizerCollListCreateNewCollectionDialog");
         }
         /// <summary>

@@ -278,7 +278,7 @@ namespace Renmevik.Application.EasyCapture
                 this.Activity.StartActivity(intent);
                 return;
             }
-            OrganizerCollListCreateNewCollectionDialog newDialog = OrganizerCollListCreateNewCollectionDialog.CreateDialog();
+            CreateNewCollectionDialog newDialog = CreateNewCollectionDialog.CreateDialog();
             // Not cancelable, so the user has to finish or cancel the create flow explicitly.
             newDialog.Cancelable = false;
             newDialog.Show(this.Activity.SupportFragmentManager, "OrganizerCollListCreateNewCollectionDialog");

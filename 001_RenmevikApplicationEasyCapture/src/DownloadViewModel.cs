@@ -9,7 +9,6 @@ using AndroidX.Fragment.App;
 
 
 
-using EasyCaptureMobile.netcoreandroid.Resources;
 
 using Renmevik.Application.EasyCaptureBase;
 using Renmevik.Application.EasyCaptureBase.Resources;

@@ -14,7 +14,6 @@ using Renmevik.Common;
 using Renmevik.Library.Web;
 using Renmevik.Component;
 using Renmevik.Component.ReporterLib;
-using EasyCaptureMobile.netcoreandroid.Resources;
 using System.IO;
 
 namespace Renmevik.Application.EasyCapture

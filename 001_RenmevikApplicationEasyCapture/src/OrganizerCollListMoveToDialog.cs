@@ -347,7 +347,7 @@ namespace Renmevik.Application.EasyCapture
             }
 
 
-            OrganizerCollListCreateNewCollectionDialog dialog = OrganizerCollListCreateNewCollectionDialog.CreateDialog();
+            CreateNewCollectionDialog dialog = CreateNewCollectionDialog.CreateDialog();
             // The create dialog cannot be cancelled. The new collection reaches this dialog
             // through PresenterItemAdded, which then selects it.
             dialog.Cancelable = false;

@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using AndroidX.AppCompat.App;
+
+namespace Renmevik.Application.EasyCapture
+{
+    /// <summary>
+    /// The branded app's first screen: the navigation trees of the branded navigation
+    /// (NavigationTreeRootListFragment); picking one navigates to its root and opens the tree.
+    /// </summary>
+    [Activity(Label = "@string/app_name")]
+    public class NavigationTreeRootActivity : AppCompatActivity
+    {
+        NavigationTreeRootListFragment m_rootListFragment;
+
+        public NavigationTreeRootActivity()
+        {
+        }
+
+        protected NavigationTreeRootActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.navigation_tree_root_activity);
+            m_rootListFragment = SupportFragmentManager.FindFragmentById(Resource.Id.navigation_tree_root_fragment) as NavigationTreeRootListFragment;
+            if (m_rootListFragment == null)
+            {
+                m_rootListFragment = new NavigationTreeRootListFragment();
+                SupportFragmentManager.BeginTransaction().Add(Resource.Id.navigation_tree_root_fragment, m_rootListFragment).Commit();
+            }
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            m_rootListFragment.ItemClicked += OnRootClicked;
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            var list = NavigationViewModel?.NavigationTreeIndexList;
+            if (list != null)
+                m_rootListFragment.ChangeNavigationRootList(list);
+        }
+
+        protected override void OnStop()
+        {
+            m_rootListFragment.ItemClicked -= OnRootClicked;
+            base.OnStop();
+        }
+
+        Renmevik.ViewModel.Organizer.NavigationViewModel NavigationViewModel
+        {
+            get { return ((RenmevikExpressApplication)Application).ApplicationController.FullBrandedNavigationController?.NavigationViewModel as Renmevik.ViewModel.Organizer.NavigationViewModel; }
+        }
+
+        private void OnRootClicked(int position)
+        {
+            var list = NavigationViewModel?.NavigationTreeIndexList;
+            if (list == null || position < 0 || position >= list.Count)
+                return;
+            var command = list[position].NavigateRootCommand;
+            if (command != null && command.CanExecute(list[position]))
+                command.Execute(list[position]);
+            StartActivity(new Intent(this, typeof(NavigationTreeActivity)));
+        }
+    }
+}
