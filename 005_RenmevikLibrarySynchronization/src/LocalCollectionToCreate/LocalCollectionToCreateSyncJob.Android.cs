@@ -7,10 +7,10 @@ using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
+using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 
-using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 namespace Renmevik.Library.Synchronization.LocalCollectionToCreate
 {
     /// <summary>

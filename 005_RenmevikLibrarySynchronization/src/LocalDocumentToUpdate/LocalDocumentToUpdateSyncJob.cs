@@ -10,9 +10,9 @@ using Renmevik.Library.Publishing;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 using Renmevik.Model.Session;
 
-using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 {
     /// <summary>
