@@ -135,7 +135,7 @@ namespace Renmevik.ViewModel.Tagger
                 // Only the first thumbnail is regenerated.
                 var index = 0;
                 piScene.ResetThumbnail(index);
-                m_piMatch.ResetThumbnail();
+                m_piMatch.ResetThumbnail(index);
                 var piTumbnailCreator = m_videoComponentFactory.CreatePresenterItemThumbnailCreator();
                 var thumbnailDescriptor = MediaHelper.CreateThumbnailDescriptor(piScene, index, false);
                 piTumbnailCreator.CreateThumbnail(piScene, thumbnailDescriptor);

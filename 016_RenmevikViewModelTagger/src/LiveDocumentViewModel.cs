@@ -753,7 +753,7 @@ namespace Renmevik.ViewModel.Tagger
 
 			// Schedule a next update in 100 ms
 			ExtendedDispatcher.Dispatcher.TimedInvoke(
-				timeout: 100,
+				delayMs: 100,
 				action: () =>
 				{
 					UpdateDuration();
@@ -785,7 +785,7 @@ namespace Renmevik.ViewModel.Tagger
 				return;
 
 			ExtendedDispatcher.Dispatcher.TimedInvoke(
-				timeout: 100,
+				delayMs: 100,
 				action: () =>
 				{
 					UpdateRecordingProgress();

@@ -14,6 +14,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Presenter;
 using Exception = System.Exception;
+using IDocument = Renmevik.Model.Drawing.IDocument;
 
 
 namespace Renmevik.ViewModel.Tagger
@@ -636,7 +637,7 @@ namespace Renmevik.ViewModel.Tagger
         /// </summary>
         private void Channel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "ChannelStatus"))
+            if (IsProperty(sender, e, "ChannelStatus"))
             {
                 m_channelForChannelStatusRetrieved.PropertyChanged -= Channel_PropertyChanged;
                 // Open and sector selection happen in the same order as the immediate path in
@@ -3176,7 +3177,7 @@ namespace Renmevik.ViewModel.Tagger
 
         void PresenterItemNavigatorViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "IsExpanded"))
+            if (IsProperty(sender, e, "IsExpanded"))
             {
                 UpdateToolbarVisibilities();
                 UpdateDrawingActivation();
@@ -3195,7 +3196,7 @@ namespace Renmevik.ViewModel.Tagger
 
         void SearchViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "IsSearchExpanded"))
+            if (IsProperty(sender, e, "IsSearchExpanded"))
             {
                 RaisePropertyChanged("IsNavigationBarVisible");
             }
@@ -3236,7 +3237,7 @@ namespace Renmevik.ViewModel.Tagger
         {
             // The property names below are matched as strings and must stay equal to the player's
             // property names.
-            if (sender.IsProperty(e, "VideoPosition"))
+            if (IsProperty(sender, e, "VideoPosition"))
             {
                 // Necessary if the video position change via timeline handlers, etc.
                 if (KeepKeyPositionSelectedOnPlay)
@@ -3244,11 +3245,11 @@ namespace Renmevik.ViewModel.Tagger
                     CheckIfVideoPositionChanged();
                 }
             }
-            else if (sender.IsProperty(e, "SpecialSector"))
+            else if (IsProperty(sender, e, "SpecialSector"))
             {
                 HandleSpecialSectorChanged2();
             }
-            else if (sender.IsProperty(e, "CurrentSection"))
+            else if (IsProperty(sender, e, "CurrentSection"))
             {
                 m_presenterItemNavigatorViewModel.CurrentSectionIndex = VideoPlayerViewModel.CurrentSectionIndex;
 
@@ -3283,17 +3284,17 @@ namespace Renmevik.ViewModel.Tagger
                     }
                 }
             }
-            else if (sender.IsProperty(e, "EnabledSectionViewIndex"))
+            else if (IsProperty(sender, e, "EnabledSectionViewIndex"))
             {
                 int enabledViewIndex = VideoPlayerViewModel.EnabledSectionViewIndex;
                 SetDrawingDocument(m_visibleDrawingDocumentOwner, enabledViewIndex);
                 UpdateDrawingDocumentOwnerFromDrawingTarget();
             }
-            else if (sender.IsProperty(e, "AvailableSectionViews"))
+            else if (IsProperty(sender, e, "AvailableSectionViews"))
             {
                 // Nothing to do for now
             }
-            else if (sender.IsProperty(e, "IsPlaying"))
+            else if (IsProperty(sender, e, "IsPlaying"))
             {
                 bool isPlaying = VideoPlayerViewModel.IsPlaying;
                 if (isPlaying)
@@ -3351,21 +3352,21 @@ namespace Renmevik.ViewModel.Tagger
                 // The previous state is tracked so the timers start only on real transitions.
                 m_isPlaying = isPlaying;
             }
-            else if (sender.IsProperty(e, "IsJogging"))
+            else if (IsProperty(sender, e, "IsJogging"))
             {
                 m_playbackControlsViewModel.IsJogging = VideoPlayerViewModel.IsJogging;
             }
-            else if (sender.IsProperty(e, "IsDocumentLoaded"))
+            else if (IsProperty(sender, e, "IsDocumentLoaded"))
             {
                 // Pass the event forwards
                 RaisePropertyChanged("IsDocumentLoaded");
             }
-            else if (sender.IsProperty(e, "IsReady"))
+            else if (IsProperty(sender, e, "IsReady"))
             {
                 // Pass the event forwards
                 RaisePropertyChanged("IsReady");
             }
-            else if (sender.IsProperty(e, "IsBusy"))
+            else if (IsProperty(sender, e, "IsBusy"))
             {
                 // Pass the event forwards
                 RaisePropertyChanged("IsBusy");
@@ -3893,11 +3894,11 @@ namespace Renmevik.ViewModel.Tagger
 
         void AudioAnnotationPlayerAndRecorderViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "IsRecordingEnabled"))
+            if (IsProperty(sender, e, "IsRecordingEnabled"))
             {
                 RaisePropertyChanged("CurrentPresenterItemHasAudioComment");
             }
-            else if (sender.IsProperty(e, "IsRecording"))
+            else if (IsProperty(sender, e, "IsRecording"))
             {
                 RaisePropertyChanged("CurrentPresenterItemHasAudioComment");
             }
@@ -3909,17 +3910,17 @@ namespace Renmevik.ViewModel.Tagger
 
         private void DrawingViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "IsDrawing"))
+            if (IsProperty(sender, e, "IsDrawing"))
             {
                 UpdateToolbarVisibilities();
                 RaisePropertyChanged("IsNavigationBarVisible");
             }
-            else if (sender.IsProperty(e, "CurrentDrawingTool"))
+            else if (IsProperty(sender, e, "CurrentDrawingTool"))
             {
                 UpdateToolbarVisibilities();
                 RaisePropertyChanged("IsNavigationBarVisible");
             }
-            else if (sender.IsProperty(e, "EditingToolViewModel"))
+            else if (IsProperty(sender, e, "EditingToolViewModel"))
             {
                 DoEditingToolChanged();
                 UpdateToolbarVisibilities();
@@ -3946,12 +3947,12 @@ namespace Renmevik.ViewModel.Tagger
 
         private void PlaybackControlsViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender.IsProperty(e, "AreJoggingDependentControlsVisible"))
+            if (IsProperty(sender, e, "AreJoggingDependentControlsVisible"))
             {
                 UpdateDrawingActivation();
                 RaisePropertyChanged("IsNavigationBarVisible");
             }
-            else if (sender.IsProperty(e, "IsLargeTimelineExpanded2"))
+            else if (IsProperty(sender, e, "IsLargeTimelineExpanded2"))
             {
                 RaisePropertyChanged("IsNavigationBarVisible");
             }
