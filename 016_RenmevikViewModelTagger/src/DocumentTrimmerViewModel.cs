@@ -4,7 +4,6 @@ using Renmevik.Model.Data;
 using Renmevik.Windows.Media;
 using Renmevik.Player;
 using Renmevik.Component.Media;
-using Renmevik.DataLib;
 using Renmevik.MathLib;
 using Renmevik.WindowsX;
 using Renmevik.Model.Presenter;

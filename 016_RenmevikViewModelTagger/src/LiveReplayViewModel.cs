@@ -5,14 +5,10 @@ using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Component.TaggingSession;
-using Renmevik.Model.Events;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.ViewModel;
-using Renmevik.ViewModel.Events;
 using Renmevik.ViewModel.Media;
-using Renmevik.ViewModelBase.LOMs.Presenter;
-using Renmevik.ViewModelCommon.Media;
 
 namespace Renmevik.ViewModel.Tagger
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
-using Renmevik.Client.WebServicesCommon;
 using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.TaggingSession;
