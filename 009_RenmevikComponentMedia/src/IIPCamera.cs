@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Threading.Tasks;
 
 namespace Renmevik.Component.Media
@@ -16,6 +17,11 @@ namespace Renmevik.Component.Media
         Exception Error { get; }
         bool AliveAtLastDiscovery { get; set; }
         string IPAddressStatus { get; }
+        string Manufacturer { get; }
+        /// <summary>
+        /// The address the user fixed for the camera; null when it is found by discovery.
+        /// </summary>
+        IPAddress FixedIPAddress { get; }
         string PreferredEncodingProfileId { get; set; }
         string PreferredEncodingProfileDescription { get; set; }
         MediaRecorderException ToMediaRecorderException();
