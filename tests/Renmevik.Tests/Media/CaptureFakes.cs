@@ -43,6 +43,17 @@ namespace Renmevik.Tests.MediaComponent
             }
         }
 
+        /// <summary>
+        /// A platform that can do none of the optional things (each capability false or 0).
+        /// </summary>
+        public class NoCapabilities : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                return method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+
         public class DeviceEnumerator : ICaptureDeviceEnumerator
         {
             public List<ICaptureDevice> CaptureDevices { get; set; }

@@ -8,6 +8,7 @@ using Renmevik.Library;
 using Renmevik.Library.Base;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
+using Renmevik.Tests.MediaComponent;
 using Renmevik.Tests.Presenter;
 using Renmevik.ViewModel.Media;
 using Xunit;
@@ -29,7 +30,7 @@ namespace Renmevik.Tests.MediaViewModel
                 switch (method.Name)
                 {
                     case "CreateCorePlayer":
-                        var caps = DispatchProxy.Create<IPlatformVideoCapabilities, CapsProxy>();
+                        var caps = DispatchProxy.Create<IPlatformVideoCapabilities, CaptureFakes.NoCapabilities>();
                         var device = new AnimationDetectionDrawingDevice();
                         return new GenericCorePlayer(DispatchProxy.Create<ITimelineObjectFactory, TloFactoryProxy>(), device, device, caps);
                     default: throw new NotImplementedException(method.Name);
@@ -50,15 +51,6 @@ namespace Renmevik.Tests.MediaViewModel
             }
         }
 
-        public class CapsProxy : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                Type t = method.ReturnType;
-                return t.IsValueType ? Activator.CreateInstance(t) : null;
-            }
-        }
-
         public class TloFactoryProxy : DispatchProxy
         {
             protected override object Invoke(MethodInfo method, object[] args)
@@ -66,7 +58,7 @@ namespace Renmevik.Tests.MediaViewModel
                 switch (method.Name)
                 {
                     case "CreateVideoTimelineObject":
-                        return new GenericVideoTimelineObject((string)args[0], (IMediaDescriptor)args[1], (PreviewSource)args[2], DispatchProxy.Create<IPlatformVideoCapabilities, CapsProxy>());
+                        return new GenericVideoTimelineObject((string)args[0], (IMediaDescriptor)args[1], (PreviewSource)args[2], DispatchProxy.Create<IPlatformVideoCapabilities, CaptureFakes.NoCapabilities>());
                     case "Dispose": return null;
                     default: throw new NotImplementedException(method.Name);
                 }
