@@ -10,7 +10,15 @@ namespace Renmevik.Host
 		{
 			using (var host = new AppHost(Console.Out))
 			{
-				host.Start();
+				try
+				{
+					host.Start();
+				}
+				catch (Exception e)
+				{
+					Console.Error.WriteLine("host: the app did not start: " + (e.InnerException ?? e).Message);
+					return 1;
+				}
 				Console.Out.WriteLine(host.Execute("screens"));
 				Console.Out.WriteLine("Type 'help' for the commands.");
 				string line;

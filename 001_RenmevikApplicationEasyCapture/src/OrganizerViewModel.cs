@@ -1,5 +1,4 @@
 using Renmevik.Library.Web;
-using Renmevik.Model.Organizer;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Organizer;
 using Renmevik.ViewModel.Presenter;

@@ -20,7 +20,6 @@ using System.ComponentModel;
 using Renmevik.Common;
 using Renmevik.Common.Statistics;
 using Renmevik.Library.Common;
-using Renmevik.Model.Organizer;
 using Renmevik.Model.Presenter;
 using Renmevik.Application;
 using Renmevik.Application.EasyCaptureBase.Resources;

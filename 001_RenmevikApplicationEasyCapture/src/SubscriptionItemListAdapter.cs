@@ -12,7 +12,6 @@ using Java.Lang;
 using Java.Util;
 using Thread = Java.Lang.Thread;
 using Exception = System.Exception;
-using Renmevik.Model.Organizer;
 using Renmevik.Model.Presenter;
 using Renmevik.Application.EasyCapture;
 using Square.Picasso;

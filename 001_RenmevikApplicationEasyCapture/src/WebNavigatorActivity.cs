@@ -27,7 +27,6 @@ using Renmevik.Library.Common;
 
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
-using Renmevik.Model.Organizer;
 using Renmevik.Model.WebSession;
 
 using Renmevik.ViewModel.Presenter;
