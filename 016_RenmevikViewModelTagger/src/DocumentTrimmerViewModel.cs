@@ -4,7 +4,6 @@ using Renmevik.Model.Data;
 using Renmevik.Windows.Media;
 using Renmevik.Player;
 using Renmevik.Component.Media;
-using Renmevik.DataLib;
 using Renmevik.MathLib;
 using Renmevik.WindowsX;
 using Renmevik.Model.Presenter;
@@ -135,7 +134,7 @@ namespace Renmevik.ViewModel.Tagger
                 // Only the first thumbnail is regenerated.
                 var index = 0;
                 piScene.ResetThumbnail(index);
-                m_piMatch.ResetThumbnail();
+                m_piMatch.ResetThumbnail(index);
                 var piTumbnailCreator = m_videoComponentFactory.CreatePresenterItemThumbnailCreator();
                 var thumbnailDescriptor = MediaHelper.CreateThumbnailDescriptor(piScene, index, false);
                 piTumbnailCreator.CreateThumbnail(piScene, thumbnailDescriptor);
