@@ -32,6 +32,12 @@ public class Canvas : Java.Lang.Object
 	public void Scale(float sx, float sy) => m_matrix.PreScale(sx, sy);
 	public void Concat(Matrix matrix) => m_matrix.PreConcat(matrix);
 	public void DrawColor(Color color) => Add("Color " + color);
+	/// <summary>Clear wipes what was drawn; any other mode is recorded like DrawColor.</summary>
+	public void DrawColor(Color color, PorterDuff.Mode mode)
+	{
+		if (mode == PorterDuff.Mode.Clear) Operations.Clear();
+		else Add("Color " + color + " " + mode);
+	}
 	public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) => Add("Line " + Pts(startX, startY, stopX, stopY) + P(paint));
 	public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Add("Rect " + Pts(left, top, right, bottom) + P(paint));
 	public void DrawRect(RectF rect, Paint paint) => DrawRect(rect.Left, rect.Top, rect.Right, rect.Bottom, paint);

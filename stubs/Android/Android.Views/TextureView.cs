@@ -23,7 +23,17 @@ public class TextureView : View
 	public event EventHandler<SurfaceTextureSizeChangedEventArgs> SurfaceTextureSizeChanged;
 	public event EventHandler<SurfaceTextureUpdatedEventArgs> SurfaceTextureUpdated;
 	public Bitmap GetBitmap(int width, int height) => Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
-	public Canvas LockCanvas() => new Canvas();
+	Canvas m_surfaceCanvas;
+	/// <summary>
+	/// The surface's canvas: what was drawn on it stays (as on the surface) until cleared; its
+	/// transform starts afresh at every lock.
+	/// </summary>
+	public Canvas LockCanvas()
+	{
+		if (m_surfaceCanvas == null) m_surfaceCanvas = new Canvas();
+		m_surfaceCanvas.Matrix.Reset();
+		return m_surfaceCanvas;
+	}
 	public void UnlockCanvasAndPost(Canvas canvas) { }
 	public void SetTransform(Android.Graphics.Matrix transform) { }
 	protected override void OnAttachedToWindow()
