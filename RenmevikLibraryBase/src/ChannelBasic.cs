@@ -7,7 +7,7 @@ namespace Renmevik.Library.Base
     /// Summary of a channel (content pool).
     /// </summary>
     [DataContract]
-    public class ChannelBasic
+    public class ChannelBasic : ContentBase
     {
         [DataMember]
         public long Id { get; set; }

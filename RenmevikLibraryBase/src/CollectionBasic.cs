@@ -7,7 +7,7 @@ namespace Renmevik.Library.Base
     /// Summary of a collection of matches in a content pool.
     /// </summary>
     [DataContract]
-    public class CollectionBasic
+    public class CollectionBasic : ContentBase
     {
         [DataMember]
         public long Id { get; set; }

@@ -7,7 +7,7 @@ namespace Renmevik.Library.Base
     /// Summary of a match (document) as the server lists it; a trailer match has a trailer video path.
     /// </summary>
     [DataContract]
-    public class MatchBasic
+    public class MatchBasic : ContentBase
     {
         [DataMember]
         public long Id { get; set; }

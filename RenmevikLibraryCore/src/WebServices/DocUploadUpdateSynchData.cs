@@ -11,5 +11,9 @@ namespace Renmevik.LibraryCore.WebServices
         public long DocumentId { get; set; }
         public long[] CollectionIds { get; set; }
         public DateTime ModifiedUTC { get; set; }
+        /// <summary>The prefix to put before the document's relative media paths (none: they stay).</summary>
+        public string MediaRemappingPrefix { get; set; }
+        /// <summary>The time the back-end recorded (ModifiedUTC), as the remote presenter reads it.</summary>
+        public DateTime ModifiedDateRemote { get { return ModifiedUTC; } }
     }
 }
