@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Component.Media;
+using Renmevik.Component.MediaCore;
+using VideoComponentFactory = Renmevik.Component.MonoDroidMedia.VideoComponentFactory;
+using Renmevik.Component.MonoDroidMedia;
+using Renmevik.Math;
+using Renmevik.Model.Drawing;
+using Xunit;
+
+namespace Renmevik.Tests.DroidMedia
+{
+	public class ClassicDrawingDeviceTests
+	{
+		/// <summary>The app's composition container with a view box manager.</summary>
+		class CompositionView : ICompositionView
+		{
+			public event CompositionContainerChangedHandler CompositionContainerChanged;
+			public event InteractionContainerChangedHandler InteractionContainerChanged;
+			public event AudioPlayerContainerChangedHandler AudioPlayerContainerChanged;
+			public ICompositionContainer CompositionContainer { get; set; }
+			public IInteractionContainer InteractionContainer { get; set; }
+			public IAudioPlayerContainer AudioPlayerContainer { get; set; }
+			public IViewBoxManager ViewBoxManager { get; set; }
+		}
+
+		[Fact]
+		public void TheClassicPlayerDrawsEachFrameAfreshOnItsDrawingViewInTheContainer()
+		{
+			var document = new Document();
+			var red = new SolidColorBrush(new Color(1, 0, 0, 1));
+			document.AddChild(new Line(new Vector2(1, 2), new Vector2(5, 2)) { LineAttribute = new LineAttribute { Stroke = red, StrokeThickness = 1 } });
+
+			var context = new global::Android.Content.Context();
+			var container = new ImporterCompositionContainer(context);
+			// The 10x10 view box fills the container's 100x100 view port.
+			var viewBoxManager = new ViewBoxManager();
+			viewBoxManager.OriginalViewBox = new Rect2(0, 0, 10, 10);
+			viewBoxManager.ViewPort = new Rect2(0, 0, 100, 100);
+			var compositionView = new CompositionView { CompositionContainer = container, ViewBoxManager = viewBoxManager };
+
+			VideoSurfaceType surfaceType = PlatformVideoCapabilites.VideoSurfaceType;
+			PlatformVideoCapabilites.VideoSurfaceType = VideoSurfaceType.TextureView;
+			// The platform factory that the app registers with the media core.
+			ICorePlayer player = new VideoComponentFactory(context).CreateCorePlayer(compositionView);
+			PlatformVideoCapabilites.VideoSurfaceType = surfaceType;
+
+			IDrawingDevice device = ((GenericCorePlayerBase)player).DrawingDevice;
+			var visitor = new DrawingVisitor(device, player, new List<ITimelineObject>(), new Dictionary<string, DrawingObject>(),
+				null, false, 0, long.MaxValue, false, false, false, false);
+			for (int frame = 0; frame < 2; frame++)
+			{
+				Assert.True(device.BeginDrawing());
+				visitor.VisitDocument(document);
+				device.EndDrawing();
+			}
+
+			Assert.Equal(1, container.ChildCount);
+			var drawingView = Assert.IsType<global::Android.Views.TextureView>(container.GetChildAt(0));
+			var line = Assert.Single(drawingView.LockCanvas().Operations);
+			Assert.StartsWith("Line 10 20 50 20 ", line);
+			player.Dispose();
+			Assert.Equal(0, container.ChildCount);
+		}
+	}
+}
