@@ -105,6 +105,7 @@ namespace BackEndServer
             MapLists();
             MapSynch();
             MapBranding();
+            MapNavigation();
             IdentityProvider.Map(m_app);
         }
 

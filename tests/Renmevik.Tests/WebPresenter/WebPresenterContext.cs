@@ -30,14 +30,14 @@ namespace Renmevik.Tests.WebPresenter
         public Renmevik.Model.Presenter.IEditionContextFactory EditionContextFactory { get; }
         public ISessionManager SessionManager { get; }
         public IMediaManager MediaManager { get { return null; } }
-        public INavigationManager NavigationManager { get { return null; } }
+        public INavigationManager NavigationManager { get; set; }
         public IFreezeManager FreezeManager { get; } = new FreezeManager();
         public ILibrarySession LibrarySession { get { return null; } }
         public IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get { return null; } }
         public IDataUpdaterFactory DataUpdaterFactory { get { return null; } }
         public IPlaylistManager PlaylistManager { get { return null; } }
         public IErrorManager ErrorManager { get; } = new ErrorManager();
-        public ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get { return null; } }
+        public ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; set; }
         public IWebUrlBuilder WebUrlBuilder { get { return null; } }
         public SearchContext SearchContext { get; } = new SearchContext();
         public IFilter.FilterSourceFlags DocumentFilterSourceFlag { get { return IFilter.FilterSourceFlags.IsSourceMatch; } }
