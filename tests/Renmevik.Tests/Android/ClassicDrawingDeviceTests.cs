@@ -24,16 +24,14 @@ namespace Renmevik.Tests.DroidMedia
 			public IViewBoxManager ViewBoxManager { get; set; }
 		}
 
-		[Fact]
-		public void TheClassicPlayerDrawsEachFrameAfreshOnItsDrawingViewInTheContainer()
+		/// <summary>
+		/// A player of the app's platform factory on the classic (TextureView) surface, over a
+		/// 100x100 container whose view port the 10x10 view box fills.
+		/// </summary>
+		static ICorePlayer CreatePlayer(out ImporterCompositionContainer container)
 		{
-			var document = new Document();
-			var red = new SolidColorBrush(new Color(1, 0, 0, 1));
-			document.AddChild(new Line(new Vector2(1, 2), new Vector2(5, 2)) { LineAttribute = new LineAttribute { Stroke = red, StrokeThickness = 1 } });
-
 			var context = new global::Android.Content.Context();
-			var container = new ImporterCompositionContainer(context);
-			// The 10x10 view box fills the container's 100x100 view port.
+			container = new ImporterCompositionContainer(context);
 			var viewBoxManager = new ViewBoxManager();
 			viewBoxManager.OriginalViewBox = new Rect2(0, 0, 10, 10);
 			viewBoxManager.ViewPort = new Rect2(0, 0, 100, 100);
@@ -41,9 +39,18 @@ namespace Renmevik.Tests.DroidMedia
 
 			VideoSurfaceType surfaceType = PlatformVideoCapabilites.VideoSurfaceType;
 			PlatformVideoCapabilites.VideoSurfaceType = VideoSurfaceType.TextureView;
-			// The platform factory that the app registers with the media core.
 			ICorePlayer player = new VideoComponentFactory(context).CreateCorePlayer(compositionView);
 			PlatformVideoCapabilites.VideoSurfaceType = surfaceType;
+			return player;
+		}
+
+		[Fact]
+		public void TheClassicPlayerDrawsEachFrameAfreshOnItsDrawingViewInTheContainer()
+		{
+			var document = new Document();
+			var red = new SolidColorBrush(new Color(1, 0, 0, 1));
+			document.AddChild(new Line(new Vector2(1, 2), new Vector2(5, 2)) { LineAttribute = new LineAttribute { Stroke = red, StrokeThickness = 1 } });
+			ICorePlayer player = CreatePlayer(out ImporterCompositionContainer container);
 
 			IDrawingDevice device = ((GenericCorePlayerBase)player).DrawingDevice;
 			var visitor = new DrawingVisitor(device, player, new List<ITimelineObject>(), new Dictionary<string, DrawingObject>(),
@@ -61,6 +68,27 @@ namespace Renmevik.Tests.DroidMedia
 			Assert.StartsWith("Line 10 20 50 20 ", line);
 			player.Dispose();
 			Assert.Equal(0, container.ChildCount);
+		}
+
+		[Fact]
+		public void AVideoIsShownByAViewOfItsOwnPlacedAtItsRectangleInTheContainer()
+		{
+			ICorePlayer player = CreatePlayer(out ImporterCompositionContainer container);
+			IDrawingDevice device = ((GenericCorePlayerBase)player).DrawingDevice;
+			var media = new MediaDescriptor { MediaId = "m1", MediaPath = "match.mp4", FrameRate = new FrameRate(25, 1) };
+			var timelineObject = new GenericVideoTimelineObject("v1", media, PreviewSource.HighDefinition, new PlatformVideoCapabilites());
+			IVideoVisualObject video = player.CreateVideoVisualObject(timelineObject);
+
+			Assert.True(device.BeginDrawing());
+			device.DrawVideo(video, 0, 1000, 0, new Rect2(0, 0, 1280, 720), new Rect2(1, 1, 4, 3));
+			device.EndDrawing();
+
+			Assert.Equal(2, container.ChildCount);
+			var videoView = Assert.IsType<global::Android.Views.TextureView>(container.GetChildAt(1));
+			Assert.Equal(new[] { 10, 10, 40, 30 }, new[] { videoView.Left, videoView.Top, videoView.Width, videoView.Height });
+			timelineObject.Dispose();
+			Assert.Equal(1, container.ChildCount);
+			player.Dispose();
 		}
 	}
 }
