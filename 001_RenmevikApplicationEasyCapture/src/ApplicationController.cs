@@ -40,7 +40,6 @@ using Renmevik.Library.Web;
 using Java.IO;
 using Renmevik.Component.ReporterLib;
 using Java.Nio.FileNio;
-using Resource = Renmevik.Application.EasyCaptureBase.Properties.Resources.Resource;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using Uri = Android.Net.Uri;
 
