@@ -351,7 +351,7 @@ namespace Renmevik.Application.EasyCaptureBase
             // setup; nothing here enables it again.
             Renmevik.Library.Synchronization.SynchronizationScheduler.Instance.Enabled = false;
 
-            Renmevik.Library.Synchronization.SynchronizationScheduler.Instance.Initialize(PresenterContext, RemotePresenterContext, myRenmevikSubscription, ApplicationLifeCycle.Instance, new SynchronizationJobViewModelFactory(), m_logger);
+            Renmevik.Library.Synchronization.SynchronizationScheduler.Instance.Initialize(PresenterContext, RemotePresenterContext, myRenmevikSubscription, ApplicationLifeCycle.Instance, m_logger);
 
             // Enabled after initialization so that change detection starts with both contexts in
             // place.
