@@ -80,10 +80,11 @@ namespace Renmevik.ViewModel.Organizer
             {
                 if (value != null)
                 {
-                    // Needs a non-null Parent on any non-null collection it is given.
+                    // The collection's pool is the location's channel (a local collection has no
+                    // parent channel item: its pool is PIMatch.LocalPoolId).
                     m_presenterContext.LocationManager.Init(
                         new LocationContext(
-                            value.Parent.Id,
+                            value.ContentReference.PoolId,
                             value.Id));
                 }
                 else

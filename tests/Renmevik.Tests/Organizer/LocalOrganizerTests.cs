@@ -67,7 +67,7 @@ namespace Renmevik.Tests.Organizer
 
             // A collection lists the matches the store keeps in it.
             TxManager.Instance.SaveCollection(new LocalCollectionRecord { Id = 4, Name = "Cups", MatchIds = { 1, 3 } });
-            organizer.PresenterContext.LocationManager.Init(new LocationContext(PIMatch.LocalPoolId, 4));
+            ((LocalBrowsingViewModel)organizer.BrowsingViewModel).PresenterItemCollection = (IPresenterItemCollection)organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 4));
             organizer.Refresh();
             Assert.Equal(new[] { "Cup final", "Émile cup" }, names());
 
