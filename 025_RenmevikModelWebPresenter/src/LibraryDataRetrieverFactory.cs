@@ -12,5 +12,10 @@ namespace Renmevik.Model.WebPresenter
 		{
 			return new NavigationGroupListDataRetriever();
 		}
+
+		public IChannelKeywordTemplateDataRetriever CreateChannelKeywordTemplateDataRetriever()
+		{
+			return new ChannelKeywordTemplateDataRetriever();
+		}
 	}
 }

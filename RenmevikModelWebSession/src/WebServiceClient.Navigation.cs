@@ -2,13 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Renmevik.Library.Base;
+using Renmevik.LibraryCore.WebServices;
 
 namespace Renmevik.Model.WebSession
 {
     /// <summary>
     /// The navigation calls of the web service that the organizer makes: a channel's navigation
     /// trees, the groups of a navigation level and the number of items under a navigation path.
-    /// Each posts its arguments, named as here, to "{server}api/{Operation}".
+    /// Also the channel's keyword templates that the publisher tags uploads with. Each posts its
+    /// arguments, named as here, to "{server}api/{Operation}".
     /// </summary>
     public partial class WebServiceClient
     {
@@ -73,6 +75,18 @@ namespace Renmevik.Model.WebSession
         {
             return new { Source = (int)source, Keyword = keyword == null ? new List<string>() : keyword.ToList() };
         }
+
+        #endregion
+
+        #region Keyword templates
+
+        /// <summary>The keyword templates of the channel, for its documents, scenes and segments.</summary>
+        public void GetChannelKeywordTemplatesAsync(long channelId, string securityToken, object userState = null)
+        {
+            Invoke<KeywordTemplatesUploaderInfo>("GetChannelKeywordTemplates", new { ChannelId = channelId, SecurityToken = securityToken }, userState, e => GetChannelKeywordTemplatesCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<KeywordTemplatesUploaderInfo>> GetChannelKeywordTemplatesCompleted;
 
         #endregion
     }

@@ -1,6 +1,7 @@
 // Stand-in for the back-end web service: the navigation calls of the organizer
 // (WebServiceClient.Navigation.cs): a channel's navigation trees, the groups of a navigation level
-// and the number of items under a navigation path, worked out from the ContentStore's keywords.
+// and the number of items under a navigation path, worked out from the ContentStore's keywords;
+// and a channel's keyword templates (KeywordTemplateStore).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +13,7 @@ namespace BackEndServer
     public record NavigationTreesRequest(long ChannelId, List<NavigationTree> Trees);
     /// <summary>A step of a navigation path, or a level's header: where it searches (1 matches, 2 segments) and its keyword.</summary>
     public record NavigationStep(int Source, List<string> Keyword);
+    public record KeywordTemplatesRequest(long ChannelId, ChannelKeywordTemplates Templates);
     public record NavigationRequest(long ChannelId, long CollectionId, List<NavigationStep> Path, NavigationStep Header, bool DocumentIsTarget, long StartIndex, long EndIndex, string SecurityToken);
 
     public sealed partial class BackEndServer
@@ -23,6 +25,9 @@ namespace BackEndServer
         /// <summary>The channels' navigation trees.</summary>
         public NavigationStore Navigation { get; } = new NavigationStore();
 
+        /// <summary>The channels' keyword templates.</summary>
+        public KeywordTemplateStore KeywordTemplates { get; } = new KeywordTemplateStore();
+
         private void MapNavigation()
         {
             m_app.MapPost("/admin/navigationtrees", (NavigationTreesRequest r) =>
@@ -32,13 +37,25 @@ namespace BackEndServer
             });
             // The trees are read by the channel's owner, or by anyone when it shares a collection.
             m_app.MapPost("/api/GetNavigationTreeDefinitionList", (ChannelRequest r) =>
+                CanReadChannel(r) ? Results.Json(Navigation.TreesOf(r.ChannelId)) : Results.StatusCode(403));
+            m_app.MapPost("/admin/keywordtemplates", (KeywordTemplatesRequest r) =>
             {
-                if (Content.FindChannel(r.ChannelId) == null)
-                    return Results.NotFound();
-                Account account = Store.FindBySecurityToken(r.SecurityToken);
-                if (!Content.IsOwner(account, r.ChannelId) && !Content.CollectionsOf(r.ChannelId).Any(c => c.IsPublic))
+                KeywordTemplates.Set(r.ChannelId, r.Templates);
+                return Results.Json(new { ChannelId = r.ChannelId });
+            });
+            // The templates, as the trees, are read by the channel's owner, or by anyone when it
+            // shares a collection.
+            m_app.MapPost("/api/GetChannelKeywordTemplates", (ChannelRequest r) =>
+            {
+                if (!CanReadChannel(r))
                     return Results.StatusCode(403);
-                return Results.Json(Navigation.TreesOf(r.ChannelId));
+                ChannelKeywordTemplates templates = KeywordTemplates.Of(r.ChannelId);
+                return Results.Json(new
+                {
+                    MatchKeywordTemplates = new { KeywordTemplates = templates.Match },
+                    SceneKeywordTemplates = new { KeywordTemplates = templates.Scene },
+                    SegmentKeywordTemplate = new { KeywordTemplates = templates.Segment },
+                });
             });
             m_app.MapPost("/api/GetNavigationItemCount", (NavigationRequest r) =>
             {
@@ -49,6 +66,12 @@ namespace BackEndServer
             // The groups from StartIndex to EndIndex (both included).
             m_app.MapPost("/api/GetNavigationGroupList", (NavigationRequest r) => Results.Json(NavigationGroups(r)
                 .Skip((int)Math.Max(0, r.StartIndex)).Take((int)Math.Max(0, r.EndIndex - Math.Max(0, r.StartIndex) + 1)).ToArray()));
+        }
+
+        private bool CanReadChannel(ChannelRequest r)
+        {
+            Account account = Store.FindBySecurityToken(r.SecurityToken);
+            return Content.FindChannel(r.ChannelId) != null && (Content.IsOwner(account, r.ChannelId) || Content.CollectionsOf(r.ChannelId).Any(c => c.IsPublic));
         }
 
         /// <summary>

@@ -102,6 +102,7 @@ namespace Renmevik.Tests.Session
         public TestSessionContext(ISessionManager sessionManager) { SessionManager = sessionManager; }
         public ISessionManager SessionManager { get; }
         public ILibrarySession LibrarySession { get { return null; } }
+        public ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; set; }
     }
 
     public class TestLoginSettings : ILoginSettings
