@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Renmevik.Library.Base;
+using Renmevik.Library.Web;
 using Renmevik.LibraryCore.WebServices;
 
 namespace Renmevik.Model.WebSession
@@ -9,7 +10,8 @@ namespace Renmevik.Model.WebSession
     /// <summary>
     /// The navigation calls of the web service that the organizer makes: a channel's navigation
     /// trees, the groups of a navigation level and the number of items under a navigation path.
-    /// Also the channel's keyword templates that the publisher tags uploads with. Each posts its
+    /// Also the organizer's edits of match lists (delete from the pool, take out of a collection)
+    /// and the channel's keyword templates that the publisher tags uploads with. Each posts its
     /// arguments, named as here, to "{server}api/{Operation}".
     /// </summary>
     public partial class WebServiceClient
@@ -75,6 +77,26 @@ namespace Renmevik.Model.WebSession
         {
             return new { Source = (int)source, Keyword = keyword == null ? new List<string>() : keyword.ToList() };
         }
+
+        #endregion
+
+        #region Match list edits
+
+        /// <summary>Deletes the match from the pool (channel) of the edition context.</summary>
+        public void DeleteMatchFromPoolAsync(EditionContext editionContext, long matchId, object userState = null)
+        {
+            Invoke<bool>("DeleteMatchFromPool", new { EditionContext = editionContext, MatchId = matchId }, userState, e => DeleteMatchFromPoolCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<bool>> DeleteMatchFromPoolCompleted;
+
+        /// <summary>Takes the match out of the collection of the edition context; answers whether it is now in no collection.</summary>
+        public void RemoveMatchFromCollectionAsync(EditionContext editionContext, long matchId, object userState = null)
+        {
+            Invoke<bool>("RemoveMatchFromCollection", new { EditionContext = editionContext, MatchId = matchId }, userState, e => RemoveMatchFromCollectionCompleted?.Invoke(this, e));
+        }
+
+        public event EventHandler<AsyncCompletedEventArgs<bool>> RemoveMatchFromCollectionCompleted;
 
         #endregion
 

@@ -1,7 +1,7 @@
 // Stand-in for the back-end web service: the navigation calls of the organizer
 // (WebServiceClient.Navigation.cs): a channel's navigation trees, the groups of a navigation level
 // and the number of items under a navigation path, worked out from the ContentStore's keywords;
-// and a channel's keyword templates (KeywordTemplateStore).
+// a channel's keyword templates (KeywordTemplateStore); and the organizer's match list edits.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,7 @@ namespace BackEndServer
     public record NavigationTreesRequest(long ChannelId, List<NavigationTree> Trees);
     /// <summary>A step of a navigation path, or a level's header: where it searches (1 matches, 2 segments) and its keyword.</summary>
     public record NavigationStep(int Source, List<string> Keyword);
+    public record MatchEditRequest(EditionContextData EditionContext, long MatchId);
     public record KeywordTemplatesRequest(long ChannelId, ChannelKeywordTemplates Templates);
     public record NavigationRequest(long ChannelId, long CollectionId, List<NavigationStep> Path, NavigationStep Header, bool DocumentIsTarget, long StartIndex, long EndIndex, string SecurityToken);
 
@@ -57,6 +58,24 @@ namespace BackEndServer
                     SegmentKeywordTemplate = new { KeywordTemplates = templates.Segment },
                 });
             });
+            // Only the channel's owner deletes its matches.
+            m_app.MapPost("/api/DeleteMatchFromPool", (MatchEditRequest r) =>
+            {
+                Match match = Content.FindMatch(r.MatchId);
+                if (r.EditionContext == null || match == null || match.ChannelId != r.EditionContext.ChannelId)
+                    return Results.NotFound();
+                if (!Content.IsOwner(Store.FindBySecurityToken(r.EditionContext.SecurityToken), match.ChannelId))
+                    return Results.StatusCode(403);
+                Content.RemoveMatch(match);
+                return Results.Json(true);
+            });
+            // A match is in one collection: taken out, it is in none (the answer: true).
+            m_app.MapPost("/api/RemoveMatchFromCollection", (MatchEditRequest r) => EditMatch(r.EditionContext with { MatchId = r.MatchId }, (collection, match) =>
+            {
+                collection.PromotedMatchIds.Remove(match.Id);
+                match.CollectionId = 0;
+                return true;
+            }));
             m_app.MapPost("/api/GetNavigationItemCount", (NavigationRequest r) =>
             {
                 var (matches, segments) = NavigationItems(r);

@@ -155,6 +155,21 @@ namespace BackEndServer
             }
         }
 
+        /// <summary>Drops the match, with its scenes and segments.</summary>
+        public void RemoveMatch(Match match)
+        {
+            lock (m_lock)
+            {
+                m_matches.Remove(match.Id);
+                foreach (Scene scene in match.Scenes)
+                {
+                    m_sceneMatches.Remove(scene.Id);
+                    foreach (Segment segment in scene.Segments)
+                        m_segmentScenes.Remove(segment.Id);
+                }
+            }
+        }
+
         /// <summary>The matches of a collection, oldest first.</summary>
         public List<Match> MatchesOf(long collectionId)
         {
