@@ -12,7 +12,7 @@ namespace Renmevik.ViewModel.Media
     /// navigates its sections and sectors, and gives each section a timeline view model. Positions
     /// are in reference time; relative positions are fractions of a section's duration.
     /// </summary>
-    public interface IVideoPlayerViewModel : IPlaybackStateViewModel, IDisposable
+    public interface IVideoPlayerViewModel : IPlaybackStateViewModel, ISectorNavigationFilter, IDisposable
     {
         IVideoPlayerInterfaceProvider VideoPlayerInterfaceProvider { get; }
 
@@ -26,7 +26,7 @@ namespace Renmevik.ViewModel.Media
 
         Boolean IsLive { get; }
 
-        Boolean IsLiveReplay { get; }
+        Boolean IsLiveReplay { get; set; }
 
         Boolean IsJogging { get; set; }
 

@@ -30,6 +30,7 @@ namespace Renmevik.ViewModel.Media
         private ObservableCollection<ITimelineSectionViewModel> m_timelineSectionViewModelList = new ObservableCollection<ITimelineSectionViewModel>();
         private bool m_isActivated;
         private bool m_isJogging;
+        private bool m_isLiveReplay;
         private bool m_isMultiPlay;
         private long m_liveOffset;
         private long m_liveOffsetTolerance;
@@ -304,10 +305,15 @@ namespace Renmevik.ViewModel.Media
             get { return m_document != null && SectionNavigation.GetFirstSector(false, this) != null; }
         }
 
-        /// <summary>Opened to follow a live recording, or to review one.</summary>
+        /// <summary>Set while the player follows a live recording (the live replay screen sets it, and clears it for review).</summary>
         public bool IsLiveReplay
         {
-            get { return m_playMode == PlayModeEnum.FollowLive || m_playMode == PlayModeEnum.Review; }
+            get { return m_isLiveReplay; }
+            set
+            {
+                m_isLiveReplay = value;
+                RaisePropertyChanged("IsLiveReplay");
+            }
         }
 
         /// <summary>Playing at the live edge: within LiveOffset plus LiveOffsetTolerance of the section's end.</summary>

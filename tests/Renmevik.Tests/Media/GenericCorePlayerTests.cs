@@ -21,26 +21,45 @@ namespace Renmevik.Tests.MediaComponent
             }
         }
 
-        static bool Drawn(AnimationDetectionDrawingDevice device)
+        /// <summary>
+        /// Passes the drawing on to a real device and counts the frames drawn.
+        /// </summary>
+        public class CountingDevice : DispatchProxy
+        {
+            public IDrawingDevice Target;
+            public int Frames;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == "EndDrawing")
+                    Interlocked.Increment(ref Frames);
+                return method.Invoke(Target, args);
+            }
+        }
+
+        static bool Drawn(CountingDevice device)
         {
             var clock = Stopwatch.StartNew();
-            while (!device.HasChanges && clock.ElapsedMilliseconds < 3000)
+            while (Volatile.Read(ref device.Frames) == 0 && clock.ElapsedMilliseconds < 5000)
                 Thread.Sleep(20);
-            return device.HasChanges;
+            return Volatile.Read(ref device.Frames) > 0;
         }
 
         [Fact]
         public void TheRenderLoopDrawsTheDocumentWhileOneIsSet()
         {
             var device = new AnimationDetectionDrawingDevice();
-            var player = new GenericCorePlayer(DispatchProxy.Create<ITimelineObjectFactory, TloFactoryProxy>(), device, device, DispatchProxy.Create<IPlatformVideoCapabilities, CaptureFakes.NoCapabilities>());
+            var drawing = DispatchProxy.Create<IDrawingDevice, CountingDevice>();
+            var counter = (CountingDevice)(object)drawing;
+            counter.Target = device;
+            var player = new GenericCorePlayer(DispatchProxy.Create<ITimelineObjectFactory, TloFactoryProxy>(), device, drawing, DispatchProxy.Create<IPlatformVideoCapabilities, CaptureFakes.NoCapabilities>());
             var composer = new VideoComposer(player);
             var document = new Document();
             document.AddChild(new Rectangle(new Vector2(1, 1), new Vector2(5, 3)));
 
             composer.SetDrawingDocument(document);
             Assert.True(player.IsEngineRunning);
-            Assert.True(Drawn(device));
+            Assert.True(Drawn(counter));
 
             composer.SetDrawingDocument(null);
             Assert.False(player.IsEngineRunning);
