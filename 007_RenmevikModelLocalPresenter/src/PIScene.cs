@@ -445,6 +445,14 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// Takes a segment of this scene out of the scene and out of the match's document.
+        /// </summary>
+        public void RemoveSegment(IPresenterItemSegment piSegment)
+        {
+            RemoveChild(piSegment);
+        }
+
+        /// <summary>
         /// Adds a view whose media is the given file.
         /// </summary>
         public void AddDeviceTrack(Uri media, MediaProperties mediaProperties)

@@ -31,6 +31,21 @@ namespace Renmevik.Model.WebPresenter
 
 		protected Configuration m_configuration;
 
+		/// <summary>
+		/// How the scenes of a remote document treat the drawings made on the device before the
+		/// document was loaded.
+		/// </summary>
+		public class SceneSettings
+		{
+			/// <summary>
+			/// Whether the drawings made on the device join the document's own drawings of the view
+			/// (else the document's own are kept alone).
+			/// </summary>
+			public bool MergeTempIntoLibrarySceneDrawingsOnRemoteDocuments { get; set; } = true;
+		}
+
+		public static SceneSettings Settings { get; } = new SceneSettings();
+
 		#endregion
 
 		#region Fields
@@ -265,6 +280,33 @@ namespace Renmevik.Model.WebPresenter
 
 		public event SectionViewPropertyChangedHandler ViewPropertyChanged;
 
+		protected void RaiseViewPropertyChanged(int viewIndex, string propertyName)
+		{
+			if (ViewPropertyChanged != null)
+			{
+				ViewPropertyChanged(this, viewIndex, propertyName);
+			}
+		}
+
+		/// <summary>
+		/// Tells (when asked) each view that has a drawing document that its document is now the one
+		/// to show.
+		/// </summary>
+		protected virtual void UpdateAllTempViewDrawingDocumentsProtected(bool notifyIfModified)
+		{
+			if (!notifyIfModified)
+			{
+				return;
+			}
+			foreach (int viewIndex in ViewIndices)
+			{
+				if (GetViewDrawingDocument(viewIndex) != null)
+				{
+					RaiseViewPropertyChanged(viewIndex, "DrawingDocument");
+				}
+			}
+		}
+
 		public SectionView GetSectionView(int viewIndex)
 		{
 			Media media = GetViewMedia(viewIndex);
@@ -395,10 +437,7 @@ namespace Renmevik.Model.WebPresenter
 			{
 				m_viewDrawingDocuments[viewIndex] = document;
 			}
-			if (ViewPropertyChanged != null)
-			{
-				ViewPropertyChanged(this, viewIndex, "DrawingDocument");
-			}
+			RaiseViewPropertyChanged(viewIndex, "DrawingDocument");
 		}
 
 		#endregion

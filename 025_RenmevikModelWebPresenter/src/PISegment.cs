@@ -45,6 +45,7 @@ namespace Renmevik.Model.WebPresenter
 		private Dictionary<int, string> m_thumbnails = new Dictionary<int, string>();
 		private Dictionary<int, string> m_drawingImages = new Dictionary<int, string>();
 		private Dictionary<int, Renmevik.Model.Drawing.IDocument> m_viewDrawingDocuments = new Dictionary<int, Renmevik.Model.Drawing.IDocument>();
+		private Dictionary<int, PISegmentView> m_tempViews = new Dictionary<int, PISegmentView>();
 		private DateTime m_modifiedDate;
 		private int m_totalViewCount;
 
@@ -280,7 +281,7 @@ namespace Renmevik.Model.WebPresenter
 			{
 				m_viewDrawingDocuments[viewIndex] = document;
 			}
-			NotifyViewPropertyChanged(viewIndex, "DrawingDocument");
+			RaiseViewPropertyChanged(viewIndex, "DrawingDocument");
 		}
 
 		/// <summary>
@@ -509,7 +510,69 @@ namespace Renmevik.Model.WebPresenter
 
 		#endregion
 
-		protected void NotifyViewPropertyChanged(int viewIndex, string propertyName)
+		#region Temporary views
+
+		/// <summary>
+		/// Whether a segment that lasts (an event) shows no drawing document made of its flat
+		/// drawing image; off unless the application sets it.
+		/// </summary>
+		public static bool IgnoreDrawingImageForEvents { get; set; }
+
+		/// <summary>
+		/// The view's temporary state (the drawing document shown for it), made on demand when create
+		/// is set; null otherwise when the view has none.
+		/// </summary>
+		internal PISegmentView GetTempView(int viewIndex, bool create)
+		{
+			PISegmentView tempView;
+			if (!m_tempViews.TryGetValue(viewIndex, out tempView) && create)
+			{
+				tempView = new PISegmentView();
+				m_tempViews[viewIndex] = tempView;
+			}
+			return tempView;
+		}
+
+		/// <summary>
+		/// Makes the drawing document that shows a view's flat drawing image: one image node at the
+		/// image's path, kept in the temporary view.
+		/// </summary>
+		internal void CreateDrawingDocumentForDrawingImage(int viewIndex, PISegmentView tempView, string drawingImage)
+		{
+			var document = new Renmevik.Model.Drawing.Document();
+			var imageNode = new Renmevik.Model.Drawing.ImageNode() { Path = drawingImage };
+			document.AddChild(imageNode);
+			tempView.m_drawingDocumentForDrawingImage = document;
+			tempView.m_drawingImageNode = imageNode;
+		}
+
+		/// <summary>
+		/// A stored media path as the segment shows it: a relative one under mediaRootDir (the
+		/// parent scene's media root when none is given), a rooted path or a URL as it is, an empty
+		/// one as null. A drawing's path (isNotImagePath) resolves as an image's does.
+		/// </summary>
+		protected string GetProcessedPath(string path, string mediaRootDir, bool isNotImagePath = false)
+		{
+			if (String.IsNullOrEmpty(path))
+			{
+				return null;
+			}
+			if (Uri.IsWellFormedUriString(path, UriKind.Absolute) || System.IO.Path.IsPathRooted(path))
+			{
+				return path;
+			}
+			string root = mediaRootDir ?? (ParentScene == null ? null : ParentScene.MediaRootDir);
+			return String.IsNullOrEmpty(root) ? path : System.IO.Path.Combine(root, path);
+		}
+
+		protected string GetProcessedPath(Uri path, string mediaRootDir, bool isNotImagePath = false)
+		{
+			return path == null ? null : GetProcessedPath(path.OriginalString, mediaRootDir, isNotImagePath);
+		}
+
+		#endregion
+
+		protected void RaiseViewPropertyChanged(int viewIndex, string propertyName)
 		{
 			if (ViewPropertyChanged != null)
 			{
@@ -527,7 +590,7 @@ namespace Renmevik.Model.WebPresenter
 			{
 				images[viewIndex] = imageMedia.OriginalString;
 			}
-			NotifyViewPropertyChanged(viewIndex, propertyName);
+			RaiseViewPropertyChanged(viewIndex, propertyName);
 			RaisePropertyChanged(propertyName);
 		}
 	}

@@ -29,7 +29,7 @@ namespace Renmevik.Tests.WebPresenter
         public ILocationManager LocationManager { get; }
         public Renmevik.Model.Presenter.IEditionContextFactory EditionContextFactory { get; }
         public ISessionManager SessionManager { get; }
-        public IMediaManager MediaManager { get { return null; } }
+        public IMediaManager MediaManager { get; set; }
         public INavigationManager NavigationManager { get { return null; } }
         public IFreezeManager FreezeManager { get; } = new FreezeManager();
         public ILibrarySession LibrarySession { get { return null; } }

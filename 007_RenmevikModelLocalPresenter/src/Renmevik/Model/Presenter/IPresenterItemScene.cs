@@ -24,6 +24,7 @@ namespace Renmevik.Model.Presenter
         string PDPreviewPath { get; }
 
         void AddSegment(IPresenterItemSegment piSegment);
+        void RemoveSegment(IPresenterItemSegment piSegment);
         void AddDeviceTrack(Uri media, MediaProperties mediaProperties);
         void RemoveDeviceTrack(Uri media);
         string GetThumbnail(int viewIndex);
