@@ -5,6 +5,7 @@ using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.MediaConversionService;
+using ConversionRemapVisitor = Renmevik.Library.Synchronization.RemoteDocumentToUpdate.ConversionRemapVisitor;
 
 
 

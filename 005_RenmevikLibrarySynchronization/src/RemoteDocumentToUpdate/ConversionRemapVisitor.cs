@@ -14,7 +14,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
     /// Visits an object after conversion and replaces the local path of converted resources with mapped ones
     /// (i.e.: written in .usb media storage)
     /// </summary>
-    internal class ConversionRemapVisitor : ConversionRemapVisitorBase
+    public class ConversionRemapVisitor : ConversionRemapVisitorBase
     {
         /// <summary>
         /// Initializes a new instance of the ConversionRemapVisitor.
