@@ -20,7 +20,8 @@ namespace Renmevik.Tests.RemotePresenter
     /// <summary>
     /// The remote presenter's documents against the back-end stand-in, through the web service
     /// client's synchronous document calls: a document uploaded (DocumentBodyUpdater), a remote
-    /// match's document loaded, edited and sent back (PIMatch, DataUpdaterScheduler).
+    /// match's document loaded, edited and sent back (PIMatch, DataUpdaterScheduler), a remote match
+    /// deleted.
     /// </summary>
     [Collection("BackEnd")]
     public class RemoteDocumentTests
@@ -111,6 +112,21 @@ namespace Renmevik.Tests.RemotePresenter
                 if (Directory.Exists(cache))
                     Directory.Delete(cache, true);
             }
+        }
+
+        [Fact]
+        public async Task ADeletedRemoteMatchIsGoneFromTheServer()
+        {
+            var (session, channel, collection) = await SignInWithCollectionAsync("remote-delete@example.org");
+            string token = session.SessionManager.SecurityToken;
+            var client = WebServiceClient.Create();
+            DocUploadUpdateSynchData uploaded = client.SynchronizeDocument(ToXml(NewDocument("Friendly", new DateTime(2026, 4, 1, 0, 0, 0, DateTimeKind.Utc), collection)), token, false);
+            var context = new WebPresenterContext(session.SessionManager);
+            var match = new PIMatch(new MatchBasic { Id = uploaded.DocumentId, Name = "Friendly" }, Renmevik.Model.WebPresenter.PIMatch.Configuration.All) { PresenterContext = context };
+
+            match.DeleteMatch();
+
+            Assert.Throws<WebServiceClientResultException>(() => client.GetDocumentForSynchronization(uploaded.DocumentId, token));
         }
     }
 }
