@@ -14,6 +14,11 @@ namespace Renmevik.Model.Presenter
 
         public long CueOut { get; set; }
 
+        /// <summary>
+        /// Where the view's media starts against the section's time line (0: in step).
+        /// </summary>
+        public long SyncOffset { get; set; }
+
         public Renmevik.Model.Drawing.IDocument DrawingDocument { get; set; }
 
         /// <summary>
