@@ -24,6 +24,7 @@ using Android.Provider;
 using Android.Content.Res;
 using Android.Text.Style;
 using System.IO;
+using IDocumentPublisherViewModel = Renmevik.ViewModel.Publisher.IBasePublisherViewModel;
 
 
 namespace Renmevik.Application.EasyCapture

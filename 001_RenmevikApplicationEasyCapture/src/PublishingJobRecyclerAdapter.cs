@@ -12,6 +12,7 @@ using AndroidX.RecyclerView.Widget;
 using Android.Graphics.Drawables;
 using Renmevik.Library.Publishing;
 using Android.Provider;
+using IDocumentPublisherViewModel = Renmevik.ViewModel.Publisher.IBasePublisherViewModel;
 
 namespace Renmevik.Application.EasyCapture
 {

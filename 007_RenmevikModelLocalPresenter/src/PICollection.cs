@@ -94,6 +94,14 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// True once the collection is bound to a collection on the server.
+        /// </summary>
+        public bool IsSynchronized
+        {
+            get { return RemoteDBId > 0; }
+        }
+
+        /// <summary>
         /// Sets the collection from its server copy (a synchronization) and saves it.
         /// </summary>
         public Renmevik.LibraryCore.WebServices.CollectionFullSynchData CollectionFullSynchData

@@ -9,7 +9,6 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IIPCamera : IIPCaptureDevice
     {
-        string UserLabel { get; set; }
         bool IsFavoriteForCapture { get; set; }
         string AccessAccount { get; set; }
         string AccessPassword { get; set; }

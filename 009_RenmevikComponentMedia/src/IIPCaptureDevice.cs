@@ -9,6 +9,7 @@ namespace Renmevik.Component.Media
     public interface IIPCaptureDevice : IVideoAudioCaptureDevice
     {
         IPCaptureDeviceType IPDeviceType { get; }
+        string UserLabel { get; set; }
         IComponentLogger ComponentLogger { get; set; }
         bool HasPersistableInfo();
         void ReadXmlEmbedded(XmlReader reader, bool embedded = false);

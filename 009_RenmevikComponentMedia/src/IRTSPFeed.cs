@@ -7,7 +7,6 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IRTSPFeed : IIPCaptureDevice
     {
-        string UserLabel { get; set; }
         bool IsFavoriteForCapture { get; set; }
         string AccessAccount { get; set; }
         string AccessPassword { get; set; }

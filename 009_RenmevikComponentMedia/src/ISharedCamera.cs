@@ -8,7 +8,6 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface ISharedCamera : IIPCaptureDevice
     {
-        string UserLabel { get; set; }
         bool IsFavoriteForCapture { get; set; }
         string AccessAccount { get; set; }
         string AccessPassword { get; set; }

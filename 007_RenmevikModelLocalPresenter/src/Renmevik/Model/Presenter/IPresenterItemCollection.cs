@@ -16,6 +16,7 @@ namespace Renmevik.Model.Presenter
         string LimitedSharingUrl { get; }
         bool HasPublicReadAccess { get; }
         bool IsBrowsable { get; }
+        bool IsSynchronized { get; }
         Renmevik.DCPSecurity.Base.UserCollectionRights UserCollectionBond { get; }
 
         /// <summary>
