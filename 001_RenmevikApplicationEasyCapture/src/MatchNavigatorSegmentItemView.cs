@@ -151,7 +151,7 @@ namespace Renmevik.Application.EasyCapture
 						var col = g_style.GetStyleStandardColor(itemSegment.Color);
 						// Alpha is forced to 255 so the circle is always opaque, whatever the
 						// style colour holds.
-						var color = new Android.Graphics.Color(col.Red, col.Green, col.Blue, 255);
+						var color = new Android.Graphics.Color(col.Red, col.Green, col.Blue, (byte)255);
 						c = color;
 					}
 				}

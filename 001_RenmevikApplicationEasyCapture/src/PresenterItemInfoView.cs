@@ -306,7 +306,7 @@ namespace Renmevik.Application.EasyCapture
                 int fgMargin = 1;
                 int topMargin = 1;
                 int totalWidth = r - l - 2 * fgMargin;
-                int fgWidth = (int)Math.Round((double)totalWidth * m_progress);
+                int fgWidth = (int)System.Math.Round((double)totalWidth * m_progress);
                 this.m_fgView.Layout(fgMargin, topMargin, fgMargin + fgWidth, b - t - topMargin);
             }
 

@@ -253,7 +253,7 @@ namespace Renmevik.Application.EasyCapture {
 			// Duration changes of less than 0.1 s are ignored, so growth during a live replay
 			// relayouts sectors at most once per tenth of a second of new video. m_lastDuration is
 			// only updated once a relayout has actually run.
-			if (Math.Abs(duration - m_lastDuration) < TimeConversion.SecondsToReferenceTime (0.1)) {
+			if (System.Math.Abs(duration - m_lastDuration) < TimeConversion.SecondsToReferenceTime (0.1)) {
 				return;
 			}
 			UpdateRelativeSectorPositions ();
@@ -558,14 +558,14 @@ namespace Renmevik.Application.EasyCapture {
 			// centred on the cue points. At 2 px per point, the border is ceil(2 × 11 / 2) = 11
 			// px. With w = 1000 and cues 0.2 to 0.25, that gives a left edge of 200 − 11 = 189 and
 			// a width of 50 + 22 = 72.
-			var leftBorder = (float)Math.Ceiling (points1Pixels * SEGMENT_MARKER_WIDTH / 2f);
+			var leftBorder = (float)System.Math.Ceiling (points1Pixels * SEGMENT_MARKER_WIDTH / 2f);
 
-			var realRangeWidth = (float)Math.Round (w * (sectorView.RelativeCueOut - sectorView.RelativeCueIn));
-			var realLeft = (float)Math.Round (w * sectorView.RelativeCueIn) - leftBorder;
+			var realRangeWidth = (float)System.Math.Round (w * (sectorView.RelativeCueOut - sectorView.RelativeCueIn));
+			var realLeft = (float)System.Math.Round (w * sectorView.RelativeCueIn) - leftBorder;
 			float realWidth = realRangeWidth + 2 * leftBorder;
 			// Even a zero-length sector gets at least 1 point of range plus both borders, so it
 			// can still be seen and tapped.
-			realWidth = (float)Math.Max(realWidth, 1*points1Pixels + 2*leftBorder);
+			realWidth = (float)System.Math.Max(realWidth, 1*points1Pixels + 2*leftBorder);
 			sectorView.Layout ((int)realLeft, 0, (int)(realLeft + realWidth), (int)h);
 
 			sectorView.LeftBorder = leftBorder;
@@ -702,40 +702,40 @@ namespace Renmevik.Application.EasyCapture {
 
 		void VideoPlayerViewModel_PropertyChanged (object sender, PropertyChangedEventArgs e) {
 
-			if (sender.IsProperty (e, "VideoDuration")) {
+			if (BindableObject.IsProperty (sender, e, "VideoDuration")) {
 				UpdateSectorViews ();
 				UpdatePlayhead ();
-			} else if (sender.IsProperty (e, "VideoPosition")){
+			} else if (BindableObject.IsProperty (sender, e, "VideoPosition")){
 				UpdatePlayhead ();
-			} else if (sender.IsProperty( e, "SpecialSector")){
+			} else if (BindableObject.IsProperty (sender, e, "SpecialSector")){
 				UpdateCurrentKeyPosition ();
 				UpdateSelectedSectorView ();
-			} else if (sender.IsProperty(e,"TimelineSectionViewModelList")){
+			} else if (BindableObject.IsProperty (sender, e,"TimelineSectionViewModelList")){
 				RegisterToTimelineSectionViewModel ();
 				UpdateTimelineViewModelList ();
-			} else if (sender.IsProperty(e, "CurrentSection")){
+			} else if (BindableObject.IsProperty (sender, e, "CurrentSection")){
 				UpdateCurrentSection ();
 				RegisterToTimelineSectionViewModel ();
-			} else if (sender.IsProperty (e, "IsActivated")) {
+			} else if (BindableObject.IsProperty (sender, e, "IsActivated")) {
 				RegisterToTimelineSectionViewModel ();
 			}
 		}
 
 		void PlaybackControlsViewModel_PropertyChanged (object sender, PropertyChangedEventArgs e) {
-			if (sender.IsProperty (e, "AreJoggingDependentControlsVisible")) {
+			if (BindableObject.IsProperty (sender, e, "AreJoggingDependentControlsVisible")) {
 				DoUpdateVisibilities ();
 			}
 		}
 
 		void FilterStatsViewModel_PropertyChanged (object sender, PropertyChangedEventArgs e) {
 			// Sector views are rebuilt only for non-negative counts.
-			if (sender.IsProperty (e, "SectorCount") && m_filterStatsViewModel.SectorCount >= 0) {
+			if (BindableObject.IsProperty (sender, e, "SectorCount") && m_filterStatsViewModel.SectorCount >= 0) {
 				CreateSectorViews ();
 			}
 		}
 
 		void TimelineSectionViewModel_PropertyChanged (object sender, PropertyChangedEventArgs e) {
-			if (sender.IsProperty (e, "ProgressiveDownloadManager")) {
+			if (BindableObject.IsProperty (sender, e, "ProgressiveDownloadManager")) {
 				UpdateDownloadProgress ();
 			}
 		}

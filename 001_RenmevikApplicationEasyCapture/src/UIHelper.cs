@@ -74,7 +74,7 @@ namespace Renmevik.Application.EasyCapture
             return new RectF(x, y, x + w, y + h);
         }
 
-        public static int PointsToPixels(Context context, int dots)
+        public static int PointsToPixels(this Context context, int dots)
         {
             var scale = context.Resources.DisplayMetrics.Density;
             // dp to px with truncation: a density of 2.625 and 10 dp give 26 px.
@@ -123,7 +123,7 @@ namespace Renmevik.Application.EasyCapture
         /// The Activity remains responsible for hiding the Action Bar
         /// </summary>
         /// <param name="context">The activity context</param>
-        public static void HideStatusBar(Context context)
+        public static void HideStatusBar(this Context context)
         {
             var activity = context as AppCompatActivity;
             if ((activity != null) && (activity.Handle != System.IntPtr.Zero))

@@ -13,6 +13,11 @@ namespace Renmevik.ViewModel.Tagger
 		/// <summary>
 		/// Edit a sector
 		/// </summary>
-		EditSector
+		EditSector,
+
+		/// <summary>
+		/// Collapse the toolbar
+		/// </summary>
+		Collapse
 	}
 }

@@ -75,7 +75,7 @@ public class View : Java.Lang.Object
 	public ViewOutlineProvider OutlineProvider { get; set; }
 	public StatusBarVisibility SystemUiVisibility { get; set; }
 	public Android.Graphics.Drawables.Drawable Background { get; set; }
-	public Color? BackgroundColor { get; private set; }
+	internal Color? BackgroundColor { get; private set; }
 	public int BackgroundResource { get; private set; }
 	public ViewGroup.LayoutParams LayoutParameters { get; set; }
 	public IViewParent Parent { get; internal set; }
