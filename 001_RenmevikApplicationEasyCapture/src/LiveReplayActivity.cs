@@ -423,7 +423,7 @@ namespace Renmevik.Application.EasyCapture
             drawingViewModel.IsToolbarExpanded2 = false;
           }
         }
-        else if (state == LiveReplayState.Record)
+        else if (state == LiveReplayState.Session)
         {
           m_hideDrawingToolbarTimer.Cancel();
         }

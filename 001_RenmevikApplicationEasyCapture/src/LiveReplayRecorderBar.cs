@@ -115,7 +115,7 @@ namespace Renmevik.Application.EasyCapture
                 return;
 
             // Stop is honoured only while recording; clicks in any other state are ignored.
-            if (m_liveReplayViewModel.State == LiveReplayState.Recording)
+            if (m_liveReplayViewModel.State == LiveReplayState.Session)
             {
                 m_liveReplayViewModel.StopSession();
             }

@@ -122,9 +122,9 @@ namespace Renmevik.Application.EasyCapture
 
       Logger.Log(string.Format("LiveReplayStatusView.ViewModelToView: progress={0} state={1}", progress, state));
 
-      // The overlay only ever shows in Record state; every other state hides it whatever the
+      // The overlay only ever shows in Session (recording) state; every other state hides it whatever the
       // progress.
-      if (state != LiveReplayState.Record)
+      if (state != LiveReplayState.Session)
       {
         this.Visibility = ViewStates.Gone;
         return;
