@@ -33,8 +33,15 @@ namespace Renmevik.Tests.Synchronization
         public void Dispose()
         {
             SynchronizationScheduler.ScheduleDelayMilliseconds = m_delay;
-            if (Directory.Exists(m_root))
-                Directory.Delete(m_root, true);
+            try
+            {
+                if (Directory.Exists(m_root))
+                    Directory.Delete(m_root, true);
+            }
+            catch (IOException)
+            {
+                // A scheduled pass may still be writing its state file; the folder is only temporary.
+            }
         }
 
         private static async Task<bool> WaitForAsync(Func<bool> condition)
