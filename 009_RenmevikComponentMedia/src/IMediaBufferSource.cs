@@ -5,7 +5,7 @@ namespace Renmevik.Component.Media
     /// <summary>
     /// A live media buffer: its clock, its position and duration and the media it holds.
     /// </summary>
-    public interface IMediaBufferSource
+    public interface IMediaBufferSource : Renmevik.Common.IRefCountedDisposable
     {
         event MediaReadyHandler MediaReady;
         IClock Clock { get; }

@@ -12,7 +12,7 @@ namespace Renmevik.ViewModel.Media
     /// navigates its sections and sectors, and gives each section a timeline view model. Positions
     /// are in reference time; relative positions are fractions of a section's duration.
     /// </summary>
-    public interface IVideoPlayerViewModel : IPlaybackStateViewModel, IDisposable
+    public interface IVideoPlayerViewModel : IPlaybackStateViewModel, IDisposable, ISectorNavigationFilter
     {
         IVideoPlayerInterfaceProvider VideoPlayerInterfaceProvider { get; }
 

@@ -2367,7 +2367,7 @@ namespace Renmevik.ViewModel.Tagger
                     }
                     else if (dt < 0)
                     {
-                        deltaTime = "- " + Math.Abs(dt).FormatReferenceTime(2, false);
+                        deltaTime = "- " + System.Math.Abs(dt).FormatReferenceTime(2, false);
                     }
 
                     return deltaTime;
@@ -4654,7 +4654,7 @@ namespace Renmevik.ViewModel.Tagger
 
             long cueInToleranceForCueInPositionToUpdate = TimeConversion.SecondsToReferenceTime(0.25);
 
-            if (Math.Abs(cueInDelta) >= cueInToleranceForCueInPositionToUpdate)
+            if (System.Math.Abs(cueInDelta) >= cueInToleranceForCueInPositionToUpdate)
             {
                 cueInChanged = true;
                 // After a move cue-in and cue-out are copied together, so the separate duration

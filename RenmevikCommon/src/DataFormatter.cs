@@ -32,7 +32,7 @@ namespace Renmevik.Common
 		/// <param name="decimals">The number of decimals of a second.</param>
 		/// <param name="roundUp">true to round up to the last decimal shown (a duration never shows shorter than it is), false to cut the rest (a position never shows later than it is).</param>
 		/// <param name="alwaysShowHours">true to show the hours below one hour too (0:12:34).</param>
-		public static string FormatReferenceTime(long referenceTime, int decimals, bool roundUp = false, bool alwaysShowHours = false)
+		public static string FormatReferenceTime(this long referenceTime, int decimals, bool roundUp = false, bool alwaysShowHours = false)
 		{
 			decimals = System.Math.Max(0, System.Math.Min(7, decimals));
 			bool negative = referenceTime < 0;

@@ -27,7 +27,7 @@ namespace Renmevik.Common
 		/// <summary>
 		/// Converts reference time to seconds.
 		/// </summary>
-		public static double ReferenceTimeToSeconds(long referenceTime)
+		public static double ReferenceTimeToSeconds(this long referenceTime)
 		{
 			return (double)referenceTime / SecondToReferenceTimeFactor;
 		}
