@@ -16,7 +16,7 @@ namespace Renmevik.ViewModel.Tagger
 	/// to the current tool in model space, and the tool's shapes go into the drawing document of
 	/// DrawingDocumentOwner (or DrawingGroup when set). Each change is pushed first, then committed
 	/// (kept, undoable) or rolled back (the document restored as it was).
-	/// The Selection / Arrow / SmartArrow / Angle / Text tools are not written yet: their
+	/// The Selection / SmartArrow / Angle / Text tools are not written yet: their
 	/// properties are null until they are (see README).
 	/// </summary>
 	public class DrawingViewModel : DisposableViewModelBase, IDrawingViewModel, IDrawingEventSource
@@ -60,11 +60,12 @@ namespace Renmevik.ViewModel.Tagger
 
 			ScribbleDrawingTool = new ScribbleDrawingTool();
 			LineDrawingTool = new LineDrawingTool();
+			ArrowDrawingTool = new ArrowDrawingTool();
 			EllipseDrawingTool = new EllipseDrawingTool();
 			RectangleDrawingTool = new RectangleDrawingTool();
 			TimeCodeDrawingTool = new TimeCodeDrawingTool();
 			MeasureDrawingTool = new MeasureDrawingTool();
-			DrawingTools = new List<IDrawingTool> { ScribbleDrawingTool, LineDrawingTool, EllipseDrawingTool, RectangleDrawingTool, TimeCodeDrawingTool, MeasureDrawingTool };
+			DrawingTools = new List<IDrawingTool> { ScribbleDrawingTool, LineDrawingTool, ArrowDrawingTool, EllipseDrawingTool, RectangleDrawingTool, TimeCodeDrawingTool, MeasureDrawingTool };
 
 			ColorPalette = new List<IDrawingColor>
 			{
@@ -818,6 +819,7 @@ namespace Renmevik.ViewModel.Tagger
 			{
 				case DrawingToolIdsEnum.Ellipse: color = m_drawingSettings.EllipseColor; thickness = m_drawingSettings.EllipseStrokeThickness; break;
 				case DrawingToolIdsEnum.Rectangle: color = m_drawingSettings.RectangleColor; thickness = m_drawingSettings.RectangleStrokeThickness; break;
+				case DrawingToolIdsEnum.Arrow: color = m_drawingSettings.ArrowColor; thickness = m_drawingSettings.ArrowStrokeThickness; break;
 				case DrawingToolIdsEnum.Line: color = m_drawingSettings.LineColor; thickness = m_drawingSettings.LineStrokeThickness; break;
 				case DrawingToolIdsEnum.Scribble: color = m_drawingSettings.ScribbleColor; thickness = m_drawingSettings.ScribbleStrokeThickness; break;
 				case DrawingToolIdsEnum.TimeCode: color = m_drawingSettings.TimeCodeColor; thickness = m_drawingSettings.TimeCodeStrokeThickness; fontSize = m_drawingSettings.TimeCodeFontSize; break;

@@ -24,6 +24,13 @@ namespace Renmevik.ViewModel.Tagger
 		}
 
 		//---------------------------------------------------------------------
+		protected LineDrawingTool(DrawingToolIdsEnum id)
+			:base()
+		{
+			Id = id;
+		}
+
+		//---------------------------------------------------------------------
 		public LineAttribute LineAttribute
 		{ get; set; }
 		
@@ -97,10 +104,20 @@ namespace Renmevik.ViewModel.Tagger
 
 			if (FillAttribute != null)
 				m_shape.FillAttribute = FillAttribute.Clone();
+
+			OnShapeCreated(m_shape);
 		
 			// The document state is pushed before adding the shape so that Rollback can drop it.
 			m_drawingEventSource.PushDocument(true);
 			m_drawingEventSource.AddShape(m_shape);
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// Lets a derived tool finish the new line before it goes into the document.
+		/// </summary>
+		protected virtual void OnShapeCreated(Renmevik.Model.Drawing.Line shape)
+		{
 		}
 
 		//---------------------------------------------------------------------

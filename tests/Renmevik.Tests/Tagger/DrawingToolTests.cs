@@ -34,6 +34,20 @@ namespace Renmevik.Tests.Tagger
             Assert.False(tool.IsWorking);
         }
 
+        [Fact]
+        public void DraggingTheArrowToolAddsALineWithAnArrowHeadAtItsEnd()
+        {
+            var surface = Activate(new ArrowDrawingTool());
+
+            surface.Down(10, 10);
+            surface.Up(20, 10);
+
+            var line = Assert.IsType<Line>(Assert.Single(surface.Document.Children));
+            Assert.Equal(new Vector2(20, 10), line.P1.GetValue(DataTime.Zero));
+            Assert.Equal(ArrowTypeEnum.Arrow, line.EndArrowAttribute.ArrowType);
+            Assert.Equal(ArrowTypeEnum.None, line.BeginArrowAttribute.ArrowType);
+        }
+
         public static TheoryData<IDrawingTool> TwoPointTools => new TheoryData<IDrawingTool>
         {
             new EllipseDrawingTool(), new RectangleDrawingTool(), new LineDrawingTool(), new MeasureDrawingTool(),
