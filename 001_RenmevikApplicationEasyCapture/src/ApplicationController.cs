@@ -201,6 +201,14 @@ namespace Renmevik.Application.EasyCapture
             }
         }
 
+        /// <summary>
+        /// The connection dialog is the sign-in activity that LoginDialog starts.
+        /// </summary>
+        public override bool IsConnectionDialogOpen()
+        {
+            return ApplicationViewModel.SystemUIHandlerStatic.ActivityContext is Renmevik.MonoDroidControl.Activities.SignInActivity;
+        }
+
         public override void MyRenmevikValidationDialog(bool allowCancel, Action completionHandler = null)
         {
             LoginDialog();
@@ -630,7 +638,7 @@ namespace Renmevik.Application.EasyCapture
             if (itemScene != null)
             {
                 MediaProperties props = ((IPresenterItemSection)itemScene).MediaProperties;
-                if (Math.Abs(props.Height) > Math.Abs(props.Width))
+                if (System.Math.Abs(props.Height) > System.Math.Abs(props.Width))
                     isLandscape = false;
             }
 
@@ -659,13 +667,13 @@ namespace Renmevik.Application.EasyCapture
             var dpi = m_applicationContext.Resources.DisplayMetrics.Density;
             var screenWidth = (float)m_applicationContext.Resources.DisplayMetrics.WidthPixels;
             var screenHeight = (float)m_applicationContext.Resources.DisplayMetrics.HeightPixels;
-            var screenMaxSize = Math.Max(screenWidth, screenHeight);
+            var screenMaxSize = System.Math.Max(screenWidth, screenHeight);
             var inchSize = 100f;
             // The anchor size is treated as a percentage of the longer screen side, with a minimum
             // of 48 px. On a 1920 px side, a size of 2 gives 38.4, which is raised to 48. A size
             // of 4 gives 76.8 px.
             double anchorSizeApprox = (taggerViewModelConfiguration.DrawingSettings.AnchorSize / inchSize) * screenMaxSize;
-            anchorSizeApprox = Math.Max(anchorSizeApprox, 48.0);
+            anchorSizeApprox = System.Math.Max(anchorSizeApprox, 48.0);
             taggerViewModelConfiguration.DrawingSettings.AnchorTouchSizeInPixels = anchorSizeApprox;
 
             // The navigator is expanded when the content orientation and the screen orientation

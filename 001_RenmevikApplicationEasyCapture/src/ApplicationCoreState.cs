@@ -204,7 +204,7 @@ namespace Renmevik.Application.EasyCapture
 				firEvent.PutString(StatisticsTrackingEventKey.Action, action);
 				firEvent.PutString(StatisticsTrackingEventKey.Label, label);
 				// The value is floored and sent as text, e.g. 12.7 KB becomes "12".
-				firEvent.PutString(StatisticsTrackingEventKey.Value, Math.Floor(sizeInKB).ToString());
+				firEvent.PutString(StatisticsTrackingEventKey.Value, System.Math.Floor(sizeInKB).ToString());
 
 				// Send the event
 				m_firebaseAnalytics.LogEvent(StatisticsTrackingKey.TrackingEvent, firEvent);
