@@ -42,6 +42,7 @@ using Renmevik.Component.ReporterLib;
 using Java.Nio.FileNio;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using Uri = Android.Net.Uri;
+using PICollection = Renmevik.Model.LocalPresenter.PICollection;
 
 namespace Renmevik.Application.EasyCapture
 {
