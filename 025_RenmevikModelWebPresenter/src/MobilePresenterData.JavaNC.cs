@@ -6,6 +6,8 @@ using Renmevik.Model.WebPresenter;
 using Renmevik.Library.Base;
 using Renmevik.Common;
 using Renmevik.Model.SessionCommon;
+using IMediaPropertiesRetriever = Renmevik.Component.Media.IMediaPropertiesRetriever;
+using IPresenterDataGlobalCache = Renmevik.Model.PresenterCommon.ICommonPresenterDataGlobalCache;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
@@ -212,7 +214,7 @@ namespace Renmevik.Model.WebPresenter
 			}
 		}
 
-		public Session.ILocationManager SessionLocationManager
+		public Presenter.ILocationManager SessionLocationManager
 		{
 			get
 			{

@@ -12,7 +12,7 @@ namespace Renmevik.Model.PresenterCommon
     /// reports back through the Notify* methods; those raise the matching Loaded or LoadError
     /// event with the caller's user state.
     /// </summary>
-    public abstract class GlobalCacheManager : IGlobalCacheManager
+    public abstract class GlobalCacheManager : ICommonGlobalCacheManager
     {
         protected ICommonPresenterItemFactory m_presenterItemFactory;
         protected ICommonPresenterDataGlobalCache m_presenterDataGlobalCache;

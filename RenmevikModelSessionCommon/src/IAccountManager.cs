@@ -1,0 +1,9 @@
+namespace Renmevik.Model.SessionCommon
+{
+    /// <summary>
+    /// The account of the user signed in to a session.
+    /// </summary>
+    public interface IAccountManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Model.SessionCommon
+{
+    /// <summary>
+    /// The subscriptions of the user signed in to a session.
+    /// </summary>
+    public interface IUserSubscriptions
+    {
+    }
+}
