@@ -22,6 +22,7 @@ namespace Renmevik.Model.LocalPresenter
         private readonly ObservableCollection<IPresenterItemSector> m_sectors = new ObservableCollection<IPresenterItemSector>();
         private long? m_cueIn;
         private long? m_cueOut;
+        private SceneDataSourceManager m_dataSourceManager;
         #endregion
 
         /// <summary>
@@ -358,12 +359,18 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// None while the local SceneDataSourceManager is not in the build (see
-        /// ConnectDataSourceManager).
+        /// The scene's data sources, made on first use from its device tracks.
         /// </summary>
         public Renmevik.Model.Data.IDataSourceManager DataSourceManager
         {
-            get { return null; }
+            get
+            {
+                if (m_dataSourceManager == null)
+                {
+                    m_dataSourceManager = new SceneDataSourceManager(this);
+                }
+                return m_dataSourceManager;
+            }
         }
 
         /// <summary>
@@ -503,9 +510,9 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// The data sources and image resources of local scenes wait for their managers
-        /// (SceneDataSourceManager, SceneImageResourceManager), which are not in the build yet:
-        /// until then a scene has none to connect.
+        /// The drawing documents take no data source manager, and the image resources of local
+        /// scenes wait for their manager (SceneImageResourceManager, not in the build yet): a
+        /// scene has none to connect.
         /// </summary>
         public void ConnectDataSourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument)
         {

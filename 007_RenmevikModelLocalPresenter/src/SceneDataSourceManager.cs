@@ -134,7 +134,7 @@ namespace Renmevik.Model.LocalPresenter
 
 			if (deviceTrack.MediaList[0].Media == null)
 			{
-				IMedia media = TxManager.Instance.LibrarySession.Factory.CreateMedia();
+				Media media = TxManager.Instance.LibrarySession.Factory.CreateMedia();
 				// Throws if the scene parent is not a PIMatch.
 				PIMatch parent = m_presenterItemScene.Parent as PIMatch;
 				parent.Match.Medias.Add(media);

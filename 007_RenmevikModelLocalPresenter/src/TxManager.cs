@@ -54,6 +54,11 @@ namespace Renmevik.Model.LocalPresenter
         public IComponentLogger ComponentLogger { get; set; }
 
         public Renmevik.Model.Session.IMediaManager MediaManager { get; set; }
+
+        /// <summary>
+        /// The library session whose element factory makes the elements added to local scenes.
+        /// </summary>
+        public Renmevik.Model.Session.ILibrarySession LibrarySession { get; set; }
         #endregion
 
         #region Methods

@@ -8,5 +8,17 @@ namespace Renmevik.Model.Data
 		DataSourceInfo DataSourceInfo { get; }
 		bool IsRecording { get; set; }
 		bool HasData { get; }
+		/// <summary>
+		/// Null when no stream of the source has the tag.
+		/// </summary>
+		IDataStream GetDataStream(string tag);
+		/// <summary>
+		/// Moves every recorded sample of every stream by offset.
+		/// </summary>
+		void ShiftSampleTimes(long offset);
+		/// <summary>
+		/// Writes the recorded samples, one row per sample: stream tag, timestamp, value.
+		/// </summary>
+		void WriteData(Renmevik.Common.CsvWriter writer);
 	}
 }

@@ -7,7 +7,8 @@ namespace Renmevik.Model.LibraryExtension
     /// <summary>
     /// The element factory of the library documents that the presenter reads: each drawing it
     /// creates holds a DrawingDocumentWrapper, ready for the live drawing document of its view;
-    /// a device track of the image resource kind holds an ImageResourceWrapper; the media manager
+    /// a device track of the image resource kind holds an ImageResourceWrapper, one of the data
+    /// source kind a DataSourceWrapper; the media manager
     /// is the one that places the documents' media.
     /// </summary>
     public class DocumentDeserializerFactory : PlainElementFactory
@@ -25,6 +26,10 @@ namespace Renmevik.Model.LibraryExtension
             if (kind == ImageResourceWrapper.sKind)
             {
                 deviceTrack.Extension = new ImageResourceWrapper();
+            }
+            else if (kind == DataSourceWrapper.sKind)
+            {
+                deviceTrack.Extension = new DataSourceWrapper();
             }
             return deviceTrack;
         }
