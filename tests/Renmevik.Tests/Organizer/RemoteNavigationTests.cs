@@ -37,13 +37,16 @@ namespace Renmevik.Tests.Organizer
             m_backEnd.Server.Content.FindMatch(id).Keywords.Add(new List<string> { "Team", team });
         }
 
-        private static Task WhenAsync(INotifyPropertyChanged source, Func<bool> condition)
+        private static async Task WhenAsync(INotifyPropertyChanged source, Func<bool> condition)
         {
-            var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            source.PropertyChanged += (s, e) => { if (condition()) done.TrySetResult(true); };
-            if (condition())
-                done.TrySetResult(true);
-            return done.Task.WaitAsync(Timeout);
+            // Lists fill in place (no property change of their owner), so the condition is polled.
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed > Timeout)
+                    throw new TimeoutException();
+                await Task.Delay(20);
+            }
         }
 
         [Fact]
