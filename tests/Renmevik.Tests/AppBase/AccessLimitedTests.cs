@@ -18,13 +18,6 @@ namespace Renmevik.Tests.AppBase
             m_backEnd = backEnd;
         }
 
-        private static async Task WaitForAsync(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                await Task.Delay(25);
-            Assert.True(condition());
-        }
-
         [Fact]
         public async Task TheSubscriptionMenusAndTheBrandsContentOpenOnlyOnceTheBackEndSaysTheSubscriptionRuns()
         {
@@ -37,7 +30,7 @@ namespace Renmevik.Tests.AppBase
             Assert.False(unbranded.ShowFavoritesMenu);
             Assert.True(branded.ForceLogin);
             Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "ann.access@example.org", Password = "pw" }.Login));
-            await WaitForAsync(() => subscription.IsConnectedTo);
+            Assert.True(await BackEndFixture.WaitForAsync(() => subscription.IsConnectedTo));
             Assert.False(unbranded.ShowSubscriptionsMenu);
             Assert.True(branded.ForceLogin);
             Assert.False(branded.ShowCollectionsMenu);
@@ -45,7 +38,7 @@ namespace Renmevik.Tests.AppBase
 
             await m_backEnd.AdminAsync("channels", new { ChannelId = channel, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 100, CurrentQuotaInMB = 1 }, "channelId");
             subscription.RefreshSubscriptionStatus();
-            await WaitForAsync(() => subscription.IsValid);
+            Assert.True(await BackEndFixture.WaitForAsync(() => subscription.IsValid));
             Assert.True(unbranded.ShowFavoritesMenu);
             Assert.False(branded.ForceLogin);
             Assert.True(branded.ShowCollectionsMenu);

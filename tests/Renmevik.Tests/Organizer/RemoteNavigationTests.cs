@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Renmevik.Library.Base;
@@ -22,7 +21,7 @@ namespace Renmevik.Tests.Organizer
     [Collection("BackEnd")]
     public class RemoteNavigationTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+        private const int TimeoutMilliseconds = 10000;
         private readonly BackEndFixture m_backEnd;
 
         public RemoteNavigationTests(BackEndFixture backEnd)
@@ -35,18 +34,6 @@ namespace Renmevik.Tests.Organizer
             var segments = segmentActions.Select(action => new { Name = action, CueIn = 0, CueOut = 10, Keywords = new[] { new[] { "Action", action } } }).ToArray();
             long id = await m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = team, Date = new DateTime(2026, 4, 1), Scenes = new[] { new { MediaPath = "a.mp4", Segments = segments } } }, "matchId");
             m_backEnd.Server.Content.FindMatch(id).Keywords.Add(new List<string> { "Team", team });
-        }
-
-        private static async Task WhenAsync(INotifyPropertyChanged source, Func<bool> condition)
-        {
-            // Lists fill in place (no property change of their owner), so the condition is polled.
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed > Timeout)
-                    throw new TimeoutException();
-                await Task.Delay(20);
-            }
         }
 
         [Fact]
@@ -77,19 +64,19 @@ namespace Renmevik.Tests.Organizer
             navigation.Activate(true);
 
             // The channel's trees, after the all-videos entry.
-            await WhenAsync(navigation, () => navigation.NavigationTreeIndexList.Count == 2);
+            Assert.True(await BackEndFixture.WaitForAsync(() => navigation.NavigationTreeIndexList.Count == 2, TimeoutMilliseconds));
             var lister = navigation.NavigationGroupListerViewModel;
             Func<string[]> groups = () => lister.NavigationGroupList.Skip(1).Select(g => g.GroupName + ":" + g.VideoCount).ToArray();
 
             navigation.NavigateToDefault();
-            await WhenAsync(lister, () => lister.NavigationGroupList != null && lister.NavigationGroupList.Count == 3);
+            Assert.True(await BackEndFixture.WaitForAsync(() => lister.NavigationGroupList != null && lister.NavigationGroupList.Count == 3, TimeoutMilliseconds));
             Assert.Equal(new[] { "Team|Lions:2", "Team|Tigers:1" }, groups());
             // All the channel's matches under the root.
-            await WhenAsync(counter, () => counter.NavigationPathPresenterItemCount == 3);
+            Assert.True(await BackEndFixture.WaitForAsync(() => counter.NavigationPathPresenterItemCount == 3, TimeoutMilliseconds));
 
             // Under a team, its matches' segments grouped by action; the path counts the team's matches.
             navigation.NavigateForward((NavigationGroupViewModel)lister.NavigationGroupList[1]);
-            await WhenAsync(lister, () => lister.NavigationGroupList != null && lister.NavigationGroupList.Count == 4);
+            Assert.True(await BackEndFixture.WaitForAsync(() => lister.NavigationGroupList != null && lister.NavigationGroupList.Count == 4, TimeoutMilliseconds));
             Assert.Equal(new[] { "Action|Corner:1", "Action|Foul:1", "Action|Goal:1" }, groups());
             Assert.Equal(2, counter.NavigationPathPresenterItemCount);
         }

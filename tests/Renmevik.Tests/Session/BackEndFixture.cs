@@ -90,6 +90,15 @@ namespace Renmevik.Tests.Session
             return result;
         }
 
+        /// <summary>Polls the condition until it holds or the time runs out; tells whether it holds.</summary>
+        public static async Task<bool> WaitForAsync(Func<bool> condition, int timeoutMilliseconds = 5000)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && clock.ElapsedMilliseconds < timeoutMilliseconds)
+                await Task.Delay(20);
+            return condition();
+        }
+
         /// <summary>A session on the server, as the app's presenter data gives it.</summary>
         public TestSessionContext CreateSession()
         {

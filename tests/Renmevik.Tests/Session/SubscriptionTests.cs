@@ -16,13 +16,6 @@ namespace Renmevik.Tests.Session
             m_backEnd = backEnd;
         }
 
-        private static async Task WaitForAsync(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                await Task.Delay(25);
-            Assert.True(condition());
-        }
-
         [Fact]
         public async Task TheSubscriptionIsValidOnlyWhileTheServerSaysTheChannelsSubscriptionRuns()
         {
@@ -31,14 +24,14 @@ namespace Renmevik.Tests.Session
             var subscription = new myRenmevikSubscription(session.SessionManager);
 
             Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "tom@example.org", Password = "pw" }.Login));
-            await WaitForAsync(() => subscription.IsConnectedTo);
+            Assert.True(await BackEndFixture.WaitForAsync(() => subscription.IsConnectedTo));
             Assert.Equal(channel, subscription.ChannelId);
             Assert.False(subscription.IsValid);
             Assert.True(subscription.HasExpired);
 
             await m_backEnd.AdminAsync("channels", new { ChannelId = channel, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 100, CurrentQuotaInMB = 1 }, "channelId");
             subscription.RefreshSubscriptionStatus();
-            await WaitForAsync(() => subscription.IsValid);
+            Assert.True(await BackEndFixture.WaitForAsync(() => subscription.IsValid));
             Assert.True(subscription.CanCreateCollection);
 
             session.SessionManager.Logout();

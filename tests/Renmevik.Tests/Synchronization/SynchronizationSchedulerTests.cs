@@ -44,20 +44,13 @@ namespace Renmevik.Tests.Synchronization
             }
         }
 
-        private static async Task<bool> WaitForAsync(Func<bool> condition)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-                await Task.Delay(25);
-            return condition();
-        }
-
         [Fact]
         public async Task ALocalChangeIsSynchronizedOnlyWithAValidSubscription()
         {
             long channel = await m_backEnd.CreateAccountAsync("scheduled@example.org", "secret-1");
             TestSessionContext session = await SignedInSession.CreateAsync(m_backEnd, "scheduled@example.org", false);
             var subscription = new myRenmevikSubscription(session.SessionManager);
-            Assert.True(await WaitForAsync(() => subscription.IsConnectedTo));
+            Assert.True(await BackEndFixture.WaitForAsync(() => subscription.IsConnectedTo));
             TxManager.Instance.LibraryPath = m_root;
             TxManager.Instance.MediaBasePath = m_root;
             var local = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession() };
@@ -79,12 +72,12 @@ namespace Renmevik.Tests.Synchronization
 
             await m_backEnd.AdminAsync("channels", new { ChannelId = channel, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 100, CurrentQuotaInMB = 1 }, "channelId");
             subscription.RefreshSubscriptionStatus();
-            Assert.True(await WaitForAsync(() => scheduler.CanSynchronize) || !NetworkInformation.Instance.IsNetworkAvailable);
+            Assert.True(await BackEndFixture.WaitForAsync(() => scheduler.CanSynchronize) || !NetworkInformation.Instance.IsNetworkAvailable);
             if (!NetworkInformation.Instance.IsNetworkAvailable)
                 return;
 
             scheduler.CollectionModified(collection);
-            Assert.True(await WaitForAsync(() => !scheduler.IsOutdated));
+            Assert.True(await BackEndFixture.WaitForAsync(() => !scheduler.IsOutdated));
             Assert.Equal("Season", Assert.Single(m_backEnd.Server.Synch.CollectionsOf(channel)).Name);
         }
     }
