@@ -4944,7 +4944,7 @@ namespace Renmevik.ViewModel.Tagger
         private RefCountedPIMatchLocker m_documentLocker;
         private RefCountedPIMatchLocker m_documentLocker2;
         private bool m_isClosingDocument;
-        private SectorCreationProgress m_sectorCreationProgress;
+        private SectorCreationProgress m_sectorCreationProgress = new SectorCreationProgress();
         private IMediaBufferSource m_bufferSource;
         /// <summary>
         /// Filled only by refused remote deletions and emptied by DeletePendingSectors.
