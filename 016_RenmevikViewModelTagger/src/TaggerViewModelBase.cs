@@ -182,8 +182,8 @@ namespace Renmevik.ViewModel.Tagger
         }
 
         /// <summary>
-        /// Loads the document into the player at the initial reference (or sector) and shows the
-        /// drawing of the section the player is on.
+        /// Loads the document into the player at the initial reference or sector, else at its first
+        /// section; an empty document is told to the listeners.
         /// </summary>
         protected virtual void OpenDocumentInternal(IPresenterItemDocument presenterItemDocument, DCPReference initContentReference, IPresenterItemSector initSector, IPresenterItemChannel channel, PlayModeEnum playMode)
         {
@@ -200,6 +200,12 @@ namespace Renmevik.ViewModel.Tagger
             if (initSector != null)
             {
                 GotoSector(initSector, playMode);
+            }
+            else if (m_documentPlayerViewModel.CurrentSection == null
+                && presenterItemDocument.SectionList != null && presenterItemDocument.SectionList.Count > 0)
+            {
+                // A reference to no section or sector opens on the first section.
+                m_documentPlayerViewModel.GotoSection(presenterItemDocument.SectionList[0], playMode);
             }
 
             if (presenterItemDocument.SectionList == null || presenterItemDocument.SectionList.Count == 0)
