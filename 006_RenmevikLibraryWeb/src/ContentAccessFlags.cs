@@ -15,6 +15,10 @@ namespace Renmevik.Library.Web
       /// </summary>
       NONE = 0x00,
       CONTENT_EXISTS = 0x01,
-      HAS_READ_ACCESS_RIGHT = 0x02
+      HAS_READ_ACCESS_RIGHT = 0x02,
+      /// <summary>
+      /// Readable content: it exists and the user has the right to read it.
+      /// </summary>
+      Read = CONTENT_EXISTS | HAS_READ_ACCESS_RIGHT
    }
 }

@@ -37,6 +37,7 @@ namespace Renmevik.Model.LocalPresenter
         private bool m_isContainerForStoryboard;
         private string m_externalSerialization;
         private IPresenterItemJobStatus m_jobStatus;
+        private Renmevik.Model.Drawing.IDocument m_drawingDocument;
         #endregion
 
         public PIMatch(IPresenterContext presenterContext, Document document, bool mediaAreLocal)
@@ -181,11 +182,20 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// Local matches keep their drawings on their segments; the match has none of its own.
+        /// Local matches keep their drawings on their segments; the match has none of its own,
+        /// unless one is given it (a storyboard container holds its storyboard here).
         /// </summary>
         public Renmevik.Model.Drawing.IDocument DrawingDocument
         {
-            get { return null; }
+            get { return m_drawingDocument; }
+            set
+            {
+                if (m_drawingDocument != value)
+                {
+                    m_drawingDocument = value;
+                    RaisePropertyChanged("DrawingDocument");
+                }
+            }
         }
 
         public event PresenterItemAddedHandler ChildAdded;

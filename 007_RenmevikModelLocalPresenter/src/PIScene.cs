@@ -133,9 +133,21 @@ namespace Renmevik.Model.LocalPresenter
 
         public ReadOnlyObservableCollection<IPresenterItemSector> SectorList { get; private set; }
 
+        /// <summary>
+        /// The properties of the first view's media (a live recording sets them once its format
+        /// is known); a scene without media keeps none.
+        /// </summary>
         public MediaProperties MediaProperties
         {
             get { return FirstMedia == null ? null : FirstMedia.VideoProperties; }
+            set
+            {
+                if (FirstMedia != null && FirstMedia.VideoProperties != value)
+                {
+                    FirstMedia.VideoProperties = value;
+                    RaisePropertyChanged("MediaProperties");
+                }
+            }
         }
 
         public long CueIn
@@ -507,6 +519,33 @@ namespace Renmevik.Model.LocalPresenter
                 media.Thumbnail = imageMedia == null ? null : imageMedia.OriginalString;
                 RaisePropertyChanged("Thumbnail");
             }
+        }
+
+        public void ResetThumbnail(int viewIndex)
+        {
+            SetThumbnail(viewIndex, null);
+        }
+
+        /// <summary>
+        /// The media of the views whose file is the given one take the new duration; the scene's
+        /// cues then span the new media, and the match's media size changes by sizeDelta bytes.
+        /// </summary>
+        public void UpdateDeviceTrackDuration(Uri media, long duration, long sizeDelta)
+        {
+            if (m_scene.DeviceTracks == null)
+            {
+                return;
+            }
+            PIHelper.SetMediaDuration(m_scene.DeviceTracks, media, duration);
+            m_cueIn = null;
+            m_cueOut = null;
+            if (m_match != null)
+            {
+                m_match.Match.OveralMediaSizeInBytes += sizeDelta;
+            }
+            RaisePropertyChanged("MediaProperties");
+            RaisePropertyChanged("CueIn");
+            RaisePropertyChanged("CueOut");
         }
 
         /// <summary>

@@ -15,6 +15,10 @@ namespace Renmevik.Component.MonoDroidMedia
         BasicVideoPlayer,
         ExtractorVideoPlayer,
         MediaSDKVideoPlayer,
+        /// <summary>
+        /// The media player the video elements build (ExtractorMediaPlayer).
+        /// </summary>
+        MediaPlayer = ExtractorVideoPlayer,
     }
 
     /// <summary>

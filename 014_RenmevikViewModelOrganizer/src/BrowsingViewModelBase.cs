@@ -70,6 +70,41 @@ namespace Renmevik.ViewModel.Organizer
             get { return m_queryManager; }
         }
 
+        /// <summary>
+        /// Get Or set the IPresenterItemCollection child of the current collection
+        /// </summary>
+        public IPresenterItemCollection PresenterItemCollection
+        {
+            get
+            {
+                // Read from the location manager on every access and never cached, so it follows
+                // location changes made elsewhere.
+                return m_presenterContext.LocationManager.GetCurrentCollection();
+            }
+            set
+            {
+                if (value != null)
+                {
+                    // The collection's pool is the location's channel (a local collection has no
+                    // parent channel item: its pool is PIMatch.LocalPoolId).
+                    m_presenterContext.LocationManager.Init(
+                        new LocationContext(
+                            value.ContentReference.PoolId,
+                            value.Id));
+                }
+                else
+                {
+                    // Setting null resets the location to the ids 0 and 0.
+                    m_presenterContext.LocationManager.Init(
+                        new LocationContext(
+                            0,
+                            0));
+                }
+
+                RaisePropertyChanged("PresenterItemCollection");
+            }
+        }
+
         #endregion
 
         #region Interface

@@ -16,6 +16,11 @@ namespace Renmevik.ViewModel.Organizer
 		IPresenterItemListerViewModel PresenterItemListerViewModel { get; }
 		IQueryManager QueryManager { get; }
 
+		/// <summary>
+		/// The collection the browsing is in (the location of the presenter context); null: none.
+		/// </summary>
+		IPresenterItemCollection PresenterItemCollection { get; set; }
+
 		IPresenterItem GetNextPresenterItem(DCPReference reference);
 		void GetNextPresenterItemAsync(DCPReference reference);
 		event EventHandler<EventArgs<IPresenterItem>> GetNextPresenterItemCompleted;

@@ -31,21 +31,6 @@ namespace Renmevik.Model.WebPresenter
 
 		protected Configuration m_configuration;
 
-		/// <summary>
-		/// How the scenes of a remote document treat the drawings made on the device before the
-		/// document was loaded.
-		/// </summary>
-		public class SceneSettings
-		{
-			/// <summary>
-			/// Whether the drawings made on the device join the document's own drawings of the view
-			/// (else the document's own are kept alone).
-			/// </summary>
-			public bool MergeTempIntoLibrarySceneDrawingsOnRemoteDocuments { get; set; } = true;
-		}
-
-		public static SceneSettings Settings { get; } = new SceneSettings();
-
 		#endregion
 
 		#region Fields
@@ -209,9 +194,25 @@ namespace Renmevik.Model.WebPresenter
 			get { return m_readOnlySectors; }
 		}
 
+		/// <summary>
+		/// The properties of the first view's media, when known.
+		/// </summary>
 		public MediaProperties MediaProperties
 		{
-			get { return null; }
+			get
+			{
+				Media media = GetViewMedia(0);
+				return media == null ? null : media.VideoProperties;
+			}
+			set
+			{
+				Media media = GetViewMedia(0);
+				if (media != null && media.VideoProperties != value)
+				{
+					media.VideoProperties = value;
+					RaisePropertyChanged("MediaProperties");
+				}
+			}
 		}
 
 		public long CueIn
@@ -576,6 +577,23 @@ namespace Renmevik.Model.WebPresenter
 				media.Thumbnail = imageMedia == null ? null : imageMedia.OriginalString;
 				RaisePropertyChanged("Thumbnail");
 			}
+		}
+
+		public void ResetThumbnail(int viewIndex)
+		{
+			SetThumbnail(viewIndex, null);
+		}
+
+		/// <summary>
+		/// The media of the views whose file is the given one take the new duration and the scene's
+		/// cues span it; the server counts the document's media size itself (sizeDelta unused).
+		/// </summary>
+		public void UpdateDeviceTrackDuration(Uri media, long duration, long sizeDelta)
+		{
+			PIHelper.SetMediaDuration(DeviceTrackList, media, duration);
+			CueIn = 0;
+			CueOut = duration;
+			RaisePropertyChanged("MediaProperties");
 		}
 
 		/// <summary>

@@ -5,6 +5,10 @@ namespace Renmevik.Model.Data
 	/// </summary>
 	public interface IDataSourceManager
 	{
+		/// <summary>
+		/// The descriptions of the data sources held, one each.
+		/// </summary>
+		System.Collections.Generic.IList<DataSourceInfo> DataSourceInfos { get; }
 		bool ContainsDataSource(string tag);
 		IDataSource GetDataSource(string tag);
 		IDataSource CreateDataSource(DataSourceInfo dataSourceInfo);

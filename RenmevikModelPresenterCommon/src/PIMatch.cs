@@ -257,6 +257,15 @@ namespace Renmevik.Model.PresenterCommon
             InvalidateData(PresenterItemInvalidateEnum.IsFavorite | PresenterItemInvalidateEnum.ExtendedInfo | PresenterItemInvalidateEnum.AudioCommentList | PresenterItemInvalidateEnum.FlagRolandData);
         }
 
+        /// <summary>
+        /// The server keeps each change as UpdateDB sends it, so there is nothing unsaved to roll
+        /// back: the data is fetched again either way.
+        /// </summary>
+        public virtual void ResetMatch(bool rollback)
+        {
+            ResetMatch();
+        }
+
         public bool IsLocked
         {
             get { return m_lockCount > 0; }

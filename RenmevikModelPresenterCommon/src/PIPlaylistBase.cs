@@ -29,6 +29,7 @@ namespace Renmevik.Model.PresenterCommon
         protected bool m_sceneInfosRetrieved;
         protected bool m_segmentInfosRetrieved;
         private DateTime m_modifiedDate;
+        private Renmevik.Model.Drawing.IDocument m_drawingDocument;
         #endregion
 
         protected PIPlaylistBase(PlayListBasicInfo playlistBasicInfo)
@@ -135,9 +136,20 @@ namespace Renmevik.Model.PresenterCommon
             get { return m_playlistSections.Count == 0; }
         }
 
+        /// <summary>
+        /// A playlist's drawings are its segments'; it has none of its own unless one is given it.
+        /// </summary>
         public Renmevik.Model.Drawing.IDocument DrawingDocument
         {
-            get { return null; }
+            get { return m_drawingDocument; }
+            set
+            {
+                if (m_drawingDocument != value)
+                {
+                    m_drawingDocument = value;
+                    RaisePropertyChanged("DrawingDocument");
+                }
+            }
         }
 
         /// <summary>

@@ -99,6 +99,16 @@ namespace Renmevik.Model.PresenterCommon
 
         public ReadOnlyObservableCollection<IPresenterItemSector> SectorList { get; private set; }
 
+        public IPlaylistBase ParentPlaylist
+        {
+            get { return Parent as IPlaylistBase; }
+        }
+
+        public IPresenterItemScene Scene
+        {
+            get { return m_scene; }
+        }
+
         public IPresenterItemDocument ParentDocument
         {
             get { return Parent as IPresenterItemDocument; }
@@ -229,6 +239,22 @@ namespace Renmevik.Model.PresenterCommon
         public Renmevik.Model.Drawing.IDocument GetViewDrawingDocument(int viewIndex)
         {
             return m_scene == null ? null : m_scene.GetViewDrawingDocument(viewIndex);
+        }
+
+        /// <summary>
+        /// The section's views are its scene's: their drawings are the scene's.
+        /// </summary>
+        public void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document)
+        {
+            if (m_scene != null)
+            {
+                m_scene.SetViewDrawingDocument(viewIndex, document);
+            }
+        }
+
+        public bool HasViewDrawingDocument(int viewIndex)
+        {
+            return m_scene != null && m_scene.HasViewDrawingDocument(viewIndex);
         }
         #endregion
     }

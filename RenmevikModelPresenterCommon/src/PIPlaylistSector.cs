@@ -102,6 +102,11 @@ namespace Renmevik.Model.PresenterCommon
             get { return Parent as IPresenterItemSection; }
         }
 
+        public IPlaylistSection ParentPlaylistSection
+        {
+            get { return Parent as IPlaylistSection; }
+        }
+
         public virtual long CueIn
         {
             get { return m_segment == null ? 0 : m_segment.CueIn; }

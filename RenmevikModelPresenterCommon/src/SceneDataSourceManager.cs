@@ -36,6 +36,11 @@ namespace Renmevik.Model.PresenterCommon
         /// </summary>
         public bool IsDirty { get; private set; }
 
+        public IList<DataSourceInfo> DataSourceInfos
+        {
+            get { return m_dataSourceWrappers.Select(w => w.DataSource.DataSourceInfo).ToList(); }
+        }
+
         public bool ContainsDataSource(string tag)
         {
             return m_wrappersByTag.ContainsKey(tag);

@@ -170,6 +170,7 @@ namespace Renmevik.Tests.ModelDrawing
         class Sources : IDataSourceManager
         {
             public Dictionary<string, IDataStream> Streams = new Dictionary<string, IDataStream>();
+            public IList<DataSourceInfo> DataSourceInfos { get { return new List<DataSourceInfo>(); } }
             public bool ContainsDataSource(string tag) { return false; }
             public IDataSource GetDataSource(string tag) { return null; }
             public IDataSource CreateDataSource(DataSourceInfo info) { return null; }

@@ -13,6 +13,10 @@ namespace Renmevik.Model.Presenter
     {
         ReadOnlyObservableCollection<IPlaylistSector> PlaylistSectorList { get; }
 
-        new MediaProperties MediaProperties { get; set; }
+        /// <summary>The playlist the section is in.</summary>
+        IPlaylistBase ParentPlaylist { get; }
+
+        /// <summary>The scene whose media the section plays.</summary>
+        IPresenterItemScene Scene { get; }
     }
 }

@@ -13,6 +13,9 @@ namespace Renmevik.Model.Presenter
     {
         IPresenterItem PresenterItem { get; }
 
+        /// <summary>The playlist section the sector is in.</summary>
+        IPlaylistSection ParentPlaylistSection { get; }
+
         /// <summary>The index of the sector's section in its playlist.</summary>
         int IndexInParentPlaylist { get; set; }
 

@@ -16,7 +16,7 @@ namespace Renmevik.Model.Presenter
         long End { get; }
         bool IsMedialess { get; }
         bool AreAllSegmentKeywordsRetrieved { get; }
-        Renmevik.Model.Drawing.IDocument DrawingDocument { get; }
+        Renmevik.Model.Drawing.IDocument DrawingDocument { get; set; }
 
         event PresenterItemAddedHandler ChildAdded;
         event PresenterItemRemovedHandler ChildRemoved;

@@ -40,6 +40,12 @@ namespace Renmevik.Model.Presenter
         void ResetThumbnail(int viewIndex);
         void DeleteMatch();
         void ResetMatch();
+
+        /// <summary>
+        /// Drops the match's state and reads it again: rollback true drops the changes not saved
+        /// (restores the saved state), false takes the state saved last.
+        /// </summary>
+        void ResetMatch(bool rollback);
         void AquireLock();
         void ReleaseLock();
         bool TryAcquireLock2();

@@ -29,6 +29,14 @@ namespace Renmevik.Model.Presenter
         void RemoveDeviceTrack(Uri media);
         string GetThumbnail(int viewIndex);
         void SetThumbnail(int viewIndex, Uri imageMedia);
+        void ResetThumbnail(int viewIndex);
+
+        /// <summary>
+        /// After the media file of a device track was replaced by a shorter (trimmed) one: the
+        /// track's media takes the new duration, the scene's cues span it, and the document's
+        /// media size changes by sizeDelta bytes.
+        /// </summary>
+        void UpdateDeviceTrackDuration(Uri media, long duration, long sizeDelta);
         void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document);
         void ConnectDataSourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument);
         void ConnectImageResourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument);

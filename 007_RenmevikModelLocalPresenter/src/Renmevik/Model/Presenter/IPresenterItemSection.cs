@@ -9,11 +9,11 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A part of a document with its own media: a scene or a playlist section.
     /// </summary>
-    public interface IPresenterItemSection : IPresenterItem
+    public interface IPresenterItemSection : IPresenterItem, Renmevik.Model.Drawing.IMultiViewDrawingDocumentOwner
     {
         IPresenterItemDocument ParentDocument { get; }
         ReadOnlyObservableCollection<IPresenterItemSector> SectorList { get; }
-        MediaProperties MediaProperties { get; }
+        MediaProperties MediaProperties { get; set; }
         long CueIn { get; set; }
         long CueOut { get; set; }
         long Start { get; }
@@ -42,5 +42,7 @@ namespace Renmevik.Model.Presenter
         void AddChild(IPresenterItem item);
         bool RemoveChild(IPresenterItem item);
         Renmevik.Model.Drawing.IDocument GetViewDrawingDocument(int viewIndex);
+        void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document);
+        bool HasViewDrawingDocument(int viewIndex);
     }
 }

@@ -1,13 +1,38 @@
+using System;
 using System.Linq;
 using Renmevik.Library.Base;
 
 namespace Renmevik.Model.Presenter
 {
     /// <summary>
-    /// Finds presenter items by their place in the content tree.
+    /// Finds presenter items by their place in the content tree, and a scene's media by its file.
     /// </summary>
     public static class PIHelper
     {
+        /// <summary>
+        /// Gives the media of the tracks whose file is the given one (as a path or file uri) the
+        /// new duration.
+        /// </summary>
+        public static void SetMediaDuration(DeviceTrackList deviceTracks, Uri media, long duration)
+        {
+            string mediaPath = media.IsAbsoluteUri && media.IsFile ? media.LocalPath : media.OriginalString;
+            foreach (TrimmedMedia trimmedMedia in deviceTracks.SelectMany(track => track.MediaList))
+            {
+                string localUrl = trimmedMedia.Media == null ? null : trimmedMedia.Media.LocalURL;
+                Uri localUri;
+                if (!String.IsNullOrEmpty(localUrl)
+                    && (localUrl == media.OriginalString || localUrl == mediaPath
+                        || (Uri.TryCreate(localUrl, UriKind.Absolute, out localUri) && localUri.IsFile && localUri.LocalPath == mediaPath)))
+                {
+                    if (trimmedMedia.Media.VideoProperties == null)
+                    {
+                        trimmedMedia.Media.VideoProperties = new MediaProperties();
+                    }
+                    trimmedMedia.Media.VideoProperties.Duration = duration;
+                }
+            }
+        }
+
         /// <summary>
         /// The channel above an item (the item itself when it is one); null when there is none.
         /// </summary>

@@ -27,6 +27,8 @@ namespace Renmevik.Model.Presenter
         HandledSequence = 0x08000,
         IPI = 0x10000,
         SubStructure = 0x20000,
-        AllProperties = 0x3FFFF
+        /// <summary>The thumbnails of the item and its parts.</summary>
+        IPI_META_THUMBNAILS = 0x40000,
+        AllProperties = 0x7FFFF
     }
 }
