@@ -15,6 +15,13 @@ namespace Renmevik.ViewModel.Tagger
 		}
 
 		//---------------------------------------------------------------------
+		protected ArrowDrawingTool(DrawingToolIdsEnum id)
+			:base(id)
+		{
+			ArrowAttribute = new ArrowAttribute { ArrowType = ArrowTypeEnum.Arrow };
+		}
+
+		//---------------------------------------------------------------------
 		public ArrowAttribute ArrowAttribute
 		{ get; set; }
 

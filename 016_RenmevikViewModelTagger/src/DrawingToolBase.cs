@@ -1,5 +1,6 @@
 using Renmevik.Math;
 using Renmevik.Model.Data;
+using Renmevik.Model.Drawing;
 
 namespace Renmevik.ViewModel.Tagger
 {
@@ -53,6 +54,35 @@ namespace Renmevik.ViewModel.Tagger
 		protected DataTime GetTime()
 		{
 			return m_drawingEventSource.GetTime();
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// Gives a new shape copies of the tool's attributes, its stroke thickness turned from
+		/// logical pixels into model units (the same on screen at any zoom).
+		/// </summary>
+		protected void SetShapeAttributes(IShape shape, LineAttribute lineAttribute, FillAttribute fillAttribute)
+		{
+			if (lineAttribute != null)
+			{
+				shape.LineAttribute = lineAttribute.Clone();
+				shape.LineAttribute.StrokeThickness = m_drawingEventSource.TransformLogicalPixelToModel(shape.LineAttribute.StrokeThickness);
+			}
+			if (fillAttribute != null)
+				shape.FillAttribute = fillAttribute.Clone();
+		}
+
+		//---------------------------------------------------------------------
+		/// <summary>
+		/// A copy of the tool's text attribute for a new shape, its size in model units (null for none).
+		/// </summary>
+		protected TextAttribute CloneTextAttribute(TextAttribute textAttribute)
+		{
+			if (textAttribute == null)
+				return null;
+			TextAttribute clone = textAttribute.Clone();
+			clone.Size = m_drawingEventSource.TransformLogicalPixelToModel(clone.Size);
+			return clone;
 		}
 
 		//---------------------------------------------------------------------

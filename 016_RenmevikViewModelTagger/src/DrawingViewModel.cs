@@ -6,6 +6,7 @@ using Renmevik.Component.Media;
 using Renmevik.Math;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
+using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Media;
 
 namespace Renmevik.ViewModel.Tagger
@@ -16,8 +17,9 @@ namespace Renmevik.ViewModel.Tagger
 	/// to the current tool in model space, and the tool's shapes go into the drawing document of
 	/// DrawingDocumentOwner (or DrawingGroup when set). Each change is pushed first, then committed
 	/// (kept, undoable) or rolled back (the document restored as it was).
-	/// The Selection / SmartArrow / Angle / Text tools are not written yet: their
-	/// properties are null until they are (see README).
+	/// A shape just drawn is selected and the selection tool takes over (a click on an empty place
+	/// goes back to the drawing tool); hit tests find the top shape under a point (or an anchor of
+	/// a selected shape within the anchor touch size), and the shapes lying inside a rectangle.
 	/// </summary>
 	public class DrawingViewModel : DisposableViewModelBase, IDrawingViewModel, IDrawingEventSource
 	{
@@ -40,6 +42,7 @@ namespace Renmevik.ViewModel.Tagger
 		private readonly List<KeyValuePair<INode, int>> m_shownAnchors = new List<KeyValuePair<INode, int>>();
 		private IEditingToolFactory m_editingToolFactory;
 		private IEditingToolViewModel m_editingToolViewModel;
+		private AudioAnnotationRecorderViewModel m_audioAnnotationRecorderViewModel;
 
 		private ICommand m_clearCommand;
 		private ICommand m_undoCommand;
@@ -58,14 +61,18 @@ namespace Renmevik.ViewModel.Tagger
 			m_videoPlayerViewModel = videoPlayerViewModel;
 			m_captureComponentFactory = captureComponentFactory;
 
+			SelectionDrawingTool = new SelectionDrawingTool();
 			ScribbleDrawingTool = new ScribbleDrawingTool();
 			LineDrawingTool = new LineDrawingTool();
 			ArrowDrawingTool = new ArrowDrawingTool();
+			SmartArrowDrawingTool = new SmartArrowDrawingTool();
 			EllipseDrawingTool = new EllipseDrawingTool();
 			RectangleDrawingTool = new RectangleDrawingTool();
+			AngleDrawingTool = new AngleDrawingTool();
+			TextDrawingTool = new TextDrawingTool();
 			TimeCodeDrawingTool = new TimeCodeDrawingTool();
 			MeasureDrawingTool = new MeasureDrawingTool();
-			DrawingTools = new List<IDrawingTool> { ScribbleDrawingTool, LineDrawingTool, ArrowDrawingTool, EllipseDrawingTool, RectangleDrawingTool, TimeCodeDrawingTool, MeasureDrawingTool };
+			DrawingTools = new List<IDrawingTool> { SelectionDrawingTool, ScribbleDrawingTool, LineDrawingTool, ArrowDrawingTool, SmartArrowDrawingTool, EllipseDrawingTool, RectangleDrawingTool, AngleDrawingTool, TextDrawingTool, TimeCodeDrawingTool, MeasureDrawingTool };
 
 			ColorPalette = new List<IDrawingColor>
 			{
@@ -100,6 +107,11 @@ namespace Renmevik.ViewModel.Tagger
 				m_currentDrawingTool = null;
 			}
 			SetEditingToolViewModel(null);
+			if (m_audioAnnotationRecorderViewModel != null)
+			{
+				m_audioAnnotationRecorderViewModel.Dispose();
+				m_audioAnnotationRecorderViewModel = null;
+			}
 			m_drawingDocumentOwner = null;
 			m_drawingGroup = null;
 			base.DisposeDerived();
@@ -431,19 +443,49 @@ namespace Renmevik.ViewModel.Tagger
 			SetDirty();
 		}
 
+		/// <summary>
+		/// Puts the keyword on the drawing as a text in the text tool's attribute, at the centre of
+		/// the view box (one undo step), selected so it can be moved.
+		/// </summary>
 		public void AddKeyword(string keywordString)
 		{
-			throw new NotSupportedException("Keyword nodes are not written yet.");
+			if (String.IsNullOrEmpty(keywordString) || EnsureTargetGroup() == null)
+				return;
+			FinishCurrentWork();
+			var textNode = new TextNode(keywordString, ViewBox.IsValid ? ViewBox.Center : new Vector2(0, 0));
+			TextAttribute textAttribute = TextAttributeOf(TextDrawingTool);
+			if (textAttribute != null)
+			{
+				textNode.TextAttribute = textAttribute.Clone();
+				textNode.TextAttribute.Size = TransformLogicalPixelToModel(textAttribute.Size);
+			}
+			PushDocument(true);
+			AddShape(textNode);
+			Commit();
+			PushSelectionTool(textNode);
 		}
 
+		/// <summary>
+		/// Records an audio comment on the item the drawing belongs to (an IDrawingDocumentOwnerExtended's
+		/// AnnotatableItem), through the capture factory's microphone, until StopAudioAnnotationRecording.
+		/// </summary>
 		public void AddAudioAnnotationAndStartRecording()
 		{
-			throw new NotSupportedException("Audio annotation recording from the drawing is not written yet.");
+			IAnnotatableItem annotatableItem = (m_drawingDocumentOwner as IDrawingDocumentOwnerExtended)?.AnnotatableItem;
+			if (annotatableItem == null || m_captureComponentFactory == null)
+				return;
+			FinishCurrentWork();
+			if (m_audioAnnotationRecorderViewModel == null)
+				m_audioAnnotationRecorderViewModel = new AudioAnnotationRecorderViewModel(m_captureComponentFactory);
+			m_audioAnnotationRecorderViewModel.Activate(true);
+			m_audioAnnotationRecorderViewModel.StartRecord(annotatableItem);
 		}
 
 		public void StopAudioAnnotationRecording()
 		{
-			throw new NotSupportedException("Audio annotation recording from the drawing is not written yet.");
+			if (m_audioAnnotationRecorderViewModel == null)
+				return;
+			m_audioAnnotationRecorderViewModel.StopRecord();
 		}
 
 		private void DeleteSelectedShapes()
@@ -495,6 +537,30 @@ namespace Renmevik.ViewModel.Tagger
 			MouseUp?.Invoke(this, new MouseDrawingEventArgs(ToModel(position), true));
 			m_isDrawing = false;
 			RaisePropertyChanged("IsDrawing");
+		}
+
+		/// <summary>
+		/// A key pressed on the view (the edited text's keys).
+		/// </summary>
+		public void RaiseKeyDown(Key key, ModifierKeys modifiers)
+		{
+			if (m_isActive)
+				KeyDown?.Invoke(this, new KeyEventArgs(key, modifiers));
+		}
+
+		public void RaiseKeyUp(Key key, ModifierKeys modifiers)
+		{
+			if (m_isActive)
+				KeyUp?.Invoke(this, new KeyEventArgs(key, modifiers));
+		}
+
+		/// <summary>
+		/// A character typed on the view.
+		/// </summary>
+		public void RaiseChar(char character)
+		{
+			if (m_isActive)
+				CharPressed?.Invoke(this, new CharEventArgs(character));
 		}
 
 		public void RaiseKeyboardDisplayed(Rect2 keyboardRect)
@@ -623,10 +689,16 @@ namespace Renmevik.ViewModel.Tagger
 			return true;
 		}
 
+		/// <summary>
+		/// Sets the text the provider edits; a text to edit is also handed to the view
+		/// (EditTextRequested), which opens its keyboard or editor.
+		/// </summary>
 		public void SetEditedTextNode(IEditedTextNodeProvider etnp, ITextNode textNode)
 		{
 			if (etnp != null)
 				etnp.EditedTextNode = textNode;
+			if (textNode != null)
+				EditTextRequested?.Invoke(textNode, GetTime());
 		}
 
 		/// <summary>
@@ -644,22 +716,66 @@ namespace Renmevik.ViewModel.Tagger
 			FullViewRequested?.Invoke(activate);
 		}
 
+		/// <summary>
+		/// The top shape under the point (within the anchor touch size of its stroke); looking for
+		/// anchors (when the settings enable them), the selected shape with the anchor closest to
+		/// the point within that size comes first.
+		/// </summary>
 		public HitTestResult HitTest(Vector2 hitPoint, bool findClosestAnchor)
 		{
 			NodeList hitNodes = new NodeList();
 			IGroup group = TargetGroup;
-			if (group != null)
+			if (group == null)
+				return new HitTestResult(null, -1, hitNodes);
+			double eps = m_drawingSettings != null ? TransformLogicalPixelToModel(m_drawingSettings.AnchorTouchSizeInPixels) : 0;
+			group.Accept(new HitTestVisitor(CurrentVideoPosition, hitPoint, eps, new InfinityNodeTimeProvider(), hitNodes));
+
+			if (findClosestAnchor && (m_drawingSettings == null || m_drawingSettings.EnableAnchors))
 			{
-				double eps = m_drawingSettings != null ? TransformLogicalPixelToModel(m_drawingSettings.AnchorTouchSizeInPixels) : 0;
-				group.Accept(new HitTestVisitor(CurrentVideoPosition, hitPoint, eps, new InfinityNodeTimeProvider(), hitNodes));
+				INode anchorNode = null;
+				int anchorIndex = -1;
+				double closest = eps;
+				foreach (INode node in m_selection)
+				{
+					List<Vector2> anchors = ShapeAnchors.GetAnchors(node, GetTime());
+					for (int i = 0; i < anchors.Count; i++)
+					{
+						double distance = (anchors[i] - hitPoint).Length();
+						if (distance <= closest)
+						{
+							closest = distance;
+							anchorNode = node;
+							anchorIndex = i;
+						}
+					}
+				}
+				if (anchorNode != null)
+					return new HitTestResult(anchorNode, anchorIndex, hitNodes);
 			}
 			// The last hit is the one drawn on top.
 			return new HitTestResult(hitNodes.LastOrDefault(), -1, hitNodes);
 		}
 
+		/// <summary>
+		/// The shapes shown now that lie wholly inside the rectangle (the top one as Node).
+		/// </summary>
 		public HitTestResult HitTest(Rect2 hitRect, bool findClosestAnchor)
 		{
-			throw new NotSupportedException("Hit testing by rectangle comes with the selection tool.");
+			NodeList hitNodes = new NodeList();
+			IGroup group = TargetGroup;
+			if (group != null)
+			{
+				long time = CurrentVideoPosition - (group.Start == long.MinValue ? 0 : group.Start);
+				foreach (INode node in group.Children)
+				{
+					if (!node.IsVisibleAtTime(time, 0) || (node.TempFlags & TempNodeFlags.Temporary) != 0)
+						continue;
+					List<Vector2> outline = ShapeAnchors.GetOutline(node, new DataTime(time, DataTime.Zero.Time2));
+					if (outline.Count > 0 && outline.All(p => hitRect.Contains(p)))
+						hitNodes.Add(node);
+				}
+			}
+			return new HitTestResult(hitNodes.LastOrDefault(), -1, hitNodes);
 		}
 
 		public void SelectShapes(NodeList shapes)
@@ -701,11 +817,7 @@ namespace Renmevik.ViewModel.Tagger
 
 		public void SetAnchorPos(INode node, int index, DataTime time, Vector2 pos)
 		{
-			var line = node as ILine;
-			if (line == null)
-				throw new NotSupportedException("Only a line's anchors can be moved so far.");
-			DataHelper.SetValue(index == 0 ? line.P0 : line.P1, time, pos);
-			line.Commit();
+			ShapeAnchors.SetAnchor(node, index, time, pos);
 		}
 
 		public NodeList Selection => m_selection;
@@ -755,6 +867,8 @@ namespace Renmevik.ViewModel.Tagger
 
 		private void Restore(List<INode> snapshot)
 		{
+			// The shapes selected are replaced by the snapshot's copies.
+			ClearSelection();
 			IGroup group = EnsureTargetGroup();
 			if (group == null)
 				return;
@@ -795,11 +909,7 @@ namespace Renmevik.ViewModel.Tagger
 
 		private static TextAttribute TextAttributeOf(IDrawingTool tool)
 		{
-			if (tool is TimeCodeDrawingTool)
-				return ((TimeCodeDrawingTool)tool).TextAttribute;
-			if (tool is MeasureDrawingTool)
-				return ((MeasureDrawingTool)tool).TextAttribute;
-			return null;
+			return (tool as IBaseTextDrawingTool)?.TextAttribute;
 		}
 
 		private Color ColorOf(DrawingColorIdsEnum id)
@@ -824,13 +934,18 @@ namespace Renmevik.ViewModel.Tagger
 				case DrawingToolIdsEnum.Scribble: color = m_drawingSettings.ScribbleColor; thickness = m_drawingSettings.ScribbleStrokeThickness; break;
 				case DrawingToolIdsEnum.TimeCode: color = m_drawingSettings.TimeCodeColor; thickness = m_drawingSettings.TimeCodeStrokeThickness; fontSize = m_drawingSettings.TimeCodeFontSize; break;
 				case DrawingToolIdsEnum.Measure: color = m_drawingSettings.MeasureColor; thickness = m_drawingSettings.MeasureStrokeThickness; fontSize = m_drawingSettings.MeasureFontSize; break;
+				case DrawingToolIdsEnum.SmartArrow: color = m_drawingSettings.SmartArrowColor; thickness = m_drawingSettings.SmartArrowStrokeThickness; break;
+				case DrawingToolIdsEnum.Angle: color = m_drawingSettings.AngleColor; thickness = m_drawingSettings.AngleStrokeThickness; fontSize = m_drawingSettings.AngleFontSize; break;
+				case DrawingToolIdsEnum.Text: color = m_drawingSettings.TextColor; thickness = m_drawingSettings.TextStrokeThickness; fontSize = m_drawingSettings.TextFontSize; break;
 				default: return;
 			}
 			tool.LineAttribute = new LineAttribute { Stroke = new SolidColorBrush(ColorOf(color)), StrokeThickness = thickness };
-			if (tool is TimeCodeDrawingTool)
-				((TimeCodeDrawingTool)tool).TextAttribute = new TextAttribute { Size = fontSize, Stroke = new SolidColorBrush(ColorOf(color)) };
-			else if (tool is MeasureDrawingTool)
-				((MeasureDrawingTool)tool).TextAttribute = new TextAttribute { Size = fontSize, Stroke = new SolidColorBrush(ColorOf(color)) };
+			if (tool is IBaseTextDrawingTool)
+				((IBaseTextDrawingTool)tool).TextAttribute = new TextAttribute { Size = fontSize, Stroke = new SolidColorBrush(ColorOf(color)) };
+			if (tool is AngleDrawingTool)
+				((AngleDrawingTool)tool).MaxArcRadius = m_drawingSettings.AngleMaxArcRadius;
+			else if (tool is TextDrawingTool)
+				((TextDrawingTool)tool).TextInputHandlerFactory = m_drawingSettings.TextInputHandlerFactory;
 		}
 
 		#endregion Helpers

@@ -111,21 +111,10 @@ namespace Renmevik.ViewModel.Tagger
 
             m_shape = new TextNode(string.Empty, e.Position);
             m_shape.Text = new TimeCodeData(time.Time);
-            if (LineAttribute != null)
-            {
-                m_shape.LineAttribute = LineAttribute.Clone();
-                m_shape.LineAttribute.StrokeThickness = m_drawingEventSource.TransformLogicalPixelToModel(m_shape.LineAttribute.StrokeThickness);
-            }
-            if (FillAttribute != null)
-            {
-                m_shape.FillAttribute = FillAttribute.Clone();
-            }
-            if (TextAttribute != null)
-            {
-                m_shape.TextAttribute = TextAttribute.Clone();
-                m_shape.TextAttribute.Size = m_drawingEventSource.TransformLogicalPixelToModel(m_shape.TextAttribute.Size);
+            SetShapeAttributes(m_shape, LineAttribute, FillAttribute);
+            m_shape.TextAttribute = CloneTextAttribute(TextAttribute);
+            if (m_shape.TextAttribute != null)
                 UpdateTimeCodeTextStroke(m_shape, time.Time);
-            }
 
             // Document state is pushed before adding the shape so Rollback can remove it.
             m_drawingEventSource.PushDocument(true);

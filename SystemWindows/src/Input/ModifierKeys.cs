@@ -1,10 +1,14 @@
 namespace System.Windows.Input
 {
 	/// <summary>
-	/// The modifier keys held during a key or pointer event.
+	/// The modifier keys held during a key or pointer event (WPF values).
 	/// </summary>
 	[Flags]
 	public enum ModifierKeys
 	{
+		None = 0,
+		Alt = 1,
+		Control = 2,
+		Shift = 4,
 	}
 }

@@ -48,6 +48,31 @@ namespace Renmevik.Tests.ModelDrawing
             Assert.Empty(HitTest(s.doc, 1500, 20, 20));
         }
 
+        public static TheoryData<INode, double, double, bool> StrokeHits => new TheoryData<INode, double, double, bool>
+        {
+            // a line: within the tolerance (0.1) plus half its stroke (0.5) of the segment
+            { new Line(new Vector2(0, 0), new Vector2(10, 0)) { LineAttribute = new LineAttribute { StrokeThickness = 1 } }, 5, 0.55, true },
+            { new Line(new Vector2(0, 0), new Vector2(10, 0)) { LineAttribute = new LineAttribute { StrokeThickness = 1 } }, 10.7, 0, false },
+            // an ellipse: inside its outline grown by the tolerance
+            { new Ellipse(new Vector2(0, 0), new Vector2(4, 2)), 0, 2.05, true },
+            { new Ellipse(new Vector2(0, 0), new Vector2(4, 2)), 3, 2, false },
+            // an angle: along either arm, not between them
+            { new Angle(new Vector2(0, 0), new Vector2(10, 0), new Vector2(0, 10)), 0, 7, true },
+            { new Angle(new Vector2(0, 0), new Vector2(10, 0), new Vector2(0, 10)), 3, 3, false },
+            // a text: inside the box of its text box size
+            { new TextNode("a", new Vector2(2, 2)) { TextBoxSize = new Vector2ConstData(new Vector2(3, 1)) }, 4.5, 3, true },
+            { new TextNode("a", new Vector2(2, 2)) { TextBoxSize = new Vector2ConstData(new Vector2(3, 1)) }, 4.5, 3.2, false },
+        };
+
+        [Theory]
+        [MemberData(nameof(StrokeHits))]
+        public void HitTestFindsAShapeAlongItsStrokeOrInsideItsArea(INode shape, double x, double y, bool hit)
+        {
+            var doc = new Document();
+            doc.AddChild(shape);
+            Assert.Equal(hit, HitTest(doc, 0, x, y).Contains(shape));
+        }
+
         [Fact]
         public void MoveVisitorMovesSelectedNodesOnlyAndScalesTheOffsetIntoFrames()
         {

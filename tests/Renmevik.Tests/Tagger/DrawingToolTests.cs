@@ -105,5 +105,51 @@ namespace Renmevik.Tests.Tagger
             Assert.Equal(1, surface.Commits);
             Assert.Empty(surface.SelectionToolNodes);
         }
+    
+
+        [Fact]
+        public void TheAngleToolDrawsItsFirstArmThenItsSecondAndFinishDropsAHalfDrawnAngle()
+        {
+            var tool = new AngleDrawingTool();
+            var surface = Activate(tool);
+
+            surface.Down(10, 10);
+            surface.Move(20, 10);
+            surface.Up(20, 10);
+            var angle = Assert.IsType<Angle>(Assert.Single(surface.Document.Children));
+            Assert.True(tool.IsWorking);
+            Assert.Equal(TempNodeFlags.DrawAngleControlPoint, angle.TempFlags);
+
+            surface.Down(20, 10);
+            surface.Move(10, 20);
+            surface.Up(10, 20);
+            Assert.Equal(new Vector2(10, 10), angle.P0.GetValue(DataTime.Zero));
+            Assert.Equal(new Vector2(20, 10), angle.P1.GetValue(DataTime.Zero));
+            Assert.Equal(new Vector2(10, 20), angle.P2.GetValue(DataTime.Zero));
+            Assert.Equal(System.Math.PI / 2, angle.GetAngle(DataTime.Zero, out _, out _), 6);
+            Assert.Equal(TempNodeFlags.None, angle.TempFlags);
+            Assert.Same(angle, Assert.Single(surface.SelectionToolNodes));
+
+            surface.Down(50, 50);
+            surface.Up(60, 50);
+            tool.Finish();
+            Assert.Single(surface.Document.Children);
+            Assert.Equal(1, surface.Commits);
+        }
+
+        [Fact]
+        public void ASmartArrowIsAnArrowShownFromTheTimeItIsDrawnAt()
+        {
+            var surface = Activate(new SmartArrowDrawingTool());
+            surface.Time = new DataTime(7000, DataTime.Zero.Time2);
+
+            surface.Down(10, 10);
+            surface.Up(20, 10);
+
+            var line = Assert.IsType<Line>(Assert.Single(surface.Document.Children));
+            Assert.Equal(ArrowTypeEnum.Arrow, line.EndArrowAttribute.ArrowType);
+            Assert.False(line.IsVisibleAtTime(6000, 0));
+            Assert.True(line.IsVisibleAtTime(9000, 0));
+        }
     }
 }
