@@ -176,6 +176,16 @@ namespace Renmevik.Model.LocalPresenter
         {
             throw new NotSupportedException("The local presenter cache holds no content of the server.");
         }
+
+        public IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentSearchInfo> segmentSearchInfoList, long poolId)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
+        }
+
+        public IEnumerable<IPlaylistBase> UpdateOrCreatePresenterItemPlaylistList(IEnumerable<PlayListBasicInfo> playlistBasicInfoList)
+        {
+            throw new NotSupportedException("The local presenter cache holds no content of the server.");
+        }
         #endregion
 
         /// <summary>

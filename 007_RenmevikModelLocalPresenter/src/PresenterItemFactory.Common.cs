@@ -74,6 +74,11 @@ namespace Renmevik.Model.LocalPresenter
             throw new NotSupportedException("The local presenter makes no items of the server's content");
         }
 
+        public IPlaylistBase CreatePlaylist(Renmevik.Library.Base.PlayListBasicInfo playlistBasicInfo, int itemsPerPage, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter makes no items of the server's content");
+        }
+
         public IPresenterItemMatch CreateSingleSceneDocument()
         {
             return CreateSingleSceneDocument(DateTimeOffset.UtcNow, 0);

@@ -134,6 +134,14 @@ namespace Renmevik.Model.LocalPresenter
         /// <summary>
         /// The local library has no storyboards.
         /// </summary>
+        /// <summary>
+        /// The local library has no search of segments (its lists are of matches).
+        /// </summary>
+        public ISmartPlaylist CreateSegmentSmartPlaylist(long channelId, long collectionId, SearchContext searchContext, int totalItemsCount, SegmentSearchInfo[] firstPageSegmentList, bool bCreateExtension)
+        {
+            throw new NotSupportedException("The local presenter has no segment search");
+        }
+
         public IStoryboard CreateStoryboard(IPresenterItemMatch container, bool bCreateExtension)
         {
             throw new NotSupportedException("The local presenter has no storyboards");

@@ -8,6 +8,8 @@ using System.Threading;
 
 namespace Renmevik.Model.RemotePresenter
 {
+    using Drawing = Renmevik.Library.Base.Drawing;
+
     /// <summary>
     /// Builds presenter items for the remote library. Every item gets the current PresenterContext,
     /// and an extension when one is asked for and an extension factory is set.

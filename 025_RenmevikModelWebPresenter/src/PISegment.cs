@@ -88,6 +88,20 @@ namespace Renmevik.Model.WebPresenter
 		}
 
 		/// <summary>
+		/// The segment's summary (a new segment's is set by the item factory).
+		/// </summary>
+		public SegmentBasic SegmentBasic
+		{
+			get { return m_segmentBasic; }
+			set { m_segmentBasic = value; }
+		}
+
+		/// <summary>
+		/// The annotations of a new segment, before it is saved.
+		/// </summary>
+		public TextualAnnotationList AnnotationList { get; set; }
+
+		/// <summary>
 		/// The segment's keywords and signature, retrieved with its match's segments.
 		/// </summary>
 		public SegmentExtended SegmentExtended

@@ -22,6 +22,12 @@ namespace Renmevik.Model.WebPresenter
 		private readonly ICommonPresenterItemFactory m_presenterItemFactory;
 		private readonly Dictionary<DCPReference, IPresenterItem> m_items = new Dictionary<DCPReference, IPresenterItem>();
 		private readonly List<IPresenterItemMatch> m_matches = new List<IPresenterItemMatch>();
+		private readonly Dictionary<Tuple<PlayListBasicInfo.KindEnum, long>, IPlaylistBase> m_playlists = new Dictionary<Tuple<PlayListBasicInfo.KindEnum, long>, IPlaylistBase>();
+
+		/// <summary>
+		/// The page size of a listed smart playlist (as the tagger's smart playlist of a search).
+		/// </summary>
+		public const int PlaylistItemsPerPage = 60;
 
 		public PresenterDataGlobalCache(ISessionManager sessionManager, ICommonPresenterItemFactory presenterItemFactory)
 		{
@@ -172,6 +178,43 @@ namespace Renmevik.Model.WebPresenter
 				}
 			}
 			return segments;
+		}
+
+		public IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentSearchInfo> segmentSearchInfoList, long poolId)
+		{
+			List<IPresenterItemSegment> segments = new List<IPresenterItemSegment>();
+			foreach (SegmentSearchInfo info in segmentSearchInfoList)
+			{
+				UpdateOrCreatePresenterItemMatchList(new[] { info.MatchBasic });
+				segments.AddRange(UpdateOrCreatePresenterItemSegmentList(new[] { info.SegmentBasic }, poolId, info.MatchBasic.CollectionId));
+			}
+			return segments;
+		}
+
+		/// <summary>
+		/// A playlist is kept by its kind and id (the playlist lists give the same item for the
+		/// same playlist); a new one is made by the item factory with pages of
+		/// PlaylistItemsPerPage items.
+		/// </summary>
+		public IEnumerable<IPlaylistBase> UpdateOrCreatePresenterItemPlaylistList(IEnumerable<PlayListBasicInfo> playlistBasicInfoList)
+		{
+			List<IPlaylistBase> playlists = new List<IPlaylistBase>();
+			foreach (PlayListBasicInfo info in playlistBasicInfoList)
+			{
+				var key = Tuple.Create(info.Kind, info.Id);
+				IPlaylistBase playlist;
+				lock (m_lock)
+				{
+					if (!m_playlists.TryGetValue(key, out playlist))
+					{
+						playlist = m_presenterItemFactory.CreatePlaylist(info, PlaylistItemsPerPage, true);
+						m_playlists[key] = playlist;
+					}
+				}
+				playlist.Name = info.Name;
+				playlists.Add(playlist);
+			}
+			return playlists;
 		}
 
 		#endregion

@@ -111,6 +111,14 @@ namespace Renmevik.Model.WebPresenter
 			throw new NotSupportedException("The web presenter adds no segment to a scene of the server.");
 		}
 
+		/// <summary>
+		/// The first page is not used: the playlist grows from the search's first result.
+		/// </summary>
+		public ISmartPlaylist CreateSegmentSmartPlaylist(long channelId, long collectionId, SearchContext searchContext, int totalItemsCount, SegmentSearchInfo[] firstPageSegmentList, bool bCreateExtension)
+		{
+			return Complete(new Renmevik.Model.PresenterCommon.PISmartPlaylist(false, channelId, collectionId, searchContext, 0, totalItemsCount), bCreateExtension);
+		}
+
 		public IStoryboard CreateStoryboard(IPresenterItemMatch container, bool bCreateExtension)
 		{
 			throw new NotSupportedException("The web presenter creates no storyboard.");
@@ -178,6 +186,15 @@ namespace Renmevik.Model.WebPresenter
 		public IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension)
 		{
 			return Complete(new PISegment(segmentBasic, poolId, collectionId, m_configuration.SegmentConfiguration), bCreateExtension);
+		}
+
+		public IPlaylistBase CreatePlaylist(PlayListBasicInfo playlistBasicInfo, int itemsPerPage, bool bCreateExtension)
+		{
+			if (playlistBasicInfo.Kind == PlayListBasicInfo.KindEnum.smart)
+			{
+				return Complete(new PISmartPlaylist(playlistBasicInfo) { ItemsPerPage = itemsPerPage }, bCreateExtension);
+			}
+			return Complete(new PIStaticPlaylist(playlistBasicInfo), bCreateExtension);
 		}
 
 		public IPresenterItemMatch CreateSingleSceneDocument()

@@ -9,5 +9,9 @@ namespace Renmevik.Library.Base
     [DataContract]
     public class SegmentSearchInfo
     {
+        [DataMember]
+        public SegmentBasic SegmentBasic { get; set; }
+        [DataMember]
+        public MatchBasic MatchBasic { get; set; }
     }
 }

@@ -39,5 +39,15 @@ namespace Renmevik.Model.PresenterCommon
         IEnumerable<IPresenterItemScene> UpdateOrCreatePresenterItemSceneList(IEnumerable<SceneBasic> sceneBasicList, long poolId, long collectionId, long matchId);
         IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentBasic> segmentBasicList, long poolId, long collectionId);
         IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentBasic> segmentBasicList, IEnumerable<DCPReference> segmentReferences);
+
+        /// <summary>
+        /// The segments a search of the channel poolId found, each with its match (cached too).
+        /// </summary>
+        IEnumerable<IPresenterItemSegment> UpdateOrCreatePresenterItemSegmentList(IEnumerable<SegmentSearchInfo> segmentSearchInfoList, long poolId);
+
+        /// <summary>
+        /// The item of each playlist summary (one per playlist), its name brought up to date.
+        /// </summary>
+        IEnumerable<IPlaylistBase> UpdateOrCreatePresenterItemPlaylistList(IEnumerable<PlayListBasicInfo> playlistBasicInfoList);
     }
 }

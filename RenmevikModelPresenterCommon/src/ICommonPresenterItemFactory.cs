@@ -26,6 +26,12 @@ namespace Renmevik.Model.PresenterCommon
         IPresenterItemSegment CreateSegment(SegmentBasic segmentBasic, long poolId, long collectionId, bool bCreateExtension);
 
         /// <summary>
+        /// The item of a playlist of the server: a smart one (grown by pages of itemsPerPage
+        /// items) or a static one.
+        /// </summary>
+        IPlaylistBase CreatePlaylist(PlayListBasicInfo playlistBasicInfo, int itemsPerPage, bool bCreateExtension);
+
+        /// <summary>
         /// A new match with one scene.
         /// </summary>
         IPresenterItemMatch CreateSingleSceneDocument();

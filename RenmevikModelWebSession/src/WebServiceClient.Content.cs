@@ -249,10 +249,14 @@ namespace Renmevik.Model.WebSession
 
         #region Playlists
 
-        /// <summary>The smart playlist.</summary>
+        /// <summary>
+        /// The smart playlist, with its query (WebServiceClient.Search.cs: the service gives the
+        /// search as its text and order).
+        /// </summary>
         public void GetSmartPlaylistInfoAsync(long playlistId, string securityToken, object userState = null)
         {
-            Invoke<SmartPlayList>("GetSmartPlaylistInfo", new { PlaylistId = playlistId, SecurityToken = securityToken }, userState, e => GetSmartPlaylistInfoCompleted?.Invoke(this, e));
+            Invoke<SmartPlaylistAnswer>("GetSmartPlaylistInfo", new { PlaylistId = playlistId, SecurityToken = securityToken }, userState,
+                e => GetSmartPlaylistInfoCompleted?.Invoke(this, new AsyncCompletedEventArgs<SmartPlayList>(e.Error != null || e.Result == null ? null : e.Result.ToSmartPlayList(), e.Error, e.Cancelled, e.UserState)));
         }
 
         public event EventHandler<AsyncCompletedEventArgs<SmartPlayList>> GetSmartPlaylistInfoCompleted;

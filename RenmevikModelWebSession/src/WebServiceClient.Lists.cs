@@ -68,11 +68,20 @@ namespace Renmevik.Model.WebSession
         /// </summary>
         private static object MatchSearch(long channelId, long collectionId, SearchContext searchContext, long startIndex, long endIndex, string securityToken, Document.KindEnum? documentKind)
         {
+            return ContentSearch(channelId, collectionId, searchContext, IFilter.FilterSourceFlags.IsSourceMatch, startIndex, endIndex, securityToken, documentKind);
+        }
+
+        /// <summary>
+        /// A search of matches or segments: the text is the string filter on the given source,
+        /// else the title one.
+        /// </summary>
+        private static object ContentSearch(long channelId, long collectionId, SearchContext searchContext, IFilter.FilterSourceFlags textSource, long startIndex, long endIndex, string securityToken, Document.KindEnum? documentKind)
+        {
             SortingContext sorting = searchContext == null ? null : searchContext.SortingContext;
             string text = null;
             if (searchContext != null)
             {
-                StringFilter filter = searchContext.FilterContext.GetStringFilter(IFilter.FilterSourceFlags.IsSourceMatch) ?? searchContext.FilterContext.GetStringFilter(IFilter.FilterSourceFlags.Title);
+                StringFilter filter = searchContext.FilterContext.GetStringFilter(textSource) ?? searchContext.FilterContext.GetStringFilter(IFilter.FilterSourceFlags.Title);
                 text = filter == null ? null : filter.StringRequest;
             }
             return new

@@ -134,8 +134,8 @@ namespace BackEndServer
             return found.ToList();
         }
 
-        /// <summary>The items from StartIndex to EndIndex, both included.</summary>
-        private static IEnumerable<Match> Page(List<Match> found, MatchSearchRequest r)
+        /// <summary>The items (matches or segments) from StartIndex to EndIndex, both included.</summary>
+        private static IEnumerable<T> Page<T>(List<T> found, MatchSearchRequest r)
         {
             return found.Skip((int)Math.Max(0, r.StartIndex)).Take((int)Math.Max(0, r.EndIndex - Math.Max(0, r.StartIndex) + 1));
         }

@@ -103,6 +103,7 @@ namespace BackEndServer
             });
             MapContent();
             MapLists();
+            MapSearch();
             MapSynch();
             MapBranding();
             MapNavigation();

@@ -177,6 +177,12 @@ namespace BackEndServer
                 return m_matches.Values.Where(m => m.CollectionId == collectionId).OrderBy(m => m.Id).ToList();
         }
 
+        public List<Channel> Channels()
+        {
+            lock (m_lock)
+                return m_channels.Values.OrderBy(c => c.Id).ToList();
+        }
+
         public List<Collection> CollectionsOf(long channelId)
         {
             lock (m_lock)

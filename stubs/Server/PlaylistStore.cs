@@ -1,5 +1,6 @@
-// Stand-in for the back-end's static playlists: each a channel's named, ordered list of items,
-// each item naming a segment (with its own name). Kept in memory; filled through the admin call.
+// Stand-in for the back-end's playlists: static ones (each a channel's named, ordered list of
+// items, each item naming a segment, with its own name) and smart ones (a channel's named saved
+// segment search: where, the text and the order). Kept in memory; filled through the admin calls.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,8 +21,46 @@ namespace BackEndServer
         public List<PlaylistItem> Items { get; set; } = new List<PlaylistItem>();
     }
 
+    public class SmartPlaylist
+    {
+        public long Id { get; set; }
+        public long ChannelId { get; set; }
+        /// <summary>0: the whole channel.</summary>
+        public long CollectionId { get; set; }
+        public string Name { get; set; }
+        public string Text { get; set; }
+        public int SortOrder { get; set; }
+        public bool IsAscending { get; set; }
+        public int MaxResultItemCount { get; set; }
+    }
+
     public class PlaylistStore
     {
+        public SmartPlaylist Add(SmartPlaylist playlist)
+        {
+            lock (m_lock)
+            {
+                playlist.Id = m_nextId++;
+                m_smartPlaylists[playlist.Id] = playlist;
+                return playlist;
+            }
+        }
+
+        public SmartPlaylist FindSmart(long id)
+        {
+            lock (m_lock)
+                return m_smartPlaylists.TryGetValue(id, out SmartPlaylist playlist) ? playlist : null;
+        }
+
+        /// <summary>Every playlist (static and smart), in the order of creation.</summary>
+        public List<(long Id, long ChannelId, string Name, bool IsSmart)> All()
+        {
+            lock (m_lock)
+                return m_playlists.Values.Select(p => (p.Id, p.ChannelId, p.Name, false))
+                    .Concat(m_smartPlaylists.Values.Select(p => (p.Id, p.ChannelId, p.Name, true)))
+                    .OrderBy(p => p.Id).ToList();
+        }
+
         public StaticPlaylist Add(StaticPlaylist playlist)
         {
             lock (m_lock)
@@ -44,5 +83,6 @@ namespace BackEndServer
         // Playlist ids are kept apart from the content's.
         private long m_nextId = 1000000;
         private readonly Dictionary<long, StaticPlaylist> m_playlists = new Dictionary<long, StaticPlaylist>();
+        private readonly Dictionary<long, SmartPlaylist> m_smartPlaylists = new Dictionary<long, SmartPlaylist>();
     }
 }

@@ -96,7 +96,7 @@ namespace Renmevik.Tests.WebPresenter
             for (int day = 1; day <= 5; day++)
                 await AddMatchAsync(channel, collection, "M" + day, day);
             WebPresenterContext context = await SignInAsync("web-list@example.org");
-            ((Renmevik.Model.LocalPresenter.LocationManager)context.LocationManager).Init(new LocationContext(channel, collection));
+            context.LocationManager.Init(new LocationContext(channel, collection));
             var retriever = new MatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
 
             var first = await RetrieveAsync(retriever, context, 0, 1);

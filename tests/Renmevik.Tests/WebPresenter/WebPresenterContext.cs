@@ -19,7 +19,7 @@ namespace Renmevik.Tests.WebPresenter
             SessionManager = sessionManager;
             var factory = new Renmevik.Model.WebPresenter.PresenterItemFactory(new Renmevik.ViewModel.Presenter.PresenterItemViewModelFactory(), this, null);
             GlobalCacheManager = new Renmevik.Model.WebPresenter.GlobalCacheManager(this, factory);
-            var locationManager = new LocationManager(GlobalCacheManager);
+            var locationManager = new Renmevik.Model.WebPresenter.LocationManager(GlobalCacheManager.PresenterDataGlobalCache);
             LocationManager = locationManager;
             EditionContextFactory = new EditionContextFactory(sessionManager, locationManager);
         }

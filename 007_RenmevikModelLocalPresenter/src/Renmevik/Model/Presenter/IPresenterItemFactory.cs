@@ -38,6 +38,12 @@ namespace Renmevik.Model.Presenter
         /// </summary>
         IPresenterItemSegment CreateSegment(IPresenterItemScene scene, long cueIn, long cueOut, string name);
 
+        /// <summary>
+        /// A smart playlist of the segments the search finds in the channel (in its collection
+        /// when collectionId is not 0), totalItemsCount of them.
+        /// </summary>
+        ISmartPlaylist CreateSegmentSmartPlaylist(long channelId, long collectionId, SearchContext searchContext, int totalItemsCount, SegmentSearchInfo[] firstPageSegmentList, bool bCreateExtension);
+
         IStoryboard CreateStoryboard(IPresenterItemMatch container, bool bCreateExtension);
         IDirectStoryboard CreateDirectStoryboard(bool bCreateExtension);
         IPresenterItemMatch LoadMatch(string serializationFile, bool bCreateExtension);
