@@ -49,7 +49,7 @@ namespace Renmevik.Application.EasyCapture
     /// <summary>
     /// ApplicationController class.
     /// </summary>
-    public class ApplicationController : ApplicationControllerBase
+    public partial class ApplicationController : ApplicationControllerBase
     {
         readonly List<NavigationRoot> m_navigationRoots; // including organizer & channel list
         int m_currentNavigationRoot;
@@ -582,9 +582,10 @@ namespace Renmevik.Application.EasyCapture
                 VideoComponentFactory = m_videoComponentFactory,
                 CaptureComponentFactory = m_captureComponentFactory,
                 CompositionView = null,
-                TaggerSettings = m_settingsManager.TaggerSettings,
-                DrawingSettings = m_settingsManager.DrawingSettings,
-                PlaybackSettings = m_settingsManager.PlaybackSettings,
+                TaggerSettings = (ITaggerSettings)m_settingsManager.TaggerSettings,
+                DrawingSettings = (IDrawingSettings)m_settingsManager.DrawingSettings,
+                PlaybackSettings = (IPlaybackSettings)m_settingsManager.PlaybackSettings,
+                AutoCompletionSettings = (IAutoCompletionSettings)m_settingsManager.AutoCompletionSettings,
                 PresenterItemDocument = parentDocument,
                 InitContentReference = initialContentReference,
                 TaggingPanel = taggingPanel,
@@ -851,7 +852,7 @@ namespace Renmevik.Application.EasyCapture
             m_initialPlaylistPresenterItem = null;
 
             // find the section
-            var initialSector = playlist.FindPlaylistSectorFromPresenterItem(initialSegment);
+            IPresenterItem initialSector = playlist.FindPlaylistSectorFromPresenterItem(initialSegment);
             // If the chosen segment did not end up in the playlist, the tagger opens on the
             // playlist as a whole rather than being left unopened.
             if (initialSector == null)

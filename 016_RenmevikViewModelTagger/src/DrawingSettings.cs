@@ -13,7 +13,7 @@ namespace Renmevik.ViewModel.Tagger
     /// BEWARE: do not serialize this class directly but use Clone() instead. In this way, the object that serializes and the the object deserializes are decoupled
     /// </summary>
 
-    public class DrawingSettings : BindableObject, IDrawingSettings
+    public class DrawingSettings : BindableObject, IDrawingSettings, IVersionableSettings
     {
 
         /// <summary>

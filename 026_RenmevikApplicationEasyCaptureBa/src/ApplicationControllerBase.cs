@@ -20,6 +20,7 @@ using System.Windows.Input;
 
 using CreateActivationOperationStatus = Renmevik.DCPSecurity.Base.CreateActivationOperationStatusEnum;
 using NetworkInformation = Renmevik.Common.NetworkInformation;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 
 namespace Renmevik.Application.EasyCaptureBase
 {
