@@ -15,5 +15,6 @@ public class ViewPropertyAnimator : Java.Lang.Object
 	public ViewPropertyAnimator TranslationY(float value) { m_view.TranslationY = value; return this; }
 	public ViewPropertyAnimator SetDuration(long duration) => this;
 	public ViewPropertyAnimator WithEndAction(Action action) { m_end = action; return this; }
+	public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable action) { m_end = action.Run; return this; }
 	public void Start() => m_end?.Invoke();
 }

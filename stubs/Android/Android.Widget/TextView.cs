@@ -36,6 +36,7 @@ public class TextView : View
 	public Java.Lang.ICharSequence TextFormatted { get => new Java.Lang.String(m_text); set => Text = value?.ToString(); }
 	public IEditable EditableText => new Editable(m_text);
 	public string Hint { get; set; }
+	public string Error { get; set; }
 	public Color CurrentTextColor { get; private set; } = Color.Black;
 	public float TextSize { get; set; } = 14f;
 	public GravityFlags Gravity { get; set; }

@@ -1,0 +1,201 @@
+using System;
+using System.ComponentModel;
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using Renmevik.Common;
+using Renmevik.ViewModel.Tagger;
+
+namespace Renmevik.Application.EasyCapture
+{
+    /// <summary>
+    /// The tagger's player: the video area (showing the document's preview image while no
+    /// document is loaded) under the playback controls. Tapping the video area toggles the full
+    /// view; a stillshot flashes the video area.
+    /// </summary>
+    public class PlayerView : FrameLayout
+    {
+        const double DefaultAspectRatio = 1.7777;
+
+        ITaggerViewModel m_taggerViewModel;
+        FrameLayout m_videoContainer;
+        ImageView m_previewImageView;
+        View m_stillshotFlashView;
+        PlaybackControlsView m_playbackControlsView;
+        string m_previewImagePath;
+        double m_previewImageAspectRatio = DefaultAspectRatio;
+
+        public PlayerView(Context context)
+            : base(context)
+        {
+            Initialize(context);
+        }
+
+        public PlayerView(Context context, IAttributeSet attrs)
+            : base(context, attrs)
+        {
+            Initialize(context);
+        }
+
+        public PlayerView(Context context, IAttributeSet attrs, int defStyle)
+            : base(context, attrs, defStyle)
+        {
+            Initialize(context);
+        }
+
+        protected PlayerView(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
+        void Initialize(Context context)
+        {
+            LayoutInflater.From(context).Inflate(Resource.Layout.player_view, this, true);
+
+            m_videoContainer = FindViewById<FrameLayout>(Resource.Id.playerVideoContainer);
+            m_previewImageView = FindViewById<ImageView>(Resource.Id.playerPreviewImage);
+            m_stillshotFlashView = FindViewById<View>(Resource.Id.playerStillshotFlash);
+            m_playbackControlsView = FindViewById<PlaybackControlsView>(Resource.Id.playerControls);
+        }
+
+        /// <summary>
+        /// Gets or sets the tagger view model: its player, playback controls and filter statistics
+        /// drive the controls.
+        /// </summary>
+        public ITaggerViewModel TaggerViewModel
+        {
+            get
+            {
+                return m_taggerViewModel;
+            }
+            set
+            {
+                if (m_taggerViewModel != null)
+                {
+                    m_taggerViewModel.PropertyChanged -= TaggerViewModel_PropertyChanged;
+                }
+
+                m_taggerViewModel = value;
+
+                if (m_taggerViewModel != null)
+                {
+                    m_taggerViewModel.PropertyChanged += TaggerViewModel_PropertyChanged;
+                }
+
+                BindControls();
+                UpdatePreviewImage();
+            }
+        }
+
+        /// <summary>
+        /// Gets the width / height ratio of the preview image (16:9 while there is none).
+        /// </summary>
+        public double PreviewImageAspectRatio
+        {
+            get { return m_previewImageAspectRatio; }
+        }
+
+        /// <summary>
+        /// Registers (or unregisters) the UI event handlers; calls must alternate.
+        /// </summary>
+        public void RegisterUIEventHandlers(bool register)
+        {
+            if (register)
+            {
+                m_videoContainer.Click += VideoContainer_Click;
+            }
+            else
+            {
+                m_videoContainer.Click -= VideoContainer_Click;
+            }
+
+            m_playbackControlsView.RegisterUIEventHandlers(register);
+        }
+
+        /// <summary>
+        /// Lays the controls over the video: beside a landscape video on a horizontal screen they
+        /// overlay it, otherwise they sit under it.
+        /// </summary>
+        public void SetOrientation(bool isHorizontal, bool isVideoLandscape)
+        {
+            m_playbackControlsView.LayoutParameters = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
+            m_previewImageView.SetScaleType(isHorizontal || !isVideoLandscape ? ImageView.ScaleType.FitCenter : ImageView.ScaleType.CenterCrop);
+        }
+
+        /// <summary>
+        /// Shows or hides the playback controls.
+        /// </summary>
+        public void SetControlsVisibility(bool visible)
+        {
+            m_playbackControlsView.Visibility = visible ? ViewStates.Visible : ViewStates.Gone;
+        }
+
+        /// <summary>
+        /// Flashes the video area as a camera does when a stillshot is taken.
+        /// </summary>
+        public void MimicStillshotTaken()
+        {
+            m_stillshotFlashView.Visibility = ViewStates.Visible;
+            m_stillshotFlashView.Alpha = 1.0f;
+            m_stillshotFlashView.Animate().Alpha(0.0f).SetDuration(300).WithEndAction(new Java.Lang.Runnable(() =>
+            {
+                m_stillshotFlashView.Visibility = ViewStates.Gone;
+            })).Start();
+        }
+
+        void BindControls()
+        {
+            m_playbackControlsView.VideoPlayerViewModel = m_taggerViewModel == null ? null : m_taggerViewModel.VideoPlayerViewModel;
+            m_playbackControlsView.PlaybackControlsViewModel = m_taggerViewModel == null ? null : m_taggerViewModel.PlaybackControlsViewModel;
+            m_playbackControlsView.FilterStatsViewModel = m_taggerViewModel == null || m_taggerViewModel.PresenterItemNavigatorViewModel == null
+                ? null
+                : m_taggerViewModel.PresenterItemNavigatorViewModel.FilterStatsViewModel;
+        }
+
+        /// <summary>
+        /// Shows the preview image while no document is loaded and keeps its aspect ratio.
+        /// </summary>
+        void UpdatePreviewImage()
+        {
+            bool showPreview = m_taggerViewModel != null && !m_taggerViewModel.IsDocumentLoaded;
+            string path = showPreview ? m_taggerViewModel.PreviewImagePath : null;
+
+            if (path != m_previewImagePath)
+            {
+                m_previewImagePath = path;
+                Bitmap bitmap = string.IsNullOrEmpty(path) || !System.IO.File.Exists(path) ? null : BitmapFactory.DecodeFile(path);
+                m_previewImageView.SetImageBitmap(bitmap);
+                m_previewImageAspectRatio = bitmap != null && bitmap.Height > 0 ? (double)bitmap.Width / bitmap.Height : DefaultAspectRatio;
+            }
+
+            m_previewImageView.Visibility = showPreview ? ViewStates.Visible : ViewStates.Gone;
+        }
+
+        void TaggerViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.VideoPlayerViewModel)) ||
+                BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.PlaybackControlsViewModel)) ||
+                BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.PresenterItemNavigatorViewModel)))
+            {
+                ExtendedDispatcher.Dispatcher.BeginInvoke(() => BindControls());
+            }
+
+            if (BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.PreviewImagePath)) ||
+                BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.IsDocumentLoaded)))
+            {
+                ExtendedDispatcher.Dispatcher.BeginInvoke(() => UpdatePreviewImage());
+            }
+        }
+
+        void VideoContainer_Click(object sender, EventArgs e)
+        {
+            if (m_taggerViewModel != null)
+            {
+                m_taggerViewModel.TryToggleFullView();
+            }
+        }
+    }
+}
