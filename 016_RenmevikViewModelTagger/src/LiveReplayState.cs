@@ -24,6 +24,10 @@ namespace Renmevik.ViewModel.Tagger
 		/// <summary>
 		/// Session is finished and the mainplayer can play back recorded video.
 		/// </summary>
-		Review
+		Review,
+		/// <summary>
+		/// The name the live replay screen gives the Idle state (no document in the tagger).
+		/// </summary>
+		Undefined = Idle
 	}
 }

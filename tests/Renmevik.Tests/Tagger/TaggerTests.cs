@@ -49,6 +49,17 @@ namespace Renmevik.Tests.Tagger
         /// </summary>
         static TaggerViewModel OpenTagger(IPresenterItemMatch match, TaggingPanel panel)
         {
+            TaggerViewModel tagger = CreateTagger(match, panel);
+            tagger.Activate(true);
+            return tagger;
+        }
+
+        /// <summary>
+        /// A tagger configured as the application configures it (players of the whole media stack
+        /// over a drawing device), editable, not active yet.
+        /// </summary>
+        internal static TaggerViewModel CreateTagger(IPresenterItemMatch match, TaggingPanel panel)
+        {
             BasicVideoComponentFactory.PlatformBasicVideoComponentFactory = DispatchProxy.Create<IPlatformBasicVideoComponentFactory, MatchPlayerViewModelTests.PlatformProxy>();
             var players = new BasicVideoComponentFactory();
             var factory = Fake.Of<IVideoComponentFactory>(new Dictionary<string, Func<object[], object>>
@@ -69,7 +80,6 @@ namespace Renmevik.Tests.Tagger
                 DocumentFastUpdateHintFactory = new LocalDocumentFastUpdateHintFactory(),
             });
             tagger.IsEditable = true;
-            tagger.Activate(true);
             return tagger;
         }
 

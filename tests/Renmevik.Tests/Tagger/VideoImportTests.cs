@@ -15,7 +15,7 @@ namespace Renmevik.Tests.Tagger
 {
     /// <summary>
     /// Importing a video: the part between the trimmer's cues is converted and the result becomes
-    /// the scene of a new match.
+    /// the scene of a new match; trimming a document puts that part in place of its recording.
     /// </summary>
     [Collection("LocalStore")]
     public class VideoImportTests : LocalStoreTestBase
@@ -47,6 +47,12 @@ namespace Renmevik.Tests.Tagger
                 {
                     var document = (IConversionDocument)a[0];
                     conversions.Add(document);
+                    // The converted part: a tenth of the input file when there is one.
+                    string input = document.InputPath.LocalPath;
+                    if (File.Exists(input))
+                    {
+                        File.WriteAllBytes(document.OutputPath.LocalPath, new byte[new FileInfo(input).Length / 10]);
+                    }
                     stateChanged(converter, document, MediaConverterState.Converting, MediaConverterState.Finished);
                     return null;
                 },
@@ -90,6 +96,39 @@ namespace Renmevik.Tests.Tagger
             Assert.Equal(conversion.OutputPath.LocalPath, new Uri(scene.MediaPath).LocalPath);
             bool mediaAreLocal;
             Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Scenes);
+        }
+
+        [Fact]
+        public void TrimmingADocumentReplacesItsRecordingByThePartBetweenTheCues()
+        {
+            string media = Path.Combine(m_libraryPath, "match40", "rec.mp4");
+            Directory.CreateDirectory(Path.GetDirectoryName(media));
+            File.WriteAllBytes(media, new byte[1000]);
+            var track = new DeviceTrack();
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = media, VideoProperties = new MediaProperties { Duration = S(60) } }));
+            var document = new Document { Id = 40, Name = "Training", MediaRootDir = "match40", OveralMediaSizeInBytes = 1000 };
+            document.AddScene(new Scene { Id = 1, ReferenceId = 1, DeviceTracks = new DeviceTrackList { track } });
+            TxManager.Instance.SaveMatch(document, true);
+            var context = new PresenterData("en-US", new string[0]);
+            var match = (IPresenterItemMatch)context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 40));
+            var conversions = new List<IConversionDocument>();
+            var trimmer = new DocumentTrimmerViewModel(match, Factory(conversions), null, context, null);
+            var finished = new ManualResetEventSlim();
+            trimmer.Finished += (sender, item) => finished.Set();
+
+            trimmer.CueIn = S(10);
+            trimmer.CueOut = S(25);
+            trimmer.Start();
+
+            Assert.True(finished.Wait(5000));
+            Assert.Equal(S(10), Assert.Single(conversions).CueIn);
+            Assert.Equal(100, new FileInfo(media).Length);
+            Assert.False(File.Exists(conversions[0].OutputPath.LocalPath));
+            Assert.False(match.IsLocked);
+            bool mediaAreLocal;
+            Document stored = TxManager.Instance.LoadMatch(40, out mediaAreLocal);
+            Assert.Equal(S(15), stored.Scenes[0].DeviceTracks[0].MediaList[0].Media.VideoProperties.Duration);
+            Assert.Equal(100, stored.OveralMediaSizeInBytes);
         }
 
         [Fact]
