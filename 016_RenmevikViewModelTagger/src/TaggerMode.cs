@@ -7,6 +7,14 @@ namespace Renmevik.ViewModel.Tagger
 	{
 		None,
 		Playback,
-		SectorEditor
+		SectorEditor,
+		/// <summary>
+		/// The tagger activity's name for Playback (annotating the video).
+		/// </summary>
+		Annotate = Playback,
+		/// <summary>
+		/// The tagger activity's name for SectorEditor (editing one instance, a sector).
+		/// </summary>
+		Instance = SectorEditor
 	}
 }

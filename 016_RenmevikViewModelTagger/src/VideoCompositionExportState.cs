@@ -32,6 +32,14 @@ namespace Renmevik.ViewModel.Tagger
 		/// Export failed.
 		/// </summary>
 		/// Possible reasons include IO and export errors.
-		Failed
+		Failed,
+		/// <summary>
+		/// The tagger activity's name for None (ready to export, not started).
+		/// </summary>
+		READY = None,
+		/// <summary>
+		/// The tagger view's name for None (checked before the export, not started).
+		/// </summary>
+		PreCheck = None
 	}
 }
