@@ -104,7 +104,15 @@ namespace Renmevik.Model.WebSession
                     error = e;
                 }
                 var args = new AsyncCompletedEventArgs<T>(result, error, false, userState);
-                asyncOperation.PostOperationCompleted(state => raise((AsyncCompletedEventArgs<T>)state), args);
+                asyncOperation.PostOperationCompleted(state =>
+                {
+                    // Without a UI context, completions are still raised one at a time, as on the
+                    // UI thread: handlers that join two replies (SceneListRetriever) rely on it.
+                    lock (s_completionLock)
+                    {
+                        raise((AsyncCompletedEventArgs<T>)state);
+                    }
+                }, args);
             });
         }
 
@@ -122,6 +130,7 @@ namespace Renmevik.Model.WebSession
         }
 
         private static readonly HttpClient s_httpClient = new HttpClient();
+        private static readonly object s_completionLock = new object();
         private static readonly JsonSerializerOptions s_jsonOptions = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
 
         private readonly string m_serverBaseUrl;

@@ -88,13 +88,15 @@ namespace Renmevik.Tests.WebPresenter
             IPresenterItemSegmentListDataRetriever retriever = context.PresenterItemRetrieverFactory.CreatePresenterItemSegmentListDataRetriever(true);
             var count = new TaskCompletionSource<long>(TaskCreationOptions.RunContinuationsAsynchronously);
             var pages = new List<List<IPresenterItemSegment>>();
+            var first = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             var second = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             retriever.PresenterItemSegmentTotalCountRetrieved += (c, t) => count.TrySetResult(c);
-            retriever.PresenterItemSegmentListRetrieved += (list, t) => { pages.Add(list.ToList()); if (pages.Count == 2) second.TrySetResult(true); };
-            retriever.PresenterItemSegmentListDataRetrieverError += e => { count.TrySetException(e); second.TrySetException(e); };
+            retriever.PresenterItemSegmentListRetrieved += (list, t) => { pages.Add(list.ToList()); (pages.Count == 1 ? first : second).TrySetResult(true); };
+            retriever.PresenterItemSegmentListDataRetrieverError += e => { count.TrySetException(e); first.TrySetException(e); second.TrySetException(e); };
 
             retriever.RetrievePresenterItemSegmentTotalCountAndList(context.SessionManager, context.LocationManager, Search("goal"), 0, 1, new QueryToken());
             Assert.Equal(3, await count.Task.WaitAsync(Timeout));
+            await first.Task.WaitAsync(Timeout);
             retriever.RetrievePresenterItemSegmentList(context.SessionManager, context.LocationManager, Search("goal"), 2, 2, new QueryToken());
             await second.Task.WaitAsync(Timeout);
 
