@@ -92,6 +92,7 @@ namespace Renmevik.Library.Publishing
                 Interlocked.Increment(ref m_pendingJobs);
                 job.BackgroundWorkCompleted += OnJobCompleted;
                 job.BackgroundWorkFailed += OnJobFailed;
+                job.BackgroundWorkModified += OnJobModified;
             }
         }
 
@@ -132,10 +133,21 @@ namespace Renmevik.Library.Publishing
             AcknowledgeAsyncCallResponse();
         }
 
+        /// <summary>
+        /// A transfer's progress is the job's: its Progress is told changed (through the setter,
+        /// which raises the change; the getter stays the session's).
+        /// </summary>
+        private void OnJobModified(IBackgroundWorker job, string propertyName)
+        {
+            if (propertyName == "Progress")
+                base.Progress = Progress;
+        }
+
         private void Unregister(IBackgroundWorker job)
         {
             job.BackgroundWorkCompleted -= OnJobCompleted;
             job.BackgroundWorkFailed -= OnJobFailed;
+            job.BackgroundWorkModified -= OnJobModified;
         }
         #endregion
 

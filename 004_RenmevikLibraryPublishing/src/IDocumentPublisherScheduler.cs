@@ -20,7 +20,8 @@ namespace Renmevik.Library.Publishing
         Running,
         Paused,
         Cancelled,
-        Idle
+        Idle,
+        Error
     }
 
     /// <summary>

@@ -30,6 +30,14 @@ namespace Renmevik.Library.Publishing
         public long ChannelId { get; private set; }
         public KeywordList Keywords { get; private set; }
 
+        /// <summary>
+        /// The failure that ended the job's last run, or null.
+        /// </summary>
+        public Exception Error
+        {
+            get { return Job != null ? Job.Error : null; }
+        }
+
         private void OnJobPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             RaisePropertyChanged(e.PropertyName);

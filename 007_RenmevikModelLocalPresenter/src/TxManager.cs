@@ -24,6 +24,8 @@ namespace Renmevik.Model.LocalPresenter
         #region Fields
         private static readonly TxManager s_instance = new TxManager();
         private readonly object m_lock = new object();
+        private long m_lastMatchId;
+        private string m_lastMatchIdLibraryPath;
         private string m_libraryPath;
         #endregion
 
@@ -163,12 +165,22 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// An id that no match of the store has: one more than the highest.
+        /// An id that no match of the store has: one more than the highest, and than any id handed
+        /// out before in this library (a match is saved only at its first UpdateDB, so matches
+        /// made together would otherwise get the same id).
         /// </summary>
         public long CreateMatchId()
         {
-            List<long> ids = GetMatchIds();
-            return ids.Count == 0 ? 1 : ids.Max() + 1;
+            lock (m_lock)
+            {
+                List<long> ids = GetMatchIds();
+                long next = ids.Count == 0 ? 1 : ids.Max() + 1;
+                if (m_lastMatchIdLibraryPath == LibraryPath && m_lastMatchId >= next)
+                    next = m_lastMatchId + 1;
+                m_lastMatchId = next;
+                m_lastMatchIdLibraryPath = LibraryPath;
+                return next;
+            }
         }
 
         /// <summary>

@@ -7,8 +7,8 @@ using Renmevik.Library.Base;
 namespace Renmevik.Publishing.BackgroundTransferService
 {
     /// <summary>
-    /// Moves one file over HTTP: a download GETs Source into the file Target, an upload PUTs the
-    /// file Source to Target. Progress follows the bytes moved; network faults are retried.
+    /// Moves one file over HTTP: a download GETs Source into the file Target (a Source on the
+    /// device is copied), an upload PUTs the file Source to Target. Progress follows the bytes moved; network faults are retried.
     /// </summary>
     public class BackgroundTransferJob : PublishingJobImp, IBackgroundTransferJob
     {
@@ -56,6 +56,14 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
         private void Download()
         {
+            // A file of the device (a path or a file address) is copied.
+            Uri source;
+            if (Uri.TryCreate(Source, UriKind.Absolute, out source) && source.IsFile)
+            {
+                using (Stream input = File.OpenRead(source.LocalPath))
+                    WriteTarget(input, input.Length);
+                return;
+            }
             using (var request = new HttpRequestMessage(HttpMethod.Get, Source))
             {
                 if (Credentials != null)
@@ -63,17 +71,24 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 using (HttpResponseMessage response = s_httpClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead).GetAwaiter().GetResult())
                 {
                     response.EnsureSuccessStatusCode();
-                    long? length = response.Content.Headers.ContentLength;
-                    string folder = Path.GetDirectoryName(Target);
-                    if (!string.IsNullOrEmpty(folder))
-                        Directory.CreateDirectory(folder);
-                    string partial = Target + ".part";
                     using (Stream input = response.Content.ReadAsStreamAsync().GetAwaiter().GetResult())
-                    using (Stream output = File.Create(partial))
-                        Copy(input, output, length);
-                    File.Move(partial, Target, true);
+                        WriteTarget(input, response.Content.Headers.ContentLength);
                 }
             }
+        }
+
+        /// <summary>
+        /// Writes a download beside the target as "TARGET.part", moved in place when complete.
+        /// </summary>
+        private void WriteTarget(Stream input, long? length)
+        {
+            string folder = Path.GetDirectoryName(Target);
+            if (!string.IsNullOrEmpty(folder))
+                Directory.CreateDirectory(folder);
+            string partial = Target + ".part";
+            using (Stream output = File.Create(partial))
+                Copy(input, output, length);
+            File.Move(partial, Target, true);
         }
 
         private void Upload()

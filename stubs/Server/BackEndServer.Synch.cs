@@ -40,7 +40,7 @@ namespace BackEndServer
                 DateTimeOffset now = DateTimeOffset.UtcNow;
                 object[] items = r.ItemType == CollectionItems
                     ? Synch.CollectionsOf(r.ChannelId).Select(c => (object)new { RemoteDBId = c.Id, ModifiedUTC = c.ModifiedUTC, IsDeleted = c.IsDeleted }).ToArray()
-                    : Synch.DocumentsOf(r.ChannelId).Select(d => (object)new { RemoteDBId = d.Id, ModifiedUTC = d.ModifiedUTC, IsDeleted = d.IsDeleted, CollectionIds = d.CollectionIds.ToArray() }).ToArray();
+                    : Synch.DocumentsOf(r.ChannelId).Where(d => !d.IsPublished).Select(d => (object)new { RemoteDBId = d.Id, ModifiedUTC = d.ModifiedUTC, IsDeleted = d.IsDeleted, CollectionIds = d.CollectionIds.ToArray() }).ToArray();
                 return Results.Json(new { ItemType = r.ItemType, SynchUTCTSRemote = now, Items = items });
             });
 
@@ -178,14 +178,18 @@ namespace BackEndServer
             {
                 System.Text.RegularExpressions.Match media = Regex.Match((string)root.Attribute("MediaRootDirRemote") + " " + (string)root.Attribute("MediaRootDir"), @"/media/(\d+)/");
                 long collectionId = media.Success ? long.Parse(media.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
+                // A collection that is not synchronized takes published documents: kept like the
+                // others, out of the synchronization snapshots.
                 SynchCollection collection = Synch.FindCollection(collectionId);
-                if (collection == null || collection.IsDeleted)
+                Collection published = collection == null ? Content.FindCollection(collectionId) : null;
+                if ((collection == null || collection.IsDeleted) && published == null)
                     return Results.BadRequest();
-                if (!Content.IsOwner(account, collection.ChannelId))
+                long channelId = published != null ? published.ChannelId : collection.ChannelId;
+                if (!Content.IsOwner(account, channelId))
                     return Results.StatusCode(403);
-                Match match = Content.AddMatch(new Match { ChannelId = collection.ChannelId, CollectionId = collection.Id, Name = (string)root.Attribute("Name"), Date = modifiedUtc });
-                document = new SynchDocument { Id = match.Id, ChannelId = collection.ChannelId };
-                document.CollectionIds.Add(collection.Id);
+                Match match = Content.AddMatch(new Match { ChannelId = channelId, CollectionId = collectionId, Name = (string)root.Attribute("Name"), Date = modifiedUtc });
+                document = new SynchDocument { Id = match.Id, ChannelId = channelId, IsPublished = published != null };
+                document.CollectionIds.Add(collectionId);
                 Synch.Add(document);
             }
             else if (!Content.IsOwner(account, document.ChannelId))

@@ -127,6 +127,12 @@ namespace BackEndServer
                 return m_collections.TryGetValue(id, out Collection collection) && collection.ChannelId == channelId ? collection : null;
         }
 
+        public Collection FindCollection(long id)
+        {
+            lock (m_lock)
+                return m_collections.TryGetValue(id, out Collection collection) ? collection : null;
+        }
+
         public Match FindMatch(long id)
         {
             lock (m_lock)

@@ -27,6 +27,8 @@ namespace BackEndServer
         public List<long> CollectionIds { get; set; } = new List<long>();
         public DateTime ModifiedUTC { get; set; }
         public bool IsDeleted { get; set; }
+        /// <summary>Published into a collection that is not synchronized.</summary>
+        public bool IsPublished { get; set; }
     }
 
     public record UploaderSettingsData(int VideoWidth, int VideoHeight, int VideoKbps, int AudioKbps, int ImageMaxSize,

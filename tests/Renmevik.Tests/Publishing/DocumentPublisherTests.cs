@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Renmevik.Common;
+using Renmevik.Library.Base;
+using Renmevik.Library.Publishing;
+using Renmevik.Library.Synchronization;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Session;
+using Renmevik.Model.WebSession;
+using Renmevik.Publishing.MediaConversionService;
+using Renmevik.Tests.Session;
+using Renmevik.Tests.Synchronization;
+using Xunit;
+
+namespace Renmevik.Tests.Publishing
+{
+    /// <summary>
+    /// Local documents published through the publisher scheduler into a collection of the
+    /// back-end stand-in.
+    /// </summary>
+    [Collection("BackEnd")]
+    public sealed class DocumentPublisherTests : IDisposable
+    {
+        private readonly BackEndFixture m_backEnd;
+        private readonly string m_root = Path.Combine(Path.GetTempPath(), "renmevik-publish-" + Guid.NewGuid().ToString("N"));
+
+        public DocumentPublisherTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+            WebServiceClientMobileAdapter.ServerBaseUrl = backEnd.Server.BaseUrl;
+            MediaConversionManager.Instance.VideoComponentFactory = new TestCodec();
+            Directory.CreateDirectory(Path.Combine(m_root, "match1"));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        private async Task<(DocumentPublisherScheduler, long, long)> SchedulerAsync(string userName)
+        {
+            long channelId = await m_backEnd.CreateAccountAsync(userName, "secret-1");
+            TestSessionContext session = await SignedInSession.CreateAsync(m_backEnd, userName, false);
+            long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
+            var local = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession() };
+            ((MediaManager)local.MediaManager).MediaRootDirBasePath = m_root;
+            var remote = new PresenterData("en-US", new string[0]) { SessionManager = session.SessionManager };
+            var scheduler = new DocumentPublisherScheduler();
+            scheduler.Initialize(local, remote, ApplicationLifeCycle.Instance);
+            return (scheduler, channelId, collectionId);
+        }
+
+        private static Document NewDocument()
+        {
+            var document = new Document { Uuid = Guid.NewGuid(), Name = "Final", MediaRootDir = "match1" };
+            document.Medias.Add(new Media { LocalURL = "match1/clip.mov", VideoProperties = new MediaProperties { Width = 1280, Height = 720 } });
+            return document;
+        }
+
+        [Fact]
+        public async Task APublishedDocumentIsANewDocumentOfTheCollectionWithItsKeywords()
+        {
+            var (scheduler, channelId, collectionId) = await SchedulerAsync("publisher@example.org");
+            File.WriteAllBytes(Path.Combine(m_root, "match1", "clip.mov"), new byte[1000]);
+            Document document = NewDocument();
+            var published = new TaskCompletionSource<IDocumentPublisher>(TaskCreationOptions.RunContinuationsAsynchronously);
+            scheduler.PublishingJobCompleted += job => published.TrySetResult(job);
+
+            scheduler.SchedulePublishingFor(document, collectionId, channelId, new KeywordList { new Keyword(new[] { "Team", "Blue" }) });
+
+            IDocumentPublisher publisher = await published.Task.WaitAsync(TimeSpan.FromSeconds(30));
+            long documentId = new DCPReference(publisher.RemoteDocumentURL).MatchId;
+            Assert.Equal(new DCPReference(channelId, collectionId, documentId).ToString(), publisher.RemoteDocumentURL);
+            Assert.Equal("Final", m_backEnd.Server.Content.FindMatch(documentId).Name);
+            Assert.Equal(collectionId, m_backEnd.Server.Content.FindMatch(documentId).CollectionId);
+            XElement keyword = XElement.Parse(m_backEnd.Server.Synch.FindDocument(documentId).SerializedDocument).Element("Keywords").Element("Kw");
+            Assert.Equal(new[] { "Team", "Blue" }, keyword.Elements("C").Select(c => c.Value));
+            // The video went up converted (the test codec halves it); the source is left as it was.
+            Assert.Equal(500, m_backEnd.Server.MediaFiles.Single(f => f.Key.StartsWith(collectionId + "/")).Value.Length);
+            Assert.Equal("match1/clip.mov", document.Medias[0].LocalURL);
+            Assert.Equal(-1L, document.RemoteDBId);
+            Assert.True(await BackEndFixture.WaitForAsync(() => scheduler.State == SchedulerState.Idle));
+            Assert.Empty(scheduler.PublishingJobs);
+        }
+
+        [Fact]
+        public async Task AFailedPublishingStaysListedWithItsErrorUntilRescheduledToCompletion()
+        {
+            var (scheduler, channelId, collectionId) = await SchedulerAsync("retry@example.org");
+            var failed = new TaskCompletionSource<Exception>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var completed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            scheduler.PublishingJobFailed += (job, ex) => failed.TrySetResult(ex);
+            scheduler.PublishingJobCompleted += job => completed.TrySetResult(true);
+
+            // The video file is not there yet: its conversion fails the job.
+            scheduler.SchedulePublishingFor(NewDocument(), collectionId, channelId, null);
+
+            Assert.NotNull(await failed.Task.WaitAsync(TimeSpan.FromSeconds(30)));
+            PublishingJobItem item = Assert.Single(scheduler.PublishingJobs);
+            Assert.NotNull(item.Error);
+            Assert.Equal(SchedulerState.Error, scheduler.State);
+
+            File.WriteAllBytes(Path.Combine(m_root, "match1", "clip.mov"), new byte[1000]);
+            scheduler.Reschedule(item);
+
+            Assert.True(await completed.Task.WaitAsync(TimeSpan.FromSeconds(30)));
+            Assert.Null(item.Error);
+            Assert.True(await BackEndFixture.WaitForAsync(() => scheduler.State == SchedulerState.Idle));
+            Assert.Empty(scheduler.PublishingJobs);
+        }
+    }
+}
