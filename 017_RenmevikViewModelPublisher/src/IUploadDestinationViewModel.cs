@@ -5,5 +5,7 @@ namespace Renmevik.ViewModel.Publisher
   /// </summary>
   public interface IUploadDestinationViewModel
   {
+    long ChannelId { get; set; }
+    long CollectionId { get; set; }
   }
 }

@@ -8,11 +8,14 @@ using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Library.Synchronization;
 using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using LibraryDataRetrieverFactory = Renmevik.Model.WebPresenter.LibraryDataRetrieverFactory;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 using Renmevik.Publishing.MediaConversionService;
 using Renmevik.Tests.Session;
 using Renmevik.Tests.Synchronization;
+using Renmevik.ViewModel.Publisher;
 using Xunit;
 
 namespace Renmevik.Tests.Publishing
@@ -40,16 +43,19 @@ namespace Renmevik.Tests.Publishing
             Directory.Delete(m_root, true);
         }
 
+        private TestSessionContext m_session;
+        private PresenterData m_local;
+
         private async Task<(DocumentPublisherScheduler, long, long)> SchedulerAsync(string userName)
         {
             long channelId = await m_backEnd.CreateAccountAsync(userName, "secret-1");
-            TestSessionContext session = await SignedInSession.CreateAsync(m_backEnd, userName, false);
+            m_session = await SignedInSession.CreateAsync(m_backEnd, userName, false);
             long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
-            var local = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession() };
-            ((MediaManager)local.MediaManager).MediaRootDirBasePath = m_root;
-            var remote = new PresenterData("en-US", new string[0]) { SessionManager = session.SessionManager };
+            m_local = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession() };
+            ((MediaManager)m_local.MediaManager).MediaRootDirBasePath = m_root;
+            var remote = new PresenterData("en-US", new string[0]) { SessionManager = m_session.SessionManager };
             var scheduler = new DocumentPublisherScheduler();
-            scheduler.Initialize(local, remote, ApplicationLifeCycle.Instance);
+            scheduler.Initialize(m_local, remote, ApplicationLifeCycle.Instance);
             return (scheduler, channelId, collectionId);
         }
 
@@ -110,6 +116,40 @@ namespace Renmevik.Tests.Publishing
             Assert.Null(item.Error);
             Assert.True(await BackEndFixture.WaitForAsync(() => scheduler.State == SchedulerState.Idle));
             Assert.Empty(scheduler.PublishingJobs);
+        }
+
+        [Fact]
+        public async Task ThePublisherWizardPublishesItsMatchesWithTheChannelsMatchKeywords()
+        {
+            var (scheduler, channelId, collectionId) = await SchedulerAsync("wizard@example.org");
+            await m_backEnd.AdminAsync("keywordtemplates", new
+            {
+                ChannelId = channelId,
+                Templates = new { Match = new[] { new { CategoryKeyword = "Team", DefaultValue = "Home", ValueList = new[] { "Home", "Away" } } } },
+            }, "channelId");
+            m_session.LibraryDataRetrieverFactory = new LibraryDataRetrieverFactory();
+            TxManager.Instance.LibraryPath = m_root;
+            TxManager.Instance.MediaBasePath = m_root;
+            var match = (PIMatch)m_local.GlobalCacheManager.PresenterItemFactory.CreateTempMatch(false);
+            match.Name = "Cup final";
+            Directory.CreateDirectory(Path.Combine(m_root, match.Match.MediaRootDir));
+            File.WriteAllBytes(Path.Combine(m_root, match.Match.MediaRootDir, "clip.mov"), new byte[1000]);
+            match.Match.Medias.Add(new Media { LocalURL = Path.Combine(match.Match.MediaRootDir, "clip.mov"), VideoProperties = new MediaProperties { Width = 1280, Height = 720 } });
+            var published = new TaskCompletionSource<IDocumentPublisher>(TaskCreationOptions.RunContinuationsAsynchronously);
+            scheduler.PublishingJobCompleted += job => published.TrySetResult(job);
+            var wizard = new PublisherWizardViewModel(scheduler) { MatchesToPublish = new IPresenterItemMatch[] { match } };
+            wizard.InitPresenterContext(m_session);
+
+            wizard.UploadDestinationViewModel.ChannelId = channelId;
+            wizard.UploadDestinationViewModel.CollectionId = collectionId;
+            Assert.True(await BackEndFixture.WaitForAsync(() => (wizard.TemplatedKeywordsViewModel.Keywords?.Count ?? 0) > 0));
+            Assert.True(wizard.CanPublish);
+            wizard.Publish();
+
+            long documentId = new DCPReference((await published.Task.WaitAsync(TimeSpan.FromSeconds(30))).RemoteDocumentURL).MatchId;
+            XElement document = XElement.Parse(m_backEnd.Server.Synch.FindDocument(documentId).SerializedDocument);
+            Assert.Equal("Cup final", (string)document.Attribute("Name"));
+            Assert.Equal(new[] { "Team", "Home" }, document.Element("Keywords").Element("Kw").Elements("C").Select(c => c.Value));
         }
     }
 }
