@@ -151,5 +151,32 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal("Cup final", (string)document.Attribute("Name"));
             Assert.Equal(new[] { "Team", "Home" }, document.Element("Keywords").Element("Kw").Elements("C").Select(c => c.Value));
         }
+
+        [Fact]
+        public async Task APublishedDocumentImportsOnAnotherDeviceAsANewLocalMatchWithItsVideo()
+        {
+            var (scheduler, channelId, collectionId) = await SchedulerAsync("importer@example.org");
+            File.WriteAllBytes(Path.Combine(m_root, "match1", "clip.mov"), new byte[1000]);
+            var published = new TaskCompletionSource<IDocumentPublisher>(TaskCreationOptions.RunContinuationsAsynchronously);
+            scheduler.PublishingJobCompleted += job => published.TrySetResult(job);
+            scheduler.SchedulePublishingFor(NewDocument(), collectionId, channelId, null);
+            var source = new DCPReference((await published.Task.WaitAsync(TimeSpan.FromSeconds(30))).RemoteDocumentURL);
+
+            string device = Path.Combine(m_root, "device2");
+            TxManager.Instance.LibraryPath = device;
+            TxManager.Instance.MediaBasePath = device;
+            var local = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession() };
+            ((MediaManager)local.MediaManager).MediaRootDirBasePath = device;
+            var importer = new DocumentImporterViewModel(local, m_session) { DownloadMedia = true };
+            importer.Import(source);
+
+            Assert.True(await BackEndFixture.WaitForAsync(() => importer.ImportedMatch != null, 30000));
+            bool mediaAreLocal;
+            Document imported = TxManager.Instance.LoadMatch(importer.ImportedMatch.Id, out mediaAreLocal);
+            Assert.Equal("Final", imported.Name);
+            Assert.Equal(-1L, imported.RemoteDBId);
+            Assert.True(mediaAreLocal);
+            Assert.Equal(500, new FileInfo(Path.Combine(device, imported.MediaRootDir, Path.GetFileName(imported.Medias[0].LocalURL))).Length);
+        }
     }
 }
