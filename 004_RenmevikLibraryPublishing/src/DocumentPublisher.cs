@@ -14,8 +14,8 @@ namespace Renmevik.Library.Publishing
     /// <summary>
     /// Publishes a local document as a new document of a collection of a channel: a copy of it,
     /// with the destination keywords added, has its media converted to the channel's encodings
-    /// (ConvertVideos, ConvertThumbnails), uploaded into the collection, and is then sent to the
-    /// back-end. The source document is left as it is.
+    /// (ConvertVideos, ConvertThumbnails), checked against the channel's free quota, uploaded into
+    /// the collection, and is then sent to the back-end. The source document is left as it is.
     /// </summary>
     public class DocumentPublisher : PublishingJobContractor, IDocumentPublisher
     {
@@ -101,6 +101,9 @@ namespace Renmevik.Library.Publishing
             m_documentMediaConverter.DestinationFolder = m_conversionFolder;
             m_documentMediaConverter.WorkLoad = 20F;
             AddSubContractor(m_documentMediaConverter);
+
+            // After the conversion, which gives the copy the size of its converted media.
+            AddSubContractor(new QuotaValidator(m_publishedDocument, ChannelId, SessionManager));
 
             var documentMediaUploader = new DocumentMediaUploader(m_workingDocument, m_publishedDocument, m_mediaManager, TargetCollection, SessionManager, BackgroundUploadManager.Instance);
             documentMediaUploader.WorkLoad = 20F;

@@ -50,6 +50,7 @@ namespace Renmevik.Tests.Publishing
         {
             long channelId = await m_backEnd.CreateAccountAsync(userName, "secret-1");
             m_session = await SignedInSession.CreateAsync(m_backEnd, userName, false);
+            await m_backEnd.AdminAsync("channels", new { ChannelId = channelId, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 100, CurrentQuotaInMB = 90 }, "channelId");
             long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
             m_local = new PresenterData("en-US", new string[0]) { LibrarySession = new LocalLibrarySession() };
             ((MediaManager)m_local.MediaManager).MediaRootDirBasePath = m_root;
@@ -61,7 +62,7 @@ namespace Renmevik.Tests.Publishing
 
         private static Document NewDocument()
         {
-            var document = new Document { Uuid = Guid.NewGuid(), Name = "Final", MediaRootDir = "match1" };
+            var document = new Document { Uuid = Guid.NewGuid(), Name = "Final", MediaRootDir = "match1", OveralMediaSizeInBytes = 1000 };
             document.Medias.Add(new Media { LocalURL = "match1/clip.mov", VideoProperties = new MediaProperties { Width = 1280, Height = 720 } });
             return document;
         }
