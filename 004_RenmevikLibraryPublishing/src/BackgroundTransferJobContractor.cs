@@ -60,6 +60,15 @@ namespace Renmevik.Library.Publishing
         }
 
         /// <summary>
+        /// The session's transfers are cancelled too.
+        /// </summary>
+        public override void Cancel()
+        {
+            base.Cancel();
+            m_backgroundTransferManager.ClearSession(m_transferJobSessionId);
+        }
+
+        /// <summary>
         /// Cancels the running transfers and forgets the session; the next run starts a new one.
         /// </summary>
         public override void Clear(bool nuke)

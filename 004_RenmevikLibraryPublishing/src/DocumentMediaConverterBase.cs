@@ -76,6 +76,15 @@ namespace Renmevik.Library.Publishing
         }
 
         /// <summary>
+        /// The session's conversions are cancelled too.
+        /// </summary>
+        public override void Cancel()
+        {
+            base.Cancel();
+            m_mediaConversionManager.ClearSession(m_conversionJobSessionId);
+        }
+
+        /// <summary>
         /// Cancels the running conversions and forgets the session; the next run starts a new one.
         /// </summary>
         public override void Clear(bool nuke)

@@ -87,6 +87,17 @@ namespace Renmevik.Library.Publishing
             }
         }
 
+        /// <summary>
+        /// The running sub-job is cancelled too, so the job stops without waiting for its end.
+        /// </summary>
+        public override void Cancel()
+        {
+            base.Cancel();
+            int current = m_currentContractor;
+            if (current < m_subContractors.Count)
+                m_subContractors[current].Cancel();
+        }
+
         public override void Clear(bool nuke)
         {
             foreach (IPublishingJob job in m_subContractors)

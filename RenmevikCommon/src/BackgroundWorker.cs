@@ -167,7 +167,7 @@ namespace Renmevik.Common
 		/// Asks the work to stop: running work ends as Cancelled at its next CheckUserRequest; work
 		/// still waiting to run is cancelled at once.
 		/// </summary>
-		public void Cancel()
+		public virtual void Cancel()
 		{
 			m_cancelRequested = true;
 			if (IsAlive && m_state != BackgroundWorkerState.Running)

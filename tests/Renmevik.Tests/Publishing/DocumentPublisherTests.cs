@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Renmevik.Common;
+using Renmevik.Component.Media;
 using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Library.Synchronization;
@@ -15,6 +18,7 @@ using Renmevik.Model.WebSession;
 using Renmevik.Publishing.MediaConversionService;
 using Renmevik.Tests.Session;
 using Renmevik.Tests.Synchronization;
+using Renmevik.Tests.Tagger;
 using Renmevik.ViewModel.Publisher;
 using Xunit;
 
@@ -178,6 +182,37 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal(-1L, imported.RemoteDBId);
             Assert.True(mediaAreLocal);
             Assert.Equal(500, new FileInfo(Path.Combine(device, imported.MediaRootDir, Path.GetFileName(imported.Medias[0].LocalURL))).Length);
+        }
+
+        [Fact]
+        public async Task ClearingTheSchedulerCancelsARunningPublishingAndItsConversion()
+        {
+            var (scheduler, channelId, collectionId) = await SchedulerAsync("cancel@example.org");
+            File.WriteAllBytes(Path.Combine(m_root, "match1", "clip.mov"), new byte[1000]);
+            // A video converter that starts and never ends.
+            var started = new ManualResetEventSlim();
+            var endless = Fake.Of<IVideoConverter>(new Dictionary<string, Func<object[], object>>
+            {
+                ["Start"] = a => { started.Set(); return null; },
+                ["get_State"] = a => MediaConverterState.Running,
+            });
+            MediaConversionManager.Instance.VideoComponentFactory = Fake.Of<IVideoComponentFactory>(new Dictionary<string, Func<object[], object>>
+            {
+                ["CreateVideoConverter"] = a => endless,
+            });
+            scheduler.SchedulePublishingFor(NewDocument(), collectionId, channelId, null);
+            Assert.True(started.Wait(10000));
+
+            scheduler.Clear();
+
+            Assert.True(await BackEndFixture.WaitForAsync(() => scheduler.State == SchedulerState.Cancelled, 10000));
+            Assert.Empty(scheduler.PublishingJobs);
+            // The conversion service is free again: the next publishing goes through.
+            MediaConversionManager.Instance.VideoComponentFactory = new TestCodec();
+            var published = new TaskCompletionSource<IDocumentPublisher>(TaskCreationOptions.RunContinuationsAsynchronously);
+            scheduler.PublishingJobCompleted += job => published.TrySetResult(job);
+            scheduler.SchedulePublishingFor(NewDocument(), collectionId, channelId, null);
+            Assert.NotNull((await published.Task.WaitAsync(TimeSpan.FromSeconds(30))).RemoteDocumentURL);
         }
     }
 }
