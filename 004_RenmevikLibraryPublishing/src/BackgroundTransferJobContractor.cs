@@ -60,6 +60,15 @@ namespace Renmevik.Library.Publishing
         }
 
         /// <summary>
+        /// The session's transfers are cancelled too.
+        /// </summary>
+        public override void Cancel()
+        {
+            base.Cancel();
+            m_backgroundTransferManager.ClearSession(m_transferJobSessionId);
+        }
+
+        /// <summary>
         /// Cancels the running transfers and forgets the session; the next run starts a new one.
         /// </summary>
         public override void Clear(bool nuke)
@@ -92,6 +101,7 @@ namespace Renmevik.Library.Publishing
                 Interlocked.Increment(ref m_pendingJobs);
                 job.BackgroundWorkCompleted += OnJobCompleted;
                 job.BackgroundWorkFailed += OnJobFailed;
+                job.BackgroundWorkModified += OnJobModified;
             }
         }
 
@@ -132,10 +142,21 @@ namespace Renmevik.Library.Publishing
             AcknowledgeAsyncCallResponse();
         }
 
+        /// <summary>
+        /// A transfer's progress is the job's: its Progress is told changed (through the setter,
+        /// which raises the change; the getter stays the session's).
+        /// </summary>
+        private void OnJobModified(IBackgroundWorker job, string propertyName)
+        {
+            if (propertyName == "Progress")
+                base.Progress = Progress;
+        }
+
         private void Unregister(IBackgroundWorker job)
         {
             job.BackgroundWorkCompleted -= OnJobCompleted;
             job.BackgroundWorkFailed -= OnJobFailed;
+            job.BackgroundWorkModified -= OnJobModified;
         }
         #endregion
 

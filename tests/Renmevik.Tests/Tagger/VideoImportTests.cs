@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Renmevik.Common;
 using Renmevik.Component.Media;
@@ -15,7 +16,8 @@ namespace Renmevik.Tests.Tagger
 {
     /// <summary>
     /// Importing a video: the part between the trimmer's cues is converted and the result becomes
-    /// the scene of a new match; trimming a document puts that part in place of its recording.
+    /// the scene of a new match; trimming a document puts that part in place of its recording;
+    /// extracting a segment makes a match of its clip.
     /// </summary>
     [Collection("LocalStore")]
     public class VideoImportTests : LocalStoreTestBase
@@ -129,6 +131,37 @@ namespace Renmevik.Tests.Tagger
             Document stored = TxManager.Instance.LoadMatch(40, out mediaAreLocal);
             Assert.Equal(S(15), stored.Scenes[0].DeviceTracks[0].MediaList[0].Media.VideoProperties.Duration);
             Assert.Equal(100, stored.OveralMediaSizeInBytes);
+        }
+
+        [Fact]
+        public void ExtractingASegmentMakesAMatchOfItsClipWithOneSegmentCoveringIt()
+        {
+            string media = Path.Combine(m_libraryPath, "rec.mp4");
+            var track = new DeviceTrack();
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = media, VideoProperties = new MediaProperties { Duration = S(60) } }));
+            var document = new Document { Id = 41, Name = "Final", MediaRootDir = "match41" };
+            document.AddScene(new Scene { Id = 1, ReferenceId = 1, DeviceTracks = new DeviceTrackList { track } });
+            document.Segments.Add(new Segment { Id = 2, ReferenceId = 2, Name = "Goal", CueIn = S(20), CueOut = S(28), Color = "Red", Scene = document.Scenes[0] });
+            TxManager.Instance.SaveMatch(document, true);
+            var context = new PresenterData("en-US", new string[0]);
+            var match = (IPresenterItemMatch)context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 41));
+            var conversions = new List<IConversionDocument>();
+            var importer = new SectorImporterViewModel(match.SceneList[0].SectorList.Single(), -1, Factory(conversions), context);
+            IPresenterItem imported = null;
+            var finished = new ManualResetEventSlim();
+            importer.Finished += (sender, item) => { imported = item; finished.Set(); };
+
+            importer.Start();
+
+            Assert.True(finished.Wait(5000));
+            IConversionDocument conversion = Assert.Single(conversions);
+            Assert.Equal((new Uri(media), S(20), S(28)), (conversion.InputPath, conversion.CueIn, conversion.CueOut));
+            var extracted = Assert.IsAssignableFrom<IPresenterItemMatch>(imported);
+            Assert.Equal("Goal - Final", extracted.Name);
+            Assert.StartsWith("Extracted from Final at ", extracted.Description);
+            bool mediaAreLocal;
+            Segment clip = TxManager.Instance.LoadMatch(extracted.Id, out mediaAreLocal).Segments.Single();
+            Assert.Equal(("Goal", 0L, S(8), "Red"), (clip.Name, clip.CueIn, clip.CueOut, clip.Color));
         }
 
         [Fact]
