@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Input;
 using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.MediaCore;
@@ -12,7 +13,9 @@ using Renmevik.Model.Presenter;
 using Renmevik.Tests.MediaViewModel;
 using Renmevik.Tests.Presenter;
 using Renmevik.ViewModel.Media;
+using Renmevik.ViewModel;
 using Renmevik.ViewModel.Tagger;
+using Renmevik.Windows.Input;
 using Xunit;
 
 namespace Renmevik.Tests.Tagger
@@ -130,29 +133,6 @@ namespace Renmevik.Tests.Tagger
             WaitForImagesAndDispose(tagger);
         }
         [Fact]
-        public void DeletingASectorTakesItOutOfTheStoredMatchAndClosingReleasesTheMatch()
-        {
-            IPresenterItemMatch match = StoreRecording(22,
-                new Segment { Id = 2, ReferenceId = 2, Name = "kick-off", CueIn = S(1), CueOut = S(3) },
-                new Segment { Id = 3, ReferenceId = 3, Name = "corner", CueIn = S(10), CueOut = S(12) });
-
-            ExtendedDispatcher.Dispatcher.Invoke(() =>
-            {
-                TaggerViewModel tagger = OpenTagger(match, new TaggingPanel());
-                Assert.True(match.IsLocked);
-                IPresenterItemSector corner = match.SceneList[0].SectorList.Single(s => s.Name == "corner");
-
-                Assert.True(tagger.DeleteSector(corner));
-
-                Assert.Null(StoredSegment(22, "corner"));
-                Assert.NotNull(StoredSegment(22, "kick-off"));
-                tagger.Activate(false);
-                Assert.False(match.IsLocked);
-                Assert.Null(tagger.PresenterItemDocument);
-                tagger.Dispose();
-            });
-        }
-        [Fact]
         public void AnotherTaggersEventOfNoLengthBecomesATenthOfASecondSegmentAtItsCueIn()
         {
             IPresenterItemMatch match = StoreRecording(23);
@@ -183,6 +163,44 @@ namespace Renmevik.Tests.Tagger
             Assert.Single(TxManager.Instance.LoadMatch(23, out _).Segments);
             Assert.True(shared.ContainsKey("server-7"));
             WaitForImagesAndDispose(tagger);
+        }
+        /// <summary>A view holding the tagger's command bindings, as the tagger screen's layout does.</summary>
+        class View : ICommandBindingSource
+        {
+            public CommandBindingCollection CommandBindings = new CommandBindingCollection();
+            public CommandBinding FindBinding(ICommand command) { return CommandBindings.FindMatch(command); }
+        }
+
+        [Fact]
+        public void TheNavigatorsSegmentCommandsPresentAndDeleteTheSectorAndClosingReleasesTheMatch()
+        {
+            IPresenterItemMatch match = StoreRecording(25,
+                new Segment { Id = 2, ReferenceId = 2, Name = "kick-off", CueIn = S(1), CueOut = S(3) },
+                new Segment { Id = 3, ReferenceId = 3, Name = "corner", CueIn = S(10), CueOut = S(12) });
+
+            ExtendedDispatcher.Dispatcher.Invoke(() =>
+            {
+                TaggerViewModel tagger = OpenTagger(match, new TaggingPanel());
+                var view = new View();
+                tagger.AddGlobalCommandsTo(view.CommandBindings);
+                IPresenterItemSector corner = match.SceneList[0].SectorList.Single(s => s.Name == "corner");
+
+                PresenterCommands.PresentSegmentCommand.Execute(new PresentCommandParameter(corner, PlayModeEnum.PlayFrame, false), view);
+
+                Assert.Same(corner, tagger.VideoPlayerViewModel.SpecialSector);
+                Assert.Equal(S(10), tagger.VideoPlayerViewModel.VideoPosition);
+
+                PresenterCommands.DeleteSegmentCommand.Execute(corner, view);
+
+                Assert.Null(tagger.VideoPlayerViewModel.SpecialSector);
+                Assert.Null(StoredSegment(25, "corner"));
+                Assert.NotNull(StoredSegment(25, "kick-off"));
+                Assert.True(match.IsLocked);
+                tagger.Activate(false);
+                Assert.False(match.IsLocked);
+                Assert.Null(tagger.PresenterItemDocument);
+                tagger.Dispose();
+            });
         }
     }
 }
