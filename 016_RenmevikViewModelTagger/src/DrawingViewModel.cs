@@ -32,6 +32,10 @@ namespace Renmevik.ViewModel.Tagger
 		private IGroup m_drawingGroup;
 		private IDrawingTool m_currentDrawingTool;
 		private IDrawingTool m_previousDrawingTool;
+		/// <summary>
+		/// The drawing tool the selection tool was pushed over (TryPopDrawingTool goes back to it).
+		/// </summary>
+		private IDrawingTool m_pushedDrawingTool;
 		private bool m_isActive = true;
 		private bool m_isDrawing;
 		private bool m_isToolbarExpanded1;
@@ -209,6 +213,7 @@ namespace Renmevik.ViewModel.Tagger
 			{
 				if (m_currentDrawingTool == value)
 					return;
+				m_pushedDrawingTool = null;
 				if (m_currentDrawingTool != null)
 				{
 					m_currentDrawingTool.Finish();
@@ -648,22 +653,27 @@ namespace Renmevik.ViewModel.Tagger
 			RaiseHistoryChanged();
 		}
 
+		/// <summary>
+		/// Goes back to the drawing tool the selection tool was pushed over, if it was.
+		/// </summary>
 		public bool TryPopDrawingTool()
 		{
-			if (m_previousDrawingTool == null)
+			if (m_pushedDrawingTool == null)
 				return false;
-			CurrentDrawingTool = m_previousDrawingTool;
+			CurrentDrawingTool = m_pushedDrawingTool;
 			return true;
 		}
 
 		/// <summary>
-		/// Selects the node just drawn, for editing; the selection tool takes over when there is one.
+		/// Selects the node just drawn, for editing: the selection tool takes over, until
+		/// TryPopDrawingTool goes back to the tool in use now.
 		/// </summary>
 		public void PushSelectionTool(INode node)
 		{
-			SelectShapes(ToNodeList(new[] { node }));
-			if (SelectionDrawingTool != null)
-				CurrentDrawingTool = SelectionDrawingTool;
+			IDrawingTool pushed = m_currentDrawingTool;
+			ActivateSelectionTool(node);
+			if (pushed != SelectionDrawingTool)
+				m_pushedDrawingTool = pushed;
 		}
 
 		public void PushSelectionToolSoon(INode node)
@@ -671,14 +681,18 @@ namespace Renmevik.ViewModel.Tagger
 			PushSelectionTool(node);
 		}
 
+		/// <summary>
+		/// Selects the node and makes the selection tool the current one (nothing to go back to).
+		/// </summary>
 		public void ActivateSelectionTool(INode node)
 		{
-			PushSelectionTool(node);
+			SelectShapes(ToNodeList(new[] { node }));
+			CurrentDrawingTool = SelectionDrawingTool;
 		}
 
 		public void ActivateSelectionToolSoon(INode node)
 		{
-			PushSelectionTool(node);
+			ActivateSelectionTool(node);
 		}
 
 		public bool RemoveTextNodeIfEmpty(ITextNode textNode)

@@ -103,6 +103,12 @@ namespace Renmevik.Tests.Tagger
             Assert.Equal(new INode[] { inside, text }, drawing.Selection);
             Assert.True(inside.IsSelected);
             Assert.False(across.IsSelected);
+
+            // chosen, not pushed over a drawing tool: a click on an empty place only unselects
+            drawing.RaiseMouseDown(new Vector2(50, 50));
+            drawing.RaiseMouseUp(new Vector2(50, 50));
+            Assert.Empty(drawing.Selection);
+            Assert.Same(drawing.SelectionDrawingTool, drawing.CurrentDrawingTool);
         }
 
         [Fact]
