@@ -638,6 +638,7 @@ namespace Renmevik.ViewModel.Tagger
 				m_pendingSnapshot = null;
 			}
 			LastActionWasRolledBack = false;
+			UpdateMeasuresOnChange();
 			SetDirty();
 			RaiseHistoryChanged();
 		}
@@ -890,6 +891,34 @@ namespace Renmevik.ViewModel.Tagger
 			foreach (INode node in snapshot)
 				group.AddChild(node);
 			SetDirty();
+		}
+
+		/// <summary>
+		/// The first measure of a drawing becomes its reference (in the settings' length unit): the
+		/// view is asked for its real length (EditReferenceMeasureRequested, then UpdateMeasures).
+		/// The other measures take their lengths from the reference after each change.
+		/// </summary>
+		private void UpdateMeasuresOnChange()
+		{
+			IGroup group = TargetGroup;
+			if (group == null)
+				return;
+			var findReference = new FindMeasureVisitor(true);
+			group.Accept(findReference);
+			IMeasure reference = findReference.FoundMeasure;
+			if (reference == null)
+			{
+				var findMeasure = new FindMeasureVisitor(false);
+				group.Accept(findMeasure);
+				reference = findMeasure.FoundMeasure;
+				if (reference == null)
+					return;
+				reference.IsReference = true;
+				if (m_drawingSettings != null)
+					reference.Unit = m_drawingSettings.LengthMeasureUnit;
+				EditReferenceMeasureRequested?.Invoke(reference);
+			}
+			group.Accept(new UpdateNonReferenceMeasuresVisitor(reference, GetTime()));
 		}
 
 		private void ResetHistory()

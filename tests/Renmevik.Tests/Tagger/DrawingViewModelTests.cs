@@ -140,6 +140,28 @@ namespace Renmevik.Tests.Tagger
         }
 
         [Fact]
+        public void TheFirstMeasureIsTheReferenceWhoseLengthTheViewGivesAndTheOthersScaleFromIt()
+        {
+            var (drawing, owner) = Create(d => d.MeasureDrawingTool);
+            var asked = new List<IMeasure>();
+            drawing.EditReferenceMeasureRequested += m => asked.Add(m);
+
+            Drag(drawing, 0, 0, 10, 0);
+            var reference = Assert.IsType<Measure>(Assert.Single(owner.DrawingDocument.Children));
+            Assert.Same(reference, Assert.Single(asked));
+            Assert.True(reference.IsReference);
+            reference.Length = 5;
+            drawing.UpdateMeasures(reference);
+
+            drawing.CurrentDrawingTool = drawing.MeasureDrawingTool;
+            Drag(drawing, 0, 20, 0, 40);
+            var other = (Measure)owner.DrawingDocument.Children[1];
+            Assert.False(other.IsReference);
+            Assert.Equal(10, other.Length, 9);
+            Assert.Single(asked);
+        }
+
+        [Fact]
         public void AKeywordGoesOnTheDrawingAsATextSelectedForMoving()
         {
             var (drawing, owner) = Create(d => d.ScribbleDrawingTool);
