@@ -103,6 +103,12 @@ namespace Renmevik.Tests.Tagger
             Assert.Equal(new INode[] { inside, text }, drawing.Selection);
             Assert.True(inside.IsSelected);
             Assert.False(across.IsSelected);
+
+            // chosen, not pushed over a drawing tool: a click on an empty place only unselects
+            drawing.RaiseMouseDown(new Vector2(50, 50));
+            drawing.RaiseMouseUp(new Vector2(50, 50));
+            Assert.Empty(drawing.Selection);
+            Assert.Same(drawing.SelectionDrawingTool, drawing.CurrentDrawingTool);
         }
 
         [Fact]
@@ -131,6 +137,28 @@ namespace Renmevik.Tests.Tagger
             drawing.RaiseMouseDown(new Vector2(30, 30));
             drawing.RaiseMouseDown(new Vector2(60, 60));
             Assert.Single(owner.DrawingDocument.Children);
+        }
+
+        [Fact]
+        public void TheFirstMeasureIsTheReferenceWhoseLengthTheViewGivesAndTheOthersScaleFromIt()
+        {
+            var (drawing, owner) = Create(d => d.MeasureDrawingTool);
+            var asked = new List<IMeasure>();
+            drawing.EditReferenceMeasureRequested += m => asked.Add(m);
+
+            Drag(drawing, 0, 0, 10, 0);
+            var reference = Assert.IsType<Measure>(Assert.Single(owner.DrawingDocument.Children));
+            Assert.Same(reference, Assert.Single(asked));
+            Assert.True(reference.IsReference);
+            reference.Length = 5;
+            drawing.UpdateMeasures(reference);
+
+            drawing.CurrentDrawingTool = drawing.MeasureDrawingTool;
+            Drag(drawing, 0, 20, 0, 40);
+            var other = (Measure)owner.DrawingDocument.Children[1];
+            Assert.False(other.IsReference);
+            Assert.Equal(10, other.Length, 9);
+            Assert.Single(asked);
         }
 
         [Fact]
