@@ -7,6 +7,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebPresenter;
 using Renmevik.Tests.Session;
+using Renmevik.ViewModel.Organizer;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.ViewModel.Session;
 using Xunit;
@@ -17,7 +18,8 @@ namespace Renmevik.Tests.WebPresenter
 {
     /// <summary>
     /// The remote presenter context as the application builds it, over the back-end stand-in: a
-    /// channel's segment search, the user's playlists, and smart playlists grown page by page.
+    /// channel's segment search, the user's playlists, smart playlists grown page by page, the
+    /// user's subscriptions.
     /// </summary>
     [Collection("BackEnd")]
     public class SearchTests
@@ -88,12 +90,14 @@ namespace Renmevik.Tests.WebPresenter
             IPresenterItemSegmentListDataRetriever retriever = context.PresenterItemRetrieverFactory.CreatePresenterItemSegmentListDataRetriever(true);
             var count = new TaskCompletionSource<long>(TaskCreationOptions.RunContinuationsAsynchronously);
             var pages = new List<List<IPresenterItemSegment>>();
+            var first = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             var second = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             retriever.PresenterItemSegmentTotalCountRetrieved += (c, t) => count.TrySetResult(c);
-            retriever.PresenterItemSegmentListRetrieved += (list, t) => { pages.Add(list.ToList()); if (pages.Count == 2) second.TrySetResult(true); };
-            retriever.PresenterItemSegmentListDataRetrieverError += e => { count.TrySetException(e); second.TrySetException(e); };
+            retriever.PresenterItemSegmentListRetrieved += (list, t) => { pages.Add(list.ToList()); (pages.Count == 1 ? first : second).TrySetResult(true); };
+            retriever.PresenterItemSegmentListDataRetrieverError += e => { first.TrySetException(e); second.TrySetException(e); };
 
             retriever.RetrievePresenterItemSegmentTotalCountAndList(context.SessionManager, context.LocationManager, Search("goal"), 0, 1, new QueryToken());
+            await first.Task.WaitAsync(Timeout);
             Assert.Equal(3, await count.Task.WaitAsync(Timeout));
             retriever.RetrievePresenterItemSegmentList(context.SessionManager, context.LocationManager, Search("goal"), 2, 2, new QueryToken());
             await second.Task.WaitAsync(Timeout);
@@ -156,6 +160,26 @@ namespace Renmevik.Tests.WebPresenter
             Assert.False(playlist.CanGrow(PlaylistGrowPosition.End));
             Assert.Equal(new[] { 0, 1, 2 }, playlist.PlaylistSectionList.Select(s => s.PlaylistSectorList.Single().IndexInParentPlaylist));
             Assert.Equal("Derby", ((IPresenterItemSegment)playlist.PlaylistSectionList[2].PlaylistSectorList[0].PresenterItem).ParentScene.ParentMatch.Name);
+        }
+
+        [Fact]
+        public async Task TheUserSubscriptionsAreItsChannelsAndTheCollectionsOthersShare()
+        {
+            long other = await m_backEnd.CreateAccountAsync("search-subs-other@example.org", "pw");
+            long shared = await m_backEnd.AdminAsync("collections", new { ChannelId = other, Name = "Open day", IsPublic = true }, "collectionId");
+            await m_backEnd.AdminAsync("collections", new { ChannelId = other, Name = "Private" }, "collectionId");
+            var (channel, context) = await SignInWithMatchAsync("search-subs@example.org");
+            await m_backEnd.AdminAsync("channels", new { ChannelId = channel, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 100L, CurrentQuotaInMB = 0L }, null);
+            var subscriptions = new UserSubscriptionsViewModel(context, new UserSubscriptionsDataRetriever());
+
+            subscriptions.IsActivated = true;
+            Assert.True(await BackEndFixture.WaitForAsync(() => !subscriptions.IsRetrieving && subscriptions.SubscriptionGroups.Length > 0));
+
+            ISubscribedContent own = Assert.Single(subscriptions.SubscriptionGroups.Single(g => g.Id == channel).Subscriptions);
+            Assert.IsAssignableFrom<ISubscribedChannel>(own);
+            Assert.False(own.HasExpired);
+            ISubscribedContent open = Assert.Single(subscriptions.SubscriptionGroups.Single(g => g.Id == other).Subscriptions);
+            Assert.Equal(shared, Assert.IsAssignableFrom<ISubscribedCollection>(open).Id);
         }
 
         [Fact]
