@@ -32,15 +32,30 @@ namespace Renmevik.Library.Synchronization
       #endregion
 
       #region Member Variables
-      private readonly IElementFactory m_factory = new PlainElementFactory();
+      private IElementFactory m_factory;
       private readonly object m_lock = new object();
       #endregion
 
       #region ILibrarySession members
 
+      /// <summary>
+      /// The presenter's element factory (made on first use, over the local store's media
+      /// manager): the image resource and data source tracks added to local scenes, and the
+      /// drawings, get their LibraryExtension wrappers.
+      /// </summary>
       public IElementFactory Factory
       {
-         get { return this.m_factory; }
+         get
+         {
+            lock (this.m_lock)
+            {
+               if (this.m_factory == null)
+               {
+                  this.m_factory = new Renmevik.Model.LibraryExtension.DocumentDeserializerFactory(TxManager.Instance.MediaManager);
+               }
+               return this.m_factory;
+            }
+         }
       }
 
       public DateTimeOffset CollectionSnapshotTimestamp { get; set; }
@@ -197,7 +212,7 @@ namespace Renmevik.Library.Synchronization
 
       public IDocument CreateFreeDocumentFromCoreBaseString(string serializedDocument)
       {
-         Document document = new Document(this.m_factory);
+         Document document = new Document(this.Factory);
          using (XmlReader reader = XmlReader.Create(new StringReader(serializedDocument)))
          {
             reader.MoveToContent();

@@ -23,6 +23,7 @@ namespace Renmevik.Model.LocalPresenter
         private long? m_cueIn;
         private long? m_cueOut;
         private SceneDataSourceManager m_dataSourceManager;
+        private SceneImageResourceManager m_imageResourceManager;
         #endregion
 
         /// <summary>
@@ -386,12 +387,18 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// None while the local SceneImageResourceManager is not in the build (see
-        /// ConnectImageResourceManager).
+        /// The scene's image resources, made on first use from its device tracks.
         /// </summary>
         public Renmevik.Model.Drawing.IImageResourceManager ImageResourceManager
         {
-            get { return null; }
+            get
+            {
+                if (m_imageResourceManager == null)
+                {
+                    m_imageResourceManager = new SceneImageResourceManager(this);
+                }
+                return m_imageResourceManager;
+            }
         }
 
         /// <summary>
@@ -549,16 +556,21 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// The drawing documents take no data source manager, and the image resources of local
-        /// scenes wait for their manager (SceneImageResourceManager, not in the build yet): a
-        /// scene has none to connect.
+        /// The drawing documents take no data source manager: a scene has none to connect.
         /// </summary>
         public void ConnectDataSourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument)
         {
         }
 
+        /// <summary>
+        /// Points the image nodes of the view's drawing at the scene's image resources they name.
+        /// </summary>
         public void ConnectImageResourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument)
         {
+            if (viewDrawingDocument != null)
+            {
+                viewDrawingDocument.Accept(new Renmevik.Model.Drawing.ImageResourceVisitor(ImageResourceManager));
+            }
         }
         #endregion
 

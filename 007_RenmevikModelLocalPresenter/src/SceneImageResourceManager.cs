@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
 using Renmevik.Library;
+using Renmevik.Library.Base;
 using Renmevik.Model.LibraryExtension;
 
 namespace Renmevik.Model.LocalPresenter
@@ -88,7 +89,7 @@ namespace Renmevik.Model.LocalPresenter
 
 			if (deviceTrack.MediaList[0].Media == null)
 			{
-				IMedia media = TxManager.Instance.LibrarySession.Factory.CreateMedia();
+				Media media = TxManager.Instance.LibrarySession.Factory.CreateMedia();
 				PIMatch parent = m_presenterItemScene.Parent as PIMatch;
 				parent.Match.Medias.Add(media);
 				deviceTrack.MediaList[0].Media = media;

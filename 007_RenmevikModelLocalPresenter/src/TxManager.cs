@@ -56,7 +56,8 @@ namespace Renmevik.Model.LocalPresenter
         public Renmevik.Model.Session.IMediaManager MediaManager { get; set; }
 
         /// <summary>
-        /// The library session whose element factory makes the elements added to local scenes.
+        /// The library session whose element factory makes the elements added to local scenes and
+        /// reads the stored matches (the application sets it to its local presenter context's).
         /// </summary>
         public Renmevik.Model.Session.ILibrarySession LibrarySession { get; set; }
         #endregion
@@ -85,8 +86,9 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// Reads a match document and its MediaAreLocal flag back from the store; null when the
-        /// store has no such match.
+        /// Reads a match document and its MediaAreLocal flag back from the store (its elements
+        /// through the library session's factory, when one is set); null when the store has no
+        /// such match.
         /// </summary>
         public Document LoadMatch(long matchId, out bool mediaAreLocal)
         {
@@ -104,7 +106,7 @@ namespace Renmevik.Model.LocalPresenter
                     reader.MoveToContent();
                     mediaAreLocal = String.Equals(reader.GetAttribute(MEDIA_ARE_LOCAL_ATTRIBUTE_NAME), "true", StringComparison.Ordinal);
                     reader.ReadToDescendant("Document");
-                    Document document = new Document();
+                    Document document = LibrarySession == null ? new Document() : LibrarySession.Factory.CreateDocument();
                     using (XmlReader documentReader = reader.ReadSubtree())
                     {
                         document.ReadXml(documentReader);

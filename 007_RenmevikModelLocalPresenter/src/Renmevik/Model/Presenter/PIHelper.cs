@@ -10,19 +10,19 @@ namespace Renmevik.Model.Presenter
     public static class PIHelper
     {
         /// <summary>
-        /// Gives the media of the tracks whose file is the given one (as a path or file uri) the
-        /// new duration.
+        /// Gives the media of the tracks whose file is the given one (as a path or file uri, its
+        /// path escaped or not) the new duration.
         /// </summary>
         public static void SetMediaDuration(DeviceTrackList deviceTracks, Uri media, long duration)
         {
-            string mediaPath = media.IsAbsoluteUri && media.IsFile ? media.LocalPath : media.OriginalString;
+            string mediaPath = Uri.UnescapeDataString(media.IsAbsoluteUri && media.IsFile ? media.LocalPath : media.OriginalString);
             foreach (TrimmedMedia trimmedMedia in deviceTracks.SelectMany(track => track.MediaList))
             {
                 string localUrl = trimmedMedia.Media == null ? null : trimmedMedia.Media.LocalURL;
                 Uri localUri;
                 if (!String.IsNullOrEmpty(localUrl)
                     && (localUrl == media.OriginalString || localUrl == mediaPath
-                        || (Uri.TryCreate(localUrl, UriKind.Absolute, out localUri) && localUri.IsFile && localUri.LocalPath == mediaPath)))
+                        || (Uri.TryCreate(localUrl, UriKind.Absolute, out localUri) && localUri.IsFile && Uri.UnescapeDataString(localUri.LocalPath) == mediaPath)))
                 {
                     if (trimmedMedia.Media.VideoProperties == null)
                     {
