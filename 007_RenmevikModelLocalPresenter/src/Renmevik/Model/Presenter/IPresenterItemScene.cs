@@ -37,7 +37,6 @@ namespace Renmevik.Model.Presenter
         /// media size changes by sizeDelta bytes.
         /// </summary>
         void UpdateDeviceTrackDuration(Uri media, long duration, long sizeDelta);
-        void SetViewDrawingDocument(int viewIndex, Renmevik.Model.Drawing.IDocument document);
         void ConnectDataSourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument);
         void ConnectImageResourceManager(Renmevik.Model.Drawing.IDocument viewDrawingDocument);
     }
