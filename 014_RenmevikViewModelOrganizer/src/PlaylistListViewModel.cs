@@ -108,7 +108,8 @@ namespace Renmevik.ViewModel.Organizer
 #endregion
 
         /// <summary>
-        /// Null until Init has stored a presenter context.
+        /// Null until Init has stored a presenter context, and for a context without a playlist
+        /// manager (the app's remote context has none).
         /// </summary>
         private Renmevik.Library.Base.PlaylistList PlaylistList
         {
@@ -118,7 +119,7 @@ namespace Renmevik.ViewModel.Organizer
                 {
                     return null;
                 }
-                return m_presenterContext.PlaylistManager.PlaylistList;
+                return m_presenterContext.PlaylistManager?.PlaylistList;
             }
         }
 

@@ -340,14 +340,16 @@ namespace Renmevik.Model.WebPresenter
         }
 
         /// <summary>
-        /// PlaylistManager, InitManager, FilterManager and MediaPropertiesRetriever throw
-        /// NotSupportedException in this context, so callers must not touch them here.
+        /// No playlist manager in this context (null, as a local context without one gives it:
+        /// the remote organizer's playlist list then holds none). InitManager, FilterManager and
+        /// MediaPropertiesRetriever throw NotSupportedException in this context, so callers must
+        /// not touch them here.
         /// </summary>
         public IPlaylistManager PlaylistManager
 		{
 			get
 			{
-				throw new System.NotSupportedException();
+				return null;
 			}
 		}
 

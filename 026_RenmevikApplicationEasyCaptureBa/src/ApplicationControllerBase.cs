@@ -8,7 +8,7 @@ using Renmevik.Model.LocalSession;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.RemotePresenter;
 using Renmevik.Model.WebSession;
-using Renmevik.Model.WebSession.Query;
+using Renmevik.Model.SessionCommon;
 using Renmevik.ViewModel;
 using Renmevik.ViewModel.Organizer;
 using Renmevik.ViewModel.Presenter;

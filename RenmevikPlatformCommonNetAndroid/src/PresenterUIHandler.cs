@@ -14,7 +14,7 @@ namespace Renmevik.Platform.Common.NetAndroid
 	/// app's files, reports exceptions as errors, knows the activity on screen (set by
 	/// <see cref="ActivityResumedCallback"/>) and shows alerts and confirmations as dialogs over it.
 	/// </summary>
-	public class PresenterUIHandler : ISystemUIHandler, ILocalShellHandler
+	public class PresenterUIHandler : ISystemUIHandler, ILocalShellHandler, IServerErrorHandler
 	{
 		#region Members
 		readonly string m_productBranding;
@@ -44,12 +44,18 @@ namespace Renmevik.Platform.Common.NetAndroid
 		#region ISystemUIHandler
 		public object Context { get; set; }
 		public DependencyObject CommandHandler { get; set; }
-		public IServerErrorHandler ServerErrorHandler { get { return null; } }
+		public IServerErrorHandler ServerErrorHandler { get { return this; } }
 		public ILocalShellHandler LocalShellHandler { get { return this; } }
 		public IFullscreenHandler FullscreenHandler { get { return null; } }
 		public IBrowserManager BrowserManager { get { return null; } }
 		public ISystemInfo SystemInfo { get { return null; } }
 		public IApplicationInfo ApplicationInfo { get { return null; } }
+		#endregion
+
+		#region IServerErrorHandler
+		/// <summary>The server reporting settings the application controller sets (it switches them off); this handler logs locally only.</summary>
+		public bool LogErrorOnServer { get; set; }
+		public IErrorServerReporter ErrorServerReporter { get; set; }
 		#endregion
 
 		#region IErrorReporter, IComponentLogger
