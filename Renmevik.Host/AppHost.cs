@@ -247,7 +247,13 @@ namespace Renmevik.Host
 			activity.PerformStart();
 			activity.PerformResume();
 			if (top != null && !top.IsFinishing)
-				top.PerformStop();
+			{
+				// An activity without history (the launcher's splash) leaves the stack once another covers it.
+				if (top.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true || (top.Intent != null && (top.Intent.Flags & ActivityFlags.NoHistory) != 0))
+					Destroy(top);
+				else
+					top.PerformStop();
+			}
 		}
 
 		/// <summary>An activity finished: it leaves the stack, its caller gets its result and the one below comes back.</summary>
