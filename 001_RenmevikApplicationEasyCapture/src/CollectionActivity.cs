@@ -410,7 +410,7 @@ namespace Renmevik.Application.EasyCapture
                     if (appConfig.ShowBrandedMenu)
                     {
                         NavigationHelpers.UpdateNavigationDrawerBrandedChannelListWithViewModel(this, navViewIdInLayout,
-                            (Application as RenmevikExpressApplication).ApplicationController.BrandedNavigationController);
+                            (Application as RenmevikExpressApplication).ApplicationController.FullBrandedNavigationController);
                     }
                 }
             }

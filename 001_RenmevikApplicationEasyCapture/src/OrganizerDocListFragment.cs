@@ -15,7 +15,7 @@ using Android.Graphics.Drawables;
 
 using AndroidX.AppCompat.View;
 using ActionMode = AndroidX.AppCompat.View.ActionMode;
-using SearchView = AndroidX.AppCompat.Widget.SearchView;
+using SupportSearchView = AndroidX.AppCompat.Widget.SearchView;
 using AppCompatActivity = AndroidX.AppCompat.App.AppCompatActivity;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using Fragment = AndroidX.Fragment.App.Fragment;
@@ -172,7 +172,7 @@ namespace Renmevik.Application.EasyCapture
             var searchMenuItem = menu.FindItem(SEARCH_MENU_ID);
             if (null != searchMenuItem)
             {
-                var searchView = new SearchView(Context);
+                var searchView = new SupportSearchView(Context);
                 searchMenuItem.SetActionView(searchView);
                 
                 var searchManager = (SearchManager)this.Activity.GetSystemService(Context.SearchService);

@@ -309,7 +309,7 @@ namespace Renmevik.Application.EasyCapture
 
                     if (((RenmevikExpressApplication)this.Application).ApplicationConfiguration.ShowBrandedMenu)
                     {
-                        NavigationHelpers.UpdateNavigationDrawerBrandedChannelListWithViewModel(this, navViewIdInLayout, ((RenmevikExpressApplication)this.Application).ApplicationController.BrandedNavigationController);
+                        NavigationHelpers.UpdateNavigationDrawerBrandedChannelListWithViewModel(this, navViewIdInLayout, ((RenmevikExpressApplication)this.Application).ApplicationController.FullBrandedNavigationController);
                     }
                 }
             }

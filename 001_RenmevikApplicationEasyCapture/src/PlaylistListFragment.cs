@@ -22,7 +22,7 @@ using Renmevik.ViewModel.Session;
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 using AndroidX.AppCompat.Widget;
-using SearchView = AndroidX.AppCompat.Widget.SearchView;
+using SupportSearchView = AndroidX.AppCompat.Widget.SearchView;
 
 namespace Renmevik.Application.EasyCapture
 {
@@ -131,7 +131,7 @@ namespace Renmevik.Application.EasyCapture
 
 		void CreateSearchView()
 		{
-			m_searchView = new SearchView(Context);
+			m_searchView = new SupportSearchView(Context);
 
 			// These are the library's own ids for the search view's inner parts. Each is
 			// null-checked because the library may not provide all of them.
@@ -156,13 +156,13 @@ namespace Renmevik.Application.EasyCapture
 
 		}
 
-		void OnSearchViewClose(object sender, SearchView.CloseEventArgs e)
+		void OnSearchViewClose(object sender, SupportSearchView.CloseEventArgs e)
 		{
 			if (m_playlistListerViewModel?.SearchViewModel != null)
 				m_playlistListerViewModel.SearchViewModel.ClearSearch();
 		}
 
-		void OnSearchViewQueryTextChange(object sender, SearchView.QueryTextChangeEventArgs e)
+		void OnSearchViewQueryTextChange(object sender, SupportSearchView.QueryTextChangeEventArgs e)
 		{
 			if (m_playlistListerViewModel?.SearchViewModel == null)
 				return;
@@ -815,7 +815,7 @@ namespace Renmevik.Application.EasyCapture
 
 		#region Fields
 
-		private SearchView m_searchView;
+		private SupportSearchView m_searchView;
 
 		private IPlaylistPresenterItemListerViewModel m_playlistListerViewModel;
 

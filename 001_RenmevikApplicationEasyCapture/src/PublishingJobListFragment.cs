@@ -4,6 +4,7 @@ using System.Windows;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using Renmevik.Platform.Common.NetAndroid;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Library.Publishing;
 using Renmevik.ViewModel.Publisher;

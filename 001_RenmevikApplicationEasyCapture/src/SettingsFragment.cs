@@ -12,6 +12,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Net;
 using AndroidX.Preference;
+using Renmevik.Platform.Common.NetAndroid;
 using Renmevik.ViewModel.Tagger;
 
 namespace Renmevik.Application.EasyCapture

@@ -389,7 +389,7 @@ namespace Renmevik.Application.EasyCapture
                     // and only after the base menu and header are built.
                     if (((RenmevikExpressApplication)this.Application).ApplicationConfiguration.ShowBrandedMenu)
                         NavigationHelpers.UpdateNavigationDrawerBrandedChannelListWithViewModel(this, navViewIdInLayout,
-                            ((RenmevikExpressApplication)Application).ApplicationController.BrandedNavigationController);
+                            ((RenmevikExpressApplication)Application).ApplicationController.FullBrandedNavigationController);
                 }
             }
 		}

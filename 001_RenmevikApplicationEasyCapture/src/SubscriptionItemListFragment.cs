@@ -12,6 +12,7 @@ using Android.Views;
 using Android.Widget;
 using Square.Picasso;
 
+using Renmevik.Library.Base;
 using Renmevik.Common;
 using Renmevik.Common.Statistics;
 using Renmevik.Library.Common;

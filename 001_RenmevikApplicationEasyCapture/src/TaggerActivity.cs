@@ -166,7 +166,7 @@ namespace Renmevik.Application.EasyCapture
 					// OnPause and must be reopened.
 					if (!m_taggerViewModel.IsActive)
 					{
-						m_taggerViewModel.Activate ();
+						m_taggerViewModel.Activate (true);
 
 						if (m_taggerViewModel.PresenterItemDocument != null)
 						{
@@ -182,7 +182,7 @@ namespace Renmevik.Application.EasyCapture
 
 					playerViewModel = m_taggerViewModel.VideoPlayerViewModel;
 				}
-				else if (m_taggerViewModel.VideoCompositionViewModel.ExportState != VideoCompositionExportState.READY)
+				else if (m_taggerViewModel.VideoCompositionViewModel.ExportState != VideoCompositionExportState.None)
 				{
 					m_taggerFragment.CloseSplitscreenAndReopenMatchIfExportFinished ();
 					g_oldState = null;
@@ -257,10 +257,10 @@ namespace Renmevik.Application.EasyCapture
 						}
 
 						g_oldState.TaggerMode = m_taggerViewModel.TaggerMode;
-						// Instance mode is not carried across a pause. The saved TaggerMode keeps
-						// the value it had before the switch to Annotate.
-						if (m_taggerViewModel.TaggerMode == TaggerMode.Instance)
-							m_taggerViewModel.TaggerMode = TaggerMode.Annotate;
+						// Sector editor mode is not carried across a pause. The saved TaggerMode keeps
+						// the value it had before the switch to Playback.
+						if (m_taggerViewModel.TaggerMode == TaggerMode.SectorEditor)
+							m_taggerViewModel.TaggerMode = TaggerMode.Playback;
 
 						// Derived classes add their own state here, before CloseDocument unloads
 						// the player.
@@ -378,10 +378,10 @@ namespace Renmevik.Application.EasyCapture
 				m_taggerFragment.TaggerView.CloseSplitscreenAndReopenMatch ();
 				return;
 			}
-			else if (m_taggerViewModel != null && m_taggerViewModel.TaggerMode == TaggerMode.Instance)
+			else if (m_taggerViewModel != null && m_taggerViewModel.TaggerMode == TaggerMode.SectorEditor)
 			{
 				//if in definition mode annotation mode then close
-				m_taggerViewModel.TaggerMode = TaggerMode.Annotate;
+				m_taggerViewModel.TaggerMode = TaggerMode.Playback;
 				return;
 			}
 			else if (m_screenRecorderViewModel != null && m_screenRecorderViewModel.IsInRecording)
@@ -410,7 +410,7 @@ namespace Renmevik.Application.EasyCapture
 			Finish ();
 
 			if (documentToReview != null)
-				((Application as RenmevikExpressApplication).ApplicationController.ReviewLocalDocument (documentToReview));
+				(Application as RenmevikExpressApplication).ApplicationController.ReviewLocalDocument (documentToReview);
 		}
 
 		private void TaggerView_CloseTaggerRequested ()
@@ -509,7 +509,7 @@ namespace Renmevik.Application.EasyCapture
 			}
 			else if (oldState.Section != null)
 			{
-				m_taggerViewModel.PresentSection (oldState.Section);
+				m_taggerViewModel.PresentSection (oldState.Section, PlayModeEnum.SetPosition);
 				videoPlayerViewModel.SetVideoPosition (oldState.VideoPosition, Renmevik.Component.Media.SetPositionPlayMode.NoPlay);
 			}
 			else if (oldState.VideoPosition >= 0)

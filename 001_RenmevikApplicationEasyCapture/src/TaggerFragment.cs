@@ -17,6 +17,7 @@ namespace Renmevik.Application.EasyCapture
         ITaggerViewModel m_taggerViewModel;
         TaggerViewModelConfiguration m_taggerViewModelConfiguration;
         IScreenRecorderViewModel m_screenRecorderViewModel;
+        ILiveReplayViewModel m_liveReplayViewModel;
 
         public TaggerFragment() : base()
         {
@@ -62,11 +63,23 @@ namespace Renmevik.Application.EasyCapture
             }
         }
 
+        public ILiveReplayViewModel LiveReplayViewModel
+        {
+            get { return m_liveReplayViewModel; }
+            set
+            {
+                m_liveReplayViewModel = value;
+                if (TaggerView != null)
+                    TaggerView.LiveReplayViewModel = value;
+            }
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             TaggerView = (TaggerView)inflater.Inflate(Resource.Layout.tagger_view, container, false);
             TaggerView.TaggerViewModelConfiguration = m_taggerViewModelConfiguration;
             TaggerView.ScreenRecorderViewModel = m_screenRecorderViewModel;
+            TaggerView.LiveReplayViewModel = m_liveReplayViewModel;
             TaggerView.TaggerViewModel = m_taggerViewModel;
             return TaggerView;
         }

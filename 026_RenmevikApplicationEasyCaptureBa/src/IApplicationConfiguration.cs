@@ -25,6 +25,11 @@ namespace Renmevik.Application.EasyCaptureBase
 		bool ShowBrandedMenu { get; }
 		bool ShowIntroduction { get; }
 		bool ShowSubscriptionsMenu { get; }
+		bool ShowAllVideosMenu { get; }
+		bool ShowCollectionsMenu { get; }
+		bool ShowFavoritesMenu { get; }
+		bool ShowPlaylistsMenu { get; }
+		bool HasWebNavigation { get; }
 		bool AllowShareTheApp { get; }
 		string ShareTheAppLinkiOS { get; }
 		string ShareTheAppLinkAndroid { get; }

@@ -20,6 +20,8 @@ public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdap
 	public abstract View GetView(int position, View convertView, ViewGroup parent);
 	public virtual bool HasStableIds => false;
 	public virtual bool IsEmpty => Count == 0;
+	public virtual bool AreAllItemsEnabled() => true;
+	public virtual bool IsEnabled(int position) => true;
 	public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
 	public void RegisterDataSetObserver(DataSetObserver observer) => m_observers.Add(observer);
 	public void UnregisterDataSetObserver(DataSetObserver observer) => m_observers.Remove(observer);
