@@ -17,5 +17,10 @@ namespace Renmevik.Model.WebPresenter
 		{
 			return new ChannelKeywordTemplateDataRetriever();
 		}
+
+		public IShareUrlDataRetriever CreateShareUrlDataRetriever()
+		{
+			return new ShareUrlDataRetriever();
+		}
 	}
 }

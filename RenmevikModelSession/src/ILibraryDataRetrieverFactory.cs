@@ -10,5 +10,6 @@ namespace Renmevik.Model.Session
     {
         INavigationGroupListDataRetriever CreateNavigationGroupListDataRetriever();
         IChannelKeywordTemplateDataRetriever CreateChannelKeywordTemplateDataRetriever();
+        IShareUrlDataRetriever CreateShareUrlDataRetriever();
     }
 }

@@ -107,6 +107,7 @@ namespace BackEndServer
             MapSynch();
             MapBranding();
             MapNavigation();
+            MapShare();
             IdentityProvider.Map(m_app);
         }
 
