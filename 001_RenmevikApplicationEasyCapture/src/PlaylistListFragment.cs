@@ -306,7 +306,7 @@ namespace Renmevik.Application.EasyCapture
 				{
 					if (register)
 					{
-						playlistButton.Tag = (int) PlaylistKind.Owner;
+						playlistButton.Tag = (int) PlaylistKind.Static;
 						playlistButton.Click += OnPlaylistKindButtonClicked;
 					}
 					else
@@ -320,7 +320,7 @@ namespace Renmevik.Application.EasyCapture
 				{
 					if (register)
 					{
-						playlistButton.Tag = (int) PlaylistKind.Master;
+						playlistButton.Tag = (int) PlaylistKind.Smart;
 						playlistButton.Click += OnPlaylistKindButtonClicked;
 					}
 					else
