@@ -71,7 +71,7 @@ namespace Renmevik.Application.EasyCapture
         m_liveReplaySettings     = applicationViewModel.LiveReplaySettings;
       }
 
-      if (m_liveReplayViewModel.LiveDocumentViewModel != null && m_liveReplayViewModel.LiveDocumentViewModel.State < DocumentState.Opened)
+      if (m_liveReplayViewModel.LiveDocumentViewModel != null && m_liveReplayViewModel.LiveDocumentViewModel.State < LiveSessionState.Configured)
       {
         m_liveReplayViewModel.LoadFromConfiguration(m_liveReplaySettings);
       }
@@ -159,7 +159,7 @@ namespace Renmevik.Application.EasyCapture
         return;
       }
 
-      if (m_liveReplayViewModel.State == LiveReplayState.Undefined ||
+      if (m_liveReplayViewModel.State == LiveReplayState.Idle ||
           m_liveReplayViewModel.State == LiveReplayState.Review)
       {
         return;

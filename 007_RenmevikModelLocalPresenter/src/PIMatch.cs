@@ -442,6 +442,29 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// Takes the match out of the source collection and adds it to the target one (as the
+        /// synchronization moves it between collections); both records are saved.
+        /// </summary>
+        public void MoveToCollection(long sourceCollectionId, long targetCollectionId)
+        {
+            var cache = PresenterContext.GlobalCacheManager.PresenterDataGlobalCache;
+            PICollection source = cache.FindOrCreatePresenterItem(new DCPReference(LocalPoolId, sourceCollectionId)) as PICollection;
+            PICollection target = cache.FindOrCreatePresenterItem(new DCPReference(LocalPoolId, targetCollectionId)) as PICollection;
+            if (source != null)
+            {
+                source.MatchIds.Remove(Id);
+                OwnerCollectionList.Remove(source);
+                source.UpdateDB(PresenterItemPropertyEnum.None);
+            }
+            if (target != null && !target.MatchIds.Contains(Id))
+            {
+                target.MatchIds.Add(Id);
+                OwnerCollectionList.Add(target);
+                target.UpdateDB(PresenterItemPropertyEnum.None);
+            }
+        }
+
+        /// <summary>
         /// Removes the match from the local store and from the cache of its presenter context.
         /// </summary>
         public void DeleteMatch()

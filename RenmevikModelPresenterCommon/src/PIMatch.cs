@@ -261,6 +261,14 @@ namespace Renmevik.Model.PresenterCommon
         /// The server keeps each change as UpdateDB sends it, so there is nothing unsaved to roll
         /// back: the data is fetched again either way.
         /// </summary>
+        /// <summary>
+        /// A server match changes collection on the server, not through the app.
+        /// </summary>
+        public virtual void MoveToCollection(long sourceCollectionId, long targetCollectionId)
+        {
+            throw new NotSupportedException("A server match is not moved between collections by the app");
+        }
+
         public virtual void ResetMatch(bool rollback)
         {
             ResetMatch();

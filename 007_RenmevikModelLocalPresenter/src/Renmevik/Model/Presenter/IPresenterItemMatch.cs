@@ -39,6 +39,11 @@ namespace Renmevik.Model.Presenter
         void SetThumbnail(Uri imageMedia);
         void ResetThumbnail(int viewIndex);
         void DeleteMatch();
+
+        /// <summary>
+        /// Takes the match out of one collection of its library and puts it in another.
+        /// </summary>
+        void MoveToCollection(long sourceCollectionId, long targetCollectionId);
         void ResetMatch();
 
         /// <summary>
