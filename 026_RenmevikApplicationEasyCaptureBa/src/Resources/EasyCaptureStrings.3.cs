@@ -714,5 +714,41 @@ namespace Renmevik.Application.EasyCaptureBase.Resources {
         public static string IDS_X_VIDEOS_SELECTEDFormat(object arg0) {
             return string.Format(_resourceCulture, IDS_X_VIDEOS_SELECTED, arg0);
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Saving the event.
+        /// </summary>
+        public static string IDS_SAVING_EVENT {
+            get {
+                return ResourceManager.GetString("IDS_SAVING_EVENT", _resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The event was saved.
+        /// </summary>
+        public static string IDS_SAVE_EVENT_SUCCESS {
+            get {
+                return ResourceManager.GetString("IDS_SAVE_EVENT_SUCCESS", _resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The event was saved to {0}.
+        /// </summary>
+        public static string IDS_SAVE_EVENT_SUCCESSTO {
+            get {
+                return ResourceManager.GetString("IDS_SAVE_EVENT_SUCCESSTO", _resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The event could not be saved.
+        /// </summary>
+        public static string IDS_SAVE_EVENT_FAIL {
+            get {
+                return ResourceManager.GetString("IDS_SAVE_EVENT_FAIL", _resourceCulture);
+            }
+        }
     }
 }
