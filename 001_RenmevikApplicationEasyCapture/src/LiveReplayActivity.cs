@@ -159,7 +159,7 @@ namespace Renmevik.Application.EasyCapture
         return;
       }
 
-      if (m_liveReplayViewModel.State == LiveReplayState.Idle ||
+      if (m_liveReplayViewModel.State == LiveReplayState.Undefined ||
           m_liveReplayViewModel.State == LiveReplayState.Review)
       {
         return;

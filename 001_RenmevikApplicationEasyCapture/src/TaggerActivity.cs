@@ -182,7 +182,7 @@ namespace Renmevik.Application.EasyCapture
 
 					playerViewModel = m_taggerViewModel.VideoPlayerViewModel;
 				}
-				else if (m_taggerViewModel.VideoCompositionViewModel.ExportState != VideoCompositionExportState.None)
+				else if (m_taggerViewModel.VideoCompositionViewModel.ExportState != VideoCompositionExportState.READY)
 				{
 					m_taggerFragment.CloseSplitscreenAndReopenMatchIfExportFinished ();
 					g_oldState = null;
@@ -257,10 +257,10 @@ namespace Renmevik.Application.EasyCapture
 						}
 
 						g_oldState.TaggerMode = m_taggerViewModel.TaggerMode;
-						// Sector editor mode is not carried across a pause. The saved TaggerMode keeps
-						// the value it had before the switch to Playback.
-						if (m_taggerViewModel.TaggerMode == TaggerMode.SectorEditor)
-							m_taggerViewModel.TaggerMode = TaggerMode.Playback;
+						// Instance mode is not carried across a pause. The saved TaggerMode keeps
+						// the value it had before the switch to Annotate.
+						if (m_taggerViewModel.TaggerMode == TaggerMode.Instance)
+							m_taggerViewModel.TaggerMode = TaggerMode.Annotate;
 
 						// Derived classes add their own state here, before CloseDocument unloads
 						// the player.
@@ -378,10 +378,10 @@ namespace Renmevik.Application.EasyCapture
 				m_taggerFragment.TaggerView.CloseSplitscreenAndReopenMatch ();
 				return;
 			}
-			else if (m_taggerViewModel != null && m_taggerViewModel.TaggerMode == TaggerMode.SectorEditor)
+			else if (m_taggerViewModel != null && m_taggerViewModel.TaggerMode == TaggerMode.Instance)
 			{
 				//if in definition mode annotation mode then close
-				m_taggerViewModel.TaggerMode = TaggerMode.Playback;
+				m_taggerViewModel.TaggerMode = TaggerMode.Annotate;
 				return;
 			}
 			else if (m_screenRecorderViewModel != null && m_screenRecorderViewModel.IsInRecording)

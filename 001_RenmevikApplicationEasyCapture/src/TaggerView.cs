@@ -2002,9 +2002,9 @@ namespace Renmevik.Application.EasyCapture
             }
 
             VideoCompositionExportState videoCompositionViewModelExportState = m_taggerViewModel.VideoCompositionViewModel.ExportState;
-            // Any export state past None counts as started or finished, so the split screen is torn
-            // down. Before an export it stays open.
-            if (videoCompositionViewModelExportState != VideoCompositionExportState.None)
+            // Any export state past None or PreCheck counts as started or finished, so the split
+            // screen is torn down. In those first two states it stays open.
+            if ((videoCompositionViewModelExportState != VideoCompositionExportState.None) && (videoCompositionViewModelExportState != VideoCompositionExportState.PreCheck))
             {
                 CloseSplitscreenAndReopenMatchPrivate(false);
             }
