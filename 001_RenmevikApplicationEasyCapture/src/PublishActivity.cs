@@ -9,6 +9,7 @@ using Android.Widget;
 using AndroidX.AppCompat.App;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
+using Renmevik.Library.Publishing;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.ViewModel.Publisher;
@@ -45,6 +46,11 @@ namespace Renmevik.Application.EasyCapture
             Title = EasyCaptureStrings.IDS_UPLOAD_TO;
 
             var applicationViewModel = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel;
+            // The wizard is made on the first publishing and kept on the application view model.
+            if (applicationViewModel.PublisherWizardViewModel == null)
+            {
+                applicationViewModel.PublisherWizardViewModel = new PublisherWizardViewModel(DocumentPublisherScheduler.Instance);
+            }
             m_publisher = applicationViewModel.PublisherWizardViewModel;
             m_publisher.InitPresenterContext(applicationViewModel.RemotePresenterContext);
             m_publisher.MatchesToPublish = applicationViewModel.PIMatchesToPublish;

@@ -77,6 +77,8 @@ namespace Renmevik.Application.EasyCapture
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             TaggerView = (TaggerView)inflater.Inflate(Resource.Layout.tagger_view, container, false);
+            // The toolbar and search bar views are looked up once the layout's children are in.
+            TaggerView.InitializeLate();
             TaggerView.TaggerViewModelConfiguration = m_taggerViewModelConfiguration;
             TaggerView.ScreenRecorderViewModel = m_screenRecorderViewModel;
             TaggerView.LiveReplayViewModel = m_liveReplayViewModel;

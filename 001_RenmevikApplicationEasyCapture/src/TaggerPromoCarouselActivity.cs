@@ -11,7 +11,8 @@ namespace Renmevik.Application.EasyCapture
 {
     /// <summary>
     /// The tagger's help, shown over the tagger while the help setting is on: its pages one after
-    /// the other (title and text), the button turning to the next page and closing after the last.
+    /// the other (title and text), the button turning to the next page and closing after the last,
+    /// which turns the help setting off.
     /// </summary>
     [Activity(Label = "@string/app_name")]
     public class TaggerPromoCarouselActivity : AppCompatActivity
@@ -50,6 +51,12 @@ namespace Renmevik.Application.EasyCapture
             m_page++;
             if (m_page >= g_titles.Length)
             {
+                // The help was seen to its end: the tagger no longer opens it (the settings turn it on again).
+                var settingsProvider = Application as Renmevik.MonoDroidControl.ISettingsManagerProvider;
+                if (settingsProvider != null && settingsProvider.SettingsManager != null)
+                {
+                    settingsProvider.SettingsManager.EasyCaptureSettings.ShowHelp = false;
+                }
                 Finish();
                 return;
             }
