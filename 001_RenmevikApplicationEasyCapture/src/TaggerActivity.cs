@@ -166,7 +166,7 @@ namespace Renmevik.Application.EasyCapture
 					// OnPause and must be reopened.
 					if (!m_taggerViewModel.IsActive)
 					{
-						m_taggerViewModel.Activate ();
+						m_taggerViewModel.Activate (true);
 
 						if (m_taggerViewModel.PresenterItemDocument != null)
 						{
@@ -410,7 +410,7 @@ namespace Renmevik.Application.EasyCapture
 			Finish ();
 
 			if (documentToReview != null)
-				((Application as RenmevikExpressApplication).ApplicationController.ReviewLocalDocument (documentToReview));
+				(Application as RenmevikExpressApplication).ApplicationController.ReviewLocalDocument (documentToReview);
 		}
 
 		private void TaggerView_CloseTaggerRequested ()
@@ -509,7 +509,7 @@ namespace Renmevik.Application.EasyCapture
 			}
 			else if (oldState.Section != null)
 			{
-				m_taggerViewModel.PresentSection (oldState.Section);
+				m_taggerViewModel.PresentSection (oldState.Section, PlayModeEnum.SetPosition);
 				videoPlayerViewModel.SetVideoPosition (oldState.VideoPosition, Renmevik.Component.Media.SetPositionPlayMode.NoPlay);
 			}
 			else if (oldState.VideoPosition >= 0)
