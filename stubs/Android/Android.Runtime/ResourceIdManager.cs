@@ -63,6 +63,23 @@ public static class ResourceIdManager
 			return ok;
 		}
 	}
+	static int s_nextAddedId = 0x7e000001;
+	/// <summary>
+	/// The id of a name that the app's resources may not hold (a preference's key, for its row):
+	/// the resource's own id, else one given for the rest of the run.
+	/// </summary>
+	public static int GetOrAddId(string kind, string name)
+	{
+		lock (s_byId)
+		{
+			Ensure();
+			if (s_byName.TryGetValue((kind, name), out int id)) return id;
+			id = s_nextAddedId++;
+			s_byId[id] = (kind, name);
+			s_byName[(kind, name)] = id;
+			return id;
+		}
+	}
 	/// <summary>The id of a resource of a kind, 0 when there is none.</summary>
 	public static int GetId(string kind, string name)
 	{

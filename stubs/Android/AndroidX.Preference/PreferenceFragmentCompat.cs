@@ -20,10 +20,80 @@ public abstract class PreferenceFragmentCompat : AndroidX.Fragment.App.Fragment
 	public PreferenceFragmentCompat() { }
 	public PreferenceFragmentCompat(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public PreferenceManager PreferenceManager => m_manager ??= new PreferenceManager(Context);
-	public PreferenceScreen PreferenceScreen { get => PreferenceManager.PreferenceScreen; set => PreferenceManager.PreferenceScreen = value; }
+	public PreferenceScreen PreferenceScreen
+	{
+		get => PreferenceManager.PreferenceScreen;
+		set
+		{
+			if (PreferenceManager.PreferenceScreen != null) PreferenceManager.PreferenceScreen.Changed = null;
+			PreferenceManager.PreferenceScreen = value;
+			if (value != null) value.Changed = ShowRows;
+			ShowRows();
+		}
+	}
 	public abstract void OnCreatePreferences(Bundle savedInstanceState, string rootKey);
 	public override void OnCreate(Bundle savedInstanceState) { base.OnCreate(savedInstanceState); OnCreatePreferences(savedInstanceState, Arguments?.GetString("androidx.preference.PreferenceFragmentCompat.PREFERENCE_ROOT")); }
-	public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => new AndroidX.RecyclerView.Widget.RecyclerView(Context);
+	AndroidX.RecyclerView.Widget.RecyclerView m_list;
+	/// <summary>The list of the screen's preferences, one row each (see ShowRows).</summary>
+	public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+	{
+		m_list = new AndroidX.RecyclerView.Widget.RecyclerView(Context);
+		ShowRows();
+		return m_list;
+	}
+	public override void OnResume() { base.OnResume(); ShowRows(); }
+	/// <summary>
+	/// Lists the visible preferences as rows the host can drive, each with its key as id: a
+	/// category's title, an on/off setting as a check box, a text setting as a field (typing
+	/// enters the text as the user would), a preference with its own layout as that layout bound,
+	/// any other as its title and summary; tapping a row taps its preference. The rows are made
+	/// again after each tap, as the values may have changed.
+	/// </summary>
+	void ShowRows()
+	{
+		if (m_list == null) return;
+		m_list.RemoveAllViews();
+		if (PreferenceScreen != null) AddRows(PreferenceScreen);
+	}
+	void AddRows(PreferenceGroup group)
+	{
+		for (int i = 0; i < group.PreferenceCount; i++)
+		{
+			var p = group.GetPreference(i);
+			if (!p.Visible) continue;
+			var row = Row(p);
+			if (p.Key != null) row.Id = ResourceIdManager.GetOrAddId("id", p.Key);
+			row.Enabled = p.Enabled;
+			m_list.AddView(row);
+			if (p is PreferenceCategory category) AddRows(category);
+		}
+	}
+	View Row(Preference p)
+	{
+		if (p is PreferenceCategory) return new Android.Widget.TextView(Context) { Text = p.Title ?? "" };
+		if (p is TwoStatePreference twoState)
+		{
+			var check = new Android.Widget.CheckBox(Context) { Text = p.Title ?? "" };
+			check.Checked = twoState.Checked;
+			check.Click += (s, e) => { p.PerformClick(); ShowRows(); };
+			return check;
+		}
+		if (p is EditTextPreference editText)
+		{
+			var field = new Android.Widget.EditText(Context) { Text = editText.Text ?? "", Hint = p.Title };
+			field.TextChanged += (s, e) => { if (field.Text != (editText.Text ?? "")) editText.SetValueFromUser(field.Text); };
+			return field;
+		}
+		if (p.LayoutResource != 0)
+		{
+			var item = p.BindView(m_list).ItemView;
+			item.Click += (s, e) => { p.PerformClick(); ShowRows(); };
+			return item;
+		}
+		var text = new Android.Widget.TextView(Context) { Text = (p.Title ?? "") + (string.IsNullOrEmpty(p.Summary) ? "" : ": " + p.Summary) };
+		text.Click += (s, e) => { p.PerformClick(); ShowRows(); };
+		return text;
+	}
 	public void SetPreferencesFromResource(int preferencesResId, string key)
 	{
 		var root = Inflate(Context.Resources.GetLayout(preferencesResId).Root);

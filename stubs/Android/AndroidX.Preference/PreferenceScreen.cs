@@ -3,9 +3,13 @@
 using Android.Content;
 using Android.Util;
 
+using System;
+
 namespace AndroidX.Preference;
 
 public class PreferenceScreen : PreferenceGroup
 {
 	public PreferenceScreen(Context context, IAttributeSet attrs) : base(context, attrs) { }
+	/// <summary>Run when a preference of the screen came or went (set by the fragment showing it).</summary>
+	internal Action Changed { get; set; }
 }
