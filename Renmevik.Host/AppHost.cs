@@ -113,11 +113,15 @@ namespace Renmevik.Host
 			});
 		}
 
+		/// <summary>
+		/// Stops passing on what the app starts. The UI thread keeps running: it stays the process's
+		/// main looper and the app's dispatcher (Android's main looper is made once per process), so
+		/// what the app or later code posts there still runs.
+		/// </summary>
 		public void Dispose()
 		{
 			Context.IntentStarted -= OnIntentStarted;
 			Dialog.Shown -= OnDialogShown;
-			m_ui?.InvokeShutdown();
 		}
 		#endregion
 

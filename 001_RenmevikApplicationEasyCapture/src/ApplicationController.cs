@@ -1346,6 +1346,7 @@ namespace Renmevik.Application.EasyCapture
             TxManager.Instance.ComponentLogger = componentLogger;
 
             TxManager.Instance.MediaManager = m_applicationViewModel.PresenterContext.MediaManager;
+            TxManager.Instance.LibrarySession = m_applicationViewModel.PresenterContext.LibrarySession;
         }
 
         void EasyCaptureSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)

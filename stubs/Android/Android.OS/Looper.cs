@@ -50,11 +50,19 @@ public sealed class Looper : Java.Lang.Object
 			s_main = s_current.Value;
 		}
 	}
-	/// <summary>Makes the current thread's looper the main one, its work handed to the host's own loop on that thread (post).</summary>
+	/// <summary>
+	/// Makes the current thread's looper the main one, its work handed to the host's own loop on that
+	/// thread (post). A host's UI thread takes the place of a main looper made on first use before it
+	/// (loopers already handed out keep running theirs).
+	/// </summary>
 	public static void PrepareMainLooper(Action<Action> post)
 	{
-		PrepareMainLooper();
-		s_main.m_post = post;
+		lock (s_current)
+		{
+			Prepare();
+			s_main = s_current.Value;
+			s_main.m_post = post;
+		}
 	}
 	/// <summary>Runs the current thread's posted work until Quit.</summary>
 	public static void Loop()
