@@ -84,6 +84,8 @@ namespace Renmevik.Host
 		{
 			if (Android.Content.Res.Resources.ResourceDirectory == null)
 				Android.Content.Res.Resources.ResourceDirectory = Path.Combine(AppContext.BaseDirectory, "Resources");
+			// The app's local data folder exists on a device (its settings are saved there).
+			System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create);
 			using (var ready = new ManualResetEventSlim())
 			{
 				m_thread = new Thread(() =>
