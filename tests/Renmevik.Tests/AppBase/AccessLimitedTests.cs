@@ -22,14 +22,20 @@ namespace Renmevik.Tests.AppBase
         public async Task TheSubscriptionMenusAndTheBrandsContentOpenOnlyOnceTheBackEndSaysTheSubscriptionRuns()
         {
             long channel = await m_backEnd.CreateAccountAsync("ann.access@example.org", "pw");
-            TestSessionContext session = m_backEnd.CreateSession();
-            var subscription = new myRenmevikSubscription(session.SessionManager);
-            var unbranded = new ApplicationConfiguration(subscription);
+            // The configuration and the subscription as the application controller's view model joins them.
+            ApplicationViewModel viewModel = new TestController(new TestSystemUIHandler()).ApplicationViewModel;
+            viewModel.RemotePresenterContext.SessionManager.Server = m_backEnd.Server.BaseUrl;
+            var subscription = (myRenmevikSubscription)viewModel.myRenmevikSubscription;
+            var unbranded = (ApplicationConfiguration)viewModel.ApplicationConfiguration;
             var branded = new ApplicationConfiguration(subscription) { IsBranded = true, IsUnlockable = true };
+            var login = (LoginViewModel)viewModel.LoginViewModel;
+            login.LoginSettings = new TestLoginSettings();
+            login.UserName = "ann.access@example.org";
+            login.Password = "pw";
 
             Assert.False(unbranded.ShowFavoritesMenu);
             Assert.True(branded.ForceLogin);
-            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "ann.access@example.org", Password = "pw" }.Login));
+            Assert.True(await BackEndFixture.SignInAsync(viewModel.RemotePresenterContext.SessionManager, login.Login));
             Assert.True(await BackEndFixture.WaitForAsync(() => subscription.IsConnectedTo));
             Assert.False(unbranded.ShowSubscriptionsMenu);
             Assert.True(branded.ForceLogin);
