@@ -84,6 +84,8 @@ namespace Renmevik.Host
 		{
 			if (Android.Content.Res.Resources.ResourceDirectory == null)
 				Android.Content.Res.Resources.ResourceDirectory = Path.Combine(AppContext.BaseDirectory, "Resources");
+			// The app's local data folder exists on a device (its settings are saved there).
+			System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create);
 			using (var ready = new ManualResetEventSlim())
 			{
 				m_thread = new Thread(() =>
@@ -113,11 +115,15 @@ namespace Renmevik.Host
 			});
 		}
 
+		/// <summary>
+		/// Stops passing on what the app starts. The UI thread keeps running: it stays the process's
+		/// main looper and the app's dispatcher (Android's main looper is made once per process), so
+		/// what the app or later code posts there still runs.
+		/// </summary>
 		public void Dispose()
 		{
 			Context.IntentStarted -= OnIntentStarted;
 			Dialog.Shown -= OnDialogShown;
-			m_ui?.InvokeShutdown();
 		}
 		#endregion
 
