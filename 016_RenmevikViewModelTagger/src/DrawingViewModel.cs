@@ -553,12 +553,6 @@ namespace Renmevik.ViewModel.Tagger
 				KeyDown?.Invoke(this, new KeyEventArgs(key, modifiers));
 		}
 
-		public void RaiseKeyUp(Key key, ModifierKeys modifiers)
-		{
-			if (m_isActive)
-				KeyUp?.Invoke(this, new KeyEventArgs(key, modifiers));
-		}
-
 		/// <summary>
 		/// A character typed on the view.
 		/// </summary>

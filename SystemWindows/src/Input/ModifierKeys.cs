@@ -7,8 +7,5 @@ namespace System.Windows.Input
 	public enum ModifierKeys
 	{
 		None = 0,
-		Alt = 1,
-		Control = 2,
-		Shift = 4,
 	}
 }

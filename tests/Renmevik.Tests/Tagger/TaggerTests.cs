@@ -92,13 +92,18 @@ namespace Renmevik.Tests.Tagger
         /// </summary>
         static void WaitForImagesAndDispose(TaggerViewModel tagger)
         {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            bool done = false;
-            while (!done && clock.ElapsedMilliseconds < 5000)
+            var done = new System.Threading.ManualResetEventSlim();
+            System.ComponentModel.PropertyChangedEventHandler check = (sender, e) =>
             {
-                ExtendedDispatcher.Dispatcher.Invoke(() => done = tagger.SectorCreationProgress.ImagesCreatedCount == tagger.SectorCreationProgress.TotalImagesToCreateCount);
-                System.Threading.Thread.Sleep(20);
-            }
+                if (tagger.SectorCreationProgress.ImagesCreatedCount == tagger.SectorCreationProgress.TotalImagesToCreateCount)
+                    done.Set();
+            };
+            ExtendedDispatcher.Dispatcher.Invoke(() =>
+            {
+                tagger.PropertyChanged += check;
+                check(tagger, null);
+            });
+            Assert.True(done.Wait(10000));
             ExtendedDispatcher.Dispatcher.Invoke(() => tagger.Dispose());
         }
 
