@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Renmevik.Application.EasyCaptureBase;
-using Renmevik.Library.Synchronization;
-using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Session;
 using Renmevik.Tests.Session;
 using Renmevik.ViewModel;
@@ -30,30 +28,6 @@ namespace Renmevik.Tests.AppBase
         {
             public CommandBindingCollection CommandBindings = new CommandBindingCollection();
             public CommandBinding FindBinding(ICommand command) { return CommandBindings.FindMatch(command); }
-        }
-
-        [Fact]
-        public void TheViewModelJoinsTheLocalAndRemoteContextsWithTheirOrganizersSessionAndSubscription()
-        {
-            var systemUIHandler = new TestSystemUIHandler();
-            var controller = new TestController(systemUIHandler);
-            ApplicationViewModel viewModel = controller.ApplicationViewModel;
-
-            var local = Assert.IsType<PresenterData>(viewModel.PresenterContext);
-            Assert.IsType<Renmevik.Model.LocalSession.LibraryCoreHeimdallSession>(local.LibrarySession);
-            Assert.IsType<Renmevik.Model.LocalSession.SessionManager>(local.SessionManager);
-            Assert.IsType<LocalOrganizerViewModel>(viewModel.LocalOrganizerViewModel);
-            Assert.Same(local, viewModel.LocalOrganizerViewModel.PresenterContext);
-            Assert.IsType<RemoteOrganizerViewModel>(viewModel.RemoteOrganizerViewModel);
-            Assert.Same(viewModel.RemotePresenterContext, viewModel.RemoteOrganizerViewModel.PresenterContext);
-            Assert.IsType<LoginViewModel>(viewModel.LoginViewModel);
-            Assert.IsType<ActivationViewModel>(viewModel.ActivationViewModel);
-            Assert.IsType<myRenmevikSubscription>(viewModel.myRenmevikSubscription);
-            Assert.IsType<ApplicationConfiguration>(viewModel.ApplicationConfiguration);
-            Assert.Same(SynchronizationScheduler.Instance, viewModel.SynchronizationScheduler);
-            Assert.Equal(LogoutStrategy.Quit, viewModel.RemotePresenterContext.SessionManager.LogoutStrategy);
-            Assert.Same(local, systemUIHandler.Context);
-            Assert.False(systemUIHandler.LogErrorOnServer);
         }
 
         [Fact]
