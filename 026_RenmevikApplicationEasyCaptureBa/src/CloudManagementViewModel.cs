@@ -23,7 +23,6 @@ namespace Renmevik.Application.EasyCaptureBase
 		IPresenterItemCollectionListDataRetriever m_collectionListDataRetriever;
 		ILocationManager m_wholeLibraryLocation;
 		QueryToken m_queryToken;
-		bool m_isActive;
 
 		#endregion Fields
 
@@ -45,11 +44,6 @@ namespace Renmevik.Application.EasyCaptureBase
 		}
 
 		#region Properties
-
-		public bool IsActive
-		{
-			get { return m_isActive; }
-		}
 
 		/// <summary>True once the library's videos were read.</summary>
 		public bool MatchListIsRetrieved { get; private set; }
@@ -79,7 +73,6 @@ namespace Renmevik.Application.EasyCaptureBase
 		/// </summary>
 		public void Activate(bool isActive)
 		{
-			m_isActive = isActive;
 			if (isActive && m_presenterContext != null)
 			{
 				m_queryToken = QueryTokenGenerator.GenerateNewQueryToken();
