@@ -39,7 +39,6 @@ namespace Renmevik.Host
 			"back                presses back\n" +
 			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
-			"open ACTIVITY       starts an activity of the app by class name\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"quit                ends the host";
 		#endregion
@@ -412,13 +411,6 @@ namespace Renmevik.Host
 						var item = FindItem(nav.Menu, arg) ?? throw new ArgumentException("no navigation item " + arg);
 						nav.SelectItem(item.ItemId);
 						return "picked " + item.TitleFormatted;
-					}
-				case "open":
-					{
-						var type = FindType(t => typeof(Activity).IsAssignableFrom(t) && string.Equals(t.Name, arg, StringComparison.OrdinalIgnoreCase))
-							?? throw new ArgumentException("no activity " + arg);
-						(Top ?? (Context)Application).StartActivity(new Intent(Top ?? (Context)Application, type));
-						return "opening " + type.Name;
 					}
 				default:
 					return "unknown command; type 'help'";
