@@ -182,6 +182,12 @@ namespace Renmevik.Application.EasyCaptureBase
             set;
         }
 
+        public Renmevik.ViewModel.Tagger.SectorImporterViewModel SectorImporterViewModel
+        {
+            get;
+            set;
+        }
+
         public IScreenRecorderViewModel ScreenRecorderViewModel
         {
             get;
