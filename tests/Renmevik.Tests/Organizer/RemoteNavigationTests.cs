@@ -56,8 +56,9 @@ namespace Renmevik.Tests.Organizer
             var context = new WebPresenterContext(session.SessionManager) { LibraryDataRetrieverFactory = new LibraryDataRetrieverFactory() };
             var settings = new NavigationSettings(context, null);
             context.NavigationManager = new NavigationManager(context.SearchContext.NavigationContext, settings);
-            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "web-nav@example.org", Password = "pw" }.Login));
+            // The channel is chosen before the sign-in, so the trees are asked for once (on the sign-in).
             context.LocationManager.Init(new LocationContext(channel, 0));
+            Assert.True(await BackEndFixture.SignInAsync(session.SessionManager, new LoginViewModel(session) { UserName = "web-nav@example.org", Password = "pw" }.Login));
             var counter = new PresenterItemCounterViewModel();
             var navigation = new NavigationViewModel(counter, new OrganizerSessionViewModel());
             navigation.Init(new OrganizerInitParams { PresenterContext = context });
