@@ -39,6 +39,7 @@ namespace Renmevik.Host
 			"back                presses back\n" +
 			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
+			"popup [ITEM]        lists the popup menu shown (a row's ellipsis), or picks ITEM (id or title)\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"quit                ends the host";
 		#endregion
@@ -48,6 +49,7 @@ namespace Renmevik.Host
 		readonly List<Activity> m_stack = new List<Activity>();
 		readonly List<Service> m_services = new List<Service>();
 		readonly List<Dialog> m_dialogs = new List<Dialog>();
+		AndroidX.AppCompat.Widget.PopupMenu m_popup;
 		Dispatcher m_ui;
 		Thread m_thread;
 		#endregion
@@ -100,6 +102,7 @@ namespace Renmevik.Host
 			}
 			Context.IntentStarted += OnIntentStarted;
 			Dialog.Shown += OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown += OnPopupShown;
 			Run(() =>
 			{
 				var appType = FindType(t => typeof(Android.App.Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null)
@@ -123,6 +126,7 @@ namespace Renmevik.Host
 		{
 			Context.IntentStarted -= OnIntentStarted;
 			Dialog.Shown -= OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown -= OnPopupShown;
 		}
 		#endregion
 
@@ -178,6 +182,11 @@ namespace Renmevik.Host
 				m_dialogs.RemoveAll(d => !d.IsShowing);
 				m_dialogs.Add((Dialog)sender);
 			}
+		}
+
+		void OnPopupShown(object sender, EventArgs e)
+		{
+			m_popup = (AndroidX.AppCompat.Widget.PopupMenu)sender;
 		}
 
 		/// <summary>Starts the activities and services the app asked for.</summary>
@@ -368,6 +377,16 @@ namespace Renmevik.Host
 				case "item":
 					{
 						var view = Find(arg) ?? throw new ArgumentException("no view " + arg);
+						if (view is ExpandableListView expandable)
+						{
+							// 'item ID G' taps group G, 'item ID G C' its child C.
+							var positions = (parts.Length > 2 ? parts[2] : "0").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+							if (positions.Length > 1)
+								expandable.PerformChildClick(positions[0], positions[1]);
+							else
+								expandable.PerformGroupClick(positions[0]);
+							return "picked item " + string.Join(" ", positions) + " of " + arg;
+						}
 						int n = int.Parse(parts.Length > 2 ? parts[2] : "0");
 						if (view is Spinner spinner)
 							spinner.SetSelection(n);
@@ -410,6 +429,15 @@ namespace Renmevik.Host
 							return MenuText(nav.Menu);
 						var item = FindItem(nav.Menu, arg) ?? throw new ArgumentException("no navigation item " + arg);
 						nav.SelectItem(item.ItemId);
+						return "picked " + item.TitleFormatted;
+					}
+				case "popup":
+					{
+						var popup = m_popup != null && m_popup.IsShowing ? m_popup : throw new InvalidOperationException("no popup menu");
+						if (arg == null)
+							return MenuText(popup.Menu);
+						var item = FindItem(popup.Menu, arg) ?? throw new ArgumentException("no popup item " + arg);
+						popup.ClickItem(item);
 						return "picked " + item.TitleFormatted;
 					}
 				default:

@@ -6,6 +6,7 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Widget;
+using Renmevik.Common;
 using Renmevik.Library.Common;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Organizer;
@@ -59,12 +60,21 @@ namespace Renmevik.Application.EasyCapture
 
             var browsing = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel.BrowsingViewModel;
             m_lister = browsing?.PresenterItemListerViewModel;
+            if (m_lister != null)
+                m_lister.PropertyChanged += OnListerPropertyChanged;
             if (Intent.GetBooleanExtra(FORCE_REFRESH_KEY, false) && browsing != null && browsing.CanRefresh)
             {
                 Intent.PutExtra(FORCE_REFRESH_KEY, false);
                 browsing.Refresh();
             }
             ShowList();
+        }
+
+        protected override void OnPause()
+        {
+            if (m_lister != null)
+                m_lister.PropertyChanged -= OnListerPropertyChanged;
+            base.OnPause();
         }
 
         protected override void OnDestroy()
@@ -88,6 +98,12 @@ namespace Renmevik.Application.EasyCapture
         {
             var items = m_lister?.PresenterItemList ?? new List<IPresenterItem>();
             m_listView.Adapter = new ArrayAdapter<string>(this, 0, items.Select(i => i.Name ?? string.Empty).ToList());
+        }
+
+        private void OnListerPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (BindableObject.IsProperty(sender, e, "PresenterItemList"))
+                RunOnUiThread(ShowList);
         }
 
         private void ListView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)

@@ -6,7 +6,7 @@ using System;
 
 namespace AndroidX.AppCompat.Widget;
 
-/// <summary>A menu popping up at a view; the host picks an item with ClickItem.</summary>
+/// <summary>A menu popping up at a view; the host learns it is shown (Shown) and picks an item with ClickItem.</summary>
 public class PopupMenu : Java.Lang.Object
 {
 	public PopupMenu(Context context, Android.Views.View anchor) { Anchor = anchor; Menu = new Android.Views.Menu(context); }
@@ -14,14 +14,19 @@ public class PopupMenu : Java.Lang.Object
 	public IMenu Menu { get; }
 	public bool IsShowing { get; private set; }
 	public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+	/// <summary>Raised for every popup menu shown (for the host).</summary>
+	public static event EventHandler Shown;
 	public event EventHandler<DismissEventArgs> DismissEvent;
 	public void Inflate(int menuRes) => new MenuInflater(Anchor.Context).Inflate(menuRes, Menu);
-	public void Show() => IsShowing = true;
+	public void Show() { IsShowing = true; Shown?.Invoke(this, EventArgs.Empty); }
 	public void Dismiss() { if (!IsShowing) return; IsShowing = false; DismissEvent?.Invoke(this, new DismissEventArgs()); }
 	public bool ClickItem(int itemId)
 	{
 		var item = Menu.FindItem(itemId);
-		if (item == null) return false;
+		return item != null && ClickItem(item);
+	}
+	public bool ClickItem(IMenuItem item)
+	{
 		var e = new MenuItemClickEventArgs(false, item);
 		MenuItemClick?.Invoke(this, e);
 		Dismiss();
