@@ -16,7 +16,7 @@ namespace Renmevik.Application.EasyCapture
     /// <summary>
     /// The content of a channel or collection on the server (the remote organizer's browsing list,
     /// loaded by the caller), titled with the subscription's name; tapping a video opens it in the
-    /// tagger. Started with a TV context to restore (TvContextRecreationHelper) and, when asked,
+    /// tagger (once the controller has entered the tagger mode). Started with a TV context to restore (TvContextRecreationHelper) and, when asked,
     /// a refresh of the list (AddForceRefreshExtras).
     /// </summary>
     [Activity(Label = "@string/app_name")]
@@ -111,7 +111,18 @@ namespace Renmevik.Application.EasyCapture
             var items = m_lister?.PresenterItemList;
             if (items == null || e.Position < 0 || e.Position >= items.Count)
                 return;
-            ((RenmevikExpressApplication)Application).ApplicationController.EnterTaggerMode(items[e.Position]);
+            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
+            controller.TaggerModeEntered += ApplicationController_TaggerModeEntered;
+            controller.EnterTaggerMode(items[e.Position]);
+        }
+
+        /// <summary>The tagger mode is entered (as the web navigator does it): the tagger screen opens on it.</summary>
+        private void ApplicationController_TaggerModeEntered(IPresenterItem presenterItem)
+        {
+            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
+            controller.TaggerModeEntered -= ApplicationController_TaggerModeEntered;
+            if (presenterItem != null && controller.ApplicationViewModel.TaggerViewModel != null)
+                StartActivity(new Intent(this, typeof(TaggerActivity)));
         }
     }
 }

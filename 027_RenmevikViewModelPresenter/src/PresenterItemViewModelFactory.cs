@@ -5,7 +5,7 @@ namespace Renmevik.ViewModel.Presenter
 {
 	/// <summary>
 	/// Creates the view model that a presenter item carries as its Extension: a match view model
-	/// for a local match, the common presenter item view model for the other kinds.
+	/// for a local match and for a server match, the common presenter item view model for the other kinds.
 	/// </summary>
 	public class PresenterItemViewModelFactory : IPresenterItemExtensionFactory
 	{
@@ -15,6 +15,8 @@ namespace Renmevik.ViewModel.Presenter
 				return null;
 			if (presenterItem is Renmevik.Model.LocalPresenter.PIMatch)
 				return new LocalPIMatchViewModel((IPresenterItemMatch)presenterItem);
+			if (presenterItem is Renmevik.Model.PresenterCommon.PIMatch)
+				return new RemotePIMatchViewModel((Renmevik.Model.PresenterCommon.PIMatch)presenterItem);
 			return new PresenterItemViewModelBase(presenterItem);
 		}
 	}
