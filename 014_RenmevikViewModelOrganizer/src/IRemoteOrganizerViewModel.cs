@@ -51,7 +51,8 @@ namespace Renmevik.ViewModel.Organizer
 		IContentContext CreateContentContext();
 		void LoadContentContext(IContentContext contentContext, bool organizerModuleLayoutLarge);
 		/// <summary>
-		/// Same as LoadContentContext, but first scopes browsing to the given channel.
+		/// Same as LoadContentContext, but first scopes browsing to the given channel (the whole
+		/// channel when the content context is null).
 		/// </summary>
 		void LoadBrowsingContext(long channelId, IContentContext contentContext, bool organizerModuleLayoutLarge);
 	}

@@ -428,11 +428,12 @@ namespace Renmevik.ViewModel.Organizer
 
         /// <summary>
         /// Places the location in the channel (and the context's collection) before loading the
-        /// content context.
+        /// content context; a null content context browses the whole channel.
         /// </summary>
         public void LoadBrowsingContext(long channelId, IContentContext contentContext, bool organizerModuleLayoutLarge)
         {
-            Guard.ArgumentNull("contentContext", contentContext);
+            // No content context: the whole channel (its documents, with a new search).
+            contentContext = contentContext ?? new ContentContext();
 
             m_presenterContext.LocationManager.Init(new LocationContext(channelId, contentContext.ContentCollectionId ?? 0));
             LoadContentContext(contentContext, organizerModuleLayoutLarge);
