@@ -13,8 +13,9 @@ using Renmevik.ViewModel.Organizer;
 namespace Renmevik.Application.EasyCapture
 {
     /// <summary>
-    /// The signed-in user's favorite videos on the server (the remote organizer's favorites);
-    /// tapping one opens it in the tagger. Reached from the drawer by a subscriber.
+    /// The signed-in user's favorite videos on the server (the remote organizer's favorites, active
+    /// while the screen shows and followed as they arrive); tapping one opens it in the tagger.
+    /// Reached from the drawer by a subscriber.
     /// </summary>
     [Activity(Label = "@string/app_name")]
     public class FavoritesActivity : AppCompatActivity
@@ -47,10 +48,36 @@ namespace Renmevik.Application.EasyCapture
             m_listView.ItemClick += ListView_ItemClick;
         }
 
+        protected override void OnStart()
+        {
+            base.OnStart();
+            // The match lister lists only in a channel: before any browsing, the user's own.
+            var context = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel.PresenterContext;
+            if (context.LocationManager.LocationContext.ChannelId <= 0 && context.SessionManager.UserInfo != null)
+                context.LocationManager.Init(new LocationContext(context.SessionManager.UserInfo.PersonalChannelId, 0));
+            var lister = Lister;
+            if (lister != null)
+            {
+                lister.PropertyChanged += Lister_PropertyChanged;
+                lister.Activate(true);
+            }
+        }
+
         protected override void OnResume()
         {
             base.OnResume();
-            m_adapter.ChangeDocItemViewModelList(Lister?.PresenterItemList ?? new List<IPresenterItem>());
+            ShowList();
+        }
+
+        protected override void OnStop()
+        {
+            var lister = Lister;
+            if (lister != null)
+            {
+                lister.PropertyChanged -= Lister_PropertyChanged;
+                lister.Activate(false);
+            }
+            base.OnStop();
         }
 
         protected override void OnDestroy()
@@ -64,7 +91,29 @@ namespace Renmevik.Application.EasyCapture
             var items = Lister?.PresenterItemList;
             if (items == null || e.Position < 0 || e.Position >= items.Count)
                 return;
-            ((RenmevikExpressApplication)Application).ApplicationController.EnterTaggerMode(items[e.Position]);
+            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
+            controller.TaggerModeEntered += ApplicationController_TaggerModeEntered;
+            controller.EnterTaggerMode(items[e.Position]);
+        }
+
+        /// <summary>The tagger mode is entered (as the web navigator does it): the tagger screen opens on it.</summary>
+        private void ApplicationController_TaggerModeEntered(IPresenterItem presenterItem)
+        {
+            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
+            controller.TaggerModeEntered -= ApplicationController_TaggerModeEntered;
+            if (presenterItem != null && controller.ApplicationViewModel.TaggerViewModel != null)
+                StartActivity(new Intent(this, typeof(TaggerActivity)));
+        }
+
+        private void Lister_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (Renmevik.Common.BindableObject.IsProperty(sender, e, "PresenterItemList"))
+                RunOnUiThread(ShowList);
+        }
+
+        private void ShowList()
+        {
+            m_adapter.ChangeDocItemViewModelList(Lister?.PresenterItemList ?? new List<IPresenterItem>());
         }
     }
 }
