@@ -27,6 +27,7 @@ namespace Renmevik.Tests.App
             System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Android.Content.Context.DataDirectory);
             try
             {
+                SignedInHost.NewAppProcess();
                 using (var host = new AppHost(TextWriter.Null))
                 {
                     host.Start();

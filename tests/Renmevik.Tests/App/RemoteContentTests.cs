@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.Widget;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Tests.Session;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The server's content through the app behind the licence gate: a subscription's matches,
+    /// the own channel and the favorites, each listed on its screen and opened in the tagger.
+    /// </summary>
+    [Collection("BackEnd")]
+    public class RemoteContentTests
+    {
+        readonly BackEndFixture m_backEnd;
+
+        public RemoteContentTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        /// <summary>A club's public collection with two matches (a scene and a segment each); gives the collection and the first match.</summary>
+        async Task<(long Channel, long Collection, long Match)> CreateClubAsync(string userName)
+        {
+            long channel = await m_backEnd.CreateAccountAsync(userName, "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Season of " + userName, IsPublic = true }, "collectionId");
+            long match = 0;
+            foreach (string name in new[] { "Final", "Semi-final" })
+            {
+                // The later match comes first.
+                long id = await m_backEnd.AdminAsync("matches", new
+                {
+                    ChannelId = channel, CollectionId = collection, Name = name, Date = new DateTime(2026, 5, name == "Final" ? 2 : 1),
+                    Scenes = new[] { new { MediaPath = name + ".mp4", CueIn = 0, CueOut = 600000000, Segments = new[] { new { Name = "Goal", CueIn = 10000000, CueOut = 50000000 } } } },
+                }, "matchId");
+                match = match == 0 ? id : match;
+            }
+            return (channel, collection, match);
+        }
+
+        /// <summary>Opens the subscriptions and taps the row of that name (group and child positions, as the list holds them).</summary>
+        static void OpenSubscription(SignedInHost signed, string name)
+        {
+            var host = signed.Host;
+            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(SubscriptionActivity)).AddFlags(ActivityFlags.NewTask)));
+            Assert.True(signed.WaitForTree("\"" + name + "\""), host.Execute("tree"));
+            string position = null;
+            host.Run(() =>
+            {
+                var adapter = (SubscriptionItemListAdapter)host.Top.FindViewById<ExpandableListView>(Resource.Id.listview).ExpandableListAdapter;
+                for (int g = 0; g < adapter.GroupCount && position == null; g++)
+                    for (int c = 0; c < adapter.GetChildrenCount(g); c++)
+                        if (adapter.GetSubscriptionItemAt(g, c).Name == name)
+                            position = g + " " + c;
+            });
+            Assert.NotNull(position);
+            host.Execute("item listview " + position);
+            Assert.True(host.WaitFor(() => host.Top is RemoteContentActivity, 10000), host.Execute("screens"));
+        }
+
+        static void OpensInTheTagger(SignedInHost signed, string listId, string match)
+        {
+            var host = signed.Host;
+            host.Execute("item " + listId + " 0");
+            Assert.True(host.WaitFor(() => host.Screens.Any(s => s is TaggerActivity), 10000), host.Execute("screens"));
+            var application = (RenmevikExpressApplication)host.Application;
+            Assert.Equal(match, application.ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
+        }
+
+        [Fact]
+        public async Task ACollectionOfAnotherChannelListsItsTwoMatchesAndOpensOneInTheTagger()
+        {
+            await CreateClubAsync("remote-club@example.org");
+            var (signed, _) = await SignedInHost.StartAsync(m_backEnd, "remote-viewer@example.org");
+            using (signed)
+            {
+                OpenSubscription(signed, "Season of remote-club@example.org");
+                Assert.True(signed.WaitForTree("\"Semi-final\""), signed.Host.Execute("tree"));
+                Assert.Contains("\"Final\"", signed.Host.Execute("tree"));
+                OpensInTheTagger(signed, "screen_list", "Final");
+            }
+        }
+
+        [Fact]
+        public async Task TheOwnChannelOpensFromTheSubscriptions()
+        {
+            var (signed, channel) = await SignedInHost.StartAsync(m_backEnd, "remote-owner@example.org");
+            using (signed)
+            {
+                long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "My games" }, "collectionId");
+                await m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = "Training", Date = new DateTime(2026, 2, 1) }, "matchId");
+                OpenSubscription(signed, "remote-owner@example.org");
+                Assert.True(signed.WaitForTree("\"Training\""), signed.Host.Execute("tree"));
+            }
+        }
+
+        [Fact]
+        public async Task TheFavoritesAreListedAndOneOpensInTheTagger()
+        {
+            var club = await CreateClubAsync("favorite-club@example.org");
+            var (signed, _) = await SignedInHost.StartAsync(m_backEnd, "favorite-fan@example.org");
+            using (signed)
+            using (var http = new HttpClient())
+            {
+                var token = await (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/CreateSecurityToken", new { UserName = "favorite-fan@example.org", Password = "pw" })).Content.ReadFromJsonAsync<Dictionary<string, object>>();
+                (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/AddMatchToFavorite", new { ChannelId = club.Channel, CollectionId = club.Collection, MatchId = club.Match, SecurityToken = token["securityToken"].ToString() })).EnsureSuccessStatusCode();
+
+                signed.Host.Execute("nav " + NavigationHelpers.FAVORITE_NAV_MENU_ID);
+                Assert.True(signed.Host.WaitFor(() => signed.Host.Top is FavoritesActivity, 10000), signed.Host.Execute("screens"));
+                Assert.True(signed.WaitForTree("\"Final\""), signed.Host.Execute("tree"));
+                OpensInTheTagger(signed, "screen_list", "Final");
+            }
+        }
+    }
+}
