@@ -195,14 +195,15 @@ namespace Renmevik.Model.WebPresenter
 		}
 
 		/// <summary>
-		/// The properties of the first view's media, when known.
+		/// The properties of the first view's media: empty ones (no size) while the server has
+		/// told none; null for a scene without media.
 		/// </summary>
 		public MediaProperties MediaProperties
 		{
 			get
 			{
 				Media media = GetViewMedia(0);
-				return media == null ? null : media.VideoProperties;
+				return media == null ? null : media.VideoProperties ?? new MediaProperties();
 			}
 			set
 			{

@@ -93,6 +93,7 @@ namespace Renmevik.Model.WebPresenter
 				default:
 					return PlayListSortOrderEnum.ID;
 				case PlaylistSortOrder.Name:
+				case PlaylistSortOrder.NameAscending:
 					return PlayListSortOrderEnum.Name;
 				// Descending by Id is mapped to the service's timestamp-descending order.
 				case PlaylistSortOrder.IdDescending:
@@ -100,6 +101,7 @@ namespace Renmevik.Model.WebPresenter
 				case PlaylistSortOrder.NameDescending:
 					return PlayListSortOrderEnum.NameDesc;
 				case PlaylistSortOrder.CreationDate:
+				case PlaylistSortOrder.CreationDateAscending:
 					return PlayListSortOrderEnum.CreationDate;
 				case PlaylistSortOrder.CreationDateDescending:
 					return PlayListSortOrderEnum.CreationDateDesc;

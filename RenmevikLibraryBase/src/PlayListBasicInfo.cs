@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace Renmevik.Library.Base
@@ -20,5 +21,10 @@ namespace Renmevik.Library.Base
         public string Name { get; set; }
         [DataMember]
         public KindEnum Kind { get; set; }
+        [DataMember]
+        public DateTime ModifiedDate { get; set; }
+        /// <summary>The number of items of a static playlist.</summary>
+        [DataMember]
+        public long ItemCount { get; set; }
     }
 }

@@ -95,7 +95,7 @@ namespace Renmevik.Model.PresenterCommon
 
         public DateTime ModifiedDate
         {
-            get { return m_modifiedDate; }
+            get { return m_modifiedDate == default && m_playlistBasicInfo != null ? m_playlistBasicInfo.ModifiedDate : m_modifiedDate; }
             set { m_modifiedDate = value; }
         }
 
@@ -153,11 +153,11 @@ namespace Renmevik.Model.PresenterCommon
         }
 
         /// <summary>
-        /// The number of items of the playlist.
+        /// The number of items of the playlist (the summary's until its items are loaded).
         /// </summary>
         public virtual long TotalItemsCount
         {
-            get { return SectorCount; }
+            get { return SectorCount == 0 && m_playlistBasicInfo != null ? m_playlistBasicInfo.ItemCount : SectorCount; }
         }
 
         public void AddChild(IPresenterItem item)

@@ -64,7 +64,7 @@ namespace BackEndServer
                 {
                     TotalCount = (long)list.Count,
                     PlaylistInfoList = list.Skip(Math.Max(0, r.StartIndex)).Take(Math.Max(0, r.EndIndex - Math.Max(0, r.StartIndex) + 1))
-                        .Select(p => new { Id = p.Id, Name = p.Name, Kind = p.IsSmart ? KindSmart : KindStatic }).ToArray(),
+                        .Select(p => new { Id = p.Id, Name = p.Name, Kind = p.IsSmart ? KindSmart : KindStatic, ModifiedDate = p.CreationDate, ItemCount = (long)p.ItemCount }).ToArray(),
                 });
             });
             m_app.MapPost("/api/GetSmartPlaylistInfo", (PlaylistRequest r) =>
