@@ -14,7 +14,7 @@ namespace Renmevik.Tests.App
 {
     /// <summary>
     /// The playlists screen's lister over the back-end stand-in: its kind buttons pick the
-    /// playlists listed.
+    /// playlists listed; the screen through the app sorts them and opens a static one.
     /// </summary>
     [Collection("BackEnd")]
     public class PlaylistListTests
@@ -46,13 +46,53 @@ namespace Renmevik.Tests.App
             Assert.Equal(new[] { "All goals" }, await ListedAsync(lister, () => lister.SearchViewModel.SearchKind(PlaylistKind.Smart)));
         }
 
+        [Fact]
+        public async Task TheScreenSortsThePlaylistsByNameBothWaysAndOpensAStaticOneInTheTagger()
+        {
+            var (signed, channel) = await SignedInHost.StartAsync(m_backEnd, "playlists-app@example.org");
+            using (signed)
+            {
+                // Shared: a static playlist asks for its items and segments with no security token.
+                long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Games", IsPublic = true }, "collectionId");
+                long match = await m_backEnd.AdminAsync("matches", new
+                {
+                    ChannelId = channel, CollectionId = collection, Name = "Derby", Date = new DateTime(2026, 5, 1),
+                    Scenes = new[] { new { MediaPath = "derby.mp4", CueIn = 0, CueOut = 600000000, Segments = new[] { new { Name = "Goal", CueIn = 10000000, CueOut = 50000000 } } } },
+                }, "matchId");
+                // The stand-in numbers the match, then its scene, then the scene's segment.
+                await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Highlights", Items = new[] { new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
+                await m_backEnd.AdminAsync("smartplaylists", new { ChannelId = channel, Name = "Every goal", Text = "goal" }, "playlistId");
+                var host = signed.Host;
+                host.Execute("nav " + Renmevik.Application.EasyCapture.NavigationHelpers.PLAYLIST_NAV_MENU_ID);
+                Assert.True(signed.WaitForTree("\"Highlights\""), host.Execute("tree"));
+                Assert.Contains("#items_count \"1\"", host.Execute("tree"));
+
+                host.Execute("item PlaylistSortSpinnerView 0");
+                Assert.True(host.WaitFor(() => Names(host).SequenceEqual(new[] { "Every goal", "Highlights" }), 10000), host.Execute("tree"));
+                host.Execute("item PlaylistSortSpinnerView 1");
+                Assert.True(host.WaitFor(() => Names(host).SequenceEqual(new[] { "Highlights", "Every goal" }), 10000), host.Execute("tree"));
+
+                host.Execute("item PlaylistRecyclerView 0");
+                Assert.True(host.WaitFor(() => host.Screens.Any(s => s is Renmevik.Application.EasyCapture.TaggerActivity), 10000), host.Execute("screens"));
+                var application = (Renmevik.Application.EasyCapture.RenmevikExpressApplication)host.Application;
+                Assert.Equal("Highlights", application.ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
+            }
+        }
+
+        /// <summary>The playlists' names as the screen's rows show them, top first.</summary>
+        private static string[] Names(Renmevik.Host.AppHost host)
+        {
+            return host.Execute("tree").Split('\n').Where(l => l.Contains("#name \"")).Select(l => l.Substring(l.IndexOf('"') + 1).TrimEnd('"')).ToArray();
+        }
+
+        /// <summary>The names listed of the playlists the first test made (the channels other tests share list theirs too).</summary>
         private static async Task<string[]> ListedAsync(PlaylistPresenterItemListerViewModel lister, Action action)
         {
             var listed = new TaskCompletionSource<string[]>(TaskCreationOptions.RunContinuationsAsynchronously);
             System.ComponentModel.PropertyChangedEventHandler onChanged = (s, e) =>
             {
                 if (e.PropertyName == "PresenterItemList" && lister.PresenterItemList != null)
-                    listed.TrySetResult(lister.PresenterItemList.Select(p => p.Name).ToArray());
+                    listed.TrySetResult(lister.PresenterItemList.Select(p => p.Name).Where(n => n == "All goals" || n == "Best of").ToArray());
             };
             lister.PropertyChanged += onChanged;
             action();
