@@ -500,6 +500,9 @@ namespace Renmevik.Host
 					}
 			}
 			var view = Find(id) ?? throw new ArgumentException("no view " + id);
+			// A user taps only what the screen shows.
+			if (!view.IsShown)
+				throw new ArgumentException(id + " is not shown");
 			if (view is CompoundButton check)
 				check.Toggle();
 			view.PerformClick();

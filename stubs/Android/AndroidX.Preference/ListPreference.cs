@@ -24,4 +24,22 @@ public class ListPreference : Preference
 	public void SetValueIndex(int index) => Value = EntryValues[index];
 	public int FindIndexOfValue(string value) => Array.IndexOf(EntryValues, value);
 	public void SetValueFromUser(string value) { if (CallChangeListener(new Java.Lang.String(value))) Value = value; }
+	/// <summary>
+	/// A tap opens AndroidX's list dialog: the title, one row per entry (the current value checked);
+	/// picking a row closes the dialog and offers its value as the user would (SetValueFromUser).
+	/// </summary>
+	protected override void OnClick()
+	{
+		Android.App.AlertDialog dialog = null;
+		var list = new Android.Widget.LinearLayout(Context) { Id = ResourceIdManager.GetOrAddId("id", "select_dialog_listview") };
+		for (int i = 0; i < Entries.Length && i < EntryValues.Length; i++)
+		{
+			string value = EntryValues[i];
+			var row = new Android.Widget.CheckBox(Context) { Text = Entries[i], Checked = value == Value };
+			row.Click += (s, e) => { dialog.Dismiss(); SetValueFromUser(value); };
+			list.AddView(row);
+		}
+		dialog = new Android.App.AlertDialog.Builder(Context).SetTitle(Title).SetView(list).SetNegativeButton("Cancel", (EventHandler<Android.Content.DialogClickEventArgs>)null).Create();
+		dialog.Show();
+	}
 }

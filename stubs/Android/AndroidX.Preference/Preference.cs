@@ -52,18 +52,23 @@ public class Preference : Java.Lang.Object
 	public void SetIcon(int iconResId) => Icon = Context.Resources.GetDrawable(iconResId);
 	public void SetDefaultValue(Java.Lang.Object defaultValue) => DefaultValue = defaultValue?.ToString();
 	public void NotifyChanged() { }
-	public virtual void OnBindViewHolder(PreferenceViewHolder holder) { }
+	/// <summary>Shows the title and summary in the row's title and summary views, as AndroidX does.</summary>
+	public virtual void OnBindViewHolder(PreferenceViewHolder holder)
+	{
+		if (holder.FindViewById(Android.Resource.Id.Title) is Android.Widget.TextView title) title.Text = Title;
+		if (holder.FindViewById(Android.Resource.Id.Summary) is Android.Widget.TextView summary) summary.Text = Summary;
+	}
 	public virtual void OnAttached() { }
 	public virtual void OnDetached() { }
 	protected virtual void OnClick() { }
 	internal void Attached() => OnAttached();
 	internal void Detached() => OnDetached();
-	/// <summary>Taps the row: click handlers run, then the row's own click.</summary>
+	/// <summary>Taps the row as AndroidX does: the row's own click first (a check box toggles), then the click handlers.</summary>
 	public virtual bool PerformClick()
 	{
 		if (!Enabled) return false;
-		if (PreferenceClick != null) { var e = new PreferenceClickEventArgs(true, this); PreferenceClick(this, e); if (e.Handled) return true; }
 		OnClick();
+		PreferenceClick?.Invoke(this, new PreferenceClickEventArgs(true, this));
 		return true;
 	}
 	/// <summary>Offers a new value as the user would; change handlers may refuse it (Handled false).</summary>
@@ -74,10 +79,16 @@ public class Preference : Java.Lang.Object
 		PreferenceChange(this, e);
 		return e.Handled;
 	}
-	/// <summary>Builds the row's view (a plain layout holding title and summary) and binds it.</summary>
+	/// <summary>Builds the row's view (its layout, or AndroidX's plain row: title and summary, then the widget layout) and binds it.</summary>
 	public PreferenceViewHolder BindView(ViewGroup parent)
 	{
 		View item = LayoutResource != 0 ? LayoutInflater.From(Context).Inflate(LayoutResource, parent, false) : new Android.Widget.LinearLayout(Context);
+		if (LayoutResource == 0 && item is ViewGroup row)
+		{
+			row.AddView(new Android.Widget.TextView(Context) { Id = Android.Resource.Id.Title });
+			row.AddView(new Android.Widget.TextView(Context) { Id = Android.Resource.Id.Summary });
+			if (WidgetLayoutResource != 0) LayoutInflater.From(Context).Inflate(WidgetLayoutResource, row, true);
+		}
 		var holder = new PreferenceViewHolder(item);
 		OnBindViewHolder(holder);
 		return holder;

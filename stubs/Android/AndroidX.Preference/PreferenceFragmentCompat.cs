@@ -34,6 +34,7 @@ public abstract class PreferenceFragmentCompat : AndroidX.Fragment.App.Fragment
 	public abstract void OnCreatePreferences(Bundle savedInstanceState, string rootKey);
 	public override void OnCreate(Bundle savedInstanceState) { base.OnCreate(savedInstanceState); OnCreatePreferences(savedInstanceState, Arguments?.GetString("androidx.preference.PreferenceFragmentCompat.PREFERENCE_ROOT")); }
 	AndroidX.RecyclerView.Widget.RecyclerView m_list;
+	readonly System.Collections.Generic.Dictionary<Preference, PreferenceViewHolder> m_bound = new System.Collections.Generic.Dictionary<Preference, PreferenceViewHolder>();
 	/// <summary>The list of the screen's preferences, one row each (see ShowRows).</summary>
 	public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 	{
@@ -41,13 +42,14 @@ public abstract class PreferenceFragmentCompat : AndroidX.Fragment.App.Fragment
 		ShowRows();
 		return m_list;
 	}
-	public override void OnResume() { base.OnResume(); ShowRows(); }
+	/// <summary>The rows are listed on resume, and again once the resume has run (as Android lays the list out after it), showing the values set meanwhile.</summary>
+	public override void OnResume() { base.OnResume(); ShowRows(); if (Android.OS.Looper.MyLooper() is Android.OS.Looper looper) new Android.OS.Handler(looper).Post(ShowRows); }
 	/// <summary>
 	/// Lists the visible preferences as rows the host can drive, each with its key as id: a
-	/// category's title, an on/off setting as a check box, a text setting as a field (typing
-	/// enters the text as the user would), a preference with its own layout as that layout bound,
-	/// any other as its title and summary; tapping a row taps its preference. The rows are made
-	/// again after each tap, as the values may have changed.
+	/// category's title and summary, an on/off setting as a check box, a text setting as a field (typing
+	/// enters the text as the user would), a preference with its own layout or widget layout as that row bound (kept, and bound again
+	/// when shown again), any other as its title and summary; tapping a row taps its preference. The
+	/// rows are listed again after each tap, as the values may have changed.
 	/// </summary>
 	void ShowRows()
 	{
@@ -70,7 +72,7 @@ public abstract class PreferenceFragmentCompat : AndroidX.Fragment.App.Fragment
 	}
 	View Row(Preference p)
 	{
-		if (p is PreferenceCategory) return new Android.Widget.TextView(Context) { Text = p.Title ?? "" };
+		if (p is PreferenceCategory) return new Android.Widget.TextView(Context) { Text = (p.Title ?? "") + (string.IsNullOrEmpty(p.Summary) ? "" : "\n" + p.Summary) };
 		if (p is TwoStatePreference twoState)
 		{
 			var check = new Android.Widget.CheckBox(Context) { Text = p.Title ?? "" };
@@ -84,11 +86,13 @@ public abstract class PreferenceFragmentCompat : AndroidX.Fragment.App.Fragment
 			field.TextChanged += (s, e) => { if (field.Text != (editText.Text ?? "")) editText.SetValueFromUser(field.Text); };
 			return field;
 		}
-		if (p.LayoutResource != 0)
+		if (p.LayoutResource != 0 || p.WidgetLayoutResource != 0)
 		{
-			var item = p.BindView(m_list).ItemView;
-			item.Click += (s, e) => { p.PerformClick(); ShowRows(); };
-			return item;
+			// As a real preference list keeps a row bound to its preference, the row is made once and bound again when shown again.
+			if (m_bound.TryGetValue(p, out var holder)) { p.OnBindViewHolder(holder); return holder.ItemView; }
+			m_bound[p] = holder = p.BindView(m_list);
+			holder.ItemView.Click += (s, e) => { p.PerformClick(); ShowRows(); };
+			return holder.ItemView;
 		}
 		var text = new Android.Widget.TextView(Context) { Text = (p.Title ?? "") + (string.IsNullOrEmpty(p.Summary) ? "" : ": " + p.Summary) };
 		text.Click += (s, e) => { p.PerformClick(); ShowRows(); };

@@ -1,0 +1,81 @@
+using System;
+using Android.Content;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Host;
+using Renmevik.Tests.Session;
+using Renmevik.ViewModel;
+using Renmevik.ViewModel.Presenter;
+using Renmevik.ViewModel.Session;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The settings screens through the host, opened behind the licence gate as the app opens them.
+    /// </summary>
+    [Collection("BackEnd")]
+    public class SettingsScreenTests
+    {
+        readonly BackEndFixture m_backEnd;
+
+        public SettingsScreenTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        [Fact]
+        public void TappingTheShowHelpCheckBoxTogglesItAndTheSettingIsSaved()
+        {
+            RunWithScreen(typeof(SettingsActivity), host =>
+            {
+                var settings = (EasyCaptureSettings)((RenmevikExpressApplication)host.Application).SettingsManager.EasyCaptureSettings;
+                bool before = settings.ShowHelp;
+                Assert.Contains("CheckBox #ec_sf_show_help_preference \"Show help\"" + (before ? " [checked]" : "") + "\n", host.Execute("tree") + "\n");
+
+                host.Execute("tap ec_sf_show_help_preference");
+
+                Assert.Contains("CheckBox #ec_sf_show_help_preference \"Show help\"" + (before ? "" : " [checked]") + "\n", host.Execute("tree") + "\n");
+                Assert.Equal(!before, settings.ShowHelp);
+                // The app's settings persister saves the change on its own (a moment after it).
+                Assert.True(host.WaitFor(() => ((IEasyCaptureSettings)new XmlVersionableSettingsPersister().LoadSettings(typeof(EasyCaptureSettings))).ShowHelp == !before, 5000));
+            });
+        }
+
+        [Fact]
+        public void TheSharedCameraAddButtonOpensItsDetailsWhoseAddButtonAddsTheCamera()
+        {
+            RunWithScreen(typeof(LiveReplaySettingsActivity), host =>
+            {
+                // The screen's add button is shown only while details are open.
+                Assert.Equal("error: addButton is not shown", host.Execute("tap addButton"));
+
+                host.Execute("tap preference_add_button");
+
+                string details = host.Execute("tree");
+                Assert.Contains("EditText #edittext_userlabel", details);
+                Assert.Contains("Button #addButton \"Add\" [disabled]", details);
+
+                host.Execute("type edittext_userlabel Court camera");
+                host.Execute("type edittext_ipaddress 127.0.0.1");
+                Assert.True(host.WaitFor(() => host.Top.FindViewById(Resource.Id.addButton).Enabled, 5000));
+                host.Execute("tap addButton");
+
+                string list = host.Execute("tree");
+                Assert.Contains("\"Court camera\"", list);
+                Assert.Contains("\"rtsp://127.0.0.1:10554/stream\"", list);
+                Assert.Contains("Button #addButton \"Add\" [gone]", list);
+            });
+        }
+
+        /// <summary>Opens a screen of the app (behind the licence gate) as the app opens it.</summary>
+        void RunWithScreen(Type screen, Action<AppHost> test)
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                host.Run(() => host.Application.StartActivity(new Intent(host.Application, screen).AddFlags(ActivityFlags.NewTask)));
+                Assert.True(host.WaitFor(() => host.Top?.GetType() == screen, 10000), host.Execute("screens"));
+                test(host);
+            });
+        }
+    }
+}

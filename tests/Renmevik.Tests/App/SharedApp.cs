@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Host;
+using Renmevik.Tests.Session;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The app started once through the host for all the tests, on a fresh device (no stored
+    /// sign-in): its state is the process's, as on a device, so a second app in the process would
+    /// share it. Each test begins on the license screen and is brought back to it.
+    /// </summary>
+    public static class SharedApp
+    {
+        static readonly object s_lock = new object();
+        static AppHost s_host;
+        static string s_dataDirectory;
+
+        /// <summary>Drives the app from its license screen, with the app's settings in the device's folder.</summary>
+        public static void Run(BackEndFixture backEnd, Action<AppHost> drive)
+        {
+            lock (s_lock)
+            {
+                string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+                try
+                {
+                    if (s_host == null)
+                    {
+                        s_dataDirectory = Path.Combine(Path.GetTempPath(), "renmevik-host-test-" + Path.GetRandomFileName());
+                        Android.Content.Context.DataDirectory = s_dataDirectory;
+                        Environment.SetEnvironmentVariable("RENMEVIK_SERVER_URL", backEnd.Server.BaseUrl);
+                        Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
+                        s_host = new AppHost(TextWriter.Null);
+                        s_host.Start();
+                    }
+                    Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
+                    Assert.True(s_host.WaitFor(() => s_host.Top is LicenseRequiredActivity, 10000), s_host.Execute("screens"));
+                    drive(s_host);
+                }
+                finally
+                {
+                    for (int i = 0; i < 10 && s_host != null && !(s_host.Top is LicenseRequiredActivity); i++)
+                        s_host.Execute("back");
+                    Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
+                }
+            }
+        }
+    }
+}
