@@ -1347,6 +1347,19 @@ namespace Renmevik.Application.EasyCapture
 
             TxManager.Instance.MediaManager = m_applicationViewModel.PresenterContext.MediaManager;
             TxManager.Instance.LibrarySession = m_applicationViewModel.PresenterContext.LibrarySession;
+
+            // The local store and its media live in one folder of the device's app data, as the
+            // remote context has its own.
+            string localPath = System.IO.Path.Combine(m_applicationContext.FilesDir.AbsolutePath, "Renmevik", "Local");
+            TxManager.Instance.MediaBasePath = localPath;
+            TxManager.Instance.LibraryPath = localPath;
+            if (m_applicationViewModel.PresenterContext.MediaManager is Renmevik.Model.Session.MediaManager mediaManager)
+            {
+                mediaManager.DocumentDirBasePath = localPath;
+                mediaManager.MediaRootDirBasePath = localPath;
+                mediaManager.CachedMediaDirBasePath = localPath;
+                mediaManager.DataCaptureTemplateDirPath = localPath;
+            }
         }
 
         void EasyCaptureSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
