@@ -66,7 +66,7 @@ namespace Renmevik.Application.EasyCapture
         {
             var item = CurrentItem;
             if (item != null)
-                ((RenmevikExpressApplication)Application).ApplicationController.EnterTaggerMode(item);
+                NavigationHelpers.EnterTaggerMode(this, item);
         }
     }
 }

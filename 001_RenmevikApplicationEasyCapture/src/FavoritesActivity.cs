@@ -64,7 +64,7 @@ namespace Renmevik.Application.EasyCapture
             var items = Lister?.PresenterItemList;
             if (items == null || e.Position < 0 || e.Position >= items.Count)
                 return;
-            ((RenmevikExpressApplication)Application).ApplicationController.EnterTaggerMode(items[e.Position]);
+            NavigationHelpers.EnterTaggerMode(this, items[e.Position]);
         }
     }
 }

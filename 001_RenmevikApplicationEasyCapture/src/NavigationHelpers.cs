@@ -18,6 +18,7 @@ using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Common;
 using Renmevik.Library.Synchronization;
 using Renmevik.LibraryCore.WebServices;
+using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.ViewModel.Session;
 using Google.Android.Material.Navigation;
@@ -51,6 +52,9 @@ namespace Renmevik.Application.EasyCapture
         {
             new MenuBuilder.MenuDesc(WEBSITE_NAV_MENU_ID, EasyCaptureStrings.IDS_WEBNAVIGATION, Resource.Drawable.ic_settings_white_24dp)
         };
+
+        // The handler waiting for the controller to enter the tagger mode asked by EnterTaggerMode.
+        private static TaggerModeEnteredHandler s_pendingTaggerModeEntered;
 
         public static void CreateLeftDrawerMenu(AppCompatActivity activity, NavigationView navView)
         {
@@ -336,6 +340,32 @@ namespace Renmevik.Application.EasyCapture
             }
         }
 
+        /// <summary>
+        /// Enters the tagger mode for the item (or the live replay mode) and, once the controller
+        /// has entered it, starts the tagger screen (or the live replay screen) from the activity,
+        /// as PlaylistListFragment does. A request still waiting is replaced by the new one.
+        /// </summary>
+        public static void EnterTaggerMode(Activity activity, IPresenterItem presenterItem, bool liveReplay = false)
+        {
+            var controller = ((RenmevikExpressApplication)activity.Application).ApplicationController;
+            if (s_pendingTaggerModeEntered != null)
+                controller.TaggerModeEntered -= s_pendingTaggerModeEntered;
+            TaggerModeEnteredHandler handler = null;
+            handler = delegate (IPresenterItem piItem)
+            {
+                controller.TaggerModeEntered -= handler;
+                s_pendingTaggerModeEntered = null;
+                if (piItem == null || controller.ApplicationViewModel.TaggerViewModel == null)
+                    return;
+                activity.StartActivity(new Intent(activity, liveReplay ? typeof(LiveReplayActivity) : typeof(TaggerActivity)));
+            };
+            s_pendingTaggerModeEntered = handler;
+            controller.TaggerModeEntered += handler;
+            if (liveReplay)
+                controller.EnterLiveReplayMode();
+            else
+                controller.EnterTaggerMode(presenterItem);
+        }
 
         private static void SignOutAlert(AppCompatActivity activity, ILoginViewModel loginViewModel)
         {

@@ -141,12 +141,12 @@ namespace Renmevik.Application.EasyCapture
             var items = m_lister?.PresenterItemList;
             if (items == null || position < 0 || position >= items.Count)
                 return;
-            (this.Application as RenmevikExpressApplication).ApplicationController.EnterTaggerMode(items[position]);
+            NavigationHelpers.EnterTaggerMode(this, items[position]);
         }
 
         private void OnLiveReplayClicked()
         {
-            (this.Application as RenmevikExpressApplication).ApplicationController.EnterLiveReplayMode();
+            NavigationHelpers.EnterTaggerMode(this, null, liveReplay: true);
         }
 
         private void OnSynchroMenuClicked()
