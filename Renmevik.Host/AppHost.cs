@@ -40,6 +40,7 @@ namespace Renmevik.Host
 			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
+			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
 			"quit                ends the host";
 		#endregion
 
@@ -48,6 +49,7 @@ namespace Renmevik.Host
 		readonly List<Activity> m_stack = new List<Activity>();
 		readonly List<Service> m_services = new List<Service>();
 		readonly List<Dialog> m_dialogs = new List<Dialog>();
+		readonly List<Intent> m_waiting = new List<Intent>();
 		Dispatcher m_ui;
 		Thread m_thread;
 		#endregion
@@ -192,6 +194,8 @@ namespace Renmevik.Host
 						Launch(type, intent);
 					else if (type != null && typeof(Service).IsAssignableFrom(type))
 						StartService(type, intent);
+					else if (type == null && intent.RequestCode >= 0 && intent.Sender is Activity caller)
+						Wait(intent, caller);
 					else
 						m_log.WriteLine("host: nothing handles " + (intent.Action ?? intent.Component?.ClassName ?? "an intent") + (intent.DataString == null ? "" : " " + intent.DataString));
 				}
@@ -200,6 +204,63 @@ namespace Renmevik.Host
 					m_log.WriteLine("host: " + (type?.Name ?? "intent") + " failed: " + e);
 				}
 			}
+		}
+
+		/// <summary>
+		/// A request for a result that no activity of the app handles (the device's gallery or
+		/// camera): its caller is covered until 'pick' answers it.
+		/// </summary>
+		void Wait(Intent intent, Activity caller)
+		{
+			lock (m_waiting)
+				m_waiting.Add(intent);
+			if (caller.State == "Resumed")
+				caller.PerformPause();
+			if (caller.State == "Paused")
+				caller.PerformStop();
+			m_log.WriteLine("host: " + (intent.Action ?? "a request") + " waits for 'pick FILE...'");
+		}
+
+		/// <summary>Answers the latest waiting request as the device's picker or camera would: the files' uris, or canceled.</summary>
+		string Pick(string[] files)
+		{
+			Intent request;
+			lock (m_waiting)
+				request = m_waiting.LastOrDefault();
+			if (request == null)
+				throw new InvalidOperationException("no pick or capture request waits");
+			var missing = files.FirstOrDefault(f => !File.Exists(f));
+			if (missing != null)
+				throw new ArgumentException("no file " + missing);
+			bool several = request.GetBooleanExtra(Intent.ExtraAllowMultiple, false);
+			if (files.Length > 1 && !several)
+				throw new ArgumentException(request.Action + " takes one file");
+			lock (m_waiting)
+				m_waiting.Remove(request);
+			Intent answer = null;
+			if (files.Length > 0)
+			{
+				var uris = files.Select(f => Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(f)))).ToList();
+				answer = new Intent();
+				if (uris.Count == 1)
+					answer.SetData(uris[0]);
+				if (several)
+				{
+					answer.ClipData = ClipData.NewRawUri(null, uris[0]);
+					foreach (var uri in uris.Skip(1))
+						answer.ClipData.AddItem(new ClipData.Item(uri));
+				}
+			}
+			var caller = (Activity)request.Sender;
+			if (Screens.Contains(caller))
+			{
+				if (caller.State == "Stopped")
+					caller.PerformRestart();
+				caller.PerformActivityResult(request.RequestCode, answer == null ? Result.Canceled : Result.Ok, answer);
+				if (Top == caller)
+					caller.PerformResume();
+			}
+			return answer == null ? "canceled " + request.Action : "answered " + request.Action + " with " + files.Length + " file(s)";
 		}
 
 		void StartService(Type type, Intent intent)
@@ -349,6 +410,8 @@ namespace Renmevik.Host
 			{
 				case "help":
 					return Help;
+				case "pick":
+					return Pick(string.Join(" ", parts.Skip(1)).Split(' ', StringSplitOptions.RemoveEmptyEntries));
 				case "screens":
 					return ScreensText();
 				case "tree":

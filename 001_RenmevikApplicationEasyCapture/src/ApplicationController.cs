@@ -439,6 +439,19 @@ namespace Renmevik.Application.EasyCapture
             DoEnterTaggerMode(presenterItem, null);
         }
 
+        /// <summary>
+        /// Imports videos of the device (their paths or file addresses) as new local documents: the
+        /// import's view model replaces the last one, and GalleryImporterActivity shows it running.
+        /// </summary>
+        public void ImportVideos(string[] urls)
+        {
+            m_applicationViewModel.MultiVideoImporterViewModel?.Dispose();
+            m_applicationViewModel.MultiVideoImporterViewModel = new MultiVideoImporterViewModel(urls, m_applicationViewModel.PresenterContext, m_videoComponentFactory);
+            var intent = new Intent(m_applicationContext, typeof(GalleryImporterActivity));
+            intent.AddFlags(ActivityFlags.NewTask);
+            m_applicationContext.StartActivity(intent);
+        }
+
         public override void EnterTaggerMode(IPresenterItem presenterItem)
         {
             EnterTaggerMode(presenterItem, null);

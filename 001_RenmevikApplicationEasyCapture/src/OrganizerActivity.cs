@@ -21,12 +21,16 @@ namespace Renmevik.Application.EasyCapture
     /// <summary>
     /// The main screen: the videos of the device (the local organizer's list, shown by the
     /// document list fragment) with the navigation drawer. Tapping a video opens it in the tagger,
-    /// the action buttons start a capture, the sync menu shows the synchronization status.
+    /// the action buttons start a capture or import videos of the device's gallery or camera, the
+    /// sync menu shows the synchronization status.
     /// </summary>
     [Activity(Label = "@string/app_name", WindowSoftInputMode = SoftInput.AdjustResize, ResizeableActivity = true)]
     public class OrganizerActivity : AppCompatActivity, IActivityUpdateDrawer
     {
         #region fields
+        // the requests to the device's gallery and camera
+        private const int RC_PICK_VIDEOS = 1;
+        private const int RC_CAPTURE_VIDEO = 2;
         // app view model
         private ApplicationViewModel m_appViewModel;
         // left side drawer
@@ -118,6 +122,26 @@ namespace Renmevik.Application.EasyCapture
             base.OnDestroy();
         }
 
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if ((requestCode != RC_PICK_VIDEOS && requestCode != RC_CAPTURE_VIDEO) || resultCode != Result.Ok || data == null)
+                return;
+            // Several videos come as the answer's clip data, one as its data.
+            var urls = new List<string>();
+            if (data.ClipData != null)
+            {
+                for (int i = 0; i < data.ClipData.ItemCount; i++)
+                    urls.Add(data.ClipData.GetItemAt(i).Uri.ToString());
+            }
+            else if (data.Data != null)
+            {
+                urls.Add(data.Data.ToString());
+            }
+            if (urls.Count > 0)
+                (this.Application as RenmevikExpressApplication).ApplicationController.ImportVideos(urls.ToArray());
+        }
+
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
             if (item.ItemId == Android.Resource.Id.Home)
@@ -147,6 +171,19 @@ namespace Renmevik.Application.EasyCapture
         private void OnLiveReplayClicked()
         {
             NavigationHelpers.EnterTaggerMode(this, null, liveReplay: true);
+        }
+
+        private void OnCameraRollClicked()
+        {
+            var intent = new Intent(Intent.ActionGetContent);
+            intent.SetType("video/*");
+            intent.PutExtra(Intent.ExtraAllowMultiple, true);
+            StartActivityForResult(intent, RC_PICK_VIDEOS);
+        }
+
+        private void OnVideoCameraClicked()
+        {
+            StartActivityForResult(new Intent(Android.Provider.MediaStore.ActionVideoCapture), RC_CAPTURE_VIDEO);
         }
 
         private void OnSynchroMenuClicked()
@@ -181,12 +218,16 @@ namespace Renmevik.Application.EasyCapture
                 {
                     m_docListFragment.ItemClicked += OnItemClicked;
                     m_docListFragment.ActionButtonLiveReplayClicked += OnLiveReplayClicked;
+                    m_docListFragment.ActionButtonCameraRollClicked += OnCameraRollClicked;
+                    m_docListFragment.ActionButtonVideoCameraClicked += OnVideoCameraClicked;
                     m_docListFragment.SynchroMenuClicked += OnSynchroMenuClicked;
                 }
                 else
                 {
                     m_docListFragment.ItemClicked -= OnItemClicked;
                     m_docListFragment.ActionButtonLiveReplayClicked -= OnLiveReplayClicked;
+                    m_docListFragment.ActionButtonCameraRollClicked -= OnCameraRollClicked;
+                    m_docListFragment.ActionButtonVideoCameraClicked -= OnVideoCameraClicked;
                     m_docListFragment.SynchroMenuClicked -= OnSynchroMenuClicked;
                 }
             }

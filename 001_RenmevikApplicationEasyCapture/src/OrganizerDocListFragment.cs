@@ -142,7 +142,7 @@ namespace Renmevik.Application.EasyCapture
 			
 			m_gridview = (GridView) view.FindViewById(Resource.Id.OrganizerDocList_DocList_GridView);
 
-			// Shows the singular count until the list arrives.
+			// Shows a count of none until the list arrives.
 			SetDocCountInHeader(view, 0);
 			
 			var session = (IContentListerWithSortingViewModel)((RenmevikExpressApplication) Activity.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
@@ -911,8 +911,7 @@ namespace Renmevik.Application.EasyCapture
 				TextView textView = view.FindViewById<TextView>(Resource.Id.OrganizerDocList_NbVideos_text);
 				if (textView != null)
 				{
-					// Counts of 0 and 1 both use the singular format.
-					textView.Text = (docCount > 1) ? EasyCaptureStrings.IDS_X_VIDEOSFormat(docCount) : EasyCaptureStrings.IDS_1_VIDEOFormat(docCount);
+					textView.Text = (docCount == 1) ? EasyCaptureStrings.IDS_1_VIDEOFormat(docCount) : EasyCaptureStrings.IDS_X_VIDEOSFormat(docCount);
 				}
 			}
 		}

@@ -14,6 +14,7 @@ public class Intent : Java.Lang.Object
 	public const string ActionSend = "android.intent.action.SEND";
 	public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
 	public const string ActionChooser = "android.intent.action.CHOOSER";
+	public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 	public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 	public const string CategoryDefault = "android.intent.category.DEFAULT";
 	public const string CategoryAppBrowser = "android.intent.category.APP_BROWSER";
@@ -25,6 +26,7 @@ public class Intent : Java.Lang.Object
 	public const string ExtraEmail = "android.intent.extra.EMAIL";
 	public const string ExtraIntent = "android.intent.extra.INTENT";
 	public const string ExtraTitle = "android.intent.extra.TITLE";
+	public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
 	public Intent() { }
 	public Intent(string action) { Action = action; }
 	public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
@@ -37,6 +39,8 @@ public class Intent : Java.Lang.Object
 	public string Action { get; set; }
 	public Android.Net.Uri Data { get; set; }
 	public string DataString => Data?.ToString();
+	/// <summary>The items an answer hands over when there are several (a picker's uris).</summary>
+	public ClipData ClipData { get; set; }
 	public string Type { get; set; }
 	public ActivityFlags Flags { get; set; }
 	public ComponentName Component { get; set; }
