@@ -41,7 +41,11 @@ public class LayoutInflater : Java.Lang.Object
 		var view = CreateView(element);
 		if (view is ViewGroup group) AddChildren(element, group);
 		view.FinishInflate();
-		if (root != null && attachToRoot) { root.AddView(view); return root; }
+		if (root == null) return view;
+		// As Android's inflater: the parent makes the child's layout parameters of its own kind from the layout attributes.
+		var layoutParams = root.GenerateLayoutParams(new AttributeSet(element, Context));
+		if (attachToRoot) { root.AddView(view, layoutParams); return root; }
+		view.LayoutParameters = layoutParams;
 		return view;
 	}
 	void AddChildren(XElement element, ViewGroup parent)
@@ -58,6 +62,7 @@ public class LayoutInflater : Java.Lang.Object
 				var attrs = new AttributeSet(child, Context);
 				int includeId = attrs.GetIdResourceValue(-1);
 				if (includeId != -1) included.Id = includeId;
+				if (attrs.GetAttributeValue(AttributeSet.AndroidNamespace, "layout_width") != null) included.LayoutParameters = parent.GenerateLayoutParams(attrs);
 				parent.AddView(included);
 				continue;
 			}

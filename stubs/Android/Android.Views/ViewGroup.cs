@@ -50,6 +50,8 @@ public class ViewGroup : View, IViewParent
 	public override bool DispatchTouchEvent(MotionEvent e) => OnInterceptTouchEvent(e) ? OnTouchEvent(e) : base.DispatchTouchEvent(e);
 	public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 	protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
+	/// <summary>The layout parameters of this group's kind for a child's layout attributes (the inflater's call).</summary>
+	public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 	public class LayoutParams : Java.Lang.Object
 	{
 		public const int MatchParent = -1;
@@ -57,7 +59,22 @@ public class ViewGroup : View, IViewParent
 		public const int WrapContent = -2;
 		public LayoutParams(int width, int height) { Width = width; Height = height; }
 		public LayoutParams(LayoutParams source) { Width = source.Width; Height = source.Height; }
-		public LayoutParams(Context c, IAttributeSet attrs) { }
+		public LayoutParams(Context c, IAttributeSet attrs) { Width = Size(c, attrs, "layout_width"); Height = Size(c, attrs, "layout_height"); }
+		/// <summary>A layout size attribute in pixels: match_parent / fill_parent, wrap_content, a dimension resource or a number with its unit (dp, dip, sp scaled by the density); wrap_content when absent.</summary>
+		static int Size(Context c, IAttributeSet attrs, string name)
+		{
+			var text = attrs?.GetAttributeValue(Android.Util.AttributeSet.AndroidNamespace, name)?.Trim();
+			switch (text)
+			{
+				case null: case "wrap_content": return WrapContent;
+				case "match_parent": case "fill_parent": return MatchParent;
+			}
+			var res = c?.Resources ?? Android.Content.Res.Resources.System;
+			if (text.StartsWith("@")) return res.GetDimensionPixelSize(attrs.GetAttributeResourceValue(Android.Util.AttributeSet.AndroidNamespace, name, 0));
+			int unit = text.IndexOfAny("abcdefghijklmnopqrstuvwxyz".ToCharArray());
+			float v = float.Parse(unit < 0 ? text : text.Substring(0, unit), System.Globalization.CultureInfo.InvariantCulture);
+			return (int)System.Math.Round(unit >= 0 && (text.EndsWith("dp") || text.EndsWith("dip") || text.EndsWith("sp")) ? v * res.DisplayMetrics.Density : v);
+		}
 		public int Width { get; set; }
 		public int Height { get; set; }
 	}
@@ -65,6 +82,7 @@ public class ViewGroup : View, IViewParent
 	{
 		public MarginLayoutParams(int width, int height) : base(width, height) { }
 		public MarginLayoutParams(LayoutParams source) : base(source) { }
+		public MarginLayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
 		public int LeftMargin { get; set; }
 		public int TopMargin { get; set; }
 		public int RightMargin { get; set; }

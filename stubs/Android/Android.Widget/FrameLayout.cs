@@ -14,11 +14,13 @@ public class FrameLayout : ViewGroup
 	public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 	public FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+	public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 	public new class LayoutParams : MarginLayoutParams
 	{
 		public LayoutParams(int width, int height) : base(width, height) { }
 		public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
 		public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+		public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
 		public GravityFlags Gravity { get; set; }
 	}
 }

@@ -16,12 +16,14 @@ public class LinearLayout : ViewGroup
 	public LinearLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public Orientation Orientation { get; set; }
 	public GravityFlags Gravity { get; set; }
+	public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 	public void SetHorizontalGravity(GravityFlags horizontalGravity) => Gravity = (Gravity & ~GravityFlags.FillHorizontal) | horizontalGravity;
 	public new class LayoutParams : MarginLayoutParams
 	{
 		public LayoutParams(int width, int height) : base(width, height) { }
 		public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
 		public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
+		public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
 		public float Weight { get; set; }
 		public GravityFlags Gravity { get; set; }
 	}
