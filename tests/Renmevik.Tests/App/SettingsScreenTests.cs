@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using Android.Content;
 using Renmevik.Application.EasyCapture;
+using Renmevik.Component.Media;
 using Renmevik.Host;
 using Renmevik.Tests.Session;
 using Renmevik.ViewModel;
@@ -64,6 +67,33 @@ namespace Renmevik.Tests.App
                 Assert.Contains("\"Court camera\"", list);
                 Assert.Contains("\"rtsp://127.0.0.1:10554/stream\"", list);
                 Assert.Contains("Button #addButton \"Add\" [gone]", list);
+            });
+        }
+
+        [Fact]
+        public void AnRtspFeedIsAddedWithItsUrlAndAMalformedUrlIsRefused()
+        {
+            RunWithScreen(typeof(LiveReplaySettingsActivity), host =>
+            {
+                // The RTSP feeds section is shown only with the licensed AllowAnyIPSource feature,
+                // which stays in force: the test begins behind it, at the details its add button opens.
+                Assert.DoesNotContain("RTSP FEEDS", host.Execute("tree"));
+                host.Run(() => typeof(LiveReplaySettingsActivity).GetMethod("LiveReplaySettingsFragment_IPCaptureDeviceAddRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Top, new object[] { IPCaptureDeviceType.RTSPFeed }));
+                var inspector = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.IPCameraInspectorViewModel;
+                int feeds = inspector.CopyToArray().Length;
+
+                host.Execute("type edittext_userlabel Gym feed");
+                host.Execute("type edittext_ipaddress rtsp//127.0.0.1:8554/live");
+                host.Execute("wait 100");
+                Assert.Contains("Button #addButton \"Add\" [disabled]", host.Execute("tree"));
+                host.Execute("tap addButton");
+                Assert.Equal(feeds, inspector.CopyToArray().Length);
+
+                host.Execute("type edittext_ipaddress rtsp://127.0.0.1:8554/live");
+                Assert.True(host.WaitFor(() => host.Top.FindViewById(Resource.Id.addButton).Enabled, 5000));
+                host.Execute("tap addButton");
+                var feed = inspector.CopyToArray().OfType<IRTSPFeed>().Single(f => f.Address == new Uri("rtsp://127.0.0.1:8554/live"));
+                Assert.Equal("Gym feed", feed.UserLabel);
             });
         }
 
