@@ -384,8 +384,8 @@ namespace Renmevik.Host
 						var dialog = Dialogs.LastOrDefault();
 						if (dialog != null)
 						{
-							dialog.Cancel();
-							return "dialog canceled";
+							dialog.OnBackPressed();
+							return dialog.IsShowing ? "dialog stays (not cancelable)" : "dialog canceled";
 						}
 						var top = Top ?? throw new InvalidOperationException("no screen");
 						top.OnBackPressed();

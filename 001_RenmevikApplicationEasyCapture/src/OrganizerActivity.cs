@@ -96,6 +96,12 @@ namespace Renmevik.Application.EasyCapture
         protected override void OnResume()
         {
             base.OnResume();
+            // A subscription status that came while the screen before (the sign-in) was current
+            // showed its dialog there, and that screen is gone: asked again, the controller shows
+            // it here.
+            var subscription = m_appViewModel.myRenmevikSubscription;
+            if (subscription.IsConnectedTo && !subscription.IsValid && SupportFragmentManager.FindFragmentByTag("myRenmevikSubscriptionValidationDialog") == null)
+                subscription.RefreshSubscriptionStatus();
             ShowList();
             var browsing = m_appViewModel.LocalOrganizerViewModel.BrowsingViewModel;
             if (browsing != null && browsing.CanRefresh)

@@ -168,6 +168,7 @@ namespace Renmevik.ViewModel.Session
 
         public void Login()
         {
+            HasLoginFailed = false;
             IsRetrievingToken = true;
             m_sessionManager.Login(UserName, Password, ClientAppInfo);
         }
@@ -178,6 +179,7 @@ namespace Renmevik.ViewModel.Session
             if (string.IsNullOrEmpty(automaticLoginId))
                 return;
 
+            HasLoginFailed = false;
             IsRetrievingToken = true;
             m_sessionManager.Login(new AutomaticLoginInfo { AutomaticLoginId = automaticLoginId, ClientAppInfo = ClientAppInfo });
         }
@@ -188,6 +190,7 @@ namespace Renmevik.ViewModel.Session
             if (externalLoginInfo.ClientAppInfo == null)
                 externalLoginInfo.ClientAppInfo = ClientAppInfo;
 
+            HasLoginFailed = false;
             IsRetrievingToken = true;
             m_sessionManager.Login(externalLoginInfo);
         }
@@ -219,8 +222,7 @@ namespace Renmevik.ViewModel.Session
             HasLoginFailed = false;
             IsRetrievingToken = false;
             RaisePropertyChanged("Email");
-            RaisePropertyChanged("IsUserLoggedIn");
-            RaisePropertyChanged("IsAnonymouslyLoggedIn");
+            RaiseSessionStateChanged();
             RaisePropertyChanged("AccountId");
         }
 
@@ -233,16 +235,33 @@ namespace Renmevik.ViewModel.Session
             HasLoginFailed = true;
             IsRetrievingToken = false;
             RaisePropertyChanged("LoginResponse");
-            RaisePropertyChanged("IsUserLoggedIn");
+            RaiseSessionStateChanged();
         }
 
         private void SessionManager_LoggedOut(object sender)
         {
             Password = string.Empty;
             RaisePropertyChanged("Email");
-            RaisePropertyChanged("IsUserLoggedIn");
-            RaisePropertyChanged("IsAnonymouslyLoggedIn");
+            RaiseSessionStateChanged();
             RaisePropertyChanged("AccountId");
+        }
+
+        /// <summary>
+        /// Raises IsUserLoggedIn and IsAnonymouslyLoggedIn when they changed since last raised: the
+        /// application controller navigates on each (a refused sign-in changes neither).
+        /// </summary>
+        private void RaiseSessionStateChanged()
+        {
+            if (m_wasUserLoggedIn != IsUserLoggedIn)
+            {
+                m_wasUserLoggedIn = IsUserLoggedIn;
+                RaisePropertyChanged("IsUserLoggedIn");
+            }
+            if (m_wasAnonymouslyLoggedIn != IsAnonymouslyLoggedIn)
+            {
+                m_wasAnonymouslyLoggedIn = IsAnonymouslyLoggedIn;
+                RaisePropertyChanged("IsAnonymouslyLoggedIn");
+            }
         }
 
         #endregion
@@ -254,5 +273,7 @@ namespace Renmevik.ViewModel.Session
         private string m_password;
         private bool m_hasLoginFailed;
         private bool m_isRetrievingToken;
+        private bool m_wasUserLoggedIn;
+        private bool m_wasAnonymouslyLoggedIn;
     }
 }

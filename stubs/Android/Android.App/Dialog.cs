@@ -43,4 +43,6 @@ public class Dialog : Java.Lang.Object, IDialogInterface
 		if (IsShowing) { IsShowing = false; DismissEvent?.Invoke(this, EventArgs.Empty); }
 	}
 	public virtual void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
+	/// <summary>The back key: as on Android, it cancels only a cancelable dialog.</summary>
+	public virtual void OnBackPressed() { if (Cancelable) Cancel(); }
 }
