@@ -4,9 +4,12 @@ using System.Collections.Generic;
 
 namespace Xamarin.Facebook;
 
-/// <summary>The signed-in user's token: there is none, as Facebook cannot be reached from the host.</summary>
+/// <summary>The signed-in Facebook user's token (LoginManager sets it), with the permissions granted.</summary>
 public class AccessToken : Java.Lang.Object
 {
-	public static AccessToken CurrentAccessToken => null;
+	internal AccessToken(string userId, string email) { UserId = userId; Email = email; }
+	public static AccessToken CurrentAccessToken { get; internal set; }
 	public ICollection<string> Permissions { get; } = new List<string>();
+	internal string UserId { get; }
+	internal string Email { get; }
 }
