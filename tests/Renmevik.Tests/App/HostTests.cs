@@ -1,6 +1,11 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using Android.Widget;
+using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
+using Renmevik.MonoDroidControl.Activities;
 using Renmevik.Tests.Session;
 using Xunit;
 
@@ -10,6 +15,9 @@ namespace Renmevik.Tests.App
     [Collection("BackEnd")]
     public class HostTests
     {
+        static readonly object s_lock = new object();
+        static AppHost s_host;
+        static string s_dataDirectory;
         readonly BackEndFixture m_backEnd;
 
         public HostTests(BackEndFixture backEnd)
@@ -20,28 +28,96 @@ namespace Renmevik.Tests.App
         [Fact]
         public void UnlicensedStartGoesToTheLicenseScreenWhichOpensTheSignIn()
         {
-            Android.Content.Context.DataDirectory = Path.Combine(Path.GetTempPath(), "renmevik-host-test-" + Path.GetRandomFileName());
-            System.Environment.SetEnvironmentVariable("RENMEVIK_SERVER_URL", m_backEnd.Server.BaseUrl);
-            // The app's settings (no stored sign-in) in a folder of their own.
-            string previousDataHome = System.Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Android.Content.Context.DataDirectory);
-            try
+            RunApp(host =>
             {
-                using (var host = new AppHost(TextWriter.Null))
-                {
-                    host.Start();
-                    Assert.True(host.WaitFor(() => host.Top is Renmevik.Application.EasyCapture.LicenseRequiredActivity, 10000), host.Execute("screens"));
-                    Assert.DoesNotContain(host.Screens, s => s is Renmevik.Application.EasyCapture.OrganizerActivity);
+                Assert.DoesNotContain(host.Screens, s => s is OrganizerActivity);
 
-                    Assert.Equal("tapped license_required_signin_button", host.Execute("tap license_required_signin_button"));
-                    Assert.IsType<Renmevik.MonoDroidControl.Activities.SignInActivity>(host.Top);
-                    Assert.Contains("#signin_username", host.Execute("tree"));
+                Assert.Equal("tapped license_required_signin_button", host.Execute("tap license_required_signin_button"));
+                Assert.IsType<SignInActivity>(host.Top);
+                Assert.Contains("#signin_username", host.Execute("tree"));
+            });
+        }
+
+        [Fact]
+        public async Task SignInWithoutSubscriptionIsHeldByTheDialogUntilSignedOut()
+        {
+            await m_backEnd.CreateAccountAsync("host-nosubscription@test.org", "pw");
+            RunApp(host =>
+            {
+                SignIn(host, "host-nosubscription@test.org", "pw");
+
+                Assert.True(host.WaitFor(() => host.Dialogs.Count == 1 && host.Top is OrganizerActivity, 10000), host.Execute("screens"));
+                Assert.Equal("dialog stays (not cancelable)", host.Execute("back"));
+                Assert.Equal("tapped negative", host.Execute("tap negative"));
+                Assert.True(host.WaitFor(() => host.Top is LicenseRequiredActivity, 10000), host.Execute("screens"));
+                host.Execute("wait 300");
+                Assert.Single(host.Screens, s => s is LicenseRequiredActivity);
+                Assert.Empty(host.Dialogs);
+            });
+        }
+
+        [Fact]
+        public async Task EachFailedSignInShowsItsStatus()
+        {
+            await m_backEnd.CreateAccountAsync("host-failures@test.org", "pw");
+            RunApp(host =>
+            {
+                SignIn(host, "host-failures@test.org", "wrong");
+                Assert.True(host.WaitFor(() => Status(host) != "", 10000), host.Execute("screens"));
+
+                SignIn(host, "host-nobody@test.org", "pw");
+                Assert.True(host.WaitFor(() => Status(host) != "", 10000), host.Execute("tree"));
+                Assert.IsType<SignInActivity>(host.Top);
+            });
+        }
+
+        /// <summary>
+        /// Drives the app from its license screen, signed out. The app is started once, on a fresh
+        /// device (no stored sign-in), for all the tests: its state is the process's, as on a device.
+        /// Each test leaves it on the license screen.
+        /// </summary>
+        void RunApp(Action<AppHost> drive)
+        {
+            string previousDataHome = System.Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            lock (s_lock)
+            {
+                try
+                {
+                    if (s_host == null)
+                    {
+                        s_dataDirectory = Path.Combine(Path.GetTempPath(), "renmevik-host-test-" + Path.GetRandomFileName());
+                        Android.Content.Context.DataDirectory = s_dataDirectory;
+                        System.Environment.SetEnvironmentVariable("RENMEVIK_SERVER_URL", m_backEnd.Server.BaseUrl);
+                        // The app's settings in a folder of their own.
+                        System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
+                        s_host = new AppHost(TextWriter.Null);
+                        s_host.Start();
+                    }
+                    System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
+                    Assert.True(s_host.WaitFor(() => s_host.Top is LicenseRequiredActivity, 10000), s_host.Execute("screens"));
+                    drive(s_host);
+                }
+                finally
+                {
+                    if (s_host.Top is SignInActivity)
+                        s_host.Execute("back");
+                    System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
                 }
             }
-            finally
-            {
-                System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-            }
+        }
+
+        static void SignIn(AppHost host, string userName, string password)
+        {
+            if (!(host.Top is SignInActivity))
+                host.Execute("tap license_required_signin_button");
+            host.Execute("type signin_username " + userName);
+            host.Execute("type signin_password " + password);
+            Assert.Equal("tapped signin_button", host.Execute("tap signin_button"));
+        }
+
+        static string Status(AppHost host)
+        {
+            return host.Top is SignInActivity signIn ? signIn.FindViewById<TextView>(Resource.Id.signin_status).Text ?? "" : "";
         }
     }
 }
