@@ -279,7 +279,10 @@ namespace Renmevik.Host
 			if (request != null && request.RequestCode >= 0 && request.Sender is Activity caller && Screens.Contains(caller))
 				caller.PerformActivityResult(request.RequestCode, activity.ResultCode, activity.ResultData);
 			var next = Top;
-			if (wasTop && next != null && next.State != "Resumed")
+			if (activity.FinishesTask)
+				foreach (var below in Screens.Reverse())
+					below.Finish();
+			if (wasTop && next != null && next.State != "Resumed" && !next.IsFinishing)
 			{
 				if (next.State == "Stopped")
 					next.PerformRestart();

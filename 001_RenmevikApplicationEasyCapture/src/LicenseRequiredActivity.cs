@@ -63,6 +63,12 @@ namespace Renmevik.Application.EasyCapture
             ApplicationCoreState.Instance.ApplicationController?.Resume();
         }
 
+        public override void OnBackPressed()
+        {
+            // Back leaves the app: nothing below the license screen is open to a user without one.
+            FinishAffinity();
+        }
+
         protected override void OnDestroy()
         {
             if (m_signInButton != null)

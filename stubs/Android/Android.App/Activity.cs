@@ -56,7 +56,10 @@ public class Activity : ContextThemeWrapper
 	public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
 	/// <summary>Marks the activity finishing; the host removes it from its stack.</summary>
 	public virtual void Finish() { IsFinishing = true; Finished?.Invoke(this, EventArgs.Empty); }
-	public virtual void FinishAffinity() => Finish();
+	/// <summary>As on Android, finishes this activity and the ones below it in its task (the host's stack).</summary>
+	public virtual void FinishAffinity() { FinishesTask = true; Finish(); }
+	/// <summary>Set by FinishAffinity: the host finishes the activities below it too.</summary>
+	public bool FinishesTask { get; private set; }
 	public virtual void FinishAndRemoveTask() => Finish();
 	/// <summary>Raised by Finish (for the host).</summary>
 	public event EventHandler Finished;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Android.Content;
 using Android.Widget;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
@@ -53,6 +54,10 @@ namespace Renmevik.Tests.App
                 host.Execute("wait 300");
                 Assert.Single(host.Screens, s => s is LicenseRequiredActivity);
                 Assert.Empty(host.Dialogs);
+
+                // Back leaves the app, not to the signed-out organizer below.
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Screens.Count == 0, 5000), host.Execute("screens"));
             });
         }
 
@@ -94,6 +99,9 @@ namespace Renmevik.Tests.App
                         s_host.Start();
                     }
                     System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
+                    // Left by a test, the app is started again from its launcher.
+                    if (s_host.Screens.Count == 0)
+                        s_host.Run(() => s_host.Application.StartActivity(new Intent(s_host.Application, typeof(SplashScreenActivity)).AddFlags(ActivityFlags.NewTask)));
                     Assert.True(s_host.WaitFor(() => s_host.Top is LicenseRequiredActivity, 10000), s_host.Execute("screens"));
                     drive(s_host);
                 }
