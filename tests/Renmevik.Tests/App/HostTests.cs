@@ -1,8 +1,5 @@
 using System;
-using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
-using Android.Content;
 using Android.Widget;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
@@ -16,9 +13,6 @@ namespace Renmevik.Tests.App
     [Collection("BackEnd")]
     public class HostTests
     {
-        static readonly object s_lock = new object();
-        static AppHost s_host;
-        static string s_dataDirectory;
         readonly BackEndFixture m_backEnd;
 
         public HostTests(BackEndFixture backEnd)
@@ -29,7 +23,7 @@ namespace Renmevik.Tests.App
         [Fact]
         public void UnlicensedStartGoesToTheLicenseScreenWhichOpensTheSignIn()
         {
-            RunApp(host =>
+            SharedApp.Run(m_backEnd, host =>
             {
                 Assert.DoesNotContain(host.Screens, s => s is OrganizerActivity);
 
@@ -43,7 +37,7 @@ namespace Renmevik.Tests.App
         public async Task SignInWithoutSubscriptionIsHeldByTheDialogUntilSignedOut()
         {
             await m_backEnd.CreateAccountAsync("host-nosubscription@test.org", "pw");
-            RunApp(host =>
+            SharedApp.Run(m_backEnd, host =>
             {
                 SignIn(host, "host-nosubscription@test.org", "pw");
 
@@ -65,7 +59,7 @@ namespace Renmevik.Tests.App
         public async Task EachFailedSignInShowsItsStatus()
         {
             await m_backEnd.CreateAccountAsync("host-failures@test.org", "pw");
-            RunApp(host =>
+            SharedApp.Run(m_backEnd, host =>
             {
                 SignIn(host, "host-failures@test.org", "wrong");
                 Assert.True(host.WaitFor(() => Status(host) != "", 10000), host.Execute("screens"));
@@ -74,44 +68,6 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => Status(host) != "", 10000), host.Execute("tree"));
                 Assert.IsType<SignInActivity>(host.Top);
             });
-        }
-
-        /// <summary>
-        /// Drives the app from its license screen, signed out. The app is started once, on a fresh
-        /// device (no stored sign-in), for all the tests: its state is the process's, as on a device.
-        /// Each test leaves it on the license screen.
-        /// </summary>
-        void RunApp(Action<AppHost> drive)
-        {
-            string previousDataHome = System.Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            lock (s_lock)
-            {
-                try
-                {
-                    if (s_host == null)
-                    {
-                        s_dataDirectory = Path.Combine(Path.GetTempPath(), "renmevik-host-test-" + Path.GetRandomFileName());
-                        Android.Content.Context.DataDirectory = s_dataDirectory;
-                        System.Environment.SetEnvironmentVariable("RENMEVIK_SERVER_URL", m_backEnd.Server.BaseUrl);
-                        // The app's settings in a folder of their own.
-                        System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
-                        s_host = new AppHost(TextWriter.Null);
-                        s_host.Start();
-                    }
-                    System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
-                    // Left by a test, the app is started again from its launcher.
-                    if (s_host.Screens.Count == 0)
-                        s_host.Run(() => s_host.Application.StartActivity(new Intent(s_host.Application, typeof(SplashScreenActivity)).AddFlags(ActivityFlags.NewTask)));
-                    Assert.True(s_host.WaitFor(() => s_host.Top is LicenseRequiredActivity, 10000), s_host.Execute("screens"));
-                    drive(s_host);
-                }
-                finally
-                {
-                    if (s_host.Top is SignInActivity)
-                        s_host.Execute("back");
-                    System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-                }
-            }
         }
 
         static void SignIn(AppHost host, string userName, string password)
