@@ -1,8 +1,5 @@
 using System;
-using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
-using Android.Content;
 using Android.Widget;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;

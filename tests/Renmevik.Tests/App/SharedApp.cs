@@ -45,7 +45,7 @@ namespace Renmevik.Tests.App
                 }
                 finally
                 {
-                    for (int i = 0; i < 10 && s_host != null && !(s_host.Top is LicenseRequiredActivity); i++)
+                    for (int i = 0; i < 10 && s_host?.Top != null && !(s_host.Top is LicenseRequiredActivity); i++)
                         s_host.Execute("back");
                     Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
                 }
