@@ -566,8 +566,7 @@ namespace Renmevik.Host
 			// A user taps only what the screen shows.
 			if (!view.IsShown)
 				throw new ArgumentException(id + " is not shown");
-			if (view is CompoundButton check)
-				check.Toggle();
+			// A check box or switch toggles itself when clicked (CompoundButton.PerformClick).
 			view.PerformClick();
 			return "tapped " + id;
 		}

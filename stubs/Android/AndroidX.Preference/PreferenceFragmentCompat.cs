@@ -72,7 +72,7 @@ public abstract class PreferenceFragmentCompat : AndroidX.Fragment.App.Fragment
 	}
 	View Row(Preference p)
 	{
-		if (p is PreferenceCategory) return new Android.Widget.TextView(Context) { Text = (p.Title ?? "") + (string.IsNullOrEmpty(p.Summary) ? "" : "\n" + p.Summary) };
+		if (p is PreferenceCategory) return new Android.Widget.TextView(Context) { Text = string.IsNullOrEmpty(p.Title) ? p.Summary ?? "" : p.Title + (string.IsNullOrEmpty(p.Summary) ? "" : "\n" + p.Summary) };
 		if (p is TwoStatePreference twoState)
 		{
 			var check = new Android.Widget.CheckBox(Context) { Text = p.Title ?? "" };
