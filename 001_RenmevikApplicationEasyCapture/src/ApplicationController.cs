@@ -439,6 +439,19 @@ namespace Renmevik.Application.EasyCapture
             DoEnterTaggerMode(presenterItem, null);
         }
 
+        /// <summary>
+        /// Imports videos of the device (their paths or file addresses) as new local documents: the
+        /// import's view model replaces the last one, and GalleryImporterActivity shows it running.
+        /// </summary>
+        public void ImportVideos(string[] urls)
+        {
+            m_applicationViewModel.MultiVideoImporterViewModel?.Dispose();
+            m_applicationViewModel.MultiVideoImporterViewModel = new MultiVideoImporterViewModel(urls, m_applicationViewModel.PresenterContext, m_videoComponentFactory);
+            var intent = new Intent(m_applicationContext, typeof(GalleryImporterActivity));
+            intent.AddFlags(ActivityFlags.NewTask);
+            m_applicationContext.StartActivity(intent);
+        }
+
         public override void EnterTaggerMode(IPresenterItem presenterItem)
         {
             EnterTaggerMode(presenterItem, null);
@@ -1347,6 +1360,19 @@ namespace Renmevik.Application.EasyCapture
 
             TxManager.Instance.MediaManager = m_applicationViewModel.PresenterContext.MediaManager;
             TxManager.Instance.LibrarySession = m_applicationViewModel.PresenterContext.LibrarySession;
+
+            // The local store and its media live in one folder of the device's app data, as the
+            // remote context has its own.
+            string localPath = System.IO.Path.Combine(m_applicationContext.FilesDir.AbsolutePath, "Renmevik", "Local");
+            TxManager.Instance.MediaBasePath = localPath;
+            TxManager.Instance.LibraryPath = localPath;
+            if (m_applicationViewModel.PresenterContext.MediaManager is Renmevik.Model.Session.MediaManager mediaManager)
+            {
+                mediaManager.DocumentDirBasePath = localPath;
+                mediaManager.MediaRootDirBasePath = localPath;
+                mediaManager.CachedMediaDirBasePath = localPath;
+                mediaManager.DataCaptureTemplateDirPath = localPath;
+            }
         }
 
         void EasyCaptureSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -91,18 +91,7 @@ namespace Renmevik.Application.EasyCapture
             var items = Lister?.PresenterItemList;
             if (items == null || e.Position < 0 || e.Position >= items.Count)
                 return;
-            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
-            controller.TaggerModeEntered += ApplicationController_TaggerModeEntered;
-            controller.EnterTaggerMode(items[e.Position]);
-        }
-
-        /// <summary>The tagger mode is entered (as the web navigator does it): the tagger screen opens on it.</summary>
-        private void ApplicationController_TaggerModeEntered(IPresenterItem presenterItem)
-        {
-            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
-            controller.TaggerModeEntered -= ApplicationController_TaggerModeEntered;
-            if (presenterItem != null && controller.ApplicationViewModel.TaggerViewModel != null)
-                StartActivity(new Intent(this, typeof(TaggerActivity)));
+            NavigationHelpers.EnterTaggerMode(this, items[e.Position]);
         }
 
         private void Lister_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

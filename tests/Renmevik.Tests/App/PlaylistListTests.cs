@@ -49,22 +49,21 @@ namespace Renmevik.Tests.App
         [Fact]
         public async Task TheScreenSortsThePlaylistsByNameBothWaysAndOpensAStaticOneInTheTagger()
         {
-            var (signed, channel) = await SignedInHost.StartAsync(m_backEnd, "playlists-app@example.org");
-            using (signed)
+            long channel = await SignedIn.CreateAccountAsync(m_backEnd, "playlists-app@example.org");
+            // Shared: a static playlist asks for its items and segments with no security token.
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Games", IsPublic = true }, "collectionId");
+            long match = await m_backEnd.AdminAsync("matches", new
             {
-                // Shared: a static playlist asks for its items and segments with no security token.
-                long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Games", IsPublic = true }, "collectionId");
-                long match = await m_backEnd.AdminAsync("matches", new
-                {
-                    ChannelId = channel, CollectionId = collection, Name = "Derby", Date = new DateTime(2026, 5, 1),
-                    Scenes = new[] { new { MediaPath = "derby.mp4", CueIn = 0, CueOut = 600000000, Segments = new[] { new { Name = "Goal", CueIn = 10000000, CueOut = 50000000 } } } },
-                }, "matchId");
-                // The stand-in numbers the match, then its scene, then the scene's segment.
-                await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Highlights", Items = new[] { new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
-                await m_backEnd.AdminAsync("smartplaylists", new { ChannelId = channel, Name = "Every goal", Text = "goal" }, "playlistId");
-                var host = signed.Host;
+                ChannelId = channel, CollectionId = collection, Name = "Derby", Date = new DateTime(2026, 5, 1),
+                Scenes = new[] { new { MediaPath = "derby.mp4", CueIn = 0, CueOut = 600000000, Segments = new[] { new { Name = "Goal", CueIn = 10000000, CueOut = 50000000 } } } },
+            }, "matchId");
+            // The stand-in numbers the match, then its scene, then the scene's segment.
+            await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Highlights", Items = new[] { new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
+            await m_backEnd.AdminAsync("smartplaylists", new { ChannelId = channel, Name = "Every goal", Text = "goal" }, "playlistId");
+            SignedIn.Run(m_backEnd, "playlists-app@example.org", host =>
+            {
                 host.Execute("nav " + Renmevik.Application.EasyCapture.NavigationHelpers.PLAYLIST_NAV_MENU_ID);
-                Assert.True(signed.WaitForTree("\"Highlights\""), host.Execute("tree"));
+                Assert.True(SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
                 Assert.Contains("#items_count \"1\"", host.Execute("tree"));
 
                 host.Execute("item PlaylistSortSpinnerView 0");
@@ -76,7 +75,7 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => host.Screens.Any(s => s is Renmevik.Application.EasyCapture.TaggerActivity), 10000), host.Execute("screens"));
                 var application = (Renmevik.Application.EasyCapture.RenmevikExpressApplication)host.Application;
                 Assert.Equal("Highlights", application.ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
-            }
+            });
         }
 
         /// <summary>The playlists' names as the screen's rows show them, top first.</summary>

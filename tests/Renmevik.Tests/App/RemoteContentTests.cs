@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Android.Content;
 using Android.Widget;
 using Renmevik.Application.EasyCapture;
+using Renmevik.Host;
 using Renmevik.Tests.Session;
 using Xunit;
 
@@ -46,11 +47,10 @@ namespace Renmevik.Tests.App
         }
 
         /// <summary>Opens the subscriptions and taps the row of that name (group and child positions, as the list holds them).</summary>
-        static void OpenSubscription(SignedInHost signed, string name)
+        static void OpenSubscription(AppHost host, string name)
         {
-            var host = signed.Host;
             host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(SubscriptionActivity)).AddFlags(ActivityFlags.NewTask)));
-            Assert.True(signed.WaitForTree("\"" + name + "\""), host.Execute("tree"));
+            Assert.True(SignedIn.WaitForTree(host, "\"" + name + "\""), host.Execute("tree"));
             string position = null;
             host.Run(() =>
             {
@@ -65,9 +65,8 @@ namespace Renmevik.Tests.App
             Assert.True(host.WaitFor(() => host.Top is RemoteContentActivity, 10000), host.Execute("screens"));
         }
 
-        static void OpensInTheTagger(SignedInHost signed, string listId, string match)
+        static void OpensInTheTagger(AppHost host, string listId, string match)
         {
-            var host = signed.Host;
             host.Execute("item " + listId + " 0");
             Assert.True(host.WaitFor(() => host.Screens.Any(s => s is TaggerActivity), 10000), host.Execute("screens"));
             var application = (RenmevikExpressApplication)host.Application;
@@ -78,45 +77,46 @@ namespace Renmevik.Tests.App
         public async Task ACollectionOfAnotherChannelListsItsTwoMatchesAndOpensOneInTheTagger()
         {
             await CreateClubAsync("remote-club@example.org");
-            var (signed, _) = await SignedInHost.StartAsync(m_backEnd, "remote-viewer@example.org");
-            using (signed)
+            await SignedIn.CreateAccountAsync(m_backEnd, "remote-viewer@example.org");
+            SignedIn.Run(m_backEnd, "remote-viewer@example.org", host =>
             {
-                OpenSubscription(signed, "Season of remote-club@example.org");
-                Assert.True(signed.WaitForTree("\"Semi-final\""), signed.Host.Execute("tree"));
-                Assert.Contains("\"Final\"", signed.Host.Execute("tree"));
-                OpensInTheTagger(signed, "screen_list", "Final");
-            }
+                OpenSubscription(host, "Season of remote-club@example.org");
+                Assert.True(SignedIn.WaitForTree(host, "\"Semi-final\""), host.Execute("tree"));
+                Assert.Contains("\"Final\"", host.Execute("tree"));
+                OpensInTheTagger(host, "screen_list", "Final");
+            });
         }
 
         [Fact]
         public async Task TheOwnChannelOpensFromTheSubscriptions()
         {
-            var (signed, channel) = await SignedInHost.StartAsync(m_backEnd, "remote-owner@example.org");
-            using (signed)
+            long channel = await SignedIn.CreateAccountAsync(m_backEnd, "remote-owner@example.org");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "My games" }, "collectionId");
+            await m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = "Training", Date = new DateTime(2026, 2, 1) }, "matchId");
+            SignedIn.Run(m_backEnd, "remote-owner@example.org", host =>
             {
-                long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "My games" }, "collectionId");
-                await m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = "Training", Date = new DateTime(2026, 2, 1) }, "matchId");
-                OpenSubscription(signed, "remote-owner@example.org");
-                Assert.True(signed.WaitForTree("\"Training\""), signed.Host.Execute("tree"));
-            }
+                OpenSubscription(host, "remote-owner@example.org");
+                Assert.True(SignedIn.WaitForTree(host, "\"Training\""), host.Execute("tree"));
+            });
         }
 
         [Fact]
         public async Task TheFavoritesAreListedAndOneOpensInTheTagger()
         {
             var club = await CreateClubAsync("favorite-club@example.org");
-            var (signed, _) = await SignedInHost.StartAsync(m_backEnd, "favorite-fan@example.org");
-            using (signed)
+            await SignedIn.CreateAccountAsync(m_backEnd, "favorite-fan@example.org");
             using (var http = new HttpClient())
             {
                 var token = await (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/CreateSecurityToken", new { UserName = "favorite-fan@example.org", Password = "pw" })).Content.ReadFromJsonAsync<Dictionary<string, object>>();
                 (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/AddMatchToFavorite", new { ChannelId = club.Channel, CollectionId = club.Collection, MatchId = club.Match, SecurityToken = token["securityToken"].ToString() })).EnsureSuccessStatusCode();
-
-                signed.Host.Execute("nav " + NavigationHelpers.FAVORITE_NAV_MENU_ID);
-                Assert.True(signed.Host.WaitFor(() => signed.Host.Top is FavoritesActivity, 10000), signed.Host.Execute("screens"));
-                Assert.True(signed.WaitForTree("\"Final\""), signed.Host.Execute("tree"));
-                OpensInTheTagger(signed, "screen_list", "Final");
             }
+            SignedIn.Run(m_backEnd, "favorite-fan@example.org", host =>
+            {
+                host.Execute("nav " + NavigationHelpers.FAVORITE_NAV_MENU_ID);
+                Assert.True(host.WaitFor(() => host.Top is FavoritesActivity, 10000), host.Execute("screens"));
+                Assert.True(SignedIn.WaitForTree(host, "\"Final\""), host.Execute("tree"));
+                OpensInTheTagger(host, "screen_list", "Final");
+            });
         }
     }
 }
