@@ -556,6 +556,8 @@ namespace Renmevik.Host
 				sb.Append(" #").Append(id);
 			if (view is TextView text && !string.IsNullOrEmpty(text.Text))
 				sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
+			if (view is Android.Webkit.WebView web && web.Url != null)
+				sb.Append(" <").Append(web.Url).Append('>');
 			if (view.Visibility != ViewStates.Visible)
 				sb.Append(" [").Append(view.Visibility.ToString().ToLowerInvariant()).Append(']');
 			if (!view.Enabled)

@@ -1195,9 +1195,11 @@ namespace Renmevik.Application.EasyCapture
                 configuration.ForceMyRenmevik = m_applicationContext.Resources.GetBoolean(Resource.Boolean.ForceMyRenmevik);
                 configuration.ShowDisclaimer = m_applicationContext.Resources.GetBoolean(Resource.Boolean.ShowDisclaimer);
                 configuration.ShowEula = m_applicationContext.Resources.GetBoolean(Resource.Boolean.ShowEula);
-                configuration.ShareTheAppLinkAndroid = m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkAndroid);
-                configuration.ShareTheAppLinkiOS = m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkiOS);
-                configuration.WebNavigationUrl = m_applicationContext.Resources.GetString(Resource.String.WebNavigationUrl);
+                // The web addresses are the back-end's pages: relative ones follow the server setting.
+                System.Uri server = new System.Uri(DefaultServer.ProductionUrl);
+                configuration.ShareTheAppLinkAndroid = new System.Uri(server, m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkAndroid)).ToString();
+                configuration.ShareTheAppLinkiOS = new System.Uri(server, m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkiOS)).ToString();
+                configuration.WebNavigationUrl = new System.Uri(server, m_applicationContext.Resources.GetString(Resource.String.WebNavigationUrl)).ToString();
 
                 // Synchronization follows CloudEnabled at startup and on every later change
                 // through the handler below.

@@ -19,8 +19,15 @@ public class WebView : ViewGroup
 	public int Progress { get; private set; }
 	public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
 	public void SetWebChromeClient(WebChromeClient client) => WebChromeClient = client;
-	/// <summary>Loads a url: the client may take it over; else the page starts and finishes at once.</summary>
+	/// <summary>
+	/// Loads a url later on the main thread, as a device does: the client may take it over; else
+	/// the page starts and finishes.
+	/// </summary>
 	public void LoadUrl(string url)
+	{
+		new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => Load(url));
+	}
+	void Load(string url)
 	{
 		if (WebViewClient != null && WebViewClient.ShouldOverrideUrlLoading(this, new WebResourceRequest(url))) return;
 		Url = url;

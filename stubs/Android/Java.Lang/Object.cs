@@ -17,7 +17,7 @@ public class Object : IJavaObject, IDisposable
 	public void Dispose() { if (IsDisposed) return; IsDisposed = true; Dispose(true); GC.SuppressFinalize(this); }
 	protected virtual void Dispose(bool disposing) { }
 	public virtual Class Class => new Class(GetType());
-	public virtual string ToString() => base.ToString();
+	public override string ToString() => base.ToString();
 	public T JavaCast<T>() where T : class => this as T;
 	public static implicit operator Object(string value) => value == null ? null : new String(value);
 	public static implicit operator Object(int value) => new Integer(value);
