@@ -40,6 +40,9 @@ namespace Renmevik.Host
 			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
 			"popup [ITEM]        lists the popup menu shown (a row's ellipsis), or picks ITEM (id or title)\n" +
+			"link URL            hands the app a tapped link (a VIEW intent to the activity whose filter takes it)\n" +
+			"push K=V...         delivers a push message (title=, body= and its data) to the app's messaging service\n" +
+			"notification        taps the latest notification the app posted\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
 			"quit                ends the host";
@@ -505,6 +508,42 @@ namespace Renmevik.Host
 						var item = FindItem(popup.Menu, arg) ?? throw new ArgumentException("no popup item " + arg);
 						popup.ClickItem(item);
 						return "picked " + item.TitleFormatted;
+					}
+				case "link":
+					{
+						var uri = new Uri(arg ?? throw new ArgumentException("link URL"));
+						var type = FindType(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttributes<IntentFilterAttribute>().Any(f =>
+							f.Actions.Contains(Intent.ActionView) && f.DataSchemes != null && f.DataSchemes.Contains(uri.Scheme)
+							&& (f.DataHosts == null || f.DataHosts.Contains(uri.Host)))) ?? throw new InvalidOperationException("no activity of the app takes " + arg);
+						var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddCategory(Intent.CategoryBrowsable).AddFlags(ActivityFlags.NewTask);
+						intent.SetClass(Application, type);
+						Application.StartActivity(intent);
+						return "link handed to " + type.Name;
+					}
+				case "push":
+					{
+						var data = string.Join(" ", parts.Skip(1)).Split(' ', StringSplitOptions.RemoveEmptyEntries)
+							.Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
+						data.Remove("title", out string title);
+						data.Remove("body", out string body);
+						var type = FindType(t => typeof(Firebase.Messaging.FirebaseMessagingService).IsAssignableFrom(t)) ?? throw new InvalidOperationException("the app has no messaging service");
+						var service = (Firebase.Messaging.FirebaseMessagingService)(m_services.FirstOrDefault(s => s.GetType() == type) ?? Make(type));
+						if (!m_services.Contains(service))
+						{
+							m_services.Add(service);
+							service.OnCreate();
+						}
+						service.Deliver(new Firebase.Messaging.RemoteMessage(data, title, body));
+						return "pushed " + string.Join(" ", data.Select(d => d.Key + "=" + d.Value));
+					}
+				case "notification":
+					{
+						var manager = NotificationManager.FromContext(Application);
+						Notification notification;
+						lock (manager.Posted)
+							notification = manager.Posted.Values.LastOrDefault() ?? throw new InvalidOperationException("no notification");
+						notification.ContentIntent?.Send();
+						return "tapped the notification";
 					}
 				default:
 					return "unknown command; type 'help'";

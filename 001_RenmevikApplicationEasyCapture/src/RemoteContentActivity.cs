@@ -89,9 +89,25 @@ namespace Renmevik.Application.EasyCapture
             if (!ShouldHonorTVContextRecreationIntent())
                 return;
             IsRecreationIntentConsumed = true;
-            DeferredRecreationContext = TvContextRecreationHelper.IntentToTvContext(Intent);
-            if (DeferredRecreationContext != null)
-                ((RenmevikExpressApplication)Application).ApplicationController.TryOrScheduleOpenTVContext(DeferredRecreationContext);
+            // The caller (the subscriptions) loads the context's browsing before starting this
+            // screen; a screen made again from its intent loads it here (opening the context
+            // through the controller would start the subscriptions and this screen again).
+            var context = TvContextRecreationHelper.IntentToTvContext(Intent);
+            var organizer = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel;
+            var location = organizer.PresenterContext.LocationManager.LocationContext;
+            if (context != null && (location.ChannelId != context.ChannelId || location.CollectionId != (context.ContentContext?.ContentCollectionId ?? 0)))
+                organizer.LoadBrowsingContext(context.ChannelId, context.ContentContext, true);
+            // A player context (a match's link or notification) opens its match in the tagger.
+            if (context?.ApplicationMode?.ViewMode == ApplicationMode.ViewModeEnum.Player && context.PlayerContext != null)
+                OpenPlayerContext(context);
+        }
+
+        private async void OpenPlayerContext(IApplicationContext context)
+        {
+            var organizer = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel;
+            IPresenterItem match = await new Renmevik.Application.EasyCaptureBase.RemoteBrowsingHelper(organizer).LoadPlayerContextAsync(context);
+            if (match != null)
+                NavigationHelpers.EnterTaggerMode(this, match);
         }
 
         private void ShowList()

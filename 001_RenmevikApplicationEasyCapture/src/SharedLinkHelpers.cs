@@ -40,7 +40,9 @@ namespace Renmevik.Application.EasyCapture
 				return false;
 			}
 
-			bool isUriRenmevik = m_longDFUriAuthorities.Find(x => string.Equals(uri.Authority, x, StringComparison.InvariantCultureIgnoreCase)) != null;
+			// The back-end's own address (the server setting) is the app's web address too.
+			bool isUriRenmevik = m_longDFUriAuthorities.Find(x => string.Equals(uri.Authority, x, StringComparison.InvariantCultureIgnoreCase)) != null
+				|| string.Equals(uri.Authority, new Uri(Renmevik.Model.WebSession.DefaultServer.ProductionUrl).Authority, StringComparison.InvariantCultureIgnoreCase);
 			bool isShortUriRenmevik = m_shortDFUriAuthorities.Find(x => string.Equals(uri.Authority, x, StringComparison.InvariantCultureIgnoreCase)) != null;
 
 			// A match in either list is enough.

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using AndroidX.AppCompat.App;
+using Renmevik.Library.Common;
 
 namespace Renmevik.Application.EasyCapture
 {
@@ -13,6 +14,10 @@ namespace Renmevik.Application.EasyCapture
     /// sign-in or the license screen) when it resumes.
     /// </summary>
     [Activity(Label = "@string/app_name", MainLauncher = true, NoHistory = true)]
+    // The app's links (its web hosts, and the back-end stand-in's on this machine).
+    [IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable },
+        DataSchemes = new[] { "http", "https" },
+        DataHosts = new[] { "vendortv.example", "www.vendortv.example", "dcpdev.vendor.example", "vendorshort.example", "shortdev.vendor.example", "127.0.0.1" })]
     public class SplashScreenActivity : AppCompatActivity
     {
         public SplashScreenActivity()
@@ -29,6 +34,13 @@ namespace Renmevik.Application.EasyCapture
             SetContentView(Resource.Layout.splash_screen);
 
             ApplicationCoreState.Instance.Initialize(Application);
+
+            // A tapped link of the app, or a tapped notification's content, opens once the app can.
+            var controller = ApplicationCoreState.Instance.ApplicationController;
+            if (SharedLinkHelpers.IsIntentOpenRenmevikTVLink(Intent))
+                controller.TryOrScheduleOpenTVContext(SharedLinkHelpers.IntentToLink(Intent));
+            else if (PushNotificationHelpers.IsIntentPushNoticationContent(Intent))
+                controller.TryOrScheduleOpenTVContext(PushNotificationToApplicationContext.CreateApplicationContext(PushNotificationHelpers.IntentToContentPushNotication(Intent)));
         }
 
         protected override void OnResume()

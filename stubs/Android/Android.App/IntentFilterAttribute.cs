@@ -11,6 +11,8 @@ public sealed class IntentFilterAttribute : Attribute
 	public string[] Actions { get; }
 	public string[] Categories { get; set; }
 	public string DataScheme { get; set; }
+	public string[] DataSchemes { get; set; }
 	public string DataHost { get; set; }
+	public string[] DataHosts { get; set; }
 	public string DataPath { get; set; }
 }
