@@ -33,7 +33,7 @@ namespace Renmevik.Host
 		public const string Help =
 			"screens             the activities on the stack (top last) and the dialogs shown\n" +
 			"tree                the view tree of the top dialog or screen (ids, texts, states)\n" +
-			"tap ID              taps a view by id (a dialog's buttons: positive, negative, neutral)\n" +
+			"tap ID [N]          taps a view by id, the Nth shown of that id (a list's rows; a dialog's buttons: positive, negative, neutral)\n" +
 			"type ID TEXT        types TEXT into a field\n" +
 			"item ID N           taps item N of a list\n" +
 			"back                presses back\n" +
@@ -208,6 +208,8 @@ namespace Renmevik.Host
 						StartService(type, intent);
 					else if (type == null && intent.RequestCode >= 0 && intent.Sender is Activity caller)
 						Wait(intent, caller);
+					else if (intent.Action == Intent.ActionChooser && intent.Extras?.Get(Intent.ExtraIntent) is Intent shared)
+						m_log.WriteLine("host: share sheet (" + shared.Action + "): " + shared.GetStringExtra(Intent.ExtraText));
 					else
 						m_log.WriteLine("host: nothing handles " + (intent.Action ?? intent.Component?.ClassName ?? "an intent") + (intent.DataString == null ? "" : " " + intent.DataString));
 				}
@@ -432,7 +434,7 @@ namespace Renmevik.Host
 				case "tree":
 					return TreeText();
 				case "tap":
-					return Tap(arg);
+					return Tap(arg, parts.Length > 2 && int.TryParse(parts[2], out int nth) ? nth : 0);
 				case "type":
 					{
 						var view = Find(arg) ?? throw new ArgumentException("no view " + arg);
@@ -621,7 +623,7 @@ namespace Renmevik.Host
 			return which == -1 ? "positive" : which == -2 ? "negative" : which == -3 ? "neutral" : which.ToString();
 		}
 
-		string Tap(string id)
+		string Tap(string id, int nth)
 		{
 			var dialog = Dialogs.LastOrDefault();
 			if (dialog is Android.App.AlertDialog alert)
@@ -634,7 +636,8 @@ namespace Renmevik.Host
 						return "tapped " + ButtonName(b.Key);
 					}
 			}
-			var view = Find(id) ?? throw new ArgumentException("no view " + id);
+			// A list's rows share their ids: the Nth of them shown.
+			var view = FindAll(id).Where(v => v.IsShown).Skip(nth).FirstOrDefault() ?? Find(id) ?? throw new ArgumentException("no view " + id);
 			// A user taps only what the screen shows.
 			if (!view.IsShown)
 				throw new ArgumentException(id + " is not shown");
@@ -646,8 +649,14 @@ namespace Renmevik.Host
 		/// <summary>The view of an id (its name or number) in the top dialog, else in the top screen.</summary>
 		View Find(string id)
 		{
+			return FindAll(id).FirstOrDefault();
+		}
+
+		/// <summary>The views of an id in the top dialog, else in the top screen.</summary>
+		IEnumerable<View> FindAll(string id)
+		{
 			if (id == null)
-				return null;
+				return Enumerable.Empty<View>();
 			var roots = new List<View>();
 			var dialog = Dialogs.LastOrDefault();
 			if (dialog != null)
@@ -659,7 +668,7 @@ namespace Renmevik.Host
 			}
 			else if (Top?.ContentView != null)
 				roots.Add(Top.ContentView);
-			return roots.SelectMany(All).FirstOrDefault(v => IdName(v.Id) == id);
+			return roots.SelectMany(All).Where(v => IdName(v.Id) == id);
 		}
 
 		static IEnumerable<View> All(View view)
