@@ -340,7 +340,8 @@ namespace Renmevik.Host
 			if (request != null && request.RequestCode >= 0 && request.Sender is Activity caller && Screens.Contains(caller))
 				caller.PerformActivityResult(request.RequestCode, activity.ResultCode, activity.ResultData);
 			var next = Top;
-			if (wasTop && next != null && next.State != "Resumed")
+			// As on Android, an activity that is finishing too is not brought back.
+			if (wasTop && next != null && next.State != "Resumed" && !next.IsFinishing)
 			{
 				if (next.State == "Stopped")
 					next.PerformRestart();
