@@ -36,8 +36,9 @@ namespace Renmevik.Host
 			"tap ID              taps a view by id (a dialog's buttons: positive, negative, neutral)\n" +
 			"type ID TEXT        types TEXT into a field\n" +
 			"item ID N           taps item N of a list\n" +
+			"hold ID N           long-presses item N of a list\n" +
 			"back                presses back\n" +
-			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
+			"menu [ITEM]         lists the top screen's menu (a list's action mode's while it is on), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
@@ -443,6 +444,13 @@ namespace Renmevik.Host
 							throw new ArgumentException(arg + " has no item " + n);
 						return "picked item " + n + " of " + arg;
 					}
+				case "hold":
+					{
+						var list = Find(arg) as AbsListView ?? throw new ArgumentException(arg + " is no list");
+						int n = int.Parse(parts.Length > 2 ? parts[2] : "0");
+						list.PerformLongPress(list.GetChildAt(n), n, list.GetItemIdAtPosition(n));
+						return "held item " + n + " of " + arg;
+					}
 				case "back":
 					{
 						var dialog = Dialogs.LastOrDefault();
@@ -458,6 +466,16 @@ namespace Renmevik.Host
 				case "menu":
 					{
 						var top = Top ?? throw new InvalidOperationException("no screen");
+						// While a list's action mode is on, its menu stands for the screen's.
+						var mode = top.ContentView == null ? null : All(top.ContentView).OfType<AbsListView>().Select(l => l.ChoiceActionMode).OfType<AbsListView.ModalActionMode>().FirstOrDefault();
+						if (mode != null)
+						{
+							if (arg == null)
+								return "action mode \"" + mode.Title + "\"\n" + MenuText(mode.Menu);
+							var modeItem = FindItem(mode.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							mode.ClickItem(modeItem);
+							return "picked " + modeItem.TitleFormatted;
+						}
 						var menu = top.PerformCreateOptionsMenu();
 						if (arg == null)
 							return MenuText(menu);
