@@ -341,6 +341,9 @@ namespace Renmevik.Host
 			if (request != null && request.RequestCode >= 0 && request.Sender is Activity caller && Screens.Contains(caller))
 				caller.PerformActivityResult(request.RequestCode, activity.ResultCode, activity.ResultData);
 			var next = Top;
+			if (activity.FinishesTask)
+				foreach (var below in Screens.Reverse())
+					below.Finish();
 			// As on Android, an activity that is finishing too is not brought back.
 			if (wasTop && next != null && next.State != "Resumed" && !next.IsFinishing)
 			{
@@ -456,8 +459,8 @@ namespace Renmevik.Host
 						var dialog = Dialogs.LastOrDefault();
 						if (dialog != null)
 						{
-							dialog.Cancel();
-							return "dialog canceled";
+							dialog.OnBackPressed();
+							return dialog.IsShowing ? "dialog stays (not cancelable)" : "dialog canceled";
 						}
 						var top = Top ?? throw new InvalidOperationException("no screen");
 						top.OnBackPressed();
@@ -585,8 +588,7 @@ namespace Renmevik.Host
 			// A user taps only what the screen shows.
 			if (!view.IsShown)
 				throw new ArgumentException(id + " is not shown");
-			if (view is CompoundButton check)
-				check.Toggle();
+			// A check box or switch toggles itself when clicked (CompoundButton.PerformClick).
 			view.PerformClick();
 			return "tapped " + id;
 		}

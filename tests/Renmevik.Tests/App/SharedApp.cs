@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Android.Content;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
 using Renmevik.Tests.Session;
@@ -36,12 +37,15 @@ namespace Renmevik.Tests.App
                         s_host.Start();
                     }
                     Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
+                    // Left by a test, the app is started again from its launcher.
+                    if (s_host.Screens.Count == 0)
+                        s_host.Run(() => s_host.Application.StartActivity(new Intent(s_host.Application, typeof(SplashScreenActivity)).AddFlags(ActivityFlags.NewTask)));
                     Assert.True(s_host.WaitFor(() => s_host.Top is LicenseRequiredActivity, 10000), s_host.Execute("screens"));
                     drive(s_host);
                 }
                 finally
                 {
-                    for (int i = 0; i < 10 && s_host != null && !(s_host.Top is LicenseRequiredActivity); i++)
+                    for (int i = 0; i < 10 && s_host?.Top != null && !(s_host.Top is LicenseRequiredActivity); i++)
                         s_host.Execute("back");
                     Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
                 }
