@@ -74,6 +74,29 @@ namespace Renmevik.Tests.App
             });
         }
 
+        [Fact]
+        public void ADocumentSelectedByALongPressIsDeletedFromTheStore()
+        {
+            Run(host =>
+            {
+                var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+                host.Execute("tap OrganizerDocList_ActionButtonPlus_image_button");
+                host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
+                host.Execute("pick " + MakeVideo("unwanted.mp4"));
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == "unwanted.mp4"), 20000), host.Execute("tree"));
+                int count = TxManager.Instance.GetMatchIds().Count;
+
+                host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == "unwanted.mp4"));
+                Assert.Equal("picked Delete", host.Execute("menu Delete"));
+                Assert.Equal("tapped positive", host.Execute("tap positive"));
+
+                Assert.True(host.WaitFor(() => !lister.PresenterItemList.Any(i => i.Name == "unwanted.mp4"), 10000), host.Execute("tree"));
+                bool mediaAreLocal;
+                Assert.Equal(count - 1, TxManager.Instance.GetMatchIds().Count);
+                Assert.DoesNotContain("unwanted.mp4", TxManager.Instance.GetMatchIds().Select(id => TxManager.Instance.LoadMatch(id, out mediaAreLocal).Name));
+            });
+        }
+
         /// <summary>Opens the organizer behind the gate (the app shared by the host tests) and runs the test on it.</summary>
         void Run(Action<AppHost> test)
         {
