@@ -63,6 +63,15 @@ public sealed class Looper : Java.Lang.Object
 			s_main = s_current.Value;
 			s_main.m_post = post;
 		}
+		// As on Android, awaited work and asynchronous completions started on the main thread come back to it.
+		SynchronizationContext.SetSynchronizationContext(new MainSynchronizationContext(post));
+	}
+	sealed class MainSynchronizationContext : SynchronizationContext
+	{
+		readonly Action<Action> m_post;
+		public MainSynchronizationContext(Action<Action> post) { m_post = post; }
+		public override void Post(SendOrPostCallback d, object state) => m_post(() => d(state));
+		public override SynchronizationContext CreateCopy() => this;
 	}
 	/// <summary>Runs the current thread's posted work until Quit.</summary>
 	public static void Loop()
