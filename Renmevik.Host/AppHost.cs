@@ -36,8 +36,9 @@ namespace Renmevik.Host
 			"tap ID [N]          taps a view by id, the Nth shown of that id (a list's rows; a dialog's buttons: positive, negative, neutral)\n" +
 			"type ID TEXT        types TEXT into a field\n" +
 			"item ID N           taps item N of a list\n" +
+			"hold ID N           long-presses item N of a list\n" +
 			"back                presses back\n" +
-			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
+			"menu [ITEM]         lists the top screen's menu (a list's action mode's while it is on), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
 			"popup [ITEM]        lists the popup menu shown (a row's ellipsis), or picks ITEM (id or title)\n" +
 			"link URL            hands the app a tapped link (a VIEW intent to the activity whose filter takes it)\n" +
@@ -357,6 +358,7 @@ namespace Renmevik.Host
 			if (activity.FinishesTask)
 				foreach (var below in Screens.Reverse())
 					below.Finish();
+			// As on Android, an activity that is finishing too is not brought back.
 			if (wasTop && next != null && next.State != "Resumed" && !next.IsFinishing)
 			{
 				if (next.State == "Stopped")
@@ -469,6 +471,13 @@ namespace Renmevik.Host
 							throw new ArgumentException(arg + " has no item " + n);
 						return "picked item " + n + " of " + arg;
 					}
+				case "hold":
+					{
+						var list = Find(arg) as AbsListView ?? throw new ArgumentException(arg + " is no list");
+						int n = int.Parse(parts.Length > 2 ? parts[2] : "0");
+						list.PerformLongPress(list.GetChildAt(n), n, list.GetItemIdAtPosition(n));
+						return "held item " + n + " of " + arg;
+					}
 				case "back":
 					{
 						var dialog = Dialogs.LastOrDefault();
@@ -484,6 +493,16 @@ namespace Renmevik.Host
 				case "menu":
 					{
 						var top = Top ?? throw new InvalidOperationException("no screen");
+						// While a list's action mode is on, its menu stands for the screen's.
+						var mode = top.ContentView == null ? null : All(top.ContentView).OfType<AbsListView>().Select(l => l.ChoiceActionMode).OfType<AbsListView.ModalActionMode>().FirstOrDefault();
+						if (mode != null)
+						{
+							if (arg == null)
+								return "action mode \"" + mode.Title + "\"\n" + MenuText(mode.Menu);
+							var modeItem = FindItem(mode.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							mode.ClickItem(modeItem);
+							return "picked " + modeItem.TitleFormatted;
+						}
 						var menu = top.PerformCreateOptionsMenu();
 						if (arg == null)
 							return MenuText(menu);
