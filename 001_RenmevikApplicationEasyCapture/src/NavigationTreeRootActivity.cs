@@ -41,20 +41,36 @@ namespace Renmevik.Application.EasyCapture
         {
             base.OnStart();
             m_rootListFragment.ItemClicked += OnRootClicked;
+            if (NavigationViewModel != null)
+                NavigationViewModel.PropertyChanged += OnNavigationPropertyChanged;
         }
 
         protected override void OnResume()
         {
             base.OnResume();
-            var list = NavigationViewModel?.NavigationTreeIndexList;
-            if (list != null)
-                m_rootListFragment.ChangeNavigationRootList(list);
+            ShowList();
         }
 
         protected override void OnStop()
         {
             m_rootListFragment.ItemClicked -= OnRootClicked;
+            if (NavigationViewModel != null)
+                NavigationViewModel.PropertyChanged -= OnNavigationPropertyChanged;
             base.OnStop();
+        }
+
+        /// <summary>The trees arrive after the channel is chosen: the list follows them.</summary>
+        private void OnNavigationPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (Renmevik.Common.BindableObject.IsProperty(sender, e, "NavigationTreeIndexList"))
+                RunOnUiThread(ShowList);
+        }
+
+        private void ShowList()
+        {
+            var list = NavigationViewModel?.NavigationTreeIndexList;
+            if (list != null)
+                m_rootListFragment.ChangeNavigationRootList(list);
         }
 
         Renmevik.ViewModel.Organizer.NavigationViewModel NavigationViewModel

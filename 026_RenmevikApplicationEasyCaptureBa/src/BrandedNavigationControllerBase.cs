@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Renmevik.Common;
 using Renmevik.Library.Base;
+using Renmevik.Model.Presenter;
 using Renmevik.Model.WebSession;
 using Renmevik.ViewModel.Organizer;
 
@@ -12,7 +13,8 @@ namespace Renmevik.Application.EasyCaptureBase
     /// The navigation of a branded product: the channels the back-end lists for the product
     /// (ChannelList, retrieved when the controller is built), the selected one (ChannelId,
     /// CurrentChannelInfo) and the navigation tree of the remote organizer, walked forward and back.
-    /// ChannelList stays null until the list arrives; a failed retrieval leaves it null.
+    /// ChannelList stays null until the list arrives; a failed retrieval leaves it null. Selecting a
+    /// channel (the first of the list when none of it is) places the remote organizer's navigation in it.
     /// </summary>
     public abstract class BrandedNavigationControllerBase : BindableObject, IInnerNavigation
     {
@@ -78,6 +80,12 @@ namespace Renmevik.Application.EasyCaptureBase
                 m_channelId = value;
                 RaisePropertyChanged("ChannelId");
                 RaisePropertyChanged("CurrentChannelInfo");
+                // The remote organizer navigates the selected channel's trees.
+                if (m_organizerViewModel != null && value > 0)
+                {
+                    m_organizerViewModel.PresenterContext.LocationManager.Init(new LocationContext(value, 0));
+                    m_organizerViewModel.EnterOrganizerMode(OrganizerModeEnum.Navigation);
+                }
             }
         }
 
@@ -127,6 +135,9 @@ namespace Renmevik.Application.EasyCaptureBase
                 return;
 
             ChannelList = e.Result.Select(channel => new MDContentPoolInfo { Id = channel.Id, Name = channel.Name, LogoUrl = channel.Thumbnail }).ToList();
+            // Without a selection among the product's channels, its first is selected.
+            if (CurrentChannelInfo == null && ChannelList.Count > 0)
+                ChannelId = ChannelList[0].Id;
         }
 
         #endregion

@@ -38,7 +38,8 @@ namespace Renmevik.Tests.AppBase
             Assert.Equal(new[] { second, first }, navigation.ChannelList.ConvertAll(c => c.Id));
             Assert.Equal("brand-two@example.org", navigation.ChannelList[0].Name);
             Assert.Empty(other.ChannelList);
-            Assert.Null(navigation.CurrentChannelInfo);
+            // None of the list was selected: its first is.
+            Assert.Equal("brand-two@example.org", navigation.CurrentChannelInfo.Name);
             navigation.ChannelId = first;
             Assert.Equal("brand-one@example.org", navigation.CurrentChannelInfo.Name);
         }
