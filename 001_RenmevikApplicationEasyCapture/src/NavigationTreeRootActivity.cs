@@ -83,9 +83,10 @@ namespace Renmevik.Application.EasyCapture
             var list = NavigationViewModel?.NavigationTreeIndexList;
             if (list == null || position < 0 || position >= list.Count)
                 return;
-            var command = list[position].NavigateRootCommand;
-            if (command != null && command.CanExecute(list[position]))
-                command.Execute(list[position]);
+            // The tree's root (its definition; null: all videos).
+            var tree = list[position].NavigationTreeDefinition;
+            if (NavigationViewModel.CanNavigateRoot(tree))
+                NavigationViewModel.NavigateRoot(tree);
             StartActivity(new Intent(this, typeof(NavigationTreeActivity)));
         }
     }
