@@ -494,8 +494,8 @@ namespace Renmevik.Host
 				foreach (var b in alert.Buttons)
 					if (string.Equals(ButtonName(b.Key), id, StringComparison.OrdinalIgnoreCase) || string.Equals(b.Value.Text, id, StringComparison.OrdinalIgnoreCase))
 					{
-						alert.ClickButton(b.Key);
-						alert.Dismiss();
+						// A touch on the button's view: the dialog's listener, or the one the app set on it.
+						alert.GetButton(b.Key).PerformClick();
 						return "tapped " + ButtonName(b.Key);
 					}
 			}

@@ -350,6 +350,7 @@ namespace Renmevik.Application.EasyCapture
             }
 
             var dialog = CreateNewCollectionDialog.CreateDialog();
+            dialog.ChannelManagerViewModel = m_appViewModel.ChannelManagerViewModel;
             dialog.Show(this.SupportFragmentManager, "OrganizerCollListCreateNewCollectionDialog");
         }
         /// <summary>

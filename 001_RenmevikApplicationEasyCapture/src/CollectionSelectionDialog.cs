@@ -279,6 +279,7 @@ namespace Renmevik.Application.EasyCapture
                 return;
             }
             CreateNewCollectionDialog newDialog = CreateNewCollectionDialog.CreateDialog();
+            newDialog.ChannelManagerViewModel = ((RenmevikExpressApplication)Activity.Application).ApplicationController.ApplicationViewModel.ChannelManagerViewModel;
             // Not cancelable, so the user has to finish or cancel the create flow explicitly.
             newDialog.Cancelable = false;
             newDialog.Show(this.Activity.SupportFragmentManager, "OrganizerCollListCreateNewCollectionDialog");

@@ -348,6 +348,7 @@ namespace Renmevik.Application.EasyCapture
 
 
             CreateNewCollectionDialog dialog = CreateNewCollectionDialog.CreateDialog();
+            dialog.ChannelManagerViewModel = ((RenmevikExpressApplication)Activity.Application).ApplicationController.ApplicationViewModel.ChannelManagerViewModel;
             // The create dialog cannot be cancelled. The new collection reaches this dialog
             // through PresenterItemAdded, which then selects it.
             dialog.Cancelable = false;

@@ -55,7 +55,13 @@ namespace Renmevik.Application.EasyCapture
             m_publisher.InitPresenterContext(applicationViewModel.RemotePresenterContext);
             m_publisher.MatchesToPublish = applicationViewModel.PIMatchesToPublish;
 
-            // The destinations: the account's collections on the server.
+            // The destinations: the account's collections on the server, listed at the remote
+            // location's channel; one that is at no channel yet is put at the account's.
+            var locationManager = applicationViewModel.RemotePresenterContext.LocationManager;
+            if (locationManager.LocationContext.ChannelId <= 0)
+            {
+                locationManager.Init(new LocationContext(applicationViewModel.LoginViewModel.LoginSettings.PersonalChannelId, 0));
+            }
             m_collectionLister = new PresenterItemCollectionListerViewModel();
             m_collectionLister.Init(applicationViewModel.RemotePresenterContext, applicationViewModel.RemotePresenterContext.PresenterItemRetrieverFactory);
             m_collectionLister.SortAlphaAZ();

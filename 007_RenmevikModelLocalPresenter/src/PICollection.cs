@@ -40,11 +40,12 @@ namespace Renmevik.Model.LocalPresenter
             LocalCollectionRecord record = TxManager.Instance.LoadCollections().FirstOrDefault(c => c.Id == collectionId);
             if (collection != null && record != null)
             {
+                // The matches first: a new name or description saves the whole record.
                 collection.RemoteDBId = record.RemoteDBId;
-                collection.Name = record.Name;
-                collection.Description = record.Description;
                 collection.MatchIds.Clear();
                 collection.MatchIds.AddRange(record.MatchIds);
+                collection.Name = record.Name;
+                collection.Description = record.Description;
             }
         }
 
@@ -119,13 +120,13 @@ namespace Renmevik.Model.LocalPresenter
         public override string Name
         {
             get { return m_record.Name; }
-            set { SetDocumentValue(m_record.Name, value, v => m_record.Name = v, "Name"); }
+            set { SetDocumentValue(m_record.Name, value, v => { m_record.Name = v; SaveRecord(); }, "Name"); }
         }
 
         public override string Description
         {
             get { return m_record.Description; }
-            set { SetDocumentValue(m_record.Description, value, v => m_record.Description = v, "Description"); }
+            set { SetDocumentValue(m_record.Description, value, v => { m_record.Description = v; SaveRecord(); }, "Description"); }
         }
 
         public override DCPReference ContentReference
@@ -245,6 +246,14 @@ namespace Renmevik.Model.LocalPresenter
         /// Saves the collection's record to the local store.
         /// </summary>
         public void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination)
+        {
+            TxManager.Instance.SaveCollection(m_record);
+        }
+
+        /// <summary>
+        /// A renamed (or described) collection of the store is saved at once.
+        /// </summary>
+        private void SaveRecord()
         {
             TxManager.Instance.SaveCollection(m_record);
         }

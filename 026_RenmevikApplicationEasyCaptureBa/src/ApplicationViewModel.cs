@@ -22,7 +22,7 @@ using PresenterItemFactory = Renmevik.Model.RemotePresenter.PresenterItemFactory
 
 namespace Renmevik.Application.EasyCaptureBase
 {
-    public class ApplicationViewModel : DisposableViewModelBase, IApplicationViewModel
+    public class ApplicationViewModel : DisposableViewModelBase, IApplicationViewModel, IChannelManagerViewModelProvider
     {
         #region Data members
 
@@ -68,6 +68,9 @@ namespace Renmevik.Application.EasyCaptureBase
             // Runs before InitApplicationConfiguration, so the scheduler is initialized while the
             // configuration field is still null.
             InitSynchronizationScheduler();
+
+            // The collections made from the dialogs go to the local library and the scheduler.
+            ChannelManagerViewModel = new ChannelManagerViewModel(PresenterContext, SynchronizationScheduler);
 
             // Created last; it resets the logout strategy that InitRemoteContext could only
             // default, because the configuration did not exist then.
@@ -163,6 +166,12 @@ namespace Renmevik.Application.EasyCaptureBase
         public Renmevik.ViewModel.Tagger.ITaggerViewModel TaggerViewModel { get; set; }
 
         public Renmevik.ViewModel.Tagger.TaggerViewModelConfiguration TaggerViewModelConfiguration { get; set; }
+
+        public IChannelManagerViewModel ChannelManagerViewModel
+        {
+            get;
+            private set;
+        }
 
         public IPublisherWizardViewModel PublisherWizardViewModel
         {

@@ -177,7 +177,8 @@ namespace Renmevik.ViewModel.Presenter
 			}
 
 			var all = presenterItemCollectionList.ToList();
-			var local = all.FirstOrDefault(c => !c.IsSynchronized);
+			// Only the local library has a local (not synchronized) collection; the server's are all listed.
+			var local = m_presenterContext.IsWeb ? null : all.FirstOrDefault(c => !c.IsSynchronized);
 			IsRetrievingData = false;
 			SetLists(all.Where(c => c != local), local);
 		}

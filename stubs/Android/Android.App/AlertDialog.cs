@@ -26,7 +26,8 @@ public class AlertDialog : Dialog
 		if (!m_buttonViews.TryGetValue(whichButton, out var b))
 		{
 			m_buttonViews[whichButton] = b = new Android.Widget.Button(Context) { Text = m_buttons[whichButton].Text };
-			b.Click += (s, e) => ClickButton(whichButton);
+			// The dialog's own listener: a Click handler the app adds replaces it, as on Android.
+			b.SetOnClickListener(new ButtonListener(this, whichButton));
 		}
 		return b;
 	}
@@ -35,6 +36,13 @@ public class AlertDialog : Dialog
 	{
 		if (m_buttons.TryGetValue(whichButton, out var b)) b.Handler?.Invoke(this, new DialogClickEventArgs(whichButton));
 		Dismiss();
+	}
+	sealed class ButtonListener : Java.Lang.Object, View.IOnClickListener
+	{
+		readonly AlertDialog m_dialog;
+		readonly int m_which;
+		public ButtonListener(AlertDialog dialog, int which) { m_dialog = dialog; m_which = which; }
+		public void OnClick(View v) => m_dialog.ClickButton(m_which);
 	}
 	public class Builder : AlertDialogBuilder<Builder, AlertDialog>
 	{

@@ -86,7 +86,9 @@ public class View : Java.Lang.Object
 	public IBinder WindowToken => null;
 	public Handler Handler => new Handler(Looper.MainLooper);
 	public bool IsInEditMode => false;
-	public event EventHandler Click;
+	EventHandler m_click;
+	/// <summary>As in .NET for Android, adding a handler sets the view's click listener: one set before (SetOnClickListener) is replaced.</summary>
+	public event EventHandler Click { add { m_clickListener = null; m_click += value; } remove { m_click -= value; } }
 	public event EventHandler<LongClickEventArgs> LongClick;
 	public event EventHandler<TouchEventArgs> Touch;
 	public event EventHandler<FocusChangeEventArgs> FocusChange;
@@ -99,9 +101,9 @@ public class View : Java.Lang.Object
 	public virtual bool PerformClick()
 	{
 		if (!Enabled) return false;
-		bool handled = m_clickListener != null || Click != null;
+		bool handled = m_clickListener != null || m_click != null;
 		m_clickListener?.OnClick(this);
-		Click?.Invoke(this, EventArgs.Empty);
+		m_click?.Invoke(this, EventArgs.Empty);
 		return handled;
 	}
 	public bool PerformLongClick()
