@@ -349,6 +349,8 @@ namespace Renmevik.Application.EasyCapture
 				else
 				{
 					DismissSnackbar();
+					// The synchronization may have bound collections to the server or brought new ones.
+					ExtendedDispatcher.Dispatcher.BeginInvoke(new Action(() => { m_collectionListerViewModel.Refresh(); }));
 				}
 			}
 			else if (e.PropertyName == nameof(SynchronizationScheduler.IsOutdated))

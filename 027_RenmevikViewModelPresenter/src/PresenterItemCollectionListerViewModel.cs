@@ -41,6 +41,11 @@ namespace Renmevik.ViewModel.Presenter
 			m_dataRetriever = presenterItemRetrieverFactory.CreatePresenterItemCollectionListDataRetriever();
 			m_dataRetriever.ManageablePresenterItemCollectionListRetrieved += DataRetriever_ListRetrieved;
 			m_dataRetriever.PresenterItemCollectionListDataRetrieverError += DataRetriever_Error;
+			if (!presenterContext.IsWeb)
+			{
+				// A collection made in the local library joins the list at once.
+				presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemAdded += Cache_PresenterItemAdded;
+			}
 		}
 
 		#region Properties
@@ -131,6 +136,10 @@ namespace Renmevik.ViewModel.Presenter
 				m_dataRetriever.ManageablePresenterItemCollectionListRetrieved -= DataRetriever_ListRetrieved;
 				m_dataRetriever.PresenterItemCollectionListDataRetrieverError -= DataRetriever_Error;
 				m_dataRetriever = null;
+				if (!m_presenterContext.IsWeb)
+				{
+					m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemAdded -= Cache_PresenterItemAdded;
+				}
 			}
 		}
 
@@ -181,6 +190,15 @@ namespace Renmevik.ViewModel.Presenter
 			var local = m_presenterContext.IsWeb ? null : all.FirstOrDefault(c => !c.IsSynchronized);
 			IsRetrievingData = false;
 			SetLists(all.Where(c => c != local), local);
+		}
+
+		void Cache_PresenterItemAdded(IPresenterItem presenterItem)
+		{
+			IPresenterItemCollection collection = presenterItem as IPresenterItemCollection;
+			if (collection != null && m_presenterItemCollectionList != null && collection != m_localPresenterItemCollection && !m_presenterItemCollectionList.Contains(collection))
+			{
+				SetLists(m_presenterItemCollectionList.Concat(new[] { collection }), m_localPresenterItemCollection);
+			}
 		}
 
 		void DataRetriever_Error(Exception exception)
