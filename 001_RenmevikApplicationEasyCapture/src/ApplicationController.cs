@@ -452,6 +452,19 @@ namespace Renmevik.Application.EasyCapture
             m_applicationContext.StartActivity(intent);
         }
 
+        /// <summary>
+        /// Readies the download of documents of the back-end (DownloadActivity, once their
+        /// destination is chosen): the application view model's document importer, made on the
+        /// first download, brings them with their videos into the local library.
+        /// </summary>
+        public override void EnterDownloadMode(DCPReference[] documentReferences)
+        {
+            if (m_applicationViewModel.DocumentImporterViewModel == null)
+            {
+                m_applicationViewModel.DocumentImporterViewModel = new Renmevik.ViewModel.Publisher.DocumentImporterViewModel(m_applicationViewModel.PresenterContext, m_applicationViewModel.RemotePresenterContext) { DownloadMedia = true };
+            }
+        }
+
         public override void EnterTaggerMode(IPresenterItem presenterItem)
         {
             EnterTaggerMode(presenterItem, null);

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -6,18 +7,27 @@ using Android.Runtime;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
+using Renmevik.Application.EasyCaptureBase.Resources;
+using Renmevik.Common;
+using Renmevik.Library.Web;
+using Renmevik.Model.Presenter;
+using Renmevik.ViewModel.Publisher;
 
 namespace Renmevik.Application.EasyCapture
 {
     /// <summary>
-    /// Opened by a shared link to a video (the intent's data): keeps the download's state in a
-    /// DownloadViewModel and closes when the download has finished. The controller does not
-    /// restart the organizer over it.
+    /// Opened by a shared link to a video (the intent's data, an application link whose content
+    /// reference is the document): the controller enters the download mode, the user chooses the
+    /// destination collection (CollectionSelectionDialog), and the application's document importer
+    /// brings the document into it. The download's state is kept in a DownloadViewModel; once it
+    /// has finished the screen closes, to the organizer after a download that succeeded. The
+    /// controller does not restart the organizer over it.
     /// </summary>
     [Activity(Label = "@string/app_name")]
     public class DownloadActivity : AppCompatActivity
     {
         readonly DownloadViewModel m_downloadViewModel = new DownloadViewModel();
+        IDocumentImporterViewModel m_importer;
 
         public DownloadActivity()
         {
@@ -39,6 +49,30 @@ namespace Renmevik.Application.EasyCapture
             FindViewById<TextView>(Resource.Id.screen_message).Text = Intent?.DataString ?? string.Empty;
             FindViewById<Button>(Resource.Id.screen_action_button).Visibility = Android.Views.ViewStates.Gone;
             m_downloadViewModel.DownloadFinished += OnDownloadFinished;
+
+            m_downloadViewModel.m_appLinkParser = new AppLinkParser(Intent.DataString);
+            m_downloadViewModel.m_documentReferences = new[] { m_downloadViewModel.m_appLinkParser.DCPReferenceCommandArg };
+            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
+            controller.EnterDownloadMode(m_downloadViewModel.m_documentReferences);
+            m_importer = controller.ApplicationViewModel.DocumentImporterViewModel;
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            CollectionSelectionDialog.g_proxy.CollectionSelected += OnCollectionSelected;
+            m_importer.PropertyChanged += Importer_PropertyChanged;
+            if (!m_downloadViewModel.m_downloadStarted && SupportFragmentManager.FindFragmentByTag("DownloadCollectionSelectionDialog") == null)
+            {
+                CollectionSelectionDialog.CreateDialog(EasyCaptureStrings.IDS_DOWNLOAD).Show(SupportFragmentManager, "DownloadCollectionSelectionDialog");
+            }
+        }
+
+        protected override void OnStop()
+        {
+            CollectionSelectionDialog.g_proxy.CollectionSelected -= OnCollectionSelected;
+            m_importer.PropertyChanged -= Importer_PropertyChanged;
+            base.OnStop();
         }
 
         protected override void OnDestroy()
@@ -47,9 +81,48 @@ namespace Renmevik.Application.EasyCapture
             base.OnDestroy();
         }
 
+        /// <summary>
+        /// The destination is chosen: the document is imported into it. No destination ends the
+        /// download.
+        /// </summary>
+        private void OnCollectionSelected(FragmentActivity activity, IPresenterItemCollection collection)
+        {
+            if (collection == null)
+            {
+                m_downloadViewModel.DoDownloadFinished(this, false);
+                return;
+            }
+            m_downloadViewModel.DestinationCollection = collection.Id;
+            m_downloadViewModel.m_downloadStarted = true;
+            m_importer.DestinationCollection = collection.Id;
+            m_importer.Import(m_downloadViewModel.m_documentReferences[0]);
+        }
+
+        private void Importer_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (BindableObject.IsProperty(sender, e, "ImportedMatch") && m_importer.ImportedMatch != null)
+            {
+                ExtendedDispatcher.Dispatcher.BeginInvoke(() =>
+                {
+                    m_downloadViewModel.m_destinationMatch = m_importer.ImportedMatch;
+                    m_downloadViewModel.m_downloadSuccess = true;
+                    m_downloadViewModel.DoDownloadFinished(this, true);
+                });
+            }
+            else if (BindableObject.IsProperty(sender, e, "State") && m_importer.State == BackgroundWorkerState.Error)
+            {
+                ExtendedDispatcher.Dispatcher.BeginInvoke(() => m_downloadViewModel.DoDownloadFinished(this, false));
+            }
+        }
+
         private void OnDownloadFinished(FragmentActivity activity, bool result)
         {
             m_downloadViewModel.Reset();
+            // After a download, the organizer lists the new local document.
+            if (result)
+            {
+                ((RenmevikExpressApplication)Application).ApplicationController.BackToMainActivity();
+            }
             Finish();
         }
     }

@@ -56,11 +56,12 @@ namespace Renmevik.Application.EasyCapture
             m_publisher.MatchesToPublish = applicationViewModel.PIMatchesToPublish;
 
             // The destinations: the account's collections on the server, listed at the remote
-            // location's channel; one that is at no channel yet is put at the account's.
+            // location's channel, which is put at the account's.
             var locationManager = applicationViewModel.RemotePresenterContext.LocationManager;
-            if (locationManager.LocationContext.ChannelId <= 0)
+            long channelId = applicationViewModel.LoginViewModel.LoginSettings.PersonalChannelId;
+            if (locationManager.LocationContext.ChannelId != channelId)
             {
-                locationManager.Init(new LocationContext(applicationViewModel.LoginViewModel.LoginSettings.PersonalChannelId, 0));
+                locationManager.Init(new LocationContext(channelId, 0));
             }
             m_collectionLister = new PresenterItemCollectionListerViewModel();
             m_collectionLister.Init(applicationViewModel.RemotePresenterContext, applicationViewModel.RemotePresenterContext.PresenterItemRetrieverFactory);

@@ -542,6 +542,12 @@ namespace Renmevik.Model.LocalPresenter
         public void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination)
         {
             TxManager.Instance.SaveMatch(m_document, m_mediaAreLocal);
+            // A new match made for a collection joins it once saved.
+            foreach (PICollection collection in OwnerCollectionList.OfType<PICollection>().Where(c => c.State != PresenterItemStateEnum.Deleted && !c.MatchIds.Contains(Id)))
+            {
+                collection.MatchIds.Add(Id);
+                collection.UpdateDB(PresenterItemPropertyEnum.None);
+            }
         }
 
         /// <summary>

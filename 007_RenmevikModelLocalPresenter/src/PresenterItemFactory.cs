@@ -78,8 +78,8 @@ namespace Renmevik.Model.LocalPresenter
 
         /// <summary>
         /// A new match with the next free id of the store and its own media folder, not saved
-        /// until UpdateDB. The local presenter keeps no collections, so collectionIds are not
-        /// kept.
+        /// until UpdateDB; the local collections of collectionIds own it (they take it when it is
+        /// saved).
         /// </summary>
         public IPresenterItemMatch CreateTempMatch(bool bCreateExtension, DateTimeOffset createdDate, IEnumerable<long> collectionIds)
         {
@@ -95,6 +95,14 @@ namespace Renmevik.Model.LocalPresenter
             if (DefaultNameSetterForPIMatch != null)
             {
                 match.Name = DefaultNameSetterForPIMatch(match);
+            }
+            foreach (long collectionId in collectionIds)
+            {
+                PICollection collection = m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, collectionId)) as PICollection;
+                if (collection != null)
+                {
+                    match.OwnerCollectionList.Add(collection);
+                }
             }
             AttachExtension(match, bCreateExtension);
             return match;

@@ -8,6 +8,7 @@ using Java.Nio;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
 using Renmevik.Library.Base;
+using Renmevik.Library.Web;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Tests.Session;
@@ -58,24 +59,57 @@ namespace Renmevik.Tests.App
         {
             Run("publish-screen@example.org", (host, channelId) =>
             {
-                long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
-                long[] before = TxManager.Instance.GetMatchIds().ToArray();
-                host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
-                host.Execute("pick " + MakeVideo("final.mp4"));
-                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.GetMatchIds().Count() == before.Length + 1, 20000), host.Execute("screens"));
-                // As the organizer's publish action does with the selected documents.
-                var applicationViewModel = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel;
-                var match = (IPresenterItemMatch)applicationViewModel.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, TxManager.Instance.GetMatchIds().Except(before).Single()));
-                applicationViewModel.PIMatchesToPublish = new[] { match };
-                host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(PublishActivity)).AddFlags(ActivityFlags.NewTask)));
-                Assert.True(host.WaitFor(() => host.Top is PublishActivity publish && publish.FindViewById<ListView>(Resource.Id.screen_list).Count == 1, 10000), host.Execute("tree"));
+                long collectionId = Publish(host, channelId);
 
-                host.Execute("item screen_list 0");
-                host.Execute("tap screen_action_button");
-
-                Assert.True(host.WaitFor(() => m_backEnd.Server.Content.MatchesOf(collectionId).Any(), 30000));
                 Assert.Equal("final.mp4", m_backEnd.Server.Content.MatchesOf(collectionId).Single().Name);
             });
+        }
+
+        [Fact]
+        public void ASharedDocumentsLinkDownloadsItIntoTheCollectionChosen()
+        {
+            Run("download-screen@example.org", (host, channelId) =>
+            {
+                long collectionId = Publish(host, channelId);
+                var shared = new DCPReference(channelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single().Id);
+                string link = new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared);
+                host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(DownloadActivity)).SetData(Android.Net.Uri.Parse(link)).AddFlags(ActivityFlags.NewTask)));
+
+                // The destination: a collection made from the choice's own button.
+                host.Execute("tap neutral");
+                host.Execute("type CreateCollection_CollectionNameEditText Downloads");
+                host.Execute("tap positive");
+                host.Execute("tap positive");
+
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.LoadCollections().Single(c => c.Name == "Downloads").MatchIds.Count == 1, 30000), host.Execute("screens"));
+                bool mediaAreLocal;
+                Assert.Equal("final.mp4", TxManager.Instance.LoadMatch(TxManager.Instance.LoadCollections().Single(c => c.Name == "Downloads").MatchIds.Single(), out mediaAreLocal).Name);
+            });
+        }
+
+        /// <summary>
+        /// Publishes a video of the device's gallery, imported in the organizer, from the publish
+        /// screen into a new collection of the channel; gives the collection.
+        /// </summary>
+        long Publish(AppHost host, long channelId)
+        {
+            long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
+            long[] before = TxManager.Instance.GetMatchIds().ToArray();
+            host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
+            host.Execute("pick " + MakeVideo("final.mp4"));
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.GetMatchIds().Count() == before.Length + 1, 20000), host.Execute("screens"));
+            // As the organizer's publish action does with the selected documents.
+            var applicationViewModel = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel;
+            var match = (IPresenterItemMatch)applicationViewModel.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, TxManager.Instance.GetMatchIds().Except(before).Single()));
+            applicationViewModel.PIMatchesToPublish = new[] { match };
+            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(PublishActivity)).AddFlags(ActivityFlags.NewTask)));
+            Assert.True(host.WaitFor(() => host.Top is PublishActivity publish && publish.FindViewById<ListView>(Resource.Id.screen_list).Count == 1, 10000), host.Execute("tree"));
+
+            host.Execute("item screen_list 0");
+            host.Execute("tap screen_action_button");
+
+            Assert.True(host.WaitFor(() => m_backEnd.Server.Content.MatchesOf(collectionId).Any(), 30000));
+            return collectionId;
         }
 
         /// <summary>
