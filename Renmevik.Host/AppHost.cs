@@ -37,7 +37,7 @@ namespace Renmevik.Host
 			"type ID TEXT        types TEXT into a field\n" +
 			"item ID N           taps item N of a list\n" +
 			"back                presses back\n" +
-			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
+			"menu [ITEM]         lists the top screen's menu (a popup menu while one shows), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
@@ -51,6 +51,7 @@ namespace Renmevik.Host
 		readonly List<Dialog> m_dialogs = new List<Dialog>();
 		readonly List<Intent> m_waiting = new List<Intent>();
 		Dispatcher m_ui;
+		AndroidX.AppCompat.Widget.PopupMenu m_popup;
 		Thread m_thread;
 		#endregion
 
@@ -102,6 +103,7 @@ namespace Renmevik.Host
 			}
 			Context.IntentStarted += OnIntentStarted;
 			Dialog.Shown += OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown += OnPopupShown;
 			Run(() =>
 			{
 				var appType = FindType(t => typeof(Android.App.Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null)
@@ -125,6 +127,7 @@ namespace Renmevik.Host
 		{
 			Context.IntentStarted -= OnIntentStarted;
 			Dialog.Shown -= OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown -= OnPopupShown;
 		}
 		#endregion
 
@@ -171,6 +174,11 @@ namespace Renmevik.Host
 		void OnIntentStarted(object sender, Intent intent)
 		{
 			m_ui.BeginInvoke(PassOnStarted);
+		}
+
+		void OnPopupShown(object sender, EventArgs e)
+		{
+			m_popup = (AndroidX.AppCompat.Widget.PopupMenu)sender;
 		}
 
 		void OnDialogShown(object sender, EventArgs e)
@@ -456,6 +464,14 @@ namespace Renmevik.Host
 					}
 				case "menu":
 					{
+						if (m_popup != null && m_popup.IsShowing)
+						{
+							if (arg == null)
+								return MenuText(m_popup.Menu);
+							var picked = FindItem(m_popup.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							m_popup.ClickItem(picked);
+							return "picked " + picked.TitleFormatted;
+						}
 						var top = Top ?? throw new InvalidOperationException("no screen");
 						var menu = top.PerformCreateOptionsMenu();
 						if (arg == null)

@@ -19,6 +19,7 @@ public class AlertDialog : Dialog
 	public IReadOnlyDictionary<int, (string Text, EventHandler<DialogClickEventArgs> Handler)> Buttons => m_buttons;
 	public void SetMessage(string message) => Message = message;
 	public void SetView(View view) => View = view;
+	protected override View ViewRoot => base.ViewRoot ?? View;
 	public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => m_buttons[whichButton] = (text, handler);
 	public Android.Widget.Button GetButton(int whichButton)
 	{

@@ -29,8 +29,10 @@ public class Dialog : Java.Lang.Object, IDialogInterface
 	public virtual void SetContentView(View view) => m_content = view;
 	public void SetCancelable(bool flag) => Cancelable = flag;
 	public void SetCanceledOnTouchOutside(bool cancel) { }
-	public T FindViewById<T>(int id) where T : View => m_content?.FindViewById<T>(id);
-	public View FindViewById(int id) => m_content?.FindViewById(id);
+	/// <summary>The views FindViewById searches: the content view (an AlertDialog's window also holds its own view).</summary>
+	protected virtual View ViewRoot => m_content;
+	public T FindViewById<T>(int id) where T : View => ViewRoot?.FindViewById<T>(id);
+	public View FindViewById(int id) => ViewRoot?.FindViewById(id);
 	public virtual void Show()
 	{
 		if (!IsShowing) { IsShowing = true; OnCreateContent(); ShowEvent?.Invoke(this, EventArgs.Empty); Shown?.Invoke(this, EventArgs.Empty); }

@@ -16,12 +16,18 @@ public class PopupMenu : Java.Lang.Object
 	public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
 	public event EventHandler<DismissEventArgs> DismissEvent;
 	public void Inflate(int menuRes) => new MenuInflater(Anchor.Context).Inflate(menuRes, Menu);
-	public void Show() => IsShowing = true;
+	/// <summary>Raised when a popup menu is shown (a host finds it there).</summary>
+	public static event EventHandler Shown;
+	public void Show() { IsShowing = true; Shown?.Invoke(this, EventArgs.Empty); }
 	public void Dismiss() { if (!IsShowing) return; IsShowing = false; DismissEvent?.Invoke(this, new DismissEventArgs()); }
 	public bool ClickItem(int itemId)
 	{
 		var item = Menu.FindItem(itemId);
-		if (item == null) return false;
+		return item != null && ClickItem(item);
+	}
+	/// <summary>Picks an item (items added by title alone share the id 0).</summary>
+	public bool ClickItem(IMenuItem item)
+	{
 		var e = new MenuItemClickEventArgs(false, item);
 		MenuItemClick?.Invoke(this, e);
 		Dismiss();
