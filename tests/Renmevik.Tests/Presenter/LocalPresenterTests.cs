@@ -155,6 +155,36 @@ namespace Renmevik.Tests.Presenter
         }
 
         [Fact]
+        public void ARenamedCollectionIsKeptInTheStore()
+        {
+            TxManager.Instance.SaveCollection(new LocalCollectionRecord { Id = 1, Name = "Away games", RemoteDBId = 4, MatchIds = { 5 } });
+            var context = new PresenterData("en-US", new string[0]);
+
+            ((IPresenterItemCollection)Open(context, new DCPReference(PIMatch.LocalPoolId, 1))).Name = "Away matches";
+
+            LocalCollectionRecord stored = TxManager.Instance.LoadCollections().Single();
+            Assert.Equal("Away matches", stored.Name);
+            Assert.Equal(new long[] { 5 }, stored.MatchIds);
+        }
+
+        [Fact]
+        public void ANewMatchMadeForACollectionJoinsItOnlyOnceSavedAndNotOnceItIsDeleted()
+        {
+            TxManager.Instance.SaveCollection(new LocalCollectionRecord { Id = 1, Name = "Downloads", RemoteDBId = -1 });
+            var context = new PresenterData("en-US", new string[0]);
+            var match = (PIMatch)context.GlobalCacheManager.PresenterItemFactory.CreateTempMatch(false, DateTimeOffset.UtcNow, 1);
+            Assert.Empty(TxManager.Instance.LoadCollections().Single().MatchIds);
+
+            match.UpdateDB(PresenterItemPropertyEnum.None);
+
+            Assert.Equal(new long[] { match.Id }, TxManager.Instance.LoadCollections().Single().MatchIds);
+            Assert.Equal(1, match.ParentCollection.Id);
+            ((IPresenterItemCollection)Open(context, new DCPReference(PIMatch.LocalPoolId, 1))).DeleteCollection();
+            match.UpdateDB(PresenterItemPropertyEnum.None);
+            Assert.Empty(TxManager.Instance.LoadCollections());
+        }
+
+        [Fact]
         public void ViewDrawingsAreKeptInTheLibraryDocument()
         {
             StoreMatch(5);
