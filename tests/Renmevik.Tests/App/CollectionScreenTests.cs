@@ -2,15 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using Android.Content;
-using Android.Media;
 using Android.Widget;
-using Java.Nio;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
 using Renmevik.Library.Base;
 using Renmevik.Library.Web;
 using Renmevik.Model.LocalPresenter;
-using Renmevik.Model.Presenter;
 using Renmevik.Tests.Session;
 using Xunit;
 
@@ -19,7 +16,8 @@ namespace Renmevik.Tests.App
     /// <summary>
     /// The account's collections through the host, behind the licence gate, signed in with an
     /// account whose channel has a subscription: a collection made from the collections screen, a
-    /// local document published from the publish screen.
+    /// local document published from the organizer's selection, a shared document's link downloaded
+    /// into a chosen collection, a document moved to another collection.
     /// </summary>
     [Collection("BackEnd")]
     public class CollectionScreenTests
@@ -61,7 +59,7 @@ namespace Renmevik.Tests.App
             {
                 long collectionId = Publish(host, channelId);
 
-                Assert.Equal("final.mp4", m_backEnd.Server.Content.MatchesOf(collectionId).Single().Name);
+                Assert.Equal("final-" + channelId + ".mp4", m_backEnd.Server.Content.MatchesOf(collectionId).Single().Name);
             });
         }
 
@@ -70,21 +68,50 @@ namespace Renmevik.Tests.App
         {
             Run("download-screen@example.org", (host, channelId) =>
             {
-                long collectionId = Publish(host, channelId);
-                var shared = new DCPReference(channelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single().Id);
-                string link = new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared);
-                host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(DownloadActivity)).SetData(Android.Net.Uri.Parse(link)).AddFlags(ActivityFlags.NewTask)));
+                long matchId = Download(host, Publish(host, channelId), "Downloads");
 
-                // The destination: a collection made from the choice's own button.
-                host.Execute("tap neutral");
-                host.Execute("type CreateCollection_CollectionNameEditText Downloads");
-                host.Execute("tap positive");
-                host.Execute("tap positive");
-
-                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.LoadCollections().Single(c => c.Name == "Downloads").MatchIds.Count == 1, 30000), host.Execute("screens"));
                 bool mediaAreLocal;
-                Assert.Equal("final.mp4", TxManager.Instance.LoadMatch(TxManager.Instance.LoadCollections().Single(c => c.Name == "Downloads").MatchIds.Single(), out mediaAreLocal).Name);
+                Assert.Equal("final-" + channelId + ".mp4", TxManager.Instance.LoadMatch(matchId, out mediaAreLocal).Name);
             });
+        }
+
+        [Fact]
+        public void ADocumentMovedFromTheOrganizerLeavesItsCollectionForTheOneChosen()
+        {
+            Run("move-screen@example.org", (host, channelId) =>
+            {
+                long matchId = Download(host, Publish(host, channelId), "Inbox");
+                var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+                host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Id == matchId));
+                Assert.Equal("picked Move to", host.Execute("menu 23"));
+                host.Execute("tap neutral");
+                host.Execute("type CreateCollection_CollectionNameEditText Scouting");
+                host.Execute("tap positive");
+                host.Execute("tap positive");
+
+                Assert.Equal(new[] { matchId }, TxManager.Instance.LoadCollections().Single(c => c.Name == "Scouting").MatchIds);
+                Assert.Empty(TxManager.Instance.LoadCollections().Single(c => c.Name == "Inbox").MatchIds);
+            });
+        }
+
+        /// <summary>
+        /// Downloads the document published into the channel collection through its shared link
+        /// into a new local collection made from the destination choice; gives the local match.
+        /// </summary>
+        long Download(AppHost host, long collectionId, string destination)
+        {
+            var shared = new DCPReference(m_backEnd.Server.Content.FindCollection(collectionId).ChannelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single().Id);
+            string link = new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared);
+            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(DownloadActivity)).SetData(Android.Net.Uri.Parse(link)).AddFlags(ActivityFlags.NewTask)));
+
+            // The destination: a collection made from the choice's own button.
+            host.Execute("tap neutral");
+            host.Execute("type CreateCollection_CollectionNameEditText " + destination);
+            host.Execute("tap positive");
+            host.Execute("tap positive");
+
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Count == 1, 30000), host.Execute("screens"));
+            return TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Single();
         }
 
         /// <summary>
@@ -94,15 +121,13 @@ namespace Renmevik.Tests.App
         long Publish(AppHost host, long channelId)
         {
             long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
-            long[] before = TxManager.Instance.GetMatchIds().ToArray();
+            var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+            string name = "final-" + channelId + ".mp4";
             host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
-            host.Execute("pick " + MakeVideo("final.mp4"));
-            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.GetMatchIds().Count() == before.Length + 1, 20000), host.Execute("screens"));
-            // As the organizer's publish action does with the selected documents.
-            var applicationViewModel = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel;
-            var match = (IPresenterItemMatch)applicationViewModel.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, TxManager.Instance.GetMatchIds().Except(before).Single()));
-            applicationViewModel.PIMatchesToPublish = new[] { match };
-            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(PublishActivity)).AddFlags(ActivityFlags.NewTask)));
+            host.Execute("pick " + OrganizerTests.MakeVideo(name));
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == name), 20000), host.Execute("screens"));
+            host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
+            Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
             Assert.True(host.WaitFor(() => host.Top is PublishActivity publish && publish.FindViewById<ListView>(Resource.Id.screen_list).Count == 1, 10000), host.Execute("tree"));
 
             host.Execute("item screen_list 0");
@@ -136,25 +161,6 @@ namespace Renmevik.Tests.App
                     host.Run(() => ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LoginViewModel.Logout());
                 }
             });
-        }
-
-        /// <summary>A video of the device's gallery (four seconds, in the Android stand-in's container).</summary>
-        static string MakeVideo(string name)
-        {
-            string path = Path.Combine(Context.DataDirectory, "gallery", name);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            var muxer = new MediaMuxer(path, MuxerOutputType.Mpeg4);
-            int track = muxer.AddTrack(MediaFormat.CreateVideoFormat("video/avc", 1280, 720));
-            muxer.Start();
-            var info = new MediaCodec.BufferInfo();
-            for (int frame = 0; frame < 100; frame++)
-            {
-                info.Set(0, 1, frame * 40000L, frame % 25 == 0 ? MediaCodecBufferFlags.KeyFrame : MediaCodecBufferFlags.None);
-                muxer.WriteSampleData(track, ByteBuffer.Wrap(new[] { (byte)frame }), info);
-            }
-            muxer.Stop();
-            muxer.Release();
-            return path;
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Renmevik.Tests.App
         }
 
         /// <summary>A video of the device (four seconds, in the Android stand-in's container).</summary>
-        static string MakeVideo(string name)
+        internal static string MakeVideo(string name)
         {
             string path = Path.Combine(Context.DataDirectory, "gallery", name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
