@@ -38,7 +38,7 @@ namespace Renmevik.Host
 			"item ID N           taps item N of a list\n" +
 			"hold ID N           long-presses item N of a list\n" +
 			"back                presses back\n" +
-			"menu [ITEM]         lists the top screen's menu (a list's action mode's while it is on), or picks ITEM (id or title)\n" +
+			"menu [ITEM]         lists the top screen's menu (a popup menu's while one shows, a list's action mode's while it is on), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
@@ -52,6 +52,7 @@ namespace Renmevik.Host
 		readonly List<Dialog> m_dialogs = new List<Dialog>();
 		readonly List<Intent> m_waiting = new List<Intent>();
 		Dispatcher m_ui;
+		AndroidX.AppCompat.Widget.PopupMenu m_popup;
 		Thread m_thread;
 		#endregion
 
@@ -103,6 +104,7 @@ namespace Renmevik.Host
 			}
 			Context.IntentStarted += OnIntentStarted;
 			Dialog.Shown += OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown += OnPopupShown;
 			Run(() =>
 			{
 				var appType = FindType(t => typeof(Android.App.Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null)
@@ -126,6 +128,7 @@ namespace Renmevik.Host
 		{
 			Context.IntentStarted -= OnIntentStarted;
 			Dialog.Shown -= OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown -= OnPopupShown;
 		}
 		#endregion
 
@@ -172,6 +175,11 @@ namespace Renmevik.Host
 		void OnIntentStarted(object sender, Intent intent)
 		{
 			m_ui.BeginInvoke(PassOnStarted);
+		}
+
+		void OnPopupShown(object sender, EventArgs e)
+		{
+			m_popup = (AndroidX.AppCompat.Widget.PopupMenu)sender;
 		}
 
 		void OnDialogShown(object sender, EventArgs e)
@@ -468,6 +476,14 @@ namespace Renmevik.Host
 					}
 				case "menu":
 					{
+						if (m_popup != null && m_popup.IsShowing)
+						{
+							if (arg == null)
+								return MenuText(m_popup.Menu);
+							var picked = FindItem(m_popup.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							m_popup.ClickItem(picked);
+							return "picked " + picked.TitleFormatted;
+						}
 						var top = Top ?? throw new InvalidOperationException("no screen");
 						// While a list's action mode is on, its menu stands for the screen's.
 						var mode = top.ContentView == null ? null : All(top.ContentView).OfType<AbsListView>().Select(l => l.ChoiceActionMode).OfType<AbsListView.ModalActionMode>().FirstOrDefault();
@@ -579,8 +595,8 @@ namespace Renmevik.Host
 				foreach (var b in alert.Buttons)
 					if (string.Equals(ButtonName(b.Key), id, StringComparison.OrdinalIgnoreCase) || string.Equals(b.Value.Text, id, StringComparison.OrdinalIgnoreCase))
 					{
-						alert.ClickButton(b.Key);
-						alert.Dismiss();
+						// A touch on the button's view: the dialog's listener, or the one the app set on it.
+						alert.GetButton(b.Key).PerformClick();
 						return "tapped " + ButtonName(b.Key);
 					}
 			}

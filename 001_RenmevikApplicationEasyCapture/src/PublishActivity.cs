@@ -55,7 +55,14 @@ namespace Renmevik.Application.EasyCapture
             m_publisher.InitPresenterContext(applicationViewModel.RemotePresenterContext);
             m_publisher.MatchesToPublish = applicationViewModel.PIMatchesToPublish;
 
-            // The destinations: the account's collections on the server.
+            // The destinations: the account's collections on the server, listed at the remote
+            // location's channel, which is put at the account's.
+            var locationManager = applicationViewModel.RemotePresenterContext.LocationManager;
+            long channelId = applicationViewModel.LoginViewModel.LoginSettings.PersonalChannelId;
+            if (locationManager.LocationContext.ChannelId != channelId)
+            {
+                locationManager.Init(new LocationContext(channelId, 0));
+            }
             m_collectionLister = new PresenterItemCollectionListerViewModel();
             m_collectionLister.Init(applicationViewModel.RemotePresenterContext, applicationViewModel.RemotePresenterContext.PresenterItemRetrieverFactory);
             m_collectionLister.SortAlphaAZ();

@@ -19,6 +19,7 @@ public class AlertDialog : Dialog
 	public IReadOnlyDictionary<int, (string Text, EventHandler<DialogClickEventArgs> Handler)> Buttons => m_buttons;
 	public void SetMessage(string message) => Message = message;
 	public void SetView(View view) => View = view;
+	protected override View ViewRoot => base.ViewRoot ?? View;
 	public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => m_buttons[whichButton] = (text, handler);
 	public Android.Widget.Button GetButton(int whichButton)
 	{
@@ -26,7 +27,8 @@ public class AlertDialog : Dialog
 		if (!m_buttonViews.TryGetValue(whichButton, out var b))
 		{
 			m_buttonViews[whichButton] = b = new Android.Widget.Button(Context) { Text = m_buttons[whichButton].Text };
-			b.Click += (s, e) => ClickButton(whichButton);
+			// The dialog's own listener: a Click handler the app adds replaces it, as on Android.
+			b.SetOnClickListener(new ButtonListener(this, whichButton));
 		}
 		return b;
 	}
@@ -35,6 +37,13 @@ public class AlertDialog : Dialog
 	{
 		if (m_buttons.TryGetValue(whichButton, out var b)) b.Handler?.Invoke(this, new DialogClickEventArgs(whichButton));
 		Dismiss();
+	}
+	sealed class ButtonListener : Java.Lang.Object, View.IOnClickListener
+	{
+		readonly AlertDialog m_dialog;
+		readonly int m_which;
+		public ButtonListener(AlertDialog dialog, int which) { m_dialog = dialog; m_which = which; }
+		public void OnClick(View v) => m_dialog.ClickButton(m_which);
 	}
 	public class Builder : AlertDialogBuilder<Builder, AlertDialog>
 	{

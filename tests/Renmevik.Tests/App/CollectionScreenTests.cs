@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.Content;
+using Android.Widget;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Host;
+using Renmevik.Library.Base;
+using Renmevik.Library.Web;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Tests.Session;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The account's collections through the host, behind the licence gate, signed in with an
+    /// account whose channel has a subscription: a collection made from the collections screen, a
+    /// local document published from the organizer's selection, a shared document's link downloaded
+    /// into a chosen collection, a document moved to another collection.
+    /// </summary>
+    [Collection("BackEnd")]
+    public class CollectionScreenTests
+    {
+        readonly BackEndFixture m_backEnd;
+
+        public CollectionScreenTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        [Fact]
+        public void ACollectionNamedInTheDialogIsStoredListedAndSentToTheChannel()
+        {
+            Run("collections-screen@example.org", (host, channelId) =>
+            {
+                host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(CollectionActivity)).AddFlags(ActivityFlags.NewTask)));
+                int before = TxManager.Instance.LoadCollections().Count;
+                host.Execute("tap Add");
+                // OK stays disabled without a name.
+                host.Execute("tap positive");
+                Assert.Equal(before, TxManager.Instance.LoadCollections().Count);
+
+                host.Execute("type CreateCollection_CollectionNameEditText Away games");
+                host.Execute("tap positive");
+
+                LocalCollectionRecord stored = Assert.Single(TxManager.Instance.LoadCollections(), c => c.Name == "Away games");
+                Assert.Contains("#CollectionItem_Name_text \"Away games\"", host.Execute("tree"));
+                Func<long> remoteId = () => TxManager.Instance.LoadCollections().Single(c => c.Id == stored.Id).RemoteDBId;
+                Assert.True(host.WaitFor(() => remoteId() > 0, 20000));
+                Assert.Equal("Away games", m_backEnd.Server.Content.FindCollection(channelId, remoteId()).Name);
+            });
+        }
+
+        [Fact]
+        public void ALocalDocumentPublishedIntoAChannelCollectionReachesTheBackEnd()
+        {
+            Run("publish-screen@example.org", (host, channelId) =>
+            {
+                long collectionId = Publish(host, channelId);
+
+                Assert.Equal("final-" + channelId + ".mp4", m_backEnd.Server.Content.MatchesOf(collectionId).Single().Name);
+            });
+        }
+
+        [Fact]
+        public void ASharedDocumentsLinkDownloadsItIntoTheCollectionChosen()
+        {
+            Run("download-screen@example.org", (host, channelId) =>
+            {
+                long matchId = Download(host, Publish(host, channelId), "Downloads");
+
+                bool mediaAreLocal;
+                Assert.Equal("final-" + channelId + ".mp4", TxManager.Instance.LoadMatch(matchId, out mediaAreLocal).Name);
+            });
+        }
+
+        [Fact]
+        public void ADocumentMovedFromTheOrganizerLeavesItsCollectionForTheOneChosen()
+        {
+            Run("move-screen@example.org", (host, channelId) =>
+            {
+                long matchId = Download(host, Publish(host, channelId), "Inbox");
+                var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+                host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Id == matchId));
+                Assert.Equal("picked Move to", host.Execute("menu 23"));
+                host.Execute("tap neutral");
+                host.Execute("type CreateCollection_CollectionNameEditText Scouting");
+                host.Execute("tap positive");
+                host.Execute("tap positive");
+
+                Assert.Equal(new[] { matchId }, TxManager.Instance.LoadCollections().Single(c => c.Name == "Scouting").MatchIds);
+                Assert.Empty(TxManager.Instance.LoadCollections().Single(c => c.Name == "Inbox").MatchIds);
+            });
+        }
+
+        /// <summary>
+        /// Downloads the document published into the channel collection through its shared link
+        /// into a new local collection made from the destination choice; gives the local match.
+        /// </summary>
+        long Download(AppHost host, long collectionId, string destination)
+        {
+            var shared = new DCPReference(m_backEnd.Server.Content.FindCollection(collectionId).ChannelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single().Id);
+            string link = new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared);
+            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(DownloadActivity)).SetData(Android.Net.Uri.Parse(link)).AddFlags(ActivityFlags.NewTask)));
+
+            // The destination: a collection made from the choice's own button.
+            host.Execute("tap neutral");
+            host.Execute("type CreateCollection_CollectionNameEditText " + destination);
+            host.Execute("tap positive");
+            host.Execute("tap positive");
+
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Count == 1, 30000), host.Execute("screens"));
+            return TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Single();
+        }
+
+        /// <summary>
+        /// Publishes a video of the device's gallery, imported in the organizer, from the publish
+        /// screen into a new collection of the channel; gives the collection.
+        /// </summary>
+        long Publish(AppHost host, long channelId)
+        {
+            long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
+            var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+            string name = "final-" + channelId + ".mp4";
+            host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
+            host.Execute("pick " + OrganizerTests.MakeVideo(name));
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == name), 20000), host.Execute("screens"));
+            host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
+            Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
+            Assert.True(host.WaitFor(() => host.Top is PublishActivity publish && publish.FindViewById<ListView>(Resource.Id.screen_list).Count == 1, 10000), host.Execute("tree"));
+
+            host.Execute("item screen_list 0");
+            host.Execute("tap screen_action_button");
+
+            Assert.True(host.WaitFor(() => m_backEnd.Server.Content.MatchesOf(collectionId).Any(), 30000));
+            return collectionId;
+        }
+
+        /// <summary>
+        /// Signs in from the license screen with an account whose channel has a subscription and
+        /// runs the test from the organizer; signs out at its end.
+        /// </summary>
+        void Run(string userName, Action<AppHost, long> test)
+        {
+            long channelId = m_backEnd.CreateAccountAsync(userName, "pw").Result;
+            m_backEnd.AdminAsync("channels", new { ChannelId = channelId, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 1000, CurrentQuotaInMB = 0 }, "channelId").Wait();
+            SharedApp.Run(m_backEnd, host =>
+            {
+                host.Execute("tap license_required_signin_button");
+                host.Execute("type signin_username " + userName);
+                host.Execute("type signin_password pw");
+                host.Execute("tap signin_button");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && Renmevik.Library.Synchronization.SynchronizationScheduler.Instance.myRenmevikSubscription.IsValid, 10000), host.Execute("screens"));
+                try
+                {
+                    test(host, channelId);
+                }
+                finally
+                {
+                    host.Run(() => ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LoginViewModel.Logout());
+                }
+            });
+        }
+    }
+}
