@@ -38,9 +38,8 @@ namespace Renmevik.Host
 			"item ID N           taps item N of a list\n" +
 			"hold ID N           long-presses item N of a list\n" +
 			"back                presses back\n" +
-			"menu [ITEM]         lists the top screen's menu (a list's action mode's while it is on), or picks ITEM (id or title)\n" +
+			"menu [ITEM]         lists the top screen's menu (a popup menu's while one shows, a list's action mode's while it is on), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
-			"popup [ITEM]        lists the popup menu shown (a row's ellipsis), or picks ITEM (id or title)\n" +
 			"link URL            hands the app a tapped link (a VIEW intent to the activity whose filter takes it)\n" +
 			"push K=V...         delivers a push message (title=, body= and its data) to the app's messaging service\n" +
 			"notification        taps the latest notification the app posted\n" +
@@ -181,6 +180,11 @@ namespace Renmevik.Host
 			m_ui.BeginInvoke(PassOnStarted);
 		}
 
+		void OnPopupShown(object sender, EventArgs e)
+		{
+			m_popup = (AndroidX.AppCompat.Widget.PopupMenu)sender;
+		}
+
 		void OnDialogShown(object sender, EventArgs e)
 		{
 			lock (m_dialogs)
@@ -188,11 +192,6 @@ namespace Renmevik.Host
 				m_dialogs.RemoveAll(d => !d.IsShowing);
 				m_dialogs.Add((Dialog)sender);
 			}
-		}
-
-		void OnPopupShown(object sender, EventArgs e)
-		{
-			m_popup = (AndroidX.AppCompat.Widget.PopupMenu)sender;
 		}
 
 		/// <summary>Starts the activities and services the app asked for.</summary>
@@ -492,6 +491,14 @@ namespace Renmevik.Host
 					}
 				case "menu":
 					{
+						if (m_popup != null && m_popup.IsShowing)
+						{
+							if (arg == null)
+								return MenuText(m_popup.Menu);
+							var picked = FindItem(m_popup.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							m_popup.ClickItem(picked);
+							return "picked " + picked.TitleFormatted;
+						}
 						var top = Top ?? throw new InvalidOperationException("no screen");
 						// While a list's action mode is on, its menu stands for the screen's.
 						var mode = top.ContentView == null ? null : All(top.ContentView).OfType<AbsListView>().Select(l => l.ChoiceActionMode).OfType<AbsListView.ModalActionMode>().FirstOrDefault();
@@ -519,15 +526,6 @@ namespace Renmevik.Host
 							return MenuText(nav.Menu);
 						var item = FindItem(nav.Menu, arg) ?? throw new ArgumentException("no navigation item " + arg);
 						nav.SelectItem(item.ItemId);
-						return "picked " + item.TitleFormatted;
-					}
-				case "popup":
-					{
-						var popup = m_popup != null && m_popup.IsShowing ? m_popup : throw new InvalidOperationException("no popup menu");
-						if (arg == null)
-							return MenuText(popup.Menu);
-						var item = FindItem(popup.Menu, arg) ?? throw new ArgumentException("no popup item " + arg);
-						popup.ClickItem(item);
 						return "picked " + item.TitleFormatted;
 					}
 				case "link":
@@ -650,8 +648,8 @@ namespace Renmevik.Host
 				foreach (var b in alert.Buttons)
 					if (string.Equals(ButtonName(b.Key), id, StringComparison.OrdinalIgnoreCase) || string.Equals(b.Value.Text, id, StringComparison.OrdinalIgnoreCase))
 					{
-						alert.ClickButton(b.Key);
-						alert.Dismiss();
+						// A touch on the button's view: the dialog's listener, or the one the app set on it.
+						alert.GetButton(b.Key).PerformClick();
 						return "tapped " + ButtonName(b.Key);
 					}
 			}

@@ -6,7 +6,7 @@ using System;
 
 namespace AndroidX.AppCompat.Widget;
 
-/// <summary>A menu popping up at a view; the host learns it is shown (Shown) and picks an item with ClickItem.</summary>
+/// <summary>A menu popping up at a view; the host picks an item with ClickItem.</summary>
 public class PopupMenu : Java.Lang.Object
 {
 	public PopupMenu(Context context, Android.Views.View anchor) { Anchor = anchor; Menu = new Android.Views.Menu(context); }
@@ -14,10 +14,10 @@ public class PopupMenu : Java.Lang.Object
 	public IMenu Menu { get; }
 	public bool IsShowing { get; private set; }
 	public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-	/// <summary>Raised for every popup menu shown (for the host).</summary>
-	public static event EventHandler Shown;
 	public event EventHandler<DismissEventArgs> DismissEvent;
 	public void Inflate(int menuRes) => new MenuInflater(Anchor.Context).Inflate(menuRes, Menu);
+	/// <summary>Raised when a popup menu is shown (a host finds it there).</summary>
+	public static event EventHandler Shown;
 	public void Show() { IsShowing = true; Shown?.Invoke(this, EventArgs.Empty); }
 	public void Dismiss() { if (!IsShowing) return; IsShowing = false; DismissEvent?.Invoke(this, new DismissEventArgs()); }
 	public bool ClickItem(int itemId)
@@ -25,6 +25,7 @@ public class PopupMenu : Java.Lang.Object
 		var item = Menu.FindItem(itemId);
 		return item != null && ClickItem(item);
 	}
+	/// <summary>Picks an item (items added by title alone share the id 0).</summary>
 	public bool ClickItem(IMenuItem item)
 	{
 		var e = new MenuItemClickEventArgs(false, item);
