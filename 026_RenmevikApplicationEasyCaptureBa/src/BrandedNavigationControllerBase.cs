@@ -12,7 +12,8 @@ namespace Renmevik.Application.EasyCaptureBase
     /// <summary>
     /// The navigation of a branded product: the channels the back-end lists for the product
     /// (ChannelList, retrieved when the controller is built), the selected one (ChannelId,
-    /// CurrentChannelInfo) and the navigation tree of the remote organizer, walked forward and back.
+    /// CurrentChannelInfo) and the navigation tree of the remote organizer, walked forward down to
+    /// the matches under a path (the organizer browsing them) and back.
     /// ChannelList stays null until the list arrives; a failed retrieval leaves it null. Selecting a
     /// channel (the first of the list when none of it is) places the remote organizer's navigation in it.
     /// </summary>
@@ -102,19 +103,51 @@ namespace Renmevik.Application.EasyCaptureBase
 
         #region Navigation
 
+        /// <summary>
+        /// Back from the matches (the organizer browsing them), or a level up the tree.
+        /// </summary>
         public bool CanNavigateBack()
         {
-            return NavigationViewModel != null && NavigationViewModel.CanNavigateBack();
+            return (m_organizerViewModel != null && m_organizerViewModel.IsOrganizerModeBrowsing) || (NavigationViewModel != null && NavigationViewModel.CanNavigateBack());
         }
 
+        /// <summary>
+        /// From the matches, the organizer navigates again: at the level they were opened from
+        /// (a group past the tree's last level is left first). Else a level up the tree.
+        /// </summary>
         public void NavigateBack()
         {
+            if (m_organizerViewModel != null && m_organizerViewModel.IsOrganizerModeBrowsing)
+            {
+                if (IsPastLastLevel && NavigationViewModel.CanNavigateBack())
+                    NavigationViewModel.NavigateBack();
+                m_organizerViewModel.EnterOrganizerMode(OrganizerModeEnum.Navigation);
+                return;
+            }
             NavigationViewModel.NavigateBack();
         }
 
+        /// <summary>
+        /// Steps into the group; the level's root group ("all videos of" the path), or a group with
+        /// no level of groups below it, opens the matches under the path: the organizer browses them.
+        /// </summary>
         public void NavigateForward(NavigationGroupViewModel navigationGroup)
         {
-            NavigationViewModel.NavigateForward(navigationGroup);
+            bool isGroupRoot = navigationGroup != null && navigationGroup.IsGroupRoot;
+            if (!isGroupRoot)
+                NavigationViewModel.NavigateForward(navigationGroup);
+            if (isGroupRoot || IsPastLastLevel)
+                m_organizerViewModel.EnterOrganizerMode(OrganizerModeEnum.Browsing);
+        }
+
+        /// <summary>The level shown has no keyword: the path went past the tree's last level.</summary>
+        bool IsPastLastLevel
+        {
+            get
+            {
+                var header = NavigationViewModel.NavigationContext?.NavigationHeader;
+                return header != null && header.KeywordHeader.IsEmpty;
+            }
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Renmevik.Library.Base;
 using Renmevik.Library.Web;
 using Renmevik.Model.Presenter;
@@ -73,7 +74,7 @@ namespace Renmevik.Model.WebSession
 
         /// <summary>
         /// A search of matches or segments: the text is the string filter on the given source,
-        /// else the title one.
+        /// else the title one; the items are those under the navigation path.
         /// </summary>
         private static object ContentSearch(long channelId, long collectionId, SearchContext searchContext, IFilter.FilterSourceFlags textSource, long startIndex, long endIndex, string securityToken, Document.KindEnum? documentKind)
         {
@@ -91,6 +92,7 @@ namespace Renmevik.Model.WebSession
                 SortOrder = sorting == null ? SortingContext.SortOrderEnum.Date : sorting.SortOrder,
                 IsAscending = sorting != null && sorting.IsAscending,
                 Text = text,
+                Path = searchContext == null ? new object[0] : searchContext.NavigationContext.NavigationPath.Select(item => NavigationStep(item.NavigationHeader.NavigationSource, item.KeywordValue)).ToArray(),
                 StartIndex = startIndex,
                 EndIndex = endIndex,
                 DocumentKind = documentKind,

@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Http;
 namespace BackEndServer
 {
     public record EditionContextRequest(EditionContextData EditionContext);
-    public record MatchSearchRequest(long ChannelId, long CollectionId, int SortOrder, bool IsAscending, string Text, long StartIndex, long EndIndex, int? DocumentKind, string SecurityToken);
+    public record MatchSearchRequest(long ChannelId, long CollectionId, int SortOrder, bool IsAscending, string Text, List<NavigationStep> Path, long StartIndex, long EndIndex, int? DocumentKind, string SecurityToken);
     public record MatchIdRequest(long ChannelId, long MatchId, bool IncludeKeywords, bool IncludeEmpty, string SecurityToken);
     public record ModifyMatchKeywordsRequest(EditionContextData EditionContext, List<List<string>> Keywords);
     public record PlaylistItemsRequest(long PlaylistId, long StartIndex, long EndIndex, string SecurityToken);
@@ -111,8 +111,9 @@ namespace BackEndServer
 
         /// <summary>
         /// The matches of the channel (of its collection when one is given) that the user may read
-        /// and whose name or description holds the text, in the asked order (newest first unless
-        /// ascending). The store keeps matches only (no trailers).
+        /// and whose name or description holds the text, under the navigation path (as a navigation
+        /// level's items), in the asked order (newest first unless ascending). The store keeps
+        /// matches only (no trailers).
         /// </summary>
         private List<Match> SearchMatches(MatchSearchRequest r)
         {
@@ -124,6 +125,7 @@ namespace BackEndServer
             IEnumerable<Match> found = Content.CollectionsOf(r.ChannelId)
                 .Where(c => (r.CollectionId == 0 || c.Id == r.CollectionId) && Content.CanRead(account, c))
                 .SelectMany(c => Content.MatchesOf(c.Id))
+                .Where(m => IsUnderPath(m, r.Path))
                 .Where(m => string.IsNullOrEmpty(r.Text)
                     || (m.Name ?? "").Contains(r.Text, StringComparison.OrdinalIgnoreCase)
                     || (m.Description ?? "").Contains(r.Text, StringComparison.OrdinalIgnoreCase));

@@ -153,6 +153,24 @@ namespace BackEndServer
                 .ToList();
         }
 
+        /// <summary>
+        /// A match under the path: it carries the keywords of the path's match steps and, with
+        /// segment steps, has a segment carrying theirs.
+        /// </summary>
+        private static bool IsUnderPath(Match match, List<NavigationStep> path)
+        {
+            path = path ?? new List<NavigationStep>();
+            List<NavigationStep> segmentSteps = path.Where(s => s.Source == SegmentSource).ToList();
+            return path.Where(s => s.Source != SegmentSource).All(s => Carries(match.Keywords, s.Keyword))
+                && (segmentSteps.Count == 0 || match.Scenes.SelectMany(scene => scene.Segments).Any(seg => IsUnderPath(seg, segmentSteps)));
+        }
+
+        /// <summary>A segment under the path: it carries the keywords of the path's segment steps.</summary>
+        private static bool IsUnderPath(Segment segment, List<NavigationStep> path)
+        {
+            return (path ?? new List<NavigationStep>()).Where(s => s.Source == SegmentSource).All(s => Carries(segment.Keywords, s.Keyword));
+        }
+
         private static bool Carries(List<List<string>> keywords, List<string> keyword)
         {
             return keyword == null || keyword.Count == 0 || (keywords ?? new List<List<string>>()).Any(k => StartsWith(k, keyword));

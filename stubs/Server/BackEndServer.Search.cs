@@ -115,14 +115,16 @@ namespace BackEndServer
 
         /// <summary>
         /// The segments of the matches the user may read in the channel (in its collection when one
-        /// is given) whose name or description holds the text, each with its match: by name when
-        /// asked, else in the matches' order (newest first unless ascending) and then in the match.
+        /// is given) under the navigation path whose name or description holds the text, each with
+        /// its match: by name when asked, else in the matches' order (newest first unless
+        /// ascending) and then in the match.
         /// </summary>
         private List<object> SearchSegments(MatchSearchRequest r)
         {
             const int sortByName = 1, sortByNameToo = 7;
             var found = SearchMatches(r with { Text = null })
                 .SelectMany(match => match.Scenes.SelectMany(scene => scene.Segments.OrderBy(s => s.CueIn).Select(segment => (match, scene, segment))))
+                .Where(f => IsUnderPath(f.segment, r.Path))
                 .Where(f => string.IsNullOrEmpty(r.Text)
                     || (f.segment.Name ?? "").Contains(r.Text, StringComparison.OrdinalIgnoreCase)
                     || (f.segment.Description ?? "").Contains(r.Text, StringComparison.OrdinalIgnoreCase));
