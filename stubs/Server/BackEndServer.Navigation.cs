@@ -102,21 +102,11 @@ namespace BackEndServer
         private (List<Match>, List<Segment>) NavigationItems(NavigationRequest r)
         {
             Account account = Store.FindBySecurityToken(r.SecurityToken);
-            List<NavigationStep> path = r.Path ?? new List<NavigationStep>();
-            List<NavigationStep> segmentSteps = path.Where(s => s.Source == SegmentSource).ToList();
-            var matches = new List<Match>();
-            var segments = new List<Segment>();
-            foreach (Match match in Content.CollectionsOf(r.ChannelId)
+            var matches = Content.CollectionsOf(r.ChannelId)
                 .Where(c => (r.CollectionId == 0 || c.Id == r.CollectionId) && Content.CanRead(account, c))
                 .SelectMany(c => Content.MatchesOf(c.Id))
-                .Where(m => path.Where(s => s.Source != SegmentSource).All(s => Carries(m.Keywords, s.Keyword))))
-            {
-                List<Segment> found = match.Scenes.SelectMany(scene => scene.Segments).Where(seg => segmentSteps.All(s => Carries(seg.Keywords, s.Keyword))).ToList();
-                if (segmentSteps.Count > 0 && found.Count == 0)
-                    continue;
-                matches.Add(match);
-                segments.AddRange(found);
-            }
+                .Where(m => IsUnderPath(m, r.Path)).ToList();
+            var segments = matches.SelectMany(m => m.Scenes.SelectMany(scene => scene.Segments)).Where(seg => IsUnderPath(seg, r.Path)).ToList();
             return (matches, segments);
         }
 
