@@ -104,7 +104,7 @@ public class Activity : ContextThemeWrapper
 	}
 	public void PerformStart() { OnStart(); State = "Started"; }
 	public void PerformRestart() { OnRestart(); PerformStart(); }
-	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
+	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; m_content?.LayoutWindow(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels); AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
 	public void PerformPause() { OnPause(); State = "Paused"; AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityPaused(); }
 	public void PerformStop() { OnStop(); State = "Stopped"; }
 	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; }

@@ -25,7 +25,7 @@ public class View : Java.Lang.Object
 	/// <summary>The layout attributes it was inflated with, if any.</summary>
 	public IAttributeSet Attributes { get; }
 	public virtual int Id { get; set; } = -1;
-	public ViewStates Visibility { get => m_visibility; set { m_visibility = value; OnVisibilityChanged(this, value); } }
+	public ViewStates Visibility { get => m_visibility; set { bool gone = (m_visibility == ViewStates.Gone) != (value == ViewStates.Gone); m_visibility = value; OnVisibilityChanged(this, value); if (gone) RequestLayout(); } }
 	public virtual bool Enabled { get; set; } = true;
 	public virtual bool Selected { get; set; }
 	public bool Activated { get; set; }
@@ -77,7 +77,8 @@ public class View : Java.Lang.Object
 	public Android.Graphics.Drawables.Drawable Background { get; set; }
 	internal Color? BackgroundColor { get; private set; }
 	public int BackgroundResource { get; private set; }
-	public ViewGroup.LayoutParams LayoutParameters { get; set; }
+	ViewGroup.LayoutParams m_layoutParameters;
+	public ViewGroup.LayoutParams LayoutParameters { get => m_layoutParameters; set { m_layoutParameters = value; RequestLayout(); } }
 	public IViewParent Parent { get; internal set; }
 	public View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
 	public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.System;
@@ -132,7 +133,22 @@ public class View : Java.Lang.Object
 	public void SetLayerType(LayerType layerType, Paint paint) { }
 	public void Invalidate() { }
 	public void PostInvalidate() { }
-	public void RequestLayout() { }
+	bool m_layoutScheduled;
+	/// <summary>As Android's view root: the laid out window (the top view, once it has a size) is measured and laid out again on the main looper.</summary>
+	public void RequestLayout()
+	{
+		View root = this;
+		while (root.Parent is View parent) root = parent;
+		if (root.m_layoutScheduled || root.Width == 0 || root.Height == 0) return;
+		root.m_layoutScheduled = true;
+		root.Post(() => { root.m_layoutScheduled = false; root.LayoutWindow(root.Width, root.Height); });
+	}
+	/// <summary>Measures the view exactly at the window's size and lays it out there (a window's traversal).</summary>
+	public void LayoutWindow(int width, int height)
+	{
+		Measure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
+		Layout(Left, Top, Left + MeasuredWidth, Top + MeasuredHeight);
+	}
 	public void BringToFront() { }
 	public void ScrollTo(int x, int y) { int ox = ScrollX, oy = ScrollY; ScrollX = x; ScrollY = y; OnScrollChanged(x, y, ox, oy); }
 	public bool Post(Action action) => Handler.Post(action);

@@ -30,6 +30,7 @@ public class ViewGroup : View, IViewParent
 		child.Parent = this;
 		child.Attached(true);
 		OnViewAdded(child);
+		RequestLayout();
 	}
 	public virtual void AddView(View child, LayoutParams @params) { child.LayoutParameters = @params; AddView(child); }
 	public virtual void AddView(View child, int index, LayoutParams @params) { child.LayoutParameters = @params; AddView(child, index); }
@@ -37,7 +38,7 @@ public class ViewGroup : View, IViewParent
 	public virtual void RemoveView(View view) { if (m_children.Remove(view)) Detach(view); }
 	public virtual void RemoveViewAt(int index) { var v = m_children[index]; m_children.RemoveAt(index); Detach(v); }
 	public virtual void RemoveAllViews() { var l = m_children.ToList(); m_children.Clear(); foreach (var v in l) Detach(v); }
-	void Detach(View v) { v.Parent = null; v.Attached(false); OnViewRemoved(v); }
+	void Detach(View v) { v.Parent = null; v.Attached(false); OnViewRemoved(v); RequestLayout(); }
 	public virtual void OnViewAdded(View child) { }
 	public virtual void OnViewRemoved(View child) { }
 	internal override View FindViewTraversal(int id)
@@ -49,7 +50,29 @@ public class ViewGroup : View, IViewParent
 	public override View FindFocus() => HasFocus ? this : m_children.Select(c => c.FindFocus()).FirstOrDefault(v => v != null);
 	public override bool DispatchTouchEvent(MotionEvent e) => OnInterceptTouchEvent(e) ? OnTouchEvent(e) : base.DispatchTouchEvent(e);
 	public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
-	protected override void OnLayout(bool changed, int l, int t, int r, int b) { }
+	/// <summary>Its own size as the spec gives it, then each shown child's from its layout parameters (match_parent: the group's size; wrap_content: at most it).</summary>
+	protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+	{
+		base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+		foreach (var c in m_children.ToList())
+			if (c.Visibility != ViewStates.Gone) c.Measure(ChildMeasureSpec(c.LayoutParameters?.Width, MeasuredWidth), ChildMeasureSpec(c.LayoutParameters?.Height, MeasuredHeight));
+	}
+	static int ChildMeasureSpec(int? size, int parentSize) =>
+		size >= 0 ? MeasureSpec.MakeMeasureSpec(size.Value, MeasureSpecMode.Exactly)
+		: MeasureSpec.MakeMeasureSpec(parentSize, size == LayoutParams.MatchParent ? MeasureSpecMode.Exactly : MeasureSpecMode.AtMost);
+	/// <summary>Each shown child at its measured size, placed by ChildPosition.</summary>
+	protected override void OnLayout(bool changed, int l, int t, int r, int b)
+	{
+		int x = 0, y = 0;
+		foreach (var c in m_children.ToList())
+		{
+			if (c.Visibility == ViewStates.Gone) continue;
+			var (cl, ct) = ChildPosition(c, r - l, b - t, ref x, ref y);
+			c.Layout(cl, ct, cl + c.MeasuredWidth, ct + c.MeasuredHeight);
+		}
+	}
+	/// <summary>Where a child goes: at the top left (a LinearLayout stacks them, a FrameLayout follows their gravity).</summary>
+	protected virtual (int Left, int Top) ChildPosition(View child, int width, int height, ref int x, ref int y) => (0, 0);
 	/// <summary>The layout parameters of this group's kind for a child's layout attributes (the inflater's call).</summary>
 	public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 	public class LayoutParams : Java.Lang.Object

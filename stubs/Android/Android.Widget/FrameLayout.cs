@@ -15,6 +15,11 @@ public class FrameLayout : ViewGroup
 	public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 	public FrameLayout(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
 	public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+	protected override (int Left, int Top) ChildPosition(View child, int width, int height, ref int x, ref int y)
+	{
+		var gravity = (child.LayoutParameters as LayoutParams)?.Gravity ?? GravityFlags.NoGravity;
+		return ((gravity & GravityFlags.Right) == GravityFlags.Right ? width - child.MeasuredWidth : 0, (gravity & GravityFlags.Bottom) == GravityFlags.Bottom ? height - child.MeasuredHeight : 0);
+	}
 	public new class LayoutParams : MarginLayoutParams
 	{
 		public LayoutParams(int width, int height) : base(width, height) { }

@@ -17,6 +17,12 @@ public class LinearLayout : ViewGroup
 	public Orientation Orientation { get; set; }
 	public GravityFlags Gravity { get; set; }
 	public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+	protected override (int Left, int Top) ChildPosition(View child, int width, int height, ref int x, ref int y)
+	{
+		var position = (x, y);
+		if (Orientation == Orientation.Vertical) y += child.MeasuredHeight; else x += child.MeasuredWidth;
+		return position;
+	}
 	public void SetHorizontalGravity(GravityFlags horizontalGravity) => Gravity = (Gravity & ~GravityFlags.FillHorizontal) | horizontalGravity;
 	public new class LayoutParams : MarginLayoutParams
 	{
