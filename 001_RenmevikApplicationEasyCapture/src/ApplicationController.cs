@@ -581,7 +581,7 @@ namespace Renmevik.Application.EasyCapture
                 IsNewMode = true,
                 VideoComponentFactory = m_videoComponentFactory,
                 CaptureComponentFactory = m_captureComponentFactory,
-                CompositionView = null,
+                CompositionView = new TaggerCompositionView(),
                 TaggerSettings = (ITaggerSettings)m_settingsManager.TaggerSettings,
                 DrawingSettings = (IDrawingSettings)m_settingsManager.DrawingSettings,
                 PlaybackSettings = (IPlaybackSettings)m_settingsManager.PlaybackSettings,

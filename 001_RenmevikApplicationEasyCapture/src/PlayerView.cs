@@ -7,6 +7,8 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Renmevik.Common;
+using Renmevik.Component.Media;
+using Renmevik.Math;
 using Renmevik.ViewModel.Tagger;
 
 namespace Renmevik.Application.EasyCapture
@@ -21,7 +23,8 @@ namespace Renmevik.Application.EasyCapture
         const double DefaultAspectRatio = 1.7777;
 
         ITaggerViewModel m_taggerViewModel;
-        FrameLayout m_videoContainer;
+        ImporterCompositionContainer m_videoContainer;
+        ICompositionView m_compositionView;
         ImageView m_previewImageView;
         View m_stillshotFlashView;
         PlaybackControlsView m_playbackControlsView;
@@ -55,7 +58,7 @@ namespace Renmevik.Application.EasyCapture
         {
             LayoutInflater.From(context).Inflate(Resource.Layout.player_view, this, true);
 
-            m_videoContainer = FindViewById<FrameLayout>(Resource.Id.playerVideoContainer);
+            m_videoContainer = FindViewById<ImporterCompositionContainer>(Resource.Id.playerVideoContainer);
             m_previewImageView = FindViewById<ImageView>(Resource.Id.playerPreviewImage);
             m_stillshotFlashView = FindViewById<View>(Resource.Id.playerStillshotFlash);
             m_playbackControlsView = FindViewById<PlaybackControlsView>(Resource.Id.playerControls);
@@ -91,6 +94,24 @@ namespace Renmevik.Application.EasyCapture
         }
 
         /// <summary>
+        /// Gets or sets the composition view of the tagger's player: the video area becomes its
+        /// container, and its view port follows the video area's size.
+        /// </summary>
+        public ICompositionView CompositionView
+        {
+            get { return m_compositionView; }
+            set
+            {
+                m_compositionView = value;
+                if (m_compositionView != null)
+                {
+                    m_compositionView.CompositionContainer = m_videoContainer;
+                    UpdateViewPort();
+                }
+            }
+        }
+
+        /// <summary>
         /// Gets the width / height ratio of the preview image (16:9 while there is none).
         /// </summary>
         public double PreviewImageAspectRatio
@@ -106,10 +127,12 @@ namespace Renmevik.Application.EasyCapture
             if (register)
             {
                 m_videoContainer.Click += VideoContainer_Click;
+                m_videoContainer.LayoutChange += VideoContainer_LayoutChange;
             }
             else
             {
                 m_videoContainer.Click -= VideoContainer_Click;
+                m_videoContainer.LayoutChange -= VideoContainer_LayoutChange;
             }
 
             m_playbackControlsView.RegisterUIEventHandlers(register);
@@ -188,6 +211,19 @@ namespace Renmevik.Application.EasyCapture
             {
                 ExtendedDispatcher.Dispatcher.BeginInvoke(() => UpdatePreviewImage());
             }
+        }
+
+        void UpdateViewPort()
+        {
+            if (m_compositionView != null && m_compositionView.ViewBoxManager != null && m_videoContainer.Width > 0 && m_videoContainer.Height > 0)
+            {
+                m_compositionView.ViewBoxManager.ViewPort = new Rect2(0d, 0d, m_videoContainer.Width, m_videoContainer.Height);
+            }
+        }
+
+        void VideoContainer_LayoutChange(object sender, LayoutChangeEventArgs e)
+        {
+            UpdateViewPort();
         }
 
         void VideoContainer_Click(object sender, EventArgs e)

@@ -1149,6 +1149,7 @@ namespace Renmevik.Application.EasyCapture
             set
             {
                 m_taggerViewModelConfiguration = value;
+                m_playerView.CompositionView = value?.CompositionView;
             }
         }
 
