@@ -38,11 +38,13 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// Puts the scene in a match, with the segments of the match's document that name it.
+        /// Puts the scene in a match, with the segments of the match's document that name it; the
+        /// scene of a stored match is Saved (the state in which the tagger adds segments to it).
         /// </summary>
         internal void AttachTo(PIMatch match)
         {
             m_match = match;
+            State = PresenterItemStateEnum.Saved;
             m_segments.Clear();
             m_sectors.Clear();
             foreach (Segment segment in match.Match.Segments.Where(s => s.Scene == m_scene))

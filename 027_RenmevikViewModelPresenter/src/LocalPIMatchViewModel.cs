@@ -117,9 +117,13 @@ namespace Renmevik.ViewModel.Presenter
 			get { return false; }
 		}
 
+		/// <summary>
+		/// A local match is the device's own: editable, also while the tagger that edits it holds
+		/// its lock (the application locks the match before it asks).
+		/// </summary>
 		public bool CanEditMatch
 		{
-			get { return !m_match.IsLocked; }
+			get { return true; }
 		}
 
 		public bool CanDeleteMatch
@@ -187,7 +191,6 @@ namespace Renmevik.ViewModel.Presenter
 			base.PresenterItem_PropertyChanged(sender, e);
 			if (BindableObject.IsProperty(sender, e, "IsLocked"))
 			{
-				RaisePropertyChanged("CanEditMatch");
 				RaisePropertyChanged("CanDeleteMatch");
 			}
 			if (BindableObject.IsProperty(sender, e, "IsPromoted"))

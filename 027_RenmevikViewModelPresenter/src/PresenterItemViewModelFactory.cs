@@ -5,7 +5,8 @@ namespace Renmevik.ViewModel.Presenter
 {
 	/// <summary>
 	/// Creates the view model that a presenter item carries as its Extension: a match view model
-	/// for a local match, the common presenter item view model for the other kinds.
+	/// for a local match, a segment view model for a segment, the common presenter item view model
+	/// for the other kinds.
 	/// </summary>
 	public class PresenterItemViewModelFactory : IPresenterItemExtensionFactory
 	{
@@ -15,6 +16,8 @@ namespace Renmevik.ViewModel.Presenter
 				return null;
 			if (presenterItem is Renmevik.Model.LocalPresenter.PIMatch)
 				return new LocalPIMatchViewModel((IPresenterItemMatch)presenterItem);
+			if (presenterItem is IPresenterItemSegment)
+				return new PresenterItemSegmentViewModel((IPresenterItemSegment)presenterItem);
 			return new PresenterItemViewModelBase(presenterItem);
 		}
 	}

@@ -34,13 +34,14 @@ namespace Renmevik.Tests.Presenter
             Assert.Same(first, viewModel.Match);
             Assert.IsType<PresenterItemViewModelBase>(first.SceneList[0].Extension);
 
-            // A lock taken on the match stops editing through its view model, and says so.
+            // A lock taken on the match (the tagger's, which edits it) stops its deletion, and says so.
             var changes = new List<string>();
             viewModel.PropertyChanged += (s, e) => changes.Add(e.PropertyName);
-            Assert.True(viewModel.CanEditMatch);
+            Assert.True(viewModel.CanDeleteMatch);
             first.AquireLock();
-            Assert.False(viewModel.CanEditMatch);
-            Assert.Contains("CanEditMatch", changes);
+            Assert.False(viewModel.CanDeleteMatch);
+            Assert.True(viewModel.CanEditMatch);
+            Assert.Contains("CanDeleteMatch", changes);
             first.ReleaseLock();
             first.Description = "final";
             Assert.True(viewModel.HasDescription);
