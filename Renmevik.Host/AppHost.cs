@@ -588,7 +588,9 @@ namespace Renmevik.Host
 			}
 			else if (Top?.ContentView != null)
 				roots.Add(Top.ContentView);
-			return roots.SelectMany(All).FirstOrDefault(v => IdName(v.Id) == id);
+			// Of views sharing an id (a layout's variants for each orientation), the one shown.
+			var views = roots.SelectMany(All).Where(v => IdName(v.Id) == id).ToList();
+			return views.FirstOrDefault(v => v.IsShown) ?? views.FirstOrDefault();
 		}
 
 		static IEnumerable<View> All(View view)
