@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.Content;
+using Android.Media;
+using Java.Nio;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Common;
+using Renmevik.Host;
+using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using Renmevik.Tests.Session;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The tagger and live replay screens through the host, begun behind the licence gate at the
+    /// organizer, which opens them as a tap on a document or on the live replay button does.
+    /// </summary>
+    [Collection("BackEnd")]
+    public class TaggerActivityTests
+    {
+        readonly BackEndFixture m_backEnd;
+
+        public TaggerActivityTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        /// <summary>A local match of the app's store whose scene is a minute of video (the stand-in's container).</summary>
+        static IPresenterItemMatch StoreVideoMatch(AppHost host)
+        {
+            long id = TxManager.Instance.CreateMatchId();
+            string folder = Path.Combine(TxManager.Instance.MediaBasePath, "match" + id);
+            Directory.CreateDirectory(folder);
+            var muxer = new MediaMuxer(Path.Combine(folder, "clip.mp4"), MuxerOutputType.Mpeg4);
+            int videoTrack = muxer.AddTrack(MediaFormat.CreateVideoFormat("video/avc", 320, 240));
+            muxer.Start();
+            var info = new MediaCodec.BufferInfo();
+            for (int frame = 0; frame < 60 * 25; frame++)
+            {
+                info.Set(0, 1, frame * 40000L, frame % 25 == 0 ? MediaCodecBufferFlags.KeyFrame : MediaCodecBufferFlags.None);
+                muxer.WriteSampleData(videoTrack, ByteBuffer.Wrap(new[] { (byte)frame }), info);
+            }
+            muxer.Stop();
+            muxer.Release();
+
+            var track = new DeviceTrack();
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = "clip.mp4", VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(60), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));
+            var document = new Document { Id = id, Name = "Clip", MediaRootDir = "match" + id };
+            document.AddScene(new Scene { Id = 1, ReferenceId = 1, Name = "clip", DeviceTracks = new DeviceTrackList { track } });
+            TxManager.Instance.SaveMatch(document, true);
+            var context = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.PresenterContext;
+            return (IPresenterItemMatch)context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, id));
+        }
+
+        /// <summary>Opens the organizer behind the gate, then the screen it opens for the item (null: live replay).</summary>
+        static void OpenFromOrganizer(AppHost host, IPresenterItem item, Type screen)
+        {
+            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(OrganizerActivity)).AddFlags(ActivityFlags.NewTask)));
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
+            host.Run(() => NavigationHelpers.EnterTaggerMode(host.Top, item, item == null));
+            // The tagger's help pages come first until they are seen to their end.
+            for (int i = 0; i < 10 && host.Top is TaggerPromoCarouselActivity; i++)
+                host.Execute("tap screen_action_button");
+            Assert.True(host.WaitFor(() => host.Top?.GetType() == screen, 10000), host.Execute("screens"));
+        }
+
+        [Fact]
+        public void TheSectorButtonOfTheTaggerSavesASegmentInTheStoredMatch()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = StoreVideoMatch(host);
+                OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                Assert.Contains("TextView #NameLabel \"Clip\"", host.Execute("tree"));
+
+                Assert.Equal("tapped SectorEditorButton", host.Execute("tap SectorEditorButton"));
+
+                Segment segment = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments);
+                Assert.Equal("Key position 1", segment.Name);
+                // The sector editor waits for the player to stand on the new key position, which a
+                // video not yet playing never does: the tagger says it cannot edit it.
+                if (host.Dialogs.Count > 0)
+                    host.Execute("tap positive");
+                Assert.Contains("\"Event 1 of 1\"", host.Execute("tree"));
+            });
+        }
+
+        [Fact]
+        public void LiveReplayOpensAndItsEventSettingsChangeIsSavedWhenTheyClose()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                OpenFromOrganizer(host, null, typeof(LiveReplayActivity));
+                // This device has no camera: the screen says so and offers the camera settings.
+                Assert.Contains("message \"No camera is available.\"", host.Execute("tree"));
+                host.Execute("tap neutral");
+                Assert.True(host.WaitFor(() => host.Top is LiveReplaySettingsActivity, 5000), host.Execute("screens"));
+                host.Execute("back");
+                while (host.Dialogs.Count > 0)
+                    host.Execute("back");
+
+                Assert.Equal("tapped btnTagList", host.Execute("tap btnTagList"));
+                Assert.True(host.WaitFor(() => host.Top is EventSettingsActivity, 5000), host.Execute("screens"));
+                host.Execute("type edittext_label Attack");
+                host.Execute("back");
+
+                Assert.True(host.WaitFor(() => host.Top is LiveReplayActivity, 5000), host.Execute("screens"));
+                var saved = (Renmevik.Application.EasyCaptureBase.LiveReplaySettings)new Renmevik.ViewModel.XmlVersionableSettingsPersister().LoadSettings(typeof(Renmevik.Application.EasyCaptureBase.LiveReplaySettings));
+                Assert.Equal("Attack", saved.EventButton.Label);
+                // The camera is still missing: the screen asks again, and its Close leaves it.
+                Assert.Equal("tapped negative", host.Execute("tap negative"));
+                Assert.True(host.WaitFor(() => !(host.Top is LiveReplayActivity), 5000), host.Execute("screens"));
+            });
+        }
+    }
+}
