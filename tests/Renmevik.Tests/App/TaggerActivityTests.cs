@@ -100,10 +100,10 @@ namespace Renmevik.Tests.App
                 host.Execute("tap neutral");
                 Assert.True(host.WaitFor(() => host.Top is LiveReplaySettingsActivity, 5000), host.Execute("screens"));
                 host.Execute("back");
-                while (host.Dialogs.Count > 0)
-                    host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is LiveReplayActivity, 5000), host.Execute("screens"));
 
-                Assert.Equal("tapped btnTagList", host.Execute("tap btnTagList"));
+                // Its setup's event button (under the camera's dialog, which stays: still no camera).
+                host.Run(() => host.Top.ContentView.FindViewById(Resource.Id.btnTagList).PerformClick());
                 Assert.True(host.WaitFor(() => host.Top is EventSettingsActivity, 5000), host.Execute("screens"));
                 host.Execute("type edittext_label Attack");
                 host.Execute("back");
@@ -111,7 +111,7 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => host.Top is LiveReplayActivity, 5000), host.Execute("screens"));
                 var saved = (Renmevik.Application.EasyCaptureBase.LiveReplaySettings)new Renmevik.ViewModel.XmlVersionableSettingsPersister().LoadSettings(typeof(Renmevik.Application.EasyCaptureBase.LiveReplaySettings));
                 Assert.Equal("Attack", saved.EventButton.Label);
-                // The camera is still missing: the screen asks again, and its Close leaves it.
+                // The camera's dialog closes the screen.
                 Assert.Equal("tapped negative", host.Execute("tap negative"));
                 Assert.True(host.WaitFor(() => !(host.Top is LiveReplayActivity), 5000), host.Execute("screens"));
             });
