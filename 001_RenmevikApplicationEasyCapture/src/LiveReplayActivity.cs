@@ -105,6 +105,9 @@ namespace Renmevik.Application.EasyCapture
 
     protected override void OnDestroy()
     {
+      // The toolbar's hiding reads the player, which the tagger's disposal on leaving takes away.
+      m_hideDrawingToolbarTimer.Cancel();
+
       base.OnDestroy();
     }
 
