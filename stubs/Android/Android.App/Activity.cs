@@ -107,9 +107,9 @@ public class Activity : ContextThemeWrapper
 	}
 	public void PerformStart() { OnStart(); State = "Started"; }
 	public void PerformRestart() { OnRestart(); PerformStart(); }
-	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; m_content?.LayoutWindow(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels); AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
+	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; if (m_content != null) { m_content.WindowShown = true; m_content.LayoutWindow(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels); } AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
 	public void PerformPause() { OnPause(); State = "Paused"; AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityPaused(); }
-	public void PerformStop() { OnStop(); State = "Stopped"; }
+	public void PerformStop() { OnStop(); State = "Stopped"; if (m_content != null) m_content.WindowShown = false; }
 	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; }
 	public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
 	public void PerformNewIntent(Intent intent) => OnNewIntent(intent);

@@ -134,14 +134,16 @@ public class View : Java.Lang.Object
 	public void Invalidate() { }
 	public void PostInvalidate() { }
 	bool m_layoutScheduled;
+	/// <summary>Set while this view is the content of a started activity's window, which lays it out.</summary>
+	internal bool WindowShown { get; set; }
 	/// <summary>As Android's view root: the laid out window (the top view, once it has a size) is measured and laid out again on the main looper.</summary>
 	public void RequestLayout()
 	{
 		View root = this;
 		while (root.Parent is View parent) root = parent;
-		if (root.m_layoutScheduled || root.Width == 0 || root.Height == 0) return;
+		if (root.m_layoutScheduled || !root.WindowShown) return;
 		root.m_layoutScheduled = true;
-		root.Post(() => { root.m_layoutScheduled = false; root.LayoutWindow(root.Width, root.Height); });
+		root.Post(() => { root.m_layoutScheduled = false; if (root.WindowShown) root.LayoutWindow(root.Width, root.Height); });
 	}
 	/// <summary>Measures the view exactly at the window's size and lays it out there (a window's traversal).</summary>
 	public void LayoutWindow(int width, int height)
