@@ -402,10 +402,8 @@ namespace Renmevik.ViewModel.Media
                     return false;
                 }
                 RecorderState state = m_captureViewModel.GetRecorderState();
-                // Idle counts as recording here, so ToggleRecordAsync on an Idle recorder goes to
-                // stop rather than start.
-                return (state == RecorderState.Idle ||
-                        state == RecorderState.Recording ||
+                // The screen recorder is Idle until it records (StartRecord starts only then).
+                return (state == RecorderState.Recording ||
                         state == RecorderState.RecordingPROTECTED ||
                         state == RecorderState.Paused);
             }

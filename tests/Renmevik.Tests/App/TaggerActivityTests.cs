@@ -86,6 +86,10 @@ namespace Renmevik.Tests.App
                 if (host.Dialogs.Count > 0)
                     host.Execute("tap positive");
                 Assert.Contains("\"Event 1 of 1\"", host.Execute("tree"));
+                // Back closes the tagger; the stored match keeps the segment.
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+                Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments);
             });
         }
 
