@@ -76,11 +76,7 @@ namespace Renmevik.Host
 		public Activity Top { get { lock (m_stack) return m_stack.LastOrDefault(); } }
 
 		/// <summary>The dialogs showing, oldest first.</summary>
-		public IReadOnlyList<Dialog> Dialogs
-		{
-			// As on Android, an activity's dialogs are shown in its window: those of a covered activity are not on screen.
-			get { var top = Top; lock (m_dialogs) return m_dialogs.Where(d => d.IsShowing && (!(d.Context is Activity owner) || owner == top)).ToList(); }
-		}
+		public IReadOnlyList<Dialog> Dialogs { get { lock (m_dialogs) return m_dialogs.Where(d => d.IsShowing).ToList(); } }
 		#endregion
 
 		#region Start and stop

@@ -110,7 +110,7 @@ public class Activity : ContextThemeWrapper
 	public void PerformResume() { OnResume(); OnPostResume(); State = "Resumed"; if (m_content != null) { m_content.WindowShown = true; m_content.LayoutWindow(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels); } AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityResumed(); }
 	public void PerformPause() { OnPause(); State = "Paused"; AndroidX.Lifecycle.ProcessLifecycleOwner.ActivityPaused(); }
 	public void PerformStop() { OnStop(); State = "Stopped"; if (m_content != null) m_content.WindowShown = false; }
-	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; }
+	public void PerformDestroy() { OnDestroy(); State = "Destroyed"; IsDestroyed = true; Dialog.HideDialogsOf(this); }
 	public void PerformSaveInstanceState(Bundle outState) => OnSaveInstanceState(outState);
 	public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 	public void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);

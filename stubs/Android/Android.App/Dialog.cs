@@ -33,11 +33,21 @@ public class Dialog : Java.Lang.Object, IDialogInterface
 	public View FindViewById(int id) => m_content?.FindViewById(id);
 	public virtual void Show()
 	{
-		if (!IsShowing) { IsShowing = true; OnCreateContent(); ShowEvent?.Invoke(this, EventArgs.Empty); Shown?.Invoke(this, EventArgs.Empty); }
+		if (!IsShowing) { IsShowing = true; lock (s_shown) s_shown.Add(this); OnCreateContent(); ShowEvent?.Invoke(this, EventArgs.Empty); Shown?.Invoke(this, EventArgs.Empty); }
 	}
 	/// <summary>Builds the content before the first show (the AlertDialog builds its buttons here).</summary>
 	protected virtual void OnCreateContent() { }
 	public void Hide() { IsShowing = false; }
+	static readonly System.Collections.Generic.List<Dialog> s_shown = new System.Collections.Generic.List<Dialog>();
+	/// <summary>As the window manager removes a destroyed activity's windows: its dialogs are no longer shown.</summary>
+	internal static void HideDialogsOf(Context owner)
+	{
+		lock (s_shown)
+		{
+			s_shown.RemoveAll(d => !d.IsShowing);
+			foreach (var d in s_shown.FindAll(d => d.Context == owner)) { d.IsShowing = false; s_shown.Remove(d); }
+		}
+	}
 	public virtual void Dismiss()
 	{
 		if (IsShowing) { IsShowing = false; DismissEvent?.Invoke(this, EventArgs.Empty); }

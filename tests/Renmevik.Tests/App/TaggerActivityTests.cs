@@ -109,8 +109,10 @@ namespace Renmevik.Tests.App
                 // Its setup's event button (under the camera's dialog, which stays: still no camera).
                 host.Run(() => host.Top.ContentView.FindViewById(Resource.Id.btnTagList).PerformClick());
                 Assert.True(host.WaitFor(() => host.Top is EventSettingsActivity, 5000), host.Execute("screens"));
-                host.Execute("type edittext_label Attack");
-                host.Execute("back");
+                // Typed and left with back on the event settings themselves (the host's commands go to the
+                // dialogs shown, which are the live replay screen's).
+                host.Run(() => ((Android.Widget.EditText)host.Top.FindViewById(Android.Runtime.ResourceIdManager.GetOrAddId("id", "edittext_label"))).Text = "Attack");
+                host.Run(() => host.Top.OnBackPressed());
 
                 Assert.True(host.WaitFor(() => host.Top is LiveReplayActivity, 5000), host.Execute("screens"));
                 var saved = (Renmevik.Application.EasyCaptureBase.LiveReplaySettings)new Renmevik.ViewModel.XmlVersionableSettingsPersister().LoadSettings(typeof(Renmevik.Application.EasyCaptureBase.LiveReplaySettings));
