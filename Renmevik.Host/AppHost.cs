@@ -33,12 +33,16 @@ namespace Renmevik.Host
 		public const string Help =
 			"screens             the activities on the stack (top last) and the dialogs shown\n" +
 			"tree                the view tree of the top dialog or screen (ids, texts, states)\n" +
-			"tap ID              taps a view by id (a dialog's buttons: positive, negative, neutral)\n" +
+			"tap ID [N]          taps a view by id, the Nth shown of that id (a list's rows; a dialog's buttons: positive, negative, neutral)\n" +
 			"type ID TEXT        types TEXT into a field\n" +
 			"item ID N           taps item N of a list\n" +
+			"hold ID N           long-presses item N of a list\n" +
 			"back                presses back\n" +
-			"menu [ITEM]         lists the top screen's menu, or picks ITEM (id or title)\n" +
+			"menu [ITEM]         lists the top screen's menu (a popup menu's while one shows, a list's action mode's while it is on), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
+			"link URL            hands the app a tapped link (a VIEW intent to the activity whose filter takes it)\n" +
+			"push K=V...         delivers a push message (title=, body= and its data) to the app's messaging service\n" +
+			"notification        taps the latest notification the app posted\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
 			"quit                ends the host";
@@ -50,6 +54,7 @@ namespace Renmevik.Host
 		readonly List<Service> m_services = new List<Service>();
 		readonly List<Dialog> m_dialogs = new List<Dialog>();
 		readonly List<Intent> m_waiting = new List<Intent>();
+		AndroidX.AppCompat.Widget.PopupMenu m_popup;
 		Dispatcher m_ui;
 		Thread m_thread;
 		#endregion
@@ -102,6 +107,7 @@ namespace Renmevik.Host
 			}
 			Context.IntentStarted += OnIntentStarted;
 			Dialog.Shown += OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown += OnPopupShown;
 			Run(() =>
 			{
 				var appType = FindType(t => typeof(Android.App.Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null)
@@ -125,6 +131,7 @@ namespace Renmevik.Host
 		{
 			Context.IntentStarted -= OnIntentStarted;
 			Dialog.Shown -= OnDialogShown;
+			AndroidX.AppCompat.Widget.PopupMenu.Shown -= OnPopupShown;
 		}
 		#endregion
 
@@ -173,6 +180,11 @@ namespace Renmevik.Host
 			m_ui.BeginInvoke(PassOnStarted);
 		}
 
+		void OnPopupShown(object sender, EventArgs e)
+		{
+			m_popup = (AndroidX.AppCompat.Widget.PopupMenu)sender;
+		}
+
 		void OnDialogShown(object sender, EventArgs e)
 		{
 			lock (m_dialogs)
@@ -196,6 +208,8 @@ namespace Renmevik.Host
 						StartService(type, intent);
 					else if (type == null && intent.RequestCode >= 0 && intent.Sender is Activity caller)
 						Wait(intent, caller);
+					else if (intent.Action == Intent.ActionChooser && intent.Extras?.Get(Intent.ExtraIntent) is Intent shared)
+						m_log.WriteLine("host: share sheet (" + shared.Action + "): " + shared.GetStringExtra(Intent.ExtraText));
 					else
 						m_log.WriteLine("host: nothing handles " + (intent.Action ?? intent.Component?.ClassName ?? "an intent") + (intent.DataString == null ? "" : " " + intent.DataString));
 				}
@@ -343,6 +357,7 @@ namespace Renmevik.Host
 			if (activity.FinishesTask)
 				foreach (var below in Screens.Reverse())
 					below.Finish();
+			// As on Android, an activity that is finishing too is not brought back.
 			if (wasTop && next != null && next.State != "Resumed" && !next.IsFinishing)
 			{
 				if (next.State == "Stopped")
@@ -420,7 +435,7 @@ namespace Renmevik.Host
 				case "tree":
 					return TreeText();
 				case "tap":
-					return Tap(arg);
+					return Tap(arg, parts.Length > 2 && int.TryParse(parts[2], out int nth) ? nth : 0);
 				case "type":
 					{
 						var view = Find(arg) ?? throw new ArgumentException("no view " + arg);
@@ -434,6 +449,16 @@ namespace Renmevik.Host
 				case "item":
 					{
 						var view = Find(arg) ?? throw new ArgumentException("no view " + arg);
+						if (view is ExpandableListView expandable)
+						{
+							// 'item ID G' taps group G, 'item ID G C' its child C.
+							var positions = (parts.Length > 2 ? parts[2] : "0").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+							if (positions.Length > 1)
+								expandable.PerformChildClick(positions[0], positions[1]);
+							else
+								expandable.PerformGroupClick(positions[0]);
+							return "picked item " + string.Join(" ", positions) + " of " + arg;
+						}
 						int n = int.Parse(parts.Length > 2 ? parts[2] : "0");
 						if (view is Spinner spinner)
 							spinner.SetSelection(n);
@@ -444,6 +469,13 @@ namespace Renmevik.Host
 						else
 							throw new ArgumentException(arg + " has no item " + n);
 						return "picked item " + n + " of " + arg;
+					}
+				case "hold":
+					{
+						var list = Find(arg) as AbsListView ?? throw new ArgumentException(arg + " is no list");
+						int n = int.Parse(parts.Length > 2 ? parts[2] : "0");
+						list.PerformLongPress(list.GetChildAt(n), n, list.GetItemIdAtPosition(n));
+						return "held item " + n + " of " + arg;
 					}
 				case "back":
 					{
@@ -459,7 +491,25 @@ namespace Renmevik.Host
 					}
 				case "menu":
 					{
+						if (m_popup != null && m_popup.IsShowing)
+						{
+							if (arg == null)
+								return MenuText(m_popup.Menu);
+							var picked = FindItem(m_popup.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							m_popup.ClickItem(picked);
+							return "picked " + picked.TitleFormatted;
+						}
 						var top = Top ?? throw new InvalidOperationException("no screen");
+						// While a list's action mode is on, its menu stands for the screen's.
+						var mode = top.ContentView == null ? null : All(top.ContentView).OfType<AbsListView>().Select(l => l.ChoiceActionMode).OfType<AbsListView.ModalActionMode>().FirstOrDefault();
+						if (mode != null)
+						{
+							if (arg == null)
+								return "action mode \"" + mode.Title + "\"\n" + MenuText(mode.Menu);
+							var modeItem = FindItem(mode.Menu, arg) ?? throw new ArgumentException("no menu item " + arg);
+							mode.ClickItem(modeItem);
+							return "picked " + modeItem.TitleFormatted;
+						}
 						var menu = top.PerformCreateOptionsMenu();
 						if (arg == null)
 							return MenuText(menu);
@@ -477,6 +527,42 @@ namespace Renmevik.Host
 						var item = FindItem(nav.Menu, arg) ?? throw new ArgumentException("no navigation item " + arg);
 						nav.SelectItem(item.ItemId);
 						return "picked " + item.TitleFormatted;
+					}
+				case "link":
+					{
+						var uri = new Uri(arg ?? throw new ArgumentException("link URL"));
+						var type = FindType(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttributes<IntentFilterAttribute>().Any(f =>
+							f.Actions.Contains(Intent.ActionView) && f.DataSchemes != null && f.DataSchemes.Contains(uri.Scheme)
+							&& (f.DataHosts == null || f.DataHosts.Contains(uri.Host)))) ?? throw new InvalidOperationException("no activity of the app takes " + arg);
+						var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddCategory(Intent.CategoryBrowsable).AddFlags(ActivityFlags.NewTask);
+						intent.SetClass(Application, type);
+						Application.StartActivity(intent);
+						return "link handed to " + type.Name;
+					}
+				case "push":
+					{
+						var data = string.Join(" ", parts.Skip(1)).Split(' ', StringSplitOptions.RemoveEmptyEntries)
+							.Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
+						data.Remove("title", out string title);
+						data.Remove("body", out string body);
+						var type = FindType(t => typeof(Firebase.Messaging.FirebaseMessagingService).IsAssignableFrom(t)) ?? throw new InvalidOperationException("the app has no messaging service");
+						var service = (Firebase.Messaging.FirebaseMessagingService)(m_services.FirstOrDefault(s => s.GetType() == type) ?? Make(type));
+						if (!m_services.Contains(service))
+						{
+							m_services.Add(service);
+							service.OnCreate();
+						}
+						service.Deliver(new Firebase.Messaging.RemoteMessage(data, title, body));
+						return "pushed " + string.Join(" ", data.Select(d => d.Key + "=" + d.Value));
+					}
+				case "notification":
+					{
+						var manager = NotificationManager.FromContext(Application);
+						Notification notification;
+						lock (manager.Posted)
+							notification = manager.Posted.Values.LastOrDefault() ?? throw new InvalidOperationException("no notification");
+						notification.ContentIntent?.Send();
+						return "tapped the notification";
 					}
 				default:
 					return "unknown command; type 'help'";
@@ -528,6 +614,8 @@ namespace Renmevik.Host
 				sb.Append(" #").Append(id);
 			if (view is TextView text && !string.IsNullOrEmpty(text.Text))
 				sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
+			if (view is Android.Webkit.WebView web && web.Url != null)
+				sb.Append(" <").Append(web.Url).Append('>');
 			if (view.Visibility != ViewStates.Visible)
 				sb.Append(" [").Append(view.Visibility.ToString().ToLowerInvariant()).Append(']');
 			if (!view.Enabled)
@@ -552,7 +640,7 @@ namespace Renmevik.Host
 			return which == -1 ? "positive" : which == -2 ? "negative" : which == -3 ? "neutral" : which.ToString();
 		}
 
-		string Tap(string id)
+		string Tap(string id, int nth)
 		{
 			var dialog = Dialogs.LastOrDefault();
 			if (dialog is Android.App.AlertDialog alert)
@@ -560,12 +648,13 @@ namespace Renmevik.Host
 				foreach (var b in alert.Buttons)
 					if (string.Equals(ButtonName(b.Key), id, StringComparison.OrdinalIgnoreCase) || string.Equals(b.Value.Text, id, StringComparison.OrdinalIgnoreCase))
 					{
-						alert.ClickButton(b.Key);
-						alert.Dismiss();
+						// A touch on the button's view: the dialog's listener, or the one the app set on it.
+						alert.GetButton(b.Key).PerformClick();
 						return "tapped " + ButtonName(b.Key);
 					}
 			}
-			var view = Find(id) ?? throw new ArgumentException("no view " + id);
+			// A list's rows share their ids: the Nth of them shown.
+			var view = FindAll(id).Where(v => v.IsShown).Skip(nth).FirstOrDefault() ?? Find(id) ?? throw new ArgumentException("no view " + id);
 			// A user taps only what the screen shows.
 			if (!view.IsShown)
 				throw new ArgumentException(id + " is not shown");
@@ -577,8 +666,14 @@ namespace Renmevik.Host
 		/// <summary>The view of an id (its name or number) in the top dialog, else in the top screen.</summary>
 		View Find(string id)
 		{
+			return FindAll(id).FirstOrDefault();
+		}
+
+		/// <summary>The views of an id in the top dialog, else in the top screen.</summary>
+		IEnumerable<View> FindAll(string id)
+		{
 			if (id == null)
-				return null;
+				return Enumerable.Empty<View>();
 			var roots = new List<View>();
 			var dialog = Dialogs.LastOrDefault();
 			if (dialog != null)
@@ -590,9 +685,7 @@ namespace Renmevik.Host
 			}
 			else if (Top?.ContentView != null)
 				roots.Add(Top.ContentView);
-			// Of views sharing an id (a layout's variants for each orientation), the one shown.
-			var views = roots.SelectMany(All).Where(v => IdName(v.Id) == id).ToList();
-			return views.FirstOrDefault(v => v.IsShown) ?? views.FirstOrDefault();
+			return roots.SelectMany(All).Where(v => IdName(v.Id) == id);
 		}
 
 		static IEnumerable<View> All(View view)

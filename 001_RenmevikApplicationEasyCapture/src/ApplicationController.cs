@@ -452,6 +452,19 @@ namespace Renmevik.Application.EasyCapture
             m_applicationContext.StartActivity(intent);
         }
 
+        /// <summary>
+        /// Readies the download of documents of the back-end (DownloadActivity, once their
+        /// destination is chosen): the application view model's document importer, made on the
+        /// first download, brings them with their videos into the local library.
+        /// </summary>
+        public override void EnterDownloadMode(DCPReference[] documentReferences)
+        {
+            if (m_applicationViewModel.DocumentImporterViewModel == null)
+            {
+                m_applicationViewModel.DocumentImporterViewModel = new Renmevik.ViewModel.Publisher.DocumentImporterViewModel(m_applicationViewModel.PresenterContext, m_applicationViewModel.RemotePresenterContext) { DownloadMedia = true };
+            }
+        }
+
         public override void EnterTaggerMode(IPresenterItem presenterItem)
         {
             EnterTaggerMode(presenterItem, null);
@@ -1195,9 +1208,11 @@ namespace Renmevik.Application.EasyCapture
                 configuration.ForceMyRenmevik = m_applicationContext.Resources.GetBoolean(Resource.Boolean.ForceMyRenmevik);
                 configuration.ShowDisclaimer = m_applicationContext.Resources.GetBoolean(Resource.Boolean.ShowDisclaimer);
                 configuration.ShowEula = m_applicationContext.Resources.GetBoolean(Resource.Boolean.ShowEula);
-                configuration.ShareTheAppLinkAndroid = m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkAndroid);
-                configuration.ShareTheAppLinkiOS = m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkiOS);
-                configuration.WebNavigationUrl = m_applicationContext.Resources.GetString(Resource.String.WebNavigationUrl);
+                // The web addresses are the back-end's pages: relative ones follow the server setting.
+                System.Uri server = new System.Uri(DefaultServer.ProductionUrl);
+                configuration.ShareTheAppLinkAndroid = new System.Uri(server, m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkAndroid)).ToString();
+                configuration.ShareTheAppLinkiOS = new System.Uri(server, m_applicationContext.Resources.GetString(Resource.String.ShareTheAppLinkiOS)).ToString();
+                configuration.WebNavigationUrl = new System.Uri(server, m_applicationContext.Resources.GetString(Resource.String.WebNavigationUrl)).ToString();
 
                 // Synchronization follows CloudEnabled at startup and on every later change
                 // through the handler below.

@@ -41,20 +41,36 @@ namespace Renmevik.Application.EasyCapture
         {
             base.OnStart();
             m_rootListFragment.ItemClicked += OnRootClicked;
+            if (NavigationViewModel != null)
+                NavigationViewModel.PropertyChanged += OnNavigationPropertyChanged;
         }
 
         protected override void OnResume()
         {
             base.OnResume();
-            var list = NavigationViewModel?.NavigationTreeIndexList;
-            if (list != null)
-                m_rootListFragment.ChangeNavigationRootList(list);
+            ShowList();
         }
 
         protected override void OnStop()
         {
             m_rootListFragment.ItemClicked -= OnRootClicked;
+            if (NavigationViewModel != null)
+                NavigationViewModel.PropertyChanged -= OnNavigationPropertyChanged;
             base.OnStop();
+        }
+
+        /// <summary>The trees arrive after the channel is chosen: the list follows them.</summary>
+        private void OnNavigationPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (Renmevik.Common.BindableObject.IsProperty(sender, e, "NavigationTreeIndexList"))
+                RunOnUiThread(ShowList);
+        }
+
+        private void ShowList()
+        {
+            var list = NavigationViewModel?.NavigationTreeIndexList;
+            if (list != null)
+                m_rootListFragment.ChangeNavigationRootList(list);
         }
 
         Renmevik.ViewModel.Organizer.NavigationViewModel NavigationViewModel
@@ -67,9 +83,10 @@ namespace Renmevik.Application.EasyCapture
             var list = NavigationViewModel?.NavigationTreeIndexList;
             if (list == null || position < 0 || position >= list.Count)
                 return;
-            var command = list[position].NavigateRootCommand;
-            if (command != null && command.CanExecute(list[position]))
-                command.Execute(list[position]);
+            // The tree's root (its definition; null: all videos).
+            var tree = list[position].NavigationTreeDefinition;
+            if (NavigationViewModel.CanNavigateRoot(tree))
+                NavigationViewModel.NavigateRoot(tree);
             StartActivity(new Intent(this, typeof(NavigationTreeActivity)));
         }
     }

@@ -6,6 +6,7 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Widget;
+using Renmevik.Common;
 using Renmevik.Library.Common;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Organizer;
@@ -59,12 +60,21 @@ namespace Renmevik.Application.EasyCapture
 
             var browsing = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel.BrowsingViewModel;
             m_lister = browsing?.PresenterItemListerViewModel;
+            if (m_lister != null)
+                m_lister.PropertyChanged += OnListerPropertyChanged;
             if (Intent.GetBooleanExtra(FORCE_REFRESH_KEY, false) && browsing != null && browsing.CanRefresh)
             {
                 Intent.PutExtra(FORCE_REFRESH_KEY, false);
                 browsing.Refresh();
             }
             ShowList();
+        }
+
+        protected override void OnPause()
+        {
+            if (m_lister != null)
+                m_lister.PropertyChanged -= OnListerPropertyChanged;
+            base.OnPause();
         }
 
         protected override void OnDestroy()
@@ -79,15 +89,37 @@ namespace Renmevik.Application.EasyCapture
             if (!ShouldHonorTVContextRecreationIntent())
                 return;
             IsRecreationIntentConsumed = true;
-            DeferredRecreationContext = TvContextRecreationHelper.IntentToTvContext(Intent);
-            if (DeferredRecreationContext != null)
-                ((RenmevikExpressApplication)Application).ApplicationController.TryOrScheduleOpenTVContext(DeferredRecreationContext);
+            // The caller (the subscriptions) loads the context's browsing before starting this
+            // screen; a screen made again from its intent loads it here (opening the context
+            // through the controller would start the subscriptions and this screen again).
+            var context = TvContextRecreationHelper.IntentToTvContext(Intent);
+            var organizer = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel;
+            var location = organizer.PresenterContext.LocationManager.LocationContext;
+            if (context != null && (location.ChannelId != context.ChannelId || location.CollectionId != (context.ContentContext?.ContentCollectionId ?? 0)))
+                organizer.LoadBrowsingContext(context.ChannelId, context.ContentContext, true);
+            // A player context (a match's link or notification) opens its match in the tagger.
+            if (context?.ApplicationMode?.ViewMode == ApplicationMode.ViewModeEnum.Player && context.PlayerContext != null)
+                OpenPlayerContext(context);
+        }
+
+        private async void OpenPlayerContext(IApplicationContext context)
+        {
+            var organizer = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.RemoteOrganizerViewModel;
+            IPresenterItem match = await new Renmevik.Application.EasyCaptureBase.RemoteBrowsingHelper(organizer).LoadPlayerContextAsync(context);
+            if (match != null)
+                NavigationHelpers.EnterTaggerMode(this, match);
         }
 
         private void ShowList()
         {
             var items = m_lister?.PresenterItemList ?? new List<IPresenterItem>();
             m_listView.Adapter = new ArrayAdapter<string>(this, 0, items.Select(i => i.Name ?? string.Empty).ToList());
+        }
+
+        private void OnListerPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (BindableObject.IsProperty(sender, e, "PresenterItemList"))
+                RunOnUiThread(ShowList);
         }
 
         private void ListView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
