@@ -145,7 +145,8 @@ public class View : Java.Lang.Object
 		while (root.Parent is View parent) root = parent;
 		if (root.m_layoutScheduled || !root.WindowShown) return;
 		root.m_layoutScheduled = true;
-		root.Post(() => { root.m_layoutScheduled = false; if (root.WindowShown) root.LayoutWindow(root.Width, root.Height); });
+		// At the next frame (Android's choreographer, 60 a second): a layout asking for another waits a frame.
+		root.PostDelayed(() => { root.m_layoutScheduled = false; if (root.WindowShown) root.LayoutWindow(root.Width, root.Height); }, 16);
 	}
 	/// <summary>Measures the view exactly at the window's size and lays it out there (a window's traversal).</summary>
 	public void LayoutWindow(int width, int height)
