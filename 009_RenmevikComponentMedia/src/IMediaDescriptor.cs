@@ -28,12 +28,16 @@ namespace Renmevik.Component.Media
 		Stream,
 		HighDefinition,
 		LowDefinition,
-		Normal,
 		Unknown,
 		Match,
 		CompositionPath,
 		MainViewDrawingSource,
-		PreviewDocumentDrawingSource
+		PreviewDocumentDrawingSource,
+		/// <summary>
+		/// A player's source unless told otherwise: the media itself (MediaDescriptor falls back to
+		/// the streams when there is no media file).
+		/// </summary>
+		Normal = HighQuality
 	}
 
 	// decriptor for a single or a composition of two different timelines

@@ -10,10 +10,11 @@ namespace Renmevik.Component.Media
         Normal,
         Fit,
         Fill,
-        Uniform,
         UniformFromOut,
         Shrink,
         PreserveAspectRatioDontJustify,
         StretchToFitAndTrimOverflowing,
+        /// <summary>The original view box fitted whole in the view port: ViewBoxManager's Fit.</summary>
+        Uniform = Fit,
     }
 }

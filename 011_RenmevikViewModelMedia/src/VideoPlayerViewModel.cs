@@ -36,6 +36,8 @@ namespace Renmevik.ViewModel.Media
         private long m_liveOffsetTolerance;
         private int m_enabledSectionViewIndex;
         private int m_maxViewCount = 1;
+        private ViewBoxManagerStore m_viewBoxManagerStore = new ViewBoxManagerStore();
+        private string m_viewBoxKey;
 
         public event VideoExceptionEventHandler ErrorOccurred;
         public event CueOutReachedHandler LastSectionCueOutReached;
@@ -591,6 +593,9 @@ namespace Renmevik.ViewModel.Media
             // The player builds its section and sector maps on Reset, so each document starts on a reset player.
             m_videoPlayerInterfaceProvider.VideoPlayer.Reset();
             m_videoPlayerInterfaceProvider.VideoPlayer.SetDocument(document);
+            m_viewBoxManagerStore = new ViewBoxManagerStore();
+            m_viewBoxKey = null;
+            UpdateViewBox();
             RebuildTimelineSectionViewModels();
 
             IPresenterItem item = (document == null || initContentReference == null) ? null : PIHelper.FindPresenterItem(initContentReference, document);
@@ -629,6 +634,33 @@ namespace Renmevik.ViewModel.Media
             RaisePropertyChanged("IsDocumentLoaded");
             RaisePropertyChanged("IsReady");
             RaisePropertyChanged("CurrentSection");
+        }
+
+        /// <summary>
+        /// The view box manager shows the current section's enabled view: each view keeps its zoom in
+        /// the store, its original view box being its drawing document's (else its media's).
+        /// </summary>
+        private void UpdateViewBox()
+        {
+            IViewBoxManager viewBoxManager = ViewBoxManager;
+            IPresenterItemSection section = CurrentSection;
+            if (viewBoxManager == null || section == null)
+            {
+                return;
+            }
+            int viewIndex = GetEnabledViewIndex(section);
+            string key = m_viewBoxManagerStore.ComputeKey(CurrentSectionIndex, viewIndex);
+            if (key == null || key == m_viewBoxKey)
+            {
+                return;
+            }
+            if (m_viewBoxKey != null)
+            {
+                m_viewBoxManagerStore.Save(m_viewBoxKey, viewBoxManager);
+            }
+            m_viewBoxManagerStore.CreateEntryIfRequired(key, section.GetViewDrawingDocument(viewIndex), section.MediaProperties);
+            m_viewBoxManagerStore.Load(key, viewBoxManager);
+            m_viewBoxKey = key;
         }
 
         public void RepaintVideo()
@@ -938,6 +970,7 @@ namespace Renmevik.ViewModel.Media
 
         private void OnCurrentSectionChanged(object sender, VideoEventArgs e)
         {
+            UpdateViewBox();
             RaisePropertyChanged("CurrentSection");
             RaisePropertyChanged("SectionDuration");
             RaisePropertyChanged("AvailableSectionViews");

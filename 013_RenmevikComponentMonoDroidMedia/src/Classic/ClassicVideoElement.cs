@@ -2,6 +2,8 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 {
     using Android.Content;
     using Android.Views;
+    using Renmevik.Component.Media;
+    using Renmevik.Component.MediaCore;
     using Renmevik.Component.MonoDroidMedia.Glx;
     using Renmevik.Math;
 
@@ -9,15 +11,17 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
     /// A video element of the classic drawing device: the extractor player of a GlVideoElement
     /// (on a wall clock) decoding into the surface of a view that a view provider places in the
     /// composition container. The view is connected when the element gets its anchor; a source
-    /// set before the view's surface exists is loaded again once it does, since the player takes
-    /// its surface when the source is loaded.
+    /// set before the view's surface exists waits for it, since the player takes its surface when
+    /// the source is loaded (and a source cleared before its load began would fail that load).
     /// </summary>
-    public class ClassicVideoElement : GlVideoElement, IInternalVideoElement
+    public class ClassicVideoElement : GlVideoElement, IInternalVideoElement, IVideoElement
     {
         #region Private members
 
         IVideoViewProvider m_videoViewProvider;
         ViewGroup m_anchor;
+        bool m_hasSurface;
+        MediaPathList m_sourceWaitingForSurface;
 
         #endregion Private members
 
@@ -92,12 +96,42 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 
         #endregion IInternalVideoElement
 
+        #region IVideoElement
+
+        MediaPathList IVideoElement.Source
+        {
+            get { return m_hasSurface ? Source : (m_sourceWaitingForSurface ?? Source); }
+            set
+            {
+                if (m_hasSurface)
+                {
+                    Source = value;
+                    return;
+                }
+                m_sourceWaitingForSurface = value;
+                if (value == null && Source != null)
+                {
+                    Source = null;
+                }
+            }
+        }
+
+        #endregion IVideoElement
+
         #region Private methods
 
         private void VideoViewProvider_SurfaceCreated(IVideoViewProvider videoViewProvider)
         {
             SetDecodingSurface(new SurfaceWrapper(videoViewProvider.Surface));
+            m_hasSurface = true;
 
+            var waitingSource = m_sourceWaitingForSurface;
+            m_sourceWaitingForSurface = null;
+            if (waitingSource != null)
+            {
+                Source = waitingSource;
+                return;
+            }
             var source = Source;
             if (source != null)
             {
@@ -108,6 +142,7 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 
         private void VideoViewProvider_SurfaceDestroyed(IVideoViewProvider videoViewProvider)
         {
+            m_hasSurface = false;
             SetDecodingSurface(null);
         }
 

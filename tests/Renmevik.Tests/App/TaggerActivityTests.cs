@@ -48,7 +48,7 @@ namespace Renmevik.Tests.App
             muxer.Release();
 
             var track = new DeviceTrack();
-            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = "clip.mp4", VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(60), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = Path.Combine(folder, "clip.mp4"), VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(60), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));
             var document = new Document { Id = id, Name = "Clip", MediaRootDir = "match" + id };
             document.AddScene(new Scene { Id = 1, ReferenceId = 1, Name = "clip", DeviceTracks = new DeviceTrackList { track } });
             TxManager.Instance.SaveMatch(document, true);
@@ -90,6 +90,28 @@ namespace Renmevik.Tests.App
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
                 Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments);
+            });
+        }
+
+        [Fact]
+        public void TheStoredVideoOpensInTheTaggerReadyAndItsPlayButtonPlaysIt()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = StoreVideoMatch(host);
+                OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                // The player shows the scene's view box (its media's 320x240): its video opens and gets ready.
+                Assert.Equal(new Renmevik.Math.Rect2(0, 0, 100, 75), player.ViewBoxManager.OriginalViewBox);
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 10000), host.Execute("tree"));
+                if (player.IsPlaying)
+                    host.Execute("tap TogglePlayPauseButton");
+                Assert.True(host.WaitFor(() => !player.IsPlaying, 5000));
+                host.Execute("tap TogglePlayPauseButton");
+                Assert.True(host.WaitFor(() => player.IsPlaying, 5000));
+                host.Execute("tap TogglePlayPauseButton");
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
             });
         }
 
