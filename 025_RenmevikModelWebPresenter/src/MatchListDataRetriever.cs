@@ -27,6 +27,7 @@ namespace Renmevik.Model.WebPresenter
         RemoteContentListPageCache<MatchBasic> m_remoteMatchListPageCache;		// CACHE
         ICommonPresenterDataGlobalCache m_presenterDataGlobalCache;
         QueryTokenStateQueue m_queryTokenStateQueue;
+        int m_cacheGeneration;		// counts the cache's clears; a request remembers the one it was made under
         Model.WebSession.WebServiceClient m_webService = null;
 
         #region Events
@@ -153,6 +154,7 @@ namespace Renmevik.Model.WebPresenter
                 // Set specific values into queryTokenState
                 // parameters retrieved from queryTokenState.StartIndex when WebService response is received
                 queryTokenState.StartIndex = startIndex;
+                queryTokenState.CacheGeneration = m_cacheGeneration;
                 // Put queryTokenState into Queue. i.e. : register for UserState.
                 m_queryTokenStateQueue.AddQueryTokenState (newQueryToken, queryTokenState);
 
@@ -215,7 +217,7 @@ namespace Renmevik.Model.WebPresenter
                 {
 
                     // Notify presenter of match list
-                    HandleNewMatchList (e.Result, queryTokenState.StartIndex.Value, queryTokenState.BuildClientQueryToken (clientQueryToken));
+                    HandleNewMatchList (e.Result, queryTokenState.StartIndex.Value, queryTokenState.BuildClientQueryToken (clientQueryToken), queryTokenState.CacheGeneration == m_cacheGeneration);
                 }
             }
         }
@@ -326,6 +328,7 @@ namespace Renmevik.Model.WebPresenter
                 // Set specific values into queryTokenState
                 // parameters retrieved from queryTokenState.StartIndex when WebService response is received
                 queryTokenState.StartIndex = startIndex;
+                queryTokenState.CacheGeneration = m_cacheGeneration;
                 // Put queryTokenState into Queue. i.e. : register for UserState.
                 m_queryTokenStateQueue.AddQueryTokenState (newQueryToken, queryTokenState);
                 
@@ -379,9 +382,10 @@ namespace Renmevik.Model.WebPresenter
                     // token.
                     var newClientQueryToken = queryTokenState.BuildClientQueryToken (clientQueryToken);
                     // Notify presenter of new count
-                    HandleNewMatchCount (e.Result.TotalMatchCount, newClientQueryToken);
+                    bool isCurrent = queryTokenState.CacheGeneration == m_cacheGeneration;
+                    HandleNewMatchCount (e.Result.TotalMatchCount, newClientQueryToken, isCurrent);
                     // Notify presenter of match list
-                    HandleNewMatchList (e.Result.MatchList, queryTokenState.StartIndex.Value, newClientQueryToken);
+                    HandleNewMatchList (e.Result.MatchList, queryTokenState.StartIndex.Value, newClientQueryToken, isCurrent);
                 }
             }
         }
@@ -408,6 +412,8 @@ namespace Renmevik.Model.WebPresenter
             {               
                 // Clear cache
                 m_remoteMatchListPageCache.Clear ();
+                // Answers to the requests made before do not fill it again.
+                m_cacheGeneration++;
             }
         }
 
@@ -416,13 +422,14 @@ namespace Renmevik.Model.WebPresenter
         /// inside its handler is served from the cache. The notify call is outside the lock to keep
         /// listener code from running while the lock is held.
         /// </summary>
-        void HandleNewMatchCount (long newMatchCount, QueryToken queryToken) 
+        void HandleNewMatchCount (long newMatchCount, QueryToken queryToken, bool updateCache = true) 
         {
             lock (this)
             {
                 // CACHE
                 // Update Cache
-                m_remoteMatchListPageCache.UpdateWithNewItemCount (newMatchCount);
+                if (updateCache)
+                    m_remoteMatchListPageCache.UpdateWithNewItemCount (newMatchCount);
             }
             // Notify presenter of new count
             NotifyMatchCountProvided (newMatchCount, queryToken);
@@ -432,13 +439,14 @@ namespace Renmevik.Model.WebPresenter
         /// The page is stored at the requested start index rather than at any index carried in the
         /// response.
         /// </summary>
-        void HandleNewMatchList (MatchBasic[] matchList, long startIndex, QueryToken queryToken) 
+        void HandleNewMatchList (MatchBasic[] matchList, long startIndex, QueryToken queryToken, bool updateCache) 
         {
             lock (this)
             {
                 // CACHE
                 // Update Cache
-                m_remoteMatchListPageCache.UpdateWithNewItemList (matchList, startIndex);
+                if (updateCache)
+                    m_remoteMatchListPageCache.UpdateWithNewItemList (matchList, startIndex);
             }
             // Notify match list
             NotifyMatchListRetrieved (matchList, queryToken);

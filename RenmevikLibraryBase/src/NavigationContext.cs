@@ -85,11 +85,15 @@ namespace Renmevik.Library.Base
         /// </summary>
         public void ResetNavigationPathAndHeader(NavigationHeader.NavigationSourceEnum navigationSource, bool notify)
         {
+            // The path is told changed only when it was not at the root already (a lister clears
+            // its items on a new path).
+            bool pathChanged = NavigationPath.Count > 0;
             NavigationPath.Clear();
             NavigationHeader = new NavigationHeader(navigationSource);
             if (notify)
             {
-                RaisePropertyChanged("NavigationPath");
+                if (pathChanged)
+                    RaisePropertyChanged("NavigationPath");
                 RaisePropertyChanged("NavigationHeader");
             }
         }
