@@ -4,7 +4,7 @@ namespace Renmevik.Component.Media
     /// <summary>
     /// How a video position is rounded to a frame or a field. VideoPositionHelper computes the
     /// field index for RoundToClosestFrame, RoundToClosestField, FloorFrame and CeilFrame; None
-    /// leaves the position as it is. The other values are read by the players.
+    /// leaves the position as it is. Floor (the players' name) is FloorFrame. The other values are read by the players.
     /// </summary>
     public enum VideoPositionRoundingMode
     {
@@ -21,7 +21,6 @@ namespace Renmevik.Component.Media
         Round3FPS,
         Nearest,
         Farthest,
-        Floor,
         Upper,
         Forward,
         Backward,
@@ -29,5 +28,6 @@ namespace Renmevik.Component.Media
         ToField,
         ToNearestField,
         ToBuffered,
+        Floor = FloorFrame,
     }
 }

@@ -109,6 +109,8 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => !player.IsPlaying, 5000));
                 host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => player.IsPlaying, 5000));
+                // Playing moves the playhead.
+                Assert.True(host.WaitFor(() => player.VideoPosition > 0, 5000), host.Execute("tree"));
                 host.Execute("tap TogglePlayPauseButton");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
