@@ -318,7 +318,7 @@ namespace Renmevik.Model.WebPresenter
 			}
 			return new SectionView()
 			{
-				MediaProperties = media.VideoProperties,
+				MediaProperties = media.VideoProperties ?? new MediaProperties(),
 				CueIn = CueIn,
 				CueOut = CueOut,
 				DrawingDocument = GetViewDrawingDocument(viewIndex),

@@ -71,6 +71,11 @@ namespace Renmevik.Tests.App
             Assert.True(host.WaitFor(() => host.Screens.Any(s => s is TaggerActivity), 10000), host.Execute("screens"));
             var application = (RenmevikExpressApplication)host.Application;
             Assert.Equal(match, application.ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
+            // The tagger's help pages come first; once they are closed the tagger shows the match.
+            for (int i = 0; i < 10 && host.Top is TaggerPromoCarouselActivity; i++)
+                host.Execute("tap screen_action_button");
+            Assert.True(host.WaitFor(() => host.Top is TaggerActivity, 10000), host.Execute("screens"));
+            Assert.True(SignedIn.WaitForTree(host, "TextView #NameLabel \"" + match + "\""), host.Execute("tree"));
         }
 
         [Fact]
