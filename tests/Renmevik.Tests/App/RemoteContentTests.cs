@@ -72,10 +72,14 @@ namespace Renmevik.Tests.App
             var application = (RenmevikExpressApplication)host.Application;
             Assert.Equal(match, application.ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
             // The tagger's help pages come first; once they are closed the tagger shows the match.
+            // Closing them stops the help (a setting of the app the tests share): it is given back.
+            var settings = application.SettingsManager.EasyCaptureSettings;
+            bool showHelp = settings.ShowHelp;
             for (int i = 0; i < 10 && host.Top is TaggerPromoCarouselActivity; i++)
                 host.Execute("tap screen_action_button");
             Assert.True(host.WaitFor(() => host.Top is TaggerActivity, 10000), host.Execute("screens"));
             Assert.True(SignedIn.WaitForTree(host, "TextView #NameLabel \"" + match + "\""), host.Execute("tree"));
+            settings.ShowHelp = showHelp;
         }
 
         [Fact]
