@@ -90,8 +90,9 @@ namespace Renmevik.Tests.App
             var listed = new TaskCompletionSource<string[]>(TaskCreationOptions.RunContinuationsAsynchronously);
             System.ComponentModel.PropertyChangedEventHandler onChanged = (s, e) =>
             {
+                // An answer to the query before may still arrive first: the list is read once it has settled.
                 if (e.PropertyName == "PresenterItemList" && lister.PresenterItemList != null)
-                    listed.TrySetResult(lister.PresenterItemList.Select(p => p.Name).Where(n => n == "All goals" || n == "Best of").ToArray());
+                    System.Threading.Tasks.Task.Delay(300).ContinueWith(_ => listed.TrySetResult(lister.PresenterItemList.Select(p => p.Name).Where(n => n == "All goals" || n == "Best of").ToArray()));
             };
             lister.PropertyChanged += onChanged;
             action();
