@@ -30,7 +30,7 @@ namespace Renmevik.Tests.App
         }
 
         /// <summary>A local match of the app's store whose scene is a minute of video (the stand-in's container).</summary>
-        static IPresenterItemMatch StoreVideoMatch(AppHost host)
+        internal static IPresenterItemMatch StoreVideoMatch(AppHost host)
         {
             long id = TxManager.Instance.CreateMatchId();
             string folder = Path.Combine(TxManager.Instance.MediaBasePath, "match" + id);
@@ -57,7 +57,7 @@ namespace Renmevik.Tests.App
         }
 
         /// <summary>Opens the organizer behind the gate, then the screen it opens for the item (null: live replay).</summary>
-        static void OpenFromOrganizer(AppHost host, IPresenterItem item, Type screen)
+        internal static void OpenFromOrganizer(AppHost host, IPresenterItem item, Type screen)
         {
             host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(OrganizerActivity)).AddFlags(ActivityFlags.NewTask)));
             Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
