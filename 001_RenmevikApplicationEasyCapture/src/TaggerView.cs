@@ -1728,7 +1728,7 @@ namespace Renmevik.Application.EasyCapture
                 m_videoCompositionViewModel = new VideoCompositionViewModel
                     (
                         m_taggerViewModelConfiguration.VideoComponentFactory,
-                        null,
+                        m_taggerViewModelConfiguration.CompositionView,
                         match.PresenterContext,
                         m_taggerViewModelConfiguration.PlaybackSettings,
                         m_taggerViewModelConfiguration.DrawingSettings,

@@ -92,6 +92,10 @@ namespace Renmevik.Model.LocalPresenter
                 MediaRootDir = String.Format("match{0}", id)
             };
             PIMatch match = new PIMatch(m_presenterContext, document, true);
+            if (Path.IsPathRooted(match.MediaRootDir))
+            {
+                Directory.CreateDirectory(match.MediaRootDir);
+            }
             if (DefaultNameSetterForPIMatch != null)
             {
                 match.Name = DefaultNameSetterForPIMatch(match);
@@ -140,9 +144,6 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// The local library has no storyboards.
-        /// </summary>
-        /// <summary>
         /// The local library has no search of segments (its lists are of matches).
         /// </summary>
         public ISmartPlaylist CreateSegmentSmartPlaylist(long channelId, long collectionId, SearchContext searchContext, int totalItemsCount, SegmentSearchInfo[] firstPageSegmentList, bool bCreateExtension)
@@ -155,9 +156,15 @@ namespace Renmevik.Model.LocalPresenter
             throw new NotSupportedException("The local presenter has no storyboards");
         }
 
+        /// <summary>
+        /// A storyboard built in its own drawing document (a split-screen composition), kept in
+        /// memory.
+        /// </summary>
         public IDirectStoryboard CreateDirectStoryboard(bool bCreateExtension)
         {
-            throw new NotSupportedException("The local presenter has no storyboards");
+            PIDirectStoryboard storyboard = new PIDirectStoryboard(m_presenterContext);
+            AttachExtension(storyboard, bCreateExtension);
+            return storyboard;
         }
 
         /// <summary>

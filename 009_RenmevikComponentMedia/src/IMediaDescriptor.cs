@@ -30,14 +30,18 @@ namespace Renmevik.Component.Media
 		LowDefinition,
 		Unknown,
 		Match,
-		CompositionPath,
 		MainViewDrawingSource,
 		PreviewDocumentDrawingSource,
 		/// <summary>
 		/// A player's source unless told otherwise: the media itself (MediaDescriptor falls back to
 		/// the streams when there is no media file).
 		/// </summary>
-		Normal = HighQuality
+		Normal = HighQuality,
+		/// <summary>
+		/// The source a composition's file renderer reads its videos from: the progressive
+		/// download preview, else the media (as Buffer's note says of compositions).
+		/// </summary>
+		CompositionPath = ProgressiveDownloadOrHighQuality
 	}
 
 	// decriptor for a single or a composition of two different timelines

@@ -141,7 +141,8 @@ namespace Renmevik.Platform.Common.NetAndroid
 		}
 
 		// A dialog cannot hold the UI thread until it is answered: the confirmations that return
-		// their answer show the dialog and answer no (false, the second button).
+		// their answer show the dialog and answer no (false, the second button) there; asked from
+		// another thread, they wait for the user's answer.
 		public bool Confirm(string confirmText)
 		{
 			return Confirm(null, confirmText, "OK", "Cancel");
@@ -165,8 +166,14 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public int Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text)
 		{
-			Show(title, confirmText, button1Text, button2Text, button3Text, null);
-			return 1;
+			if (Android.OS.Looper.MainLooper.IsCurrentThread || !(ActivityContext is Activity))
+			{
+				Show(title, confirmText, button1Text, button2Text, button3Text, null);
+				return 1;
+			}
+			var answered = new System.Threading.Tasks.TaskCompletionSource<int>();
+			Show(title, confirmText, button1Text, button2Text, button3Text, which => answered.TrySetResult(which));
+			return answered.Task.Result;
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text, MultiConfirmHandler confirmHandler)
