@@ -43,8 +43,20 @@ public class MediaCodec : Java.Lang.Object
 	}
 	public void SetCallback(Callback cb) => m_callback = cb;
 	public void SetCallback(Callback cb, Android.OS.Handler handler) => m_callback = cb;
-	/// <summary>A surface to draw encoder input on: nothing drawn on it reaches the codec.</summary>
-	public Android.Views.Surface CreateInputSurface() => new Android.Views.Surface(new Android.Graphics.SurfaceTexture(0));
+	/// <summary>A surface to draw encoder input on: each frame swapped on it (EGL) comes out as a sample.</summary>
+	public Android.Views.Surface CreateInputSurface() => new Android.Views.Surface(new Android.Graphics.SurfaceTexture(0)) { InputOf = this };
+	/// <summary>
+	/// A frame posted on the input surface: it takes an input buffer (waiting for one, as the
+	/// surface's queue does) and comes out as a one-byte sample at its time (no pixels are drawn).
+	/// </summary>
+	internal void QueueSurfaceFrame(long presentationTimeUs)
+	{
+		int index;
+		try { index = DequeueInputBuffer(-1); }
+		catch (Java.Lang.IllegalStateException) { return; } // stopped: the frame is dropped
+		m_inputBuffers[index].Clear(); m_inputBuffers[index].Put(new byte[] { 0 });
+		QueueInputBuffer(index, 0, 1, presentationTimeUs, MediaCodecBufferFlags.None);
+	}
 	public void Start()
 	{
 		if (m_inputBuffers == null) throw new Java.Lang.IllegalStateException("not configured");
@@ -54,7 +66,7 @@ public class MediaCodec : Java.Lang.Object
 	}
 	public void Flush()
 	{
-		lock (m_outputs) { m_freeInputs.Clear(); m_outputs.Clear(); for (int i = 0; i < BufferCount; i++) m_freeInputs.Enqueue(i); }
+		lock (m_outputs) { m_freeInputs.Clear(); m_outputs.Clear(); for (int i = 0; i < BufferCount; i++) m_freeInputs.Enqueue(i); System.Threading.Monitor.PulseAll(m_outputs); }
 	}
 	public void Stop() { m_started = false; }
 	public void Reset() { m_started = false; m_inputBuffers = null; }
@@ -63,10 +75,18 @@ public class MediaCodec : Java.Lang.Object
 	public ByteBuffer[] GetOutputBuffers() => m_outputBuffers;
 	public ByteBuffer GetInputBuffer(int index) { var b = m_inputBuffers[index]; b.Clear(); return b; }
 	public ByteBuffer GetOutputBuffer(int index) => m_outputBuffers[index];
+	/// <summary>A free input buffer; as on Android, waits for one up to timeoutUs (a negative timeout: until one is free).</summary>
 	public int DequeueInputBuffer(long timeoutUs)
 	{
 		if (!m_started) throw new Java.Lang.IllegalStateException("not started");
-		lock (m_outputs) return m_freeInputs.Count > 0 ? m_freeInputs.Dequeue() : (int)MediaCodecInfoState.TryAgainLater;
+		var until = DateTime.UtcNow.AddTicks(Math.Max(0, timeoutUs) * 10);
+		lock (m_outputs)
+		{
+			while (m_freeInputs.Count == 0 && m_started && (timeoutUs < 0 || DateTime.UtcNow < until))
+				System.Threading.Monitor.Wait(m_outputs, timeoutUs < 0 ? 100 : Math.Max(1, (int)(until - DateTime.UtcNow).TotalMilliseconds));
+			if (!m_started) throw new Java.Lang.IllegalStateException("not started");
+			return m_freeInputs.Count > 0 ? m_freeInputs.Dequeue() : (int)MediaCodecInfoState.TryAgainLater;
+		}
 	}
 	public void QueueInputBuffer(int index, int offset, int size, long presentationTimeUs, [GeneratedEnum] MediaCodecBufferFlags flags)
 	{
@@ -117,7 +137,7 @@ public class MediaCodec : Java.Lang.Object
 			lock (m_outputs) m_outputTimes.TryGetValue(index, out us);
 			m_surface.SurfaceTexture.FrameRendered(us * 1000);
 		}
-		lock (m_outputs) m_freeInputs.Enqueue(index);
+		lock (m_outputs) { m_freeInputs.Enqueue(index); System.Threading.Monitor.PulseAll(m_outputs); }
 		if (m_callback != null && m_started) m_callback.OnInputBufferAvailable(this, index);
 	}
 	public void ReleaseOutputBuffer(int index, long renderTimestampNs) => ReleaseOutputBuffer(index, true);

@@ -26,10 +26,15 @@ public static class EGL14
 		return true;
 	}
 	public static EGLContext EglCreateContext(EGLDisplay dpy, EGLConfig config, EGLContext shareContext, int[] attribList, int offset) => new EGLContext();
-	public static EGLSurface EglCreateWindowSurface(EGLDisplay dpy, EGLConfig config, Java.Lang.Object win, int[] attribList, int offset) => new EGLSurface();
+	public static EGLSurface EglCreateWindowSurface(EGLDisplay dpy, EGLConfig config, Java.Lang.Object win, int[] attribList, int offset) => new EGLSurface { Window = win };
 	public static EGLSurface EglCreatePbufferSurface(EGLDisplay dpy, EGLConfig config, int[] attribList, int offset) => new EGLSurface();
 	public static bool EglMakeCurrent(EGLDisplay dpy, EGLSurface draw, EGLSurface read, EGLContext ctx) => true;
-	public static bool EglSwapBuffers(EGLDisplay dpy, EGLSurface surface) => true;
+	/// <summary>Posts the frame: on an encoder's input surface, it reaches the encoder at the surface's presentation time.</summary>
+	public static bool EglSwapBuffers(EGLDisplay dpy, EGLSurface surface)
+	{
+		(surface?.Window as Android.Views.Surface)?.InputOf?.QueueSurfaceFrame(surface.PresentationTimeNs / 1000);
+		return true;
+	}
 	public static bool EglDestroySurface(EGLDisplay dpy, EGLSurface surface) => true;
 	public static bool EglDestroyContext(EGLDisplay dpy, EGLContext ctx) => true;
 	public static bool EglReleaseThread() => true;

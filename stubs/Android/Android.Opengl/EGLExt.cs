@@ -6,5 +6,5 @@ namespace Android.Opengl;
 public static class EGLExt
 {
 	public const int EglOpenglEs3BitKhr = 0x40;
-	public static bool EglPresentationTimeANDROID(EGLDisplay dpy, EGLSurface sur, long time) => true;
+	public static bool EglPresentationTimeANDROID(EGLDisplay dpy, EGLSurface sur, long time) { sur.PresentationTimeNs = time; return true; }
 }

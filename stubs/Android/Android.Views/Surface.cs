@@ -13,4 +13,6 @@ public class Surface : Java.Lang.Object
 	public Canvas LockCanvas(Rect inOutDirty) => new Canvas();
 	public void UnlockCanvasAndPost(Canvas canvas) { }
 	public void Release() => IsValid = false;
+	/// <summary>The encoder whose input surface this is (MediaCodec.CreateInputSurface).</summary>
+	internal Android.Media.MediaCodec InputOf { get; set; }
 }
