@@ -1,0 +1,66 @@
+using System.IO;
+using System.Linq;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Common;
+using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using Renmevik.Tests.Session;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The tagger's editing jobs through the host, begun behind the licence gate at the organizer
+    /// over stored videos: the split screen's comparison (a storyboard of two videos) saved as a
+    /// new match.
+    /// </summary>
+    [Collection("BackEnd")]
+    public class TaggerEditingTests
+    {
+        readonly BackEndFixture m_backEnd;
+
+        public TaggerEditingTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        [Fact]
+        public void TheSplitScreenOfTwoStoredVideosSavedAsAComparisonIsANewStoredMatch()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch first = TaggerActivityTests.StoreVideoMatch(host);
+                IPresenterItemMatch second = TaggerActivityTests.StoreVideoMatch(host);
+                TaggerActivityTests.OpenFromOrganizer(host, first, typeof(TaggerActivity));
+                var before = TxManager.Instance.GetMatchIds();
+
+                // The split screen button asks for the second video among the organizer's.
+                Assert.Equal("tapped taggerSplitScreenButton", host.Execute("tap taggerSplitScreenButton"));
+                var organizer = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel;
+                int index = organizer.BrowsingViewModel.PresenterItemListerViewModel.PresenterItemList.OfType<IPresenterItemMatch>().ToList().FindIndex(m => m.Id == second.Id);
+                host.Execute("item doc_selection_listview " + index);
+                var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+                Assert.True(host.WaitFor(() => tagger.VideoCompositionViewModel != null && tagger.VideoCompositionViewModel.IsActive, 10000), host.Execute("tree"));
+                Assert.DoesNotContain("SplitscreenView [gone]", host.Execute("tree"));
+
+                // Back asks to save the comparison; yes writes it into a new match.
+                host.Execute("tap taggerBackButton");
+                Assert.True(host.WaitFor(() => host.Execute("tree").Contains("\"Save comparison\""), 5000), host.Execute("tree"));
+                host.Execute("tap positive");
+                Assert.True(host.WaitFor(() => tagger.VideoCompositionViewModel == null, 60000), host.Execute("tree"));
+
+                long id = Assert.Single(TxManager.Instance.GetMatchIds().Except(before));
+                Document saved = TxManager.Instance.LoadMatch(id, out bool mediaAreLocal);
+                Media media = saved.Scenes.Single().DeviceTracks.Single().MediaList.Single().Media;
+                Assert.True(File.Exists(media.LocalURL));
+                // The comparison spans the two videos' common minute, less a frame at each end.
+                Assert.InRange(media.VideoProperties.Duration, TimeConversion.SecondsToReferenceTime(59), TimeConversion.SecondsToReferenceTime(60));
+                // The tagger shows its match again, and back closes it.
+                Assert.Same(first, tagger.PresenterItemDocument);
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            });
+        }
+    }
+}
