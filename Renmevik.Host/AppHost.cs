@@ -37,6 +37,7 @@ namespace Renmevik.Host
 			"type ID TEXT        types TEXT into a field\n" +
 			"item ID N           taps item N of a list\n" +
 			"hold ID N           long-presses item N of a list\n" +
+			"drag ID X0 Y0 X1 Y1 drags a finger on a view from (X0, Y0) to (X1, Y1), in its own pixels\n" +
 			"back                presses back\n" +
 			"menu [ITEM]         lists the top screen's menu (a popup menu's while one shows, a list's action mode's while it is on), or picks ITEM (id or title)\n" +
 			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
@@ -476,6 +477,22 @@ namespace Renmevik.Host
 						int n = int.Parse(parts.Length > 2 ? parts[2] : "0");
 						list.PerformLongPress(list.GetChildAt(n), n, list.GetItemIdAtPosition(n));
 						return "held item " + n + " of " + arg;
+					}
+				case "drag":
+					{
+						var view = FindAll(arg).FirstOrDefault(v => v.IsShown) ?? throw new ArgumentException("no shown view " + arg);
+						float[] p = (parts.Length > 2 ? parts[2] : "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(float.Parse).ToArray();
+						if (p.Length != 4)
+							throw new ArgumentException("drag ID X0 Y0 X1 Y1");
+						// As a finger does: down, moves along the way, up; each event to the view's dispatch.
+						long down = System.Environment.TickCount64;
+						for (int step = 0; step <= 10; step++)
+						{
+							var action = step == 0 ? MotionEventActions.Down : step == 10 ? MotionEventActions.Up : MotionEventActions.Move;
+							float f = step / 10f;
+							view.DispatchTouchEvent(MotionEvent.Obtain(down, down + step * 16, action, p[0] + (p[2] - p[0]) * f, p[1] + (p[3] - p[1]) * f, 0));
+						}
+						return "dragged on " + arg;
 					}
 				case "back":
 					{

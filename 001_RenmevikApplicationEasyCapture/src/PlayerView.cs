@@ -16,7 +16,9 @@ namespace Renmevik.Application.EasyCapture
     /// <summary>
     /// The tagger's player: the video area (showing the document's preview image while no
     /// document is loaded) under the playback controls. Tapping the video area toggles the full
-    /// view; a stillshot flashes the video area.
+    /// view; a stillshot flashes the video area. While the drawing is active, its tools show as
+    /// buttons (one per drawing tool, the current one disabled) and the touches on the video area
+    /// go to the drawing view model.
     /// </summary>
     public class PlayerView : FrameLayout
     {
@@ -28,6 +30,8 @@ namespace Renmevik.Application.EasyCapture
         ImageView m_previewImageView;
         View m_stillshotFlashView;
         PlaybackControlsView m_playbackControlsView;
+        LinearLayout m_drawingToolsView;
+        IDrawingViewModel m_drawingViewModel;
         string m_previewImagePath;
         double m_previewImageAspectRatio = DefaultAspectRatio;
 
@@ -62,6 +66,7 @@ namespace Renmevik.Application.EasyCapture
             m_previewImageView = FindViewById<ImageView>(Resource.Id.playerPreviewImage);
             m_stillshotFlashView = FindViewById<View>(Resource.Id.playerStillshotFlash);
             m_playbackControlsView = FindViewById<PlaybackControlsView>(Resource.Id.playerControls);
+            m_drawingToolsView = FindViewById<LinearLayout>(Resource.Id.playerDrawingTools);
         }
 
         /// <summary>
@@ -127,11 +132,13 @@ namespace Renmevik.Application.EasyCapture
             if (register)
             {
                 m_videoContainer.Click += VideoContainer_Click;
+                m_videoContainer.Touch += VideoContainer_Touch;
                 m_videoContainer.LayoutChange += VideoContainer_LayoutChange;
             }
             else
             {
                 m_videoContainer.Click -= VideoContainer_Click;
+                m_videoContainer.Touch -= VideoContainer_Touch;
                 m_videoContainer.LayoutChange -= VideoContainer_LayoutChange;
             }
 
@@ -176,6 +183,61 @@ namespace Renmevik.Application.EasyCapture
             m_playbackControlsView.FilterStatsViewModel = m_taggerViewModel == null || m_taggerViewModel.PresenterItemNavigatorViewModel == null
                 ? null
                 : m_taggerViewModel.PresenterItemNavigatorViewModel.FilterStatsViewModel;
+            BindDrawingTools(m_taggerViewModel == null ? null : m_taggerViewModel.DrawingViewModel);
+        }
+
+        /// <summary>
+        /// One button per drawing tool of the drawing view model; a click makes it the current tool.
+        /// </summary>
+        void BindDrawingTools(IDrawingViewModel drawingViewModel)
+        {
+            if (drawingViewModel == m_drawingViewModel)
+            {
+                return;
+            }
+            if (m_drawingViewModel != null)
+            {
+                m_drawingViewModel.PropertyChanged -= DrawingViewModel_PropertyChanged;
+            }
+            m_drawingViewModel = drawingViewModel;
+            m_drawingToolsView.RemoveAllViews();
+            if (m_drawingViewModel != null)
+            {
+                m_drawingViewModel.PropertyChanged += DrawingViewModel_PropertyChanged;
+                foreach (IDrawingTool drawingTool in m_drawingViewModel.DrawingTools)
+                {
+                    IDrawingTool tool = drawingTool;
+                    var toolButton = new Button(Context) { Text = tool.Id.ToString() };
+                    toolButton.Click += (sender, e) =>
+                    {
+                        if (m_drawingViewModel != null && m_drawingViewModel.SelectDrawingToolCommand.CanExecute(tool))
+                        {
+                            m_drawingViewModel.SelectDrawingToolCommand.Execute(tool);
+                        }
+                    };
+                    m_drawingToolsView.AddView(toolButton);
+                }
+            }
+            UpdateDrawingTools();
+        }
+
+        void UpdateDrawingTools()
+        {
+            bool isActive = m_drawingViewModel != null && m_drawingViewModel.IsActive;
+            m_drawingToolsView.Visibility = isActive ? ViewStates.Visible : ViewStates.Gone;
+            for (int i = 0; isActive && i < m_drawingToolsView.ChildCount; i++)
+            {
+                m_drawingToolsView.GetChildAt(i).Enabled = m_drawingViewModel.DrawingTools[i] != m_drawingViewModel.CurrentDrawingTool;
+            }
+        }
+
+        void DrawingViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (BindableObject.IsProperty(sender, e, nameof(IDrawingViewModel.IsActive)) ||
+                BindableObject.IsProperty(sender, e, nameof(IDrawingViewModel.CurrentDrawingTool)))
+            {
+                UpdateDrawingTools();
+            }
         }
 
         /// <summary>
@@ -224,6 +286,31 @@ namespace Renmevik.Application.EasyCapture
         void VideoContainer_LayoutChange(object sender, LayoutChangeEventArgs e)
         {
             UpdateViewPort();
+        }
+
+        /// <summary>
+        /// While the drawing is active, the touches on the video area are the drawing's pointer.
+        /// </summary>
+        void VideoContainer_Touch(object sender, TouchEventArgs e)
+        {
+            e.Handled = m_drawingViewModel != null && m_drawingViewModel.IsActive;
+            if (!e.Handled)
+            {
+                return;
+            }
+            var position = new Vector2(e.Event.GetX(), e.Event.GetY());
+            switch (e.Event.ActionMasked)
+            {
+                case MotionEventActions.Down:
+                    m_drawingViewModel.RaiseMouseDown(position);
+                    break;
+                case MotionEventActions.Move:
+                    m_drawingViewModel.RaiseMouseMove(position);
+                    break;
+                case MotionEventActions.Up:
+                    m_drawingViewModel.RaiseMouseUp(position);
+                    break;
+            }
         }
 
         void VideoContainer_Click(object sender, EventArgs e)

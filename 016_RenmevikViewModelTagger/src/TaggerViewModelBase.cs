@@ -48,6 +48,8 @@ namespace Renmevik.ViewModel.Tagger
             }
 
             m_drawingViewModel = new DrawingViewModel(null, configuration.DrawingSettings, m_documentPlayerViewModel, configuration.CaptureComponentFactory);
+            // The view's touches are turned to the drawing's model space through the player's view box.
+            m_drawingViewModel.ParentViewBoxManager = m_documentPlayerViewModel.ViewBoxManager;
 
             m_taggingViewModel = new TaggingViewModel(m_documentPlayerViewModel, configuration.VideoComponentFactory, m_fastUpdateHintFactory, configuration.TaggingPanel);
             if (m_taggerSettings != null)

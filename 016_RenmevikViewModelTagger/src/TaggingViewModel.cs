@@ -148,6 +148,12 @@ namespace Renmevik.ViewModel.Tagger
 			IPresenterItemSegment segment = scene.PresenterContext.GlobalCacheManager.PresenterItemFactory.CreateSegment(scene, cueIn, cueOut, label);
 			segment.Color = color;
 			CopyKeywordListToSegment(segment, keywordList);
+			int viewIndex = m_videoPlayerViewModel.GetEnabledViewIndex(scene);
+			if (!segment.IsDurationNotZero && viewIndex >= 0)
+			{
+				// A still shot is a key position to draw on: it gets an empty drawing for the view shown.
+				segment.SetViewDrawingDocument(viewIndex, new Renmevik.Model.Drawing.Document { ViewBox = Renmevik.Model.Session.ViewBoxHelper.ComputeViewBoxFromMediaProperties(scene.MediaProperties) });
+			}
 			SaveNewSegment(segment);
 
 			SegmentCreatedEventHandler handler = SegmentCreated;
@@ -157,6 +163,11 @@ namespace Renmevik.ViewModel.Tagger
 			}
 
 			CreateImages(segment, createThumbnail, createDrawingImage, null);
+			if (!segment.IsDurationNotZero && !m_videoPlayerViewModel.KeepSpecialSectorWhenAddingSector)
+			{
+				// The new key position, at the playhead, becomes the player's special sector.
+				m_videoPlayerViewModel.GotoSector(segment, PlayModeEnum.SetPosition, false);
+			}
 			return segment;
 		}
 
@@ -401,7 +412,7 @@ namespace Renmevik.ViewModel.Tagger
 						{
 							imageComposer.Dispose();
 							ExtendedDispatcher.Dispatcher.BeginInvoke((Action)(() => FinishImageCreation(sector)));
-						}, null);
+						}, new DrawingImageClient(sector));
 				}
 			}
 		}
@@ -445,6 +456,24 @@ namespace Renmevik.ViewModel.Tagger
 			if (handler != null)
 			{
 				handler(this, new SegmentImageEventArgs(sector));
+			}
+		}
+
+		/// <summary>
+		/// The sector whose drawing image is made: the image composer's client object (it names it in its log).
+		/// </summary>
+		private class DrawingImageClient : ICreateFileImageClientObject
+		{
+			private readonly IPresenterItemSector m_sector;
+
+			public DrawingImageClient(IPresenterItemSector sector)
+			{
+				m_sector = sector;
+			}
+
+			public override string ToString()
+			{
+				return "drawing image of " + m_sector.Name;
 			}
 		}
 

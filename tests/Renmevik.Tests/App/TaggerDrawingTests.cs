@@ -1,0 +1,59 @@
+using System.Linq;
+using Renmevik.Application.EasyCapture;
+using Renmevik.Common;
+using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using Renmevik.Tests.Session;
+using Renmevik.ViewModel.Tagger;
+using Xunit;
+
+namespace Renmevik.Tests.App
+{
+    /// <summary>
+    /// The tagger's drawing tools through the host, over a stored video opened from the organizer.
+    /// </summary>
+    [Collection("BackEnd")]
+    public class TaggerDrawingTests
+    {
+        readonly BackEndFixture m_backEnd;
+
+        public TaggerDrawingTests(BackEndFixture backEnd)
+        {
+            m_backEnd = backEnd;
+        }
+
+        [Fact]
+        public void ADrawingAddedInTheSectorEditorIsSavedInTheStoredMatch()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = TaggerActivityTests.StoreVideoMatch(host);
+                TaggerActivityTests.OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+                Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
+
+                // The sector button saves a key position at the playhead and opens the sector editor on it.
+                host.Execute("tap SectorEditorButton");
+                Assert.Empty(host.Dialogs);
+                Assert.Equal(TaggerMode.SectorEditor, tagger.TaggerMode);
+                IPresenterItemSector keyPosition = tagger.VideoPlayerViewModel.SpecialSector;
+                Assert.Equal("Key position 1", keyPosition.Name);
+
+                // The scribble tool, then a stroke on the video.
+                int scribble = tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.ScribbleDrawingTool);
+                host.Execute("item playerDrawingTools " + scribble);
+                Assert.Same(tagger.DrawingViewModel.ScribbleDrawingTool, tagger.DrawingViewModel.CurrentDrawingTool);
+                Assert.Equal("dragged on playerVideoContainer", host.Execute("drag playerVideoContainer 20 20 120 90"));
+                Assert.Equal(1, keyPosition.GetViewDrawingDocument(0).ChildCount);
+
+                // Back leaves the editor, then closes the tagger; the stored match keeps the drawing.
+                host.Execute("back");
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+                Segment segment = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments);
+                Assert.NotNull(segment.Drawing?.ImageUri);
+            });
+        }
+    }
+}
