@@ -243,9 +243,39 @@ namespace Renmevik.Model.LocalPresenter
             SetDocumentValue(m_segment.Thumbnail, imageMedia == null ? null : imageMedia.OriginalString, v => m_segment.Thumbnail = v, "Thumbnail");
         }
 
+        /// <summary>
+        /// The image a view's drawing was rendered to, kept in that view's library Drawing (the
+        /// segment's own for the first view).
+        /// </summary>
         public string GetDrawingImage(int viewIndex)
         {
-            return null;
+            Library.Base.Drawing drawing = viewIndex == 0 ? m_segment.Drawing : GetTrackDrawing(viewIndex, false);
+            return drawing == null || drawing.ImageUri == null ? null : drawing.ImageUri.OriginalString;
+        }
+
+        public void SetDrawingImage(int viewIndex, Uri imageMedia)
+        {
+            if (viewIndex == 0 && m_segment.Drawing == null)
+            {
+                m_segment.Drawing = new Library.Base.Drawing();
+            }
+            Library.Base.Drawing drawing = viewIndex == 0 ? m_segment.Drawing : GetTrackDrawing(viewIndex, true);
+            SetDocumentValue(drawing.ImageUri, imageMedia, v => drawing.ImageUri = v, "DrawingImage");
+        }
+
+        private Library.Base.Drawing GetTrackDrawing(int viewIndex, bool create)
+        {
+            if (create && m_segment.SecundaryTracksProperties == null)
+            {
+                m_segment.SecundaryTracksProperties = new DeviceTrackProperties();
+            }
+            DeviceTrackProperty property = m_segment.SecundaryTracksProperties == null ? null
+                : create ? m_segment.SecundaryTracksProperties.FindOrCreateItem(viewIndex) : m_segment.SecundaryTracksProperties.FindTrackIndex(viewIndex);
+            if (create && property.Drawing == null)
+            {
+                property.Drawing = new Library.Base.Drawing();
+            }
+            return property == null ? null : property.Drawing;
         }
 
         public void ResetAllThumbnails()

@@ -12,9 +12,10 @@ namespace Renmevik.Component.Media
         Fill,
         UniformFromOut,
         Shrink,
-        PreserveAspectRatioDontJustify,
         StretchToFitAndTrimOverflowing,
         /// <summary>The original view box fitted whole in the view port: ViewBoxManager's Fit.</summary>
         Uniform = Fit,
+        /// <summary>The original view box fitted whole in the view port (the image composer's): ViewBoxManager's Fit.</summary>
+        PreserveAspectRatioDontJustify = Fit,
     }
 }

@@ -407,10 +407,16 @@ namespace Renmevik.ViewModel.Tagger
 				{
 					RaiseImageCreationStarted(sector);
 					IImageComposer imageComposer = m_videoComponentFactory.CreateImageComposer();
-					imageComposer.CreateFileImageAsync(sector.GetViewDrawingDocument(viewIndex), MediaHelper.CreateDrawingImageThumbnailDescriptor(sector, viewIndex, false),
+					ThumbnailDescriptor descriptor = MediaHelper.CreateDrawingImageThumbnailDescriptor(sector, viewIndex, false);
+					imageComposer.CreateFileImageAsync(sector.GetViewDrawingDocument(viewIndex), descriptor,
 						(success, client) =>
 						{
 							imageComposer.Dispose();
+							var segment = sector as IPresenterItemSegment;
+							if (success && segment != null)
+							{
+								segment.SetDrawingImage(viewIndex, descriptor.DestPath);
+							}
 							ExtendedDispatcher.Dispatcher.BeginInvoke((Action)(() => FinishImageCreation(sector)));
 						}, new DrawingImageClient(sector));
 				}

@@ -81,12 +81,9 @@ namespace Renmevik.Tests.App
 
                 Segment segment = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments);
                 Assert.Equal("Key position 1", segment.Name);
-                // The sector editor waits for the player to stand on the new key position, which a
-                // video not yet playing never does: the tagger says it cannot edit it.
-                if (host.Dialogs.Count > 0)
-                    host.Execute("tap positive");
                 Assert.Contains("\"Event 1 of 1\"", host.Execute("tree"));
-                // Back closes the tagger; the stored match keeps the segment.
+                // Back leaves the sector editor opened on it, then closes the tagger; the stored match keeps the segment.
+                host.Execute("back");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
                 Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments);

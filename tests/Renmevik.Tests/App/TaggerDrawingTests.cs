@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Common;
@@ -47,12 +48,15 @@ namespace Renmevik.Tests.App
                 Assert.Equal("dragged on playerVideoContainer", host.Execute("drag playerVideoContainer 20 20 120 90"));
                 Assert.Equal(1, keyPosition.GetViewDrawingDocument(0).ChildCount);
 
-                // Back leaves the editor, then closes the tagger; the stored match keeps the drawing.
+                // Back leaves the editor (the drawing is rendered to its image in the background), then closes the tagger.
                 host.Execute("back");
+                Assert.Equal(TaggerMode.Playback, tagger.TaggerMode);
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
-                Segment segment = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments);
-                Assert.NotNull(segment.Drawing?.ImageUri);
+                // The stored match keeps the key position with its drawing's image.
+                Segment segment = null;
+                Assert.True(host.WaitFor(() => (segment = TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments.Single()).Drawing?.ImageUri != null, 5000));
+                Assert.True(File.Exists(segment.Drawing.ImageUri.OriginalString));
             });
         }
     }

@@ -21,6 +21,7 @@ namespace Renmevik.Model.Presenter
         string GetThumbnail(int viewIndex);
         void SetThumbnail(int viewIndex, Uri imageMedia);
         string GetDrawingImage(int viewIndex);
+        void SetDrawingImage(int viewIndex, Uri imageMedia);
         void ResetAllThumbnails();
         void ResetAllDrawingImages();
         void UpdateAndHideAllTempViewDrawingDocuments(bool notifyIfModified);
