@@ -45,7 +45,7 @@ namespace Renmevik.Tests.App
                 int scribble = tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.ScribbleDrawingTool);
                 host.Execute("item playerDrawingTools " + scribble);
                 Assert.Same(tagger.DrawingViewModel.ScribbleDrawingTool, tagger.DrawingViewModel.CurrentDrawingTool);
-                Assert.Equal("dragged on playerVideoContainer", host.Execute("drag playerVideoContainer 20 20 120 90"));
+                Assert.Equal("dragged on playerVideoContainer", host.Execute("drag playerVideoContainer 100 700 500 900"));
                 Assert.Equal(1, keyPosition.GetViewDrawingDocument(0).ChildCount);
 
                 // Back leaves the editor (the drawing is rendered to its image in the background), then closes the tagger.

@@ -86,6 +86,30 @@ namespace Renmevik.Tests.Tagger
         }
 
         [Fact]
+        public void AStillShotGetsAnEmptyDrawingAndBecomesThePlayersSpecialSectorUnlessThePlayerKeepsItsOwn()
+        {
+            IPresenterItemScene scene = StoreAndOpenScene(12);
+            var presented = new List<IPresenterItemSector>();
+            bool keep = false;
+            var player = Fake.Of<IVideoPlayerViewModel>(new Dictionary<string, Func<object[], object>>
+            {
+                ["get_CurrentSection"] = a => scene,
+                ["get_KeepSpecialSectorWhenAddingSector"] = a => keep,
+                ["GotoSector"] = a => { presented.Add((IPresenterItemSector)a[0]); return null; },
+            });
+            var tagging = new TaggingViewModel(player, null, new LocalDocumentFastUpdateHintFactory(), null);
+
+            IPresenterItemSegment shot = tagging.CreateSegment("", S(30), 0, 0, ColorTag.Default, null, false, false, false);
+            IPresenterItemSegment goal = tagging.CreateSegment("Goal", S(30), 0, S(5), ColorTag.Red, null, false, false, false);
+            keep = true;
+            tagging.CreateSegment("", S(40), 0, 0, ColorTag.Default, null, false, false, true);
+
+            Assert.Equal(new IPresenterItemSector[] { shot }, presented);
+            Assert.Equal(0, shot.GetViewDrawingDocument(0).ChildCount);
+            Assert.False(goal.HasViewDrawingDocument(0));
+        }
+
+        [Fact]
         public void TheThumbnailOfANewSegmentIsMadeBetweenAStartedAndAFinishedEvent()
         {
             IPresenterItemScene scene = StoreAndOpenScene(11);
