@@ -18,7 +18,8 @@ namespace Renmevik.Application.EasyCapture
     /// document is loaded) under the playback controls. Tapping the video area toggles the full
     /// view; a stillshot flashes the video area. While the drawing is active, its tools show as
     /// buttons (one per drawing tool, the current one disabled) and the touches on the video area
-    /// go to the drawing view model.
+    /// go to the drawing view model; a text it asks to edit opens a field whose typing goes to it
+    /// as keys and characters, as the soft keyboard's do.
     /// </summary>
     public class PlayerView : FrameLayout
     {
@@ -31,6 +32,8 @@ namespace Renmevik.Application.EasyCapture
         View m_stillshotFlashView;
         PlaybackControlsView m_playbackControlsView;
         LinearLayout m_drawingToolsView;
+        EditText m_drawingTextView;
+        string m_drawingText = string.Empty;
         IDrawingViewModel m_drawingViewModel;
         string m_previewImagePath;
         double m_previewImageAspectRatio = DefaultAspectRatio;
@@ -67,6 +70,8 @@ namespace Renmevik.Application.EasyCapture
             m_stillshotFlashView = FindViewById<View>(Resource.Id.playerStillshotFlash);
             m_playbackControlsView = FindViewById<PlaybackControlsView>(Resource.Id.playerControls);
             m_drawingToolsView = FindViewById<LinearLayout>(Resource.Id.playerDrawingTools);
+            m_drawingTextView = FindViewById<EditText>(Resource.Id.playerDrawingText);
+            m_drawingTextView.TextChanged += DrawingTextView_TextChanged;
         }
 
         /// <summary>
@@ -198,21 +203,23 @@ namespace Renmevik.Application.EasyCapture
             if (m_drawingViewModel != null)
             {
                 m_drawingViewModel.PropertyChanged -= DrawingViewModel_PropertyChanged;
+                m_drawingViewModel.EditTextRequested -= DrawingViewModel_EditTextRequested;
             }
             m_drawingViewModel = drawingViewModel;
             m_drawingToolsView.RemoveAllViews();
             if (m_drawingViewModel != null)
             {
                 m_drawingViewModel.PropertyChanged += DrawingViewModel_PropertyChanged;
+                m_drawingViewModel.EditTextRequested += DrawingViewModel_EditTextRequested;
                 foreach (IDrawingTool drawingTool in m_drawingViewModel.DrawingTools)
                 {
                     IDrawingTool tool = drawingTool;
                     var toolButton = new Button(Context) { Text = tool.Id.ToString() };
                     toolButton.Click += (sender, e) =>
                     {
-                        if (m_drawingViewModel != null && m_drawingViewModel.SelectDrawingToolCommand.CanExecute(tool))
+                        if (m_drawingViewModel != null && m_drawingViewModel.CanSelectDrawingTool)
                         {
-                            m_drawingViewModel.SelectDrawingToolCommand.Execute(tool);
+                            m_drawingViewModel.CurrentDrawingTool = tool;
                         }
                     };
                     m_drawingToolsView.AddView(toolButton);
@@ -225,10 +232,54 @@ namespace Renmevik.Application.EasyCapture
         {
             bool isActive = m_drawingViewModel != null && m_drawingViewModel.IsActive;
             m_drawingToolsView.Visibility = isActive ? ViewStates.Visible : ViewStates.Gone;
+            if (!isActive || !(m_drawingViewModel.CurrentDrawingTool is ITextDrawingTool))
+            {
+                m_drawingTextView.Visibility = ViewStates.Gone;
+            }
             for (int i = 0; isActive && i < m_drawingToolsView.ChildCount; i++)
             {
                 m_drawingToolsView.GetChildAt(i).Enabled = m_drawingViewModel.DrawingTools[i] != m_drawingViewModel.CurrentDrawingTool;
             }
+        }
+
+        /// <summary>
+        /// The text to edit gets the field, with its text; what is typed then goes to the drawing.
+        /// </summary>
+        void DrawingViewModel_EditTextRequested(Renmevik.Model.Drawing.ITextNode textNode, Renmevik.Model.Data.DataTime time)
+        {
+            m_drawingText = textNode.Text == null ? string.Empty : textNode.Text.GetValue(time) ?? string.Empty;
+            m_drawingTextView.Text = m_drawingText;
+            m_drawingTextView.Visibility = ViewStates.Visible;
+            m_drawingTextView.RequestFocus();
+        }
+
+        /// <summary>
+        /// A change of the field: the characters after the part kept are erased, then the new ones typed.
+        /// </summary>
+        void DrawingTextView_TextChanged(object sender, Android.Text.TextChangedEventArgs e)
+        {
+            string text = m_drawingTextView.Text ?? string.Empty;
+            // The tagger's drawing view model takes the view's keys and characters.
+            var keyboard = m_drawingViewModel as DrawingViewModel;
+            if (keyboard == null || m_drawingTextView.Visibility != ViewStates.Visible || text == m_drawingText)
+            {
+                return;
+            }
+            int kept = 0;
+            while (kept < text.Length && kept < m_drawingText.Length && text[kept] == m_drawingText[kept])
+            {
+                kept++;
+            }
+            keyboard.RaiseKeyDown(System.Windows.Input.Key.End, System.Windows.Input.ModifierKeys.None);
+            for (int i = kept; i < m_drawingText.Length; i++)
+            {
+                keyboard.RaiseKeyDown(System.Windows.Input.Key.Back, System.Windows.Input.ModifierKeys.None);
+            }
+            foreach (char character in text.Substring(kept))
+            {
+                keyboard.RaiseChar(character);
+            }
+            m_drawingText = text;
         }
 
         void DrawingViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)

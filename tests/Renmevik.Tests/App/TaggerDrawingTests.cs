@@ -41,10 +41,10 @@ namespace Renmevik.Tests.App
                 IPresenterItemSector keyPosition = tagger.VideoPlayerViewModel.SpecialSector;
                 Assert.Equal("Key position 1", keyPosition.Name);
 
-                // The scribble tool, then a stroke on the video.
-                int scribble = tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.ScribbleDrawingTool);
-                host.Execute("item playerDrawingTools " + scribble);
-                Assert.Same(tagger.DrawingViewModel.ScribbleDrawingTool, tagger.DrawingViewModel.CurrentDrawingTool);
+                // The smart arrow tool, then a stroke on the picture.
+                int smartArrow = tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.SmartArrowDrawingTool);
+                host.Execute("item playerDrawingTools " + smartArrow);
+                Assert.Same(tagger.DrawingViewModel.SmartArrowDrawingTool, tagger.DrawingViewModel.CurrentDrawingTool);
                 Assert.Equal("dragged on playerVideoContainer", host.Execute("drag playerVideoContainer 100 700 500 900"));
                 Assert.Equal(1, keyPosition.GetViewDrawingDocument(0).ChildCount);
 
