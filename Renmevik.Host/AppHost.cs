@@ -34,7 +34,7 @@ namespace Renmevik.Host
 			"screens             the activities on the stack (top last) and the dialogs shown\n" +
 			"tree                the view tree of the top dialog or screen (ids, texts, states)\n" +
 			"tap ID [N]          taps a view by id, the Nth shown of that id (a list's rows; a dialog's buttons: positive, negative, neutral)\n" +
-			"type ID TEXT        types TEXT into a field\n" +
+			"type ID TEXT        types TEXT into a field (ID 'focused': the field that has the focus, as the keyboard does)\n" +
 			"item ID N           taps item N of a list\n" +
 			"hold ID N           long-presses item N of a list\n" +
 			"back                presses back\n" +
@@ -438,7 +438,8 @@ namespace Renmevik.Host
 					return Tap(arg, parts.Length > 2 && int.TryParse(parts[2], out int nth) ? nth : 0);
 				case "type":
 					{
-						var view = Find(arg) ?? throw new ArgumentException("no view " + arg);
+						// The keyboard types into the field that has the focus (a dialog's field made without an id).
+						var view = (arg == "focused" ? FindFocused() : Find(arg)) ?? throw new ArgumentException("no view " + arg);
 						string text = parts.Length > 2 ? parts[2] : "";
 						if (view is TextView field)
 							field.Text = text;
@@ -591,7 +592,7 @@ namespace Renmevik.Host
 					if (alert.Message != null)
 						sb.AppendLine("  message \"" + alert.Message + "\"");
 					foreach (var b in alert.Buttons)
-						sb.AppendLine("  button " + ButtonName(b.Key) + " \"" + b.Value.Text + "\"");
+						sb.AppendLine("  button " + ButtonName(b.Key) + " \"" + b.Value.Text + "\"" + (alert.GetButton(b.Key).Enabled ? "" : " [disabled]"));
 					if (alert.View != null)
 						Tree(alert.View, 1, sb);
 				}
@@ -648,8 +649,9 @@ namespace Renmevik.Host
 				foreach (var b in alert.Buttons)
 					if (string.Equals(ButtonName(b.Key), id, StringComparison.OrdinalIgnoreCase) || string.Equals(b.Value.Text, id, StringComparison.OrdinalIgnoreCase))
 					{
-						// A touch on the button's view: the dialog's listener, or the one the app set on it.
-						alert.GetButton(b.Key).PerformClick();
+						// A touch on the button's view: the dialog's listener, or the one the app set on it (none while disabled).
+						if (!alert.GetButton(b.Key).PerformClick())
+							return ButtonName(b.Key) + " is disabled";
 						return "tapped " + ButtonName(b.Key);
 					}
 			}
@@ -667,6 +669,14 @@ namespace Renmevik.Host
 		View Find(string id)
 		{
 			return FindAll(id).FirstOrDefault();
+		}
+
+		/// <summary>The view that has the focus in the top dialog, else in the top screen.</summary>
+		View FindFocused()
+		{
+			var dialog = Dialogs.LastOrDefault();
+			var roots = dialog != null ? new[] { (dialog as Android.App.AlertDialog)?.View, dialog.ContentView } : new[] { Top?.ContentView };
+			return roots.Where(v => v != null).Select(v => v.FindFocus()).FirstOrDefault(v => v != null);
 		}
 
 		/// <summary>The views of an id in the top dialog, else in the top screen.</summary>

@@ -213,6 +213,44 @@ namespace Renmevik.Application.EasyCapture
 		protected void InitEventHandlers()
 		{
 			base.InitEventHandlers();
+			if (m_nameLabel != null)
+			{
+				var eventProxy = new EventProxy<MatchNavigatorMatchItemView, EventArgs>(this);
+				eventProxy.Handle = OnNameLabelClicked;
+				m_nameLabel.Click += eventProxy.HandleEvent;
+			}
+		}
+
+		static void OnNameLabelClicked(MatchNavigatorMatchItemView sender, object s, EventArgs args)
+		{
+			if (sender != null)
+			{
+				sender.OnNameLabelClicked(s, args);
+			}
+		}
+
+		/// <summary>
+		/// As on the clip rows: the first tap on an unselected row selects it; a tap on the selected,
+		/// editable row opens the document's name editor (TaggerView's item editor).
+		/// </summary>
+		public void OnNameLabelClicked(object sender, EventArgs e)
+		{
+			if (m_presenterItem == null || m_presenterItemViewModel == null)
+				return;
+
+			if (m_presenterItemViewModel.IsSelected == false)
+			{
+				OnCellSelected(true);
+				return;
+			}
+
+			if (m_isEditable == false)
+				return;
+
+			var commandParameter = new OpenPresenterItemInfoEditorParams();
+			commandParameter.PresenterItem = m_presenterItem;
+			commandParameter.PropertyToEdit = PropertyToEditEnum.Name;
+			PresenterCommands.OpenPresenterItemInfoEditorCommand.Execute(commandParameter, this);
 		}
 
 		/// <summary>

@@ -64,12 +64,11 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => host.Screens.Any(s => s is TaggerActivity), 10000), host.Execute("screens"));
                 var applicationViewModel = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel;
                 Assert.Equal("recorded.mp4", applicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
-                // The tagger (and its introduction over it) closed at once, back to the organizer.
-                host.Run(() =>
-                {
-                    foreach (var screen in host.Screens.Reverse().TakeWhile(s => !(s is OrganizerActivity)))
-                        screen.Finish();
-                });
+                // Closed as a user does (the tagger's help pages seen to their end, then back): finishing
+                // the tagger otherwise leaves its view model open and its match selected in the organizer.
+                for (int i = 0; i < 10 && host.Top is TaggerPromoCarouselActivity; i++)
+                    host.Execute("tap screen_action_button");
+                host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
             });
         }
