@@ -1,8 +1,4 @@
 using System;
-using System.ComponentModel;
-using System.Windows.Input;
-
-using Renmevik.Common;
 using Renmevik.Model.Presenter;
 
 namespace Renmevik.ViewModel.Presenter
@@ -14,17 +10,11 @@ namespace Renmevik.ViewModel.Presenter
 	/// the device and no favorite on the back-end, so it can't be downloaded nor made a favorite;
 	/// it can be edited and deleted while no job holds its lock.
 	/// </summary>
-	public class LocalPIMatchViewModel : PresenterItemViewModelBase, IPresenterItemMatchViewModel
+	public class LocalPIMatchViewModel : PIMatchViewModelBase
 	{
 		#region Data members
 
 		private static LocalPIMatchViewModel s_currentMatch;
-
-		private readonly IPresenterItemMatch m_match;
-		private readonly ICommand m_addMatchFavoriteCommand;
-		private readonly ICommand m_removeMatchFavoriteCommand;
-		private readonly ICommand m_toggleMatchFavoriteCommand;
-		private readonly ICommand m_downloadMatchCommand;
 
 		#endregion
 
@@ -42,77 +32,28 @@ namespace Renmevik.ViewModel.Presenter
 		public LocalPIMatchViewModel(IPresenterItemMatch match)
 			: base(match)
 		{
-			m_match = match;
-			m_addMatchFavoriteCommand = new RoutedCommand("AddMatchFavorite", typeof(LocalPIMatchViewModel));
-			m_removeMatchFavoriteCommand = new RoutedCommand("RemoveMatchFavorite", typeof(LocalPIMatchViewModel));
-			m_toggleMatchFavoriteCommand = new RoutedCommand("ToggleMatchFavorite", typeof(LocalPIMatchViewModel));
-			m_downloadMatchCommand = new RoutedCommand("DownloadMatch", typeof(LocalPIMatchViewModel));
-			AddLocalCommandBinding(m_addMatchFavoriteCommand, (s, e) => AddMatchFavorite(), (s, e) => e.CanExecute = CanAddMatchFavorite);
-			AddLocalCommandBinding(m_removeMatchFavoriteCommand, (s, e) => RemoveMatchFavorite(), (s, e) => e.CanExecute = CanRemoveMatchFavorite);
-			AddLocalCommandBinding(m_toggleMatchFavoriteCommand, (s, e) => ToggleMatchFavorite(), (s, e) => e.CanExecute = CanToggleMatchFavorite);
-			AddLocalCommandBinding(m_downloadMatchCommand, (s, e) => DownloadMatch(), (s, e) => e.CanExecute = CanDownloadMatch);
 		}
 
 		#endregion
 
 		#region Properties
 
-		public ICommand AddMatchFavoriteCommand
-		{
-			get { return m_addMatchFavoriteCommand; }
-		}
-
-		public ICommand RemoveMatchFavoriteCommand
-		{
-			get { return m_removeMatchFavoriteCommand; }
-		}
-
-		public ICommand ToggleMatchFavoriteCommand
-		{
-			get { return m_toggleMatchFavoriteCommand; }
-		}
-
-		public ICommand DownloadMatchCommand
-		{
-			get { return m_downloadMatchCommand; }
-		}
-
-		public IPresenterItemMatch Match
-		{
-			get { return m_match; }
-		}
-
-		public bool ShowIsPromoted
-		{
-			get { return m_match.IsPromoted; }
-		}
-
-		public bool IsNameRetrieved
-		{
-			get { return m_match.IsRetrieved; }
-		}
-
-		public bool IsMatchFavorite
+		public override bool IsMatchFavorite
 		{
 			get { return false; }
 		}
 
-		public bool CanAddMatchFavorite
+		public override bool CanAddMatchFavorite
 		{
 			get { return false; }
 		}
 
-		public bool CanRemoveMatchFavorite
+		public override bool CanRemoveMatchFavorite
 		{
 			get { return false; }
 		}
 
-		public bool CanToggleMatchFavorite
-		{
-			get { return false; }
-		}
-
-		public bool CanDownloadMatch
+		public override bool CanToggleMatchFavorite
 		{
 			get { return false; }
 		}
@@ -121,19 +62,14 @@ namespace Renmevik.ViewModel.Presenter
 		/// A local match is the device's own: editable, also while the tagger that edits it holds
 		/// its lock (the application locks the match before it asks).
 		/// </summary>
-		public bool CanEditMatch
+		public override bool CanEditMatch
 		{
 			get { return true; }
 		}
 
-		public bool CanDeleteMatch
+		public override bool CanDeleteMatch
 		{
-			get { return !m_match.IsLocked; }
-		}
-
-		public bool IsLocked
-		{
-			get { return m_match.IsLocked; }
+			get { return !IsLocked; }
 		}
 
 		/// <summary>
@@ -166,37 +102,16 @@ namespace Renmevik.ViewModel.Presenter
 
 		#region Methods
 
-		public void AddMatchFavorite()
+		public override void AddMatchFavorite()
 		{
 		}
 
-		public void RemoveMatchFavorite()
+		public override void RemoveMatchFavorite()
 		{
 		}
 
-		public void ToggleMatchFavorite()
+		public override void ToggleMatchFavorite()
 		{
-		}
-
-		public void DownloadMatch()
-		{
-		}
-
-		#endregion
-
-		#region Non public
-
-		protected override void PresenterItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
-		{
-			base.PresenterItem_PropertyChanged(sender, e);
-			if (BindableObject.IsProperty(sender, e, "IsLocked"))
-			{
-				RaisePropertyChanged("CanDeleteMatch");
-			}
-			if (BindableObject.IsProperty(sender, e, "IsPromoted"))
-				RaisePropertyChanged("ShowIsPromoted");
-			if (BindableObject.IsProperty(sender, e, "IsRetrieved"))
-				RaisePropertyChanged("IsNameRetrieved");
 		}
 
 		#endregion

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Windows.Input;
 
 using Renmevik.Common;
 using Renmevik.Model.Presenter;
@@ -11,15 +10,11 @@ namespace Renmevik.ViewModel.Presenter
 	/// the match, then sent with UpdateDB); it can be edited and deleted when the match is editable
 	/// and no job holds its lock. A server match is not downloaded from here.
 	/// </summary>
-	public class RemotePIMatchViewModel : PresenterItemViewModelBase, IPresenterItemMatchViewModel
+	public class RemotePIMatchViewModel : PIMatchViewModelBase
 	{
 		#region Data members
 
 		private readonly Renmevik.Model.PresenterCommon.PIMatch m_match;
-		private readonly ICommand m_addMatchFavoriteCommand;
-		private readonly ICommand m_removeMatchFavoriteCommand;
-		private readonly ICommand m_toggleMatchFavoriteCommand;
-		private readonly ICommand m_downloadMatchCommand;
 
 		#endregion
 
@@ -29,116 +24,59 @@ namespace Renmevik.ViewModel.Presenter
 			: base(match)
 		{
 			m_match = match;
-			m_addMatchFavoriteCommand = new RoutedCommand("AddMatchFavorite", typeof(RemotePIMatchViewModel));
-			m_removeMatchFavoriteCommand = new RoutedCommand("RemoveMatchFavorite", typeof(RemotePIMatchViewModel));
-			m_toggleMatchFavoriteCommand = new RoutedCommand("ToggleMatchFavorite", typeof(RemotePIMatchViewModel));
-			m_downloadMatchCommand = new RoutedCommand("DownloadMatch", typeof(RemotePIMatchViewModel));
-			AddLocalCommandBinding(m_addMatchFavoriteCommand, (s, e) => AddMatchFavorite(), (s, e) => e.CanExecute = CanAddMatchFavorite);
-			AddLocalCommandBinding(m_removeMatchFavoriteCommand, (s, e) => RemoveMatchFavorite(), (s, e) => e.CanExecute = CanRemoveMatchFavorite);
-			AddLocalCommandBinding(m_toggleMatchFavoriteCommand, (s, e) => ToggleMatchFavorite(), (s, e) => e.CanExecute = CanToggleMatchFavorite);
-			AddLocalCommandBinding(m_downloadMatchCommand, (s, e) => DownloadMatch(), (s, e) => e.CanExecute = CanDownloadMatch);
 		}
 
 		#endregion
 
 		#region Properties
 
-		public ICommand AddMatchFavoriteCommand
-		{
-			get { return m_addMatchFavoriteCommand; }
-		}
-
-		public ICommand RemoveMatchFavoriteCommand
-		{
-			get { return m_removeMatchFavoriteCommand; }
-		}
-
-		public ICommand ToggleMatchFavoriteCommand
-		{
-			get { return m_toggleMatchFavoriteCommand; }
-		}
-
-		public ICommand DownloadMatchCommand
-		{
-			get { return m_downloadMatchCommand; }
-		}
-
-		public IPresenterItemMatch Match
-		{
-			get { return m_match; }
-		}
-
-		public bool ShowIsPromoted
-		{
-			get { return m_match.IsPromoted; }
-		}
-
-		public bool IsNameRetrieved
-		{
-			get { return m_match.IsRetrieved; }
-		}
-
-		public bool IsMatchFavorite
+		public override bool IsMatchFavorite
 		{
 			get { return m_match.IsFavorite; }
 		}
 
-		public bool CanAddMatchFavorite
+		public override bool CanAddMatchFavorite
 		{
 			get { return !IsMatchFavorite; }
 		}
 
-		public bool CanRemoveMatchFavorite
+		public override bool CanRemoveMatchFavorite
 		{
 			get { return IsMatchFavorite; }
 		}
 
-		public bool CanToggleMatchFavorite
+		public override bool CanToggleMatchFavorite
 		{
 			get { return true; }
 		}
 
-		public bool CanDownloadMatch
-		{
-			get { return false; }
-		}
-
-		public bool CanEditMatch
+		public override bool CanEditMatch
 		{
 			get { return m_match.IsEditable && !m_match.IsLocked; }
 		}
 
-		public bool CanDeleteMatch
+		public override bool CanDeleteMatch
 		{
 			get { return m_match.IsEditable && !m_match.IsLocked; }
-		}
-
-		public bool IsLocked
-		{
-			get { return m_match.IsLocked; }
 		}
 
 		#endregion
 
 		#region Methods
 
-		public void AddMatchFavorite()
+		public override void AddMatchFavorite()
 		{
 			SetFavorite(true);
 		}
 
-		public void RemoveMatchFavorite()
+		public override void RemoveMatchFavorite()
 		{
 			SetFavorite(false);
 		}
 
-		public void ToggleMatchFavorite()
+		public override void ToggleMatchFavorite()
 		{
 			SetFavorite(!IsMatchFavorite);
-		}
-
-		public void DownloadMatch()
-		{
 		}
 
 		#endregion
@@ -154,21 +92,12 @@ namespace Renmevik.ViewModel.Presenter
 		protected override void PresenterItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			base.PresenterItem_PropertyChanged(sender, e);
-			if (BindableObject.IsProperty(sender, e, "IsLocked"))
-			{
-				RaisePropertyChanged("CanEditMatch");
-				RaisePropertyChanged("CanDeleteMatch");
-			}
 			if (BindableObject.IsProperty(sender, e, "IsFavorite"))
 			{
 				RaisePropertyChanged("IsMatchFavorite");
 				RaisePropertyChanged("CanAddMatchFavorite");
 				RaisePropertyChanged("CanRemoveMatchFavorite");
 			}
-			if (BindableObject.IsProperty(sender, e, "IsPromoted"))
-				RaisePropertyChanged("ShowIsPromoted");
-			if (BindableObject.IsProperty(sender, e, "IsRetrieved"))
-				RaisePropertyChanged("IsNameRetrieved");
 		}
 
 		#endregion
