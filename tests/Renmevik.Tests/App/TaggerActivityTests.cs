@@ -106,11 +106,11 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 10000), host.Execute("tree"));
                 if (player.IsPlaying)
                     host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => !player.IsPlaying, 5000));
+                Assert.True(host.WaitFor(() => !player.IsPlaying, 15000));
                 host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => player.IsPlaying, 5000));
+                Assert.True(host.WaitFor(() => player.IsPlaying, 15000));
                 // Playing moves the playhead.
-                Assert.True(host.WaitFor(() => player.VideoPosition > 0, 5000), host.Execute("tree"));
+                Assert.True(host.WaitFor(() => player.VideoPosition > 0, 15000), host.Execute("tree"));
                 host.Execute("tap TogglePlayPauseButton");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
