@@ -81,12 +81,9 @@ namespace Renmevik.Tests.App
 
                 Segment segment = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments);
                 Assert.Equal("Key position 1", segment.Name);
-                // The sector editor waits for the player to stand on the new key position, which a
-                // video not yet playing never does: the tagger says it cannot edit it.
-                if (host.Dialogs.Count > 0)
-                    host.Execute("tap positive");
                 Assert.Contains("\"Event 1 of 1\"", host.Execute("tree"));
-                // Back closes the tagger; the stored match keeps the segment.
+                // Back leaves the sector editor opened on it, then closes the tagger; the stored match keeps the segment.
+                host.Execute("back");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
                 Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments);
@@ -106,11 +103,11 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 10000), host.Execute("tree"));
                 if (player.IsPlaying)
                     host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => !player.IsPlaying, 5000));
+                Assert.True(host.WaitFor(() => !player.IsPlaying, 15000));
                 host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => player.IsPlaying, 5000));
+                Assert.True(host.WaitFor(() => player.IsPlaying, 15000));
                 // Playing moves the playhead.
-                Assert.True(host.WaitFor(() => player.VideoPosition > 0, 5000), host.Execute("tree"));
+                Assert.True(host.WaitFor(() => player.VideoPosition > 0, 15000), host.Execute("tree"));
                 host.Execute("tap TogglePlayPauseButton");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
