@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using Renmevik.Library.Base;
@@ -92,10 +91,6 @@ namespace Renmevik.Model.LocalPresenter
                 MediaRootDir = String.Format("match{0}", id)
             };
             PIMatch match = new PIMatch(m_presenterContext, document, true);
-            if (Path.IsPathRooted(match.MediaRootDir))
-            {
-                Directory.CreateDirectory(match.MediaRootDir);
-            }
             if (DefaultNameSetterForPIMatch != null)
             {
                 match.Name = DefaultNameSetterForPIMatch(match);

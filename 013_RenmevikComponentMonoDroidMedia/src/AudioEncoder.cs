@@ -159,9 +159,11 @@ namespace Renmevik.Component.MonoDroidMedia
 			m_eosSampleTimeUs = -1;
 
 			m_encoder.Start();
+			m_encoderStarted.Set();
 
 			DrainEncoder(false, bufferInfo, timeoutUs, null);
 
+			m_encoderStarted.Reset();
 			m_encoder.Stop();
 
 			Log("@@@@@@@@@@@@@@@@@@@@@@@@@ @@@@@@@@@@@@@@@@@@@@@@@@@ AudioEncoder.DoEncodingLoopWithClientSideEnqueue EXIT");
@@ -185,6 +187,10 @@ namespace Renmevik.Component.MonoDroidMedia
 
 		public void EnqueueAudioSamplesForEncoding(byte[] audioSamples, long presentationTimeUs)
 		{
+			// The encoding thread starts the codec: samples wait for it (or for an error).
+			while (!m_encoderStarted.Wait(100) && m_threadManager.Error == null)
+			{
+			}
 			if (Util.Prob())
 			{
 				throw new Exception("AudioEncoder.EnqueueAudioSamplesForEncoding m_encoder.DequeueInputBuffer");
@@ -213,6 +219,9 @@ namespace Renmevik.Component.MonoDroidMedia
 
 		// end of stream sample time, set by SignalEndOfInputStream
 		private long m_eosSampleTimeUs = -1;
+
+		// set while the client side enqueue loop has the codec started
+		private readonly System.Threading.ManualResetEventSlim m_encoderStarted = new System.Threading.ManualResetEventSlim(false);
 		// time of the last sample passed to m_muxer.WriteEncodedSample
 		// introduced for EGMLIB-32 Missing Audio on Video Capture
 		private long m_lastEncodedSampleTimeUs = -1;

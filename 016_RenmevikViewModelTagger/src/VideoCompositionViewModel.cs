@@ -1210,6 +1210,9 @@ namespace Renmevik.ViewModel.Tagger
             // The temp match owns the output folder. It is deleted if the export is cancelled or
             // fails.
             m_newMatch = m_presenterContext.GlobalCacheManager.PresenterItemFactory.CreateTempMatch(true);
+            // The file is written in the match's media folder, made here as the screen recorder makes its own.
+            if (!System.IO.Directory.Exists(m_newMatch.MediaRootDir))
+                System.IO.Directory.CreateDirectory(m_newMatch.MediaRootDir);
 
             // The export works on a clone, so hiding time codes and changing the viewport do not
             // touch the live composition on screen.
