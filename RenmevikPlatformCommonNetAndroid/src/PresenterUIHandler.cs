@@ -141,7 +141,8 @@ namespace Renmevik.Platform.Common.NetAndroid
 		}
 
 		// A dialog cannot hold the UI thread until it is answered: the confirmations that return
-		// their answer show the dialog and answer no (false, the second button).
+		// their answer, asked on it, show the dialog and answer no (false, the second button);
+		// asked on another thread, they wait for the button tapped.
 		public bool Confirm(string confirmText)
 		{
 			return Confirm(null, confirmText, "OK", "Cancel");
@@ -154,8 +155,7 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public bool Confirm(string title, string confirmText, string button1Text, string button2Text)
 		{
-			Show(title, confirmText, button1Text, button2Text, null, null);
-			return false;
+			return ShowAndWait(title, confirmText, button1Text, button2Text, null, 1) == 0;
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, ConfirmHandler confirmHandler)
@@ -165,8 +165,7 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public int Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text)
 		{
-			Show(title, confirmText, button1Text, button2Text, button3Text, null);
-			return 1;
+			return ShowAndWait(title, confirmText, button1Text, button2Text, button3Text, 1);
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text, MultiConfirmHandler confirmHandler)
@@ -174,14 +173,33 @@ namespace Renmevik.Platform.Common.NetAndroid
 			Show(title, confirmText, button1Text, button2Text, button3Text, which => confirmHandler?.Invoke(which));
 		}
 
-		/// <summary>Shows a dialog over the activity on screen; answer gets the button index (0, 1, 2).</summary>
-		void Show(string title, string text, string button1, string button2, string button3, Action<int> answer)
+		/// <summary>
+		/// Shows a dialog and, off the UI thread, waits for the index of the button tapped; on the
+		/// UI thread, or with no activity to show it over, the answer is noAnswer.
+		/// </summary>
+		int ShowAndWait(string title, string text, string button1, string button2, string button3, int noAnswer)
+		{
+			var mainLooper = Android.OS.Looper.MainLooper;
+			if (mainLooper == null || mainLooper.IsCurrentThread)
+			{
+				Show(title, text, button1, button2, button3, null);
+				return noAnswer;
+			}
+			int which = noAnswer;
+			var answered = new System.Threading.ManualResetEventSlim();
+			if (Show(title, text, button1, button2, button3, index => { which = index; answered.Set(); }))
+				answered.Wait();
+			return which;
+		}
+
+		/// <summary>Shows a dialog over the activity on screen (false: none); answer gets the button index (0, 1, 2).</summary>
+		bool Show(string title, string text, string button1, string button2, string button3, Action<int> answer)
 		{
 			var activity = ActivityContext as Activity;
 			if (activity == null)
 			{
 				LogWarning("No activity to show: " + text);
-				return;
+				return false;
 			}
 			activity.RunOnUiThread(() =>
 			{
@@ -199,6 +217,7 @@ namespace Renmevik.Platform.Common.NetAndroid
 				builder.Show();
 				MessageBoxOpened?.Invoke();
 			});
+			return true;
 		}
 
 		public FileInfo FileDialog(bool multiSelect, string filter)
