@@ -238,6 +238,8 @@ namespace Renmevik.Component.MonoDroidMedia
 
 					consumedOutput = false;
 					var rendered = RenderVideoAndReleaseOutputBuffer(decoderState, position, out consumedOutput);
+					// No output to consider: back to feed the decoder its next sample.
+					hasOutput = consumedOutput;
 					if (rendered)
 					{
 						// Loop runs until OutputSurface_FrameAvailable quits the looper, which

@@ -46,10 +46,10 @@ namespace Renmevik.Tests.App
                 TaggerActivityTests.OpenFromOrganizer(host, match, typeof(TaggerActivity));
                 var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
                 Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
-                // The playhead dragged to the middle of the timeline.
-                host.Execute("drag TimelineView 0 10 540 10");
+                // The playhead dragged along the timeline, between two key frames (one a second).
+                host.Execute("drag TimelineView 0 10 310 10");
                 long playhead = tagger.VideoPlayerViewModel.VideoFieldPosition;
-                Assert.True(playhead > TimeConversion.SecondsToReferenceTime(20));
+                Assert.True(playhead > TimeConversion.SecondsToReferenceTime(10) && playhead % TimeConversion.SecondsToReferenceTime(1) != 0, playhead.ToString());
 
                 TagEvent(host, tagger);
 
@@ -70,25 +70,27 @@ namespace Renmevik.Tests.App
                 TaggerActivityTests.OpenFromOrganizer(host, match, typeof(TaggerActivity));
                 var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
                 Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
-                TagEvent(host, tagger);
-                // The key position stays selected; the match picked in the navigator leaves it, then
-                // the playhead is dragged further for the second event.
-                host.Execute("item match_navigator_list_view 0");
-                Assert.Null(tagger.VideoPlayerViewModel.SpecialSector);
+                // An event in the middle of the video, then one at its start: the match picked in the
+                // navigator drops the key position selected and plays the match from its start.
                 host.Execute("drag TimelineView 0 10 540 10");
+                long middle = tagger.VideoPlayerViewModel.VideoFieldPosition;
+                TagEvent(host, tagger);
+                host.Execute("item match_navigator_list_view 0");
+                Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.SpecialSector == null && tagger.VideoPlayerViewModel.VideoFieldPosition < middle, 5000));
                 TagEvent(host, tagger);
                 Assert.Equal(2, TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments.Count);
                 Assert.Contains("\"Event 2 of 2\"", host.Execute("tree"));
 
                 // The navigator lists the match, then its segments; a segment picked shows its delete button.
-                host.Execute("item match_navigator_list_view 2");
+                host.Execute("item match_navigator_list_view 1");
                 Assert.Equal("tapped match_navigator_segment_cell_bt_delete", host.Execute("tap match_navigator_segment_cell_bt_delete"));
                 Assert.True(host.WaitFor(() => host.Dialogs.Count > 0, 5000), host.Execute("tree"));
                 Assert.Contains("\"Are you sure you want to delete this segment?\"", host.Execute("tree"));
                 host.Execute("tap positive");
 
                 Assert.True(host.WaitFor(() => TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments.Count == 1, 5000), host.Execute("tree"));
-                Assert.Equal("Key position 1", Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments).Name);
+                Segment kept = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out mediaAreLocal).Segments);
+                Assert.Equal(("Key position 1", middle), (kept.Name, kept.CueIn));
                 Assert.Contains("\"Event 1 of 1\"", host.Execute("tree"));
                 // Back closes the tagger; the stored match keeps the one segment.
                 host.Execute("back");
