@@ -141,8 +141,7 @@ namespace Renmevik.Platform.Common.NetAndroid
 		}
 
 		// A dialog cannot hold the UI thread until it is answered: the confirmations that return
-		// their answer, asked on it, show the dialog and answer no (false, the second button);
-		// asked on another thread, they wait for the button tapped.
+		// their answer show the dialog and answer no (false, the second button).
 		public bool Confirm(string confirmText)
 		{
 			return Confirm(null, confirmText, "OK", "Cancel");
@@ -155,7 +154,15 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public bool Confirm(string title, string confirmText, string button1Text, string button2Text)
 		{
-			return ShowAndWait(title, confirmText, button1Text, button2Text, null, 1) == 0;
+			// Asked from another thread (the navigator's segment delete), it waits for the user's answer.
+			if (Android.OS.Looper.MainLooper.IsCurrentThread || !(ActivityContext is Activity))
+			{
+				Show(title, confirmText, button1Text, button2Text, null, null);
+				return false;
+			}
+			var answered = new System.Threading.Tasks.TaskCompletionSource<int>();
+			Show(title, confirmText, button1Text, button2Text, null, which => answered.TrySetResult(which));
+			return answered.Task.Result == 0;
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, ConfirmHandler confirmHandler)
@@ -165,7 +172,8 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public int Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text)
 		{
-			return ShowAndWait(title, confirmText, button1Text, button2Text, button3Text, 1);
+			Show(title, confirmText, button1Text, button2Text, button3Text, null);
+			return 1;
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text, MultiConfirmHandler confirmHandler)
@@ -173,33 +181,14 @@ namespace Renmevik.Platform.Common.NetAndroid
 			Show(title, confirmText, button1Text, button2Text, button3Text, which => confirmHandler?.Invoke(which));
 		}
 
-		/// <summary>
-		/// Shows a dialog and, off the UI thread, waits for the index of the button tapped; on the
-		/// UI thread, or with no activity to show it over, the answer is noAnswer.
-		/// </summary>
-		int ShowAndWait(string title, string text, string button1, string button2, string button3, int noAnswer)
-		{
-			var mainLooper = Android.OS.Looper.MainLooper;
-			if (mainLooper == null || mainLooper.IsCurrentThread)
-			{
-				Show(title, text, button1, button2, button3, null);
-				return noAnswer;
-			}
-			int which = noAnswer;
-			var answered = new System.Threading.ManualResetEventSlim();
-			if (Show(title, text, button1, button2, button3, index => { which = index; answered.Set(); }))
-				answered.Wait();
-			return which;
-		}
-
-		/// <summary>Shows a dialog over the activity on screen (false: none); answer gets the button index (0, 1, 2).</summary>
-		bool Show(string title, string text, string button1, string button2, string button3, Action<int> answer)
+		/// <summary>Shows a dialog over the activity on screen; answer gets the button index (0, 1, 2).</summary>
+		void Show(string title, string text, string button1, string button2, string button3, Action<int> answer)
 		{
 			var activity = ActivityContext as Activity;
 			if (activity == null)
 			{
 				LogWarning("No activity to show: " + text);
-				return false;
+				return;
 			}
 			activity.RunOnUiThread(() =>
 			{
@@ -217,7 +206,6 @@ namespace Renmevik.Platform.Common.NetAndroid
 				builder.Show();
 				MessageBoxOpened?.Invoke();
 			});
-			return true;
 		}
 
 		public FileInfo FileDialog(bool multiSelect, string filter)
