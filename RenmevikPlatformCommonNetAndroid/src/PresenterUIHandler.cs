@@ -155,8 +155,15 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public bool Confirm(string title, string confirmText, string button1Text, string button2Text)
 		{
-			Show(title, confirmText, button1Text, button2Text, null, null);
-			return false;
+			// Asked from another thread (the navigator's segment delete), it waits for the user's answer.
+			if (Android.OS.Looper.MainLooper.IsCurrentThread || !(ActivityContext is Activity))
+			{
+				Show(title, confirmText, button1Text, button2Text, null, null);
+				return false;
+			}
+			var answered = new System.Threading.Tasks.TaskCompletionSource<int>();
+			Show(title, confirmText, button1Text, button2Text, null, which => answered.TrySetResult(which));
+			return answered.Task.Result == 0;
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, ConfirmHandler confirmHandler)
