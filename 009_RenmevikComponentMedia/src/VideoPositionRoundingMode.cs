@@ -4,7 +4,10 @@ namespace Renmevik.Component.Media
     /// <summary>
     /// How a video position is rounded to a frame or a field. VideoPositionHelper computes the
     /// field index for RoundToClosestFrame, RoundToClosestField, FloorFrame and CeilFrame; None
-    /// leaves the position as it is. Floor (the players' name) is FloorFrame. The other values are read by the players.
+    /// leaves the position as it is. The players' names for them: Floor is FloorFrame; a cue-in Nearest
+    /// and a cue-out Farthest (away from the cue-in) are the closest and the next frame; Round, Fine,
+    /// ToField, ToNearestField and ToBuffered the closest field, Round3FPS (Round at high frame rates) the
+    /// closest frame. The other values are read by the players.
     /// </summary>
     public enum VideoPositionRoundingMode
     {
@@ -16,18 +19,18 @@ namespace Renmevik.Component.Media
         Default,
         Exact,
         ExactUp,
-        Round,
         Rounded,
-        Round3FPS,
-        Nearest,
-        Farthest,
         Upper,
         Forward,
         Backward,
-        Fine,
-        ToField,
-        ToNearestField,
-        ToBuffered,
         Floor = FloorFrame,
+        Nearest = RoundToClosestFrame,
+        Farthest = CeilFrame,
+        Round = RoundToClosestField,
+        Round3FPS = RoundToClosestFrame,
+        Fine = RoundToClosestField,
+        ToField = RoundToClosestField,
+        ToNearestField = RoundToClosestField,
+        ToBuffered = RoundToClosestField,
     }
 }

@@ -106,8 +106,16 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => !player.IsPlaying, 15000));
                 host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => player.IsPlaying, 15000));
-                // Playing moves the playhead.
-                Assert.True(host.WaitFor(() => player.VideoPosition > 0, 15000), host.Execute("tree"));
+                // Playing moves the playhead on through the video, and pausing stops it.
+                Assert.True(host.WaitFor(() => player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 15000), host.Execute("tree"));
+                host.Execute("tap TogglePlayPauseButton");
+                Assert.True(host.WaitFor(() => !player.IsPlaying, 5000));
+                // A timeline drag moves the playhead there, and playing goes on from it.
+                host.Execute("drag TimelineView 0 10 540 10");
+                long dragged = player.VideoPosition;
+                Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
+                host.Execute("tap TogglePlayPauseButton");
+                Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
                 host.Execute("tap TogglePlayPauseButton");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));

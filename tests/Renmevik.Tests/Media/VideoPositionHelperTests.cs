@@ -17,6 +17,8 @@ namespace Renmevik.Tests.MediaComponent
         [InlineData(399998, VideoPositionRoundingMode.FloorFrame, 0)]
         [InlineData(400000, VideoPositionRoundingMode.CeilFrame, 4)]             // always past the floored frame
         [InlineData(300000, VideoPositionRoundingMode.None, 2)]                  // None rounds to the closest field
+        [InlineData(500000, VideoPositionRoundingMode.Fine, 2)]                  // the players' names: a seek's
+        [InlineData(600000, VideoPositionRoundingMode.Farthest, 4)]              // a cue-out's
         public void FieldIndexFollowsTheRoundingMode(long position, VideoPositionRoundingMode mode, long expected)
         {
             Assert.Equal(expected, VideoPositionHelperBase.GetFieldIndex(position, Atpf25, mode));
