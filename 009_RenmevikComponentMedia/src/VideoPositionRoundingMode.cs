@@ -7,7 +7,8 @@ namespace Renmevik.Component.Media
     /// leaves the position as it is. The players' names for them: Floor is FloorFrame; a cue-in Nearest
     /// and a cue-out Farthest (away from the cue-in) are the closest and the next frame; Round, Fine,
     /// ToField, ToNearestField and ToBuffered the closest field, Round3FPS (Round at high frame rates) the
-    /// closest frame. The other values are read by the players.
+    /// closest frame; Exact and ExactUp (the bounds of the frame shown) FloorFrame and CeilFrame. The other
+    /// values are read by the players.
     /// </summary>
     public enum VideoPositionRoundingMode
     {
@@ -17,8 +18,6 @@ namespace Renmevik.Component.Media
         FloorFrame,
         CeilFrame,
         Default,
-        Exact,
-        ExactUp,
         Rounded,
         Upper,
         Forward,
@@ -32,5 +31,7 @@ namespace Renmevik.Component.Media
         ToField = RoundToClosestField,
         ToNearestField = RoundToClosestField,
         ToBuffered = RoundToClosestField,
+        Exact = FloorFrame,
+        ExactUp = CeilFrame,
     }
 }
