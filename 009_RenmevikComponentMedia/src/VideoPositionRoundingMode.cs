@@ -7,8 +7,9 @@ namespace Renmevik.Component.Media
     /// leaves the position as it is. The players' names for them: Floor is FloorFrame; a cue-in Nearest
     /// and a cue-out Farthest (away from the cue-in) are the closest and the next frame; Round, Fine,
     /// ToField, ToNearestField and ToBuffered the closest field, Round3FPS (Round at high frame rates) the
-    /// closest frame; Exact and ExactUp (the bounds of the frame shown) FloorFrame and CeilFrame. The other
-    /// values are read by the players.
+    /// closest frame; Exact and ExactUp (the bounds of the frame shown) FloorFrame and CeilFrame; Default (a
+    /// frame step's target, already a field) the closest field; Rounded the closest frame; Upper and Forward (a
+    /// sector's frame-aligned cue-in) CeilFrame; Backward (a section's cue-in) FloorFrame.
     /// </summary>
     public enum VideoPositionRoundingMode
     {
@@ -17,11 +18,6 @@ namespace Renmevik.Component.Media
         RoundToClosestField,
         FloorFrame,
         CeilFrame,
-        Default,
-        Rounded,
-        Upper,
-        Forward,
-        Backward,
         Floor = FloorFrame,
         Nearest = RoundToClosestFrame,
         Farthest = CeilFrame,
@@ -33,5 +29,10 @@ namespace Renmevik.Component.Media
         ToBuffered = RoundToClosestField,
         Exact = FloorFrame,
         ExactUp = CeilFrame,
+        Default = RoundToClosestField,
+        Rounded = RoundToClosestFrame,
+        Upper = CeilFrame,
+        Forward = CeilFrame,
+        Backward = FloorFrame,
     }
 }
