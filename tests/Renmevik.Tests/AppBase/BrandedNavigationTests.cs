@@ -86,9 +86,11 @@ namespace Renmevik.Tests.AppBase
             var navigation = new BrandedNavigation("org.example.brand-tree", organizer);
             var trees = organizer.NavigationViewModel;
             Assert.True(await BackEndFixture.WaitForAsync(() => trees.NavigationTreeIndexList?.Count == 2, 10000));
-            trees.NavigateRoot(trees.NavigationTreeIndexList[1].NavigationTreeDefinition);
             var groups = trees.NavigationGroupListerViewModel;
             Func<string[]> names = () => groups.NavigationGroupList?.Select(g => g.GroupName).ToArray() ?? new string[0];
+            // The default tree's level is listed first (the lister takes every answer, a late one too).
+            Assert.True(await BackEndFixture.WaitForAsync(() => names().Length == 1, 10000), string.Join(",", names()));
+            trees.NavigateRoot(trees.NavigationTreeIndexList[1].NavigationTreeDefinition);
             Func<string[]> matches = () => organizer.BrowsingViewModel.PresenterItemListerViewModel.PresenterItemList?.Select(m => m.Name).OrderBy(n => n).ToArray() ?? new string[0];
             Assert.True(await BackEndFixture.WaitForAsync(() => names().Length == 4, 10000), string.Join(",", names()));
 
