@@ -103,7 +103,7 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 10000), host.Execute("tree"));
                 if (player.IsPlaying)
                     host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => !player.IsPlaying, 15000));
+                Assert.True(host.WaitFor(() => !player.IsPlaying && player.CanTogglePlayPause, 15000));
                 host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => player.IsPlaying, 15000));
                 // Playing moves the playhead on through the video, and pausing stops it.
