@@ -103,7 +103,7 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 10000), host.Execute("tree"));
                 if (player.IsPlaying)
                     host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => !player.IsPlaying, 15000));
+                Assert.True(host.WaitFor(() => !player.IsPlaying && player.CanTogglePlayPause, 15000));
                 host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => player.IsPlaying, 15000));
                 // Playing moves the playhead on through the video, and pausing stops it.
@@ -114,6 +114,8 @@ namespace Renmevik.Tests.App
                 host.Execute("drag TimelineView 0 10 540 10");
                 long dragged = player.VideoPosition;
                 Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
+                // The play button takes taps only once the seek to the dragged position is done.
+                Assert.True(host.WaitFor(() => player.CanTogglePlayPause, 5000));
                 host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
                 host.Execute("tap TogglePlayPauseButton");
