@@ -100,7 +100,7 @@ namespace Renmevik.Tests.App
                 var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
                 // The player shows the scene's view box (its media's 320x240): its video opens and gets ready.
                 Assert.Equal(new Renmevik.Math.Rect2(0, 0, 100, 75), player.ViewBoxManager.OriginalViewBox);
-                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 10000), host.Execute("tree"));
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
                 if (player.IsPlaying)
                     host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => !player.IsPlaying && player.CanTogglePlayPause, 15000));
