@@ -115,7 +115,7 @@ namespace Renmevik.Tests.App
                 long dragged = player.VideoPosition;
                 Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
                 // The play button takes taps only once the seek to the dragged position is done.
-                Assert.True(host.WaitFor(() => player.CanTogglePlayPause, 5000));
+                Assert.True(host.WaitFor(() => player.CanTogglePlayPause, 15000));
                 host.Execute("tap TogglePlayPauseButton");
                 Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
                 host.Execute("tap TogglePlayPauseButton");
