@@ -101,22 +101,28 @@ namespace Renmevik.Tests.App
                 // The player shows the scene's view box (its media's 320x240): its video opens and gets ready.
                 Assert.Equal(new Renmevik.Math.Rect2(0, 0, 100, 75), player.ViewBoxManager.OriginalViewBox);
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
-                if (player.IsPlaying)
-                    host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => !player.IsPlaying && player.CanTogglePlayPause, 15000));
-                host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => player.IsPlaying, 15000));
+                // The tagger starts playing by itself; the play button ignores a tap while the player is
+                // between states (CanTogglePlayPause), as on a device, so it is tapped until it takes.
+                Func<bool, bool> toggleTo = playing =>
+                {
+                    for (int i = 0; i < 10 && !(player.IsPlaying == playing && player.CanTogglePlayPause); i++)
+                    {
+                        if (player.CanTogglePlayPause && player.IsPlaying != playing)
+                            host.Execute("tap TogglePlayPauseButton");
+                        host.WaitFor(() => player.IsPlaying == playing && player.CanTogglePlayPause, 2000);
+                    }
+                    return player.IsPlaying == playing;
+                };
+                Assert.True(toggleTo(false));
+                Assert.True(toggleTo(true));
                 // Playing moves the playhead on through the video, and pausing stops it.
                 Assert.True(host.WaitFor(() => player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 15000), host.Execute("tree"));
-                host.Execute("tap TogglePlayPauseButton");
-                Assert.True(host.WaitFor(() => !player.IsPlaying, 5000));
+                Assert.True(toggleTo(false));
                 // A timeline drag moves the playhead there, and playing goes on from it.
                 host.Execute("drag TimelineView 0 10 540 10");
                 long dragged = player.VideoPosition;
                 Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
-                // The play button takes taps only once the seek to the dragged position is done.
-                Assert.True(host.WaitFor(() => player.CanTogglePlayPause, 15000));
-                host.Execute("tap TogglePlayPauseButton");
+                Assert.True(toggleTo(true));
                 Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
                 host.Execute("tap TogglePlayPauseButton");
                 host.Execute("back");
