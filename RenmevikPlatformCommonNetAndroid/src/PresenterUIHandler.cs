@@ -155,15 +155,7 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public bool Confirm(string title, string confirmText, string button1Text, string button2Text)
 		{
-			// Asked from another thread (the navigator's segment delete), it waits for the user's answer.
-			if (Android.OS.Looper.MainLooper.IsCurrentThread || !(ActivityContext is Activity))
-			{
-				Show(title, confirmText, button1Text, button2Text, null, null);
-				return false;
-			}
-			var answered = new System.Threading.Tasks.TaskCompletionSource<int>();
-			Show(title, confirmText, button1Text, button2Text, null, which => answered.TrySetResult(which));
-			return answered.Task.Result == 0;
+			return ShowAndWait(title, confirmText, button1Text, button2Text, null) == 0;
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, ConfirmHandler confirmHandler)
@@ -173,19 +165,29 @@ namespace Renmevik.Platform.Common.NetAndroid
 
 		public int Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text)
 		{
-			if (Android.OS.Looper.MainLooper.IsCurrentThread || !(ActivityContext is Activity))
-			{
-				Show(title, confirmText, button1Text, button2Text, button3Text, null);
-				return 1;
-			}
-			var answered = new System.Threading.Tasks.TaskCompletionSource<int>();
-			Show(title, confirmText, button1Text, button2Text, button3Text, which => answered.TrySetResult(which));
-			return answered.Task.Result;
+			return ShowAndWait(title, confirmText, button1Text, button2Text, button3Text);
 		}
 
 		public void Confirm(string title, string confirmText, string button1Text, string button2Text, string button3Text, MultiConfirmHandler confirmHandler)
 		{
 			Show(title, confirmText, button1Text, button2Text, button3Text, which => confirmHandler?.Invoke(which));
+		}
+
+		/// <summary>
+		/// Shows the dialog and gives the index of the button tapped: asked from another thread (the
+		/// navigator's segment delete, the comparison's save) it waits for it; on the UI thread, or with
+		/// no activity, it answers the second button (1) at once.
+		/// </summary>
+		int ShowAndWait(string title, string text, string button1, string button2, string button3)
+		{
+			if (Android.OS.Looper.MainLooper.IsCurrentThread || !(ActivityContext is Activity))
+			{
+				Show(title, text, button1, button2, button3, null);
+				return 1;
+			}
+			var answered = new System.Threading.Tasks.TaskCompletionSource<int>();
+			Show(title, text, button1, button2, button3, which => answered.TrySetResult(which));
+			return answered.Task.Result;
 		}
 
 		/// <summary>Shows a dialog over the activity on screen; answer gets the button index (0, 1, 2).</summary>
