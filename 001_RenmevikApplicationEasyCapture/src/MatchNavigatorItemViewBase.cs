@@ -7,6 +7,7 @@ using Android.Views;
 using System.Windows;
 using Android.Widget;
 using Renmevik.Model.Presenter;
+using Renmevik.ViewModel;
 using Renmevik.ViewModel.Presenter;
 using Renmevik.ViewModel.Tagger;
 
@@ -211,6 +212,31 @@ namespace Renmevik.Application.EasyCapture
 		}
 
 		public abstract void OnCellSelected(bool selected);
+
+		/// <summary>
+		/// The first tap on an unselected row only selects it; a tap on an already selected,
+		/// editable row opens the name editor.
+		/// </summary>
+		public void OnNameLabelClicked(object sender, EventArgs e)
+		{
+			if (m_presenterItem == null || m_presenterItemViewModel == null)
+				return;
+
+			if (m_presenterItemViewModel.IsSelected == false)
+			{
+				OnCellSelected(true);
+				return;
+			}
+
+			if (m_isEditable == false)
+				return;
+
+			var command = PresenterCommands.OpenPresenterItemInfoEditorCommand;
+			var commandParameter = new OpenPresenterItemInfoEditorParams();
+			commandParameter.PresenterItem = m_presenterItem;
+			commandParameter.PropertyToEdit = PropertyToEditEnum.Name;
+			command.Execute(commandParameter, this);
+		}
 
 		#region Data
 		protected IPresenterItem m_presenterItem;

@@ -266,31 +266,6 @@ namespace Renmevik.Application.EasyCapture
 			}
 		}
 
-		/// <summary>
-		/// The first tap on an unselected row only selects it; a tap on an already selected,
-		/// editable row opens the name editor.
-		/// </summary>
-		public void OnNameLabelClicked(object sender, EventArgs e)
-		{
-			if (m_presenterItem == null || m_presenterItemViewModel == null)
-				return;
-
-			if (m_presenterItemViewModel.IsSelected == false)
-			{
-				OnCellSelected(true);
-				return;
-			}
-
-			if (m_isEditable == false)
-				return;
-
-			var command = PresenterCommands.OpenPresenterItemInfoEditorCommand;
-			var commandParameter = new OpenPresenterItemInfoEditorParams();
-			commandParameter.PresenterItem = m_presenterItem;
-			commandParameter.PropertyToEdit = PropertyToEditEnum.Name;
-			command.Execute(commandParameter, this);
-		}
-
 		static void OnDescriptionLabelClicked(MatchNavigatorItemViewCommon sender, object s, EventArgs args)
 		{
 			if (sender != null)

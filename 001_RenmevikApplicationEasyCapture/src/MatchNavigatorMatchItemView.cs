@@ -230,30 +230,6 @@ namespace Renmevik.Application.EasyCapture
 		}
 
 		/// <summary>
-		/// As on the clip rows: the first tap on an unselected row selects it; a tap on the selected,
-		/// editable row opens the document's name editor (TaggerView's item editor).
-		/// </summary>
-		public void OnNameLabelClicked(object sender, EventArgs e)
-		{
-			if (m_presenterItem == null || m_presenterItemViewModel == null)
-				return;
-
-			if (m_presenterItemViewModel.IsSelected == false)
-			{
-				OnCellSelected(true);
-				return;
-			}
-
-			if (m_isEditable == false)
-				return;
-
-			var commandParameter = new OpenPresenterItemInfoEditorParams();
-			commandParameter.PresenterItem = m_presenterItem;
-			commandParameter.PropertyToEdit = PropertyToEditEnum.Name;
-			PresenterCommands.OpenPresenterItemInfoEditorCommand.Execute(commandParameter, this);
-		}
-
-		/// <summary>
 		/// Always highlights and presents the match, whatever the selected argument; the command is
 		/// posted to run after the tap handler returns.
 		/// </summary>
