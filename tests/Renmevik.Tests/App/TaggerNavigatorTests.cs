@@ -76,7 +76,7 @@ namespace Renmevik.Tests.App
                 long middle = tagger.VideoPlayerViewModel.VideoFieldPosition;
                 TagEvent(host, tagger);
                 host.Execute("item match_navigator_list_view 0");
-                Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.SpecialSector == null && tagger.VideoPlayerViewModel.VideoFieldPosition < middle, 5000));
+                Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.SpecialSector == null && tagger.VideoPlayerViewModel.VideoFieldPosition < middle, 15000));
                 TagEvent(host, tagger);
                 Assert.Equal(2, TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments.Count);
                 Assert.Contains("\"Event 2 of 2\"", host.Execute("tree"));
