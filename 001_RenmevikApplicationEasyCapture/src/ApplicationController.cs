@@ -293,6 +293,11 @@ namespace Renmevik.Application.EasyCapture
                         m_applicationContext.StartActivity(intent);
                     }
                 }
+                else if (m_applicationViewModel.LoginViewModel.IsUserLoggedIn)
+                {
+                    LoginWhileInDownload = false;
+                    ((Activity)ApplicationViewModel.SystemUIHandlerStatic.ActivityContext).Finish();
+                }
             }
             else if (ApplicationViewModel.SystemUIHandlerStatic.ActivityContext is LicenseRequiredActivity)
             {

@@ -21,9 +21,13 @@ namespace Renmevik.Application.EasyCapture
     /// destination collection (CollectionSelectionDialog), and the application's document importer
     /// brings the document into it. The download's state is kept in a DownloadViewModel; once it
     /// has finished the screen closes, to the organizer after a download that succeeded. The
-    /// controller does not restart the organizer over it.
+    /// controller does not restart the organizer over it. Signed out, the user signs in first
+    /// (LoginWhileInDownload). A link without a document, or a download that failed (a document
+    /// the user may not read or the server does not have), ends with the app's message.
     /// </summary>
     [Activity(Label = "@string/app_name")]
+    // The app's links (AppLinkBuilder's scheme: dcpl://host/Download?CR=...).
+    [IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataSchemes = new[] { "dcpl" })]
     public class DownloadActivity : AppCompatActivity
     {
         readonly DownloadViewModel m_downloadViewModel = new DownloadViewModel();
@@ -50,8 +54,14 @@ namespace Renmevik.Application.EasyCapture
             FindViewById<Button>(Resource.Id.screen_action_button).Visibility = Android.Views.ViewStates.Gone;
             m_downloadViewModel.DownloadFinished += OnDownloadFinished;
 
-            m_downloadViewModel.m_appLinkParser = new AppLinkParser(Intent.DataString);
-            m_downloadViewModel.m_documentReferences = new[] { m_downloadViewModel.m_appLinkParser.DCPReferenceCommandArg };
+            try
+            {
+                m_downloadViewModel.m_appLinkParser = new AppLinkParser(Intent.DataString ?? string.Empty);
+            }
+            catch (ArgumentException)
+            {
+            }
+            m_downloadViewModel.m_documentReferences = new[] { m_downloadViewModel.m_appLinkParser?.DCPReferenceCommandArg };
             var controller = ((RenmevikExpressApplication)Application).ApplicationController;
             controller.EnterDownloadMode(m_downloadViewModel.m_documentReferences);
             m_importer = controller.ApplicationViewModel.DocumentImporterViewModel;
@@ -62,10 +72,34 @@ namespace Renmevik.Application.EasyCapture
             base.OnStart();
             CollectionSelectionDialog.g_proxy.CollectionSelected += OnCollectionSelected;
             m_importer.PropertyChanged += Importer_PropertyChanged;
-            if (!m_downloadViewModel.m_downloadStarted && SupportFragmentManager.FindFragmentByTag("DownloadCollectionSelectionDialog") == null)
+            if (m_downloadViewModel.m_documentReferences[0] == null)
+            {
+                DownloadFailed();
+            }
+            else if (!m_downloadViewModel.m_downloadStarted && LoginViewModel.IsUserLoggedIn && SupportFragmentManager.FindFragmentByTag("DownloadCollectionSelectionDialog") == null)
             {
                 CollectionSelectionDialog.CreateDialog(EasyCaptureStrings.IDS_DOWNLOAD).Show(SupportFragmentManager, "DownloadCollectionSelectionDialog");
             }
+        }
+
+        /// <summary>
+        /// Signed out, the sign-in comes first (the controller returns here after it); back from a
+        /// sign-in that did not sign in, the download ends.
+        /// </summary>
+        protected override void OnResume()
+        {
+            base.OnResume();
+            var controller = ((RenmevikExpressApplication)Application).ApplicationController;
+            if (LoginViewModel.IsUserLoggedIn || m_downloadViewModel.m_documentReferences[0] == null)
+                return;
+            if (controller.LoginWhileInDownload)
+            {
+                controller.LoginWhileInDownload = false;
+                m_downloadViewModel.DoDownloadFinished(this, false);
+                return;
+            }
+            controller.LoginWhileInDownload = true;
+            controller.LoginDialog();
         }
 
         protected override void OnStop()
@@ -111,8 +145,23 @@ namespace Renmevik.Application.EasyCapture
             }
             else if (BindableObject.IsProperty(sender, e, "State") && m_importer.State == BackgroundWorkerState.Error)
             {
-                ExtendedDispatcher.Dispatcher.BeginInvoke(() => m_downloadViewModel.DoDownloadFinished(this, false));
+                ExtendedDispatcher.Dispatcher.BeginInvoke(DownloadFailed);
             }
+        }
+
+        /// <summary>
+        /// Tells the user that the document could not be downloaded; the download ends once the
+        /// message is dismissed.
+        /// </summary>
+        private void DownloadFailed()
+        {
+            new AndroidX.AppCompat.App.AlertDialog.Builder(this).SetMessage(EasyCaptureStrings.IDS_ERROR_DOWNLOADING_NO_RIGHTS).SetCancelable(false)
+                .SetNegativeButton(EasyCaptureStrings.IDS_OK, (s, e) => m_downloadViewModel.DoDownloadFinished(this, false)).Show();
+        }
+
+        private Renmevik.ViewModel.Session.ILoginViewModel LoginViewModel
+        {
+            get { return ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.LoginViewModel; }
         }
 
         private void OnDownloadFinished(FragmentActivity activity, bool result)

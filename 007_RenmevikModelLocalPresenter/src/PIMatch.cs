@@ -170,7 +170,7 @@ namespace Renmevik.Model.LocalPresenter
 
         public bool IsMedialess
         {
-            get { return m_scenes.All(scene => String.IsNullOrEmpty(scene.MediaPath)); }
+            get { return m_scenes.All(scene => String.IsNullOrEmpty(scene.MediaPath) && String.IsNullOrEmpty(scene.PDPreviewPath)); }
         }
 
         /// <summary>

@@ -235,7 +235,7 @@ namespace Renmevik.Model.LocalPresenter
                 CueIn = CueIn,
                 CueOut = CueOut,
                 DrawingDocument = GetViewDrawingDocument(viewIndex),
-                IsMedialess = media == null || String.IsNullOrEmpty(media.LocalURL),
+                IsMedialess = media == null || (String.IsNullOrEmpty(media.LocalURL) && String.IsNullOrEmpty(media.PreviewPDURL)),
                 MediaPath = media == null ? null : media.LocalURL,
                 PreviewPath = media == null ? null : media.LocalURL,
                 PDPreviewPath = media == null ? null : media.PreviewPDURL,

@@ -82,6 +82,8 @@ namespace Renmevik.ViewModel.Publisher
       match.MediaAreLocal = DownloadMedia;
       m_localPresenterContext.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(match, true);
       match.UpdateDB(PresenterItemPropertyEnum.HandledSequence);
+      // The match's scenes are those of the imported document (it had none when bound).
+      ((LocalPIMatch)match).GetMatch();
       ImportedMatch = match;
     }
 

@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Xml;
 using Android.Content;
-using Android.Widget;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
 using Renmevik.Library.Base;
@@ -17,7 +22,9 @@ namespace Renmevik.Tests.App
     /// The account's collections through the host, behind the licence gate, signed in with an
     /// account whose channel has a subscription: a collection made from the collections screen, a
     /// local document published from the organizer's selection, a shared document's link downloaded
-    /// into a chosen collection, a document moved to another collection.
+    /// into a chosen collection (signed out, after the sign-in; its video then plays in the tagger;
+    /// a match the server does not have ends with the app's message), a document moved to another
+    /// collection.
     /// </summary>
     [Collection("BackEnd")]
     public class CollectionScreenTests
@@ -94,6 +101,84 @@ namespace Renmevik.Tests.App
             });
         }
 
+        [Fact]
+        public void ADownloadLinkTappedSignedOutSignsInAndBringsTheVideoThatPlaysInTheTagger()
+        {
+            const string userName = "download-link@example.org";
+            long channelId = SignedIn.CreateAccountAsync(m_backEnd, userName).Result;
+            DCPReference shared = PublishFromAnotherDeviceAsync(userName, channelId).Result;
+            SharedApp.Run(m_backEnd, host =>
+            {
+                Assert.Equal("link handed to DownloadActivity", host.Execute("link " + new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared)));
+                Assert.True(host.WaitFor(() => host.Top is Renmevik.MonoDroidControl.Activities.SignInActivity, 10000), host.Execute("screens"));
+                host.Execute("type signin_username " + userName);
+                host.Execute("type signin_password pw");
+                host.Execute("tap signin_button");
+                try
+                {
+                    Assert.True(host.WaitFor(() => host.Top is DownloadActivity && host.Dialogs.Any(), 10000), host.Execute("screens"));
+                    long matchId = ChooseDestination(host, "Away");
+
+                    var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+                    Assert.True(host.WaitFor(() => lister.PresenterItemList.Any(i => i.Id == matchId), 10000));
+                    host.Execute("item OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Id == matchId));
+                    for (int i = 0; i < 10 && host.WaitFor(() => host.Top is TaggerPromoCarouselActivity, 2000); i++)
+                        host.Execute("tap screen_action_button");
+                    Assert.True(host.WaitFor(() => host.Top is TaggerActivity, 10000), host.Execute("screens"));
+                    var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                    Assert.True(host.WaitFor(() => player.IsReady && player.VideoPosition > 0, 20000), host.Execute("tree"));
+                    host.Execute("back");
+                }
+                finally
+                {
+                    host.Run(() => ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LoginViewModel.Logout());
+                }
+            });
+        }
+
+        [Fact]
+        public void ADownloadLinkToAMatchTheServerDoesNotHaveEndsWithTheMessage()
+        {
+            Run("download-missing@example.org", (host, channelId) =>
+            {
+                host.Execute("link " + new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, new DCPReference(channelId, 404, 404)));
+                NewDestination(host, "Missing");
+
+                Assert.True(SignedIn.WaitForTree(host, "message \"You do not have the rights to download this video.\""), host.Execute("tree"));
+                host.Execute("tap negative");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
+                Assert.Empty(TxManager.Instance.LoadCollections().Single(c => c.Name == "Missing").MatchIds);
+            });
+        }
+
+        /// <summary>
+        /// Sends a document with its video into a new collection of the channel as a device of the
+        /// account publishes it (the video PUT to the media storage, the document synchronized);
+        /// gives the match.
+        /// </summary>
+        async Task<DCPReference> PublishFromAnotherDeviceAsync(string userName, long channelId)
+        {
+            long collectionId = await m_backEnd.AdminAsync("collections", new { ChannelId = channelId, Name = "Away games" }, "collectionId");
+            string video = m_backEnd.Server.BaseUrl + "media/" + collectionId + "/away/away.mp4";
+            var media = new Media { OriginalFilename = "away.mp4", PreviewPDURL = video, VideoProperties = new MediaProperties { Duration = 40000000, Width = 1280, Height = 720, FrameRateNumerator = 25, FrameRateDenominator = 1 } };
+            var document = new Document { Name = "Away match", MediaRootDir = video.Replace("away.mp4", "") };
+            document.Medias.Add(media);
+            document.AddScene(new Scene { Id = 1, ReferenceId = 1, Name = "Away match", DeviceTracks = new DeviceTrackList { new DeviceTrack { MediaList = { new TrimmedMedia(media) } } } });
+            var xml = new StringWriter();
+            using (var writer = XmlWriter.Create(xml))
+                document.WriteXml(writer);
+            using (var http = new HttpClient())
+            {
+                var signIn = await (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/CreateSecurityToken", new { UserName = userName, Password = "pw" })).Content.ReadFromJsonAsync<Dictionary<string, object>>();
+                var put = new HttpRequestMessage(HttpMethod.Put, video) { Content = new ByteArrayContent(File.ReadAllBytes(OrganizerTests.MakeVideo("away.mp4"))) };
+                put.Headers.Add("X-Security-Token", signIn["securityToken"].ToString());
+                (await http.SendAsync(put)).EnsureSuccessStatusCode();
+                var synchronized = await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/SynchronizeDocument", new { SerializedDocument = xml.ToString(), SecurityToken = signIn["securityToken"].ToString(), DirectMediaUpload = true });
+                var answer = await synchronized.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<Dictionary<string, object>>();
+                return new DCPReference(channelId, collectionId, long.Parse(answer["documentId"].ToString()));
+            }
+        }
+
         /// <summary>
         /// Downloads the document published into the channel collection through its shared link
         /// into a new local collection made from the destination choice; gives the local match.
@@ -101,17 +186,28 @@ namespace Renmevik.Tests.App
         long Download(AppHost host, long collectionId, string destination)
         {
             var shared = new DCPReference(m_backEnd.Server.Content.FindCollection(collectionId).ChannelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single().Id);
-            string link = new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared);
-            host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(DownloadActivity)).SetData(Android.Net.Uri.Parse(link)).AddFlags(ActivityFlags.NewTask)));
+            Assert.Equal("link handed to DownloadActivity", host.Execute("link " + new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared)));
+            return ChooseDestination(host, destination);
+        }
 
-            // The destination: a collection made from the choice's own button.
+        /// <summary>
+        /// The download's destination: a collection made from the choice's own button; gives the
+        /// local match once the organizer shows it.
+        /// </summary>
+        long ChooseDestination(AppHost host, string destination)
+        {
+            NewDestination(host, destination);
+            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Count == 1, 30000), host.Execute("screens"));
+            return TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Single();
+        }
+
+        /// <summary>The download's destination chosen: a collection made from the choice's own button.</summary>
+        static void NewDestination(AppHost host, string destination)
+        {
             host.Execute("tap neutral");
             host.Execute("type CreateCollection_CollectionNameEditText " + destination);
             host.Execute("tap positive");
             host.Execute("tap positive");
-
-            Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Count == 1, 30000), host.Execute("screens"));
-            return TxManager.Instance.LoadCollections().Single(c => c.Name == destination).MatchIds.Single();
         }
 
         /// <summary>
@@ -128,9 +224,10 @@ namespace Renmevik.Tests.App
             Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == name), 20000), host.Execute("screens"));
             host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
             Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
-            Assert.True(host.WaitFor(() => host.Top is PublishActivity publish && publish.FindViewById<ListView>(Resource.Id.screen_list).Count == 1, 10000), host.Execute("tree"));
-
-            host.Execute("item screen_list 0");
+            // The device's collections may be sent to the channel too: the new one is picked by its name.
+            Assert.True(host.WaitFor(() => host.Top is PublishActivity, 10000) && SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
+            var rows = Regex.Matches(host.Execute("tree"), "CollectionItem_Name_text \"(.*)\"").Select(m => m.Groups[1].Value).ToList();
+            host.Execute("item screen_list " + rows.IndexOf("Highlights"));
             host.Execute("tap screen_action_button");
 
             Assert.True(host.WaitFor(() => m_backEnd.Server.Content.MatchesOf(collectionId).Any(), 30000));
