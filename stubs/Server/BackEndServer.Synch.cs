@@ -151,9 +151,9 @@ namespace BackEndServer
 
         /// <summary>
         /// Creates (no remote id yet) or updates a document from its XML form. A new document goes
-        /// into the collection its media were uploaded to (its remote media root, or its media root
-        /// once remapped to the upload, ".../media/{collection}/{document}/"); its time is the
-        /// document's modification date.
+        /// into the collection its media were uploaded to (its media root once remapped to the upload,
+        /// ".../media/{collection}/{document}/", else its remote media root: a downloaded document's
+        /// is the source's); its time is the document's modification date.
         /// </summary>
         private IResult SynchronizeDocument(SynchronizeDocumentRequest r)
         {
@@ -176,7 +176,7 @@ namespace BackEndServer
             SynchDocument document = remoteId > 0 ? Synch.FindDocument(remoteId) : null;
             if (document == null || document.IsDeleted)
             {
-                System.Text.RegularExpressions.Match media = Regex.Match((string)root.Attribute("MediaRootDirRemote") + " " + (string)root.Attribute("MediaRootDir"), @"/media/(\d+)/");
+                System.Text.RegularExpressions.Match media = Regex.Match((string)root.Attribute("MediaRootDir") + " " + (string)root.Attribute("MediaRootDirRemote"), @"/media/(\d+)/");
                 long collectionId = media.Success ? long.Parse(media.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
                 // A collection that is not synchronized takes published documents: kept like the
                 // others, out of the synchronization snapshots.

@@ -13,6 +13,7 @@ using Renmevik.Host;
 using Renmevik.Library.Base;
 using Renmevik.Library.Web;
 using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
 using Renmevik.Tests.Session;
 using Xunit;
 
@@ -118,9 +119,12 @@ namespace Renmevik.Tests.App
                 {
                     Assert.True(host.WaitFor(() => host.Top is DownloadActivity && host.Dialogs.Any(), 10000), host.Execute("screens"));
                     long matchId = ChooseDestination(host, "Away");
-
                     var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
                     Assert.True(host.WaitFor(() => lister.PresenterItemList.Any(i => i.Id == matchId), 10000));
+                    // The synchronization sends it into the collection chosen, as the device's own document (locked meanwhile).
+                    var match = (IPresenterItemMatch)lister.PresenterItemList.Single(i => i.Id == matchId);
+                    Func<long> away = () => TxManager.Instance.LoadCollections().Single(c => c.Name == "Away").RemoteDBId;
+                    Assert.True(host.WaitFor(() => away() > 0 && m_backEnd.Server.Content.MatchesOf(away()).Any(m => m.Name == "Away match") && !match.IsLocked, 30000));
                     host.Execute("item OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Id == matchId));
                     for (int i = 0; i < 10 && host.WaitFor(() => host.Top is TaggerPromoCarouselActivity, 2000); i++)
                         host.Execute("tap screen_action_button");
