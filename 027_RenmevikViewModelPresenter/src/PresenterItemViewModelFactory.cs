@@ -5,8 +5,8 @@ namespace Renmevik.ViewModel.Presenter
 {
 	/// <summary>
 	/// Creates the view model that a presenter item carries as its Extension: a match view model
-	/// for a local match and for a server match, a segment view model for a segment, the common
-	/// presenter item view model for the other kinds.
+	/// for a local match and for a server match, a segment view model for a segment, a sector view
+	/// model for a playlist's sector, the common presenter item view model for the other kinds.
 	/// </summary>
 	public class PresenterItemViewModelFactory : IPresenterItemExtensionFactory
 	{
@@ -20,6 +20,8 @@ namespace Renmevik.ViewModel.Presenter
 				return new RemotePIMatchViewModel((Renmevik.Model.PresenterCommon.PIMatch)presenterItem);
 			if (presenterItem is IPresenterItemSegment)
 				return new PresenterItemSegmentViewModel((IPresenterItemSegment)presenterItem);
+			if (presenterItem is IPlaylistSector)
+				return new PresenterItemPlaylistSectorViewModel((IPlaylistSector)presenterItem);
 			return new PresenterItemViewModelBase(presenterItem);
 		}
 	}

@@ -160,6 +160,19 @@ namespace Renmevik.Library.Base
                 other.m_matchUuid == m_matchUuid;
         }
 
+        /// <summary>
+        /// References compare as values (as Equals does); null equals only null.
+        /// </summary>
+        public static bool operator ==(DCPReference left, DCPReference right)
+        {
+            return ReferenceEquals(left, null) ? ReferenceEquals(right, null) : left.Equals(right);
+        }
+
+        public static bool operator !=(DCPReference left, DCPReference right)
+        {
+            return !(left == right);
+        }
+
         public override int GetHashCode()
         {
             return HashCode.Combine(m_poolId, m_collectionId, m_matchId, m_sceneId, m_segmentId, m_position, m_matchUuid);

@@ -122,5 +122,12 @@ public class Activity : ContextThemeWrapper
 		OnPrepareOptionsMenu(OptionsMenu);
 		return OptionsMenu;
 	}
-	public bool PerformOptionsItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
+	/// <summary>Picks a menu item; as on Android, an item whose action view collapses also expands it.</summary>
+	public bool PerformOptionsItemSelected(IMenuItem item)
+	{
+		bool handled = OnOptionsItemSelected(item);
+		if (item is MenuItem menuItem && menuItem.ShowAsAction.HasFlag(ShowAsAction.CollapseActionView))
+			handled |= item.ExpandActionView();
+		return handled;
+	}
 }

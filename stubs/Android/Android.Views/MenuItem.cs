@@ -32,5 +32,16 @@ public class MenuItem : Java.Lang.Object, IMenuItem
 	public IMenuItem SetActionView(View view) { ActionView = view; return this; }
 	public void SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum) => ShowAsAction = actionEnum;
 	public bool IsActionViewExpanded { get; private set; }
-	public bool ExpandActionView() { IsActionViewExpanded = ActionView != null; return IsActionViewExpanded; }
+	/// <summary>Shows the action view on the screen's action bar (as Android's toolbar does) and tells it.</summary>
+	public bool ExpandActionView()
+	{
+		if (ActionView == null) return false;
+		if (!IsActionViewExpanded)
+		{
+			IsActionViewExpanded = true;
+			(m_context as AndroidX.AppCompat.App.AppCompatActivity)?.SupportActionBar.ShowActionView(ActionView);
+			(ActionView as ICollapsibleActionView)?.OnActionViewExpanded();
+		}
+		return true;
+	}
 }

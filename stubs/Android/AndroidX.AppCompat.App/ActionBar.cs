@@ -22,4 +22,6 @@ public class ActionBar : Java.Lang.Object
 	public void SetHomeAsUpIndicator(int resId) { }
 	public void Show() => IsShowing = true;
 	public void Hide() => IsShowing = false;
+	/// <summary>An expanded menu item's action view, shown on the toolbar.</summary>
+	internal void ShowActionView(Android.Views.View view) { if (m_toolbar != null && view.Parent == null) m_toolbar.AddView(view); }
 }

@@ -14,7 +14,8 @@ namespace Renmevik.Tests.App
 {
     /// <summary>
     /// The playlists screen's lister over the back-end stand-in: its kind buttons pick the
-    /// playlists listed; the screen through the app sorts them and opens a static one.
+    /// playlists listed; the screen through the app sorts them, opens a static one with its items
+    /// and searches them by name.
     /// </summary>
     [Collection("BackEnd")]
     public class PlaylistListTests
@@ -47,24 +48,31 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
-        public async Task TheScreenSortsThePlaylistsByNameBothWaysAndOpensAStaticOneInTheTagger()
+        public async Task TheScreenSortsThePlaylistsByNameBothWaysAndOpensAStaticOneInTheTaggerWithItsItems()
         {
             long channel = await SignedIn.CreateAccountAsync(m_backEnd, "playlists-app@example.org");
             // Shared: a static playlist asks for its items and segments with no security token.
             long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Games", IsPublic = true }, "collectionId");
+            // A segment shows in a playlist once it has keywords; its scene plays a clip of the device's.
+            string clip = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "playlists-app-" + Guid.NewGuid() + ".mp4");
+            TaggerActivityTests.WriteClip(clip);
             long match = await m_backEnd.AdminAsync("matches", new
             {
                 ChannelId = channel, CollectionId = collection, Name = "Derby", Date = new DateTime(2026, 5, 1),
-                Scenes = new[] { new { MediaPath = "derby.mp4", CueIn = 0, CueOut = 600000000, Segments = new[] { new { Name = "Goal", CueIn = 10000000, CueOut = 50000000 } } } },
+                Scenes = new[] { new { MediaPath = clip, CueIn = 0, CueOut = 600000000, Segments = new[]
+                {
+                    new { Name = "Goal", CueIn = 10000000, CueOut = 50000000, Keywords = new[] { new[] { "Action", "Goal" } } },
+                    new { Name = "Corner", CueIn = 60000000, CueOut = 90000000, Keywords = new[] { new[] { "Action", "Corner" } } },
+                } } },
             }, "matchId");
-            // The stand-in numbers the match, then its scene, then the scene's segment.
-            await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Highlights", Items = new[] { new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
+            // The stand-in numbers the match, then its scene, then the scene's segments.
+            await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Highlights", Items = new[] { new { Name = "Corner", SegmentId = match + 3 }, new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
             await m_backEnd.AdminAsync("smartplaylists", new { ChannelId = channel, Name = "Every goal", Text = "goal" }, "playlistId");
             SignedIn.Run(m_backEnd, "playlists-app@example.org", host =>
             {
                 host.Execute("nav " + Renmevik.Application.EasyCapture.NavigationHelpers.PLAYLIST_NAV_MENU_ID);
                 Assert.True(SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
-                Assert.Contains("#items_count \"1\"", host.Execute("tree"));
+                Assert.Contains("#items_count \"2\"", host.Execute("tree"));
 
                 host.Execute("item PlaylistSortSpinnerView 0");
                 Assert.True(host.WaitFor(() => Names(host).SequenceEqual(new[] { "Every goal", "Highlights" }), 10000), host.Execute("tree"));
@@ -75,6 +83,36 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => host.Screens.Any(s => s is Renmevik.Application.EasyCapture.TaggerActivity), 10000), host.Execute("screens"));
                 var application = (Renmevik.Application.EasyCapture.RenmevikExpressApplication)host.Application;
                 Assert.Equal("Highlights", application.ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument.Name);
+                // Past the tagger's help pages, its navigator lists the items in the playlist's order and plays the first.
+                for (int i = 0; i < 10 && host.Top is Renmevik.Application.EasyCapture.TaggerPromoCarouselActivity; i++)
+                    host.Execute("tap screen_action_button");
+                Assert.True(SignedIn.WaitForTree(host, "#taggerSectorsCount \"2\""), host.Execute("tree"));
+                string tree = host.Execute("tree");
+                Assert.True(tree.IndexOf("#NameLabel \"Corner\"") >= 0 && tree.IndexOf("#NameLabel \"Corner\"") < tree.IndexOf("#NameLabel \"Goal\""), tree);
+                var player = application.ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                Assert.True(host.WaitFor(() => player.SpecialSector?.Name == "Corner" && player.VideoPosition >= 60000000 && player.VideoPosition <= 90000000, 10000), player.SpecialSector?.Name + " " + player.VideoPosition);
+                host.Execute("item match_navigator_list_view 1");
+                Assert.True(host.WaitFor(() => player.SpecialSector?.Name == "Goal" && player.VideoPosition >= 10000000 && player.VideoPosition <= 50000000, 10000), player.SpecialSector?.Name + " " + player.VideoPosition);
+            });
+            System.IO.File.Delete(clip);
+        }
+
+        [Fact]
+        public async Task TheSearchFieldListsThePlaylistsWhoseNameHoldsTheText()
+        {
+            long channel = await SignedIn.CreateAccountAsync(m_backEnd, "playlists-search@example.org");
+            await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Corner kicks", Items = new object[0] }, "playlistId");
+            await m_backEnd.AdminAsync("smartplaylists", new { ChannelId = channel, Name = "Long throws", Text = "throw" }, "playlistId");
+            SignedIn.Run(m_backEnd, "playlists-search@example.org", host =>
+            {
+                host.Execute("nav " + Renmevik.Application.EasyCapture.NavigationHelpers.PLAYLIST_NAV_MENU_ID);
+                Assert.True(SignedIn.WaitForTree(host, "\"Long throws\""), host.Execute("tree"));
+                // The toolbar's search item (10) opens its field, which has the focus.
+                host.Execute("menu 10");
+                Assert.Equal("typed into focused", host.Execute("type focused kick"));
+                Assert.True(host.WaitFor(() => Names(host).SequenceEqual(new[] { "Corner kicks" }), 10000), host.Execute("tree"));
+                host.Execute("type focused zzz");
+                Assert.True(host.WaitFor(() => Names(host).Length == 0 && host.Execute("tree").Contains("\"0 playlist\""), 10000), host.Execute("tree"));
             });
         }
 

@@ -29,13 +29,10 @@ namespace Renmevik.Tests.App
             m_backEnd = backEnd;
         }
 
-        /// <summary>A local match of the app's store whose scene is a minute of video (the stand-in's container).</summary>
-        internal static IPresenterItemMatch StoreVideoMatch(AppHost host)
+        /// <summary>A 60 s clip of 320x240 at 25 frames a second, in the Android stand-in's container.</summary>
+        internal static void WriteClip(string path)
         {
-            long id = TxManager.Instance.CreateMatchId();
-            string folder = Path.Combine(TxManager.Instance.MediaBasePath, "match" + id);
-            Directory.CreateDirectory(folder);
-            var muxer = new MediaMuxer(Path.Combine(folder, "clip.mp4"), MuxerOutputType.Mpeg4);
+            var muxer = new MediaMuxer(path, MuxerOutputType.Mpeg4);
             int videoTrack = muxer.AddTrack(MediaFormat.CreateVideoFormat("video/avc", 320, 240));
             muxer.Start();
             var info = new MediaCodec.BufferInfo();
@@ -46,6 +43,15 @@ namespace Renmevik.Tests.App
             }
             muxer.Stop();
             muxer.Release();
+        }
+
+        /// <summary>A local match of the app's store whose scene is a minute of video (the stand-in's container).</summary>
+        internal static IPresenterItemMatch StoreVideoMatch(AppHost host)
+        {
+            long id = TxManager.Instance.CreateMatchId();
+            string folder = Path.Combine(TxManager.Instance.MediaBasePath, "match" + id);
+            Directory.CreateDirectory(folder);
+            WriteClip(Path.Combine(folder, "clip.mp4"));
 
             var track = new DeviceTrack();
             track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = Path.Combine(folder, "clip.mp4"), VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(60), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));

@@ -35,6 +35,7 @@ namespace Renmevik.Model.Presenter
 
         /// <summary>
         /// The channel above an item (the item itself when it is one); null when there is none.
+        /// A playlist's sector is in the channel of the segment it plays.
         /// </summary>
         public static IPresenterItemChannel GetParentChannel(IPresenterItem presenterItem)
         {
@@ -43,7 +44,12 @@ namespace Renmevik.Model.Presenter
             {
                 IPresenterItemSector sector = item as IPresenterItemSector;
                 IPresenterItemSection section = item as IPresenterItemSection;
-                if (item.Parent != null)
+                IPlaylistSector playlistSector = item as IPlaylistSector;
+                if (playlistSector != null && playlistSector.PresenterItem != null)
+                {
+                    item = playlistSector.PresenterItem;
+                }
+                else if (item.Parent != null)
                 {
                     item = item.Parent;
                 }
@@ -57,7 +63,13 @@ namespace Renmevik.Model.Presenter
                 }
                 else
                 {
-                    item = null;
+                    // A server's item reached without its channel (a playlist's segment, whose
+                    // match is in no collection) is in the channel that its reference names.
+                    IPresenterContext context = item.PresenterContext;
+                    DCPReference reference = item.ContentReference;
+                    item = context != null && context.IsWeb && reference != null && reference.PoolId != 0
+                        ? context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(reference.PoolId))
+                        : null;
                 }
             }
             return item as IPresenterItemChannel;
