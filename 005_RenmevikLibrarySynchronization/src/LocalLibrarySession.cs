@@ -269,7 +269,8 @@ namespace Renmevik.Library.Synchronization
 
       private List<LocalItem> GetLocalItems(int itemType)
       {
-         List<LocalCollectionRecord> collections = TxManager.Instance.LoadCollections();
+         // The device's own collection, and a document only in it, stay on the device.
+         List<LocalCollectionRecord> collections = TxManager.Instance.LoadCollections().Where(c => c.Id != PICollection.DefaultLocalCollectionId).ToList();
          if (itemType == CollectionItemType)
          {
             return collections.Select(c => new LocalItem { Id = c.Id, RemoteDBId = c.RemoteDBId, Fingerprint = CollectionFingerprint(c) }).ToList();
@@ -279,6 +280,10 @@ namespace Renmevik.Library.Synchronization
          {
             bool mediaAreLocal;
             Document document = TxManager.Instance.LoadMatch(id, out mediaAreLocal);
+            if (document.RemoteDBId <= 0 && !collections.Any(c => c.MatchIds.Contains(id)))
+            {
+               continue;
+            }
             documents.Add(new LocalItem
             {
                Id = id,

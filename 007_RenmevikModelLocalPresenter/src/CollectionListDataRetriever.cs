@@ -29,6 +29,8 @@ namespace Renmevik.Model.LocalPresenter
             List<IPresenterItemCollection> collections;
             try
             {
+                // The device's own collection is listed from the start.
+                m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, PICollection.DefaultLocalCollectionId));
                 collections = TxManager.Instance.LoadCollections()
                     .Select(record => m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, record.Id)) as IPresenterItemCollection)
                     .Where(collection => collection != null)

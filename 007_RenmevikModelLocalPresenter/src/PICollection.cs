@@ -11,7 +11,7 @@ namespace Renmevik.Model.LocalPresenter
     /// A collection of the local library, bound to its record in the local store (TxManager);
     /// UpdateDB saves the record.
     /// </summary>
-    public class PICollection : PresenterItemBase, IPresenterItemCollection
+    public class PICollection : PresenterItemBase, IPresenterItemCollection, IPresenterItemSynchronization
     {
         #region Fields
         private readonly LocalCollectionRecord m_record;
@@ -29,6 +29,13 @@ namespace Renmevik.Model.LocalPresenter
         /// The remote id of a collection that has none on the server.
         /// </summary>
         public const long DefaultRemoteDBId = -1;
+
+        /// <summary>
+        /// The id of the device's own collection (named DefaultLocalCollectionNameStatic), which
+        /// holds the videos picked or recorded on the device and is not synchronized; the
+        /// application's callers name it by -1. The store makes it when it is first asked for.
+        /// </summary>
+        public const long DefaultLocalCollectionId = -1;
 
         /// <summary>
         /// Reads the collection of the cache again from the store, after the store's record was
@@ -147,6 +154,36 @@ namespace Renmevik.Model.LocalPresenter
         public override string Thumbnail
         {
             get { return null; }
+        }
+
+        public override int GetChildCount()
+        {
+            return MatchIds.Count;
+        }
+
+        public override IPresenterItem GetChild(int index)
+        {
+            return PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, Id, MatchIds[index]));
+        }
+        #endregion
+
+        #region IPresenterItemSynchronization Members
+        public bool HasBeenSynchronized
+        {
+            get { return IsSynchronized; }
+        }
+
+        public bool IsInSyncCollection
+        {
+            get { return IsSynchronized; }
+        }
+
+        /// <summary>
+        /// The server collection the collection is bound to, in the account's channel.
+        /// </summary>
+        public DCPReference RemoteContentReference
+        {
+            get { return new DCPReference(TxManager.Instance.PersonalChannelId, RemoteDBId); }
         }
         #endregion
 

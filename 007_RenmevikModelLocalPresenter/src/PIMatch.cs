@@ -13,7 +13,7 @@ namespace Renmevik.Model.LocalPresenter
     /// segments are those of the document, what is set through them is set on the document, and
     /// UpdateDB saves the document to the local store (TxManager).
     /// </summary>
-    public class PIMatch : PresenterItemBase, IPresenterItemMatch
+    public class PIMatch : PresenterItemBase, IPresenterItemMatch, IPresenterItemSynchronization
     {
         #region Constants
         /// <summary>
@@ -465,12 +465,24 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// Removes the match from the local store and from the cache of its presenter context.
+        /// Removes the match from the local store, its collections and the cache of its presenter
+        /// context, with its media folder.
         /// </summary>
         public void DeleteMatch()
         {
             State = PresenterItemStateEnum.Deleting;
             TxManager.Instance.DeleteMatch(Id);
+            foreach (PICollection collection in OwnerCollectionList.OfType<PICollection>().Where(c => c.State != PresenterItemStateEnum.Deleted))
+            {
+                if (collection.MatchIds.Remove(Id))
+                {
+                    collection.UpdateDB(PresenterItemPropertyEnum.None);
+                }
+            }
+            if (!String.IsNullOrEmpty(TxManager.Instance.MediaBasePath) && !String.IsNullOrEmpty(m_document.MediaRootDir) && Directory.Exists(MediaRootDir))
+            {
+                Directory.Delete(MediaRootDir, true);
+            }
             if (PresenterContext != null && PresenterContext.GlobalCacheManager != null)
             {
                 PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.RemovePresenterItem(this);
@@ -532,6 +544,31 @@ namespace Renmevik.Model.LocalPresenter
         public void ReleaseLock2()
         {
             m_lock2Taken = false;
+        }
+        #endregion
+
+        #region IPresenterItemSynchronization Members
+        public bool HasBeenSynchronized
+        {
+            get { return m_document.RemoteDBId > 0; }
+        }
+
+        public bool IsInSyncCollection
+        {
+            get { return OwnerCollectionList.Any(c => c.IsSynchronized); }
+        }
+
+        /// <summary>
+        /// The server copy of the match, in the account's channel and its first synchronized
+        /// collection.
+        /// </summary>
+        public DCPReference RemoteContentReference
+        {
+            get
+            {
+                PICollection collection = OwnerCollectionList.OfType<PICollection>().FirstOrDefault(c => c.IsSynchronized);
+                return new DCPReference(TxManager.Instance.PersonalChannelId, collection == null ? 0 : collection.RemoteDBId, m_document.RemoteDBId);
+            }
         }
         #endregion
 

@@ -24,7 +24,8 @@ namespace Renmevik.Model.LocalPresenter
         public IPresenterItemCollection CreateCollection(bool bCreateExtension)
         {
             LocalCollectionRecord record = new LocalCollectionRecord();
-            record.Id = TxManager.Instance.LoadCollections().Select(c => c.Id).DefaultIfEmpty(0).Max() + 1;
+            // Past the device's own collection (-1): ids of the user's collections start at 1.
+            record.Id = TxManager.Instance.LoadCollections().Select(c => c.Id).Where(id => id > 0).DefaultIfEmpty(0).Max() + 1;
             TxManager.Instance.SaveCollection(record);
             PICollection collection = new PICollection(m_presenterContext, record);
             AttachExtension(collection, bCreateExtension);

@@ -34,13 +34,20 @@ namespace Renmevik.Model.LocalPresenter
 
         /// <summary>
         /// The collection, or the match (or its scene or segment) of the reference as the local
-        /// store has it; null when the store has no such content.
+        /// store has it, the match in the collections holding it; null when the store has no such
+        /// content. The device's own collection is made the first time it is asked for.
         /// </summary>
         public IPresenterItem CreatePresenterItem(DCPReference contentReference, bool bCreateExtension)
         {
+            List<LocalCollectionRecord> records = TxManager.Instance.LoadCollections();
             if (contentReference.IsCollection)
             {
-                LocalCollectionRecord record = TxManager.Instance.LoadCollections().FirstOrDefault(c => c.Id == contentReference.CollectionId);
+                LocalCollectionRecord record = records.FirstOrDefault(c => c.Id == contentReference.CollectionId);
+                if (record == null && contentReference.CollectionId == PICollection.DefaultLocalCollectionId)
+                {
+                    record = new LocalCollectionRecord() { Id = PICollection.DefaultLocalCollectionId, RemoteDBId = PICollection.DefaultRemoteDBId, Name = PICollection.DefaultLocalCollectionNameStatic };
+                    TxManager.Instance.SaveCollection(record);
+                }
                 if (record == null)
                 {
                     return null;
@@ -56,6 +63,10 @@ namespace Renmevik.Model.LocalPresenter
                 return null;
             }
             PIMatch match = new PIMatch(m_presenterContext, document, mediaAreLocal);
+            foreach (LocalCollectionRecord record in records.Where(c => c.MatchIds.Contains(match.Id)))
+            {
+                match.OwnerCollectionList.Add((IPresenterItemCollection)m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, record.Id)));
+            }
             AttachExtensions(match, bCreateExtension);
             return FindInMatch(match, contentReference);
         }
@@ -65,9 +76,12 @@ namespace Renmevik.Model.LocalPresenter
             return CreateTempMatch(bCreateExtension, DateTimeOffset.UtcNow);
         }
 
+        /// <summary>
+        /// A new match of the device's own collection (its callers' collection -1).
+        /// </summary>
         public IPresenterItemMatch CreateTempMatch(bool bCreateExtension, DateTimeOffset createdDate)
         {
-            return CreateTempMatch(bCreateExtension, createdDate, new long[0]);
+            return CreateTempMatch(bCreateExtension, createdDate, PICollection.DefaultLocalCollectionId);
         }
 
         public IPresenterItemMatch CreateTempMatch(bool bCreateExtension, DateTimeOffset createdDate, long collectionId)

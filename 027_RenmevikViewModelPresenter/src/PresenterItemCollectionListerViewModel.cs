@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Session;
 
@@ -136,6 +138,7 @@ namespace Renmevik.ViewModel.Presenter
 				m_dataRetriever.ManageablePresenterItemCollectionListRetrieved -= DataRetriever_ListRetrieved;
 				m_dataRetriever.PresenterItemCollectionListDataRetrieverError -= DataRetriever_Error;
 				m_dataRetriever = null;
+				WatchCollections(false);
 				if (!m_presenterContext.IsWeb)
 				{
 					m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemAdded -= Cache_PresenterItemAdded;
@@ -167,16 +170,41 @@ namespace Renmevik.ViewModel.Presenter
 
 		void SetLists(IEnumerable<IPresenterItemCollection> collections, IPresenterItemCollection localCollection)
 		{
-			m_presenterItemCollectionList = collections == null ? null : Sorted(collections);
+			WatchCollections(false);
+			m_presenterItemCollectionList = collections == null ? null : Sorted(collections.Where(c => c.State != PresenterItemStateEnum.Deleted));
 			m_localPresenterItemCollection = localCollection;
+			WatchCollections(true);
 			RaisePropertyChanged("LocalPresenterItemCollection");
 			RaisePropertyChanged("PresenterItemCollectionList");
 			RaisePropertyChanged("ContentCount");
 		}
 
+		/// <summary>
+		/// A listed collection renamed or deleted takes its place in the list, or leaves it, at once.
+		/// </summary>
+		void WatchCollections(bool watch)
+		{
+			foreach (IPresenterItemCollection collection in m_presenterItemCollectionList ?? new List<IPresenterItemCollection>())
+			{
+				collection.PropertyChanged -= Collection_PropertyChanged;
+				if (watch)
+				{
+					collection.PropertyChanged += Collection_PropertyChanged;
+				}
+			}
+		}
+
 		#endregion Methods
 
 		#region Event handlers
+
+		void Collection_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (m_presenterItemCollectionList != null && (e.PropertyName == "Name" || (e.PropertyName == "State" && ((IPresenterItem)sender).State == PresenterItemStateEnum.Deleted)))
+			{
+				SetLists(m_presenterItemCollectionList, m_localPresenterItemCollection);
+			}
+		}
 
 		void DataRetriever_ListRetrieved(IEnumerable<IPresenterItemCollection> presenterItemCollectionList, QueryToken queryToken)
 		{
@@ -186,8 +214,8 @@ namespace Renmevik.ViewModel.Presenter
 			}
 
 			var all = presenterItemCollectionList.ToList();
-			// Only the local library has a local (not synchronized) collection; the server's are all listed.
-			var local = m_presenterContext.IsWeb ? null : all.FirstOrDefault(c => !c.IsSynchronized);
+			// Only the local library has the device's own collection; the server's are all listed.
+			var local = m_presenterContext.IsWeb ? null : all.FirstOrDefault(c => c.Id == PICollection.DefaultLocalCollectionId);
 			IsRetrievingData = false;
 			SetLists(all.Where(c => c != local), local);
 		}

@@ -18,6 +18,15 @@ namespace Renmevik.Tests.App
         static readonly object s_lock = new object();
         static AppHost s_host;
         static string s_dataDirectory;
+        static readonly StringWriter s_hostLog = new StringWriter();
+        static readonly TextWriter s_log = TextWriter.Synchronized(s_hostLog);
+
+        /// <summary>What the host printed (the screens started and finished, a share sheet's text).</summary>
+        public static string HostLog
+        {
+            // The synchronized writer locks itself while it writes.
+            get { lock (s_log) return s_hostLog.ToString(); }
+        }
 
         /// <summary>Drives the app from its license screen, with the app's settings in the device's folder.</summary>
         public static void Run(BackEndFixture backEnd, Action<AppHost> drive)
@@ -33,7 +42,7 @@ namespace Renmevik.Tests.App
                         Android.Content.Context.DataDirectory = s_dataDirectory;
                         Environment.SetEnvironmentVariable("RENMEVIK_SERVER_URL", backEnd.Server.BaseUrl);
                         Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);
-                        s_host = new AppHost(TextWriter.Null);
+                        s_host = new AppHost(s_log);
                         s_host.Start();
                     }
                     Environment.SetEnvironmentVariable("XDG_DATA_HOME", s_dataDirectory);

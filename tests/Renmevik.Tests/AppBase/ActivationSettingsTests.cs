@@ -58,7 +58,8 @@ namespace Renmevik.Tests.AppBase
         [Fact]
         public void StringsComeFromTheEmbeddedResource()
         {
-            Assert.Equal("1 video", EasyCaptureStrings.IDS_1_VIDEO);
+            // The collection lists and pickers give it the count of an empty collection too.
+            Assert.Equal("0 video", EasyCaptureStrings.IDS_1_VIDEOFormat(0));
         }
     }
 }

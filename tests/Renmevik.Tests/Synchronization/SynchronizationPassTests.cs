@@ -199,7 +199,7 @@ namespace Renmevik.Tests.Synchronization
             Assert.True(await a.SynchronizeAsync());
             Assert.True(m_backEnd.Server.Synch.FindCollection(remoteCollectionId).IsDeleted);
             Assert.True(await b.SynchronizeAsync());
-            Assert.Empty(TxManager.Instance.LoadCollections());
+            Assert.Null(b.Collection("Season 2026"));
 
             // In step: nothing differs any more on either device.
             foreach (Device device in new[] { a, b })
