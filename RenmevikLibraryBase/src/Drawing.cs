@@ -1,12 +1,14 @@
 using System;
+using System.IO;
 using System.Xml;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 
 namespace Renmevik.Library.Base
 {
     /// <summary>
     /// A drawing laid over a segment or a device track: its rendered image (ImageUri, may be
-    /// relative to the media root) and, while edited, the drawing document it was made from.
+    /// relative to the media root) and the drawing document it was made from.
     /// </summary>
     public class Drawing : IDrawing
     {
@@ -14,7 +16,8 @@ namespace Renmevik.Library.Base
         public Uri ImageUriRemote { get; set; }
 
         /// <summary>
-        /// The live drawing document of the editor; it is not saved with the document.
+        /// The live drawing document of the editor; saved with the document when it is an
+        /// IXmlSerializable (the element factory's drawings hold one to read it back into).
         /// </summary>
         public object DrawingDocument { get; set; }
 
@@ -28,6 +31,13 @@ namespace Renmevik.Library.Base
             writer.WriteStartElement("Drawing");
             DocumentXml.Write(writer, "ImageUri", ImageUri);
             DocumentXml.Write(writer, "ImageUriRemote", ImageUriRemote);
+            IXmlSerializable drawingDocument = DrawingDocument as IXmlSerializable;
+            if (drawingDocument != null)
+            {
+                writer.WriteStartElement("DrawingDocument");
+                drawingDocument.WriteXml(writer);
+                writer.WriteEndElement();
+            }
             writer.WriteEndElement();
         }
 
@@ -38,6 +48,17 @@ namespace Renmevik.Library.Base
             Drawing drawing = factory.CreateDrawing();
             drawing.ImageUri = DocumentXml.Uri(element, "ImageUri");
             drawing.ImageUriRemote = DocumentXml.Uri(element, "ImageUriRemote");
+            XElement drawingDocumentElement = element.Element("DrawingDocument");
+            IXmlSerializable drawingDocument = drawing.DrawingDocument as IXmlSerializable;
+            if (drawingDocumentElement != null && drawingDocument != null)
+            {
+                // Read from its text, without the indentation the document's XML may have kept.
+                using (XmlReader reader = XmlReader.Create(new StringReader(drawingDocumentElement.ToString()), new XmlReaderSettings { IgnoreWhitespace = true }))
+                {
+                    reader.MoveToContent();
+                    drawingDocument.ReadXml(reader);
+                }
+            }
             return drawing;
         }
     }

@@ -25,7 +25,7 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
-        public void ADrawingAddedInTheSectorEditorIsSavedInTheStoredMatch()
+        public void ADrawingAddedInTheSectorEditorIsSavedInTheStoredMatchAndReopensInTheEditor()
         {
             SharedApp.Run(m_backEnd, host =>
             {
@@ -57,6 +57,23 @@ namespace Renmevik.Tests.App
                 Segment segment = null;
                 Assert.True(host.WaitFor(() => (segment = TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments.Single()).Drawing?.ImageUri != null, 5000));
                 Assert.True(File.Exists(segment.Drawing.ImageUri.OriginalString));
+
+                // The match read again from the store, as a new start of the app reads it: the key
+                // position's edit button in the navigator opens the editor on its arrow.
+                var cache = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache;
+                host.Run(() => cache.RemovePresenterItem(match));
+                match = (IPresenterItemMatch)cache.FindOrCreatePresenterItem(match.ContentReference);
+                TaggerActivityTests.OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+                Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
+                host.Execute("item match_navigator_list_view 1");
+                Assert.Equal("tapped match_navigator_segment_cell_bt_edit", host.Execute("tap match_navigator_segment_cell_bt_edit"));
+                Assert.Empty(host.Dialogs);
+                Assert.Equal(TaggerMode.SectorEditor, tagger.TaggerMode);
+                Assert.IsAssignableFrom<Renmevik.Model.Drawing.ILine>(Assert.Single(tagger.VideoPlayerViewModel.SpecialSector.GetViewDrawingDocument(0).Children));
+                host.Execute("back");
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
             });
         }
     }
