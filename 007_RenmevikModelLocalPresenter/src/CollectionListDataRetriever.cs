@@ -29,10 +29,9 @@ namespace Renmevik.Model.LocalPresenter
             List<IPresenterItemCollection> collections;
             try
             {
-                // The device's own collection is listed from the start.
-                m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, PICollection.DefaultLocalCollectionId));
-                collections = TxManager.Instance.LoadCollections()
-                    .Select(record => m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, record.Id)) as IPresenterItemCollection)
+                // The device's own collection is listed from the start, stored or not.
+                collections = TxManager.Instance.LoadCollections().Select(record => record.Id).Where(id => id != PICollection.DefaultLocalCollectionId).Prepend(PICollection.DefaultLocalCollectionId)
+                    .Select(id => m_globalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, id)) as IPresenterItemCollection)
                     .Where(collection => collection != null)
                     .ToList();
             }

@@ -35,7 +35,7 @@ namespace Renmevik.Model.LocalPresenter
         /// <summary>
         /// The collection, or the match (or its scene or segment) of the reference as the local
         /// store has it, the match in the collections holding it; null when the store has no such
-        /// content. The device's own collection is made the first time it is asked for.
+        /// content. The device's own collection is made when the store has none.
         /// </summary>
         public IPresenterItem CreatePresenterItem(DCPReference contentReference, bool bCreateExtension)
         {
@@ -45,8 +45,8 @@ namespace Renmevik.Model.LocalPresenter
                 LocalCollectionRecord record = records.FirstOrDefault(c => c.Id == contentReference.CollectionId);
                 if (record == null && contentReference.CollectionId == PICollection.DefaultLocalCollectionId)
                 {
+                    // Stored once it holds a video (its UpdateDB).
                     record = new LocalCollectionRecord() { Id = PICollection.DefaultLocalCollectionId, RemoteDBId = PICollection.DefaultRemoteDBId, Name = PICollection.DefaultLocalCollectionNameStatic };
-                    TxManager.Instance.SaveCollection(record);
                 }
                 if (record == null)
                 {
