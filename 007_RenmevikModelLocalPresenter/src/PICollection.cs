@@ -33,7 +33,8 @@ namespace Renmevik.Model.LocalPresenter
         /// <summary>
         /// The id of the device's own collection (named DefaultLocalCollectionNameStatic), which
         /// holds the videos picked or recorded on the device and is not synchronized; the
-        /// application's callers name it by -1. The store makes it when it is first asked for.
+        /// application's callers name it by -1. It is made when first asked for, and stored once it
+        /// holds a video.
         /// </summary>
         public const long DefaultLocalCollectionId = -1;
 

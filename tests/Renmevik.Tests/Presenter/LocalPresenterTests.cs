@@ -185,6 +185,21 @@ namespace Renmevik.Tests.Presenter
         }
 
         [Fact]
+        public void ADeletedVideoLeavesTheDevicesCollectionAndTakesItsMediaFolder()
+        {
+            var context = new PresenterData("en-US", new string[0]);
+            var match = (PIMatch)context.GlobalCacheManager.PresenterItemFactory.CreateTempMatch(false);
+            match.UpdateDB(PresenterItemPropertyEnum.None);
+            Directory.CreateDirectory(match.MediaRootDir);
+            File.WriteAllText(Path.Combine(match.MediaRootDir, "clip.mp4"), "video");
+
+            match.DeleteMatch();
+
+            Assert.False(Directory.Exists(match.MediaRootDir));
+            Assert.Empty(TxManager.Instance.LoadCollections().Single(c => c.Id == PICollection.DefaultLocalCollectionId).MatchIds);
+        }
+
+        [Fact]
         public void ViewDrawingsAreKeptInTheLibraryDocument()
         {
             StoreMatch(5);
