@@ -40,9 +40,10 @@ namespace Renmevik.Host
 			"drag ID X0 Y0 X1 Y1 drags a finger on a view from (X0, Y0) to (X1, Y1), in its own pixels\n" +
 			"back                presses back\n" +
 			"menu [ITEM]         lists the top screen's menu (a popup menu's while one shows, a list's action mode's while it is on), or picks ITEM (id or title)\n" +
-			"nav [ITEM]          lists the navigation drawer's items, or picks ITEM (id or title)\n" +
+			"nav [ITEM]          lists the navigation drawer's items (a submenu's under its title), or picks ITEM (id or title)\n" +
 			"link URL            hands the app a tapped link (a VIEW intent to the activity whose filter takes it)\n" +
 			"push K=V...         delivers a push message (title=, body= and its data) to the app's messaging service\n" +
+			"                    (a value or title with spaces in double quotes: body=\"New video\")\n" +
 			"notification        taps the latest notification the app posted\n" +
 			"wait MS             lets the app run for MS milliseconds\n" +
 			"pick [FILE...]      answers the waiting pick/capture request with the files (none: canceled)\n" +
@@ -509,6 +510,7 @@ namespace Renmevik.Host
 					}
 				case "menu":
 					{
+						arg = ItemKey(parts);
 						if (m_popup != null && m_popup.IsShowing)
 						{
 							if (arg == null)
@@ -537,6 +539,7 @@ namespace Renmevik.Host
 					}
 				case "nav":
 					{
+						arg = ItemKey(parts);
 						var nav = Top?.ContentView == null ? null : All(Top.ContentView).OfType<Google.Android.Material.Navigation.NavigationView>().FirstOrDefault(n => n.Menu.Size() > 0);
 						if (nav == null)
 							throw new InvalidOperationException("no navigation drawer");
@@ -559,7 +562,7 @@ namespace Renmevik.Host
 					}
 				case "push":
 					{
-						var data = string.Join(" ", parts.Skip(1)).Split(' ', StringSplitOptions.RemoveEmptyEntries)
+						var data = Words(string.Join(" ", parts.Skip(1)))
 							.Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
 						data.Remove("title", out string title);
 						data.Remove("body", out string body);
@@ -727,14 +730,23 @@ namespace Renmevik.Host
 		static string MenuText(IMenu menu)
 		{
 			var sb = new StringBuilder();
-			for (int i = 0; i < menu.Size(); i++)
-			{
-				var item = menu.GetItem(i);
-				sb.AppendLine((IdName(item.ItemId) ?? item.ItemId.ToString()) + " \"" + item.TitleFormatted + "\"" + (item.IsVisible ? "" : " [hidden]") + (item.IsEnabled ? "" : " [disabled]"));
-			}
+			MenuText(menu, "", sb);
 			return sb.Length == 0 ? "no menu items" : sb.ToString().TrimEnd();
 		}
 
+		/// <summary>A menu's items, each submenu's indented under its item.</summary>
+		static void MenuText(IMenu menu, string indent, StringBuilder sb)
+		{
+			for (int i = 0; i < menu.Size(); i++)
+			{
+				var item = menu.GetItem(i);
+				sb.AppendLine(indent + (IdName(item.ItemId) ?? item.ItemId.ToString()) + " \"" + item.TitleFormatted + "\"" + (item.IsVisible ? "" : " [hidden]") + (item.IsEnabled ? "" : " [disabled]"));
+				if (item.SubMenu != null)
+					MenuText(item.SubMenu, indent + "  ", sb);
+			}
+		}
+
+		/// <summary>The item of a menu, or of one of its submenus, by id or title.</summary>
 		static IMenuItem FindItem(IMenu menu, string key)
 		{
 			for (int i = 0; i < menu.Size(); i++)
@@ -742,8 +754,23 @@ namespace Renmevik.Host
 				var item = menu.GetItem(i);
 				if ((IdName(item.ItemId) ?? item.ItemId.ToString()) == key || string.Equals(item.TitleFormatted?.ToString(), key, StringComparison.OrdinalIgnoreCase))
 					return item;
+				var inSubMenu = item.SubMenu == null ? null : FindItem(item.SubMenu, key);
+				if (inSubMenu != null)
+					return inSubMenu;
 			}
 			return null;
+		}
+
+		/// <summary>The words of a command's text, split at the spaces outside double quotes (the quotes dropped).</summary>
+		static IEnumerable<string> Words(string text)
+		{
+			return System.Text.RegularExpressions.Regex.Matches(text, "(?:[^\\s\"]+|\"[^\"]*\")+").Select(m => m.Value.Replace("\"", ""));
+		}
+
+		/// <summary>A menu item's id or title after the command: the rest of the line, as a title may hold spaces (quoted or not).</summary>
+		static string ItemKey(string[] parts)
+		{
+			return parts.Length > 1 ? string.Join(" ", Words(string.Join(" ", parts.Skip(1)))) : null;
 		}
 		#endregion
 	}

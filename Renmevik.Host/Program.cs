@@ -32,6 +32,8 @@ namespace Renmevik.Host
 					Console.Out.WriteLine(host.Execute(line));
 				}
 			}
+			// As Android ends the app's process: the app's own threads (a player's) end with it.
+			Environment.Exit(0);
 			return 0;
 		}
 	}

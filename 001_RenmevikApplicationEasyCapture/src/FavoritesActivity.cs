@@ -4,8 +4,11 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
+using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
+using AndroidX.DrawerLayout.Widget;
+using Google.Android.Material.Navigation;
 using Renmevik.Application.EasyCaptureBase.Resources;
 using Renmevik.Model.Presenter;
 using Renmevik.ViewModel.Organizer;
@@ -15,13 +18,15 @@ namespace Renmevik.Application.EasyCapture
     /// <summary>
     /// The signed-in user's favorite videos on the server (the remote organizer's favorites, active
     /// while the screen shows and followed as they arrive); tapping one opens it in the tagger.
-    /// Reached from the drawer by a subscriber.
+    /// Reached from the drawer by a subscriber; it has the drawer too.
     /// </summary>
     [Activity(Label = "@string/app_name")]
-    public class FavoritesActivity : AppCompatActivity
+    public class FavoritesActivity : AppCompatActivity, IActivityUpdateDrawer
     {
         ListView m_listView;
         FavoritesListAdapter m_adapter;
+        DrawerLayout m_drawerLayout;
+        ActionBarDrawerToggle m_drawerToggle;
 
         public FavoritesActivity()
         {
@@ -39,9 +44,15 @@ namespace Renmevik.Application.EasyCapture
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.simple_list_screen);
+            SetContentView(Resource.Layout.favorites_activity);
+            SetSupportActionBar(FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar));
             Title = EasyCaptureStrings.IDS_FAVORITES;
-            FindViewById<Button>(Resource.Id.screen_action_button).Visibility = Android.Views.ViewStates.Gone;
+            m_drawerLayout = FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
+            m_drawerToggle = new ActionBarDrawerToggle(this, m_drawerLayout, Resource.String.OpenDrawerHint, Resource.String.CloseDrawerHint);
+            m_drawerLayout.AddDrawerListener(m_drawerToggle);
+            SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            UpdateDrawer();
+            m_drawerToggle.SyncState();
             m_listView = FindViewById<ListView>(Resource.Id.screen_list);
             m_adapter = new FavoritesListAdapter(new List<IPresenterItem>());
             m_listView.Adapter = m_adapter;
@@ -61,6 +72,7 @@ namespace Renmevik.Application.EasyCapture
                 lister.PropertyChanged += Lister_PropertyChanged;
                 lister.Activate(true);
             }
+            RegisterDrawerHandlers(true);
         }
 
         protected override void OnResume()
@@ -71,6 +83,7 @@ namespace Renmevik.Application.EasyCapture
 
         protected override void OnStop()
         {
+            RegisterDrawerHandlers(false);
             var lister = Lister;
             if (lister != null)
             {
@@ -83,7 +96,54 @@ namespace Renmevik.Application.EasyCapture
         protected override void OnDestroy()
         {
             m_listView.ItemClick -= ListView_ItemClick;
+            m_drawerToggle.Dispose();
             base.OnDestroy();
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item.ItemId == Android.Resource.Id.Home)
+            {
+                m_drawerToggle.OnOptionsItemSelected(item);
+                return true;
+            }
+            return base.OnOptionsItemSelected(item);
+        }
+
+        public void UpdateDrawer()
+        {
+            var navigationView = FindViewById<NavigationView>(Resource.Id.navigationView);
+            NavigationHelpers.CreateLeftDrawerMenu(this, navigationView);
+            NavigationHelpers.UpdateNavigationDrawerHeader(navigationView, ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.LoginViewModel);
+        }
+
+        private void RegisterDrawerHandlers(bool register)
+        {
+            var navigationView = FindViewById<NavigationView>(Resource.Id.navigationView);
+            var userName = navigationView.GetHeaderView(0).FindViewById(Resource.Id.drawer_header_username);
+            if (register)
+            {
+                navigationView.NavigationItemSelected += NavigationView_NavigationItemSelected;
+                userName.Click += UserName_Click;
+            }
+            else
+            {
+                navigationView.NavigationItemSelected -= NavigationView_NavigationItemSelected;
+                userName.Click -= UserName_Click;
+            }
+        }
+
+        private void NavigationView_NavigationItemSelected(object sender, NavigationView.NavigationItemSelectedEventArgs e)
+        {
+            m_drawerLayout.CloseDrawers();
+            NavigationHelpers.ProcessNavigationItemSelected(this, e.MenuItem, NavigationHelpers.FAVORITE_NAV_MENU_ID);
+        }
+
+        // The header's user name signs in or out, as on the organizer.
+        private void UserName_Click(object sender, EventArgs e)
+        {
+            m_drawerLayout.CloseDrawers();
+            NavigationHelpers.ProcessNavigationHeaderClick(this, ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel.LoginViewModel);
         }
 
         private void ListView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)

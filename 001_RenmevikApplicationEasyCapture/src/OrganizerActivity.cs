@@ -166,6 +166,12 @@ namespace Renmevik.Application.EasyCapture
             NavigationHelpers.ProcessNavigationItemSelected(this, arg.MenuItem, NavigationHelpers.VIDEOS_NAV_MENU_ID);
         }
 
+        private void OnNavigationHeaderClicked(object sender, EventArgs e)
+        {
+            m_drawerLayout.CloseDrawers();
+            NavigationHelpers.ProcessNavigationHeaderClick(this, m_appViewModel.LoginViewModel);
+        }
+
         private void OnItemClicked(int position)
         {
             var items = m_lister?.PresenterItemList;
@@ -216,6 +222,15 @@ namespace Renmevik.Application.EasyCapture
                         navigationView.NavigationItemSelected += OnNavigationItemSelected;
                     else
                         navigationView.NavigationItemSelected -= OnNavigationItemSelected;
+                    // The header's user name signs in or out, as on the collections screen.
+                    var userName = navigationView.GetHeaderView(0)?.FindViewById(Resource.Id.drawer_header_username);
+                    if (userName != null)
+                    {
+                        if (register)
+                            userName.Click += OnNavigationHeaderClicked;
+                        else
+                            userName.Click -= OnNavigationHeaderClicked;
+                    }
                 }
             }
             if (m_docListFragment != null)

@@ -34,13 +34,6 @@ namespace Renmevik.Application.EasyCapture
             SetContentView(Resource.Layout.splash_screen);
 
             ApplicationCoreState.Instance.Initialize(Application);
-
-            // A tapped link of the app, or a tapped notification's content, opens once the app can.
-            var controller = ApplicationCoreState.Instance.ApplicationController;
-            if (SharedLinkHelpers.IsIntentOpenRenmevikTVLink(Intent))
-                controller.TryOrScheduleOpenTVContext(SharedLinkHelpers.IntentToLink(Intent));
-            else if (PushNotificationHelpers.IsIntentPushNoticationContent(Intent))
-                controller.TryOrScheduleOpenTVContext(PushNotificationToApplicationContext.CreateApplicationContext(PushNotificationHelpers.IntentToContentPushNotication(Intent)));
         }
 
         protected override void OnResume()
@@ -49,6 +42,20 @@ namespace Renmevik.Application.EasyCapture
 
             // Resume sees this screen on top and starts the first screen of the app.
             ApplicationCoreState.Instance.ApplicationController?.Resume();
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+
+            // A tapped link of the app, or a tapped notification's content, opens once the app can:
+            // handed on when the first screen has covered this one (it has no history and goes), so
+            // what it opens, or its alert, comes over the screen that stays.
+            var controller = ApplicationCoreState.Instance.ApplicationController;
+            if (SharedLinkHelpers.IsIntentOpenRenmevikTVLink(Intent))
+                controller.TryOrScheduleOpenTVContext(SharedLinkHelpers.IntentToLink(Intent));
+            else if (PushNotificationHelpers.IsIntentPushNoticationContent(Intent))
+                controller.TryOrScheduleOpenTVContext(PushNotificationToApplicationContext.CreateApplicationContext(PushNotificationHelpers.IntentToContentPushNotication(Intent)));
         }
     }
 }

@@ -26,7 +26,8 @@ public class NavigationView : FrameLayout
 	public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 	public View GetHeaderView(int index) => index < m_headers.Count ? m_headers[index] : null;
 	public View InflateHeaderView(int res) { var v = LayoutInflater.From(Context).Inflate(res, this, false); AddHeaderView(v); return v; }
-	public void AddHeaderView(View view) => m_headers.Add(view);
+	/// <summary>Adds a header above the menu: it is one of the view's children, as in the drawer's list.</summary>
+	public void AddHeaderView(View view) { m_headers.Add(view); AddView(view); }
 	public void SetCheckedItem(int id) { }
 	/// <summary>Picks a menu item: the selection handlers run.</summary>
 	public bool SelectItem(int itemId)

@@ -83,5 +83,33 @@ namespace Renmevik.Tests.App
                 Assert.True(host.WaitFor(() => host.Screens.Any(s => s is TaggerActivity) && TaggerDocument(host) == "Pushed final", 10000), host.Execute("screens"));
             });
         }
+
+        [Fact]
+        public async Task ALinkOrANotificationWithoutRightsAlertsOnTheScreenThatStaysEveryTime()
+        {
+            long other = await m_backEnd.CreateAccountAsync("link-stranger@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = other, Name = "Not yours" }, "collectionId");
+            await SignedIn.CreateAccountAsync(m_backEnd, "link-outsider@example.org");
+            SignedIn.Run(m_backEnd, "link-outsider@example.org", host =>
+            {
+                // The splash the link goes to leaves as the organizer comes: the alert comes over the organizer.
+                for (int i = 0; i < 6; i++)
+                {
+                    if (i % 2 == 0)
+                        host.Execute("link " + m_backEnd.Server.BaseUrl + "Videos?CR=" + other + "%2F" + collection);
+                    else
+                    {
+                        host.Execute("push title=Goal body=\"New video\" type=content dcpref=77/88/99");
+                        var manager = Android.App.NotificationManager.FromContext(host.Application);
+                        lock (manager.Posted)
+                            Assert.Equal("New video", manager.Posted.Values.Last().Text);
+                        host.Execute("notification");
+                    }
+                    Assert.True(SignedIn.WaitForTree(host, "message \"You do not have the rights to open this shared link.\""), host.Execute("screens"));
+                    Assert.True(host.Top is OrganizerActivity, host.Execute("screens"));
+                    host.Execute("tap negative");
+                }
+            });
+        }
     }
 }
