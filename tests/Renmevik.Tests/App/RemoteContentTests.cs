@@ -50,17 +50,17 @@ namespace Renmevik.Tests.App
         static void OpenSubscription(AppHost host, string name)
         {
             host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(SubscriptionActivity)).AddFlags(ActivityFlags.NewTask)));
-            Assert.True(SignedIn.WaitForTree(host, "\"" + name + "\""), host.Execute("tree"));
+            // The list's row, not the drawer header's user name, which a channel's name can be.
             string position = null;
-            host.Run(() =>
+            Assert.True(host.WaitFor(() =>
             {
-                var adapter = (SubscriptionItemListAdapter)host.Top.FindViewById<ExpandableListView>(Resource.Id.listview).ExpandableListAdapter;
-                for (int g = 0; g < adapter.GroupCount && position == null; g++)
+                var adapter = (SubscriptionItemListAdapter)(host.Top as SubscriptionActivity)?.FindViewById<ExpandableListView>(Resource.Id.listview).ExpandableListAdapter;
+                for (int g = 0; adapter != null && g < adapter.GroupCount && position == null; g++)
                     for (int c = 0; c < adapter.GetChildrenCount(g); c++)
                         if (adapter.GetSubscriptionItemAt(g, c).Name == name)
                             position = g + " " + c;
-            });
-            Assert.NotNull(position);
+                return position != null;
+            }, 10000), host.Execute("tree"));
             host.Execute("item listview " + position);
             Assert.True(host.WaitFor(() => host.Top is RemoteContentActivity, 10000), host.Execute("screens"));
         }
