@@ -130,7 +130,12 @@ namespace Renmevik.Tests.App
                         host.Execute("tap screen_action_button");
                     Assert.True(host.WaitFor(() => host.Top is TaggerActivity, 10000), host.Execute("screens"));
                     var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
-                    Assert.True(host.WaitFor(() => player.IsReady && player.VideoPosition > 0, 20000), host.Execute("tree"));
+                    Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                    // It plays: by itself, else from the play button (a tap between the player's states is ignored).
+                    for (int i = 0; i < 10 && !host.WaitFor(() => player.VideoPosition > 0, 2000); i++)
+                        if (player.CanTogglePlayPause && !player.IsPlaying)
+                            host.Execute("tap TogglePlayPauseButton");
+                    Assert.True(player.VideoPosition > 0, host.Execute("tree"));
                     host.Execute("back");
                 }
                 finally
