@@ -136,7 +136,9 @@ namespace Renmevik.Tests.App
                         if (player.CanTogglePlayPause && !player.IsPlaying)
                             host.Execute("tap TogglePlayPauseButton");
                     Assert.True(player.VideoPosition > 0, host.Execute("tree"));
+                    // Closed as a user does, back to the organizer (the tagger's view model is then closed).
                     host.Execute("back");
+                    Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
                 }
                 finally
                 {
