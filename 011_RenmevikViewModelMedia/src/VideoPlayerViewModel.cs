@@ -772,7 +772,9 @@ namespace Renmevik.ViewModel.Media
                 return;
             }
             long end = IsLiveReplay ? section.CueOut - liveOffset : section.CueOut;
-            long target = Math.Max(section.CueIn, Math.Min(VideoPosition + offset, Math.Max(end, section.CueIn)));
+            // An offset of long.MaxValue (the tagger's jump to live) goes to the end, without the sum overflowing.
+            long wanted = offset > 0 && VideoPosition > long.MaxValue - offset ? long.MaxValue : VideoPosition + offset;
+            long target = Math.Max(section.CueIn, Math.Min(wanted, Math.Max(end, section.CueIn)));
             Transport.SetVideoPosition(target, SetPositionPlayMode.None, PositioningMode.MainNavigation, VideoPositionRoundingMode.Fine);
         }
 

@@ -682,6 +682,9 @@ namespace Renmevik.ViewModel.Tagger
 		{
 			try
 			{
+				// The recording and its events' images are written in the match's media folder, made
+				// here as the screen recorder makes its own.
+				System.IO.Directory.CreateDirectory(m_liveMatch.MediaRootDir);
 				SetUpRecorder(m_bufferDeviceAccessor.Path);
 				m_sceneRecorder.Scene = m_liveScene;
 				m_sceneRecorder.StartRecord(CreateRecordingDocument(m_liveScene));

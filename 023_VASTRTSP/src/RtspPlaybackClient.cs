@@ -14,6 +14,7 @@ namespace VAST.RTSP
     {
         private RtspSession session;
         private bool connectedReported = false;
+        private List<MediaType> originalStreams = new List<MediaType>();
 
         public RtspPlaybackClient(Uri uri) : this(uri.ToString())
         {
@@ -64,12 +65,37 @@ namespace VAST.RTSP
 
         private void onNewStreams(object sender, List<MediaType> streams)
         {
-            OnMediaParsed(streams);
+            // Clients see the internal timescale, as RtspClientSink hands samples on; the session's
+            // (the RTP clock) stays in originalStreams for the conversion of the samples.
+            originalStreams = streams;
+            var clientStreams = new List<MediaType>();
+            foreach (MediaType mediaType in streams)
+            {
+                MediaType mt = mediaType.Clone();
+                mt.Timescale = MediaType.InternalTimescale;
+                clientStreams.Add(mt);
+            }
+            OnMediaParsed(clientStreams);
         }
 
         private void onNewSample(object sender, NewSampleEventArgs e)
         {
-            OnSample(e.Sample);
+            PacketBuffer sample = e.Sample;
+            Rational timescale = sample.StreamIndex >= 0 && sample.StreamIndex < originalStreams.Count ? originalStreams[sample.StreamIndex].Timescale : MediaType.InternalTimescale;
+            if (timescale == MediaType.InternalTimescale)
+            {
+                OnSample(sample);
+                return;
+            }
+            PacketBuffer copiedSample = sample.Clone();
+            if (copiedSample == null)
+            {
+                return;
+            }
+            copiedSample.Dts = MediaTime.Convert(sample.Dts, timescale, MediaType.InternalTimescale);
+            copiedSample.Pts = MediaTime.Convert(sample.Pts, timescale, MediaType.InternalTimescale);
+            OnSample(copiedSample);
+            copiedSample.Release();
         }
     }
 }

@@ -2,13 +2,15 @@ using System;
 using System.Xml.Serialization;
 using Renmevik.Common;
 using Renmevik.Component.Media;
+using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Tagger;
 
 namespace Renmevik.Application.EasyCaptureBase
 {
 	/// <summary>
 	/// Live capture settings: the capture device and whether the session is recorded. The device
-	/// is not serialized; RecordSession is.
+	/// is not serialized; RecordSession is. Given the capture component factory, the device is
+	/// the IP source chosen in the settings (the IP capture device enumerator's default camera).
 	/// </summary>
 	[Serializable]
 	public class LiveDocumentSettings : BindableObject, ILiveDocumentConfiguration
@@ -37,7 +39,12 @@ namespace Renmevik.Application.EasyCaptureBase
 		[XmlIgnore]
 		public IVideoAudioCaptureDevice Device
 		{
-			get { return m_device; }
+			get
+			{
+				if (m_captureComponentFactory != null)
+					return new CaptureDeviceEnumeratorHelper(m_captureComponentFactory, true).DefaultVideoAudioCaptureDevice;
+				return m_device;
+			}
 			set
 			{
 				if (m_device == value) return;

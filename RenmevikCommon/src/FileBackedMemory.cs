@@ -16,7 +16,7 @@ namespace Renmevik.Common
 	{
 		#region Static functions
 		/// <summary>
-		/// Deletes the files of the repository which no instance of this process uses.
+		/// Deletes the files of the repository which no instance of this or another process uses.
 		/// </summary>
 		public static void CleanRepository()
 		{
@@ -26,8 +26,18 @@ namespace Renmevik.Common
 			{
 				lock (g_livePaths)
 				{
-					if (!g_livePaths.Contains(file))
-						File.Delete(file);
+					if (g_livePaths.Contains(file))
+						continue;
+					// The repository is shared by the processes of the machine: a file another one
+					// has open holds its lock, so only a file that can be opened alone is deleted.
+					try
+					{
+						using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+							File.Delete(file);
+					}
+					catch (IOException)
+					{
+					}
 				}
 			}
 		}

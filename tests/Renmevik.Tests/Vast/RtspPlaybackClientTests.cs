@@ -48,11 +48,11 @@ namespace Renmevik.Tests.Vast
                 Assert.Equal(120, mt.Height);
                 Assert.Equal("0", mt.Metadata["StreamIndex"]);
 
-                // Frames come in order, 1/25 s apart on the 90 kHz clock, in Annex B form; a key
+                // Frames come in order, 1/25 s apart in the internal timescale (100 ns), in Annex B form; a key
                 // frame carries the parameter sets before its IDR slice.
                 for (int i = 1; i < samples.Count; i++)
                 {
-                    Assert.Equal(3600, samples[i].Pts - samples[i - 1].Pts);
+                    Assert.Equal(400000, samples[i].Pts - samples[i - 1].Pts);
                 }
                 Assert.All(samples, s => Assert.Equal(new byte[] { 0, 0, 0, 1 }, s.Buffer[0..4]));
                 PacketBuffer key = samples.Find(s => s.KeyFrame);
