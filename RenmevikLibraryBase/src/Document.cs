@@ -91,8 +91,9 @@ namespace Renmevik.Library.Base
         }
 
         /// <summary>
-        /// Visits the document, then its attached files, its media, its scenes and its segments (see
-        /// ILocalVisitor). Each list is copied before it is walked, so a visitor may change it.
+        /// Visits the document, then its attached files, its media (those of Medias, then those
+        /// its scenes' device tracks hold in place), its scenes and its segments (see ILocalVisitor).
+        /// Each list is copied before it is walked, so a visitor may change it.
         /// </summary>
         public void Accept(ILocalVisitor visitor)
         {
@@ -102,7 +103,9 @@ namespace Renmevik.Library.Base
                 foreach (FileDescriptionItem item in AttachedFileList.ToList())
                     item.Accept(visitor);
             }
-            foreach (Media media in m_medias.ToList())
+            IEnumerable<Media> trackMedias = m_scenes.Where(s => s.DeviceTracks != null).SelectMany(s => s.DeviceTracks)
+                .Where(t => t.MediaList != null).SelectMany(t => t.MediaList).Where(m => m != null && m.Media != null).Select(m => m.Media);
+            foreach (Media media in m_medias.Concat(trackMedias).Distinct().ToList())
                 media.Accept(visitor);
             foreach (Scene scene in m_scenes.ToList())
                 scene.Accept(visitor);

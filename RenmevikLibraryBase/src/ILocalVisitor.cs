@@ -2,9 +2,9 @@ namespace Renmevik.Library.Base
 {
     /// <summary>
     /// Visits every element of a local document: Document.Accept calls VisitDocument, then visits
-    /// its attached files, its media, each scene with its device track properties (and their
-    /// drawings) and overlays, and each segment with its drawing, audio comments and track
-    /// properties.
+    /// its attached files, its media (its Medias and those its device tracks hold in place), each
+    /// scene with its device track properties (and their drawings) and overlays, and each segment
+    /// with its drawing, audio comments and track properties.
     /// </summary>
     public interface ILocalVisitor
     {
