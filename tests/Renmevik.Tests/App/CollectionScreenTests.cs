@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Widget;
 using Renmevik.Application.EasyCapture;
@@ -59,7 +61,18 @@ namespace Renmevik.Tests.App
             {
                 long collectionId = Publish(host, channelId);
 
-                Assert.Equal("final-" + channelId + ".mp4", m_backEnd.Server.Content.MatchesOf(collectionId).Single().Name);
+                var match = m_backEnd.Server.Content.MatchesOf(collectionId).Single();
+                Assert.Equal("final-" + channelId + ".mp4", match.Name);
+                // The video and its thumbnail went up: the document names them at the server's addresses.
+                XElement media = XElement.Parse(m_backEnd.Server.Synch.FindDocument(match.Id).SerializedDocument).Descendants("Media").Single();
+                using (var http = new HttpClient())
+                {
+                    foreach (string file in new[] { (string)media.Attribute("LocalURLRemote"), (string)media.Attribute("ThumbnailRemote") })
+                    {
+                        Assert.StartsWith(m_backEnd.Server.BaseUrl + "media/" + collectionId + "/", file);
+                        Assert.NotEmpty(http.GetByteArrayAsync(file).Result);
+                    }
+                }
             });
         }
 
@@ -71,7 +84,12 @@ namespace Renmevik.Tests.App
                 long matchId = Download(host, Publish(host, channelId), "Downloads");
 
                 bool mediaAreLocal;
-                Assert.Equal("final-" + channelId + ".mp4", TxManager.Instance.LoadMatch(matchId, out mediaAreLocal).Name);
+                Document downloaded = TxManager.Instance.LoadMatch(matchId, out mediaAreLocal);
+                Assert.Equal("final-" + channelId + ".mp4", downloaded.Name);
+                // With its video, fetched into its own media folder.
+                string video = downloaded.Scenes.Single().DeviceTracks.Single().MediaList.Single().Media.LocalURL;
+                Assert.Equal(Path.Combine(TxManager.Instance.MediaBasePath, downloaded.MediaRootDir), Path.GetDirectoryName(video));
+                Assert.True(File.Exists(video));
             });
         }
 
