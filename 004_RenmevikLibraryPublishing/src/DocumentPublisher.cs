@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 
 using Renmevik.Common;
 using Renmevik.Library.Base;
+using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.BackgroundTransferService;
 using DocumentBodyUpdater = Renmevik.Library.Synchronization.RemoteDocumentToUpdate.DocumentBodyUpdater;
@@ -15,7 +17,10 @@ namespace Renmevik.Library.Publishing
     /// Publishes a local document as a new document of a collection of a channel: a copy of it,
     /// with the destination keywords added, has its media converted to the channel's encodings
     /// (ConvertVideos, ConvertThumbnails), checked against the channel's free quota, uploaded into
-    /// the collection, and is then sent to the back-end. The source document is left as it is.
+    /// the collection, and is then sent to the back-end. The source document is left as it is,
+    /// but for one bound to no document of the back-end published into a collection the device
+    /// synchronizes: it is recorded as that document (as a synchronization's upload records it),
+    /// so the next synchronization does not bring the published copy back as another match.
     /// </summary>
     public class DocumentPublisher : PublishingJobContractor, IDocumentPublisher
     {
@@ -121,6 +126,8 @@ namespace Renmevik.Library.Publishing
             {
                 base.DoWorkInternal();
                 RemoteDocumentURL = new DCPReference(ChannelId, TargetCollection, m_documentBodyUpdater.UpdateSyncData.DocumentId).ToString();
+                if (Document.RemoteDBId <= 0 && TxManager.Instance.LoadCollections().Any(c => c.RemoteDBId == TargetCollection))
+                    m_librarySession.UpdateDocumentWithSynchData(Document, m_documentBodyUpdater.UpdateSyncData);
             }
             finally
             {

@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Renmevik.Common;
 using Renmevik.Library.Base;
+using Renmevik.Library.Publishing;
 using Renmevik.Library.Synchronization;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
@@ -90,6 +92,21 @@ namespace Renmevik.Tests.Synchronization
                 return result;
             }
 
+            public PresenterItemFactory Factory
+            {
+                get { return (PresenterItemFactory)Context.GlobalCacheManager.PresenterItemFactory; }
+            }
+
+            /// <summary>A new collection of the device, as the collections screen makes it.</summary>
+            public PICollection NewCollection(string name)
+            {
+                Use();
+                var collection = (PICollection)Factory.CreateCollection(false);
+                collection.Name = name;
+                collection.UpdateDB(PresenterItemPropertyEnum.Name);
+                return collection;
+            }
+
             public LocalCollectionRecord Collection(string name)
             {
                 return TxManager.Instance.LoadCollections().SingleOrDefault(c => c.Name == name);
@@ -117,12 +134,8 @@ namespace Renmevik.Tests.Synchronization
             // Device A: a new collection with a new match whose thumbnail and video are files of the
             // device; the video is converted (by the platform's codec) before it is uploaded.
             MediaConversionManager.Instance.VideoComponentFactory = new TestCodec();
-            a.Use();
-            var factory = (PresenterItemFactory)a.Context.GlobalCacheManager.PresenterItemFactory;
-            var collection = (PICollection)factory.CreateCollection(false);
-            collection.Name = "Season";
-            collection.UpdateDB(PresenterItemPropertyEnum.Name);
-            var match = (PIMatch)factory.CreateTempMatch(false);
+            var collection = a.NewCollection("Season");
+            var match = (PIMatch)a.Factory.CreateTempMatch(false);
             match.Name = "Final";
             Directory.CreateDirectory(Path.Combine(a.Root, match.Match.MediaRootDir));
             File.WriteAllBytes(Path.Combine(a.Root, match.Match.MediaRootDir, "thumb.jpg"), new byte[] { 1, 2, 3 });
@@ -208,6 +221,41 @@ namespace Renmevik.Tests.Synchronization
                 Assert.Empty(device.Context.LibrarySession.EvalLocalFullSynchStatus(accountId, await SnapshotAsync(session, channelId, 0)));
                 Assert.Empty(device.Context.LibrarySession.EvalLocalFullSynchStatus(accountId, await SnapshotAsync(session, channelId, 1)));
             }
+        }
+
+        [Fact]
+        public async Task AMatchPublishedIntoACollectionTheDeviceSynchronizesComesBackAsNoSecondMatch()
+        {
+            long channelId = await m_backEnd.CreateAccountAsync("publish-sync@example.org", "secret-1");
+            await m_backEnd.AdminAsync("channels", new { ChannelId = channelId, SubscriptionEndUtc = DateTime.UtcNow.AddDays(30), MaximalQuotaInMB = 100, CurrentQuotaInMB = 0 }, "channelId");
+            TestSessionContext session = await SignedInSession.CreateAsync(m_backEnd, "publish-sync@example.org", false);
+            var a = new Device(Path.Combine(m_root, "deviceA"), session, m_backEnd.Server.Store.FindBySecurityToken(session.SessionManager.SecurityToken).AccountId, channelId);
+            MediaConversionManager.Instance.VideoComponentFactory = new TestCodec();
+            a.NewCollection("Club");
+            Assert.True(await a.SynchronizeAsync());
+            // A video of the device in no collection, its scene's view as the organizer's import makes it.
+            var match = (PIMatch)a.Factory.CreateTempMatch(false);
+            match.Name = "Seniors final";
+            string video = Path.Combine(a.Root, match.Match.MediaRootDir, "clip.mov");
+            Directory.CreateDirectory(Path.GetDirectoryName(video));
+            File.WriteAllBytes(video, new byte[1000]);
+            var scene = a.Factory.CreateTempScene(true);
+            match.AddScene(scene);
+            scene.AddDeviceTrack(new Uri(video), new MediaProperties { Width = 1280, Height = 720 });
+            match.UpdateDB(PresenterItemPropertyEnum.Media);
+
+            var publisher = new DocumentPublisherScheduler();
+            publisher.Initialize(a.Context, new PresenterData("en-US", new string[0]) { SessionManager = session.SessionManager }, ApplicationLifeCycle.Instance);
+            var published = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            publisher.PublishingJobCompleted += job => published.TrySetResult(true);
+            publisher.SchedulePublishingFor(match.GetMatch(), a.Collection("Club").RemoteDBId, channelId, null);
+            Assert.True(await published.Task.WaitAsync(TimeSpan.FromSeconds(30)));
+
+            // The published copy is the device's match in the collection, not a second one.
+            bool synchronized = await a.SynchronizeAsync();
+            Assert.Equal(new[] { (long)match.Id }, TxManager.Instance.GetMatchIds().Select(id => (long)id));
+            Assert.Equal(new[] { (long)match.Id }, a.Collection("Club").MatchIds.Select(id => (long)id));
+            Assert.True(synchronized);
         }
 
         private static Task<LibraryCore.WebServices.SynchSnapshot> SnapshotAsync(TestSessionContext session, long channelId, int itemType)
