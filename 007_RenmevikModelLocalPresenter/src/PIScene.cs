@@ -481,10 +481,15 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
-        /// Adds a view whose media is the given file.
+        /// Adds a view whose media is the given file; the match's media size counts the file, as
+        /// UpdateDeviceTrackDuration counts a trimmed file's change.
         /// </summary>
         public void AddDeviceTrack(Uri media, MediaProperties mediaProperties)
         {
+            if (m_match != null && media.IsAbsoluteUri && media.IsFile && File.Exists(media.LocalPath))
+            {
+                m_match.Match.OveralMediaSizeInBytes += new FileInfo(media.LocalPath).Length;
+            }
             if (m_scene.DeviceTracks == null)
             {
                 m_scene.DeviceTracks = new DeviceTrackList();

@@ -63,8 +63,10 @@ namespace Renmevik.Tests.App
 
                 var match = m_backEnd.Server.Content.MatchesOf(collectionId).Single();
                 Assert.Equal("final-" + channelId + ".mp4", match.Name);
-                // The video and its thumbnail went up: the document names them at the server's addresses.
-                XElement media = XElement.Parse(m_backEnd.Server.Synch.FindDocument(match.Id).SerializedDocument).Descendants("Media").Single();
+                // The video and its thumbnail went up: the document names them at the server's
+                // addresses, and its media size is the video's.
+                XElement document = XElement.Parse(m_backEnd.Server.Synch.FindDocument(match.Id).SerializedDocument);
+                XElement media = document.Descendants("Media").Single();
                 using (var http = new HttpClient())
                 {
                     foreach (string file in new[] { (string)media.Attribute("LocalURLRemote"), (string)media.Attribute("ThumbnailRemote") })
@@ -72,6 +74,7 @@ namespace Renmevik.Tests.App
                         Assert.StartsWith(m_backEnd.Server.BaseUrl + "media/" + collectionId + "/", file);
                         Assert.NotEmpty(http.GetByteArrayAsync(file).Result);
                     }
+                    Assert.Equal(http.GetByteArrayAsync((string)media.Attribute("LocalURLRemote")).Result.Length, (long)document.Attribute("OveralMediaSizeInBytes"));
                 }
             });
         }
