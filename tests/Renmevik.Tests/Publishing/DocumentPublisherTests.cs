@@ -64,11 +64,19 @@ namespace Renmevik.Tests.Publishing
             return (scheduler, channelId, collectionId);
         }
 
+        /// <summary>A document whose video is its scene's view, as the organizer's imports make it.</summary>
         private static Document NewDocument()
         {
             var document = new Document { Uuid = Guid.NewGuid(), Name = "Final", MediaRootDir = "match1", OveralMediaSizeInBytes = 1000 };
-            document.Medias.Add(new Media { LocalURL = "match1/clip.mov", VideoProperties = new MediaProperties { Width = 1280, Height = 720 } });
+            var track = new DeviceTrack();
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = "match1/clip.mov", VideoProperties = new MediaProperties { Width = 1280, Height = 720 } }));
+            document.AddScene(new Scene { Id = 1, DeviceTracks = new DeviceTrackList { track } });
             return document;
+        }
+
+        private static Media Video(Document document)
+        {
+            return document.Scenes[0].DeviceTracks[0].MediaList[0].Media;
         }
 
         [Fact]
@@ -91,7 +99,7 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal(new[] { "Team", "Blue" }, keyword.Elements("C").Select(c => c.Value));
             // The video went up converted (the test codec halves it); the source is left as it was.
             Assert.Equal(500, m_backEnd.Server.MediaFiles.Single(f => f.Key.StartsWith(collectionId + "/")).Value.Length);
-            Assert.Equal("match1/clip.mov", document.Medias[0].LocalURL);
+            Assert.Equal("match1/clip.mov", Video(document).LocalURL);
             Assert.Equal(-1L, document.RemoteDBId);
             Assert.True(await BackEndFixture.WaitForAsync(() => scheduler.State == SchedulerState.Idle));
             Assert.Empty(scheduler.PublishingJobs);
@@ -181,7 +189,7 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal("Final", imported.Name);
             Assert.Equal(-1L, imported.RemoteDBId);
             Assert.True(mediaAreLocal);
-            Assert.Equal(500, new FileInfo(Path.Combine(device, imported.MediaRootDir, Path.GetFileName(imported.Medias[0].LocalURL))).Length);
+            Assert.Equal(500, new FileInfo(Path.Combine(device, imported.MediaRootDir, Path.GetFileName(Video(imported).LocalURL))).Length);
         }
 
         [Fact]
