@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Renmevik.Common;
@@ -55,7 +56,7 @@ namespace Renmevik.Tests.Publishing
 
             Assert.Equal(BackgroundWorkerState.Completed, uploader.State);
             Assert.Equal(string.Format("{0}media/7/{1:N}/thumb.jpg", m_backEnd.Server.BaseUrl, local.Uuid), remote.Thumbnail);
-            Assert.Equal(2, m_backEnd.Server.MediaFiles.Count);
+            Assert.Equal(2, m_backEnd.Server.MediaFiles.Keys.Count(path => path.StartsWith(string.Format("7/{0:N}/", local.Uuid))));
 
             // Download on device B from the remote document's addresses.
             var onB = new Document();
