@@ -7,6 +7,7 @@ using System.Net.Http.Json;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml;
+using System.Xml.Linq;
 using Android.Content;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Host;
@@ -67,7 +68,21 @@ namespace Renmevik.Tests.App
             {
                 long collectionId = Publish(host, channelId);
 
-                Assert.Equal("final-" + channelId + ".mp4", m_backEnd.Server.Content.MatchesOf(collectionId).Single().Name);
+                var match = m_backEnd.Server.Content.MatchesOf(collectionId).Single();
+                Assert.Equal("final-" + channelId + ".mp4", match.Name);
+                // The video and its thumbnail went up: the document names them at the server's
+                // addresses, and its media size is the video's.
+                XElement document = XElement.Parse(m_backEnd.Server.Synch.FindDocument(match.Id).SerializedDocument);
+                XElement media = document.Descendants("Media").Single();
+                using (var http = new HttpClient())
+                {
+                    foreach (string file in new[] { (string)media.Attribute("LocalURLRemote"), (string)media.Attribute("ThumbnailRemote") })
+                    {
+                        Assert.StartsWith(m_backEnd.Server.BaseUrl + "media/" + collectionId + "/", file);
+                        Assert.NotEmpty(http.GetByteArrayAsync(file).Result);
+                    }
+                    Assert.Equal(http.GetByteArrayAsync((string)media.Attribute("LocalURLRemote")).Result.Length, (long)document.Attribute("OveralMediaSizeInBytes"));
+                }
             });
         }
 
@@ -79,7 +94,12 @@ namespace Renmevik.Tests.App
                 long matchId = Download(host, Publish(host, channelId), "Downloads");
 
                 bool mediaAreLocal;
-                Assert.Equal("final-" + channelId + ".mp4", TxManager.Instance.LoadMatch(matchId, out mediaAreLocal).Name);
+                Document downloaded = TxManager.Instance.LoadMatch(matchId, out mediaAreLocal);
+                Assert.Equal("final-" + channelId + ".mp4", downloaded.Name);
+                // With its video, fetched into its own media folder.
+                string video = downloaded.Scenes.Single().DeviceTracks.Single().MediaList.Single().Media.LocalURL;
+                Assert.Equal(Path.Combine(TxManager.Instance.MediaBasePath, downloaded.MediaRootDir), Path.GetDirectoryName(video));
+                Assert.True(File.Exists(video));
             });
         }
 
