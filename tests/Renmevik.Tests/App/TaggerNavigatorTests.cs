@@ -81,7 +81,8 @@ namespace Renmevik.Tests.App
                 Assert.Equal(2, TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments.Count);
                 Assert.Contains("\"Event 2 of 2\"", host.Execute("tree"));
 
-                // The navigator lists the match, then its segments; a segment picked shows its delete button.
+                // The navigator lists the match, then its segments by position (once it has the new one); a segment picked shows its delete button.
+                Assert.True(host.WaitFor(() => { string tree = host.Execute("tree"); return tree.IndexOf("#NameLabel \"Key position 2\"") >= 0 && tree.IndexOf("#NameLabel \"Key position 2\"") < tree.IndexOf("#NameLabel \"Key position 1\""); }, 10000), host.Execute("tree"));
                 host.Execute("item match_navigator_list_view 1");
                 Assert.Equal("tapped match_navigator_segment_cell_bt_delete", host.Execute("tap match_navigator_segment_cell_bt_delete"));
                 Assert.True(host.WaitFor(() => host.Dialogs.Count > 0, 5000), host.Execute("tree"));
