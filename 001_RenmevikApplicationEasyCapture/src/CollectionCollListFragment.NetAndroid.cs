@@ -519,16 +519,15 @@ namespace Renmevik.Application.EasyCapture
 			{
 				if (lv != null)
 				{
+					// The view holder is looked up by adapter position at click time (none while
+					// the list is being shown again). It is cast to CollectionCollItemViewHolder
+					// here and again inside the item handler.
+					RecyclerView.ViewHolder viewHolder = lv.FindViewHolderForAdapterPosition(e);
 					// This flag lets only one overflow menu be open at a time. It is reset only by
-					// DismissEvent, so a menu that is never dismissed leaves the flag set and
-					// blocks later menus.
-					if (!m_viewItemPopupMenuIsShow)
+					// DismissEvent, so it is set only for a menu that is shown.
+					if (!m_viewItemPopupMenuIsShow && viewHolder != null)
 					{
 						m_viewItemPopupMenuIsShow = true;
-						// The view holder is looked up by adapter position at click time. It is
-						// cast to CollectionCollItemViewHolder here and again inside the item
-						// handler.
-						RecyclerView.ViewHolder viewHolder = lv.FindViewHolderForAdapterPosition(e);
 						AndroidX.AppCompat.Widget.PopupMenu overflow = new AndroidX.AppCompat.Widget.PopupMenu(Context, ((CollectionCollItemViewHolder)viewHolder).Ellipsis);
 						var editItem = overflow.Menu.Add(EasyCaptureStrings.IDS_RENAME);
 	                    var deleteItem = overflow.Menu.Add(EasyCaptureStrings.IDS_DELETE);

@@ -57,10 +57,10 @@ namespace Renmevik.Tests.App
             {
                 string name = "Shared " + channelId;
                 long remoteId = AddCloudCollection(host, name);
-                // The row's ellipsis shows once the list knows the collection synchronized.
-                Assert.True(host.WaitFor(() => EllipsisOf(host, name) >= 0, 10000), host.Execute("tree"));
-                host.Execute("tap CollectionItem_Ellipsis_image " + EllipsisOf(host, name));
-                Assert.Equal("picked Share", host.Execute("menu Share"));
+                // The row's ellipsis shows once the list knows the collection synchronized (the list
+                // may be shown again meanwhile: tapped until its menu opens).
+                string tapped = null, picked = null;
+                Assert.True(host.WaitFor(() => EllipsisOf(host, name) >= 0 && (tapped = host.Execute("tap CollectionItem_Ellipsis_image " + EllipsisOf(host, name))) != null && (picked = host.Execute("menu Share")) == "picked Share", 10000), tapped + "\n" + picked + "\n" + host.Execute("tree"));
                 Assert.True(host.WaitFor(() => SharedApp.HostLog.Contains("&CR=" + channelId + "%2F" + remoteId + Environment.NewLine), 10000), SharedApp.HostLog);
 
                 host.Execute("back");
