@@ -216,7 +216,8 @@ namespace Renmevik.Tests.App
         /// </summary>
         long Download(AppHost host, long collectionId, string destination)
         {
-            var shared = new DCPReference(m_backEnd.Server.Content.FindCollection(collectionId).ChannelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single().Id);
+            long channelId = m_backEnd.Server.Content.FindCollection(collectionId).ChannelId;
+            var shared = new DCPReference(channelId, collectionId, m_backEnd.Server.Content.MatchesOf(collectionId).Single(m => m.Name == "final-" + channelId + ".mp4").Id);
             Assert.Equal("link handed to DownloadActivity", host.Execute("link " + new AppLinkBuilder("127.0.0.1").BuildCommandLink(AppLinkCommand.Download, shared)));
             return ChooseDestination(host, destination);
         }

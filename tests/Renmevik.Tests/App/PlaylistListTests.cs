@@ -125,18 +125,18 @@ namespace Renmevik.Tests.App
         /// <summary>The names listed of the playlists the first test made (the channels other tests share list theirs too).</summary>
         private static async Task<string[]> ListedAsync(PlaylistPresenterItemListerViewModel lister, Action action)
         {
-            var listed = new TaskCompletionSource<string[]>(TaskCreationOptions.RunContinuationsAsynchronously);
-            System.ComponentModel.PropertyChangedEventHandler onChanged = (s, e) =>
-            {
-                // An answer to the query before may still arrive first: the list is read once it has settled.
-                if (e.PropertyName == "PresenterItemList" && lister.PresenterItemList != null)
-                    System.Threading.Tasks.Task.Delay(300).ContinueWith(_ => listed.TrySetResult(lister.PresenterItemList.Select(p => p.Name).Where(n => n == "All goals" || n == "Best of").ToArray()));
-            };
-            lister.PropertyChanged += onChanged;
             action();
-            string[] names = await listed.Task.WaitAsync(TimeSpan.FromSeconds(10));
-            lister.PropertyChanged -= onChanged;
-            return names;
+            // The list is read once the load has answered (the sort's own load may have answered
+            // before the action, which then loads nothing again) and has settled.
+            var end = DateTime.UtcNow.AddSeconds(10);
+            while (lister.PresenterItemList == null || lister.IsRetrievingData)
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException();
+                await Task.Delay(50);
+            }
+            await Task.Delay(300);
+            return lister.PresenterItemList.Select(p => p.Name).Where(n => n == "All goals" || n == "Best of").ToArray();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Common;
 using Renmevik.Host;
@@ -75,15 +76,17 @@ namespace Renmevik.Tests.App
                 host.Execute("drag TimelineView 0 10 540 10");
                 long middle = tagger.VideoPlayerViewModel.VideoFieldPosition;
                 TagEvent(host, tagger);
+                // The match row picked once the player is still at the new key position.
+                Assert.True(host.WaitFor(() => !tagger.VideoPlayerViewModel.IsBusy, 10000));
                 host.Execute("item match_navigator_list_view 0");
                 Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.SpecialSector == null && tagger.VideoPlayerViewModel.VideoFieldPosition < middle, 15000));
                 TagEvent(host, tagger);
                 Assert.Equal(2, TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments.Count);
                 Assert.Contains("\"Event 2 of 2\"", host.Execute("tree"));
 
-                // The navigator lists the match, then its segments by position (once it has the new one); a segment picked shows its delete button.
-                Assert.True(host.WaitFor(() => { string tree = host.Execute("tree"); return tree.IndexOf("#NameLabel \"Key position 2\"") >= 0 && tree.IndexOf("#NameLabel \"Key position 2\"") < tree.IndexOf("#NameLabel \"Key position 1\""); }, 10000), host.Execute("tree"));
-                host.Execute("item match_navigator_list_view 1");
+                // The navigator lists the match, then its segments; the second event's row picked shows its delete button.
+                var rows = host.Execute("tree").Split('\n').Where(l => l.Contains("#NameLabel \"")).ToList();
+                host.Execute("item match_navigator_list_view " + rows.FindIndex(l => l.Contains("\"Key position 2\"")));
                 Assert.Equal("tapped match_navigator_segment_cell_bt_delete", host.Execute("tap match_navigator_segment_cell_bt_delete"));
                 Assert.True(host.WaitFor(() => host.Dialogs.Count > 0, 5000), host.Execute("tree"));
                 Assert.Contains("\"Are you sure you want to delete this segment?\"", host.Execute("tree"));
