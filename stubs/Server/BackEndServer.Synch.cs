@@ -3,6 +3,7 @@
 // and delete them for a device's library, with the channel's uploader settings), answered from
 // the SynchStore. Only the channel's owner may synchronize it (else 403); unknown items are 404.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -214,7 +215,45 @@ namespace BackEndServer
                 document.ModifiedUTC = modifiedUtc;
                 return true;
             });
+            Content.SetScenes(Content.FindMatch(document.Id), ScenesOf(root));
             return Results.Json(new { DocumentId = document.Id, CollectionIds = document.CollectionIds.ToArray(), ModifiedUTC = modifiedUtc });
+        }
+
+        /// <summary>
+        /// The match's scenes as its document gives them: each plays its first view's media at the
+        /// server's address for the duration of that view's media, with the segments tagged in it
+        /// (name, comment, cues, keywords).
+        /// </summary>
+        private static List<Scene> ScenesOf(XElement root)
+        {
+            List<XElement> medias = root.Element("Medias")?.Elements("Media").ToList() ?? new List<XElement>();
+            List<Scene> scenes = new List<Scene>();
+            foreach (XElement element in root.Element("Scenes")?.Elements("Scene") ?? Enumerable.Empty<XElement>())
+            {
+                List<XElement> media = (element.Element("DeviceTracks")?.Elements("DeviceTrack").FirstOrDefault()?.Element("MediaList")?.Elements("TrimmedMedia") ?? Enumerable.Empty<XElement>())
+                    .Select(item => item.Attribute("MediaIndex") != null ? medias.ElementAtOrDefault((int)item.Attribute("MediaIndex")) : item.Element("Media"))
+                    .Where(m => m != null).ToList();
+                scenes.Add(new Scene
+                {
+                    MediaPath = media.Select(m => (string)m.Attribute("LocalURLRemote")).FirstOrDefault(),
+                    CueOut = media.Sum(m => (long?)m.Element("VideoProperties")?.Attribute("Duration") ?? 0),
+                });
+            }
+            foreach (XElement element in root.Element("Segments")?.Elements("Segment") ?? Enumerable.Empty<XElement>())
+            {
+                int sceneIndex = (int?)element.Attribute("SceneIndex") ?? -1;
+                if (sceneIndex < 0 || sceneIndex >= scenes.Count)
+                    continue;
+                scenes[sceneIndex].Segments.Add(new Segment
+                {
+                    Name = (string)element.Attribute("Name"),
+                    Description = (string)element.Element("CommentDescription"),
+                    CueIn = (long?)element.Attribute("CueIn") ?? 0,
+                    CueOut = (long?)element.Attribute("CueOut") ?? 0,
+                    Keywords = (element.Element("Keywords")?.Elements("Kw") ?? Enumerable.Empty<XElement>()).Select(k => k.Elements("C").Select(c => c.Value).ToList()).ToList(),
+                });
+            }
+            return scenes;
         }
     }
 }

@@ -101,17 +101,20 @@ namespace BackEndServer
             {
                 match.Id = m_nextId++;
                 m_matches[match.Id] = match;
-                foreach (Scene scene in match.Scenes)
-                {
-                    scene.Id = m_nextId++;
-                    m_sceneMatches[scene.Id] = match;
-                    foreach (Segment segment in scene.Segments)
-                    {
-                        segment.Id = m_nextId++;
-                        m_segmentScenes[segment.Id] = scene;
-                    }
-                }
+                AddScenes(match);
                 return match;
+            }
+        }
+
+        /// <summary>Gives the match these scenes (with their segments) in place of its own.</summary>
+        public void SetScenes(Match match, List<Scene> scenes)
+        {
+            lock (m_lock)
+            {
+                RemoveScenes(match);
+                match.Scenes.Clear();
+                match.Scenes.AddRange(scenes);
+                AddScenes(match);
             }
         }
 
@@ -167,12 +170,31 @@ namespace BackEndServer
             lock (m_lock)
             {
                 m_matches.Remove(match.Id);
-                foreach (Scene scene in match.Scenes)
+                RemoveScenes(match);
+            }
+        }
+
+        private void AddScenes(Match match)
+        {
+            foreach (Scene scene in match.Scenes)
+            {
+                scene.Id = m_nextId++;
+                m_sceneMatches[scene.Id] = match;
+                foreach (Segment segment in scene.Segments)
                 {
-                    m_sceneMatches.Remove(scene.Id);
-                    foreach (Segment segment in scene.Segments)
-                        m_segmentScenes.Remove(segment.Id);
+                    segment.Id = m_nextId++;
+                    m_segmentScenes[segment.Id] = scene;
                 }
+            }
+        }
+
+        private void RemoveScenes(Match match)
+        {
+            foreach (Scene scene in match.Scenes)
+            {
+                m_sceneMatches.Remove(scene.Id);
+                foreach (Segment segment in scene.Segments)
+                    m_segmentScenes.Remove(segment.Id);
             }
         }
 

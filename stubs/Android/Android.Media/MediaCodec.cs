@@ -9,7 +9,7 @@ namespace Android.Media;
 
 /// <summary>
 /// A codec that does no coding: each input buffer queued comes out as an output buffer with the
-/// same bytes, time and flags, after one format change giving the configured format.
+/// same bytes, time and flags (a video encoder's sync frames marked), after one format change giving the configured format.
 /// </summary>
 public class MediaCodec : Java.Lang.Object
 {
@@ -21,6 +21,7 @@ public class MediaCodec : Java.Lang.Object
 	Android.Views.Surface m_surface;
 	readonly Dictionary<int, long> m_outputTimes = new Dictionary<int, long>();
 	Callback m_callback;
+	long m_nextKeyFrameUs = long.MinValue;
 	MediaCodec(string name, bool encoder) { Name = name; IsEncoder = encoder; }
 	public string Name { get; }
 	public bool IsEncoder { get; }
@@ -66,6 +67,7 @@ public class MediaCodec : Java.Lang.Object
 	}
 	public void Flush()
 	{
+		m_nextKeyFrameUs = long.MinValue;
 		lock (m_outputs) { m_freeInputs.Clear(); m_outputs.Clear(); for (int i = 0; i < BufferCount; i++) m_freeInputs.Enqueue(i); System.Threading.Monitor.PulseAll(m_outputs); }
 	}
 	public void Stop() { m_started = false; }
@@ -96,6 +98,12 @@ public class MediaCodec : Java.Lang.Object
 		var bytes = new byte[size];
 		var d = src.Duplicate(); d.Clear(); d.Position(offset); d.Get(bytes, 0, size);
 		dst.Clear(); dst.Put(bytes); dst.Flip();
+		// A video encoder makes a sync frame of its first frame and then one each i-frame-interval (seconds, 0: every frame).
+		if (IsEncoder && size > 0 && InputFormat.GetString(MediaFormat.KeyMime)?.StartsWith("video/") == true && presentationTimeUs >= m_nextKeyFrameUs)
+		{
+			flags |= MediaCodecBufferFlags.KeyFrame;
+			m_nextKeyFrameUs = presentationTimeUs + InputFormat.GetInteger(MediaFormat.KeyIFrameInterval, 1) * 1000000L;
+		}
 		var info = new BufferInfo(); info.Set(0, size, presentationTimeUs, flags);
 		lock (m_outputs) m_outputs.Enqueue((index, info));
 		if (m_callback != null) Deliver();

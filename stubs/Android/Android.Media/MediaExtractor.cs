@@ -9,7 +9,7 @@ using System.Linq;
 namespace Android.Media;
 
 /// <summary>
-/// Reads the tracks and samples of a file written by MediaMuxer. Any other file has no tracks:
+/// Reads the tracks and samples of a file (or an http(s) stream) written by MediaMuxer. Any other file has no tracks:
 /// no demuxing of real containers is done.
 /// </summary>
 public class MediaExtractor : Java.Lang.Object
@@ -18,12 +18,29 @@ public class MediaExtractor : Java.Lang.Object
 	readonly List<(int Track, long Time, MediaCodecBufferFlags Flags, byte[] Data)> m_samples = new List<(int, long, MediaCodecBufferFlags, byte[])>();
 	readonly HashSet<int> m_selected = new HashSet<int>();
 	int m_index;
+	bool m_remote;
 	public int TrackCount => m_tracks.Count;
-	public long CachedDuration => -1;
+	/// <summary>A stream fetched over http is held whole: its cache runs from the current sample to its last; a file has none (-1).</summary>
+	public long CachedDuration => !m_remote ? -1 : AtSample ? m_samples.Where(s => m_selected.Contains(s.Track)).Max(s => s.Time) - SampleTime : 0;
 	public bool HasCacheReachedEndOfStream() => true;
 	public void SetDataSource(string path) => SetDataSource(path, null);
+	/// <summary>A file's path, or the http(s) URL of a stream, fetched whole with the headers given.</summary>
 	public void SetDataSource(string path, IDictionary<string, string> headers)
 	{
+		m_remote = path.StartsWith("http://") || path.StartsWith("https://");
+		if (m_remote)
+		{
+			using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, path);
+			foreach (var header in headers ?? new Dictionary<string, string>()) request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+			try
+			{
+				using var response = s_http.Send(request);
+				response.EnsureSuccessStatusCode();
+				Read(new MemoryStream(response.Content.ReadAsByteArrayAsync().Result));
+			}
+			catch (System.Exception e) when (e is System.Net.Http.HttpRequestException || e is System.AggregateException) { throw new Java.IO.IOException("Failed to instantiate extractor."); }
+			return;
+		}
 		var local = path.StartsWith("file://") ? new System.Uri(path).LocalPath : path;
 		if (!File.Exists(local)) throw new Java.IO.IOException("Failed to instantiate extractor.");
 		using var s = File.OpenRead(local);
@@ -95,4 +112,5 @@ public class MediaExtractor : Java.Lang.Object
 		};
 	}
 	public void Release() { m_tracks.Clear(); m_samples.Clear(); }
+	static readonly System.Net.Http.HttpClient s_http = new System.Net.Http.HttpClient();
 }

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using Android.Content;
 using Android.Widget;
 using Renmevik.Application.EasyCapture;
+using Renmevik.Common;
 using Renmevik.Host;
 using Renmevik.Library.Base;
 using Renmevik.Library.Web;
@@ -80,6 +81,32 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
+        public void APublishedMatchOpensFromTheServersScreensPlayingItsVideoWithItsKeyPosition()
+        {
+            Run("publish-remote@example.org", (host, channelId) =>
+            {
+                string name = "final-" + channelId + ".mp4";
+                Publish(host, channelId, () =>
+                {
+                    // A key position, tagged before the publish.
+                    var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+                    Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
+                    host.Execute("tap SectorEditorButton");
+                    host.Execute("back");
+                    host.Execute("back");
+                });
+
+                RemoteContentTests.OpenSubscription(host, "publish-remote@example.org");
+                Assert.True(SignedIn.WaitForTree(host, "\"" + name + "\""), host.Execute("tree"));
+                RemoteContentTests.OpensInTheTagger(host, "screen_list", name);
+                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                // Its video, fetched from the server, plays, and its key position is listed.
+                Assert.True(host.WaitFor(() => player.IsReady && player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 20000), host.Execute("tree"));
+                Assert.Contains("\"Key position 1\"", host.Execute("tree"));
+            });
+        }
+
+        [Fact]
         public void ASharedDocumentsLinkDownloadsItIntoTheCollectionChosen()
         {
             Run("download-screen@example.org", (host, channelId) =>
@@ -139,7 +166,7 @@ namespace Renmevik.Tests.App
         /// Publishes a video of the device's gallery, imported in the organizer, from the publish
         /// screen into a new collection of the channel; gives the collection.
         /// </summary>
-        long Publish(AppHost host, long channelId)
+        long Publish(AppHost host, long channelId, Action tag = null)
         {
             long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
             var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
@@ -147,6 +174,14 @@ namespace Renmevik.Tests.App
             host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
             host.Execute("pick " + OrganizerTests.MakeVideo(name));
             Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == name), 20000), host.Execute("screens"));
+            if (tag != null)
+            {
+                host.Execute("item OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
+                for (int i = 0; i < 10 && !(host.Top is TaggerActivity); i++)
+                    host.Execute(host.Top is TaggerPromoCarouselActivity ? "tap screen_action_button" : "wait 200");
+                tag();
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            }
             host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
             Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
             Assert.True(host.WaitFor(() => host.Top is PublishActivity publish && publish.FindViewById<ListView>(Resource.Id.screen_list).Count == 1, 10000), host.Execute("tree"));

@@ -47,7 +47,7 @@ namespace Renmevik.Tests.App
         }
 
         /// <summary>Opens the subscriptions and taps the row of that name (group and child positions, as the list holds them).</summary>
-        static void OpenSubscription(AppHost host, string name)
+        internal static void OpenSubscription(AppHost host, string name)
         {
             host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(SubscriptionActivity)).AddFlags(ActivityFlags.NewTask)));
             // The list's row, not the drawer header's user name, which a channel's name can be.
@@ -65,7 +65,7 @@ namespace Renmevik.Tests.App
             Assert.True(host.WaitFor(() => host.Top is RemoteContentActivity, 10000), host.Execute("screens"));
         }
 
-        static void OpensInTheTagger(AppHost host, string listId, string match)
+        internal static void OpensInTheTagger(AppHost host, string listId, string match)
         {
             host.Execute("item " + listId + " 0");
             Assert.True(host.WaitFor(() => host.Screens.Any(s => s is TaggerActivity), 10000), host.Execute("screens"));
