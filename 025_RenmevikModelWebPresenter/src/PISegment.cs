@@ -194,9 +194,12 @@ namespace Renmevik.Model.WebPresenter
 			}
 		}
 
+		/// <summary>
+		/// Once retrieved, as a segment of the device: a key position (no duration) plays its moment.
+		/// </summary>
 		public bool IsPlayable
 		{
-			get { return IsDurationNotZero; }
+			get { return !IsEmpty; }
 		}
 
 		public virtual KeywordList KeywordList

@@ -88,10 +88,12 @@ namespace Renmevik.Tests.App
                 string name = "final-" + channelId + ".mp4";
                 Publish(host, channelId, () =>
                 {
-                    // A key position, tagged before the publish.
+                    // A key position with an arrow, tagged before the publish.
                     var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
                     Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
                     host.Execute("tap SectorEditorButton");
+                    host.Execute("item playerDrawingTools " + tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.SmartArrowDrawingTool));
+                    host.Execute("drag playerVideoContainer 100 700 500 900");
                     host.Execute("back");
                     host.Execute("back");
                 });
@@ -103,6 +105,17 @@ namespace Renmevik.Tests.App
                 // Its video, fetched from the server, plays, and its key position is listed.
                 Assert.True(host.WaitFor(() => player.IsReady && player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 20000), host.Execute("tree"));
                 Assert.Contains("\"Key position 1\"", host.Execute("tree"));
+                // The key position (no duration) plays its moment when picked in the navigator.
+                Assert.Equal("picked item 1 of match_navigator_list_view", host.Execute("item match_navigator_list_view 1"));
+                Assert.Empty(host.Dialogs);
+                Assert.Equal("Key position 1", player.SpecialSector.Name);
+                // Its arrow comes with the match's document (loaded as for an edit, which the tagger
+                // offers behind the remote-editing feature).
+                var match = (Renmevik.Model.RemotePresenter.PIMatch)((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument;
+                bool loaded = false;
+                host.Run(() => loaded = match.LoadDocument());
+                Assert.True(loaded);
+                Assert.IsAssignableFrom<Renmevik.Model.Drawing.ILine>(Assert.Single(((Renmevik.Model.Presenter.IPresenterItemSegment)player.SpecialSector).GetViewDrawingDocument(0).Children));
             });
         }
 
