@@ -262,6 +262,7 @@ namespace BackEndServer
             {
                 Id = m.Id, ContentPoolId = m.ChannelId, CollectionId = m.CollectionId, Name = m.Name, Description = m.Description,
                 Date = m.Date, ModifiedDate = m.Date, AttachmentCount = m.AttachedFiles.Count, TotalViewCount = m.ViewCount,
+                OverallVideoDuration = m.Scenes.Sum(s => s.CueOut - s.CueIn),
             };
         }
     }
