@@ -10,6 +10,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Android.Content;
 using Renmevik.Application.EasyCapture;
+using Renmevik.Common;
 using Renmevik.Host;
 using Renmevik.Library.Base;
 using Renmevik.Library.Web;
@@ -83,6 +84,45 @@ namespace Renmevik.Tests.App
                     }
                     Assert.Equal(http.GetByteArrayAsync((string)media.Attribute("LocalURLRemote")).Result.Length, (long)document.Attribute("OveralMediaSizeInBytes"));
                 }
+            });
+        }
+
+        [Fact]
+        public void APublishedMatchOpensFromTheServersScreensPlayingItsVideoWithItsKeyPosition()
+        {
+            Run("publish-remote@example.org", (host, channelId) =>
+            {
+                string name = "final-" + channelId + ".mp4";
+                Publish(host, channelId, () =>
+                {
+                    // A key position with an arrow, tagged before the publish.
+                    var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+                    Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
+                    host.Execute("tap SectorEditorButton");
+                    host.Execute("item playerDrawingTools " + tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.SmartArrowDrawingTool));
+                    host.Execute("drag playerVideoContainer 100 700 500 900");
+                    host.Execute("back");
+                    host.Execute("back");
+                });
+
+                RemoteContentTests.OpenSubscription(host, "publish-remote@example.org");
+                Assert.True(SignedIn.WaitForTree(host, "\"" + name + "\""), host.Execute("tree"));
+                RemoteContentTests.OpensInTheTagger(host, "screen_list", name);
+                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                // Its video, fetched from the server, plays, and its key position is listed.
+                Assert.True(host.WaitFor(() => player.IsReady && player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 20000), host.Execute("tree"));
+                Assert.Contains("\"Key position 1\"", host.Execute("tree"));
+                // The key position (no duration) plays its moment when picked in the navigator.
+                Assert.Equal("picked item 1 of match_navigator_list_view", host.Execute("item match_navigator_list_view 1"));
+                Assert.Empty(host.Dialogs);
+                Assert.Equal("Key position 1", player.SpecialSector.Name);
+                // Its arrow comes with the match's document (loaded as for an edit, which the tagger
+                // offers behind the remote-editing feature).
+                var match = (Renmevik.Model.RemotePresenter.PIMatch)((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModelConfiguration.PresenterItemDocument;
+                bool loaded = false;
+                host.Run(() => loaded = match.LoadDocument());
+                Assert.True(loaded);
+                Assert.IsAssignableFrom<Renmevik.Model.Drawing.ILine>(Assert.Single(((Renmevik.Model.Presenter.IPresenterItemSegment)player.SpecialSector).GetViewDrawingDocument(0).Children));
             });
         }
 
@@ -246,7 +286,7 @@ namespace Renmevik.Tests.App
         /// Publishes a video of the device's gallery, imported in the organizer, from the publish
         /// screen into a new collection of the channel; gives the collection.
         /// </summary>
-        long Publish(AppHost host, long channelId)
+        long Publish(AppHost host, long channelId, Action tag = null)
         {
             long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
             var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
@@ -254,6 +294,14 @@ namespace Renmevik.Tests.App
             host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
             host.Execute("pick " + OrganizerTests.MakeVideo(name));
             Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == name), 20000), host.Execute("screens"));
+            if (tag != null)
+            {
+                host.Execute("item OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
+                for (int i = 0; i < 10 && !(host.Top is TaggerActivity); i++)
+                    host.Execute(host.Top is TaggerPromoCarouselActivity ? "tap screen_action_button" : "wait 200");
+                tag();
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            }
             host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
             Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
             // The device's collections may be sent to the channel too: the new one is picked by its name.
