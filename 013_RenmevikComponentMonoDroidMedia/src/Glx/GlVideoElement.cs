@@ -615,8 +615,8 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
                 // The Initialized to Preparing order follows the inner player's lifecycle.
                 // Prepared is set later, on the UI thread, in DoMediaPlayerPrepared.
                 State = InternalState.Initialized;
-                m_mediaPlayer.PrepareAsync();
                 State = InternalState.Preparing;
+                m_mediaPlayer.PrepareAsync();
             }
         }
         
