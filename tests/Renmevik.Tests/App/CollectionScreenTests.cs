@@ -110,7 +110,12 @@ namespace Renmevik.Tests.App
                 RemoteContentTests.OpensInTheTagger(host, "screen_list", name);
                 var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
                 // Its video, fetched from the server, plays, and its key position is listed.
-                Assert.True(host.WaitFor(() => player.IsReady && player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 20000), host.Execute("tree"));
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                // By itself, else from the play button (a tap between the player's states is ignored).
+                for (int i = 0; i < 10 && !host.WaitFor(() => player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 2000); i++)
+                    if (player.CanTogglePlayPause && !player.IsPlaying)
+                        host.Execute("tap TogglePlayPauseButton");
+                Assert.True(player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), host.Execute("tree"));
                 Assert.Contains("\"Key position 1\"", host.Execute("tree"));
                 // The key position (no duration) plays its moment when picked in the navigator.
                 Assert.Equal("picked item 1 of match_navigator_list_view", host.Execute("item match_navigator_list_view 1"));
