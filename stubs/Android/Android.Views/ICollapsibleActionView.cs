@@ -2,8 +2,9 @@
 
 namespace Android.Views;
 
-/// <summary>An action view told when its menu item expands it.</summary>
+/// <summary>An action view told when its menu item expands or collapses it.</summary>
 public interface ICollapsibleActionView
 {
 	void OnActionViewExpanded();
+	void OnActionViewCollapsed();
 }

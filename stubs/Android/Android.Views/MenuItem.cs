@@ -39,9 +39,18 @@ public class MenuItem : Java.Lang.Object, IMenuItem
 		if (!IsActionViewExpanded)
 		{
 			IsActionViewExpanded = true;
-			(m_context as AndroidX.AppCompat.App.AppCompatActivity)?.SupportActionBar.ShowActionView(ActionView);
+			(m_context as AndroidX.AppCompat.App.AppCompatActivity)?.SupportActionBar.ShowActionView(this);
 			(ActionView as ICollapsibleActionView)?.OnActionViewExpanded();
 		}
+		return true;
+	}
+	/// <summary>Tells the expanded action view it collapses and takes it off the action bar (back does it first).</summary>
+	public bool CollapseActionView()
+	{
+		if (!IsActionViewExpanded) return false;
+		IsActionViewExpanded = false;
+		(ActionView as ICollapsibleActionView)?.OnActionViewCollapsed();
+		(m_context as AndroidX.AppCompat.App.AppCompatActivity)?.SupportActionBar.HideActionView(this);
 		return true;
 	}
 }

@@ -7,6 +7,7 @@ public class ActionBar : Java.Lang.Object
 {
 	readonly AndroidX.AppCompat.Widget.Toolbar m_toolbar;
 	string m_title;
+	Android.Views.MenuItem m_expandedItem;
 	internal ActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { m_toolbar = toolbar; }
 	public string Title { get => m_toolbar?.Title ?? m_title; set { m_title = value; if (m_toolbar != null) m_toolbar.Title = value; } }
 	public string Subtitle { get; set; }
@@ -23,5 +24,9 @@ public class ActionBar : Java.Lang.Object
 	public void Show() => IsShowing = true;
 	public void Hide() => IsShowing = false;
 	/// <summary>An expanded menu item's action view, shown on the toolbar.</summary>
-	internal void ShowActionView(Android.Views.View view) { if (m_toolbar != null && view.Parent == null) m_toolbar.AddView(view); }
+	internal void ShowActionView(Android.Views.MenuItem item) { m_expandedItem = item; if (m_toolbar != null && item.ActionView.Parent == null) m_toolbar.AddView(item.ActionView); }
+	/// <summary>A collapsed menu item's action view, taken off the toolbar.</summary>
+	internal void HideActionView(Android.Views.MenuItem item) { if (m_expandedItem == item) m_expandedItem = null; if (m_toolbar != null && item.ActionView.Parent == m_toolbar) m_toolbar.RemoveView(item.ActionView); }
+	/// <summary>Collapses the expanded menu item's action view; false when none is expanded.</summary>
+	public bool CollapseActionView() => m_expandedItem?.CollapseActionView() ?? false;
 }

@@ -13,6 +13,8 @@ public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
 	public ActionBar SupportActionBar { get; private set; } = new ActionBar(null);
 	public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = new ActionBar(toolbar);
 	public virtual bool OnSupportNavigateUp() { OnBackPressed(); return true; }
+	/// <summary>As AppCompat's, back collapses an expanded action view of the action bar before it goes back.</summary>
+	public override void OnBackPressed() { if (!SupportActionBar.CollapseActionView()) base.OnBackPressed(); }
 	/// <summary>Starts a contextual action mode, kept until it is finished.</summary>
 	public AndroidX.AppCompat.View.ActionMode StartSupportActionMode(AndroidX.AppCompat.View.ActionMode.ICallback callback)
 	{

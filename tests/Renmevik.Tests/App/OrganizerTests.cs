@@ -96,6 +96,25 @@ namespace Renmevik.Tests.App
             });
         }
 
+        [Fact]
+        public void TheSourceButtonsShowAfterThePlusAndLiveReplayNotWithoutTheActivation()
+        {
+            Run(host =>
+            {
+                var organizer = (OrganizerActivity)host.Top;
+                int[] sources = { Resource.Id.OrganizerDocList_ActionButtonRemoteCamera_image_button, Resource.Id.OrganizerDocList_ActionButtonVideoCamera_image_button, Resource.Id.OrganizerDocList_ActionButtonCameraRoll_image_button };
+                int liveReplay = Resource.Id.OrganizerDocList_ActionButtonLiveReplay_image_button;
+                Assert.All(sources.Append(liveReplay), id => Assert.False(organizer.FindViewById(id).IsShown, host.Execute("tree")));
+                Assert.Equal("error: OrganizerDocList_ActionButtonLiveReplay_image_button is not shown", host.Execute("tap OrganizerDocList_ActionButtonLiveReplay_image_button"));
+
+                host.Execute("tap OrganizerDocList_ActionButtonPlus_image_button");
+                Assert.All(sources, id => Assert.True(organizer.FindViewById(id).IsShown, host.Execute("tree")));
+                Assert.False(organizer.FindViewById(liveReplay).IsShown, host.Execute("tree"));
+                Assert.Equal("error: OrganizerDocList_ActionButtonLiveReplay_image_button is not shown", host.Execute("tap OrganizerDocList_ActionButtonLiveReplay_image_button"));
+                host.Execute("tap OrganizerDocList_ActionButtonPlus_image_button");
+            });
+        }
+
         /// <summary>Opens the organizer behind the gate (the app shared by the host tests) and runs the test on it.</summary>
         void Run(Action<AppHost> test)
         {
