@@ -296,6 +296,7 @@ namespace Renmevik.Tests.App
             long collectionId = m_backEnd.Server.Content.AddCollection(new BackEndServer.Collection { ChannelId = channelId, Name = "Highlights" }).Id;
             var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
             string name = "final-" + channelId + ".mp4";
+            host.Execute("tap OrganizerDocList_ActionButtonPlus_image_button");
             host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
             host.Execute("pick " + OrganizerTests.MakeVideo(name));
             Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && lister.PresenterItemList.Any(i => i.Name == name), 20000), host.Execute("screens"));

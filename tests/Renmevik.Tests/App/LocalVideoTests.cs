@@ -93,6 +93,7 @@ namespace Renmevik.Tests.App
         /// <summary>Picks a video with the organizer's camera roll button; gives its match.</summary>
         static long Pick(AppHost host, string name)
         {
+            host.Execute("tap OrganizerDocList_ActionButtonPlus_image_button");
             host.Execute("tap OrganizerDocList_ActionButtonCameraRoll_image_button");
             host.Execute("pick " + OrganizerTests.MakeVideo(name));
             Assert.True(host.WaitFor(() => host.Top is OrganizerActivity && Lister(host).Any(i => i.Name == name), 20000), host.Execute("screens"));
