@@ -11,6 +11,7 @@ using Renmevik.Library.Base;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Tests.Session;
+using Renmevik.ViewModel.Media;
 using Xunit;
 
 namespace Renmevik.Tests.App
@@ -29,29 +30,36 @@ namespace Renmevik.Tests.App
             m_backEnd = backEnd;
         }
 
-        /// <summary>A 60 s clip of 320x240 at 25 frames a second, in the Android stand-in's container.</summary>
-        internal static void WriteClip(string path)
+        /// <summary>A 60 s clip of 320x240 at 25 frames a second, in the Android stand-in's container; with sound, 8 kHz mono 16-bit PCM beside it (the stand-in's codecs pass samples through).</summary>
+        internal static void WriteClip(string path, bool sound = false)
         {
             var muxer = new MediaMuxer(path, MuxerOutputType.Mpeg4);
             int videoTrack = muxer.AddTrack(MediaFormat.CreateVideoFormat("video/avc", 320, 240));
+            int audioTrack = sound ? muxer.AddTrack(MediaFormat.CreateAudioFormat("audio/mp4a-latm", 8000, 1)) : -1;
             muxer.Start();
             var info = new MediaCodec.BufferInfo();
             for (int frame = 0; frame < 60 * 25; frame++)
             {
                 info.Set(0, 1, frame * 40000L, frame % 25 == 0 ? MediaCodecBufferFlags.KeyFrame : MediaCodecBufferFlags.None);
                 muxer.WriteSampleData(videoTrack, ByteBuffer.Wrap(new[] { (byte)frame }), info);
+                if (sound)
+                {
+                    // A frame's 40 ms: 320 samples of 2 bytes.
+                    info.Set(0, 640, frame * 40000L, MediaCodecBufferFlags.KeyFrame);
+                    muxer.WriteSampleData(audioTrack, ByteBuffer.Wrap(new byte[640]), info);
+                }
             }
             muxer.Stop();
             muxer.Release();
         }
 
         /// <summary>A local match of the app's store whose scene is a minute of video (the stand-in's container).</summary>
-        internal static IPresenterItemMatch StoreVideoMatch(AppHost host)
+        internal static IPresenterItemMatch StoreVideoMatch(AppHost host, bool sound = false)
         {
             long id = TxManager.Instance.CreateMatchId();
             string folder = Path.Combine(TxManager.Instance.MediaBasePath, "match" + id);
             Directory.CreateDirectory(folder);
-            WriteClip(Path.Combine(folder, "clip.mp4"));
+            WriteClip(Path.Combine(folder, "clip.mp4"), sound);
 
             var track = new DeviceTrack();
             track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = Path.Combine(folder, "clip.mp4"), VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(60), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));
@@ -96,6 +104,42 @@ namespace Renmevik.Tests.App
             });
         }
 
+        /// <summary>
+        /// Taps the play button until the player plays (or pauses): the tagger starts playing by itself,
+        /// and the button ignores a tap while the player is between states (CanTogglePlayPause), as on a device.
+        /// </summary>
+        internal static bool ToggleTo(AppHost host, IVideoPlayerViewModel player, bool playing)
+        {
+            for (int i = 0; i < 10 && !(player.IsPlaying == playing && player.CanTogglePlayPause); i++)
+            {
+                if (player.CanTogglePlayPause && player.IsPlaying != playing)
+                    host.Execute("tap TogglePlayPauseButton");
+                host.WaitFor(() => player.IsPlaying == playing && player.CanTogglePlayPause, 2000);
+            }
+            return player.IsPlaying == playing;
+        }
+
+        [Fact]
+        public void AStoredVideoWithSoundPlaysAtTheClocksPace()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = StoreVideoMatch(host, true);
+                OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                Assert.True(ToggleTo(host, player, true));
+                // The sound's track sets the pace: two seconds of the video take two seconds.
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                long start = player.VideoPosition;
+                Assert.True(host.WaitFor(() => player.VideoPosition > start + TimeConversion.SecondsToReferenceTime(2), 15000), player.VideoPosition.ToString());
+                Assert.True(clock.Elapsed.TotalSeconds > 1.8, clock.Elapsed.ToString());
+                Assert.True(ToggleTo(host, player, false));
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            });
+        }
+
         [Fact]
         public void TheStoredVideoOpensInTheTaggerReadyAndItsPlayButtonPlaysIt()
         {
@@ -107,18 +151,7 @@ namespace Renmevik.Tests.App
                 // The player shows the scene's view box (its media's 320x240): its video opens and gets ready.
                 Assert.Equal(new Renmevik.Math.Rect2(0, 0, 100, 75), player.ViewBoxManager.OriginalViewBox);
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
-                // The tagger starts playing by itself; the play button ignores a tap while the player is
-                // between states (CanTogglePlayPause), as on a device, so it is tapped until it takes.
-                Func<bool, bool> toggleTo = playing =>
-                {
-                    for (int i = 0; i < 10 && !(player.IsPlaying == playing && player.CanTogglePlayPause); i++)
-                    {
-                        if (player.CanTogglePlayPause && player.IsPlaying != playing)
-                            host.Execute("tap TogglePlayPauseButton");
-                        host.WaitFor(() => player.IsPlaying == playing && player.CanTogglePlayPause, 2000);
-                    }
-                    return player.IsPlaying == playing;
-                };
+                Func<bool, bool> toggleTo = playing => ToggleTo(host, player, playing);
                 Assert.True(toggleTo(false));
                 Assert.True(toggleTo(true));
                 // Playing moves the playhead on through the video, and pausing stops it.
