@@ -75,8 +75,8 @@ namespace Renmevik.Application.EasyCapture
         }
 
         /// <summary>
-        /// Gets or sets the tagger view model: its player, playback controls and filter statistics
-        /// drive the controls.
+        /// Gets or sets the tagger view model: its player (or its split screen's), playback controls
+        /// and filter statistics drive the controls.
         /// </summary>
         public ITaggerViewModel TaggerViewModel
         {
@@ -181,9 +181,13 @@ namespace Renmevik.Application.EasyCapture
             })).Start();
         }
 
+        /// <summary>
+        /// The controls drive the player shown: the split screen's composition while there is one.
+        /// </summary>
         void BindControls()
         {
-            m_playbackControlsView.VideoPlayerViewModel = m_taggerViewModel == null ? null : m_taggerViewModel.VideoPlayerViewModel;
+            IVideoCompositionViewModel composition = m_taggerViewModel == null ? null : m_taggerViewModel.VideoCompositionViewModel;
+            m_playbackControlsView.VideoPlayerViewModel = composition != null ? composition.VideoPlayerViewModel : m_taggerViewModel == null ? null : m_taggerViewModel.VideoPlayerViewModel;
             m_playbackControlsView.PlaybackControlsViewModel = m_taggerViewModel == null ? null : m_taggerViewModel.PlaybackControlsViewModel;
             m_playbackControlsView.FilterStatsViewModel = m_taggerViewModel == null || m_taggerViewModel.PresenterItemNavigatorViewModel == null
                 ? null
@@ -313,6 +317,7 @@ namespace Renmevik.Application.EasyCapture
         void TaggerViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.VideoPlayerViewModel)) ||
+                BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.VideoCompositionViewModel)) ||
                 BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.PlaybackControlsViewModel)) ||
                 BindableObject.IsProperty(sender, e, nameof(ITaggerViewModel.PresenterItemNavigatorViewModel)))
             {

@@ -11,9 +11,9 @@ using Renmevik.ViewModel.Tagger;
 namespace Renmevik.Application.EasyCapture
 {
     /// <summary>
-    /// The split screen of two matches: one row per video track (its start in its own media, and
-    /// buttons that move it one frame earlier or later against the other), the lock of the
-    /// tracks' alignment and the export's progress.
+    /// The split screen of two matches: one row per video track (the position of the split
+    /// screen's player in its own media, and buttons that move it one frame earlier or later
+    /// against the other), the lock of the tracks' alignment and the export's progress.
     /// </summary>
     public class SplitscreenView : LinearLayout
     {
@@ -81,6 +81,7 @@ namespace Renmevik.Application.EasyCapture
                 if (m_videoCompositionViewModel != null)
                 {
                     m_videoCompositionViewModel.PropertyChanged -= VideoCompositionViewModel_PropertyChanged;
+                    m_videoCompositionViewModel.VideoPlayerViewModel.PropertyChanged -= VideoPlayerViewModel_PropertyChanged;
                 }
 
                 m_videoCompositionViewModel = value;
@@ -88,6 +89,7 @@ namespace Renmevik.Application.EasyCapture
                 if (m_videoCompositionViewModel != null)
                 {
                     m_videoCompositionViewModel.PropertyChanged += VideoCompositionViewModel_PropertyChanged;
+                    m_videoCompositionViewModel.VideoPlayerViewModel.PropertyChanged += VideoPlayerViewModel_PropertyChanged;
                 }
 
                 ViewModelToView();
@@ -130,7 +132,8 @@ namespace Renmevik.Application.EasyCapture
             {
                 IVideoTrackViewModel track = tracks != null && i < tracks.Length ? tracks[i] : null;
                 m_trackRows[i].Visibility = track != null ? ViewStates.Visible : ViewStates.Gone;
-                m_trackLabels[i].Text = track == null ? string.Empty : track.Start.FormatReferenceTime(2);
+                long position = track == null ? 0 : m_videoCompositionViewModel.VideoPlayerViewModel.ComposerPosition - track.Start;
+                m_trackLabels[i].Text = track == null ? string.Empty : System.Math.Max(0, System.Math.Min(position, track.End - track.Start)).FormatReferenceTime(2);
                 bool canMove = track != null && !m_videoCompositionViewModel.IsLocked && !m_videoCompositionViewModel.IsExporting;
                 m_earlierButtons[i].Enabled = canMove;
                 m_laterButtons[i].Enabled = canMove;
@@ -146,6 +149,14 @@ namespace Renmevik.Application.EasyCapture
         void VideoCompositionViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             ExtendedDispatcher.Dispatcher.BeginInvoke(() => ViewModelToView());
+        }
+
+        void VideoPlayerViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (BindableObject.IsProperty(sender, e, "ComposerPosition"))
+            {
+                ExtendedDispatcher.Dispatcher.BeginInvoke(() => ViewModelToView());
+            }
         }
 
         void MoveTrack(object sender, int deltaFrames)

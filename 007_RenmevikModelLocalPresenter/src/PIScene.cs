@@ -229,11 +229,11 @@ namespace Renmevik.Model.LocalPresenter
                 return null;
             }
             Media media = GetViewMedia(viewIndex);
+            // A view's cues are its file's (an immediate replay's cut of its media): the library's
+            // media have none, so the player takes the scene's cues.
             return new SectionView()
             {
                 MediaProperties = media == null ? null : media.VideoProperties,
-                CueIn = CueIn,
-                CueOut = CueOut,
                 DrawingDocument = GetViewDrawingDocument(viewIndex),
                 IsMedialess = media == null || (String.IsNullOrEmpty(media.LocalURL) && String.IsNullOrEmpty(media.PreviewPDURL)),
                 MediaPath = media == null ? null : media.LocalURL,

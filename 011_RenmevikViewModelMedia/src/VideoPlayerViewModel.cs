@@ -583,7 +583,7 @@ namespace Renmevik.ViewModel.Media
 
         /// <summary>
         /// Loads the document into the player and goes to the item the reference names (a sector
-        /// or a section), playing when the mode or the playback settings say so.
+        /// or a section; else its first section), playing when the mode or the playback settings say so.
         /// </summary>
         public void OpenDocument(IPresenterItemDocument document, DCPReference initContentReference, PlayModeEnum playMode)
         {
@@ -606,6 +606,12 @@ namespace Renmevik.ViewModel.Media
             else if (item is IPresenterItemSection)
             {
                 GotoSection((IPresenterItemSection)item, playMode);
+            }
+            else if (document != null && document.SectionList != null && document.SectionList.Count > 0)
+            {
+                // A reference to no section or sector opens on the first section (the current
+                // section that positions are relative to).
+                GotoSection(document.SectionList[0], playMode);
             }
             else if (document != null && (playMode == PlayModeEnum.AutoPlayWholeDocument || playMode == PlayModeEnum.LoopPlay ||
                      playMode == PlayModeEnum.FollowLive || (m_playbackSettings != null && m_playbackSettings.AutoPlay)))

@@ -4109,7 +4109,8 @@ namespace Renmevik.ViewModel.Tagger
                 return;
             }
 
-            VideoPlayerViewModel.TogglePlayPause();
+            // The split screen's controls drive its composition's player.
+            (m_videoCompositionViewModel != null ? m_videoCompositionViewModel.VideoPlayerViewModel : VideoPlayerViewModel).TogglePlayPause();
         }
         #endregion
 

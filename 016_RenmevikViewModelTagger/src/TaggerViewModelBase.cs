@@ -203,12 +203,6 @@ namespace Renmevik.ViewModel.Tagger
             {
                 GotoSector(initSector, playMode);
             }
-            else if (m_documentPlayerViewModel.CurrentSection == null
-                && presenterItemDocument.SectionList != null && presenterItemDocument.SectionList.Count > 0)
-            {
-                // A reference to no section or sector opens on the first section.
-                m_documentPlayerViewModel.GotoSection(presenterItemDocument.SectionList[0], playMode);
-            }
 
             if (presenterItemDocument.SectionList == null || presenterItemDocument.SectionList.Count == 0)
             {

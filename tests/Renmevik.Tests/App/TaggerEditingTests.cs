@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Renmevik.Application.EasyCapture;
 using Renmevik.Common;
 using Renmevik.Library.Base;
@@ -43,6 +45,10 @@ namespace Renmevik.Tests.App
                 var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
                 Assert.True(host.WaitFor(() => tagger.VideoCompositionViewModel != null && tagger.VideoCompositionViewModel.IsActive, 10000), host.Execute("tree"));
                 Assert.DoesNotContain("SplitscreenView [gone]", host.Execute("tree"));
+                // It plays: the time label and each track's label follow its player.
+                Func<string[]> labels = () => Regex.Matches(host.Execute("tree"), "#(FramePositionLabel|splitscreenTrack.Label) \"([^\"]*)\"").Select(m => m.Groups[2].Value).ToArray();
+                string[] shown = labels();
+                Assert.True(host.WaitFor(() => labels().Zip(shown).All(l => l.First != l.Second), 5000), string.Join(" ", shown));
 
                 // Back asks to save the comparison; yes writes it into a new match.
                 host.Execute("tap taggerBackButton");
