@@ -10,9 +10,9 @@ namespace Renmevik.Library.Publishing
 {
     /// <summary>
     /// Imports a document of the back-end (Source) into a document of the device (Document, which
-    /// keeps its id and media folder): its body, then its media but the videos, and the videos too
-    /// when DownloadMedia. The copy is a new document of the library, bound to no document of the
-    /// back-end.
+    /// keeps its id and media folder): its body, then its media as the synchronization brings them
+    /// (a video's PreviewPD file among them), and what an offline copy adds when DownloadMedia. The
+    /// copy is a new document of the library, bound to no document of the back-end.
     /// </summary>
     public class DocumentImporter : PublishingJobContractor, IDocumentImporter
     {

@@ -23,7 +23,7 @@ namespace Renmevik.Library.Publishing
         All = 2047,
 
         // The names the synchronization visitors give the same referers and sets: a document
-        // brought in step gets all its media but the video, which only an offline request fetches.
+        // brought in step gets all its media, a video's PreviewPD file (mandatory) among them.
         Sequence_AudioComment = AudioComment,
         Document_Thumbnail = DocumentThumbnail,
         Drawing = DrawingImage,
@@ -36,8 +36,8 @@ namespace Renmevik.Library.Publishing
         PiMediaLocalURL = DataSource,
         Media_OriginalFile = DataSource,
         Segment_Thumbnail = SegmentThumbnail,
-        ReferenceSetMedia = AllButVideo,
-        DocumentMediaManager = AllButVideo,
-        SynchronizationExtract = AllButVideo
+        ReferenceSetMedia = All,
+        DocumentMediaManager = All,
+        SynchronizationExtract = All
     }
 }

@@ -13,8 +13,8 @@ namespace Renmevik.ViewModel.Publisher
   /// <summary>
   /// Imports documents of the back-end into the local library: each Import makes a new local
   /// match and runs a DocumentImporter into its document; once it completed the match is saved,
-  /// added to the local cache and becomes the ImportedMatch. A match of an import that did not
-  /// complete is never saved.
+  /// and the match the local cache reads from the store becomes the ImportedMatch. A match of an
+  /// import that did not complete is never saved.
   /// </summary>
   public class DocumentImporterViewModel : PublishingJobViewModel, IDocumentImporterViewModel
   {
@@ -80,11 +80,10 @@ namespace Renmevik.ViewModel.Publisher
     {
       IPresenterItemMatch match = m_match;
       match.MediaAreLocal = DownloadMedia;
-      m_localPresenterContext.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(match, true);
       match.UpdateDB(PresenterItemPropertyEnum.HandledSequence);
-      // The match's scenes are those of the imported document (it had none when bound).
-      ((LocalPIMatch)match).GetMatch();
-      ImportedMatch = match;
+      // Cached and listed as a stored match is: read from the store, its scenes those of the
+      // imported document, each with its extension (the view models of the screens).
+      ImportedMatch = (IPresenterItemMatch)m_localPresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(match.ContentReference);
     }
 
     #endregion

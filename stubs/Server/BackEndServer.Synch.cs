@@ -100,6 +100,7 @@ namespace BackEndServer
                     collection.ModifiedUTC = r.ModifiedUtc;
                     return true;
                 });
+                Content.RemoveCollection(collection.Id);
                 return Results.Json(true);
             });
 

@@ -76,11 +76,11 @@ namespace BackEndServer
         private void Map()
         {
             m_app.MapPost("/api/CreateSecurityToken", (CreateSecurityTokenRequest r) =>
-                SignIn(Store.CheckCredentials(r.UserName, r.Password), InvalidCredentials));
+                SignIn(Store.CheckCredentials(r.UserName, r.Password), InvalidCredentials, null));
             m_app.MapPost("/api/CreateSecurityTokenFromAutomaticLogin", (AutomaticLoginRequest r) =>
-                SignIn(Store.FindByAutomaticLoginId(r.AutomaticLoginId), InvalidAutomaticLoginId));
+                SignIn(Store.FindByAutomaticLoginId(r.AutomaticLoginId), InvalidAutomaticLoginId, r.AutomaticLoginId));
             m_app.MapPost("/api/CreateSecurityTokenFromExternalLogin", (ExternalLoginRequest r) =>
-                SignIn(Store.FindByExternalLogin(r.ProviderName, r.UserId), UnknownExternalLogin));
+                SignIn(Store.FindByExternalLogin(r.ProviderName, r.UserId), UnknownExternalLogin, null));
             m_app.MapPost("/api/DeleteSecurityToken", (SecurityTokenRequest r) => Store.CloseSession(r.SecurityToken));
             m_app.MapPost("/api/CreateActivation", (CreateActivationRequest r) => CreateActivation(r));
             MapMedia();
@@ -111,17 +111,18 @@ namespace BackEndServer
             IdentityProvider.Map(m_app);
         }
 
-        private object SignIn(Account account, int refusal)
+        /// <summary>Signs the account in; a device that signed in by its automatic login id keeps it.</summary>
+        private object SignIn(Account account, int refusal, string automaticLoginId)
         {
             if (account == null)
                 return new { OperationStatusAsInt = refusal };
 
-            string token = Store.OpenSession(account);
+            var session = Store.OpenSession(account, automaticLoginId);
             return new
             {
                 OperationStatusAsInt = LoginSuccess,
-                SecurityToken = token,
-                AutomaticLoginId = account.AutomaticLoginId,
+                SecurityToken = session.Token,
+                AutomaticLoginId = session.AutomaticLoginId,
                 UserInfo = new
                 {
                     AccountId = account.AccountId,

@@ -24,7 +24,8 @@ namespace BackEndServer
         public Dictionary<Guid, DateTime?> Licenses { get; } = new Dictionary<Guid, DateTime?>();
         /// <summary>Outside sign-in links: "provider/user id".</summary>
         public HashSet<string> ExternalLogins { get; } = new HashSet<string>();
-        public string AutomaticLoginId { get; set; }
+        /// <summary>The automatic login ids given to the account's devices (one each until it signs out).</summary>
+        public HashSet<string> AutomaticLoginIds { get; } = new HashSet<string>();
     }
 
     public class Product
@@ -87,7 +88,7 @@ namespace BackEndServer
         public Account FindByAutomaticLoginId(string automaticLoginId)
         {
             lock (m_lock)
-                return string.IsNullOrEmpty(automaticLoginId) ? null : m_accounts.FirstOrDefault(a => a.AutomaticLoginId == automaticLoginId);
+                return string.IsNullOrEmpty(automaticLoginId) ? null : m_accounts.FirstOrDefault(a => a.AutomaticLoginIds.Contains(automaticLoginId));
         }
 
         public Account FindByExternalLogin(int provider, string userId)
@@ -96,28 +97,38 @@ namespace BackEndServer
                 return m_accounts.FirstOrDefault(a => a.ExternalLogins.Contains(provider + "/" + userId));
         }
 
-        /// <summary>Opens a session: a new security token, and a new automatic login id.</summary>
-        public string OpenSession(Account account)
+        /// <summary>
+        /// Opens a session: a new security token, with the device's automatic login id (the one it
+        /// signed in by, else a new one); gives both.
+        /// </summary>
+        public (string Token, string AutomaticLoginId) OpenSession(Account account, string automaticLoginId)
         {
             lock (m_lock)
             {
                 string token = NewId();
-                m_sessions[token] = account.AccountId;
-                account.AutomaticLoginId = NewId();
-                return token;
+                automaticLoginId = automaticLoginId ?? NewId();
+                m_sessions[token] = (account.AccountId, automaticLoginId);
+                account.AutomaticLoginIds.Add(automaticLoginId);
+                return (token, automaticLoginId);
             }
         }
 
+        /// <summary>Closes a session (the device signs out): its automatic login id signs in no more.</summary>
         public bool CloseSession(string token)
         {
             lock (m_lock)
-                return token != null && m_sessions.Remove(token);
+            {
+                if (token == null || !m_sessions.Remove(token, out var session))
+                    return false;
+                FindAccount(session.AccountId)?.AutomaticLoginIds.Remove(session.AutomaticLoginId);
+                return true;
+            }
         }
 
         public Account FindBySecurityToken(string token)
         {
             lock (m_lock)
-                return token != null && m_sessions.TryGetValue(token, out int accountId) ? FindAccount(accountId) : null;
+                return token != null && m_sessions.TryGetValue(token, out var session) ? FindAccount(session.AccountId) : null;
         }
 
         public Product FindProduct(Guid productId)
@@ -181,7 +192,7 @@ namespace BackEndServer
 
         private readonly object m_lock = new object();
         private readonly List<Account> m_accounts = new List<Account>();
-        private readonly Dictionary<string, int> m_sessions = new Dictionary<string, int>();
+        private readonly Dictionary<string, (int AccountId, string AutomaticLoginId)> m_sessions = new Dictionary<string, (int AccountId, string AutomaticLoginId)>();
         private readonly Dictionary<Guid, Product> m_products = new Dictionary<Guid, Product>();
         private readonly Dictionary<(int, Guid), HashSet<string>> m_activations = new Dictionary<(int, Guid), HashSet<string>>();
     }

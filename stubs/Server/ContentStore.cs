@@ -164,6 +164,13 @@ namespace BackEndServer
             }
         }
 
+        /// <summary>Drops the collection: no call lists it or its matches (they are read through it).</summary>
+        public void RemoveCollection(long id)
+        {
+            lock (m_lock)
+                m_collections.Remove(id);
+        }
+
         /// <summary>Drops the match, with its scenes and segments.</summary>
         public void RemoveMatch(Match match)
         {

@@ -93,17 +93,7 @@ namespace Renmevik.Tests.App
             Run("publish-remote@example.org", (host, channelId) =>
             {
                 string name = "final-" + channelId + ".mp4";
-                Publish(host, channelId, () =>
-                {
-                    // A key position with an arrow, tagged before the publish.
-                    var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
-                    Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
-                    host.Execute("tap SectorEditorButton");
-                    host.Execute("item playerDrawingTools " + tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.SmartArrowDrawingTool));
-                    host.Execute("drag playerVideoContainer 100 700 500 900");
-                    host.Execute("back");
-                    host.Execute("back");
-                });
+                Publish(host, channelId, () => TagAKeyPosition(host));
 
                 RemoteContentTests.OpenSubscription(host, "publish-remote@example.org");
                 Assert.True(SignedIn.WaitForTree(host, "\"" + name + "\""), host.Execute("tree"));
@@ -141,8 +131,8 @@ namespace Renmevik.Tests.App
                 bool mediaAreLocal;
                 Document downloaded = TxManager.Instance.LoadMatch(matchId, out mediaAreLocal);
                 Assert.Equal("final-" + channelId + ".mp4", downloaded.Name);
-                // With its video, fetched into its own media folder.
-                string video = downloaded.Scenes.Single().DeviceTracks.Single().MediaList.Single().Media.LocalURL;
+                // With its video (its PreviewPD file), fetched into its own media folder.
+                string video = downloaded.Scenes.Single().DeviceTracks.Single().MediaList.Single().Media.PreviewPDURL;
                 Assert.Equal(Path.Combine(TxManager.Instance.MediaBasePath, downloaded.MediaRootDir), Path.GetDirectoryName(video));
                 Assert.True(File.Exists(video));
             });
@@ -190,17 +180,7 @@ namespace Renmevik.Tests.App
                     var match = (IPresenterItemMatch)lister.PresenterItemList.Single(i => i.Id == matchId);
                     Func<long> away = () => TxManager.Instance.LoadCollections().Single(c => c.Name == "Away").RemoteDBId;
                     Assert.True(host.WaitFor(() => away() > 0 && m_backEnd.Server.Content.MatchesOf(away()).Any(m => m.Name == "Away match") && !match.IsLocked, 30000));
-                    host.Execute("item OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Id == matchId));
-                    for (int i = 0; i < 10 && host.WaitFor(() => host.Top is TaggerPromoCarouselActivity, 2000); i++)
-                        host.Execute("tap screen_action_button");
-                    Assert.True(host.WaitFor(() => host.Top is TaggerActivity, 10000), host.Execute("screens"));
-                    var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
-                    Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
-                    // It plays: by itself, else from the play button (a tap between the player's states is ignored).
-                    for (int i = 0; i < 10 && !host.WaitFor(() => player.VideoPosition > 0, 2000); i++)
-                        if (player.CanTogglePlayPause && !player.IsPlaying)
-                            host.Execute("tap TogglePlayPauseButton");
-                    Assert.True(player.VideoPosition > 0, host.Execute("tree"));
+                    OpensFromTheOrganizerAndPlays(host, matchId);
                     // Closed as a user does, back to the organizer (the tagger's view model is then closed).
                     host.Execute("back");
                     Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
@@ -209,6 +189,48 @@ namespace Renmevik.Tests.App
                 {
                     host.Run(() => ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LoginViewModel.Logout());
                 }
+            });
+        }
+
+        [Fact]
+        public void ADownloadedMatchWithAKeyPositionOpensFromTheOrganizerAndPlaysInTheSameSession()
+        {
+            Run("download-tagged@example.org", (host, channelId) =>
+            {
+                long matchId = Download(host, Publish(host, channelId, () => TagAKeyPosition(host)), "Tagged");
+
+                // Listed as the download hands it on, its key position's sector has its view model.
+                OpensFromTheOrganizerAndPlays(host, matchId);
+                Assert.Contains("\"Key position 1\"", host.Execute("tree"));
+            });
+        }
+
+        [Fact]
+        public void AVideoSynchronizedFromAnotherDeviceOfTheAccountPlaysFromTheOrganizer()
+        {
+            const string userName = "synchronized-video@example.org";
+            long channelId = SignedIn.CreateAccountAsync(m_backEnd, userName).Result;
+            PublishFromAnotherDeviceAsync(userName, channelId, true).Wait();
+            SignedIn.Run(m_backEnd, userName, host =>
+            {
+                // Synchronized from the organizer's synchronization status: the collection comes
+                // with the document, and its video's PreviewPD file.
+                // (its button waits while a synchronization runs).
+                Assert.Equal("picked Synchronization", host.Execute("menu 11"));
+                Assert.True(host.WaitFor(() => !host.Execute("tree").Contains("\"Synchronize\" [disabled]"), 30000), host.Execute("tree"));
+                host.Execute("tap neutral");
+                Func<LocalCollectionRecord> cloud = () => TxManager.Instance.LoadCollections().SingleOrDefault(c => c.Name == "Cloud");
+                Assert.True(host.WaitFor(() => cloud()?.MatchIds.Count == 1, 30000), host.Execute("tree"));
+                host.Execute("tap negative");
+                // Its videos listed from the collections screen.
+                host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(CollectionActivity)).AddFlags(ActivityFlags.NewTask)));
+                Assert.True(SignedIn.WaitForTree(host, "#CollectionItem_Name_text \"Cloud\""), host.Execute("tree"));
+                host.Execute("item ItemCollList " + Regex.Matches(host.Execute("tree"), "CollectionItem_Name_text \"(.*)\"").Select(m => m.Groups[1].Value).ToList().IndexOf("Cloud"));
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
+                var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+                long matchId = cloud().MatchIds.Single();
+                Assert.True(host.WaitFor(() => lister.PresenterItemList.Any(i => i.Id == matchId && !((IPresenterItemMatch)i).IsLocked), 30000));
+                OpensFromTheOrganizerAndPlays(host, matchId);
             });
         }
 
@@ -227,30 +249,62 @@ namespace Renmevik.Tests.App
             });
         }
 
+        /// <summary>A key position with an arrow, tagged in the tagger open on the match.</summary>
+        static void TagAKeyPosition(AppHost host)
+        {
+            var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+            Assert.True(host.WaitFor(() => tagger.VideoPlayerViewModel.IsReady, 10000), host.Execute("tree"));
+            host.Execute("tap SectorEditorButton");
+            host.Execute("item playerDrawingTools " + tagger.DrawingViewModel.DrawingTools.IndexOf(tagger.DrawingViewModel.SmartArrowDrawingTool));
+            host.Execute("drag playerVideoContainer 100 700 500 900");
+            host.Execute("back");
+            host.Execute("back");
+        }
+
+        /// <summary>Taps the local match in the organizer (past the tagger's help pages); its video plays in the tagger.</summary>
+        static void OpensFromTheOrganizerAndPlays(AppHost host, long matchId)
+        {
+            var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+            host.Execute("item OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Id == matchId));
+            for (int i = 0; i < 10 && host.WaitFor(() => host.Top is TaggerPromoCarouselActivity, 2000); i++)
+                host.Execute("tap screen_action_button");
+            Assert.True(host.WaitFor(() => host.Top is TaggerActivity, 10000), host.Execute("screens"));
+            var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+            Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+            // It plays: by itself, else from the play button (a tap between the player's states is ignored).
+            for (int i = 0; i < 10 && !host.WaitFor(() => player.VideoPosition > 0, 2000); i++)
+                if (player.CanTogglePlayPause && !player.IsPlaying)
+                    host.Execute("tap TogglePlayPauseButton");
+            Assert.True(player.VideoPosition > 0, host.Execute("tree"));
+        }
+
         /// <summary>
         /// Sends a document with its video into a new collection of the channel as a device of the
-        /// account publishes it (the video PUT to the media storage, the document synchronized);
-        /// gives the match.
+        /// account publishes it (the video PUT to the media storage, the document synchronized),
+        /// or into a collection that the device's synchronization made (synchronized); gives the
+        /// match.
         /// </summary>
-        async Task<DCPReference> PublishFromAnotherDeviceAsync(string userName, long channelId)
+        async Task<DCPReference> PublishFromAnotherDeviceAsync(string userName, long channelId, bool synchronized = false)
         {
-            long collectionId = await m_backEnd.AdminAsync("collections", new { ChannelId = channelId, Name = "Away games" }, "collectionId");
-            string video = m_backEnd.Server.BaseUrl + "media/" + collectionId + "/away/away.mp4";
-            var media = new Media { OriginalFilename = "away.mp4", PreviewPDURL = video, VideoProperties = new MediaProperties { Duration = 40000000, Width = 1280, Height = 720, FrameRateNumerator = 25, FrameRateDenominator = 1 } };
-            var document = new Document { Name = "Away match", MediaRootDir = video.Replace("away.mp4", "") };
-            document.Medias.Add(media);
-            document.AddScene(new Scene { Id = 1, ReferenceId = 1, Name = "Away match", DeviceTracks = new DeviceTrackList { new DeviceTrack { MediaList = { new TrimmedMedia(media) } } } });
-            var xml = new StringWriter();
-            using (var writer = XmlWriter.Create(xml))
-                document.WriteXml(writer);
             using (var http = new HttpClient())
             {
                 var signIn = await (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/CreateSecurityToken", new { UserName = userName, Password = "pw" })).Content.ReadFromJsonAsync<Dictionary<string, object>>();
+                long collectionId = synchronized
+                    ? long.Parse((await (await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/AddSynchronizedCollection", new { ChannelId = channelId, Collection = new { Name = "Cloud", ModifiedDate = DateTime.UtcNow }, SecurityToken = signIn["securityToken"].ToString() })).Content.ReadFromJsonAsync<Dictionary<string, object>>())["collectionId"].ToString())
+                    : await m_backEnd.AdminAsync("collections", new { ChannelId = channelId, Name = "Away games" }, "collectionId");
+                string video = m_backEnd.Server.BaseUrl + "media/" + collectionId + "/away/away.mp4";
+                var media = new Media { OriginalFilename = "away.mp4", PreviewPDURL = video, VideoProperties = new MediaProperties { Duration = 40000000, Width = 1280, Height = 720, FrameRateNumerator = 25, FrameRateDenominator = 1 } };
+                var document = new Document { Name = "Away match", MediaRootDir = video.Replace("away.mp4", "") };
+                document.Medias.Add(media);
+                document.AddScene(new Scene { Id = 1, ReferenceId = 1, Name = "Away match", DeviceTracks = new DeviceTrackList { new DeviceTrack { MediaList = { new TrimmedMedia(media) } } } });
+                var xml = new StringWriter();
+                using (var writer = XmlWriter.Create(xml))
+                    document.WriteXml(writer);
                 var put = new HttpRequestMessage(HttpMethod.Put, video) { Content = new ByteArrayContent(File.ReadAllBytes(OrganizerTests.MakeVideo("away.mp4"))) };
                 put.Headers.Add("X-Security-Token", signIn["securityToken"].ToString());
                 (await http.SendAsync(put)).EnsureSuccessStatusCode();
-                var synchronized = await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/SynchronizeDocument", new { SerializedDocument = xml.ToString(), SecurityToken = signIn["securityToken"].ToString(), DirectMediaUpload = true });
-                var answer = await synchronized.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<Dictionary<string, object>>();
+                var sent = await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/SynchronizeDocument", new { SerializedDocument = xml.ToString(), SecurityToken = signIn["securityToken"].ToString(), DirectMediaUpload = true });
+                var answer = await sent.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<Dictionary<string, object>>();
                 return new DCPReference(channelId, collectionId, long.Parse(answer["documentId"].ToString()));
             }
         }

@@ -189,7 +189,7 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal("Final", imported.Name);
             Assert.Equal(-1L, imported.RemoteDBId);
             Assert.True(mediaAreLocal);
-            Assert.Equal(500, new FileInfo(Path.Combine(device, imported.MediaRootDir, Path.GetFileName(Video(imported).LocalURL))).Length);
+            Assert.Equal(500, new FileInfo(Path.Combine(device, imported.MediaRootDir, Path.GetFileName(Video(imported).PreviewPDURL))).Length);
         }
 
         [Fact]

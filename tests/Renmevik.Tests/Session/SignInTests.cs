@@ -60,7 +60,7 @@ namespace Renmevik.Tests.Session
         }
 
         [Fact]
-        public async Task AutomaticLoginSignsInAgainAndARefusedOneDropsTheStoredId()
+        public async Task AnAutomaticLoginIdSignsItsDeviceInUntilItSignsOutAndARefusedOneIsDropped()
         {
             await m_backEnd.CreateAccountAsync("cid@example.org", "secret-3");
             var settings = new TestLoginSettings();
@@ -69,12 +69,19 @@ namespace Renmevik.Tests.Session
             Assert.True(await BackEndFixture.SignInAsync(first.SessionManager, firstLogin.Login));
             string automaticLoginId = settings.AutomaticLoginId;
 
+            // Another device of the account signs in: the first device's id still signs it in.
+            TestSessionContext other = m_backEnd.CreateSession();
+            var otherLogin = new LoginViewModel(other) { LoginSettings = new TestLoginSettings(), UserName = "cid@example.org", Password = "secret-3" };
+            Assert.True(await BackEndFixture.SignInAsync(other.SessionManager, otherLogin.Login));
             TestSessionContext second = m_backEnd.CreateSession();
             var secondLogin = new LoginViewModel(second) { LoginSettings = settings };
             Assert.True(await BackEndFixture.SignInAsync(second.SessionManager, secondLogin.TryAutomaticLogin));
             Assert.Equal("cid@example.org", secondLogin.UserName);
+            Assert.Equal(automaticLoginId, settings.AutomaticLoginId);
 
-            // The second sign-in replaced the id on the server: the first one is refused now.
+            // Once the device signed out, its id is refused.
+            secondLogin.Logout();
+            Assert.True(await BackEndFixture.WaitForAsync(() => m_backEnd.Server.Store.FindByAutomaticLoginId(automaticLoginId) == null));
             settings.AutomaticLoginId = automaticLoginId;
             TestSessionContext third = m_backEnd.CreateSession();
             var thirdLogin = new LoginViewModel(third) { LoginSettings = settings };

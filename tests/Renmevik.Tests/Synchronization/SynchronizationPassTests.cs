@@ -157,19 +157,20 @@ namespace Renmevik.Tests.Synchronization
             Assert.Equal("Season", m_backEnd.Server.Synch.FindCollection(remoteCollectionId).Name);
             Assert.Equal(new[] { remoteCollectionId }, m_backEnd.Server.Synch.FindDocument(uploaded.RemoteDBId).CollectionIds);
 
-            // Created on device B, the thumbnail downloaded into the match's media folder.
+            // Created on device B, the thumbnail and the video's PreviewPD file (the converted
+            // video) downloaded into the match's media folder.
             Assert.True(await b.SynchronizeAsync());
             Document downloaded = b.Match("Final");
             Assert.Equal(uploaded.RemoteDBId, downloaded.RemoteDBId);
             Assert.Contains(downloaded.Id, b.Collection("Season").MatchIds);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(b.Root, downloaded.MediaRootDir, Path.GetFileName(downloaded.Thumbnail))));
+            string video = Path.Combine(b.Root, downloaded.MediaRootDir, Path.GetFileName(downloaded.Medias[0].PreviewPDURL));
+            Assert.Equal(500, new FileInfo(video).Length);
 
-            // The video comes down only when the match is made available off line, and goes again.
+            // Made available off line, and no more: the video goes.
             var offline = (PIMatch)b.Context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, downloaded.Id));
             Assert.False(offline.MediaAreLocal);
             Assert.True(await b.SetAvailableOffLineAsync(offline, true));
-            string video = Path.Combine(b.Root, downloaded.MediaRootDir, Path.GetFileName(b.Match("Final").Medias[0].LocalURL));
-            Assert.Equal(500, new FileInfo(video).Length);
             Assert.True(offline.MediaAreLocal);
             Assert.True(await b.SetAvailableOffLineAsync(offline, false));
             Assert.False(File.Exists(video));
