@@ -2092,6 +2092,13 @@ namespace Renmevik.Component.MonoDroidMedia
                 {
                     return;
                 }
+                // Reset before Prepared is announced: a play or seek asked for once it is (the player's
+                // pending play of a live preview) must not be dropped while the threads start.
+				m_videoRendererPosition = -1; // reset the renderer position so that it is not returned before rendering actually starts
+                m_pendingSeekToPosition = -1;
+                m_tempSeekToPosition = -1;
+				m_pendingPlayPauseState = PlayPauseState.None;
+				m_pendingSeekToJoggingDir = 0;
                 State = InternalState.Prepared;
 
                 if (MediaPrepared != null)
@@ -2113,11 +2120,6 @@ namespace Renmevik.Component.MonoDroidMedia
                 }
 
                 State = InternalState.Paused;
-				m_videoRendererPosition = -1; // reset the renderer position so that it is not returned before rendering actually starts
-                m_pendingSeekToPosition = -1;
-                m_tempSeekToPosition = -1;
-				m_pendingPlayPauseState = PlayPauseState.None;
-				m_pendingSeekToJoggingDir = 0;
 
                 m_mediaExtractor.ResetDownloadProgress();
                 m_hasRenderedAtLeastOneVideoSampleSinceInit = false;
