@@ -225,8 +225,9 @@ namespace Renmevik.Tests.App
                 // Its videos listed from the collections screen.
                 host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(CollectionActivity)).AddFlags(ActivityFlags.NewTask)));
                 Assert.True(SignedIn.WaitForTree(host, "#CollectionItem_Name_text \"Cloud\""), host.Execute("tree"));
-                host.Execute("item ItemCollList " + Regex.Matches(host.Execute("tree"), "CollectionItem_Name_text \"(.*)\"").Select(m => m.Groups[1].Value).ToList().IndexOf("Cloud"));
-                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 10000), host.Execute("screens"));
+                // A row shown again under the tap takes no click (no position yet): tapped until the organizer opens.
+                Func<string> tapCloud = () => host.Execute("item ItemCollList " + Regex.Matches(host.Execute("tree"), "CollectionItem_Name_text \"(.*)\"").Select(m => m.Groups[1].Value).ToList().IndexOf("Cloud"));
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity || tapCloud() != null && host.WaitFor(() => host.Top is OrganizerActivity, 2000), 12000), host.Execute("screens"));
                 var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
                 long matchId = cloud().MatchIds.Single();
                 Assert.True(host.WaitFor(() => lister.PresenterItemList.Any(i => i.Id == matchId && !((IPresenterItemMatch)i).IsLocked), 30000));
