@@ -151,17 +151,16 @@ namespace Renmevik.Tests.App
                 // The player shows the scene's view box (its media's 320x240): its video opens and gets ready.
                 Assert.Equal(new Renmevik.Math.Rect2(0, 0, 100, 75), player.ViewBoxManager.OriginalViewBox);
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
-                Func<bool, bool> toggleTo = playing => ToggleTo(host, player, playing);
-                Assert.True(toggleTo(false));
-                Assert.True(toggleTo(true));
+                Assert.True(ToggleTo(host, player, false));
+                Assert.True(ToggleTo(host, player, true));
                 // Playing moves the playhead on through the video, and pausing stops it.
                 Assert.True(host.WaitFor(() => player.VideoPosition > TimeConversion.SecondsToReferenceTime(1), 15000), host.Execute("tree"));
-                Assert.True(toggleTo(false));
+                Assert.True(ToggleTo(host, player, false));
                 // A timeline drag moves the playhead there, and playing goes on from it.
                 host.Execute("drag TimelineView 0 10 540 10");
                 long dragged = player.VideoPosition;
                 Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
-                Assert.True(toggleTo(true));
+                Assert.True(ToggleTo(host, player, true));
                 Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
                 host.Execute("tap TogglePlayPauseButton");
                 host.Execute("back");
