@@ -129,7 +129,7 @@ namespace Renmevik.ViewModel.Tagger
 		#region Segment creation
 
 		/// <summary>
-		/// The segment starts preroll before videoPosition (not before the start of the scene) and
+		/// The segment starts preroll before videoPosition (not before the scene's start nor 0) and
 		/// ends duration after that start; it is added to the player's current scene and saved.
 		/// Null when the player is on no scene.
 		/// </summary>
@@ -142,7 +142,7 @@ namespace Renmevik.ViewModel.Tagger
 			}
 
 			long start = videoPosition - preroll;
-			long cueIn = System.Math.Max(start, scene.CueIn);
+			long cueIn = System.Math.Max(start, System.Math.Max(scene.CueIn, 0));
 			long cueOut = System.Math.Max(start + duration, cueIn);
 
 			IPresenterItemSegment segment = scene.PresenterContext.GlobalCacheManager.PresenterItemFactory.CreateSegment(scene, cueIn, cueOut, label);
