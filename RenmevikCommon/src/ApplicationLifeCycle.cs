@@ -20,7 +20,8 @@ namespace Renmevik.Common
 
 		#region IApplicationLifeCycle Members
 		/// <summary>
-		/// Gets or sets whether the application runs in the background.
+		/// Gets or sets whether the application runs in the background; a started application comes
+		/// from it, so its first resume is a return to the foreground.
 		/// </summary>
 		public bool IsInBackground
 		{
@@ -53,7 +54,7 @@ namespace Renmevik.Common
 		#endregion
 
 		#region Private attributes
-		private bool m_isInBackground;
+		private bool m_isInBackground = true;
 		private bool m_willTerminate;
 		#endregion
 	}

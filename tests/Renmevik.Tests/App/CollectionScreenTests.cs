@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml;
@@ -236,6 +238,23 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
+        public void ASignedInDevicesColdStartBringsDownWhatAnotherDeviceSynchronized()
+        {
+            const string userName = "cold-start@example.org";
+            long channelId = SignedIn.CreateAccountAsync(m_backEnd, userName).Result;
+            // The device runs the app's host program in a process of its own, as a cold start does.
+            string device = Path.Combine(Path.GetTempPath(), "renmevik-cold-start-" + Path.GetRandomFileName());
+            Assert.Matches("OrganizerActivity \\(Resumed\\)", RunDevice(device, "LicenseRequired", new[] { "tap license_required_signin_button", "type signin_username " + userName, "type signin_password pw", "tap signin_button" }, "OrganizerActivity \\(Resumed\\)", "screens"));
+            PublishFromAnotherDeviceAsync(userName, channelId, true).Wait();
+
+            // Started again, signed in: with no Synchronize tapped, the collections screen lists the
+            // other device's collection with its video (opened again if the automatic login's answer
+            // brought the organizer back over it).
+            const string cloud = "CollectionItem_Name_text \"Cloud\"\n *TextView #CollectionItem_VideosCount_text \"1 video\"";
+            Assert.Matches(cloud, RunDevice(device, "Organizer", new string[0], cloud, "nav My Collections", "tree"));
+        }
+
+        [Fact]
         public void ADownloadLinkToAMatchTheServerDoesNotHaveEndsWithTheMessage()
         {
             Run("download-missing@example.org", (host, channelId) =>
@@ -307,6 +326,49 @@ namespace Renmevik.Tests.App
                 var sent = await http.PostAsJsonAsync(m_backEnd.Server.BaseUrl + "api/SynchronizeDocument", new { SerializedDocument = xml.ToString(), SecurityToken = signIn["securityToken"].ToString(), DirectMediaUpload = true });
                 var answer = await sent.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<Dictionary<string, object>>();
                 return new DCPReference(channelId, collectionId, long.Parse(answer["documentId"].ToString()));
+            }
+        }
+
+        /// <summary>
+        /// Runs the app's host program as the device of the folder (its data and settings there):
+        /// types the commands once its first screen shows, then the poll's until what it printed
+        /// matches the pattern (30 s at most each), and quits; gives what it printed.
+        /// </summary>
+        string RunDevice(string device, string firstScreen, string[] commands, string pattern, params string[] poll)
+        {
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(AppHost).Assembly.Location + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            start.Environment["RENMEVIK_SERVER_URL"] = m_backEnd.Server.BaseUrl;
+            start.Environment["XDG_DATA_HOME"] = Path.Combine(device, "settings");
+            // The Android stand-in's data folder is under the temporary one.
+            start.Environment["TMPDIR"] = device;
+            var output = new StringBuilder();
+            using (var app = Process.Start(start))
+            {
+                app.OutputDataReceived += (sender, e) => { lock (output) output.Append(e.Data).Append('\n'); };
+                app.BeginOutputReadLine();
+                Func<string, string[], bool> printed = (text, typed) =>
+                {
+                    for (var end = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < end; System.Threading.Thread.Sleep(200))
+                    {
+                        lock (output)
+                            if (Regex.IsMatch(output.ToString(), text))
+                                return true;
+                        foreach (string command in typed)
+                            app.StandardInput.WriteLine(command);
+                    }
+                    return false;
+                };
+                if (printed(firstScreen + "Activity \\(Resumed\\)", new[] { "screens" }))
+                {
+                    foreach (string command in commands)
+                        app.StandardInput.WriteLine(command);
+                    printed(pattern, poll);
+                }
+                app.StandardInput.WriteLine("quit");
+                if (!app.WaitForExit(10000))
+                    app.Kill();
+                lock (output)
+                    return output.ToString();
             }
         }
 
