@@ -841,7 +841,8 @@ namespace Renmevik.ViewModel.Media
             SectionNavigation.IsSingleSectorMode = sector != null;
             RaisePropertyChanged("SingleSector");
             RaisePropertyChanged("IsSingleSectorMode");
-            GotoSector(sector, playMode, false);
+            // A document opened to play plays its single sector (a playlist its first item).
+            GotoSector(sector, IsPlayingMode(m_playMode) ? m_playMode : playMode, false);
         }
 
         public void ClearSpecialSector()

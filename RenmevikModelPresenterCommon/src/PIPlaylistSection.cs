@@ -9,7 +9,7 @@ namespace Renmevik.Model.PresenterCommon
 {
     /// <summary>
     /// A section of a playlist: the scene of its sectors' segments (its media and views), holding
-    /// the sectors. The section's cues span its sectors.
+    /// the sectors. The section's cues are its scene's, so its positions are its media's.
     /// </summary>
     public class PIPlaylistSection : PIBase, IPlaylistSection
     {
@@ -126,13 +126,13 @@ namespace Renmevik.Model.PresenterCommon
 
         public long CueIn
         {
-            get { return m_playlistSectors.Count == 0 ? 0 : m_playlistSectors.Min(s => s.CueIn); }
+            get { return m_scene == null ? 0 : m_scene.CueIn; }
             set { }
         }
 
         public long CueOut
         {
-            get { return m_playlistSectors.Count == 0 ? 0 : m_playlistSectors.Max(s => s.CueOut); }
+            get { return m_scene == null ? 0 : m_scene.CueOut; }
             set { }
         }
 

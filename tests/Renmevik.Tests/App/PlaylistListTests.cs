@@ -15,7 +15,7 @@ namespace Renmevik.Tests.App
     /// <summary>
     /// The playlists screen's lister over the back-end stand-in: its kind buttons pick the
     /// playlists listed; the screen through the app sorts them, opens a static one with its items
-    /// and searches them by name.
+    /// (playing its first from its start) and searches them by name.
     /// </summary>
     [Collection("BackEnd")]
     public class PlaylistListTests
@@ -50,23 +50,7 @@ namespace Renmevik.Tests.App
         [Fact]
         public async Task TheScreenSortsThePlaylistsByNameBothWaysAndOpensAStaticOneInTheTaggerWithItsItems()
         {
-            long channel = await SignedIn.CreateAccountAsync(m_backEnd, "playlists-app@example.org");
-            // Shared: a static playlist asks for its items and segments with no security token.
-            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Games", IsPublic = true }, "collectionId");
-            // A segment shows in a playlist once it has keywords; its scene plays a clip of the device's.
-            string clip = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "playlists-app-" + Guid.NewGuid() + ".mp4");
-            TaggerActivityTests.WriteClip(clip);
-            long match = await m_backEnd.AdminAsync("matches", new
-            {
-                ChannelId = channel, CollectionId = collection, Name = "Derby", Date = new DateTime(2026, 5, 1),
-                Scenes = new[] { new { MediaPath = clip, CueIn = 0, CueOut = 600000000, Segments = new[]
-                {
-                    new { Name = "Goal", CueIn = 10000000, CueOut = 50000000, Keywords = new[] { new[] { "Action", "Goal" } } },
-                    new { Name = "Corner", CueIn = 60000000, CueOut = 90000000, Keywords = new[] { new[] { "Action", "Corner" } } },
-                } } },
-            }, "matchId");
-            // The stand-in numbers the match, then its scene, then the scene's segments.
-            await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = "Highlights", Items = new[] { new { Name = "Corner", SegmentId = match + 3 }, new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
+            var (channel, clip) = await CreatePlaylistAsync("playlists-app@example.org", "Highlights");
             await m_backEnd.AdminAsync("smartplaylists", new { ChannelId = channel, Name = "Every goal", Text = "goal" }, "playlistId");
             SignedIn.Run(m_backEnd, "playlists-app@example.org", host =>
             {
@@ -98,6 +82,31 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
+        public async Task AStaticPlaylistWhoseFirstItemStartsLaterOpensPlayingThatItem()
+        {
+            string clip = (await CreatePlaylistAsync("playlists-play@example.org", "Set pieces")).Clip;
+            SignedIn.Run(m_backEnd, "playlists-play@example.org", host =>
+            {
+                host.Execute("nav " + Renmevik.Application.EasyCapture.NavigationHelpers.PLAYLIST_NAV_MENU_ID);
+                // Searched by name (the screen keeps the text another test searched).
+                host.Execute("menu 10");
+                host.Execute("type focused Set pieces");
+                Assert.True(host.WaitFor(() => Names(host).SequenceEqual(new[] { "Set pieces" }), 10000), host.Execute("tree"));
+                host.Execute("item PlaylistRecyclerView 0");
+                Assert.True(host.WaitFor(() => host.Screens.Any(s => s is Renmevik.Application.EasyCapture.TaggerActivity), 10000), host.Execute("screens"));
+                for (int i = 0; i < 10 && host.Top is Renmevik.Application.EasyCapture.TaggerPromoCarouselActivity; i++)
+                    host.Execute("tap screen_action_button");
+                // The first item, the corner (6-9 s), plays from its start in its own section of the timeline (not
+                // another item's): the time moves on inside it.
+                var player = ((Renmevik.Application.EasyCapture.RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                var navigation = player.VideoPlayerInterfaceProvider.SectionNavigation;
+                Assert.True(host.WaitFor(() => player.SpecialSector?.Name == "Corner" && navigation.GetSection(navigation.GetSectionIndex(player.ComposerPosition)) == player.SpecialSector.ParentSection
+                    && player.VideoPosition > 65000000 && player.VideoPosition <= 90000000, 10000), player.SpecialSector?.Name + " " + player.VideoPosition + " " + player.ComposerPosition);
+            });
+            System.IO.File.Delete(clip);
+        }
+
+        [Fact]
         public async Task TheSearchFieldListsThePlaylistsWhoseNameHoldsTheText()
         {
             long channel = await SignedIn.CreateAccountAsync(m_backEnd, "playlists-search@example.org");
@@ -114,6 +123,32 @@ namespace Renmevik.Tests.App
                 host.Execute("type focused zzz");
                 Assert.True(host.WaitFor(() => Names(host).Length == 0 && host.Execute("tree").Contains("\"0 playlist\""), 10000), host.Execute("tree"));
             });
+        }
+
+        /// <summary>
+        /// The account, its channel subscribed, with a static playlist of a match's corner (6-9 s) and
+        /// goal (1-5 s), in that order; gives the channel and the match's clip.
+        /// </summary>
+        private async Task<(long Channel, string Clip)> CreatePlaylistAsync(string userName, string name)
+        {
+            long channel = await SignedIn.CreateAccountAsync(m_backEnd, userName);
+            // Shared: a static playlist asks for its items and segments with no security token.
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Games", IsPublic = true }, "collectionId");
+            // A segment shows in a playlist once it has keywords; its scene plays a clip of the device's.
+            string clip = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "playlists-" + Guid.NewGuid() + ".mp4");
+            TaggerActivityTests.WriteClip(clip);
+            long match = await m_backEnd.AdminAsync("matches", new
+            {
+                ChannelId = channel, CollectionId = collection, Name = "Derby", Date = new DateTime(2026, 5, 1),
+                Scenes = new[] { new { MediaPath = clip, CueIn = 0, CueOut = 600000000, Segments = new[]
+                {
+                    new { Name = "Goal", CueIn = 10000000, CueOut = 50000000, Keywords = new[] { new[] { "Action", "Goal" } } },
+                    new { Name = "Corner", CueIn = 60000000, CueOut = 90000000, Keywords = new[] { new[] { "Action", "Corner" } } },
+                } } },
+            }, "matchId");
+            // The stand-in numbers the match, then its scene, then the scene's segments.
+            await m_backEnd.AdminAsync("playlists", new { ChannelId = channel, Name = name, Items = new[] { new { Name = "Corner", SegmentId = match + 3 }, new { Name = "Goal", SegmentId = match + 2 } } }, "playlistId");
+            return (channel, clip);
         }
 
         /// <summary>The playlists' names as the screen's rows show them, top first.</summary>
