@@ -2787,7 +2787,8 @@ namespace Renmevik.Component.MonoDroidMedia
                     m_maxAudioTrackWrittenPosition = maxAudioTrackWrittenPosition;
                 }
                 
-                if (isEosReached && maxAudioTrackWrittenPosition == maxSampleTime)
+                // The last sample's position was moved earlier by the audio latency when it was queued.
+                if (isEosReached && maxAudioTrackWrittenPosition >= maxSampleTime - m_audioLatency)
                 {
                     m_totalSilenceBytesWrittenAfterAudioLastSampleReached = 0; // Count the silence bytes written to avoid FillAudioBufferWithSilenceIfRequired to add more silence infinitely.
                 }                   

@@ -64,6 +64,7 @@ namespace Renmevik.ViewModel.Tagger
 
             m_documentPlayerViewModel.ErrorOccurred += DocumentPlayerViewModel_ErrorOccurred;
             m_documentPlayerViewModel.PropertyChanged += DocumentPlayerViewModel_PropertyChanged;
+            m_documentPlayerViewModel.VideoPlayerInterfaceProvider.VideoPlayerEvents.PlayToVideoPositionReached += DocumentPlayer_PlayToVideoPositionReached;
 
             InitBaseCommandBindings();
         }
@@ -98,6 +99,7 @@ namespace Renmevik.ViewModel.Tagger
             if (m_documentPlayerViewModel != null)
             {
                 m_documentPlayerViewModel.PropertyChanged -= DocumentPlayerViewModel_PropertyChanged;
+                m_documentPlayerViewModel.VideoPlayerInterfaceProvider.VideoPlayerEvents.PlayToVideoPositionReached -= DocumentPlayer_PlayToVideoPositionReached;
             }
         }
 
@@ -894,23 +896,37 @@ namespace Renmevik.ViewModel.Tagger
             }
             else if (IsProperty(sender, e, "VideoPosition"))
             {
+                // While playing, the player plays to the next key position: a seek drops that
+                // position (playback keeps it), so only playback reaching a key position pauses.
                 long position = m_documentPlayerViewModel.VideoPosition;
                 IPresenterItemSection section = m_documentPlayerViewModel.CurrentSection;
-                if (m_pauseOnKeyPosition && m_documentPlayerViewModel.IsPlaying && section != null
-                    && section == m_lastPositionSection && position > m_lastPosition)
+                if (m_pauseOnKeyPosition && m_documentPlayerViewModel.IsPlaying && section != null)
                 {
+                    m_playToSector = null;
                     foreach (IPresenterItemSector sector in section.SectorList)
                     {
-                        if (!sector.IsDurationNotZero && sector.CueIn > m_lastPosition && sector.CueIn <= position)
+                        if (!sector.IsDurationNotZero && sector.CueIn > position && (m_playToSector == null || sector.CueIn < m_playToSector.CueIn))
                         {
-                            m_documentPlayerViewModel.Pause();
-                            GotoSector(sector, PlayModeEnum.PlayFrame);
-                            break;
+                            m_playToSector = sector;
                         }
                     }
+                    if (m_playToSector != null)
+                    {
+                        IVideoPlayerTransportBasic transport = m_documentPlayerViewModel.VideoPlayerInterfaceProvider.VideoPlayerTransportBasic;
+                        transport.PlayTo(transport.ComposerPosition + m_playToSector.CueIn - position);
+                    }
                 }
-                m_lastPosition = position;
-                m_lastPositionSection = section;
+            }
+        }
+
+        /// <summary>
+        /// Goes to the key position that playback reached (the player has paused there).
+        /// </summary>
+        private void DocumentPlayer_PlayToVideoPositionReached(object sender, VideoEventArgs e)
+        {
+            if (m_playToSector != null)
+            {
+                GotoSector(m_playToSector, PlayModeEnum.PlayFrame);
             }
         }
 
@@ -980,8 +996,7 @@ namespace Renmevik.ViewModel.Tagger
         private bool m_isSplitscreenEnabled;
         private bool m_pauseOnKeyPosition;
         private bool m_useSingleSectorMode;
-        private long m_lastPosition;
-        private IPresenterItemSection m_lastPositionSection;
+        private IPresenterItemSector m_playToSector;
 
         #endregion Fields
     }

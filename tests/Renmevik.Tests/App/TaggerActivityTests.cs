@@ -141,6 +141,58 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
+        public void AStoredVideoWithSoundPlaysToItsEndAndStopsThere()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = StoreVideoMatch(host, true);
+                OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                // Played from a little before its end, it ends there paused, as a silent video does.
+                Assert.True(ToggleTo(host, player, false));
+                host.Execute("drag TimelineView 0 10 1140 10");
+                Assert.True(ToggleTo(host, player, true));
+                Assert.True(host.WaitFor(() => !player.IsPlaying && player.VideoPosition > TimeConversion.SecondsToReferenceTime(59.8), 10000), player.VideoPosition.ToString());
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            });
+        }
+
+        [Fact]
+        public void ADragWhilePlayingAcrossAKeyPositionLandsWhereItEndsAndPlaysOn()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = StoreVideoMatch(host);
+                OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+                var player = tagger.VideoPlayerViewModel;
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                // A key position two seconds in (the sector button, its editor left with back).
+                Assert.True(ToggleTo(host, player, false));
+                host.Execute("drag TimelineView 0 10 40 10");
+                host.Execute("tap SectorEditorButton");
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => tagger.CanCloseDocument, 5000));
+                long keyPosition = Assert.Single(TxManager.Instance.LoadMatch(match.Id, out bool mediaAreLocal).Segments).CueIn;
+
+                // Playing from the start, a drag across it lands where the finger ends and playing goes on.
+                host.Execute("drag TimelineView 40 10 0 10");
+                Assert.True(ToggleTo(host, player, true));
+                host.Execute("drag TimelineView 0 10 540 10");
+                long dragged = player.VideoPosition;
+                Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
+                Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
+                // Playback reaching the key position still pauses there.
+                host.Execute("drag TimelineView 100 10 0 10");
+                Assert.True(host.WaitFor(() => !player.IsPlaying && player.VideoFieldPosition == keyPosition, 10000), player.VideoPosition.ToString());
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            });
+        }
+
+        [Fact]
         public void TheStoredVideoOpensInTheTaggerReadyAndItsPlayButtonPlaysIt()
         {
             SharedApp.Run(m_backEnd, host =>
