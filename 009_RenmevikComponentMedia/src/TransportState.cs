@@ -16,7 +16,9 @@ namespace Renmevik.Component.Media
         Play,
         Seeking,
         Jogging,
-        Shuttling,
+        // The same state: an element seeking while it shuttles reports Jogging, which the core
+        // player's objects take as Shuttling (a state a seek may be made in).
+        Shuttling = Jogging,
         Recording,
         Error,
     }

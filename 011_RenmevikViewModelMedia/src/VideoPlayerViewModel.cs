@@ -763,6 +763,9 @@ namespace Renmevik.ViewModel.Media
                 return;
             }
             long videoPosition = section.CueIn + (long)Math.Round((section.CueOut - section.CueIn) * relativeVideoPosition);
+            // The section's end is past its last frame (the player takes no position there), so 1
+            // is the last frame (Floor takes a position one short of a frame as that frame).
+            videoPosition = Math.Min(videoPosition, Transport.RoundVideoPosition(section.CueOut - 2, VideoPositionRoundingMode.Floor));
             Transport.SetVideoPosition(videoPosition, SetPositionPlayMode.None, positioningMode, VideoPositionRoundingMode.Fine);
         }
 

@@ -991,8 +991,9 @@ namespace Renmevik.Component.MonoDroidMedia
                     return;
                 }
                 // Nothing has rendered since the last flush, so a seek is already underway. Only
-                // the target moves, and a second flush is not started.
-                if (!m_hasRenderedAtLeastOneVideoSample)
+                // the target moves, and a second flush is not started, once that seek has set its
+                // target (a seek still pending or being flushed sets its own over it later).
+                if (!m_hasRenderedAtLeastOneVideoSample && m_seekToPosition >= 0 && m_pendingSeekToPosition < 0)
                 {
                     m_seekToPosition = position;
                     m_tempSeekToPosition = -1;
@@ -1024,7 +1025,7 @@ namespace Renmevik.Component.MonoDroidMedia
                     StartEndJoggingTimer();
                     return;
                 }
-                if (!m_hasRenderedAtLeastOneVideoSample)
+                if (!m_hasRenderedAtLeastOneVideoSample && m_seekToPosition >= 0 && m_pendingSeekToPosition < 0)
                 {
                     m_seekToPosition = position;
                     m_tempSeekToPosition = -1;

@@ -187,6 +187,10 @@ namespace Renmevik.Tests.App
                 // Playback reaching the key position still pauses there.
                 host.Execute("drag TimelineView 100 10 0 10");
                 Assert.True(host.WaitFor(() => !player.IsPlaying && player.VideoFieldPosition == keyPosition, 10000), player.VideoPosition.ToString());
+                // A drag past the timeline's right edge lands on the video's end, where it stops.
+                Assert.True(ToggleTo(host, player, true));
+                host.Execute("drag TimelineView 0 10 2000 10");
+                Assert.True(host.WaitFor(() => !player.IsPlaying && player.VideoPosition > TimeConversion.SecondsToReferenceTime(59.8), 10000), player.VideoPosition.ToString());
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
             });
