@@ -1013,7 +1013,9 @@ namespace Renmevik.Component.MonoDroidMedia
                     return;
                 }
 
-                if (m_lastReleasedVideoSampleTime >= 0 &&
+                // Not while playing, as forward: the frame last released is then no start to decode from
+                // (a seek being flushed has not cleared it yet).
+                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying && m_lastReleasedVideoSampleTime >= 0 &&
                         position >= m_lastReleasedVideoSampleTime && position < m_lastReleasedVideoSampleTime + m_potentialVideoKeyFrameInterval)
                 {
                     // jog-by-step close to the last position -> no flush required, therefore faster
