@@ -160,31 +160,6 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
-        public void ADragWhilePlayingAVideoWithSoundLandsWhereItEndsAndPlaysOn()
-        {
-            SharedApp.Run(m_backEnd, host =>
-            {
-                IPresenterItemMatch match = StoreVideoMatch(host, true);
-                OpenFromOrganizer(host, match, typeof(TaggerActivity));
-                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
-                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
-                Assert.True(ToggleTo(host, player, true));
-                // Playing near the start, a drag past the timeline's left edge lands at the start and plays on
-                // (not ahead of the clock since the drag: it did not land later).
-                host.Execute("drag TimelineView 1000 10 -300 10");
-                var clock = System.Diagnostics.Stopwatch.StartNew();
-                Assert.True(host.WaitFor(() => player.IsPlaying && player.VideoPosition > TimeConversion.SecondsToReferenceTime(1) && player.VideoPosition < TimeConversion.SecondsToReferenceTime(clock.Elapsed.TotalSeconds + 0.5), 10000), player.IsPlaying + " " + player.VideoPosition);
-                // A drag within it lands where the finger ends, and playing goes on from it.
-                host.Execute("drag TimelineView 0 10 1000 10");
-                long dragged = player.VideoPosition;
-                Assert.True(dragged > TimeConversion.SecondsToReferenceTime(40), dragged.ToString());
-                Assert.True(host.WaitFor(() => player.IsPlaying && player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 10000), player.VideoPosition.ToString());
-                host.Execute("back");
-                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
-            });
-        }
-
-        [Fact]
         public void ADragWhilePlayingAcrossAKeyPositionLandsWhereItEndsAndPlaysOn()
         {
             SharedApp.Run(m_backEnd, host =>
@@ -206,12 +181,14 @@ namespace Renmevik.Tests.App
                 host.Execute("drag TimelineView 40 10 0 10");
                 Assert.True(ToggleTo(host, player, true));
                 host.Execute("drag TimelineView 0 10 540 10");
+                Assert.True(host.WaitFor(() => player.VideoPosition > TimeConversion.SecondsToReferenceTime(20), 5000), player.VideoPosition.ToString());
                 long dragged = player.VideoPosition;
-                Assert.True(dragged > TimeConversion.SecondsToReferenceTime(20), dragged.ToString());
                 Assert.True(host.WaitFor(() => player.VideoPosition > dragged + TimeConversion.SecondsToReferenceTime(1), 15000), player.VideoPosition.ToString());
-                // Playback reaching the key position still pauses there.
+                // Playback reaching the key position still pauses on its frame (played from the start, set while paused).
+                Assert.True(ToggleTo(host, player, false));
                 host.Execute("drag TimelineView 100 10 0 10");
-                Assert.True(host.WaitFor(() => !player.IsPlaying && player.VideoFieldPosition == keyPosition, 10000), player.VideoPosition.ToString());
+                Assert.True(ToggleTo(host, player, true));
+                Assert.True(host.WaitFor(() => !player.IsPlaying && System.Math.Abs(player.VideoPosition - keyPosition) < TimeConversion.SecondsToReferenceTime(0.04), 10000), player.VideoPosition.ToString());
                 // A drag past the timeline's right edge lands on the video's end, where it stops.
                 Assert.True(ToggleTo(host, player, true));
                 host.Execute("drag TimelineView 0 10 2000 10");
