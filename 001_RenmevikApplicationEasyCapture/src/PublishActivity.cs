@@ -46,12 +46,14 @@ namespace Renmevik.Application.EasyCapture
             Title = EasyCaptureStrings.IDS_UPLOAD_TO;
 
             var applicationViewModel = ((RenmevikExpressApplication)Application).ApplicationController.ApplicationViewModel;
-            // The wizard is made on the first publishing and kept on the application view model.
+            // The wizard is made on the first publishing and kept on the application view model
+            // (its channel's keywords with it); each publishing starts with no collection picked.
             if (applicationViewModel.PublisherWizardViewModel == null)
             {
                 applicationViewModel.PublisherWizardViewModel = new PublisherWizardViewModel(DocumentPublisherScheduler.Instance);
             }
             m_publisher = applicationViewModel.PublisherWizardViewModel;
+            m_publisher.UploadDestinationViewModel.CollectionId = 0;
             m_publisher.InitPresenterContext(applicationViewModel.RemotePresenterContext);
             m_publisher.MatchesToPublish = applicationViewModel.PIMatchesToPublish;
 

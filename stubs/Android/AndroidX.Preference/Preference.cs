@@ -31,7 +31,7 @@ public class Preference : Java.Lang.Object
 	public Context Context { get; }
 	public string Key { get; set; }
 	public string Title { get; set; }
-	public virtual string Summary { get => SummaryProvider?.ProvideSummaryFormatted(this)?.ToString() ?? m_summary; set => m_summary = value; }
+	public virtual string Summary { get => SummaryProvider?.ProvideSummaryFormatted(this)?.ToString() ?? m_summary; set { if (m_summary == value) return; m_summary = value; NotifyChanged(); } }
 	string m_summary;
 	public ISummaryProvider SummaryProvider { get; set; }
 	public bool Enabled { get; set; } = true;
@@ -51,7 +51,8 @@ public class Preference : Java.Lang.Object
 	public event EventHandler<PreferenceChangeEventArgs> PreferenceChange;
 	public void SetIcon(int iconResId) => Icon = Context.Resources.GetDrawable(iconResId);
 	public void SetDefaultValue(Java.Lang.Object defaultValue) => DefaultValue = defaultValue?.ToString();
-	public void NotifyChanged() { }
+	/// <summary>Shows the row again once the change has run, as AndroidX rebinds a changed preference's row: the fragment showing its screen lists the rows again.</summary>
+	public void NotifyChanged() { Preference top = this; while (top.Parent != null) top = top.Parent; if ((top as PreferenceScreen)?.Changed is Action show && Android.OS.Looper.MyLooper() is Android.OS.Looper looper) new Android.OS.Handler(looper).Post(show); }
 	/// <summary>Shows the title and summary in the row's title and summary views, as AndroidX does.</summary>
 	public virtual void OnBindViewHolder(PreferenceViewHolder holder)
 	{

@@ -10,6 +10,6 @@ namespace AndroidX.Preference;
 public class PreferenceScreen : PreferenceGroup
 {
 	public PreferenceScreen(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	/// <summary>Run when a preference of the screen came or went (set by the fragment showing it).</summary>
+	/// <summary>Run when a preference of the screen came or went, or changed (set by the fragment showing it).</summary>
 	internal Action Changed { get; set; }
 }

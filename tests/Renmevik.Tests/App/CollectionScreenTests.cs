@@ -26,7 +26,8 @@ namespace Renmevik.Tests.App
     /// <summary>
     /// The account's collections through the host, behind the licence gate, signed in with an
     /// account whose channel has a subscription: a collection made from the collections screen, a
-    /// local document published from the organizer's selection, a shared document's link downloaded
+    /// local document published from the organizer's selection (published again, no destination is
+    /// picked until a row is), a shared document's link downloaded
     /// into a chosen collection (signed out, after the sign-in; its video then plays in the tagger;
     /// a match the server does not have ends with the app's message), a document moved to another
     /// collection.
@@ -86,6 +87,14 @@ namespace Renmevik.Tests.App
                     }
                     Assert.Equal(http.GetByteArrayAsync((string)media.Attribute("LocalURLRemote")).Result.Length, (long)document.Attribute("OveralMediaSizeInBytes"));
                 }
+
+                // Published again, the screen starts with no destination: Publish waits for a row to be picked.
+                var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+                host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == match.Name));
+                Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
+                Assert.True(host.WaitFor(() => host.Top is PublishActivity, 10000) && SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
+                Assert.Contains("Button #screen_action_button \"Publish\" [disabled]", host.Execute("tree"));
+                host.Execute("back");
             });
         }
 

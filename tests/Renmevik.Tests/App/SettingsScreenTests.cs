@@ -61,6 +61,7 @@ namespace Renmevik.Tests.App
                 host.Execute("type edittext_userlabel Court camera");
                 host.Execute("type edittext_ipaddress 127.0.0.1");
                 Assert.True(host.WaitFor(() => host.Top.FindViewById(Resource.Id.addButton).Enabled, 5000));
+                Assert.Contains("#text_fulladdress \": rtsp://127.0.0.1:10554/stream\"", host.Execute("tree"));
                 host.Execute("tap addButton");
 
                 string list = host.Execute("tree");
