@@ -114,6 +114,8 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToCreate
                         PICollection.UpdateSynchronizedCollection(m_localPresenterContext, localCollectionId);
                     }
                 }
+                // Read back with its collections into the global cache, which tells the lists shown.
+                m_localPresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, m_localId));
             }
             catch (Exception ex)
             {

@@ -224,6 +224,8 @@ namespace Renmevik.Tests.App
                 Func<LocalCollectionRecord> cloud = () => TxManager.Instance.LoadCollections().SingleOrDefault(c => c.Name == "Cloud");
                 Assert.True(host.WaitFor(() => cloud()?.MatchIds.Count == 1, 30000), host.Execute("tree"));
                 host.Execute("tap negative");
+                // Listed in the open My Videos.
+                Assert.True(SignedIn.WaitForTree(host, "#OrganizerDocItem_Name_text \"Away match\""), host.Execute("tree"));
                 // Its videos listed from the collections screen.
                 host.Run(() => host.Application.StartActivity(new Intent(host.Application, typeof(CollectionActivity)).AddFlags(ActivityFlags.NewTask)));
                 Assert.True(SignedIn.WaitForTree(host, "#CollectionItem_Name_text \"Cloud\""), host.Execute("tree"));
