@@ -1014,8 +1014,8 @@ namespace Renmevik.Component.MonoDroidMedia
                 }
 
                 // Not while playing, as forward: the frame last released is then no start to decode from
-                // (a seek being flushed has not cleared it yet).
-                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying && m_lastReleasedVideoSampleTime >= 0 &&
+                // (a seek being flushed has not cleared it yet); nor while a seek is pending, which would land after.
+                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying && m_lastReleasedVideoSampleTime >= 0 && m_pendingSeekToPosition < 0 &&
                         position >= m_lastReleasedVideoSampleTime && position < m_lastReleasedVideoSampleTime + m_potentialVideoKeyFrameInterval)
                 {
                     // jog-by-step close to the last position -> no flush required, therefore faster
@@ -1211,6 +1211,8 @@ namespace Renmevik.Component.MonoDroidMedia
 	        m_uncorrectedVideoRendererPosition = -1;
 			m_videoRendererPositionSampleStart = -1;
 			m_videoRendererPositionSampleEnd = -1;
+			m_firstReleasedVideoSampleTime = -1;
+			m_lastReleasedVideoSampleTime = -1;
 			m_seekToPosition = -1;
 			m_joggingToPosition = -1;
 			m_pendingJoggingToPosition = -1;

@@ -102,6 +102,11 @@ namespace Renmevik.Tests.App
                 var navigation = player.VideoPlayerInterfaceProvider.SectionNavigation;
                 Assert.True(host.WaitFor(() => player.SpecialSector?.Name == "Corner" && navigation.GetSection(navigation.GetSectionIndex(player.ComposerPosition)) == player.SpecialSector.ParentSection
                     && player.VideoPosition > 65000000 && player.VideoPosition <= 90000000, 10000), player.SpecialSector?.Name + " " + player.VideoPosition + " " + player.ComposerPosition);
+                // Picked again after the goal, it plays from its start again (from 0:00 it took over 6 s to get there).
+                host.Execute("item match_navigator_list_view 1");
+                Assert.True(host.WaitFor(() => player.SpecialSector?.Name == "Goal" && player.VideoPosition > 15000000 && player.VideoPosition <= 50000000, 10000), player.SpecialSector?.Name + " " + player.VideoPosition);
+                host.Execute("item match_navigator_list_view 0");
+                Assert.True(host.WaitFor(() => player.SpecialSector?.Name == "Corner" && player.VideoPosition > 65000000 && player.VideoPosition <= 90000000, 5000), player.SpecialSector?.Name + " " + player.VideoPosition);
             });
             System.IO.File.Delete(clip);
         }
