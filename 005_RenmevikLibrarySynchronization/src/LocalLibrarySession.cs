@@ -34,6 +34,7 @@ namespace Renmevik.Library.Synchronization
       #region Member Variables
       private IElementFactory m_factory;
       private readonly object m_lock = new object();
+      private readonly object m_factoryLock = new object();
       #endregion
 
       #region ILibrarySession members
@@ -41,13 +42,15 @@ namespace Renmevik.Library.Synchronization
       /// <summary>
       /// The presenter's element factory (made on first use, over the local store's media
       /// manager): the image resource and data source tracks added to local scenes, and the
-      /// drawings, get their LibraryExtension wrappers.
+      /// drawings, get their LibraryExtension wrappers. Its own lock: a match loaded under the
+      /// TxManager's lock asks for it while a synchronization holds the session's lock and waits
+      /// for the TxManager's.
       /// </summary>
       public IElementFactory Factory
       {
          get
          {
-            lock (this.m_lock)
+            lock (this.m_factoryLock)
             {
                if (this.m_factory == null)
                {
