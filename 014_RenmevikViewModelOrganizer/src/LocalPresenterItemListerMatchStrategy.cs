@@ -57,6 +57,7 @@ namespace Renmevik.ViewModel.Organizer
                         // the list runs newest first whatever IsAscending says. With dates 10, 8,
                         // 5, a new 7 lands before 5 and gives 10, 8, 7, 5.
                         case SortingContext.SortOrderEnum.CreationDateTime:
+                        case SortingContext.SortOrderEnum.SortByCreationDate:
                         {
                             IPresenterItem piFoundItemAfter = null;
                             bool found = false;
@@ -93,6 +94,7 @@ namespace Renmevik.ViewModel.Organizer
 
                         // Same placement as creation date, using ModifiedDate, newest first.
                         case SortingContext.SortOrderEnum.ModificationDateTime:
+                        case SortingContext.SortOrderEnum.SortByLastModificationDate:
                         {
                             IPresenterItem piFoundItemAfter = null;
                             bool found = false;
@@ -124,6 +126,7 @@ namespace Renmevik.ViewModel.Organizer
                         break;
 
                         case SortingContext.SortOrderEnum.Name:
+                        case SortingContext.SortOrderEnum.SortByName:
                         {
                             IPresenterItem piFoundItemAfter = null;
                             // Names are compared with diacritics removed, so accented and plain

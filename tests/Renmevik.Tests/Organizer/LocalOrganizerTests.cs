@@ -75,5 +75,20 @@ namespace Renmevik.Tests.Organizer
             organizer.SearchViewModel.Search("no such match");
             Assert.Empty(lister.PresenterItemList);
         }
+
+        [Fact]
+        public void AMatchAddedToTheCacheTakesItsPlaceInTheOpenList()
+        {
+            StoreMatch(1, "Derby", 9, "corner");
+            StoreMatch(2, "Émile cup", 2, "goal");
+            var organizer = new LocalOrganizerViewModel();
+            organizer.Init(new OrganizerInitParams { PresenterContext = new PresenterData("en-US", new string[0]) });
+            organizer.Refresh();
+
+            // As a synchronization brings a match in: read from the store into the global cache.
+            StoreMatch(3, "Cup final", 5, "penalty");
+            organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 3));
+            Assert.Equal(new[] { "Derby", "Cup final", "Émile cup" }, organizer.BrowsingViewModel.PresenterItemListerViewModel.PresenterItemList.Select(item => item.Name).ToArray());
+        }
     }
 }
