@@ -614,12 +614,13 @@ namespace Renmevik.Component.MonoDroidMedia
 			
 			// in goto and jog mode, the direction of the goto is derived from the current player position
 			int gotoDir = 0;
-			// In goto and jog modes, a target equal to the current position is ignored. Any other
-			// target sets the jog direction from its side of the current position.
+			// In goto and jog modes, a target equal to the current position is ignored, unless another
+			// seek is pending or underway (no frame shown since it was taken), which would land after.
+			// Any other target sets the jog direction from its side of the current position.
 			long playerPosition = GetPosition(true, false, false);
 			if (positioningMode != PositioningMode.Free)
 			{
-				if (position == playerPosition)
+				if (position == playerPosition && m_pendingSeekToPosition < 0 && m_videoRendererPosition >= 0)
 				{
 					return;
 				}
@@ -956,9 +957,9 @@ namespace Renmevik.Component.MonoDroidMedia
 			m_tempSeekToPosition = position;
             if (m_joggingDir > 0)
             {
-                // Forward jog while paused, inside the span from the last released frame up to the
-                // next expected keyframe: decoding simply continues forward.
-                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying &&
+                // Forward jog while paused with no seek pending, inside the span from the last released
+                // frame up to the next expected keyframe: decoding simply continues forward.
+                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying && m_pendingSeekToPosition < 0 &&
                         m_firstReleasedVideoSampleTime >= 0 && m_lastReleasedVideoSampleTime >= 0 &&
                         position >= m_lastReleasedVideoSampleTime && position < m_firstReleasedVideoSampleTime + m_potentialVideoKeyFrameInterval)
                 {
@@ -978,7 +979,7 @@ namespace Renmevik.Component.MonoDroidMedia
                 if (positioningMode == PositioningMode.FrameByFrame && m_limitJoggingSpeed)
                     stepsBeforeHeavyStep = 1000;
                 long maxDistance = stepsBeforeHeavyStep * this.AverageTimePerFrame;
-                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying && 
+                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying && m_pendingSeekToPosition < 0 &&
                         m_lastReleasedVideoSampleTime >= 0 && position >= m_lastReleasedVideoSampleTime && position < m_lastReleasedVideoSampleTime + maxDistance)
                 {
                     // jog close to the last position -> no flush required, therefore faster
@@ -1831,6 +1832,10 @@ namespace Renmevik.Component.MonoDroidMedia
             m_uncorrectedVideoRendererPosition = -1;
 			m_videoRendererPositionSampleStart = -1;
 			m_videoRendererPositionSampleEnd = -1;
+			// The frames and target of before are no start for a later move's no-flush step now.
+			m_firstReleasedVideoSampleTime = -1;
+			m_lastReleasedVideoSampleTime = -1;
+			m_seekToPosition = -1;
             m_stepToPosition = -1;
 
             // Reset the progress in order not to allow "getDownloadProgress()"

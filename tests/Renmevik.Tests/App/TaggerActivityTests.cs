@@ -199,6 +199,32 @@ namespace Renmevik.Tests.App
         }
 
         [Fact]
+        public void ADragFromTheStartPastTheLeftEdgeWhilePausedLandsAtTheStart()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch match = StoreVideoMatch(host);
+                OpenFromOrganizer(host, match, typeof(TaggerActivity));
+                var player = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel.VideoPlayerViewModel;
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                // Paused once it has started playing by itself.
+                Assert.True(ToggleTo(host, player, true));
+                Assert.True(ToggleTo(host, player, false));
+                host.Execute("wait 1000");
+                // From the right end past the left edge, from 0:00 too: the drag's earlier moves do not land after its last.
+                for (int i = 0; i < 3; i++)
+                {
+                    host.Execute("drag TimelineView 1000 10 -300 10");
+                    host.Execute("wait 1500");
+                    string tree = host.Execute("tree");
+                    Assert.True(tree.Contains("#FramePositionLabel \"0:00.00\""), tree);
+                }
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            });
+        }
+
+        [Fact]
         public void TheStoredVideoOpensInTheTaggerReadyAndItsPlayButtonPlaysIt()
         {
             SharedApp.Run(m_backEnd, host =>
