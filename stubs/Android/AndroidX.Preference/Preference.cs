@@ -52,7 +52,17 @@ public class Preference : Java.Lang.Object
 	public void SetIcon(int iconResId) => Icon = Context.Resources.GetDrawable(iconResId);
 	public void SetDefaultValue(Java.Lang.Object defaultValue) => DefaultValue = defaultValue?.ToString();
 	/// <summary>Shows the row again once the change has run, as AndroidX rebinds a changed preference's row: the fragment showing its screen lists the rows again.</summary>
-	public void NotifyChanged() { Preference top = this; while (top.Parent != null) top = top.Parent; if ((top as PreferenceScreen)?.Changed is Action show && Android.OS.Looper.MyLooper() is Android.OS.Looper looper) new Android.OS.Handler(looper).Post(show); }
+	public void NotifyChanged() { if (Screen?.Changed is Action show && Android.OS.Looper.MyLooper() is Android.OS.Looper looper) new Android.OS.Handler(looper).Post(show); }
+	/// <summary>The screen at the top of the preference's groups, if it is on one.</summary>
+	internal PreferenceScreen Screen
+	{
+		get
+		{
+			Preference top = this;
+			while (top.Parent != null) top = top.Parent;
+			return top as PreferenceScreen;
+		}
+	}
 	/// <summary>Shows the title and summary in the row's title and summary views, as AndroidX does.</summary>
 	public virtual void OnBindViewHolder(PreferenceViewHolder holder)
 	{

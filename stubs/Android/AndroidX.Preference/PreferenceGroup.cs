@@ -22,12 +22,7 @@ public class PreferenceGroup : Preference
 	public bool AddPreference(Preference preference) { m_children.Add(preference); preference.Parent = this; preference.Attached(); HierarchyChanged(); return true; }
 	public bool RemovePreference(Preference preference) { if (!m_children.Remove(preference)) return false; preference.Parent = null; preference.Detached(); HierarchyChanged(); return true; }
 	/// <summary>Tells the screen at the top that a preference came or went (its fragment shows the rows again).</summary>
-	void HierarchyChanged()
-	{
-		PreferenceGroup top = this;
-		while (top.Parent != null) top = top.Parent;
-		(top as PreferenceScreen)?.Changed?.Invoke();
-	}
+	void HierarchyChanged() => Screen?.Changed?.Invoke();
 	public void RemoveAll() { foreach (var p in m_children.ToList()) RemovePreference(p); }
 	public Preference FindPreference(string key)
 	{
