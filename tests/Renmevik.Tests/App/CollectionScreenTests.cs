@@ -89,10 +89,7 @@ namespace Renmevik.Tests.App
                 }
 
                 // Published again, the screen starts with no destination: Publish waits for a row to be picked.
-                var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
-                host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == match.Name));
-                Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
-                Assert.True(host.WaitFor(() => host.Top is PublishActivity, 10000) && SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
+                OpenPublishScreen(host, match.Name);
                 Assert.Contains("Button #screen_action_button \"Publish\" [disabled]", host.Execute("tree"));
                 host.Execute("back");
             });
@@ -415,6 +412,15 @@ namespace Renmevik.Tests.App
             host.Execute("tap positive");
         }
 
+        /// <summary>The organizer's video of that name published on RenmevikTV: the publish screen listing the channel's Highlights.</summary>
+        static void OpenPublishScreen(AppHost host, string name)
+        {
+            var lister = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel.PresenterItemListerViewModel;
+            host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
+            Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
+            Assert.True(host.WaitFor(() => host.Top is PublishActivity, 10000) && SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
+        }
+
         /// <summary>
         /// Publishes a video of the device's gallery, imported in the organizer, from the publish
         /// screen into a new collection of the channel; gives the collection.
@@ -436,10 +442,8 @@ namespace Renmevik.Tests.App
                 tag();
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
             }
-            host.Execute("hold OrganizerDocList_DocList_GridView " + lister.PresenterItemList.ToList().FindIndex(i => i.Name == name));
-            Assert.Equal("picked Publish on RenmevikTV", host.Execute("menu 22"));
+            OpenPublishScreen(host, name);
             // The device's collections may be sent to the channel too: the new one is picked by its name.
-            Assert.True(host.WaitFor(() => host.Top is PublishActivity, 10000) && SignedIn.WaitForTree(host, "\"Highlights\""), host.Execute("tree"));
             var rows = Regex.Matches(host.Execute("tree"), "CollectionItem_Name_text \"(.*)\"").Select(m => m.Groups[1].Value).ToList();
             host.Execute("item screen_list " + rows.IndexOf("Highlights"));
             host.Execute("tap screen_action_button");
