@@ -55,7 +55,10 @@ namespace Renmevik.ViewModel.Organizer
                     {
                         // The new item goes before the first item whose CreatedDate is earlier, so
                         // the list runs newest first whatever IsAscending says. With dates 10, 8,
-                        // 5, a new 7 lands before 5 and gives 10, 8, 7, 5.
+                        // 5, a new 7 lands before 5 and gives 10, 8, 7, 5. Local matches are never promoted,
+                        // so PublishMatchesFirst (My Videos' default) is by creation date too.
+                        case SortingContext.SortOrderEnum.Date:
+                        case SortingContext.SortOrderEnum.PublishMatchesFirst:
                         case SortingContext.SortOrderEnum.CreationDateTime:
                         case SortingContext.SortOrderEnum.SortByCreationDate:
                         {

@@ -88,7 +88,21 @@ namespace Renmevik.Tests.Organizer
             // As a synchronization brings a match in: read from the store into the global cache.
             StoreMatch(3, "Cup final", 5, "penalty");
             organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 3));
-            Assert.Equal(new[] { "Derby", "Cup final", "Émile cup" }, organizer.BrowsingViewModel.PresenterItemListerViewModel.PresenterItemList.Select(item => item.Name).ToArray());
+            var lister = organizer.BrowsingViewModel.PresenterItemListerViewModel;
+            Func<string[]> names = () => lister.PresenterItemList.Select(item => item.Name).ToArray();
+            Assert.Equal(new[] { "Derby", "Cup final", "Émile cup" }, names());
+
+            // Date (a SortingContext's default) and PublishMatchesFirst (My Videos' default; local matches are
+            // never promoted) place it by creation date too, where reading the list again puts it.
+            foreach (var order in new[] { SortingContext.SortOrderEnum.Date, SortingContext.SortOrderEnum.PublishMatchesFirst })
+            {
+                lister.SortingViewModel.Sort(new SortingContext(order, false));
+                StoreMatch(4 + (int)order, "Final " + order, 3 + 2 * (int)order, "goal");
+                organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 4 + (int)order));
+                string[] open = names();
+                organizer.Refresh();
+                Assert.Equal(names(), open);
+            }
         }
     }
 }
