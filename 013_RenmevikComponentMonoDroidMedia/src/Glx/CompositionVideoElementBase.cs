@@ -11,9 +11,10 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
     /// A composition of two tracks shown as one video element. The subclass puts the two track
     /// elements in m_videoElements; the composition's source gives each its media (the id and path
     /// at the track's index). Transport calls go to every track with media; a track plays its
-    /// media shifted by where its range starts in the composition's range. Position, transport
-    /// state and end of stream are those of the first track (the master); the composition is
-    /// ready, or opened, once every track with media is.
+    /// media shifted by where its range starts in the composition's range. Position and transport
+    /// state are those of the track that covers the composition's position (the master), end of
+    /// stream that of the track ending last; a track that has ended holds its last frame. The
+    /// composition is ready, or opened, once every track with media is.
     /// </summary>
     public abstract class CompositionVideoElementBase : DisposableObject, IVideoElement, IVideoElementComposition, IInternalVideoElementEvents
     {
@@ -23,6 +24,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
         private MediaPathList m_source;
         private bool[] m_isTrackReady = new bool[2];
         private bool[] m_isTrackOpened = new bool[2];
+        private bool[] m_isTrackToResume = new bool[2];
         private Dictionary<string, long[]> m_trackRanges = new Dictionary<string, long[]>();
         private Dictionary<string, Rect2> m_trackRects = new Dictionary<string, Rect2>();
         private HashSet<string> m_tracksDrawnThisFrame = new HashSet<string>();
@@ -101,9 +103,12 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
             }
         }
 
+        /// <summary>
+        /// Raised for every track: a track's change may change which track is the master.
+        /// </summary>
         private void OnTrackTransportStateChanged(object sender, VideoEventArgs e)
         {
-            if (IsMaster(sender) && TransportStateChanged != null)
+            if (TransportStateChanged != null)
             {
                 TransportStateChanged(this, e);
             }
@@ -127,6 +132,14 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
         private void OnTrackVideoPositionChanged(object sender, VideoEventArgs e)
         {
+            // A held track sent a position while the composition plays plays on from its frame
+            // there (on its last frame, the track ignores it).
+            int index = Array.IndexOf(m_videoElements, sender);
+            if (index >= 0 && m_isTrackToResume[index])
+            {
+                m_isTrackToResume[index] = false;
+                m_videoElements[index].Play();
+            }
             if (IsMaster(sender) && VideoPositionChanged != null)
             {
                 VideoPositionChanged(this, e);
@@ -135,7 +148,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
         private void OnTrackEndOfStreamReached(object sender, VideoEventArgs e)
         {
-            if (IsMaster(sender) && EndOfStreamReached != null)
+            if (ReferenceEquals(sender, m_videoElements[LastEndingIndex()]) && EndOfStreamReached != null)
             {
                 EndOfStreamReached(this, e);
             }
@@ -164,7 +177,34 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
         private bool IsMaster(object sender)
         {
-            return ReferenceEquals(sender, m_videoElements[0]);
+            return ReferenceEquals(sender, m_videoElements[MasterIndex()]);
+        }
+
+        /// <summary>
+        /// The first track, unless the second's position on the composition's time line is outside
+        /// the first's range (the first has ended, or not begun) or the first is held while the
+        /// second plays.
+        /// </summary>
+        private int MasterIndex()
+        {
+            if (HasMedia(0) && HasMedia(1))
+            {
+                long position = m_videoElements[1].Position + TrackOffset(1);
+                if (position < TrackOffset(0) || position >= TrackOffset(0) + m_videoElements[0].Duration
+                    || (m_videoElements[0].TransportState == TransportState.Paused && m_videoElements[1].TransportState == TransportState.Playing))
+                {
+                    return 1;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The track ending last on the composition's time line (the first of two ending together).
+        /// </summary>
+        private int LastEndingIndex()
+        {
+            return HasMedia(0) && HasMedia(1) && TrackOffset(1) + m_videoElements[1].Duration > TrackOffset(0) + m_videoElements[0].Duration ? 1 : 0;
         }
 
         private bool HasMedia(int index)
@@ -229,6 +269,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
         public void Pause()
         {
+            Array.Clear(m_isTrackToResume, 0, m_isTrackToResume.Length);
             foreach (var element in TracksWithMedia())
             {
                 element.Pause();
@@ -244,14 +285,17 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
         }
 
         /// <summary>
-        /// Each track goes to the composition position less its offset (not before its start).
+        /// Each track goes to the composition position less its offset (not before its start). A
+        /// track held while the composition plays plays again once it shows its frame there.
         /// </summary>
         public void SetPosition(long position, PositioningMode positioningMode)
         {
+            bool isPlaying = TransportState == TransportState.Playing;
             for (int i = 0; i < m_videoElements.Length; i++)
             {
                 if (HasMedia(i))
                 {
+                    m_isTrackToResume[i] = isPlaying && m_videoElements[i].TransportState == TransportState.Paused;
                     m_videoElements[i].SetPosition(System.Math.Max(0, position - TrackOffset(i)), positioningMode);
                 }
             }
@@ -374,12 +418,16 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
         public TransportState TransportState
         {
-            get { return HasMedia(0) ? m_videoElements[0].TransportState : TransportState.NotReady; }
+            get { return HasMedia(0) ? m_videoElements[MasterIndex()].TransportState : TransportState.NotReady; }
         }
 
         public long Position
         {
-            get { return HasMedia(0) ? m_videoElements[0].Position + TrackOffset(0) : 0; }
+            get
+            {
+                int master = MasterIndex();
+                return HasMedia(0) ? m_videoElements[master].Position + TrackOffset(master) : 0;
+            }
         }
 
         /// <summary>

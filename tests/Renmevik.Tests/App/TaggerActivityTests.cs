@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Media;
 using Java.Nio;
@@ -12,6 +14,7 @@ using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Tests.Session;
 using Renmevik.ViewModel.Media;
+using Renmevik.ViewModel.Tagger;
 using Xunit;
 
 namespace Renmevik.Tests.App
@@ -30,15 +33,15 @@ namespace Renmevik.Tests.App
             m_backEnd = backEnd;
         }
 
-        /// <summary>A 60 s clip of 320x240 at 25 frames a second, in the Android stand-in's container; with sound, 8 kHz mono 16-bit PCM beside it (the stand-in's codecs pass samples through).</summary>
-        internal static void WriteClip(string path, bool sound = false)
+        /// <summary>A clip of 320x240 at 25 frames a second (60 s unless told), in the Android stand-in's container; with sound, 8 kHz mono 16-bit PCM beside it (the stand-in's codecs pass samples through).</summary>
+        internal static void WriteClip(string path, bool sound = false, int seconds = 60)
         {
             var muxer = new MediaMuxer(path, MuxerOutputType.Mpeg4);
             int videoTrack = muxer.AddTrack(MediaFormat.CreateVideoFormat("video/avc", 320, 240));
             int audioTrack = sound ? muxer.AddTrack(MediaFormat.CreateAudioFormat("audio/mp4a-latm", 8000, 1)) : -1;
             muxer.Start();
             var info = new MediaCodec.BufferInfo();
-            for (int frame = 0; frame < 60 * 25; frame++)
+            for (int frame = 0; frame < seconds * 25; frame++)
             {
                 info.Set(0, 1, frame * 40000L, frame % 25 == 0 ? MediaCodecBufferFlags.KeyFrame : MediaCodecBufferFlags.None);
                 muxer.WriteSampleData(videoTrack, ByteBuffer.Wrap(new[] { (byte)frame }), info);
@@ -53,16 +56,16 @@ namespace Renmevik.Tests.App
             muxer.Release();
         }
 
-        /// <summary>A local match of the app's store whose scene is a minute of video (the stand-in's container).</summary>
-        internal static IPresenterItemMatch StoreVideoMatch(AppHost host, bool sound = false)
+        /// <summary>A local match of the app's store whose scene is a video (a minute unless told; the stand-in's container).</summary>
+        internal static IPresenterItemMatch StoreVideoMatch(AppHost host, bool sound = false, int seconds = 60)
         {
             long id = TxManager.Instance.CreateMatchId();
             string folder = Path.Combine(TxManager.Instance.MediaBasePath, "match" + id);
             Directory.CreateDirectory(folder);
-            WriteClip(Path.Combine(folder, "clip.mp4"), sound);
+            WriteClip(Path.Combine(folder, "clip.mp4"), sound, seconds);
 
             var track = new DeviceTrack();
-            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = Path.Combine(folder, "clip.mp4"), VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(60), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = Path.Combine(folder, "clip.mp4"), VideoProperties = new MediaProperties { Duration = TimeConversion.SecondsToReferenceTime(seconds), Width = 320, Height = 240, FrameRateNumerator = 25, FrameRateDenominator = 1 } }));
             var document = new Document { Id = id, Name = "Clip", MediaRootDir = "match" + id };
             document.AddScene(new Scene { Id = 1, ReferenceId = 1, Name = "clip", DeviceTracks = new DeviceTrackList { track } });
             TxManager.Instance.SaveMatch(document, true);
@@ -80,6 +83,19 @@ namespace Renmevik.Tests.App
             for (int i = 0; i < 10 && host.Top is TaggerPromoCarouselActivity; i++)
                 host.Execute("tap screen_action_button");
             Assert.True(host.WaitFor(() => host.Top?.GetType() == screen, 10000), host.Execute("screens"));
+        }
+
+        /// <summary>Opens the shown tagger's split screen with the second video; gives the tagger.</summary>
+        internal static ITaggerViewModel OpenSplitScreen(AppHost host, IPresenterItemMatch second)
+        {
+            // The split screen button asks for the second video among the organizer's.
+            Assert.Equal("tapped taggerSplitScreenButton", host.Execute("tap taggerSplitScreenButton"));
+            var organizer = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel;
+            int index = organizer.BrowsingViewModel.PresenterItemListerViewModel.PresenterItemList.OfType<IPresenterItemMatch>().ToList().FindIndex(m => m.Id == second.Id);
+            host.Execute("item doc_selection_listview " + index);
+            var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
+            Assert.True(host.WaitFor(() => tagger.VideoCompositionViewModel != null && tagger.VideoCompositionViewModel.IsActive, 10000), host.Execute("tree"));
+            return tagger;
         }
 
         [Fact]
@@ -219,6 +235,46 @@ namespace Renmevik.Tests.App
                     string tree = host.Execute("tree");
                     Assert.True(tree.Contains("#FramePositionLabel \"0:00.00\""), tree);
                 }
+                host.Execute("back");
+                Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
+            });
+        }
+
+        /// <summary>The split screen's track labels, in seconds.</summary>
+        static double[] TrackSeconds(AppHost host)
+        {
+            return Regex.Matches(host.Execute("tree"), "#splitscreenTrack.Label \"(\\d+):([\\d.]+)\"").Select(m => int.Parse(m.Groups[1].Value) * 60 + double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        [Fact]
+        public void ASplitScreenOpenedOnTheShorterVideoPlaysOnOverTheLongerToItsEnd()
+        {
+            SharedApp.Run(m_backEnd, host =>
+            {
+                IPresenterItemMatch first = StoreVideoMatch(host, seconds: 20);
+                IPresenterItemMatch second = StoreVideoMatch(host);
+                OpenFromOrganizer(host, first, typeof(TaggerActivity));
+                var player = OpenSplitScreen(host, second).VideoCompositionViewModel.VideoPlayerViewModel;
+                Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                Assert.True(ToggleTo(host, player, false));
+                // Dragged past the first video's end: the second shows there, the first holds its last frame.
+                host.Execute("drag TimelineView 0 10 800 10");
+                Assert.True(host.WaitFor(() => TrackSeconds(host) is [20, > 30], 5000), host.Execute("tree"));
+                // Playing goes on over the second.
+                Assert.True(ToggleTo(host, player, true));
+                Assert.True(host.WaitFor(() => TrackSeconds(host) is [20, > 35], 10000), host.Execute("tree"));
+                // Dragged back into the first video while playing, both play on.
+                host.Execute("drag TimelineView 0 10 560 10");
+                double[] dragged = null;
+                Assert.True(host.WaitFor(() => (dragged = TrackSeconds(host)) is [var t1, var t2] && t1 == t2 && t1 < 19, 5000), host.Execute("tree"));
+                Assert.True(host.WaitFor(() => player.IsPlaying && TrackSeconds(host) is [var t1, var t2] && t1 == t2 && t1 > dragged[0] + 1, 10000), dragged[0] + "\n" + host.Execute("tree"));
+                // On to the split's end, where it stops.
+                host.Execute("drag TimelineView 0 10 1000 10");
+                Assert.True(host.WaitFor(() => !player.IsPlaying && TrackSeconds(host) is [20, > 59.7], 10000), host.Execute("tree"));
+                // Back asks to save the comparison; no leaves it, and back closes the tagger.
+                host.Execute("tap taggerBackButton");
+                Assert.True(host.WaitFor(() => host.Execute("tree").Contains("\"Save comparison\""), 5000), host.Execute("tree"));
+                host.Execute("tap negative");
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
             });

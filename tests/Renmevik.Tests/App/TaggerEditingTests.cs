@@ -37,13 +37,7 @@ namespace Renmevik.Tests.App
                 TaggerActivityTests.OpenFromOrganizer(host, first, typeof(TaggerActivity));
                 var before = TxManager.Instance.GetMatchIds();
 
-                // The split screen button asks for the second video among the organizer's.
-                Assert.Equal("tapped taggerSplitScreenButton", host.Execute("tap taggerSplitScreenButton"));
-                var organizer = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel;
-                int index = organizer.BrowsingViewModel.PresenterItemListerViewModel.PresenterItemList.OfType<IPresenterItemMatch>().ToList().FindIndex(m => m.Id == second.Id);
-                host.Execute("item doc_selection_listview " + index);
-                var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
-                Assert.True(host.WaitFor(() => tagger.VideoCompositionViewModel != null && tagger.VideoCompositionViewModel.IsActive, 10000), host.Execute("tree"));
+                var tagger = TaggerActivityTests.OpenSplitScreen(host, second);
                 Assert.DoesNotContain("SplitscreenView [gone]", host.Execute("tree"));
                 // It plays: the time label and each track's label follow its player.
                 Func<string[]> labels = () => Regex.Matches(host.Execute("tree"), "#(FramePositionLabel|splitscreenTrack.Label) \"([^\"]*)\"").Select(m => m.Groups[2].Value).ToArray();
