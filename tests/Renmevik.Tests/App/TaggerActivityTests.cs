@@ -254,7 +254,8 @@ namespace Renmevik.Tests.App
                 IPresenterItemMatch first = StoreVideoMatch(host, seconds: 20);
                 IPresenterItemMatch second = StoreVideoMatch(host);
                 OpenFromOrganizer(host, first, typeof(TaggerActivity));
-                var player = OpenSplitScreen(host, second).VideoCompositionViewModel.VideoPlayerViewModel;
+                var tagger = OpenSplitScreen(host, second);
+                var player = tagger.VideoCompositionViewModel.VideoPlayerViewModel;
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
                 Assert.True(ToggleTo(host, player, false));
                 // Dragged past the first video's end: the second shows there, the first holds its last frame.
@@ -275,6 +276,7 @@ namespace Renmevik.Tests.App
                 host.Execute("tap taggerBackButton");
                 Assert.True(host.WaitFor(() => host.Execute("tree").Contains("\"Save comparison\""), 5000), host.Execute("tree"));
                 host.Execute("tap negative");
+                Assert.True(host.WaitFor(() => tagger.VideoCompositionViewModel == null, 10000), host.Execute("tree"));
                 host.Execute("back");
                 Assert.True(host.WaitFor(() => host.Top is OrganizerActivity, 5000), host.Execute("screens"));
             });
