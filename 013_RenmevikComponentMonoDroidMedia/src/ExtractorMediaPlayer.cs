@@ -781,7 +781,9 @@ namespace Renmevik.Component.MonoDroidMedia
 					return;
 				}
 			
-				long playerPosition = GetPosition(true, false, false);
+				// A seek still pending is where the player goes (the position of before it is no target).
+				long pendingSeekToPosition = m_pendingSeekToPosition;
+				long playerPosition = pendingSeekToPosition >= 0 ? pendingSeekToPosition : GetPosition(true, false, false);
 				
 				long videoRendererPosition = m_videoRendererPosition;
 				long videoRendererPositionSampleStart = m_videoRendererPositionSampleStart;
@@ -1820,7 +1822,6 @@ namespace Renmevik.Component.MonoDroidMedia
 
 				pendingSeekToPosition = m_pendingSeekToPosition;
 				pendingSeekToJoggingDir = m_pendingSeekToJoggingDir;
-				m_pendingSeekToPosition = -1;
 			}
 
             bool refreshed = false;
@@ -1828,7 +1829,8 @@ namespace Renmevik.Component.MonoDroidMedia
 			m_audioBasePosition = -1;
 			m_extractorPosition = -1;
 			m_maxAudioTrackWrittenPosition = -1;
-			m_videoRendererPosition = -1;
+			// The frame shown is cleared by the video thread's flush: cleared here, the video thread could
+			// find it gone between its check and its setting Playing, which then failed the media.
             m_uncorrectedVideoRendererPosition = -1;
 			m_videoRendererPositionSampleStart = -1;
 			m_videoRendererPositionSampleEnd = -1;
@@ -1872,6 +1874,13 @@ namespace Renmevik.Component.MonoDroidMedia
           
 
             m_seekToPosition = pendingSeekToPosition;
+			// The request is pending until its target is set: the position shows it while the decoders
+			// flush, and a newer one asked for meanwhile stays pending.
+			lock (m_seekToLock)
+			{
+				if (m_pendingSeekToPosition == pendingSeekToPosition)
+					m_pendingSeekToPosition = -1;
+			}
             
             var oldState = State;
             if (oldState == InternalState.Playing)
