@@ -941,8 +941,8 @@ namespace Renmevik.Component.MonoDroidMedia
                 }
 				NotifyVideoPositionChanged();
                 // Rendering the last sample ends playback: the player pauses and raises
-                // EndOfStreamReached.
-                if (isEosReached && presentationTime == maxSampleTime)
+                // EndOfStreamReached. Not in a jog, which may go on past it: its end does, on that frame.
+                if (isEosReached && presentationTime == maxSampleTime && m_joggingDir == 0)
                 {
                     State = InternalState.Paused;
 					if (EndOfStreamReached != null)

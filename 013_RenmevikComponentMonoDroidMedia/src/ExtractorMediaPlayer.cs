@@ -841,6 +841,8 @@ namespace Renmevik.Component.MonoDroidMedia
 					// track from the new position.
 					if (m_joggingDir > 0 && oldState != InternalState.Playing && oldState != InternalState.InSeekingWhilePlaying)
 						m_mustFillAudioTrack = true;
+					// A jog ending on the last frame ends playback there, as rendering it out of a jog does.
+					bool endsOnLastFrame = m_joggingDir != 0 && IsOnLastVideoFrame;
 					
 			    	m_lastJoggingDir = m_joggingDir;
 			    	m_joggingDir = 0;
@@ -849,6 +851,14 @@ namespace Renmevik.Component.MonoDroidMedia
 					if (PositioningModeChanged != null)
 					{
 						PositioningModeChanged (this, null);
+					}
+					if (endsOnLastFrame)
+					{
+						State = InternalState.Paused;
+						if (EndOfStreamReached != null)
+						{
+							EndOfStreamReached (this, new EventArgs());
+						}
 					}
 				}
 			}
@@ -1030,7 +1040,10 @@ namespace Renmevik.Component.MonoDroidMedia
                     StartEndJoggingTimer();
                     return;
                 }
-                if (!m_hasRenderedAtLeastOneVideoSample && m_seekToPosition >= 0 && m_pendingSeekToPosition < 0)
+                // Only the target of the seek underway moves, as forward. Not while playing: the frame its
+                // key frame gives is shown and played on from, which a target before that never comes to.
+                if (m_internalState != InternalState.Playing && m_internalState != InternalState.InSeekingWhilePlaying &&
+                        !m_hasRenderedAtLeastOneVideoSample && m_seekToPosition >= 0 && m_pendingSeekToPosition < 0)
                 {
                     m_seekToPosition = position;
                     m_tempSeekToPosition = -1;

@@ -185,6 +185,14 @@ namespace Renmevik.Tests.App
                 var tagger = ((RenmevikExpressApplication)host.Application).ApplicationController.ApplicationViewModel.TaggerViewModel;
                 var player = tagger.VideoPlayerViewModel;
                 Assert.True(host.WaitFor(() => player.IsReady && player.CanTogglePlayPause, 20000), host.Execute("tree"));
+                // Playing, a drag from past the right edge to past the left lands at the start and plays on from there:
+                // its earlier moves, the video's end among them, neither land nor stop it.
+                Assert.True(ToggleTo(host, player, true));
+                for (int i = 0; i < 3; i++)
+                {
+                    host.Execute("drag TimelineView 2000 10 -300 10");
+                    Assert.True(host.WaitFor(() => player.IsPlaying && player.VideoPosition > TimeConversion.SecondsToReferenceTime(0.5) && player.VideoPosition < TimeConversion.SecondsToReferenceTime(2.5), 5000), player.VideoPosition.ToString());
+                }
                 // A key position two seconds in (the sector button, its editor left with back).
                 Assert.True(ToggleTo(host, player, false));
                 host.Execute("drag TimelineView 0 10 40 10");
