@@ -125,6 +125,7 @@ namespace Renmevik.Application.EasyCapture
             // the visible lifetime and no subscription is left behind.
             RegisterCollListFragmentHandlers(register: true);
             RegisterLocalUIHandlers(register: true);
+            RegisterGeneralViewModelOrModelHandlers(register: true);
 
             (this.Application as RenmevikExpressApplication).SendGoogleAnalyticsPageView(StatisticsTrackingEventPage.COLLECTIONS_VIDEOAUTHORING.ToString());
         }
@@ -138,6 +139,7 @@ namespace Renmevik.Application.EasyCapture
             // Detaching runs through the same lookup as attaching, so each += in OnStart is
             // matched by one -= here.
             RegisterLocalUIHandlers(register: false);
+            RegisterGeneralViewModelOrModelHandlers(register: false);
 
         }
         protected override void OnDestroy()
@@ -292,8 +294,7 @@ namespace Renmevik.Application.EasyCapture
         }
 
         /// <summary>
-        /// Nothing in this file calls this method, so these view model handlers are not attached
-        /// here.
+        /// Attached in OnStart and detached in OnStop, balanced with the visible lifetime.
         /// </summary>
         private void RegisterGeneralViewModelOrModelHandlers(bool register)
         {
