@@ -77,7 +77,14 @@ namespace Renmevik.Application.EasyCapture
                     ((CollectionCollItemViewHolder)viewHolder).PICollection.DeleteCollection();
                     SynchronizationScheduler.Instance.CollectionDeleted(((CollectionCollItemViewHolder)viewHolder).PICollection);
                 });
-                builder.Create().Show();
+                var dialog = builder.Create();
+                // dismissing by back key or outside tap also puts the swiped row back
+                dialog.CancelEvent += (sender, e) =>
+                {
+                    var recyclerView = (RecyclerView)viewHolder.ItemView.Parent;
+                    recyclerView.GetAdapter().NotifyDataSetChanged();
+                };
+                dialog.Show();
             }
         }
 
