@@ -87,15 +87,22 @@ namespace Renmevik.Application.EasyCapture
         {
         }
 
+        public CollectionSelectionDialog()
+            : base()
+        {
+        }
+
         /// <summary>
-        /// Android recreates fragments through a parameterless constructor, which this type does
-        /// not have; the action text also lives only in the field, so it is not restored after
-        /// recreation.
+        /// Android recreates fragments through the parameterless constructor; the action text is
+        /// also kept in the arguments, so it is restored after recreation.
         /// </summary>
         public CollectionSelectionDialog(string actionText)
             : base()
         {
             m_actionText = actionText;
+            Bundle args = new Bundle();
+            args.PutString("actionText", actionText);
+            Arguments = args;
         }
 
         public IPresenterItemCollection SelectedPICollection
@@ -176,6 +183,7 @@ namespace Renmevik.Application.EasyCapture
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            m_actionText = Arguments?.GetString("actionText") ?? m_actionText;
         }
 
         public override void OnSaveInstanceState(Bundle outState)
