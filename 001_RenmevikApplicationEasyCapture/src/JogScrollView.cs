@@ -38,8 +38,7 @@ namespace Renmevik.Application.EasyCapture
 
 		public bool OnTouch(View v, MotionEvent e)
 		{
-			// Only Down and Up are checked, so a drag that ends with Cancel raises no
-			// DraggingEnded event.
+			// Down starts a drag; Up or Cancel ends it and raises the DraggingEnded event.
 			if (e.Action == MotionEventActions.Down)
 			{
 				m_isDragging = true;
@@ -48,7 +47,7 @@ namespace Renmevik.Application.EasyCapture
 					DraggingStarted();
 				}
 			}
-			else if (e.Action == MotionEventActions.Up)
+			else if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
 			{
 				m_isDragging = false;
 				if (DraggingEnded != null)
