@@ -64,10 +64,12 @@ namespace Renmevik.Application.EasyCapture
 
         /// <summary>
         /// The position comes from BindingAdapterPosition and may be -1 (NO_POSITION) during a
-        /// change; indexing with it then throws.
+        /// change; such a click is ignored.
         /// </summary>
         private void OnItemClicked(int position)
         {
+            if (position < 0)
+                return;
             KeywordClicked?.Invoke(this, m_templatedKeywordListViewModel?.TemplatedKeywordEditViewModels?[position]);
         }
     }
