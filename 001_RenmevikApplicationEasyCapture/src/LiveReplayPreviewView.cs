@@ -12,6 +12,7 @@ using Math = Renmevik.Math;
 using AnimationSystem = Android.Views.Animations;
 using RenmevikMath = Renmevik.Math;
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Util;
 using Renmevik.Application.EasyCaptureBase.Resources;
@@ -276,6 +277,13 @@ namespace Renmevik.Application.EasyCapture
         /// </summary>
         private void AnimateReviewDocumentImage()
         {
+            var reviewDocument = m_liveReplayViewModel.DocumentForReview;
+            if (reviewDocument == null || !reviewDocument.SectionList.Any())
+            {
+                ViewModelToView();
+                return;
+            }
+
             var thumbnailUri = GetThumbnailUri();
             
             var subView = m_views[m_currentViewIndex];
@@ -291,7 +299,7 @@ namespace Renmevik.Application.EasyCapture
             m_animatedImageView.GetGlobalVisibleRect(sourceRect);
             subView.m_reviewDocumentButton.GetGlobalVisibleRect(virtualDestRect);
 
-            // Assumes the review document is not null and has at least one section.
+            // The review document is not null and has at least one section here.
             var section = m_liveReplayViewModel.DocumentForReview.SectionList[0];
 
             Math.Rect2 sourceRect2 = ViewBoxHelper.ComputeViewBoxFromMediaProperties(section.MediaProperties);
