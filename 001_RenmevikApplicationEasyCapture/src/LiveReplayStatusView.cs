@@ -83,6 +83,7 @@ namespace Renmevik.Application.EasyCapture
           {
             m_liveReplayViewModel.LiveDocumentViewModel.PropertyChanged += LiveDocumentViewModel_PropertyChanged;
           }
+          ViewModelToView();
         }
       }
     }
