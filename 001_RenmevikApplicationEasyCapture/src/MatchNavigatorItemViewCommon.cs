@@ -181,7 +181,7 @@ namespace Renmevik.Application.EasyCapture
 						// When a selected row's keywords change, the enclosing MatchNavigatorView
 						// is found by walking up the parent chain and asked to refresh its
 						// selected item; the walk stops at the first match.
-						if (m_presenterItem.IsKeywordListNull == false && m_presenterItemViewModel.IsSelected == true)
+						if (m_presenterItem.IsKeywordListNull == false && m_presenterItemViewModel != null && m_presenterItemViewModel.IsSelected == true)
                         {
 							for (var v = Parent; v != null; v = v.Parent)
                             {
