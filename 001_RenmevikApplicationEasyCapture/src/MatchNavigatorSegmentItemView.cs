@@ -298,15 +298,16 @@ namespace Renmevik.Application.EasyCapture
 
 			// Confirm runs on a worker thread, which suggests it blocks until the user answers;
 			// the delete and the status bar call go back through the dispatcher.
+			var item = m_presenterItem;
 			var dlo = new Thread (() =>
 				{
 					if (Renmevik.ViewModel.ViewModelBase.SystemUIHandlerStatic.LocalShellHandler.Confirm(EasyCaptureStrings.IDS_DELETE_ITEM, EasyCaptureStrings.IDS_CONFIRM_DELETE_SEGMENT, EasyCaptureStrings.IDS_DELETE, EasyCaptureStrings.IDS_CANCEL))
 					{
-						// Reads m_presenterItem when the dispatched action runs, not when the
-						// dialog opened, so a recycled cell would delete its current item.
+						// Uses the item captured when the dialog opened, so a recycled cell
+						// still deletes the moment the user confirmed.
 						ExtendedDispatcher.Dispatcher.BeginInvoke ((Action)(()=> {
 							var cmd = PresenterCommands.DeleteSegmentCommand;
-							cmd.Execute(m_presenterItem, this);
+							cmd.Execute(item, this);
 						}));
 					}
 					// Queued whatever the answer, so the status bar is hidden after either choice.
