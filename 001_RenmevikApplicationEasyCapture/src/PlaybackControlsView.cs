@@ -529,6 +529,11 @@ namespace Renmevik.Application.EasyCapture
 		/// </summary>
 		void UpdateVideoPositionText()
 		{
+			if (m_videoPlayerViewModel == null)
+			{
+				return;
+			}
+
 			// Figure out what accuracy we need.
 			int accuracy = 2;
 			double duration = TimeConversion.ReferenceTimeToSeconds(m_videoPlayerViewModel.SectionDuration);
@@ -757,6 +762,9 @@ namespace Renmevik.Application.EasyCapture
 			}
 			else if (BindableObject.IsProperty(sender, e, "CurrentSection") || BindableObject.IsProperty(sender, e, "IsActivated"))
 			{
+				UpdateMultiViewButtons();
+				UpdateLiveButton();
+				UpdateAddEventButton();
 			}
 			else if (BindableObject.IsProperty(sender, e, "PlayPauseState"))
 			{
