@@ -264,7 +264,7 @@ namespace Renmevik.Application.EasyCapture
             // ignored here.
             if (e.PropertyName == "IsUserLoggedIn" || e.PropertyName == "Email")
             {
-                using (NavigationView navigationView = this.FindViewById(Resource.Id.navigation_view_carousel_header) as NavigationView)
+                using (NavigationView navigationView = this.FindViewById(Resource.Id.navigation_view_navigation_header) as NavigationView)
                 {
                     NavigationHelpers.UpdateNavigationDrawerHeader(navigationView, m_appViewModel.LoginViewModel);
                 }
