@@ -743,13 +743,17 @@ namespace Renmevik.Application.EasyCapture
 			taggerEnteredHandler = delegate (IPresenterItem piItem)
 			{
 				controller.TaggerModeEntered -= taggerEnteredHandler;
-				if (piItem == null)
-					return;
 
 				var playlistFromIPresenterItem = presenterItem?.Extension as IPresenterItemPlaylistBaseViewModel;
 				if (playlistFromIPresenterItem != null)
 				{
 					playlistFromIPresenterItem.IsCurrent = false;
+				}
+
+				if (piItem == null)
+				{
+					m_isloadingPlaylist = false;
+					return;
 				}
 
 				if (controller.ApplicationViewModel.TaggerViewModel != null)
@@ -783,7 +787,7 @@ namespace Renmevik.Application.EasyCapture
 			};
 
 			// The playlist is marked current before the controller is asked to enter tagger mode.
-			// The callback clears the mark once the controller reports back with a non-null item.
+			// The callback clears the mark once the controller reports back.
 			var playlistFromIPresenterItemPreEnter = presenterItem?.Extension as IPresenterItemPlaylistBaseViewModel;
 			if (playlistFromIPresenterItemPreEnter != null)
 			{
