@@ -14,6 +14,8 @@ namespace Renmevik.Application.EasyCapture
 	{
 		private Renmevik.Model.Presenter.IPlaylistBase m_playlist = null;
 
+		private static Picasso s_picasso;
+
 		private View m_itemView;
 		private Action<int> m_clickCallback;
 
@@ -126,9 +128,10 @@ namespace Renmevik.Application.EasyCapture
 			var thumbnailImage = m_itemView.FindViewById<ImageView>(Resource.Id.thumbnail);
 			if (thumbnailImage != null)
 			{
-				new Picasso.Builder(thumbnailImage.Context)
-					.Listener(this)
-					.Build()
+				if (s_picasso == null)
+					s_picasso = new Picasso.Builder(thumbnailImage.Context.ApplicationContext)
+						.Build();
+				s_picasso
 					.Load(m_playlist.Thumbnail)
 					.Fit()
 					.CenterCrop()
