@@ -57,17 +57,17 @@ namespace Renmevik.Application.EasyCapture.PrefDialog
             view.Clickable = false;
 
             ImageButton addButton = (ImageButton)holder.FindViewById(2131296600);
-            // Click handlers are attached on the first bind only, so rebinding does not fire
+            // Any earlier handler is removed before attaching, so rebinding does not fire
             // requests twice.
-            if (!m_hasRegistered)
-                addButton.Click += AddButton_Click;
+            addButton.Click -= AddButton_Click;
+            addButton.Click += AddButton_Click;
 
             if (m_supportsScan)
             {
                 Button scanButton = (Button)holder.FindViewById(Resource.Id.detail_medium_down_button);
-                if (!m_hasRegistered)
                 {
                     scanButton.Text = EasyCaptureStrings.IDS_IPC_SCAN;
+                    scanButton.Click -= ScanButton_Click;
                     scanButton.Click += ScanButton_Click;
                 }
             }
