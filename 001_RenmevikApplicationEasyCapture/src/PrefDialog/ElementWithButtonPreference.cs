@@ -56,12 +56,18 @@ namespace Renmevik.Application.EasyCapture.PrefDialog
 
             // The button is looked up in every bind, and hidden when this row has no action.
             ImageButton actionButton = (ImageButton)holder.FindViewById(2131296599);
+            // The button is marked with the row it is bound to now, so a recycled button does not
+            // also run the row it showed before.
+            actionButton.Tag = this;
             if (m_hasActionButton)
             {
-                // Hooked only on the first bind, so later binds to a recycled view keep the first
-                // button and add no duplicate handlers.
-                if (!m_hasRegistered)
+                actionButton.Visibility = ViewStates.Visible;
+                // Hooked again only when the bound button changes, so later binds to the same
+                // button add no duplicate handlers.
+                if (!m_hasRegistered || m_actionButton != actionButton)
                 {
+                    if (m_actionButton != null)
+                        m_actionButton.Click -= ActionButton_Click;
                     m_hasRegistered = true;
                     m_actionButton = actionButton;
                     m_actionButton.Click += ActionButton_Click;
@@ -91,6 +97,8 @@ namespace Renmevik.Application.EasyCapture.PrefDialog
 
         void ActionButton_Click(object sender, EventArgs e)
         {
+            if ((sender as View)?.Tag != this)
+                return;
             ActionRequested?.Invoke(this, e);
         }
     }
