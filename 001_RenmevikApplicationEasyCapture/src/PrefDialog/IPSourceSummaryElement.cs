@@ -182,6 +182,10 @@ namespace Renmevik.Application.EasyCapture.PrefDialog
             m_ipDevice = Guard.ArgumentNull("ipDevice", ipDevice);
 
             INotifyPropertyChanged notifyPropertyChanged = m_ipDevice as INotifyPropertyChanged;
+            if (notifyPropertyChanged != null)
+            {
+                AddPropertyChangedListener(notifyPropertyChanged);
+            }
         }
 
         /// <summary>
