@@ -16,9 +16,9 @@ namespace Renmevik.Application.EasyCapture
     {
 
         /// <summary>
-        /// Internal struct of pi and view model to maintain an event handler for the property changing event on PresenterItems.
+        /// Internal class of pi and view model to maintain an event handler for the property changing event on PresenterItems.
         /// </summary>
-        private struct PIViewModelHandler
+        private class PIViewModelHandler
         {
 
             /// <summary>
@@ -311,23 +311,23 @@ namespace Renmevik.Application.EasyCapture
             if (m_registeredSources != null)
                 ClearSources();
 
-            // With the default -1 or zero, nothing is registered and m_registeredSources stays
-            // null, so no events are raised until a positive count is given.
+            // With the default -1 the sources are counted first; with zero, nothing is registered
+            // and m_registeredSources stays null.
+            if (providedCount < 0 && sources != null)
+                providedCount = new List<IPresenterItem>(sources).Count;
             if (providedCount > 0)
             {
                 m_registeredSources = new PIViewModelHandler[providedCount];
                 int i = 0;
                 // The sources are copied to a list before counting; items past providedCount are
-                // ignored, and if there are fewer, trailing slots keep a handler with a null view
-                // model.
+                // ignored, and if there are fewer, the array is cut to the sources found.
                 var li = new List<IPresenterItem>(sources);
                 foreach (var pi in li)
                 {
                     if (i == providedCount)
                         break;
 
-                    // PIViewModelHandler is a struct, so it is wired through the array slot; a
-                    // copy in a local would hook the copy, not the stored element.
+                    // Each PIViewModelHandler is wired through its array slot.
                     m_registeredSources[i] = new PIViewModelHandler();
                     m_registeredSources[i].PropertyChanged += DoPropertyChanged;
                     // Items whose Extension is not an IPresenterItemViewModel keep their slot, so
@@ -339,6 +339,7 @@ namespace Renmevik.Application.EasyCapture
                     }
                     ++i;
                 }
+                Array.Resize(ref m_registeredSources, i);
             }
         }
 
