@@ -186,7 +186,7 @@ namespace Renmevik.Application.EasyCapture
             // Request code 0 and a fixed intent target mean every notification shares one
             // PendingIntent slot. OneShot lets it fire only once, and Immutable is required when
             // targeting Android 12 and later.
-            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
+            var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
             var notificationColor = AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.green_200);
 
             // set some custom icon, title and color for the notification banner
