@@ -227,6 +227,11 @@ namespace Renmevik.Application.EasyCapture
 		/// </summary>
 		private void OpenSharedCameraTutorial ()
 		{
+			if (AreDetailsOpen())
+			{
+				return;
+			}
+			
 			var detailsContainer = FindViewById<ViewGroup> (Resource.Id.ip_settings_container);
 			detailsContainer.RemoveAllViews ();
 			detailsContainer.Visibility = ViewStates.Visible;
