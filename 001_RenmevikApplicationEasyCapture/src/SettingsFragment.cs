@@ -529,12 +529,17 @@ namespace Renmevik.Application.EasyCapture
         }
 
         /// <summary>
-        /// Opens the configured Android link. Unlike the share text, there is no default link here
+        /// Opens the configured Android link. As in the share text, a fixed default link is used
         /// when it is empty.
         /// </summary>
         void RateTheAppPreference_PreferenceClick(object sender, Preference.PreferenceClickEventArgs e)
         {
-            Intent shareACaptureIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(((RenmevikExpressApplication)Activity.Application).ApplicationConfiguration.ShareTheAppLinkAndroid));
+            string androidLink = ((RenmevikExpressApplication)Activity.Application).ApplicationConfiguration.ShareTheAppLinkAndroid;
+            if (string.IsNullOrEmpty(androidLink))
+            {
+                androidLink = "http://www.vendor.example/Express/GooglePlay";
+            }
+            Intent shareACaptureIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(androidLink));
             StartActivity(shareACaptureIntent);
         }
 
