@@ -411,9 +411,9 @@ namespace Renmevik.Application.EasyCapture
                 // the navigation.
                 IsRecreationIntentConsumed = true;
 
-                // Launch now only when the groups are loaded, since the title lookup needs them;
-                // otherwise wait for OnHandleViewModel.
-                if (m_subViewModel.IsActivated && !m_subViewModel.IsRetrieving)
+                // Launch now only when a context was parsed and the groups are loaded, since the
+                // title lookup needs them; otherwise keep it for OnHandleViewModel.
+                if (appContext != null && m_subViewModel.IsActivated && !m_subViewModel.IsRetrieving)
                 {
                     TryLaunchRemoteContentActivity(appContext);
                 }
