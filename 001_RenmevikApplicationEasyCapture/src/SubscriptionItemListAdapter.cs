@@ -63,6 +63,8 @@ namespace Renmevik.Application.EasyCapture
             public ImageView EllipsisButton;
             
 		    
+		    static Picasso s_picasso;
+
 		    ISubscribedContent m_subscribedContent;
             public ISubscribedContent SubscribedContent
             {
@@ -109,15 +111,19 @@ namespace Renmevik.Application.EasyCapture
 			        // layout must include ImageViewLogo.
 			        LogoImage.SetImageResource(Resource.Drawable.icon);
 
-			        // A new OkHttp client and Picasso instance are built each time a row is bound,
+			        // One OkHttp client and Picasso instance are shared by all rows,
 			        // limited to HTTP/1.1.
-			        var client = new OkHttpClient.Builder()
-				        .Protocols(new List<Protocol> { Protocol.Http11 })
-				        .Build();
+			        if (s_picasso == null)
+			        {
+				        var client = new OkHttpClient.Builder()
+					        .Protocols(new List<Protocol> { Protocol.Http11 })
+					        .Build();
 
-			        var picasso = new Picasso.Builder(LogoImage.Context)
-				        .Downloader(new OkHttp3Downloader(client))
-				        .Build();
+				        s_picasso = new Picasso.Builder(LogoImage.Context.ApplicationContext)
+					        .Downloader(new OkHttp3Downloader(client))
+					        .Build();
+			        }
+			        var picasso = s_picasso;
 
 			        picasso.Load(SubscribedContent.Logo)
 				        .Placeholder(Resource.Drawable.placeholderlogo)
