@@ -325,6 +325,7 @@ namespace Renmevik.Application.EasyCapture
                         else
                         {
                             // Set Text
+                            subscriptionCount.Visibility = ViewStates.Visible;
                             subscriptionCount.Text = count <= 1 ? EasyCaptureStrings.IDS_1_SUBSCRIPTION : EasyCaptureStrings.IDS_N_SUBSCRIPTIONSFormat(count);
                         }
                     }
