@@ -272,6 +272,12 @@ namespace Renmevik.Application.EasyCapture
 				}
 				else
 				{
+					if (m_tempVideoPlayerViewModel != null)
+					{
+						m_tempVideoPlayerViewModel.PropertyChanged -= TempVideoPlayerViewModel_PropertyChanged;
+						m_tempVideoPlayerViewModel = null;
+					}
+
 					if (m_taggerViewModel.VideoCompositionViewModel.VideoPlayerViewModel != null)
 					{
 						g_oldState = new TaggerActivityState ();
