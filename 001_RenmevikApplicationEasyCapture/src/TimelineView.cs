@@ -361,6 +361,7 @@ namespace Renmevik.Application.EasyCapture {
 				UpdateSelectedSectorView ();
 				return;
 			} else if (m_videoPlayerViewModel.IsSingleSectorMode) {
+				m_mustUseSpecialSectorView = false;
 				var sector = m_videoPlayerViewModel.SingleSector;
 				var extension = (sector as IPresenterItem).Extension as IPresenterItemSectorViewModel;
 				if (extension.IsExpanded) {
@@ -535,7 +536,7 @@ namespace Renmevik.Application.EasyCapture {
 			}
 			for (int i = 0; i < m_segmentContainerView.ChildCount; i ++){
 				var sectorView = m_segmentContainerView.GetChildAt (i) as SectorView;
-				if (sectorView != null){
+				if (sectorView != null && sectorView.Sector != null){
 					sectorView.RelativeCueIn = m_videoPlayerViewModel.GetRelativeVideoPosition (currentSectionIndex, sectorView.Sector.CueIn);
 					sectorView.RelativeCueOut = m_videoPlayerViewModel.GetRelativeVideoPosition (currentSectionIndex, sectorView.Sector.CueOut);
 				}
