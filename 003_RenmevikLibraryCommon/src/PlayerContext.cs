@@ -112,7 +112,7 @@ namespace Renmevik.Library.Common
             m_showCommentedSegments = reader.ReadBoolean();
 
             // v1 member variables
-            if (version >= 2)
+            if (version >= 1)
             {
                 bool hasKeywordListFilter = reader.ReadBoolean();
                 if (hasKeywordListFilter)
