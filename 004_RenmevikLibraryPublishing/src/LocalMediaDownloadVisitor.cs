@@ -146,7 +146,7 @@ namespace Renmevik.Library.Publishing
                 // with a preview ".mp4" becomes "match.mp4".
                 media.LocalURL = null;
                 string name = System.IO.Path.GetFileNameWithoutExtension(media.OriginalFilename);
-                name += System.IO.Path.GetExtension(media.PreviewPDURL);
+                name += System.IO.Path.GetExtension(string.IsNullOrEmpty(media.PreviewPDURL) ? o.PreviewPDURLRemote : media.PreviewPDURL);
                 media.OriginalFilename = name;
             }
             else
