@@ -178,6 +178,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
                     if (m_match.IsLocked == true)
                     {
                         // Not available right now...
+                        m_match = null;
                         throw new SynchronizationException(SynchronizationExceptionCode.LocalDocumentIsLocked);
                     }
 
@@ -208,6 +209,11 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
                 {
                     // Waiting for the document to be retrieved...
                     m_documentRetrievedWaitHandle.WaitOne();
+
+                    if (m_match.State == PresenterItemStateEnum.Deleted)
+                    {
+                        throw new SynchronizationException(SynchronizationExceptionCode.LocalDocumentHasBeenDeleted, null);
+                    }
                 }
 
                 // At this point document should be fully loaded
@@ -248,6 +254,11 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
                     // A document deleted while the job runs cancels the job instead of letting it
                     // write to a removed document.
                     this.Cancel();
+
+                    if (m_documentRetrievedWaitHandle != null)
+                    {
+                        m_documentRetrievedWaitHandle.Set();
+                    }
                 }
             }
         }
@@ -295,6 +306,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
                 if (m_ismyLock == true)
                 {
                     m_match.ReleaseLock();
+                    m_ismyLock = false;
                 }
 
                 // Unsubscribing before clearing m_match keeps late events from reaching a job that
