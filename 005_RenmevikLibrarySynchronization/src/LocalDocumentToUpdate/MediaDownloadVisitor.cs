@@ -141,7 +141,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
                 string originalFilename = Path.GetFileNameWithoutExtension(media.OriginalFilename);
 
                 // Adapt PreviewURL extension...
-                originalFilename += Path.GetExtension(media.PreviewPDURL);
+                originalFilename += Path.GetExtension(string.IsNullOrEmpty(media.PreviewPDURL) ? m.PreviewPDURLRemote : media.PreviewPDURL);
 
                 media.OriginalFilename = originalFilename;
                 // The return skips the generic PreviewPD handling below, so no second job is made
