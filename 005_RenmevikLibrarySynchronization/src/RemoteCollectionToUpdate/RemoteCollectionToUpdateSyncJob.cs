@@ -185,9 +185,9 @@ namespace Renmevik.Library.Synchronization.RemoteCollectionToUpdate
 
         protected void UpdateLocalCollection()
         {
-            // The local stamp uses the snapshot's DateTime, while the upload used its UtcDateTime;
+            // The local stamp uses the snapshot's UtcDateTime, the same value the upload used;
             // the id is narrowed to int here.
-            m_localPresenterContext.LibrarySession.UpdateCollectionWithSynchData((int)m_collection.Id, m_localPresenterContext.LibrarySession.CollectionSnapshotTimestamp.DateTime, null);
+            m_localPresenterContext.LibrarySession.UpdateCollectionWithSynchData((int)m_collection.Id, m_localPresenterContext.LibrarySession.CollectionSnapshotTimestamp.UtcDateTime, null);
         }
 
         private void ReleaseCollection()
