@@ -271,15 +271,19 @@ public class RemoteDocumentToUpdateSyncJob : SynchronizationJobContractor
             if (m_documentRetrievedWaitHandle == null)
             {
                 // to wait for the retrieval of the document
-                m_documentRetrievedWaitHandle = new EventWaitHandle(m_match.IsRetrieved, EventResetMode.ManualReset);
+                m_documentRetrievedWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset);
             }
 
             // m_match.IsRetrieved doesnt mean the actual Document exists, we may still have to wait for it to get retrieved
             m_localDocument = m_match.Match;
             // WaitOne has no timeout. It blocks until OnMatchPropertyChanged sees IsRetrieved
-            // change and sets the handle.
+            // change, or the match switch to Deleted, and sets the handle.
             if (m_localDocument == null)
+            {
                 m_documentRetrievedWaitHandle.WaitOne();
+                if (m_match.State == PresenterItemStateEnum.Deleted)
+                    throw new SynchronizationException(SynchronizationExceptionCode.LocalDocumentHasBeenDeleted);
+            }
 
             // Instantiate a match for updating after upload
             m_localDocument = m_match.Match;
@@ -340,6 +344,8 @@ public class RemoteDocumentToUpdateSyncJob : SynchronizationJobContractor
         {
             LogHelper.LogWarning(this.Logger, "RemoteDocumentToUpdateSyncJob - match state has switched to 'Deleted' --> Cancel job");
             Cancel();
+            if (m_documentRetrievedWaitHandle != null)
+                m_documentRetrievedWaitHandle.Set();
         }
     }
 
