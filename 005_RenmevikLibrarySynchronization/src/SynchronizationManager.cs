@@ -129,9 +129,13 @@ namespace Renmevik.Library.Synchronization
       /// </summary>
       public void CancelReconciliation()
       {
-         // This only sets a flag; it takes effect when the jobs are being submitted, where the
-         // scheduler is told to cancel.
+         // The flag takes effect when the jobs are being submitted; a run already in progress is
+         // also cancelled on the scheduler.
          this.ShouldCancel = true; 
+         if (this.IsReconciliating)
+         {
+            this.m_synchronizationJobScheduler.Cancel();
+         }
       }
 
       /// <summary>
@@ -243,10 +247,10 @@ namespace Renmevik.Library.Synchronization
             if (ReconciliationCompleted != null)
             {
                // The value passed to the event is the negation of the job result, so it is true
-               // when the jobs failed or were cancelled.
-               bool resultIsSuccess = !submitJobsTask.Result;
-               this.ReconciliationCompleted(resultIsSuccess, lastSync); 
-               return !resultIsSuccess;
+               // when the jobs failed or were cancelled; only that run gets the retry.
+               bool failedOrCancelled = !submitJobsTask.Result;
+               this.ReconciliationCompleted(failedOrCancelled, lastSync); 
+               return failedOrCancelled;
             }
          }
          catch (Exception x)
