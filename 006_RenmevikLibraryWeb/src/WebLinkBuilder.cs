@@ -155,7 +155,7 @@ namespace Renmevik.Library.Web
             
             // Replaces every occurrence of the old param text, not just the last one; if absent,
             // the new one is appended.
-            if (page.LastIndexOf(paramToReplace) >= 0)
+            if (!string.IsNullOrEmpty(paramToReplace) && page.LastIndexOf(paramToReplace) >= 0)
             {
                 return page.Replace(paramToReplace, replacingParam);
             }
