@@ -72,11 +72,13 @@ namespace Renmevik.Library.Web
       {
          get
          {
-            // Any non-development host that contains "renmevik", in any letter case, qualifies, as
-            // does the production short host.
+            // Any non-development host whose domain label before the top-level domain is
+            // "renmevik" or "renmeviktv", in any letter case, qualifies, as does the production
+            // short host.
             if (IsProductionUrl)
             {
-               if(HostName.ToLower().Contains("renmevik"))
+               var labels = HostName.ToLower().TrimEnd('.').Split('.');
+               if(labels.Length >= 2 && (labels[labels.Length - 2] == "renmevik" || labels[labels.Length - 2] == "renmeviktv"))
                {
                   return true;
                }
