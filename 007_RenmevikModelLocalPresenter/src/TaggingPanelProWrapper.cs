@@ -13,7 +13,7 @@ namespace Renmevik.Model.LocalPresenter
         private const string TOP_ELEMENT_NAME = "ppro";
 
         /// <summary>
-        /// Only this object is cloned by DeepCopyTo; SerializedPanel is not copied to the target.
+        /// This object is cloned by DeepCopyTo; SerializedPanel is copied to the target as well.
         /// </summary>
         private Model.Tagging.ITaggingPanel m_taggingPanel = new Model.Tagging.TaggingPanel();
 
@@ -51,6 +51,7 @@ namespace Renmevik.Model.LocalPresenter
             if (targetPanel != null)
             {
                 targetPanel.TaggingPanel = m_taggingPanel.Clone();
+                targetPanel.SerializedPanel = SerializedPanel;
             }
         }
 
