@@ -885,7 +885,7 @@ public struct Straight3
 
         public static double Distance( Straight3 s1, Straight3 s2)
         {
-          Vector3 d2cross = new Vector3(s1.GetDir() * s2.GetDir());
+          Vector3 d2cross = new Vector3(s1.GetDir() * s2.GetDir()).Normalized();
           return d2cross ^ (s2[0] - s1[0]);
          }
         /// <summary>
@@ -911,8 +911,8 @@ public struct Straight3
           double x2_ax = x2 * ax, y2_ay = y2 * ay, z2_az = z2 * az;
 
           // both parameters share the same denominator
-          double denom = -x2_ax * y0_by - x2_ax * z0_bz - y2_ay * x0_bx - y2_ay * z0_bz - z2_az * x0_bx - z2_az * y0_by
-            + x2_bx * y0_ay + x2_bx * z0_az + y2_by * x0_ax + y2_by * z0_az + z2_bz * x0_ax + z2_bz * y0_ay;
+          double d1d2 = ax * bx + ay * by + az * bz;
+          double denom = 1 - d1d2 * d1d2;
           // A zero shared denominator returns false with both points invalid.
           if (denom == 0)
           {
@@ -925,13 +925,13 @@ public struct Straight3
             - x0_x2 * z2_bz + x0_bx * y2_2 - x0_x2 * y0_by + x0_bx * z2_2 + x2_2 * z0 * bz - x2_bx * z0_z2;
           double m2 = x2_bx * z0_2 + x2_bx * y0_2 - x2_bx * y0_y2 - y0_by * z0_z2 + y0_2 * z2 * bz + x2_2 * y0 * by
             - z0_bz * y0_y2 + z0_bz * y2_2 + z0_2 * y2 * by - y0_y2 * z2_bz + y0_by * z2_2 - z0_z2 * y2_by;
-          m = -(m1 + m2) / denom;
+          m = (d1d2 * ((x0 - x2) * bx + (y0 - y2) * by + (z0 - z2) * bz) - ((x0 - x2) * ax + (y0 - y2) * ay + (z0 - z2) * az)) / denom;
 
           double k1 = z2_az * y0_2 + x2_2 * y0 * ay + x2_2 * z0 * az + y2_2 * x0 * ax + z2_az * x0_2 + y2_ay * z0_2
             + y2_2 * z0 * az + z2_2 * y0 * ay + x2_ax * y0_2 + z2_2 * x0 * ax + x2_ax * z0_2 + y2_ay * x0_2;
           double k2 = -x2_ax * y0_y2 - x2_ax * z0_z2 - y2_ay * x0_x2 - y2_ay * z0_z2 - z2_az * x0_x2 - z2_az * y0_y2
             - x0_x2 * y0_ay - x0_x2 * z0_az - y0_y2 * x0_ax - y0_y2 * z0_az - z0_z2 * x0_ax - z0_z2 * y0_ay;
-          k = -(k1 + k2) / denom;
+          k = (((x0 - x2) * bx + (y0 - y2) * by + (z0 - z2) * bz) - d1d2 * ((x0 - x2) * ax + (y0 - y2) * ay + (z0 - z2) * az)) / denom;
 
           p1 = s1[0] + d1 * m;
           p2 = s2[0] + d2 * k;
