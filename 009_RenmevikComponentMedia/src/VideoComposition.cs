@@ -135,6 +135,7 @@ namespace Renmevik.Component.Media
                 m_mediaProperties[videoIndex].DeepCopyTo(vc.m_mediaProperties[videoIndex]);
 
                 vc.m_viewBoxInitializeds[videoIndex] = m_viewBoxInitializeds[videoIndex];
+                vc.m_initialZooms[videoIndex] = m_initialZooms[videoIndex];
             }
 
             vc.m_viewBoxManager = (IViewBoxManager)m_viewBoxManager.Clone();
@@ -798,7 +799,8 @@ namespace Renmevik.Component.Media
 
 					viewBoxManager.EndViewBoxConstraintMode(ViewBoxConstraintMode.Free);
 
-					// The frame reads the view box after the shift and after Free mode has ended.
+					// The frame reads the view box after the shift and before Free mode ends, as
+					// the constraint would centre a box wider than the media again.
 					// Its viewport and clip viewport are both the half of the composition.
 					videoFrame.ViewBox = new Rect2ConstData(newViewBox);
 					videoFrame.ClipViewPort = new Rect2ConstData(frameViewPort);
