@@ -26,6 +26,11 @@ namespace Renmevik.Component.Media
         {
             // Rounded to the nearest whole unit, because field positions are fractional when
             // avgTimePerFrame is odd.
+            if (videoPosition == long.MinValue || videoPosition == long.MaxValue)
+            {
+                return videoPosition;
+            }
+
             double vpDouble = RoundVideoPositionDouble(videoPosition, avgTimePerFrame, vprm);
             long roundedPos = (long)System.Math.Round(vpDouble);
 
@@ -45,7 +50,7 @@ namespace Renmevik.Component.Media
         {
             // With no rounding mode or no usable frame duration, the position is returned
             // unchanged. GetFieldIndex would instead substitute defaults.
-            if (vprm == VideoPositionRoundingMode.None || avgTimePerFrame <= 0.0)
+            if (vprm == VideoPositionRoundingMode.None || avgTimePerFrame <= 0.0 || videoPosition == long.MinValue || videoPosition == long.MaxValue)
             {
                 return videoPosition;
             }
@@ -311,6 +316,11 @@ namespace Renmevik.Component.Media
         /// <returns></returns>
         public static long RoundVideoPosition(long videoPosition, FrameRate frameRate, VideoPositionRoundingMode vprm)
         {
+            if (videoPosition == long.MinValue || videoPosition == long.MaxValue)
+            {
+                return videoPosition;
+            }
+
             double averageTimePerFrame = frameRate.AverageTimePerFrame;
 
             double vpDouble = RoundVideoPositionDouble(videoPosition, averageTimePerFrame, vprm);
