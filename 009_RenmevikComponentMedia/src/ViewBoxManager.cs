@@ -387,6 +387,11 @@ namespace Renmevik.Component.Media
 		/// </summary>
 		public void MaximizeWidth()
 		{
+			if (!IsValid)
+			{
+				return;
+			}
+
 			double originalViewBoxAspectRatio = m_originalViewBox.Width / m_originalViewBox.Height;
 			double viewPortAspectRatio = m_viewPort.Width / m_viewPort.Height;
 			bool preserveAspectRatio = originalViewBoxAspectRatio < viewPortAspectRatio;
@@ -396,6 +401,11 @@ namespace Renmevik.Component.Media
 
 		public void MaximizeHeight()
 		{
+			if (!IsValid)
+			{
+				return;
+			}
+
 			double originalViewBoxAspectRatio = m_originalViewBox.Width / m_originalViewBox.Height;
 			double viewPortAspectRatio = m_viewPort.Width / m_viewPort.Height;
 			bool preserveAspectRatio = originalViewBoxAspectRatio >= viewPortAspectRatio;
