@@ -198,7 +198,11 @@ namespace Renmevik.Component.MediaCore
         /// </summary>
         public void DeleteTemplate(IDataCaptureTemplate template)
         {
-            if (!m_dataCaptureTemplates.Contains(template))
+            if (m_dataCaptureTemplates == null)
+            {
+                LoadFromRepository();
+            }
+            if ((m_dataCaptureTemplates == null) || !m_dataCaptureTemplates.Contains(template))
             {
                 return;
             }
@@ -262,11 +266,15 @@ namespace Renmevik.Component.MediaCore
                     }
                     string file = Path.GetFileName(path);
                     string destPath = Path.Combine(Repository, file);
-                    if (File.Exists(destPath))
+                    bool samePath = string.Equals(Path.GetFullPath(path), Path.GetFullPath(destPath), StringComparison.OrdinalIgnoreCase);
+                    if (!samePath && File.Exists(destPath))
                     {
                         File.Delete(destPath);
                     }
-                    File.Copy(path, destPath);
+                    if (!samePath)
+                    {
+                        File.Copy(path, destPath);
+                    }
                 }
                 catch (Exception e)
                 {
