@@ -148,9 +148,9 @@ namespace Renmevik.Component.MediaCore
                 m_dataSourceManager == null)
                 return;
 
-            // The previous live source is removed before the new one is looked up. If the tag is
-            // the same, the lookup that follows finds nothing and a new source is created.
-            if (m_liveDataSource != null)
+            // The previous live source is removed before the new one is looked up if it holds no
+            // data. A source holding data stays, so a same-tag lookup reuses it.
+            if (m_liveDataSource != null && !m_liveDataSource.HasData)
                 m_dataSourceManager.RemoveDataSource(m_liveDataSource);
 
             DataSourceInfo info = m_dataSourceDevice.DataSourceInfo;
@@ -166,6 +166,9 @@ namespace Renmevik.Component.MediaCore
             {
                 m_liveDataSource = m_dataSourceManager.CreateDataSource(info);
             }
+
+            if (IsRunning && m_liveDataSource != null)
+                m_liveDataSource.IsRecording = true;
         }
 
         protected void CloseDataSource()
