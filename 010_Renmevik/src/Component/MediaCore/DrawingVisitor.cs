@@ -2316,11 +2316,12 @@ namespace Renmevik.Component.MediaCore
 			else if (ColorHelper.IsDynamicSolidColorBrush(lineAttribute.Stroke))
 			{
 				// A dynamic brush is resolved to a solid colour at this time. It is read from
-				// shape.LineAttribute, not from the animated attribute.
-				var colorDouble = ColorHelper.GetColorDouble(shape.LineAttribute.Stroke, time);
+				// the attribute resolved above, which may be the animated one.
+				var colorDouble = ColorHelper.GetColorDouble(lineAttribute.Stroke, time);
+				var strokeThickness = lineAttribute.StrokeThickness;
 				lineAttribute = new LineAttribute();
 				lineAttribute.Stroke = new SolidColorBrush(new Color(colorDouble.R, colorDouble.G, colorDouble.B, colorDouble.A));
-				lineAttribute.StrokeThickness = shape.LineAttribute.StrokeThickness;
+				lineAttribute.StrokeThickness = strokeThickness;
 			}
 			return lineAttribute;
 		}
