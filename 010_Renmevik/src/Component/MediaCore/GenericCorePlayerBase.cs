@@ -160,7 +160,8 @@ namespace Renmevik.Component.MediaCore
       // Clear timeline objects
       m_timelineObjects.Clear();
       m_timelineObjectMap.Clear();
-      m_activeTimelineObjects.Clear();
+      if (m_activeTimelineObjects != null)
+        m_activeTimelineObjects.Clear();
       m_activeTimelineObjects = null;
 
       // reset some of the internal state
