@@ -1339,8 +1339,8 @@ namespace Renmevik.Component.MediaCore
                         {
                             long pendingVideoPositionRounded = RoundVideoPosition(videoPositionRelativeToMediaCueIn, Renmevik.Component.Media.VideoPositionRoundingMode.ToNearestField);
                             // A pending seek back to the cue-in itself is not reported as invalid.
-                            // Note that this compares a cue-in-relative value against CueIn.
-                            if (pendingVideoPositionRounded != m_mediaDescriptor.CueIn)
+                            // The value is cue-in-relative, so the cue-in itself is 0.
+                            if (pendingVideoPositionRounded != 0)
                             {
                                 InvalidVideoPositionRequested(this,
                                     CreateVideoEventArgs());
@@ -1625,7 +1625,7 @@ namespace Renmevik.Component.MediaCore
 
                 // Playing with zero buffering on non-streamed media counts as stalled. Each Update
                 // tick adds one to the counter.
-                if (!IsStreaming() && (int)newState == ElementStatePlaying && newBufferingProgress == 0)
+                if (!IsStreaming() && newState == Renmevik.Component.Media.TransportState.Playing && newBufferingProgress == 0)
                 {
                     m_blockedStateCounter++;
 
@@ -1656,7 +1656,7 @@ namespace Renmevik.Component.MediaCore
 
                 // The first observed Playing state marks that buffering has produced playback. The
                 // block below then stops overriding the position with m_currentVideoPosition.
-                if ((int)newState == ElementStatePlaying && !m_bBufferedOnce)
+                if (newState == Renmevik.Component.Media.TransportState.Playing && !m_bBufferedOnce)
                 {
                     m_bBufferedOnce = true;
                 }
