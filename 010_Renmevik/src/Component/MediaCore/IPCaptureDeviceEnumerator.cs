@@ -752,9 +752,14 @@ namespace Renmevik.Component.MediaCore
 				m_onvifCameraDiscovery.EndProbing();
 
 				//LOOK FOR ALIVE AT LAST DISCOVERY CONNNECT AND GET INFORMATION
-				for (int i = 0; i < m_captureDeviceList.Count; ++i)
+				IIPCaptureDevice[] snapshot;
+				lock (m_lock)
 				{
-					IPCameraImp cam = m_captureDeviceList[i] as IPCameraImp;
+					snapshot = m_captureDeviceList.ToArray();
+				}
+				for (int i = 0; i < snapshot.Length; ++i)
+				{
+					IPCameraImp cam = snapshot[i] as IPCameraImp;
 					if (cam != null)
 					{
 						if (cam.AliveAtLastDiscovery)
@@ -804,15 +809,24 @@ namespace Renmevik.Component.MediaCore
 							}
 							//be sure to notify in case alive old status was true
 							//if we got an exception it C# exception, it would be nice to show this type of error to the user but it is hard to refine during error handling
-							if (ExtendedDispatcher.Dispatcher.CheckAccess())
+							int currentIndex;
+							lock (m_lock)
 							{
-								ItemChanged?.Invoke(i);
+								currentIndex = m_captureDeviceList.IndexOf(cam);
+							}
+							if (currentIndex < 0)
+							{
+								//camera was removed from the list meanwhile, nothing to notify
+							}
+							else if (ExtendedDispatcher.Dispatcher.CheckAccess())
+							{
+								ItemChanged?.Invoke(currentIndex);
 							}
 							else
 							{
-								// The loop variable is copied so the queued lambda reports this
-								// camera's index and not a later value of i.
-								int fixedIndex = i;
+								// The current index is copied so the queued lambda reports this
+								// camera's index as found at this point.
+								int fixedIndex = currentIndex;
 								ExtendedDispatcher.Dispatcher.BeginInvoke(new Action(() => { ItemChanged?.Invoke(fixedIndex); }));
 							}
 						}
