@@ -210,9 +210,16 @@ namespace Renmevik.Component.MediaCore
 				return;
 			}
 
-			// No try here: an exception from CreateImage escapes the pool thread, and JobFinished
-			// is then never posted.
-			param.Image = CreateImage(param.DrawingDocument, param.ThumbnailDescriptor);
+			// Any exception from rendering becomes a null image, so JobFinished is always
+			// posted.
+			try
+			{
+				param.Image = CreateImage(param.DrawingDocument, param.ThumbnailDescriptor);
+			}
+			catch (Exception)
+			{
+				param.Image = null;
+			}
 
 			ExtendedDispatcher.Dispatcher.BeginInvoke(
 				new Action(() =>
