@@ -233,6 +233,13 @@ namespace Renmevik.Component.MediaCore
             if (m_audioCircularBuffer == null && m_bufferDevice.AudioBuffer != null)
                 m_audioCircularBuffer = new MediaCircularBufferAccessor(m_bufferDevice.AudioBuffer as MediaCircularBuffer);
 
+            // apply cues that were set before the buffers existed
+            if (m_bufferAccessorCueIn != 0)
+                SetCueIn(m_bufferAccessorCueIn);
+
+            if (m_bufferAccessorCueOut != long.MaxValue)
+                SetCueOut(m_bufferAccessorCueOut);
+
             return;
         }
 
