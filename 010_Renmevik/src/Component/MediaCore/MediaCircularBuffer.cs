@@ -109,7 +109,8 @@ namespace Renmevik.Component.MediaCore
             }
 
             UInt32 uIndexInBuffer = IndexInBuffer(index);
-            if (!m_elementInfoArray[(Int32)uIndexInBuffer].IsValid)
+            if (!m_elementInfoArray[(Int32)uIndexInBuffer].IsValid
+                || (int)m_elementInfoArray[(Int32)uIndexInBuffer].ProductionIndex != index)
             {
                 return -1;   // empty element
             }
@@ -183,8 +184,8 @@ namespace Renmevik.Component.MediaCore
                 {
                     return 0;
                 }
-                uint EarliestElementIndexInBuffer = EarliestElementIndex();
-                uint LatestElementIndexInBuffer = LatestElementIndex();
+                uint EarliestElementIndexInBuffer = IndexInBuffer(EarliestElementIndex());
+                uint LatestElementIndexInBuffer = IndexInBuffer(LatestElementIndex());
 
                 long ts1 = m_elementInfoArray[EarliestElementIndexInBuffer].Element.TimeStamp;
                 long ts2 = m_elementInfoArray[LatestElementIndexInBuffer].Element.TimeStamp;
