@@ -190,6 +190,8 @@ namespace Renmevik.Component.MediaCore
         public long IndexToPosition(int index)
         {
             long nativePosition = m_circularBuffer.IndexToPosition(index);
+            if (nativePosition == -1)
+                return (-1);
             return (nativePosition - CueIn);
         }
 
