@@ -170,8 +170,13 @@ namespace Renmevik.Component.MediaCore
                     }
                         
                     // ReadStartElement and ReadEndElement assume the subscription element has
-                    // child content. An empty element such as <Acceleration/> has no end tag, and
-                    // ReadEndElement then fails.
+                    // child content. An empty element such as <Acceleration/> has no end tag, so
+                    // it is skipped instead.
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Skip();
+                        continue;
+                    }
                     reader.ReadStartElement();
                     LoadSubscriptionFlows(Subscription.Acceleration, reader);
                     reader.ReadEndElement();
@@ -186,6 +191,11 @@ namespace Renmevik.Component.MediaCore
                             m_subscriptionRates.Add(Subscription.Gyroscope, rateValue);
                     }
 
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Skip();
+                        continue;
+                    }
                     reader.ReadStartElement();
                     LoadSubscriptionFlows(Subscription.Gyroscope, reader);
                     reader.ReadEndElement();
@@ -200,6 +210,11 @@ namespace Renmevik.Component.MediaCore
                             m_subscriptionRates.Add(Subscription.Magnetometer, rateValue);
                     }
 
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Skip();
+                        continue;
+                    }
                     reader.ReadStartElement();
                     LoadSubscriptionFlows(Subscription.Magnetometer, reader);
                     reader.ReadEndElement();
@@ -214,6 +229,11 @@ namespace Renmevik.Component.MediaCore
                             m_subscriptionRates.Add(Subscription.Imu6, rateValue);
                     }
 
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Skip();
+                        continue;
+                    }
                     reader.ReadStartElement();
                     LoadSubscriptionFlows(Subscription.Imu6, reader);
                     reader.ReadEndElement();
@@ -228,6 +248,11 @@ namespace Renmevik.Component.MediaCore
                             m_subscriptionRates.Add(Subscription.Imu9, rateValue);
                     }
 
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Skip();
+                        continue;
+                    }
                     reader.ReadStartElement();
                     LoadSubscriptionFlows(Subscription.Imu9, reader);
                     reader.ReadEndElement();
@@ -242,6 +267,11 @@ namespace Renmevik.Component.MediaCore
                             m_subscriptionRates.Add(Subscription.ECG, rateValue);
                     }
 
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Skip();
+                        continue;
+                    }
                     reader.ReadStartElement();
                     LoadSubscriptionFlows(Subscription.ECG, reader);
                     reader.ReadEndElement();
