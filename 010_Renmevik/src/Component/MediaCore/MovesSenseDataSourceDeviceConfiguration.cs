@@ -51,9 +51,13 @@ namespace Renmevik.Component.MediaCore
 					// ReadStartElement and ReadEndElement must bracket the inner loop so the
 					// reader ends after the closing tag; an empty SensorsConfiguration element has
 					// no end tag and would make ReadEndElement throw.
+					bool isEmptyElement = reader.IsEmptyElement;
 					reader.ReadStartElement();
-					LoadSensorConfiguration(reader);
-					reader.ReadEndElement();
+					if (!isEmptyElement)
+					{
+						LoadSensorConfiguration(reader);
+						reader.ReadEndElement();
+					}
 				}
 				else
 				{
