@@ -522,7 +522,14 @@ namespace Renmevik.Component.MediaCore
             // Reconnect and Start then run off the client's event thread.
             reconnectionTask.ContinueWith((x) =>
             {
-                this.Reconnect();
+                try
+                {
+                    this.Reconnect();
+                }
+                catch (Exception ex)
+                {
+                    OnStreamingClientError(this, ex.Message);
+                }
             });
         }
 
@@ -562,8 +569,11 @@ namespace Renmevik.Component.MediaCore
         {
             while (!m_exitRequested && m_streamingClient != null)
             {
+                var client = m_streamingClient;
+                if (client == null)
+                    break;
 
-                PacketBuffer buffer = await m_streamingClient.GetMediaSampleAsync(m_videoStreamIndex);
+                PacketBuffer buffer = await client.GetMediaSampleAsync(m_videoStreamIndex);
 
                 if (buffer != null)
                 {
@@ -583,8 +593,11 @@ namespace Renmevik.Component.MediaCore
         {
             while (m_exitRequested == false && m_streamingClient != null)
             {
+                var client = m_streamingClient;
+                if (client == null)
+                    break;
 
-                PacketBuffer buffer = await m_streamingClient.GetMediaSampleAsync(m_audioStreamIndex);
+                PacketBuffer buffer = await client.GetMediaSampleAsync(m_audioStreamIndex);
 
                 if (buffer != null)
                 {
