@@ -215,6 +215,7 @@ namespace Renmevik.Component.MediaCore
 
             // The first written sample becomes the time origin for shifting the sensor data.
             m_startTimestamp = firstSampleTimestamp;
+            bool sampleTimesShifted = false;
 
             for (int i = 0; i < captureDocument.CaptureDocumentOutputNodes.Count; i++)
             {
@@ -259,7 +260,11 @@ namespace Renmevik.Component.MediaCore
                     if (m_scene != null)
                     {
                         // correct time badly shifted while recording
-                        m_scene.DataSourceManager.ShiftSampleTimes(-m_startTimestamp);
+                        if (!sampleTimesShifted)
+                        {
+                            m_scene.DataSourceManager.ShiftSampleTimes(-m_startTimestamp);
+                            sampleTimesShifted = true;
+                        }
 
                         // add the track now with its correct duration - the recording master clock should also has been adjusted
                         m_scene.AddDeviceTrack(destFileDescriptor.DestPath, outputMediaProps);
