@@ -120,6 +120,7 @@ namespace Renmevik.Component.MediaCore
 				// Re use preloaded video timeline object
 				// (prevents heavy opening/closing videos)
 				videoTimelineObject = m_preloadVideoTimelineObject;
+				m_preloadVideoTimelineObject = null;
 				mediaDescriptor.UpdateFrom(videoNode, true);
 				videoTimelineObject.Id = videoNode.Id;
 			}
