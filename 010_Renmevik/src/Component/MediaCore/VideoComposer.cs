@@ -50,8 +50,12 @@ namespace Renmevik.Component.MediaCore
             SetDrawingDocument(null);
 
             m_corePlayer.SetFillBufferCallback(null);
-            m_corePlayer.Dispose();
-            m_corePlayer = null;
+            ICorePlayer corePlayer = m_corePlayer;
+            lock (m_lockObject)
+            {
+                m_corePlayer = null;
+            }
+            corePlayer.Dispose();
 
             m_lockObject = null;
         }
@@ -206,7 +210,11 @@ namespace Renmevik.Component.MediaCore
         /// <returns>True if the bitmap in the back buffer should be displayed, false otherwise. If false, the engine won't display.</returns>
         public bool FillBuffer(IDrawingDevice drawingDevice, long time)
         {
-            lock (m_lockObject)
+            object lockObject = m_lockObject;
+            if (lockObject == null)
+                return false;
+
+            lock (lockObject)
             {
                 if (m_corePlayer == null)
                     // We may get called back after disposal, due to threading interaction. In that case, we return false.
