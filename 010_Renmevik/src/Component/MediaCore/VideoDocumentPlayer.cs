@@ -2257,6 +2257,13 @@ namespace Renmevik.Component.MediaCore
             INode node = m_sectionListGroup.Children[index];
             m_sectionListGroup.RemoveChild(node);
 
+            m_sectionListGroup.End -= delta;
+            m_drawingDocument.End -= delta;
+            if (m_matchProxyNode is not null)
+            {
+                m_matchProxyNode.End -= delta;
+            }
+
             // The current index follows its section: it is cleared if that section was removed,
             // and moved down one if an earlier section was removed.
             if (index == m_currentSectionIndex)
