@@ -598,7 +598,7 @@ namespace Renmevik.ViewModel.Media
 
 		private void InitZoomRange()
 		{
-			if (m_sector == null)
+			if (m_sector == null || m_sector.ParentSection == null)
 			{
 				return;
 			}
