@@ -153,9 +153,8 @@ namespace Renmevik.ViewModel.Media
             }
             set
             {
-                // The setter stores the value as the out point, not as a length, so the getter
-                // returns a different value afterwards.
-                m_cueOut = value;
+                // The setter stores the value as a length measured from the in point.
+                m_cueOut = m_cueIn + value;
             }
         }
 
