@@ -429,10 +429,16 @@ namespace Renmevik.Component.MonoDroidMedia {
         // convert to index
         int index = -1;
         // Polls every millisecond until the buffer maps the position to an index (index >= 0).
+        // RequestExit ends the wait and returns an invalid info with no current sample.
         while (index < 0) {
           index = track.CircularBuffer.NativePositionToIndex(explicitProducerPosition);
-          if (index < 0)
+          if (index < 0) {
+            if (m_exitRequested) {
+              track.ReleaseCurrentMediaSample();
+              return consumedElementInfo;
+            }
             Thread.Sleep(1);
+          }
         }
         // seek through buffer with defined constraints
         PositionConstraint positionConstraint = ((int)seekMode == (int)SeekMode.AbsolutePrevSync) ? PositionConstraint.PrevSync : PositionConstraint.NextSync;
