@@ -137,12 +137,12 @@ namespace Renmevik.Component.MonoDroidMedia.Classic
 
             if (IsValid(lineAttribute))
             {
-                DrawPolyline(points, lineAttribute);
+                DrawPolyline(close && points.Count > 1 ? new List<Vector2>(points) { points[0] } : points, lineAttribute);
             }
         }
 
         /// <summary>
-        /// The path is never closed, so the close flag has no effect on the outline.
+        /// The path is not closed here; a closed outline is drawn by repeating the first point at the end.
         /// </summary>
         private void DrawPolyline(List<Vector2> points, Model.Drawing.LineAttribute lineAttribute)
         {
