@@ -1128,7 +1128,10 @@ namespace Renmevik.Component.MonoDroidMedia
 
             // Current state could be Initialized, Preparing, Prepared, Playing, Paused
             m_extractionExitRequested.Set();
-            m_extractionExitHandled.WaitOne();
+            if (m_extractionThread == null || (m_extractionThread.ThreadState & System.Threading.ThreadState.Unstarted) == 0)
+            {
+                m_extractionExitHandled.WaitOne();
+            }
 
             if (m_clockThread != null)
             {
