@@ -105,7 +105,7 @@ namespace Renmevik.Component.MonoDroidMedia
                     if (x == long.MinValue && y == long.MinValue) return 0;
                     if (x == long.MinValue) return -1;
                     if (y == long.MinValue) return 1;
-                    return x > y ? 1 : -1;
+                    return x.CompareTo(y);
                 });
 
                 var jj = 0;
