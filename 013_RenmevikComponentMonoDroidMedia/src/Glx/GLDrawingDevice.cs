@@ -400,9 +400,12 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
             Rect2 unmirroredClipRect = currentClipRect.UnMirror();
             GLES20.GlScissor((int)(unmirroredClipRect.P00.X), (int)(unmirroredClipRect.P00.Y),
                              (int)(unmirroredClipRect.Width), (int)(unmirroredClipRect.Height));
-            // Scissoring is turned off after restoring the outer rectangle, so nested clips do not
-            // keep clipping to the outer area once the inner one ends.
-            GLES20.GlDisable(GLES20.GlScissorTest);
+            // Scissoring is turned off only once the base entry is the current one; nested clips
+            // keep clipping to the restored outer rectangle.
+            if (m_clipStack.Count <= 1)
+            {
+                GLES20.GlDisable(GLES20.GlScissorTest);
+            }
         }
 
         public void BeginDrawGroup(IGroupVisualObject groupVisualObject)
