@@ -112,8 +112,11 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
             {
                 Uri ui = new Uri(path);
                 Java.Net.URL url = new Java.Net.URL(ui.AbsoluteUri);
-                var str = url.OpenStream();
-                var bm = BitmapFactory.DecodeStream(str);
+                Bitmap bm;
+                using (var str = url.OpenStream())
+                {
+                    bm = BitmapFactory.DecodeStream(str);
+                }
                 lock (m_lock)
                 {
                     // If the object was disposed during the download, the decoded bitmap is not
