@@ -567,7 +567,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
         {
             lock(m_setSourceLock)
             {
-                if (m_isDisposed)
+                if (m_isDisposed || m_source == null)
                 {
                     return;
                 }
@@ -869,6 +869,10 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
         void DoMediaPlayerPrepared()
         {
             LogInfo("Media player is PREPARED");
+            if (m_mediaPlayer == null)
+            {
+                return;
+            }
             State = InternalState.Prepared;
             m_isReady = true;
             if (MediaOpened != null)
