@@ -589,6 +589,12 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			{
 				Log("????????????????????????? ScreenRecorder.DoAudioRecording e={0}", e.Message);
 
+				if (m_audioRecord != null) {
+					try { m_audioRecord.Stop (); } catch (Exception) { }
+					m_audioRecord.Release ();
+					m_audioRecord = null;
+				}
+
 				// Unblocks DoAudioEncoding if recording failed before the audio encoder was
 				// created, so that thread can reach its exit.
 				m_audioEncodingThreadEntryEvent.Set ();
@@ -661,6 +667,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			if (audioRecord.State != Android.Media.State.Initialized) {
 				Log("?????????? AudioRecord: Init failed. audioRecord.State={0}", audioRecord.State);
 
+				audioRecord.Release ();
 				throw new MediaRecorderException(MediaRecorderErrorType.AudioRecord, String.Format("audioRecord.State={0}", audioRecord.State));
 			}
 
@@ -771,6 +778,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			audioRecord.Stop ();
 			audioRecord.Release ();
 			audioRecord = null;
+			m_audioRecord = null;
 
 			Log(">>>>>>>>>>>>>>>>>>>>> AudioRecord: Stopped recording samplesPerSec={0}", actualAudioRecordSampleRate);
 
@@ -1130,10 +1138,10 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 		void UpdateEncoderFramerate()
 		{
 			double desiredEncodingFrameRate = m_desiredEncodingFrameRate;
-			// With no base rate set, the desired rate is used as it is, and m_iFrameIntervalSecs
-			// is left unchanged.
+			// With no base rate set, the desired rate is used as it is.
 			if (m_baseFramerate == 0) {
 				m_encoderFrameRate = desiredEncodingFrameRate;
+				m_iFrameIntervalSecs = (double)m_keyFrameInterval / m_encoderFrameRate;
 				return;
 			}
 
