@@ -93,8 +93,19 @@ namespace Renmevik.Component.MonoDroidMedia
 		{
 			Android.OS.Looper.Prepare();
 
-			m_bitmap = ExtractImagePrivate(m_url, m_position, m_videoOrientation);
-			m_finishedEvent.Set();
+			try
+			{
+				m_bitmap = ExtractImagePrivate(m_url, m_position, m_videoOrientation);
+			}
+			catch (Exception e)
+			{
+				m_bitmap = null;
+				LogError("ExtractImagePrivate failed for " + m_url + " with exception " + e.Message);
+			}
+			finally
+			{
+				m_finishedEvent.Set();
+			}
 		}
 
 		private Android.Graphics.Bitmap ExtractImagePrivate(string url, long position, VideoOrientationEnum videoOrientationEnum)
