@@ -71,7 +71,9 @@ namespace Renmevik.Component.MonoDroidMedia
 					Logger.LogError("ImageFromFileCreator.CreateBitmap: MediaMetadataRetriever.SetSource failed for " + filePath + " with exception " + e.Message);
 					throw;
 				}
-				const int metadataRetrieverOption = (int)Option.Closest;
+				const Option metadataRetrieverOption = Option.Closest;
+				try
+				{
 				bitmap = retirever.GetFrameAtTime(mediaRetrieverPosition, metadataRetrieverOption);
 
 				// When no frame is found at the closest position, the nearest sync frame is tried
@@ -86,6 +88,11 @@ namespace Renmevik.Component.MonoDroidMedia
 						Logger.LogError("MediaMetadataRetriever.GetFrameAtTime returned a null bitmap for path " + filePath);
 						throw new MediaComponentException("bitmap == null");
 					}
+				}
+				}
+				finally
+				{
+					retirever.Release();
 				}
 			}
 			else
