@@ -182,6 +182,12 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                         res = engine.Transcode(mInPath, mOutPath,
                             mCueInInUs, mCueOutInUs,
                             mVideoFormatStrategy, mAudioFormatStrategy);
+                        // Only an engine-written file with a video strategy gets its index box
+                        // moved. A copied file keeps its own layout.
+                        if (res && mVideoFormatStrategy != null)
+                        {
+                            FixFile(mOutPath);
+                        }
                     }
                 }
                 catch (IOException e)
@@ -205,12 +211,6 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                 {
                     if (res)
                     {
-                        // Only an engine-written file with a video strategy gets its index box
-                        // moved. A copied file keeps its own layout.
-                        if (!directCopyNeeded && mVideoFormatStrategy != null)
-                        {
-                            FixFile(mOutPath);
-                        }
                         if (mTranscodeCompleted != null)
                         {
                             mTranscodeCompleted(this);
@@ -284,8 +284,8 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
             /// <summary>
             /// Moves the moov box in front of the mdat box in place, without changing the file
             /// length. Before: [..][mdat][moov]. After: [..][moov][mdat]. Chunk offsets in stco are
-            /// then raised by the moov size. Any read error is logged and leaves the file as far as
-            /// it got.
+            /// then raised by the moov size. A read error while scanning the boxes is logged and
+            /// leaves the file as it is; an error while moving the boxes is thrown.
             /// </summary>
             private void FixFile(string filePath)
             {
@@ -462,6 +462,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                         catch (IOException e)
                         {
                             Logger.Log("FixFile failed while reading moov box " + e.Message);
+                            throw new RuntimeException("FixFile failed while moving moov box", e);
                         }
                     }
                 }
