@@ -495,6 +495,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                     catch (InterruptedException e)
                     {
                         Logger.Log("Got interrupted exception: " + e.Cause);
+                        Thread.CurrentThread().Interrupt();
                     }
                 }
 
