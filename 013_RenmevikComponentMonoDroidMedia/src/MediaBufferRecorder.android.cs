@@ -214,6 +214,11 @@ namespace Renmevik.Component.MonoDroidMedia {
 
 			m_wasRecordingBeforeSentToBackground = false;
 
+			if (m_bufferSource == null)
+			{
+				ConnectToSource();
+			}
+
 			StartRecordPrivate(path2);
 			State = RecorderState.Recording;
 		}
@@ -583,6 +588,7 @@ namespace Renmevik.Component.MonoDroidMedia {
 			{
 				Log("????????????????????????? MediaBufferRecorder.DoMuxing e={0}", ex);
 				SetState(RecorderState.Stopping);
+				StopRecordPrivate(true);
 				m_threadManager.HandleError(ex);
 			}
 
@@ -608,8 +614,14 @@ namespace Renmevik.Component.MonoDroidMedia {
 				 m_audioRecordingThreadExitEvent,
 		 };
 			// The threads must finish before Release, because they may still hold buffer tokens
-			// and samples.
-			WaitHandle.WaitAll(waitHandles);
+			// and samples. Samples still queued are discarded meanwhile, so that producers held by
+			// back-pressure can reach their stop index.
+			while (!WaitHandle.WaitAll(waitHandles, 40))
+			{
+				while (m_mediaSampleSmartQueue.DequeueMediaSample() != null)
+				{
+				}
+			}
 
 			Log($"**********************     MediaBufferRecorder.DoMuxing exiting, other threads have terminated");
 
@@ -656,9 +668,20 @@ namespace Renmevik.Component.MonoDroidMedia {
 				//client still keeps the record button pressed and MediaBufferRecorder stays in recording state: try to restart!
 				Logger.LogError($"An error has occurred in the recording thread: {m_recordingError}. Clean and restart recording from start");
 
-				// The restart goes through StartRecord, which deletes the partial file first. It
-				// throws if the state is no longer Ready.
-				StartRecord(m_recordingDocument);
+				// The restart deletes the partial file first, then starts recording again while the
+				// state stays Recording.
+				try
+				{
+					if (File.Exists(m_recordingPath))
+					{
+						File.Delete(m_recordingPath);
+					}
+				}
+				catch (Exception ex)
+				{
+					Logger.LogWarning(string.Format("MediaBufferRecorder.DoMuxing: could not erase {0}. ex={1}", m_recordingPath, ex));
+				}
+				StartRecordPrivate(m_recordingPath);
 				return;
 			}
 
