@@ -147,7 +147,7 @@ namespace Renmevik.Component.MonoDroidMedia
 		{
             // Error serves as the closed, idle state, so an open is only accepted on a new or
             // reset player.
-            if (State != TransportState.Error)
+            if (State != TransportState.Error || (bw != null && bw.IsBusy))
 				throw new System.InvalidProgramException();
 
             ConnectionParams connectionParams = new ConnectionParams();
@@ -281,6 +281,13 @@ namespace Renmevik.Component.MonoDroidMedia
 
 		public void Reset()
 		{
+            // Reset during an open is carried out once the open completes.
+            if (bw != null && bw.IsBusy)
+            {
+                m_resetPending = true;
+                return;
+            }
+
             // Reset has no effect on a player that was never opened or is already reset.
             if (State == TransportState.Error)
 				return;
@@ -404,7 +411,7 @@ namespace Renmevik.Component.MonoDroidMedia
         [Export]
         private Java.Lang.String GetCacheDir() 
         {
-            File dir = m_context.ExternalCacheDir;
+            File dir = m_context.ExternalCacheDir ?? m_context.CacheDir;
             return new Java.Lang.String(dir.Path);
         }
 
@@ -503,6 +510,12 @@ namespace Renmevik.Component.MonoDroidMedia
         {
             // A failed open moves to InvalidState rather than Error, so OpenAsync cannot be called
             // again until Reset or Release returns the player to Error.
+            if (m_resetPending)
+            {
+                m_resetPending = false;
+                MediaSDKPlayer_Shutdown(Android.Runtime.JNIEnv.Handle, Handle);
+                return;
+            }
             if (e.Error != null || (int)e.Result < 0)
             {
                 State = TransportState.InvalidState;
@@ -559,6 +572,7 @@ namespace Renmevik.Component.MonoDroidMedia
         private TransportState m_internalState;
         private bool m_videoFrameReady;
         private bool m_playingPendingOnSeeking;
+        private bool m_resetPending;
 
         private BackgroundWorker bw;
     }
