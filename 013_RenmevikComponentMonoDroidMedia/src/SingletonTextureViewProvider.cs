@@ -399,6 +399,15 @@ namespace Renmevik.Component.MonoDroidMedia
             {
                 this.SurfaceDestroyed(this);
             }
+            lock (m_data.m_lock)
+            {
+                if (m_data.m_surface != null)
+                {
+                    m_data.m_surface.Release();
+                    m_data.m_surface = null;
+                }
+                m_data.m_surfaceTexture = null;
+            }
             // Returning true tells the TextureView that it may release the SurfaceTexture.
             return true;
         }
