@@ -74,8 +74,8 @@ namespace Renmevik.ViewModel.Organizer
 
 		public bool CanNavigateForward(NavigationGroupViewModel navigationGroup)
 		{
-			// Forward navigation is never blocked here, not even while the organizer is busy.
-			return true;
+			// Forward navigation needs a context and is blocked while the organizer is busy.
+			return m_presenterContext != null && !IsOrganizerBusy;
 		}
 
 		#endregion NavigateForward Command

@@ -455,8 +455,8 @@ namespace Renmevik.ViewModel.Organizer
 		{
 			if (e != null && e.IsRelatedTo(FreezeContextAboveMediaManager))
 			{
-				// Back and root commands are re-queried because both depend on IsOrganizerBusy;
-				// forward is not.
+				// Forward, back and root commands are re-queried because all depend on IsOrganizerBusy.
+				RaiseCanExecuteChanged(NavigateForwardCommand);
 				RaiseCanExecuteChanged(NavigateBackCommand, true);
 				RaiseCanExecuteChanged(NavigateRootCommand);
 			}
