@@ -22,6 +22,7 @@ namespace Renmevik.ViewModel.Organizer
         public PlaylistSearchViewModel(IContentListerViewModel listerViewModel)
         {
             m_listerViewModel = listerViewModel;
+            InitCommandBindings();
         }
 
         #endregion
