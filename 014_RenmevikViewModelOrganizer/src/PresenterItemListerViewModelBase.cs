@@ -143,8 +143,11 @@ namespace Renmevik.ViewModel.Organizer
                         throw new ArgumentOutOfRangeException();
 
                     // The item's view model is flagged so UpdateCurrentItem can find it again
-                    // after the list reloads; the flag is never cleared here when the current item
-                    // changes.
+                    // after the list reloads; the previous current item's flag is cleared first.
+                    IPresenterItemViewModel oldViewModel = m_currentItem == null ? null : m_currentItem.Extension as IPresenterItemViewModel;
+                    if (oldViewModel != null)
+                        oldViewModel.IsCurrent2 = false;
+
                     IPresenterItemViewModel viewModel = value.Extension as IPresenterItemViewModel;
                     if (viewModel != null)
                         viewModel.IsCurrent2 = true;
@@ -168,8 +171,10 @@ namespace Renmevik.ViewModel.Organizer
 
             set
             {
-                // Only the upper bound is checked; a negative index reaches the list indexer.
-                if (PresenterItemList != null && PresenterItemList.Count > value)
+                // A negative index clears the current item.
+                if (value < 0)
+                    CurrentItem = null;
+                else if (PresenterItemList != null && PresenterItemList.Count > value)
                     CurrentItem = PresenterItemList[value];
             }
         }
@@ -658,7 +663,8 @@ namespace Renmevik.ViewModel.Organizer
             ClearDataRetrieverCache();
             ClearContent();
             // Clears cached data and items before moving paging back to the first page.
-            PagingViewModel.ResetPageIndexAndTotalItemCount();
+            if (PagingViewModel != null)
+                PagingViewModel.ResetPageIndexAndTotalItemCount();
         }
 
         public override void ClearContent()
