@@ -243,8 +243,8 @@ namespace Renmevik.ViewModel.Organizer
         }
 
         /// <summary>
-        /// The selection check uses IsInEditingMode only; unlike the list overload it does not test
-        /// the delete right or the frozen state here.
+        /// The selection check needs editing mode and the session delete right, and a list that is
+        /// not frozen.
         /// </summary>
         public bool CanDeleteFromPool()
         {
@@ -252,7 +252,7 @@ namespace Renmevik.ViewModel.Organizer
 
             if (m_strategy != null)
             {
-                bRes = IsInEditingMode && ((PresenterItemListerMatchEditionStrategy)m_strategy).CanDeleteFromPool();
+                bRes = ShowDeleteFromPoolTool && !IsFrozen && ((PresenterItemListerMatchEditionStrategy)m_strategy).CanDeleteFromPool();
             }
 
             return bRes;
