@@ -144,6 +144,8 @@ namespace Renmevik.ViewModel.Organizer
                 needQuery = true;
             }
 
+            HasFilter = !string.IsNullOrEmpty(stringToSearch);
+
             if (needQuery)
                 DoPerformQuery();
         }
