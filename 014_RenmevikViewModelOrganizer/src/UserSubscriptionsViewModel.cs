@@ -82,7 +82,10 @@ namespace Renmevik.ViewModel.Organizer
         {
             if (m_subscriptions == null)
             {
-                Retrieve();
+                if (!m_isRetrieving)
+                {
+                    Retrieve();
+                }
 
                 return false;
             }
@@ -111,6 +114,8 @@ namespace Renmevik.ViewModel.Organizer
         protected override void DisposeDerived()
         {
             m_presenterContext.SessionManager.PropertyChanged -= OnSessionManagerPropertyChanged;
+            m_userSubscriptionsRetriever.UserSubscriptionsError -= OnUserSubscriptionsRetrievalError;
+            m_userSubscriptionsRetriever.UserSubscriptionsRetrieved -= OnUserSubscriptionsRetrieved;
             if (m_subscriptionGroups != null)
             {
                 m_subscriptionGroups.Clear();
