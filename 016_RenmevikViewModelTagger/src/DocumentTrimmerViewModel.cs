@@ -113,10 +113,10 @@ namespace Renmevik.ViewModel.Tagger
             try
             {
                 //file sizes to compute impact on storage
-                var inputFileInfo = new FileInfo(conversionDocument.InputPath.AbsolutePath);
+                var inputFileInfo = new FileInfo(conversionDocument.InputPath.LocalPath);
                 var inputFileSize = inputFileInfo.Length;
                 
-                var outputFileInfo = new FileInfo(conversionDocument.OutputPath.AbsolutePath);
+                var outputFileInfo = new FileInfo(conversionDocument.OutputPath.LocalPath);
                 var outputFileSize = outputFileInfo.Length;
 
                 // Size change in bytes; for example a 100 MB input trimmed to 40 MB gives -60 MB.
@@ -124,8 +124,8 @@ namespace Renmevik.ViewModel.Tagger
 
                 // Overwrites the original in place, so the document keeps its path; the temp
                 // output is then removed.
-                File.Copy(conversionDocument.OutputPath.AbsolutePath, conversionDocument.InputPath.AbsolutePath, true);
-                File.Delete(conversionDocument.OutputPath.AbsolutePath);
+                File.Copy(conversionDocument.OutputPath.LocalPath, conversionDocument.InputPath.LocalPath, true);
+                File.Delete(conversionDocument.OutputPath.LocalPath);
 
                 var piScene = m_piMatch.SceneList[0];
                 // New duration is the cue span, CueOut minus CueIn.
