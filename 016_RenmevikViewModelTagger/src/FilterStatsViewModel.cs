@@ -119,6 +119,11 @@ namespace Renmevik.ViewModel.Tagger
             foreach (IPresenterItemDocument document in m_documents)
             {
                 ((INotifyPropertyChanged)document).PropertyChanged -= new PropertyChangedEventHandler(document_PropertyChanged);
+                IPlaylistBase playlist = document as IPlaylistBase;
+                if (playlist != null)
+                {
+                    playlist.Grown -= new PlaylistGrownHandler(Playlist_Grown);
+                }
             }
             m_documents.Clear();
 
@@ -313,15 +318,13 @@ namespace Renmevik.ViewModel.Tagger
                 throw new FilterStatsException("FilterStatsViewModel.RemoveDocument: !m_documents.Contains(document)");
             }
 
-            m_documents.Remove(document);
-
             // DocumentRemoved fires only for a document whose keywords had been counted, matching
             // the rule that DocumentAdded fires only once a document is ready.
             bool isReady = false;
 
             if (!m_pendingDocuments.Contains(document))
             {
-                if (m_documents.Count > 0)
+                if (m_documents.Count > 1)
                 {
                     throw new FilterStatsException("RemoveDocument: only supported if there's one document in the list");
                 }
@@ -332,6 +335,8 @@ namespace Renmevik.ViewModel.Tagger
             {
                 m_pendingDocuments.Remove(document);
             }
+
+            m_documents.Remove(document);
 
             ((INotifyPropertyChanged)document).PropertyChanged -= new PropertyChangedEventHandler(document_PropertyChanged);
 
@@ -575,6 +580,7 @@ namespace Renmevik.ViewModel.Tagger
             if (FilterValueRemoved != null)
             {
                 IFilterStatsValueViewModel filterValue = null;
+                m_valueMap.TryGetValue(keywordValueStatsEntryId, out filterValue);
                 FilterValueRemoved(this, filterValue);
             }
 
@@ -1602,8 +1608,10 @@ namespace Renmevik.ViewModel.Tagger
         {
             this.RemoveAllFiltersPrivate();
 
-            if (keywords == null)
+            if (keywords == null || keywords.Count == 0)
             {
+                UpdateFilterStats();
+                UpdateSectorsVisibility();
                 return;
             }
 
