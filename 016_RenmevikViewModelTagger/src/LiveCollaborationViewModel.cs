@@ -357,7 +357,9 @@ namespace Renmevik.ViewModel.Tagger
       }
 
       // Any earlier attempt is cancelled and replaced, so only the latest call owns the token
-      // source; its finally can then dispose the new one.
+      // source; each call's finally disposes only its own.
+      CancellationTokenSource cancellationTokenSource;
+      CancellationToken cancellationToken;
       lock (m_access)
       {
         if (m_cancellationTokenSource != null)
@@ -371,6 +373,8 @@ namespace Renmevik.ViewModel.Tagger
         // The token source cancels itself after gdefaultTimeOut, so a hung server ends as a
         // cancellation.
         m_cancellationTokenSource = new CancellationTokenSource(gdefaultTimeOut);
+        cancellationTokenSource = m_cancellationTokenSource;
+        cancellationToken = cancellationTokenSource.Token;
         m_explicitCancel = false;
       }
 
@@ -380,8 +384,8 @@ namespace Renmevik.ViewModel.Tagger
       try
       {
         var serverUrl = $"{m_configuration.EndPoint.Address}:{m_configuration.EndPoint.Port}";
-        await m_taggingSessionBroker.ConnectAsync(serverUrl, m_cancellationTokenSource.Token);
-        var taggingSessions = await m_taggingSessionBroker.GetAvailableTaggingSessionsAsync(m_cancellationTokenSource.Token);
+        await m_taggingSessionBroker.ConnectAsync(serverUrl, cancellationToken);
+        var taggingSessions = await m_taggingSessionBroker.GetAvailableTaggingSessionsAsync(cancellationToken);
         m_lcSessions = new List<TaggingSessionInformation>(taggingSessions);
         // Runs before returning true so a joinable id is set once a non-empty list exists.
         SelectDefaultSession();
@@ -413,8 +417,8 @@ namespace Renmevik.ViewModel.Tagger
         // Disposes the cancellation token to prevent memory leaks
         lock (m_access)
         {
-          // May dispose a token source created by a newer call that replaced this one.
-          if (m_cancellationTokenSource != null)
+          // Only the token source created by this call is disposed.
+          if (m_cancellationTokenSource != null && m_cancellationTokenSource == cancellationTokenSource)
           {
             m_cancellationTokenSource.Dispose();
             m_cancellationTokenSource = null;
