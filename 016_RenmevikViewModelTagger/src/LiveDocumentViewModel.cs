@@ -449,6 +449,8 @@ namespace Renmevik.ViewModel.Tagger
 			// a device.
 			if (State >= LiveSessionState.Connected)
 			{
+				if (State == LiveSessionState.SessionStarting || State == LiveSessionState.SessionRunning)
+					State = LiveSessionState.SessionCompleting;
 				Disconnect();
 			}
 
@@ -878,11 +880,11 @@ namespace Renmevik.ViewModel.Tagger
 
 		private long RelativePositionToNativePosition(long relativePosition)
 		{
-			if (m_bufferDeviceAccessor == null || (relativePosition == long.MaxValue))
+			if (m_bufferDeviceAccessor == null || (relativePosition == long.MaxValue) || (relativePosition == long.MinValue))
 				return long.MaxValue;
 
 			// The relative position is an offset from the accessor's current cue-in. The default
-			// long.MinValue is not mapped to MaxValue here and is added as it is.
+			// long.MinValue is mapped to MaxValue here like a missing position.
 			return m_bufferDeviceAccessor.CueIn + relativePosition;
 		}
 		#endregion
