@@ -576,9 +576,11 @@ namespace Renmevik.ViewModel.Tagger
             {
                 m_areJoggingDependentControlsVisible = value;
                 RaisePropertyChanged(nameof(AreJoggingDependentControlsVisible));
-                // IsLargeTimelineExpanded depends on this value. DynamicTimelineHeight and
-                // DynamicHeight are not re-raised here.
+                // IsLargeTimelineExpanded, DynamicTimelineHeight and DynamicHeight depend on this
+                // value.
                 RaisePropertyChanged(nameof(IsLargeTimelineExpanded));
+                RaisePropertyChanged(nameof(DynamicTimelineHeight));
+                RaisePropertyChanged(nameof(DynamicHeight));
             }
         }
 
