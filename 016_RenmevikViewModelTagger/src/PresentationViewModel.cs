@@ -434,8 +434,7 @@ namespace Renmevik.ViewModel.Tagger
 
         #region Weak Event listener handling for PresenterItem
         /// <summary>
-        /// Only events from the current item report handled; those from its parent are forwarded
-        /// but not marked handled.
+        /// Events from the current item and from its parent are forwarded and reported handled.
         /// </summary>
         public bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
         {
@@ -464,6 +463,7 @@ namespace Renmevik.ViewModel.Tagger
                     {
                         RaisePropertyChanged("PresenterItemDescription");
                     }
+                    handled = true;
                 }
             }
             return handled;
