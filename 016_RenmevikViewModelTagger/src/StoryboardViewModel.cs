@@ -271,6 +271,7 @@ namespace Renmevik.ViewModel.Tagger
 
 			storyboardItemNode.AddChild (itemNode);
 			storyboardNode.AddChild (storyboardItemNode);
+			storyboardNode.End = storyboardItemNode.End;
 		}
 
 		// Remove the storyboard item at index from the storyboard stored in container
