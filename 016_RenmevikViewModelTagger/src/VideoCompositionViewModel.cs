@@ -373,7 +373,7 @@ namespace Renmevik.ViewModel.Tagger
             FrameRate frameRate;
             // The larger time per frame, meaning the lower frame rate, wins. For example, 25 fps
             // (400000 per frame) against 50 fps (200000 per frame) gives a 25 fps composition.
-            if (frameRate0.AverageTimePerFrame <= frameRate1.AverageTimePerFrame)
+            if (frameRate0.AverageTimePerFrame >= frameRate1.AverageTimePerFrame)
                 frameRate = frameRate0;
             else
                 frameRate = frameRate1;
@@ -921,8 +921,7 @@ namespace Renmevik.ViewModel.Tagger
             var p1 = TransformViewToTrackSpace(m_currentViewBoxManagerForShift, deltaInViewSpace);
             var delta = p1 - p0;
             // We must always scale because the p0 correspond to the same current viewport
-            if (m_shiftMultiplier != 0.0)
-                delta *= m_currentViewBoxManagerForShift.ZoomFactor * m_shiftMultiplier;
+            delta *= m_currentViewBoxManagerForShift.ZoomFactor * m_shiftMultiplier;
             // The delta is negated because dragging the content one way moves the view box the
             // other way.
             m_currentViewBoxManagerForShift.Shift(-delta, true);
