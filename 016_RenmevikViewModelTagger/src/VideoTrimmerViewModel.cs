@@ -180,16 +180,15 @@ namespace Renmevik.ViewModel.Tagger
         }
 
         /// <summary>
-        /// While converting, cancellation goes through the converter and Canceled is raised later
-        /// from its state change; if conversion has only started, Canceled is raised at once. In
-        /// any other state nothing happens.
+        /// While converting or started, cancellation goes through the converter and Canceled is
+        /// raised later from its state change. In any other state nothing happens.
         /// </summary>
         public void Cancel()
         {
             if (m_trimmer.State == MediaConverterState.Converting)
                 m_trimmer.Cancel();
             else if(m_trimmer.State == MediaConverterState.Started)
-                RaiseCancelEvent();
+                m_trimmer.Cancel();
         }
 
         public event EventHandler Canceled;
