@@ -69,7 +69,7 @@ namespace Renmevik.ViewModel.Publisher
     /// </summary>
     public async Task BuildForPoolAsync(long poolId)
     {
-      if (poolId == m_poolId)
+      if (poolId == m_loadingPoolId)
         return;
 
       // This completion source is never awaited, so the exception set on it does not reach the
@@ -89,6 +89,7 @@ namespace Renmevik.ViewModel.Publisher
 
       IChannelKeywordTemplateDataRetriever retriever = m_sessionContext.LibraryDataRetrieverFactory.CreateChannelKeywordTemplateDataRetriever();
       KeywordTemplatesUploaderInfo kwTemplateInfo = null;
+      m_loadingPoolId = poolId;
       try
       {
         LogHelper.LogInfo(Logger, string.Format("ChannelTemplatedKeywordListEditViewModel: retrieveing keywords for channel {0}", poolId));
@@ -101,10 +102,13 @@ namespace Renmevik.ViewModel.Publisher
         LogHelper.LogError(Logger, string.Format("ChannelTemplatedKeywordListEditViewModel: could not retrieve keywords for channel {0}. Exception is {1}", poolId, ex));
       }
 
+      if (poolId != m_loadingPoolId)
+        return;
+
       m_documentKeywordEditViewModel.KeywordTemplates = kwTemplateInfo?.MatchKeywordTemplates?.KeywordTemplates;
       m_sceneKeywordEditViewModel.KeywordTemplates = kwTemplateInfo?.SceneKeywordTemplates?.KeywordTemplates;
       m_segmentKeywordEditViewModel.KeywordTemplates = kwTemplateInfo?.SegmentKeywordTemplate?.KeywordTemplates;
-      // Stored only after loading, so an early return for this id cannot skip an unfinished load.
+      // Stored only after loading; a load replaced by a newer request returns above without storing.
       m_poolId = poolId;
 
       IsReady = true;
@@ -119,6 +123,7 @@ namespace Renmevik.ViewModel.Publisher
     /// -1 means no channel has been loaded yet, so the first call always loads.
     /// </summary>
     private long m_poolId = -1;
+    private long m_loadingPoolId = -1;
     private TemplatedKeywordListEditViewModel m_documentKeywordEditViewModel = new TemplatedKeywordListEditViewModel();
     private TemplatedKeywordListEditViewModel m_sceneKeywordEditViewModel = new TemplatedKeywordListEditViewModel();
     private TemplatedKeywordListEditViewModel m_segmentKeywordEditViewModel = new TemplatedKeywordListEditViewModel();
