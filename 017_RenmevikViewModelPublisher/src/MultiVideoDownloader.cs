@@ -110,7 +110,7 @@ namespace Renmevik.ViewModel.Publisher
         // Add throws on a duplicate job id; ids come from the manager, so each job is expected to
         // be new.
         m_matches.Add(transferJob.Id, match);
-        transferJob.Assign(url, videoResultURI.AbsolutePath);
+        transferJob.Assign(url, videoResultURI.LocalPath);
 				transferJob.Credentials = backgroundTransferCredentials;
       }
 
