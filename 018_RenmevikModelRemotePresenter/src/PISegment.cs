@@ -1040,6 +1040,10 @@ namespace Renmevik.Model.RemotePresenter
                                 x.Name == Name &&
                                 x.Scene == ((PIScene)ParentScene).LibraryScene);
                         }
+                        if (m_librarySegment != null && m_librarySegment.Signature == null)
+                        {
+                            m_librarySegment.Signature = new AuthorSignature();
+                        }
                         // Runs even when no match was found; in that case the update returns at
                         // once because the segment is still unbound.
                         UpdateAllTempViewDrawingDocuments(notify, hideDrawingDocuments);
