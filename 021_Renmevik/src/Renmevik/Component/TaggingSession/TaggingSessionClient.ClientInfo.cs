@@ -27,9 +27,8 @@ namespace Renmevik.Component.TaggingSession
                 var rpcClients = await m_serviceClient.GetSessionClientsAsync(new TaggingSessionService.rpcRegistrationToken(m_registrationToken), callOptions);
                 foreach (var rpcClient in rpcClients.ClientList)
                 {
-                    // Unlike the notification path, Information is not null-checked here and
-                    // Activity is not copied.
-                    SessionClient sc = new(rpcClient.Id, rpcClient.Information.Name, rpcClient.IsSubscribed);
+                    // Unlike the notification path, Activity is not copied here.
+                    SessionClient sc = new(rpcClient.Id, rpcClient.Information?.Name, rpcClient.IsSubscribed);
                     scList.Add(sc);
                 }
             }
