@@ -97,10 +97,11 @@ namespace Renmevik.Component.TaggingSession
         /// </summary>
         public async Task UpdateTaggingEventAsync(string eventId, EventDescription eventDescription, CancellationToken cancellationToken = default)
         {
-            // No clock check, although times are converted; with an unsynchronized offset
-            // LocalToServerTime yields -1 for them.
+            // Event times are converted to server time, which needs a synchronized clock offset.
             if (m_serviceClient == null)
                 return;
+
+            ThrowExceptionOnInvalidClockState();
 
             try
             {
@@ -171,6 +172,10 @@ namespace Renmevik.Component.TaggingSession
             // Null means not joined; an empty dictionary means no events in range.
             if (m_serviceClient == null)
                 return null;
+
+            // Range bounds are converted to server time, which needs a synchronized clock offset.
+            if (rangeIn != long.MinValue || rangeOut != long.MaxValue)
+                ThrowExceptionOnInvalidClockState();
 
             Dictionary<string, EventDescription> taggingEvents = new();
             try
