@@ -44,11 +44,13 @@ namespace TaggingSessionService
         internal void EnqueueNotification(T notification)
         {
             // The list is null once ReleaseResources has run, so late posts are dropped.
-            if (m_streamNotifier == null || !m_streamNotifier.IsSubscribed || m_notificationQueue == null)
+            if (m_streamNotifier == null || !m_streamNotifier.IsSubscribed)
                 return;
 
             lock (m_accessLock)
             {
+                if (m_notificationQueue == null)
+                    return;
                 m_notificationQueue.Add(notification);
                 // Set under the same lock as the reset in DequeueNotification, so a new item can
                 // never be left with the event cleared.
@@ -58,7 +60,10 @@ namespace TaggingSessionService
 
         internal void Release()
         {
-            m_releaseEvent?.Set();
+            lock (m_accessLock)
+            {
+                m_releaseEvent?.Set();
+            }
         }
 
         /// <summary>
@@ -134,14 +139,17 @@ namespace TaggingSessionService
 
         private void ReleaseResources()
         {
-            m_canDequeueEvent?.Dispose();
-            m_canDequeueEvent = null;
+            lock (m_accessLock)
+            {
+                m_canDequeueEvent?.Dispose();
+                m_canDequeueEvent = null;
 
-            m_releaseEvent?.Dispose();
-            m_releaseEvent = null;
+                m_releaseEvent?.Dispose();
+                m_releaseEvent = null;
 
-            m_notificationQueue?.Clear();
-            m_notificationQueue = null;
+                m_notificationQueue?.Clear();
+                m_notificationQueue = null;
+            }
         }
 
         private StreamNotifier<T> m_streamNotifier;
