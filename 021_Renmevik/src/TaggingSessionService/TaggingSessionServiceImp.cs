@@ -157,26 +157,33 @@ namespace TaggingSessionService
         /// <exception cref="RpcException">Exception thrown when an error or inconsistency is detected</exception>
         public override Task SubscribeToService(rpcSubscriptionToken request, IServerStreamWriter<rpcServiceNotification> responseStream, ServerCallContext context)
         {
-            foreach (ServiceSubscription subscription in m_serviceLevelListeners)
+            ServiceSubscription newService;
+            lock (m_serviceLevelListeners)
             {
-                if (subscription.SubscriptionToken == request.Value)
+                foreach (ServiceSubscription subscription in m_serviceLevelListeners)
                 {
-                    string reason = $"Subscription token is already in use";
-                    string description = $"Subscription token {request.Value} is already in use in method 'SubscribeToService'";
-                    var exw = new RpcException(new Status(StatusCode.InvalidArgument, description), reason);
-                    LogException(exw, nameof(SubscribeToService), LogVerbosity.Warning);
-                    throw exw;
+                    if (subscription.SubscriptionToken == request.Value)
+                    {
+                        string reason = $"Subscription token is already in use";
+                        string description = $"Subscription token {request.Value} is already in use in method 'SubscribeToService'";
+                        var exw = new RpcException(new Status(StatusCode.InvalidArgument, description), reason);
+                        LogException(exw, nameof(SubscribeToService), LogVerbosity.Warning);
+                        throw exw;
+                    }
                 }
+                // Create the listening object to know when to give up.
+                newService = new(request.Value, responseStream, m_logger);
+                m_serviceLevelListeners.Add(newService);
             }
-            // Create the listening object to know when to give up.
-            ServiceSubscription newService = new(request.Value, responseStream, m_logger);
-            m_serviceLevelListeners.Add(newService);
             // Notify of connection
             NotifyServiceConnected(newService).Wait();
             // Keep calling until disconnection/unsubscribtion/cancelation/error/removed
             newService.Subscription.KeepSubscribed();
-            if (m_serviceLevelListeners.Contains(newService))
-                m_serviceLevelListeners.Remove(newService);
+            lock (m_serviceLevelListeners)
+            {
+                if (m_serviceLevelListeners.Contains(newService))
+                    m_serviceLevelListeners.Remove(newService);
+            }
             return Task.CompletedTask;
         }
 
@@ -190,12 +197,15 @@ namespace TaggingSessionService
         public override Task<rpcEmpty> UnsubscribeFromService(rpcSubscriptionToken request, ServerCallContext context)
         {
             ServiceSubscription? found = null;
-            foreach (ServiceSubscription subscription in m_serviceLevelListeners)
+            lock (m_serviceLevelListeners)
             {
-                if (subscription.SubscriptionToken == request.Value)
+                foreach (ServiceSubscription subscription in m_serviceLevelListeners)
                 {
-                    found = subscription;
-                    break;
+                    if (subscription.SubscriptionToken == request.Value)
+                    {
+                        found = subscription;
+                        break;
+                    }
                 }
             }
             if (found != null)
@@ -236,7 +246,10 @@ namespace TaggingSessionService
             rpcRegistrationToken token = new();
             lock (session.SessionLock)
             {
-                session.Clients.Add(token.Value, newClient);
+                lock (globalLock)
+                {
+                    session.Clients.Add(token.Value, newClient);
+                }
             }
 
             Logger?.LogInfo($"Client '{request.ClientInformation.Name}' has joined session '{sessionId}' with registration token {token.Value}");
@@ -1460,7 +1473,7 @@ namespace TaggingSessionService
 
                 if (gameTime.State == rpcGameTimeState.Paused)
                 {
-                    long deltaGameTime = (deltaTime / gTicksPerSecond) * gameTime.Frequency;
+                    long deltaGameTime = (deltaTime * gameTime.Frequency) / gTicksPerSecond;
                     lastPoint.Time += deltaTime;
                     lastPoint.GameTime += deltaGameTime;
                 }
@@ -1969,19 +1982,24 @@ namespace TaggingSessionService
             // need to launch in task since otherwise if we unsubscribe we get a crash
             Task.Delay(5).ContinueWith(arg =>
             {
-                for (int i = m_serviceLevelListeners.Count - 1; i >= 0; i--)
+                ServiceSubscription[] listeners;
+                lock (m_serviceLevelListeners)
+                {
+                    listeners = m_serviceLevelListeners.ToArray();
+                }
+                for (int i = listeners.Length - 1; i >= 0; i--)
                 {
                     // Notify all of the listeners
                     try
                     {
                         rpcServiceNotification notification = new rpcServiceNotification();
                         notification.SessionListChanged = AvailableTaggingSessionsToRpc();
-                        m_serviceLevelListeners[i].Subscription.PostNotification(notification);
+                        listeners[i].Subscription.PostNotification(notification);
                     }
                     catch (Exception ex)
                     {
-                        m_serviceLevelListeners[i].Subscription.Unsubscribe();
-                        Logger?.LogError(String.Format("An error has occured while attempting to notify subscriber with token {0} for session listing. Subscriber has been unsubscribed.", m_serviceLevelListeners[i].SubscriptionToken), ex);
+                        listeners[i].Subscription.Unsubscribe();
+                        Logger?.LogError(String.Format("An error has occured while attempting to notify subscriber with token {0} for session listing. Subscriber has been unsubscribed.", listeners[i].SubscriptionToken), ex);
                         // Mark as disconnected in any case above.
                     }
                 }
@@ -2779,7 +2797,10 @@ namespace TaggingSessionService
                 {
                     client.Subscription.Unsubscribe();
                 }
-                session.Clients.Remove(registrationToken);
+                lock (globalLock)
+                {
+                    session.Clients.Remove(registrationToken);
+                }
             }
 
             Logger?.LogInfo($"Client '{clientName}' has left session '{sessionId}'. {session.Clients.Count} clients are still connected");
@@ -2888,9 +2909,12 @@ namespace TaggingSessionService
 
                     m_taggingSessions.Clear();
 
-                    foreach (ServiceSubscription subscription in m_serviceLevelListeners)
+                    lock (m_serviceLevelListeners)
                     {
-                        subscription.Subscription.Unsubscribe();
+                        foreach (ServiceSubscription subscription in m_serviceLevelListeners)
+                        {
+                            subscription.Subscription.Unsubscribe();
+                        }
                     }
 
                     Logger?.LogInfo($"PrepareShutdown completed.");
