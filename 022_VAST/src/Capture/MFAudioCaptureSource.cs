@@ -1147,6 +1147,8 @@ namespace VAST.Capture
                         }
                     }
 
+                    callbackState = CallbackState.Initializing;
+
                     NativeMethods.RecCreateSession(recorder, ref captureSession);
 
                     Guid audioSubtype = Guid.Empty;
@@ -1183,6 +1185,11 @@ namespace VAST.Capture
             catch (Exception e)
             {
                 Log.ErrorFormat("Unexpected capture start exception: {0}\n{1}", e.Message, e.StackTrace);
+
+                // The session was created but not yet counted, and Stop will decrement for it.
+                if (captureSession > 0)
+                    lock (staticLock)
+                        ++activeSessions;
 
                 State = MediaState.Error;
 
