@@ -222,7 +222,11 @@ namespace VAST.Codecs.H264
                     break;
             }
 
-            reorderingQueueDepth = (int)Math.Min(MaxDpbMbs[sps.level_idc] / (sps.pic_width_in_mbs_minus1 + 1) / (sps.pic_height_in_map_units_minus1 + 1), 16);
+            int maxDpbMbs;
+            if (!MaxDpbMbs.TryGetValue(sps.level_idc, out maxDpbMbs))
+                return false;
+
+            reorderingQueueDepth = (int)Math.Min(maxDpbMbs / (sps.pic_width_in_mbs_minus1 + 1) / (sps.pic_height_in_map_units_minus1 + 1), 16);
             return false;
         }
 
@@ -1091,16 +1095,16 @@ namespace VAST.Codecs.H264
 
             if (buffer == null || buffer.Length == 0) return false;
 
-            switch (buffer[0])
+            switch (buffer[offset])
             {
                 // AVCC
                 case 0x01:
                     {
-                        if (buffer.Length < 11) return false; // 4*n
+                        if (length < 11) return false; // 4*n
 
-                        int numberOfSpses = buffer[5] & 0x1F;
+                        int numberOfSpses = buffer[offset + 5] & 0x1F;
 
-                        int index = 6;
+                        int index = offset + 6;
 
                         // this is SPS
                         for (int i = 0; i < numberOfSpses; i++)
