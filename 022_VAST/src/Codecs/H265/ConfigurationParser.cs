@@ -402,7 +402,7 @@ namespace VAST.Codecs.H265
         }
         public int Parse(byte[] buffer, int offset, int length)
         {
-            byte version = buffer[0];
+            byte version = buffer[offset];
             if (version <= 1)
             {
                 //HEVCDecoderConfigurationRecord
@@ -433,19 +433,19 @@ namespace VAST.Codecs.H265
             }
             else
             {
-                int pos = 0;
+                int pos = offset;
                 byte nal_unit_type = (byte)((buffer[pos] >> 1) & 0x3f); pos += 2;
 
                 switch ((NalUnitTypes)nal_unit_type)
                 {
                     case NalUnitTypes.Vps:
-                        if ((this.vps = ParseVps(buffer, pos, buffer.Length - pos)) == null) return -1;
+                        if ((this.vps = ParseVps(buffer, pos, offset + length - pos)) == null) return -1;
                         break;
                     case NalUnitTypes.Sps:
-                        if ((this.sps = ParseSps(buffer, pos, buffer.Length - pos)) == null) return -1;
+                        if ((this.sps = ParseSps(buffer, pos, offset + length - pos)) == null) return -1;
                         break;
                     case NalUnitTypes.Pps:
-                        if ((this.pps = ParsePps(buffer, pos, buffer.Length - pos)) == null) return -1;
+                        if ((this.pps = ParsePps(buffer, pos, offset + length - pos)) == null) return -1;
                         break;
                     default:
                         return -1;
@@ -493,10 +493,10 @@ namespace VAST.Codecs.H265
                     if (vps.vps_num_layer_sets_minus1 > 1023)
                         return null;
 
-                    vps.layer_id_included_flag = new bool[vps.vps_num_layer_sets_minus1 + 1, vps.vps_max_layer_id];
+                    vps.layer_id_included_flag = new bool[vps.vps_num_layer_sets_minus1 + 1, vps.vps_max_layer_id + 1];
                     for (uint opIdx = 1; opIdx <= vps.vps_num_layer_sets_minus1; opIdx++)
                     {
-                        for (int i = 0; i < vps.vps_max_layer_id; i++)
+                        for (int i = 0; i <= vps.vps_max_layer_id; i++)
                         {
                             vps.layer_id_included_flag[opIdx, i] = (reader.ReadBits(1) != 0);
                         }
@@ -524,6 +524,8 @@ namespace VAST.Codecs.H265
 
                             if (i > 0)
                                 vps.cprms_present_flag[i] = (int)reader.ReadBits(1);
+                            else
+                                vps.cprms_present_flag[i] = 1;
                             vps.hrd_parameters[i] = new HrdParameters_t();
                             if (!parseHrdParameters(reader, vps.hrd_parameters[i], vps.cprms_present_flag[i], vps.vps_max_sub_layers_minus1))
                                 return null;
@@ -879,11 +881,19 @@ namespace VAST.Codecs.H265
 
                 // 8 configurationVersion //Unchanged, VPS in 6-18
                 mt.CodecPrivateData[0] = 1;
-                // copy from 8bits 1-2x16 profile data
-                Array.Copy(vpsBuffer, 4, mt.CodecPrivateData, 1, 12);
+                // copy from 8bits 1-2x16 profile data, without emulation prevention bytes
+                PacketBuffer vpsRbsp = null;
+                RemoveForbiddenSequenceEmulation(vpsBuffer, 0, vpsBuffer.Length, ref vpsRbsp);
+                Array.Copy(vpsRbsp.Buffer, 6, mt.CodecPrivateData, 1, 12);
+                vpsRbsp.Release();
 
                 Vps_t vps = ParseVps(vpsBuffer, 2, vpsBuffer.Length - 2);
                 Sps_t sps = ParseSps(spsBuffer, 2, spsBuffer.Length - 2);
+                if (vps == null || sps == null)
+                {
+                    mt.CodecPrivateData = null;
+                    return;
+                }
 
                 int pos = 13;
 
@@ -955,7 +965,7 @@ namespace VAST.Codecs.H265
         public static void GenerateAnnexBCodecPrivateData(MediaType mt, byte[] vps, byte[] sps, byte[] pps)
         {
             mt.CodecPrivateData = null;
-            if (sps != null && pps != null)
+            if (vps != null && sps != null && pps != null)
             {
                 int size = 4 + vps.Length + 4 + sps.Length + 4 + pps.Length;
                 mt.CodecPrivateData = new byte[size];
