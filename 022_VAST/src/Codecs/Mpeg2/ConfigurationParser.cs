@@ -188,11 +188,11 @@ namespace VAST.Codecs.Mpeg2
 
                             int frvN = (int)reader.ReadBits(2);
                             int frvD = (int)reader.ReadBits(5);
-                            if (frvN != 0 && frvD != 0)
+                            if (frvN != 0 || frvD != 0)
                             {
                                 // The frame rate is scaled by (frvN+1)/(frvD+1). For example, 25
                                 // fps with frvN=1 and frvD=2 becomes 50/3 fps. It only changes
-                                // when both fields are nonzero.
+                                // when either field is nonzero.
                                 FrameRate = new Rational(
                                     FrameRate.Num * (frvN + 1),
                                     FrameRate.Den * (frvD + 1)
