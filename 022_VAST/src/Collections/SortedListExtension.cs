@@ -34,12 +34,12 @@ namespace VAST.Collections {
             int lower = 0;
             int upper = list.Count - 1;
 
-            // Leaves lower at the first element not below value, or at the last element if all are
-            // below.
+            // Leaves lower at the first element not below value (above value when not lessOrEqual),
+            // or at the last element if there is none.
             while (lower < upper) {
                 int middle = (upper + lower) / 2;
                 int comparisonResult = comparer.Compare(list[middle], value);
-                if (comparisonResult < 0)
+                if (comparisonResult < 0 || (!lessOrEqual && comparisonResult == 0))
                     lower = middle + 1;
                 else
                     upper = middle;
