@@ -98,10 +98,9 @@ namespace VAST.Common
 
                     string rem = match.Groups["rem"].Value;
 
-                    // Up to three fractional digits are used; with more digits the pattern fails,
-                    // the fraction is ignored, and the remainder no longer starts with a sign, so
-                    // the offset is skipped too.
-                    dateTimeRe = new Regex("^\\.(?<f>[0-9]{1,3})(?<rem>.*)$");
+                    // Up to three fractional digits are used; any further digits are skipped so
+                    // the remainder still starts with the offset.
+                    dateTimeRe = new Regex("^\\.(?<f>[0-9]{1,3})[0-9]*(?<rem>.*)$");
                     match = dateTimeRe.Match(rem);
 
                     if (match.Success) {
