@@ -35,9 +35,8 @@ namespace VAST.Common
                         string name  = string.Empty;
                         string value = string.Empty;
 
-                        // Split on every '=', so "a=b=c" keeps only "b" as the value and drops the
-                        // rest.
-                        string[] split = var.Split('=');
+                        // Split on the first '=' only, so "a=b=c" keeps "b=c" as the value.
+                        string[] split = var.Split(new char[] { '=' }, 2);
 
                         if (split.Length >= 2)
                         {
