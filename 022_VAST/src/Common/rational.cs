@@ -172,7 +172,7 @@ namespace VAST.Common
         /// <returns>Hash code.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((Num * 397) ^ Den);
         }
 
         /// <summary>
