@@ -98,10 +98,9 @@ namespace VAST.HTTP
                 HaveError = true;
                 return State.Error;
             }
-            // A cancelled or faulted task also has IsCompleted set, so this branch returns
-            // ContentReady for those too and the error branch below is reached only for tasks
-            // still running.
-            if (contentTask.IsCompleted)
+            // A cancelled or faulted task also has IsCompleted set, so only a task that ran to
+            // completion returns ContentReady here and the error branch below handles the rest.
+            if (contentTask.Status == TaskStatus.RanToCompletion)
             {
                 return State.ContentReady;
             }
