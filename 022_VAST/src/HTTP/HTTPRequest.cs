@@ -233,6 +233,10 @@ namespace VAST.HTTP
                 this.intermediateStream.Dispose();
                 this.intermediateStream = null;
             }
+            if (this.requestTask != null && this.requestTask.Status == TaskStatus.RanToCompletion && this.requestTask.Result != null)
+            {
+                this.requestTask.Result.Dispose();
+            }
             base.cleanUp();
         }
     }
