@@ -328,7 +328,7 @@ namespace VAST.HTTP
                 while (running)
                 {
                     bool wait = true;
-                    if (contextTask.IsCompleted)
+                    if (contextTask.Status == TaskStatus.RanToCompletion)
                     {
                         var context = contextTask.Result;
                         contextTask = listener.GetContextAsync();
