@@ -219,6 +219,8 @@ namespace VAST.HTTP
             if (pos >= 0)
                 name = name.Substring(0, pos);
             pos = u.LocalPath.LastIndexOf('.');
+            if (pos < u.LocalPath.LastIndexOf('/'))
+                pos = -1;
             ext = (pos >= 0) ? u.LocalPath.Substring(pos) : ".mp4";
             if (string.IsNullOrEmpty(cacheFolder))
                 cacheFolder = SpecialFolderHelper.GetPath(SpecialFolder.UserSpecificApplicationData);
@@ -236,12 +238,14 @@ namespace VAST.HTTP
                 Log.DebugFormat("Dowloading " + uri + " to cache " + CacheFilePath);
                 // FileShare.Read lets other readers open the cache file while it is being written.
                 cachedFile = new FileStream(CacheFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
-                // Up to five attempts; a failed attempt may leave partial data, and later attempts
-                // append after it.
+                // Up to five attempts; a failed attempt may leave partial data, which the next
+                // attempt discards before writing.
+                var downloaded = false;
                 for (var i = 0; i < 5; i++ )
                 {
                     try
                     {
+                        cachedFile.SetLength(0);
                         var handler = new HttpClientHandler();
                         using (var client = new HttpClient(handler))
                         {
@@ -249,6 +253,7 @@ namespace VAST.HTTP
                             task.Wait();
                             task.Result.CopyTo(cachedFile);
                         }
+                        downloaded = true;
                         break;
                     }
                     catch (Exception e)
@@ -256,7 +261,12 @@ namespace VAST.HTTP
                         Log.DebugFormat("Failed to download file {0}: {1}", uri, e.ToString());
                     }
                 }
-                // Rewinds for reading even when all attempts failed, leaving whatever was written.
+                if (!downloaded)
+                {
+                    Dispose(true);
+                    throw new IOException("Failed to download file " + uri);
+                }
+                // Rewinds for reading once an attempt has succeeded.
                 cachedFile.Seek(0L, SeekOrigin.Begin);
             }
         }
