@@ -397,6 +397,7 @@ namespace VAST.Media {
 						renderingStrategy = RenderingStrategy.LowLatency;
 
 					onBeforePlay();
+					isThreadFinished = false;
 					CurrentState = PlayerState.Opening;
 					// playbackThread runs without holding sem.
 					thread = Task.Run(() => {
