@@ -320,6 +320,8 @@ namespace VAST.Media
 
 				cleanupBuffer();
 
+				startCalled = false;
+				allSinksOpened = false;
 				state = State.Stopped;
 				Log.DebugFormat("Media session Stopped");
 			}
@@ -578,7 +580,10 @@ namespace VAST.Media
 			{
 				Log.ErrorFormat("Source initialization exception {0}\n{1}", e.ToString(), e.StackTrace);
 				state = State.Error;
-				Error?.Invoke(this, new ErrorEventArgs() { ErrorDescription = "Source initialization error: " + e.ToString(), IsCritical = true });
+				Task.Run(() =>
+				{
+					Error?.Invoke(this, new ErrorEventArgs() { ErrorDescription = "Source initialization error: " + e.ToString(), IsCritical = true });
+				});
 				finished = true;
 				return;
 			}
@@ -952,6 +957,9 @@ namespace VAST.Media
 				}
 				bufferingQueue.Dequeue();
 			}
+			bufferKeyframes.Clear();
+			bufferLastTimestamp = 0;
+			bufferBaseTimestamp = long.MinValue;
 			Log.DebugFormat("Released {0} buffers", count);
 			if (Directory.Exists(sessionBufferFolder))
 			{
@@ -1163,7 +1171,7 @@ namespace VAST.Media
 				{
 					Log.ErrorFormat("Sink sample processing error");
 					state = State.Error;
-					Error?.Invoke(this, new ErrorEventArgs() { ErrorDescription = "Sink sample processing error", IsCritical = true });
+					errorDescription = "Sink sample processing error";
 				}
 				else
 				{
