@@ -524,6 +524,13 @@ namespace VAST.MediaFoundation
 			OutputMediaType = decoderOutputMediaType.Clone();
 			OutputMediaTypeDirty = true;
 
+			// The decoder output already matches, so any converter for an earlier format is released
+			if (!converterNeeded && converter != null)
+			{
+				System.Runtime.InteropServices.Marshal.ReleaseComObject(converter);
+				converter = null;
+			}
+
 			// A converter is added only when the caller asked for a value (non-zero, or not None)
 			// that differs from the decoder's. Fields left at zero or None follow the decoder.
 			if (converterNeeded)
@@ -555,17 +562,20 @@ namespace VAST.MediaFoundation
 						break;
 						
 					case ContentType.Video:
-						// Set pixel format to desiredOutputMediaType pixel format
-						OutputMediaType.PixelFormat = desiredOutputMediaType.PixelFormat;
+						// Set pixel format to desiredOutputMediaType pixel format if not None
+						if (desiredOutputMediaType.PixelFormat != PixelFormat.None)
+							OutputMediaType.PixelFormat = desiredOutputMediaType.PixelFormat;
 						
 						// Resizing uses the video processor. A change of pixel format alone uses
 						// it on UWP and the color converter elsewhere.
 						if (desiredOutputMediaType.Width != 0 && desiredOutputMediaType.Width != decoderOutputMediaType.Width ||
 						    desiredOutputMediaType.Height != 0 && desiredOutputMediaType.Height != decoderOutputMediaType.Height)
 						{
-							// Set width/height to desiredOutputMediaType values
-							OutputMediaType.Width = desiredOutputMediaType.Width;
-							OutputMediaType.Height = desiredOutputMediaType.Height;
+							// Set width/height to desiredOutputMediaType values if not 0
+							if (desiredOutputMediaType.Width != 0)
+								OutputMediaType.Width = desiredOutputMediaType.Width;
+							if (desiredOutputMediaType.Height != 0)
+								OutputMediaType.Height = desiredOutputMediaType.Height;
 
 							// Use VPMFT converter
 							converter = (IMFTransform)(object)new Transforms.VideoProcessorMFT();
@@ -673,6 +683,13 @@ namespace VAST.MediaFoundation
 					{
 						outputPacket = outputSample.FromIMFSample();
 						outputPacket.KeyFrame = outputPacket.CleanPoint = true;
+						// Offer the refused input again now that pending output has been pulled
+						if (repeat)
+						{
+							result = converter.ProcessInput(0, inputSample, 0);
+							if (result != 0)
+								Log.ErrorFormat("ProcessInput error 0x{0:X}", result);
+						}
 						break;
 					}
 					else
