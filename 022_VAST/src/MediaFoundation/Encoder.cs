@@ -574,6 +574,9 @@ namespace VAST.MediaFoundation {
                                     Marshal.ReleaseComObject(dxgiDeviceManager);
                                 if (sampleAllocator != null)
                                     Marshal.ReleaseComObject(sampleAllocator);
+                                if (converter != null)
+                                    Marshal.ReleaseComObject(converter);
+                                converter = null;
                                 mfConverterOutputMediaType = null;
                                 mfOutputMediaType = null;
                                 mfAttributes = null;
@@ -1206,7 +1209,12 @@ namespace VAST.MediaFoundation {
                 IntPtr ppMan = Marshal.GetComInterfaceForObject(dxgiDeviceManager, typeof(IMFDXGIDeviceManager));
                 // The encoder receives the manager as a raw IMFDXGIDeviceManager pointer in the
                 // message parameter.
-                encoder.ProcessMessage(MFT_MESSAGE_TYPE.MFT_MESSAGE_SET_D3D_MANAGER, ppMan);
+                try {
+                    encoder.ProcessMessage(MFT_MESSAGE_TYPE.MFT_MESSAGE_SET_D3D_MANAGER, ppMan);
+                }
+                finally {
+                    Marshal.Release(ppMan);
+                }
 
                 Log.DebugFormat("Using GPU sample allocator");
                 success = true;
