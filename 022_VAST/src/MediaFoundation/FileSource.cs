@@ -33,7 +33,13 @@ namespace VAST.MediaFoundation
 
 		~FileSource()
 		{
-			Dispose();
+			try
+			{
+				Dispose();
+			}
+			catch (InvalidOperationException)
+			{
+			}
 		}
 
 		/// <summary>
@@ -260,11 +266,12 @@ namespace VAST.MediaFoundation
 
 				if (thread != null)
 				{
-					// This waits for the push task to set `finished`. It is polled under the lock,
-					// so other locked members block until the task exits.
-					while (!finished)
+					// This waits for the push task to set `finished`. The lock is released while
+					// waiting, and no wait is made when called from the push task itself.
+					var pushTask = thread;
+					while (!finished && Task.CurrentId != pushTask.Id)
 					{
-						Task.Delay(1).Wait();
+						System.Threading.Monitor.Wait(this, 1);
 					}
 
 					thread = null;
