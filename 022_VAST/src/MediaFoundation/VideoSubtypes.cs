@@ -424,6 +424,7 @@ namespace VAST.MediaFoundation
 					break;
 
 				case "RGBA":
+				case "VAST_RGBA":
 					codec = Common.Codec.Uncompressed;
 					pixelFormat = Common.PixelFormat.RGBA;
 					break;
