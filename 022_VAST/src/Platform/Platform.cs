@@ -163,13 +163,13 @@ namespace VAST.Platform
         }
 
         /// <summary>
-        /// The payload is copied into a fresh buffer from the same pool. The returned buffer
-        /// belongs to the caller.
+        /// The payload is copied into a fresh buffer from the same pool, or into a new array of
+        /// the same size for a wrapped buffer. The returned buffer belongs to the caller.
         /// </summary>
         public PacketBuffer Clone()
         {
             // do a deep clone
-            PacketBuffer pb = this.allocator.LockBuffer();
+            PacketBuffer pb = this.allocator != null ? this.allocator.LockBuffer() : new DefaultPacketBuffer(new byte[this.bufferSize]) { ActualSize = 0 };
 
             if (this.actualBufferSize > 0)
             {
