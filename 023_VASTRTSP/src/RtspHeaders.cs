@@ -868,14 +868,14 @@ namespace VAST.RTSP
             else
             {
               // Converts from timescale units to whole seconds plus a remainder. The remainder is
-              // printed directly after the dot with no zero padding.
+              // scaled to microseconds and printed after the dot as six digits.
               Int64 seconds = (this.From * MediaType.InternalTimescale.Num) / MediaType.InternalTimescale.Den;
               str.Append(seconds);
 
-              Int64 microseconds = (this.From * MediaType.InternalTimescale.Num) % MediaType.InternalTimescale.Den;
+              Int64 microseconds = ((this.From * MediaType.InternalTimescale.Num) % MediaType.InternalTimescale.Den) * 1000000 / MediaType.InternalTimescale.Den;
 
               if (microseconds > 0)
-                str.AppendFormat(".{0}", microseconds);
+                str.AppendFormat(".{0:D6}", microseconds);
             }
           }
 
@@ -890,10 +890,10 @@ namespace VAST.RTSP
               Int64 seconds = (this.To * MediaType.InternalTimescale.Num) / MediaType.InternalTimescale.Den;
               str.Append(seconds);
 
-              Int64 microseconds = (this.To * MediaType.InternalTimescale.Num) % MediaType.InternalTimescale.Den;
+              Int64 microseconds = ((this.To * MediaType.InternalTimescale.Num) % MediaType.InternalTimescale.Den) * 1000000 / MediaType.InternalTimescale.Den;
 
               if (microseconds > 0)
-                str.AppendFormat(".{0}", microseconds);
+                str.AppendFormat(".{0:D6}", microseconds);
             }
           }
 
@@ -990,7 +990,9 @@ namespace VAST.RTSP
 
 			if (spos >= 0)
 			{
-				String sStartTime = str.Substring(spos + 1);
+				String sStartTime = str.Substring(spos + 1).Trim();
+				if (sStartTime.StartsWith("time="))
+					sStartTime = sStartTime.Substring(5);
 				this.StartTime    = utcTime2UnixTime(sStartTime);
 				str               = str.Substring(0, spos);
 			}
@@ -1079,8 +1081,8 @@ namespace VAST.RTSP
 		}
 
 		/// <summary>
-		/// Expects "YYYYMMDDTHHMMSS[.f]Z". Any parse failure yields 0. The result is local-time
-		/// ticks, while unixTime2UtcTime reads ticks as UTC, so the two differ by the local offset.
+		/// Expects "YYYYMMDDTHHMMSS[.f]Z". Any parse failure yields 0. The result is UTC ticks, as
+		/// unixTime2UtcTime and the session's clock checks read them.
 		/// </summary>
 		private Int64 utcTime2UnixTime(String time)
 		{
@@ -1093,10 +1095,8 @@ namespace VAST.RTSP
 				DateTime dt    = new DateTime(Int32.Parse(time.Substring(0, 4)), Int32.Parse(time.Substring(4, 2)),
 				                              Int32.Parse(time.Substring(6, 2)), Int32.Parse(time.Substring(9, 2)),
 				                              Int32.Parse(time.Substring(11, 2)), Int32.Parse(time.Substring(13, 2)),
-				                              (pos > 15 && time[15] == '.' ) ? Int32.Parse(time.Substring(15, pos - 15)) : 0,
+				                              (pos > 15 && time[15] == '.' ) ? (Int32) (Double.Parse(time.Substring(15, pos - 15), CultureInfo.InvariantCulture) * 1000) : 0,
 				                              DateTimeKind.Utc);
-
-				dt = dt.ToLocalTime();
 
 				localTime = dt.Ticks;
 			}
