@@ -291,7 +291,7 @@ namespace VAST.RTSP
                         message.ContentSubtype == "sdp")
                     {
                         var media = default(SdpMediaDescriptor);
-                        string sdp = strBuffer.Substring(headerEnd + 4, message.ContentLength);
+                        string sdp = getBody(strBuffer, headerEnd + 4, message.ContentLength);
                         int sdpId = 0;
 
                         for (;;)
@@ -308,11 +308,11 @@ namespace VAST.RTSP
                     }
                     else
                     {
-                        message.Content = strBuffer.Substring(headerEnd + 4, message.ContentLength);
+                        message.Content = getBody(strBuffer, headerEnd + 4, message.ContentLength);
                     }
 
                     if (RtspGlobal.EnableMessageLogging)
-                        Log.InfoFormat(objectId, "Received Rtsp message:\n{0}", strBuffer.Substring(0, headerEnd + 4 + message.ContentLength));
+                        Log.InfoFormat(objectId, "Received Rtsp message:\n{0}", strBuffer.Substring(0, headerEnd + 4) + getBody(strBuffer, headerEnd + 4, message.ContentLength));
                 }
                 else
                 {
@@ -781,6 +781,12 @@ namespace VAST.RTSP
                    (buffer[offset] == 'R' && buffer[offset + 1] == 'T' && buffer[offset + 2] == 'S');     // RTSP response
         }
 
+        private static string getBody(string strBuffer, int bodyStart, int byteCount)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(strBuffer.Substring(bodyStart));
+            return Encoding.UTF8.GetString(bytes, 0, Math.Min(byteCount, bytes.Length));
+        }
+
         private static Result parseMessageStart(Guid objectId, PacketBuffer packet, out string strBuffer, out int headerEnd, out RtspMessageType msgType, out string uri, out int contentLength, out int resultCode, out string resultDescription)
         {
             var result = Result.Success;
@@ -815,7 +821,7 @@ namespace VAST.RTSP
                         {
                             interleavedSize = (packet.Buffer[lineStart + 2] << 8) | packet.Buffer[lineStart + 3];
 
-                            if (packet.ActualSize < interleavedSize + 7)
+                            if (packet.ActualSize < lineStart + interleavedSize + 7)
                                 return Result.NotEnoughData;
 
                             // next block or supported command
@@ -1007,7 +1013,7 @@ namespace VAST.RTSP
                 if (headerEnd < 0)
                     return Result.NotEnoughData;
 
-                int contentLengthOffset = strBuffer.IndexOf("\r\nContent-Length: ", messageStart);
+                int contentLengthOffset = strBuffer.IndexOf("\r\nContent-Length:", messageStart, StringComparison.OrdinalIgnoreCase);
                 if (contentLengthOffset >= 0 && contentLengthOffset > headerEnd)
                     contentLengthOffset = -1;
 
@@ -1015,7 +1021,7 @@ namespace VAST.RTSP
                 
                 if (contentLengthOffset >= 0)
                 {
-                    contentLengthOffset += 18;
+                    contentLengthOffset += 17;
                     int contentLengthEnd = strBuffer.IndexOf(RtspGlobal.CRLF, contentLengthOffset);
 
                     int contentLengthLineFeed = strBuffer.IndexOf(RtspGlobal.LF, contentLengthOffset, StringComparison.Ordinal);
