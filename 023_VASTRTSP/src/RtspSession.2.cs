@@ -475,7 +475,7 @@ namespace VAST.RTSP
                     }
 
                     // Apply redirect if requested
-                    if (redirectUri != null && redirectTime != DateTime.MinValue && redirectTime >= DateTime.UtcNow)
+                    if (redirectUri != null && redirectTime != DateTime.MinValue && redirectTime <= DateTime.UtcNow)
                     {
                         Log.ErrorFormat(UniqueId, "Redirecting to {0}", redirectUri.ToString());
 
