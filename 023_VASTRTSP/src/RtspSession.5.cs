@@ -126,7 +126,6 @@ namespace VAST.RTSP
 					msgEx.Uri = newUri;
 					msgEx.CSeq = this.sequenceNo++;
 					this.expectingResponse.Add(msgEx.CSeq, msgEx);
-					this.parser.Encode(msgEx);
 
 					// A redirect to another host or port needs a new control connection before the
 					// resent request can go out on it. For a 302 the connection is rebuilt again
@@ -146,6 +145,7 @@ namespace VAST.RTSP
 							this.reconnectAfterResponse = true;
 						}
 					}
+					this.parser.Encode(msgEx);
 
 					// Only a 301 replaces the session URI. A 302 leaves it unchanged, so later
 					// requests go back to the original address.
@@ -727,11 +727,15 @@ namespace VAST.RTSP
 				this.rtpTransportCast = RtspTransportCast.Unicast;
 				rtpStream.RtpEndPoint = this.controlEndPoint;
 				// After falling back to TCP, the same fields hold interleaved channel numbers, so
-				// they are folded into 0..255. Example: RTP port 5000 becomes channel 136 and RTCP
-				// port 5001 becomes channel 137.
+				// they are folded into 0..255, then replaced by the server's channels when given.
 				rtpStream.RtpPort %= 256;
 				rtpStream.RtcpEndPoint = this.controlEndPoint;
 				rtpStream.RtcpPort %= 256;
+				if (transport.Interleaved.Count > 0)
+				{
+					rtpStream.RtpPort = transport.Interleaved[0];
+					rtpStream.RtcpPort = transport.Interleaved.Count > 1 ? transport.Interleaved[1] : transport.Interleaved[0] + 1;
+				}
 			}
 			// The server may report multicast ports only in "port", so these are copied into
 			// server_port for the checks below.
