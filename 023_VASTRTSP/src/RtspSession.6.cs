@@ -582,7 +582,7 @@ namespace VAST.RTSP
                         int queryCharPos = uriString.IndexOf('?');
                         if (control.StartsWith("/"))
                         {
-                            int absPathPos = uriString.IndexOf(uri.AbsolutePath);
+                            int absPathPos = uriString.IndexOf(uri.AbsolutePath, uriString.IndexOf("//") + 2);
                             if (queryCharPos < 0)
                             {
                                 uriString = uriString.Substring(0, absPathPos) + control;
@@ -711,7 +711,7 @@ namespace VAST.RTSP
             {
                 foreach (var rtpStream in activeStreams.Values)
                 {
-                    var req = new RtspMessage(RtspMessageType.RequestPlay);
+                    var req = new RtspMessage(RtspMessageType.RequestRecord);
                     req.Uri = new Uri(rtpStream.Uri);
                     req.CSeq = this.sequenceNo++;
                     req.SessionId = this.SessionId;
