@@ -578,8 +578,11 @@ namespace VAST.RTP
                 {
                     Log.WarnFormat(UniqueId, "Unexpected NAL unit type {0} in current packetization mode {1}", packet_type, packetizationMode);
                 }
-                depacketizeMtap(packet_type, rtpPacket);
-                return false;
+                if (!depacketizeMtap(packet_type, rtpPacket))
+                {
+                    return false;
+                }
+                break;
             case NalUnitTypes.FuA:
                 if (!depacketizeFu(packet_type, rtpPacket))
                 {
@@ -981,10 +984,10 @@ namespace VAST.RTP
                 }
                 lastFuDon = -1;
             }
-            if (rtpPacket.PayloadLength - FuHeaderSize > 0)
+            if (packet_length > 0)
             {
-                packet.EnsureSize(rtpPacket.PayloadLength - FuHeaderSize);
-                packet.AssemblingPacket.Append(rtpPacket.Payload.Buffer, rtpPacket.Payload.Position + FuHeaderSize, rtpPacket.PayloadLength - FuHeaderSize);
+                packet.EnsureSize(packet_length);
+                packet.AssemblingPacket.Append(rtpPacket.Payload.Buffer, packet_position, packet_length);
             }
             if (fu_end)
             {
@@ -1129,6 +1132,10 @@ namespace VAST.RTP
                 if (index >= 0)
                 {
                     InitializationInfo info = initializationPackets.Values[index];
+                    if (info.Sps == null || info.Pps == null)
+                    {
+                        return;
+                    }
 
                     PacketBuffer old_packet = null;
                     int required_size = AnnexBNalUnitStartCode.Length * 2 + info.Sps.ActualSize + info.Pps.ActualSize + (info.Sei != null ? AnnexBNalUnitStartCode.Length + info.Sei.ActualSize : 0) + additionalLength;
@@ -1216,10 +1223,10 @@ namespace VAST.RTP
             {
                 if (don >= assemblingPackets.Keys[assemblingPackets.Count - 1] + DonPeriod / 2)
                 {
-                    for (int i = 0; i < assemblingPackets.Count; i++)
+                    List<PacketInfo> packets = new List<PacketInfo>(assemblingPackets.Values);
+                    assemblingPackets.Clear();
+                    foreach (PacketInfo packet in packets)
                     {
-                        PacketInfo packet = assemblingPackets.Values[i];
-                        assemblingPackets.RemoveAt(i);
                         packet.Don += DonPeriod;
                         assemblingPackets.Add(packet.Don, packet);
                     }
