@@ -57,15 +57,16 @@ namespace Renmevik.Model.WebPresenter
             bool getMatchInfoCache = true;
             lock (this)
             {
-                // A cache hit needs entries up to endIndex inclusive, but the range passed on is
-                // endIndex - startIndex long, so the entry at endIndex is not included. Example:
-                // start 0, end 9 needs 10 cached entries and passes 9 of them.
-                if (m_cachedFavoriteMatchList.Count() >= endIndex + 1)
+                // A cache hit needs entries up to endIndex inclusive, none of them null padding, and
+                // the range passed on is endIndex - startIndex + 1 long. Example:
+                // start 0, end 9 needs 10 cached entries and passes all 10 of them.
+                if (m_cachedFavoriteMatchList.Count() >= endIndex + 1
+                    && !m_cachedFavoriteMatchList.Skip((int)startIndex).Take((int)(endIndex - startIndex + 1)).Any(x => x == null))
                 {
                     getFavoriteListCache = false;
                     getMatchInfoCache = false;
 
-                    NotifyFavoriteMatchList(m_cachedFavoriteMatchList.GetRange((int)startIndex, (int)(endIndex - startIndex)).ToArray(), queryToken);
+                    NotifyFavoriteMatchList(m_cachedFavoriteMatchList.GetRange((int)startIndex, (int)(endIndex - startIndex + 1)).ToArray(), queryToken);
                 }
                 // With the references already cached only the match details are fetched, even when
                 // the details were just served from cache above.
@@ -83,7 +84,7 @@ namespace Renmevik.Model.WebPresenter
                 // details for the stored range.
                 GetInnerWebServiceInstance().GetFavoriteMatchListCompleted += new EventHandler<AsyncCompletedEventArgs<DCPReference[]>>(WebService_GetFavoriteMatchListCompleted_Internal);
                 m_storedParameters = new object[] { sessionManager, startIndex, endIndex };
-                RetrieveFavoriteReferenceList(sessionManager, queryToken);  // The completion handler then retrieves the match info.
+                GetInnerWebServiceInstance().GetFavoriteMatchListAsync(sessionManager.SecurityToken, queryToken);  // The completion handler then retrieves the match info.
             }
             else if (getMatchInfoCache)
             {
@@ -118,16 +119,20 @@ namespace Renmevik.Model.WebPresenter
             // Chain: the count completes, then the reference list is fetched, then the match
             // details for the stored range. Each one-shot handler unsubscribes itself when it
             // runs.
-            GetInnerWebServiceInstance().CountFavoriteMatchCompleted += new EventHandler<AsyncCompletedEventArgs<int>>(WebService_CountFavoriteMatchCompleted_Internal);
-            GetInnerWebServiceInstance().GetFavoriteMatchListCompleted += new EventHandler<AsyncCompletedEventArgs<DCPReference[]>>(WebService_GetFavoriteMatchListCompleted_Internal);
+            bool countCached = m_cachedFavoriteMatchTotalCount != 0;
+            if (!countCached)
+            {
+                GetInnerWebServiceInstance().CountFavoriteMatchCompleted += new EventHandler<AsyncCompletedEventArgs<int>>(WebService_CountFavoriteMatchCompleted_Internal);
+                GetInnerWebServiceInstance().GetFavoriteMatchListCompleted += new EventHandler<AsyncCompletedEventArgs<DCPReference[]>>(WebService_GetFavoriteMatchListCompleted_Internal);
+            }
             
             m_storedParameters = new object[] { sessionManager, startIndex, endIndex };
             RetrievePresenterItemMatchTotalCount(sessionManager, locationManager, searchContext, queryToken);
-            // For a later page with a known count, the details are requested at once, without
+            // With a known count, the list is requested at once, without
             // waiting for the chained calls.
-            if (startIndex != 0 && m_cachedFavoriteMatchTotalCount != 0)
+            if (countCached)
             {
-                DoGetMatchInfoListFromIdAsync(sessionManager.SecurityToken, startIndex, endIndex, queryToken);
+                RetrievePresenterItemMatchList(sessionManager, locationManager, searchContext, startIndex, endIndex, queryToken, documentKind);
             }
         }
 
