@@ -335,7 +335,7 @@ namespace Renmevik.Model.WebPresenter
         {
             get
             {
-                return m_globalCacheManager;
+                return (IGlobalCacheManager)m_globalCacheManager;
             }
         }
 
