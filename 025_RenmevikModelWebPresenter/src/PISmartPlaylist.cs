@@ -51,7 +51,11 @@ namespace Renmevik.Model.WebPresenter
 			// Each fetch uses a new client and subscribes a new handler.
 			var service = WebServiceClient.Create();
 
-			service.GetSmartPlaylistInfoCompleted += new System.EventHandler<AsyncCompletedEventArgs<SmartPlayList>>(service_GetSmartPlaylistInfoCompleted);
+			service.GetSmartPlaylistInfoCompleted += (s, e) =>
+			{
+				m_pendingGrowPosition = growPosition;
+				service_GetSmartPlaylistInfoCompleted(s, e);
+			};
 
 			service.GetSmartPlaylistInfoAsync(m_playlistBasicInfo.Id, null);
 			
