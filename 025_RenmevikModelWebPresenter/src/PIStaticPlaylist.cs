@@ -790,6 +790,13 @@ namespace Renmevik.Model.WebPresenter
 
                 RetrieveMissingSceneAndSegmentInfosAndAddPresenterItemList(piItems, m_growPosition, true, true);
             }
+            else
+            {
+                // The sections were not built, so the stored list is not kept as loaded and a
+                // later SectionList access retries the load.
+                m_staticPlaylistItems = null;
+                NotifyGrowFailed();
+            }
         }
 
         #endregion
