@@ -79,12 +79,15 @@ namespace Renmevik.Model.WebPresenter
 				if (GetStaticPlaylistItemExtended() == true && m_staticPlaylistItemExtended.Description != null)
 					return m_staticPlaylistItemExtended.Description;
 
+				if (m_tempDescription != null)
+					return m_tempDescription;
+
 				return base.Description;
 			}
 			set
 			{
 				// Until extended data exists the value is held in m_tempDescription, which the
-				// Description getter never reads.
+				// Description getter falls back to.
 				if (m_staticPlaylistItemExtended != null)
 					m_staticPlaylistItemExtended.Description = value;
 				else
