@@ -1372,9 +1372,9 @@ namespace Renmevik.Application.EasyCaptureBase
         {
             if (e.Parameter is int)
             {
-                // The bounds are exclusive at both ends. For example, with 3 roots, parameter 1 or
-                // 2 enables the command, while 0 or 3 disables it.
-                e.CanExecute = (int)e.Parameter > 0 && (int)e.Parameter < NavigationRoots.Count;
+                // The lower bound is inclusive and the upper bound exclusive. For example, with 3
+                // roots, parameter 0, 1 or 2 enables the command, while 3 disables it.
+                e.CanExecute = (int)e.Parameter >= 0 && (int)e.Parameter < NavigationRoots.Count;
                 return;
             }
             else if (e.Parameter is NavigationRoot)
