@@ -312,7 +312,7 @@ namespace Renmevik.ViewModel.Session
 		/// </param>
 		public bool CanRemoveKeyword(IKeywordManualEditViewModel keywordViewModel)
 		{
-			return IsExpanded;
+			return IsExpanded && keywordViewModel != null;
 		}
 
 		#endregion
