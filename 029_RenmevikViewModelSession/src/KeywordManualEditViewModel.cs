@@ -91,9 +91,18 @@ namespace Renmevik.ViewModel.Session
 		/// </summary>
 		public void SaveEditedContent()
 		{
-			// The keyword is rebuilt from only head and tail, so a keyword with three entries is
-			// cut to its last two when saved; empty parts are dropped.
+			// The keyword keeps its entries before the last two and then takes head and tail in
+			// place of the last two; empty parts are dropped.
+			var kept = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < m_keyword.Count - 2; i++)
+			{
+				kept.Add(m_keyword[i]);
+			}
 			m_keyword.Clear();
+			foreach (string entry in kept)
+			{
+				m_keyword.Add(entry);
+			}
 			if (!string.IsNullOrEmpty(m_head))
 			{
 				m_keyword.Add(m_head);
