@@ -68,9 +68,12 @@ namespace Renmevik.ViewModel.Session
       if(string.IsNullOrEmpty(value)) return;  // We don't allow empty values to be added to the list of possible values
       if(m_predefinedValues.Contains(value)) return;  // We don't allow duplicate values to be added to the list of possible values
       
-      // A value added while a filter is active is not in the cached filtered list until the filter
-      // changes.
-      m_predefinedValues.Add(value);
+      // Drops the cached filtered list so a value added while a filter is active is shown.
+      lock(accesslock)
+      {
+        m_predefinedValues.Add(value);
+        m_predefinedFilteredValues = null;
+      }
 
       RaisePropertyChanged("PredefinedValues"); 
     }
