@@ -37,13 +37,25 @@ namespace Renmevik.ViewModel.Session
 			{
 				return;
 			}
-			if (m_strategy != null)
+			bool replacing = m_strategy != null;
+			if (replacing)
 			{
 				// Unhook the old strategy so its changes stop reaching this model.
 				m_strategy.PropertyChanged -= Strategy_PropertyChanged;
 			}
 			m_strategy = pagingStrategy;
 			m_strategy.PropertyChanged += Strategy_PropertyChanged;
+			if (replacing)
+			{
+				base.RaisePropertyChanged("PagingMode");
+				base.RaisePropertyChanged("ItemPerPage");
+				base.RaisePropertyChanged("SelectedSupportedItemPerPage");
+				base.RaisePropertyChanged("SupportedItemPerPageList");
+				base.RaisePropertyChanged("TotalItemCount");
+				base.RaisePropertyChanged("TotalPageCount");
+				NotifyPropertiesChangeForPageIndex();
+				RaiseCanExecuteChanged(ChangeItemPerPageCommand);
+			}
 		}
 		public ICommand SelectPageCommand
 		{
