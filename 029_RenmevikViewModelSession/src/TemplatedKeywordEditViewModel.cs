@@ -67,8 +67,8 @@ namespace Renmevik.ViewModel.Session
     /// <summary>Add a keyword</summary>
     public void AddValue(string value)
     {
-      // We don't allow to add the same value twice
-      if(m_values.Contains(value))
+      // We don't allow to add the same value twice, nor an empty value
+      if(string.IsNullOrEmpty(value) || m_values.Contains(value))
         return;
 
       m_values.Add(value);
