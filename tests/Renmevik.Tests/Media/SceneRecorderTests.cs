@@ -84,5 +84,38 @@ namespace Renmevik.Tests.MediaComponent
             // The sensor samples move to the first written video sample, not the clock at start.
             Assert.Equal(new[] { -5000L }, ((SourcesProxy)(object)sources).Shifts);
         }
+
+        class CaptureDocument : ICaptureDocument
+        {
+            public IList<ICaptureDevice> CaptureDevices { get; set; }
+            public IList<ICaptureDocumentOutputNode> CaptureDocumentOutputNodes { get; set; }
+        }
+
+        [Fact]
+        public void ARecordingWritingTwoFilesShiftsTheSensorSamplesOnce()
+        {
+            var recorder = new CaptureFakes.VideoRecorder();
+            IPlatformCaptureComponentFactory platform = CaptureFakes.Platform(recorder);
+            var scene = DispatchProxy.Create<IPresenterItemScene, SceneProxy>();
+            var sources = DispatchProxy.Create<IDataSourceManager, SourcesProxy>();
+            ((SceneProxy)(object)scene).Sources = sources;
+
+            var profile = new VideoAudioEncodingProfile("hd", "HD", MediaContainerType.MP4, 1280, 720, new FrameRate(30, 1), 4000, 128, 30);
+            var captureDocument = new CaptureDocument
+            {
+                CaptureDevices = new List<ICaptureDevice> { new ScreenCaptureDevice() },
+                CaptureDocumentOutputNodes = new List<ICaptureDocumentOutputNode> { new CaptureDocumentOutputNode(0, profile), new CaptureDocumentOutputNode(1, profile) }
+            };
+            var recording = new RecordingDocument();
+            recording.DestFileDescriptorMap[0] = new RecordingDestFileDescriptor(new Uri("file:///media/scene1.mp4"), new VideoOrientation(VideoOrientationEnum.Normal));
+            recording.DestFileDescriptorMap[1] = new RecordingDestFileDescriptor(new Uri("file:///media/scene1-hd.mp4"), new VideoOrientation(VideoOrientationEnum.Normal));
+
+            ISceneRecorder sceneRecorder = new CaptureComponentFactory(platform, null).CreateSceneRecorder(captureDocument);
+            sceneRecorder.Scene = scene;
+            sceneRecorder.StartRecord(recording);
+            recorder.Stopped(5000, 100000000);
+
+            Assert.Equal(new[] { -5000L }, ((SourcesProxy)(object)sources).Shifts);
+        }
     }
 }
