@@ -65,5 +65,16 @@ namespace Renmevik.Tests.MediaComponent
             Assert.False(player.IsEngineRunning);
             composer.Dispose();
         }
+
+        [Fact]
+        public void AComposerCalledBackAfterItsDisposalDrawsNothing()
+        {
+            var device = new AnimationDetectionDrawingDevice();
+            var player = new GenericCorePlayer(DispatchProxy.Create<ITimelineObjectFactory, TloFactoryProxy>(), device, device, DispatchProxy.Create<IPlatformVideoCapabilities, CaptureFakes.NoCapabilities>());
+            var composer = new VideoComposer(player);
+            composer.Dispose();
+
+            Assert.False(composer.FillBuffer(device, 0));
+        }
     }
 }
