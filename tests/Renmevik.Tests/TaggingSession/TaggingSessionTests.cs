@@ -214,6 +214,19 @@ namespace Renmevik.Tests.TaggingSession
         }
 
         [Fact]
+        public async Task APausedGameTimeCorrectedByHalfASecondMovesByHalfASecond()
+        {
+            long start = m_clock.Time;
+            string id = await m_a.StartGameTimeAsync(GameTimeType.CountUp, 1000, start, 0);
+            await m_a.PauseGameTimeAsync(start + 10 * Second, 10000);
+
+            await m_a.CorrectGameTimeAsync(Second / 2);
+
+            IGameTime gameTime = await m_b.GetGameTimeAsync(id);
+            Assert.Equal(10500, gameTime.GameTimePoints.Last().GameTime);
+        }
+
+        [Fact]
         public async Task LeavingRemovesTheClientFromTheSession()
         {
             var clients = new TaskCompletionSource<List<ISessionClient>>();
