@@ -79,7 +79,7 @@ namespace Renmevik.Application.EasyCapture
 				return;
 			// Clicks on positions no longer in the list, for example after it was replaced, are
 			// ignored.
-			if (m_playlistList.Count <= position)
+			if (position < 0 || m_playlistList.Count <= position)
 				return;
 
 			PlaylistClicked?.Invoke(this, (IPlaylistBase)m_playlistList[position]);
