@@ -484,7 +484,8 @@ namespace Renmevik.Application.EasyCapture
 		/// <param name="e">Item click event event.</param>
 		private void OnRecyclerViewItemClicked(object sender, int e)
 		{
-			if (Activity != null)
+			// e is -1 (NO_POSITION) for a tap during a change of the list; such a tap is ignored.
+			if (Activity != null && e >= 0)
 			{
 				LocalBrowsingViewModel organizerBrowsingViewModel = ((this.Activity.Application as RenmevikExpressApplication).ApplicationController.ApplicationViewModel.LocalOrganizerViewModel.BrowsingViewModel as LocalBrowsingViewModel);
 				
