@@ -347,7 +347,8 @@ namespace Renmevik.Application.EasyCapture
         /// </summary>
         private void RecyclerViewAdapter_ItemClick(object sender, int position)
         {
-            if (!IsViewValid())
+            // position is -1 (NO_POSITION) for a tap during a change of the list.
+            if (!IsViewValid() || position < 0)
                 return;
 
             using (var recyclerView = View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.PublishingJobList_ItemRecyclerView))
