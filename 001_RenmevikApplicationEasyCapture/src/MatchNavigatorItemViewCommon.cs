@@ -202,7 +202,8 @@ namespace Renmevik.Application.EasyCapture
 				}
 				else if (sender != null && sender == AudioAnnotationPlayerAndRecorderViewModel)
 				{
-					if (BindableObject.IsProperty(sender, (PropertyChangedEventArgs)e, IAudioAnnotationPlayerAndRecorderViewModelNames.IsPlaying))
+					if (BindableObject.IsProperty(sender, (PropertyChangedEventArgs)e, IAudioAnnotationPlayerAndRecorderViewModelNames.IsPlaying)
+						|| BindableObject.IsProperty(sender, (PropertyChangedEventArgs)e, IAudioAnnotationPlayerAndRecorderViewModelNames.IsPlayingEnabled))
 					{
 						ViewModelToView();
 					}
