@@ -98,6 +98,26 @@ namespace Renmevik.Tests.App
             });
         }
 
+        [Fact]
+        public void RatingTheAppWithNoAndroidLinkSetOpensTheDefaultLink()
+        {
+            RunWithScreen(typeof(SettingsActivity), host =>
+            {
+                var configuration = (Renmevik.Application.EasyCaptureBase.ApplicationConfiguration)((RenmevikExpressApplication)host.Application).ApplicationConfiguration;
+                string link = configuration.ShareTheAppLinkAndroid;
+                configuration.ShareTheAppLinkAndroid = null;
+                try
+                {
+                    host.Execute("tap ec_sf_rate_the_app_preference");
+                    Assert.True(host.WaitFor(() => SharedApp.HostLog.Contains("nothing handles " + Intent.ActionView + " http://www.vendor.example/Express/GooglePlay"), 5000), SharedApp.HostLog);
+                }
+                finally
+                {
+                    configuration.ShareTheAppLinkAndroid = link;
+                }
+            });
+        }
+
         /// <summary>Opens a screen of the app (behind the licence gate) as the app opens it.</summary>
         void RunWithScreen(Type screen, Action<AppHost> test)
         {
