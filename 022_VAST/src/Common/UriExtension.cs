@@ -85,7 +85,7 @@ namespace VAST.Common
                         string name = string.Empty;
                         string value = string.Empty;
 
-                        string[] split = var.Split('=');
+                        string[] split = var.Split(new char[] { '=' }, 2);
 
                         if (split.Length >= 2)
                         {
@@ -133,7 +133,7 @@ namespace VAST.Common
                         string name = string.Empty;
                         string value = string.Empty;
 
-                        string[] split = var.Split('=');
+                        string[] split = var.Split(new char[] { '=' }, 2);
 
                         if (split.Length >= 2)
                         {
@@ -185,7 +185,7 @@ namespace VAST.Common
                         string name = string.Empty;
                         string value = string.Empty;
 
-                        string[] split = var.Split('=');
+                        string[] split = var.Split(new char[] { '=' }, 2);
 
                         if (split.Length >= 2)
                         {
