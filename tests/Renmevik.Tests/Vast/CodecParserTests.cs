@@ -4,6 +4,7 @@ using VAST.Platform;
 using Xunit;
 using AacParser = VAST.Codecs.AAC.ConfigurationParser;
 using H264Parser = VAST.Codecs.H264.ConfigurationParser;
+using H265Parser = VAST.Codecs.H265.ConfigurationParser;
 
 namespace Renmevik.Tests.Vast
 {
@@ -74,6 +75,26 @@ namespace Renmevik.Tests.Vast
             PacketBuffer back = Resolver.Current.CreatePacketBuffer(new byte[256]);
             H264Parser.ConvertToAnnexBBitstream(avc, back, 4);
             Assert.Equal(annexB, back.Buffer[0..back.ActualSize]);
+        }
+
+        [Fact]
+        public void ReorderingDepthOfALevelMissingFromTheTableIsNoCrash()
+        {
+            // Baseline 160x128 at level_idc 9 (level 1b), without VUI.
+            var parser = new H264Parser();
+            Assert.True(parser.Parse(AnnexB(Hex("6742e009da0a1190"), SmallPps)) >= 0);
+            Assert.InRange(parser.ReorderingQueueDepth, 0, 16);
+        }
+
+        [Fact]
+        public void HevcConfigurationRecordTakesProfileTierLevelFromTheVps()
+        {
+            // VPS/SPS/PPS from x265 (Main, level 3); the VPS profile data carries emulation prevention bytes.
+            var mt = new MediaType();
+            H265Parser.GenerateHevcCodecPrivateData(mt, Hex("40010c01ffff0408000003009e0800000300001e959809"),
+                Hex("4201010408000003009e0800000300001e9002840f2cb2b349265780b7020200040000030004000003006420"),
+                Hex("4401c172860c4624"));
+            Assert.Equal(Hex("01" + "04" + "08000000" + "9e0800000000" + "1e"), mt.CodecPrivateData[0..13]);
         }
 
         [Theory]
