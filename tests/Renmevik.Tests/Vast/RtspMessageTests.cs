@@ -73,6 +73,31 @@ namespace Renmevik.Tests.Vast
         }
 
         [Fact]
+        public void BodyLengthCountsTheBytesOfMultiByteCharacters()
+        {
+            string sdp = Sdp.Replace("s=test", "s=Caméra Süd");
+            string response = "RTSP/1.0 200 OK\r\nCSeq: 3\r\nContent-Type: application/sdp\r\n" +
+                "Content-Length: " + Encoding.UTF8.GetByteCount(sdp) + "\r\n\r\n" + sdp;
+            PacketBuffer packet = Resolver.Current.CreatePacketBuffer(Encoding.UTF8.GetBytes(response));
+            packet.AddRef();
+            using var parser = new RtspProtocolParser(Guid.Empty);
+            RtspMessage msg = parser.Decode(packet);
+
+            Assert.Equal(2, msg.Sdp.Count);
+            Assert.Equal("trackID=1", msg.Sdp[1].Control);
+        }
+
+        [Fact]
+        public void BodyIsAwaitedWhateverTheSpellingOfContentLength()
+        {
+            using var parser = new RtspProtocolParser(Guid.Empty);
+            Assert.Null(parser.Decode(Bytes("RTSP/1.0 200 OK\r\nCSeq: 7\r\ncontent-type: text/plain\r\ncontent-length:10\r\n\r\nabcde")));
+            RtspMessage msg = parser.Decode(Bytes("fghij"));
+            Assert.Equal(7, msg.CSeq);
+            Assert.Equal("abcdefghij", msg.Content);
+        }
+
+        [Fact]
         public void InterleavedBlockComesOutWithItsChannelAndData()
         {
             using var parser = new RtspProtocolParser(Guid.Empty);
@@ -129,6 +154,26 @@ namespace Renmevik.Tests.Vast
             RtspHeaderTransport tcp = list.List[1];
             Assert.Equal("TCP", tcp.LowerTransport);
             Assert.Equal(new[] { 2, 3 }, tcp.Interleaved);
+        }
+
+        [Fact]
+        public void NptRangeIsWrittenWithItsFractionOfASecond()
+        {
+            Assert.Equal("npt=0.050000-12.500000", new RtspHeaderRange("npt=0.05-12.5").ToString());
+        }
+
+        [Fact]
+        public void ClockRangeReadsAFractionOfASecond()
+        {
+            var range = new RtspHeaderRange("clock=20210101T120000.25Z-");
+            Assert.Equal(new DateTime(2021, 1, 1, 12, 0, 0, 250, DateTimeKind.Utc).Ticks, range.From);
+        }
+
+        [Fact]
+        public void RangeReadsItsTimeParameter()
+        {
+            var range = new RtspHeaderRange("clock=20210101T120000Z-;time=20210101T115900Z");
+            Assert.Equal(new DateTime(2021, 1, 1, 11, 59, 0, DateTimeKind.Utc).Ticks, range.StartTime);
         }
 
         [Fact]
