@@ -68,5 +68,63 @@ namespace Renmevik.Tests.Vast
                 client.Dispose();
             }
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task ClientTakesTheServersChannelsWhenUdpIsAnsweredWithTcp()
+        {
+            License.Grant("RTSP");
+            using var peer = new RtspTestPeer() { AnswerUdpWithTcp = true };
+            var client = new RtspPlaybackClient(new Uri($"rtsp://127.0.0.1:{peer.Port}/live?transport=UDP"));
+            string error = null;
+            client.Error += (s, e) => error = e;
+            client.Connected += (s, e) => client.StartBuffering();
+            client.MediaParsed += (s, e) =>
+            {
+                client.DiscardStream(new List<bool> { false });
+                client.Play();
+            };
+
+            PacketBuffer sample = null;
+            try
+            {
+                client.Connect();
+                var watch = Stopwatch.StartNew();
+                while (sample == null && error == null && watch.Elapsed.TotalSeconds < 20)
+                {
+                    sample = await client.GetMediaSampleAsync(0);
+                }
+
+                Assert.Null(error);
+                Assert.NotNull(sample);
+            }
+            finally
+            {
+                sample?.Release();
+                client.Dispose();
+            }
+        }
+
+        [Fact]
+        public void QueryValueWithEqualsSignsReachesThePeerWhole()
+        {
+            License.Grant("RTSP");
+            using var peer = new RtspTestPeer();
+            var client = new RtspPlaybackClient(new Uri($"rtsp://127.0.0.1:{peer.Port}/live?token=YWJjZA==&transport=TCP"));
+            try
+            {
+                client.Connect();
+                var watch = Stopwatch.StartNew();
+                while (peer.FirstUri == null && watch.Elapsed.TotalSeconds < 20)
+                {
+                    System.Threading.Thread.Sleep(20);
+                }
+
+                Assert.Equal($"rtsp://127.0.0.1:{peer.Port}/live?token=YWJjZA==", peer.FirstUri);
+            }
+            finally
+            {
+                client.Dispose();
+            }
+        }
     }
 }

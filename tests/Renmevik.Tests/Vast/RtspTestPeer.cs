@@ -53,6 +53,12 @@ namespace Renmevik.Tests.Vast
 
         public int Port { get; }
 
+        /// <summary>Answers a UDP SETUP with TCP interleaved channels, as some cameras do.</summary>
+        public bool AnswerUdpWithTcp { get; set; }
+
+        /// <summary>The URI of the first request received.</summary>
+        public string FirstUri { get; private set; }
+
         private static (Socket, Socket) bindEvenPortPair()
         {
             for (int attempt = 0; ; attempt++)
@@ -131,6 +137,7 @@ namespace Renmevik.Tests.Vast
         {
             string[] lines = request.Split("\r\n");
             string method = lines[0].Split(' ')[0];
+            FirstUri ??= lines[0].Split(' ')[1];
             var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (string line in lines[1..])
             {
@@ -154,7 +161,7 @@ namespace Renmevik.Tests.Vast
                     break;
                 case "SETUP":
                     string transport = headers["Transport"];
-                    if (transport.Contains("interleaved="))
+                    if (transport.Contains("interleaved=") || AnswerUdpWithTcp)
                     {
                         interleaved = true;
                         head += "Transport: RTP/AVP/TCP;unicast;interleaved=0-1\r\n";
