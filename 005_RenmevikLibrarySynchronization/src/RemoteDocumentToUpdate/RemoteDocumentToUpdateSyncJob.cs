@@ -251,6 +251,7 @@ public class RemoteDocumentToUpdateSyncJob : SynchronizationJobContractor
                 //Check to make sure the match is not locked
                 if (m_match.IsLocked)
                 {
+                    m_match = null;
                     throw new SynchronizationException(SynchronizationExceptionCode.LocalDocumentIsLocked);
                 }
                 else
@@ -360,6 +361,7 @@ public class RemoteDocumentToUpdateSyncJob : SynchronizationJobContractor
             {
                 m_match.ReleaseLock();
             }
+            m_isMyLock = false;
         }
 
         // A new delegate instance still unsubscribes, because delegates with the same target and
