@@ -141,6 +141,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
             }
             if (m_match.IsLocked)
             {
+                m_match = null;
                 throw new SynchronizationException(SynchronizationExceptionCode.LocalDocumentIsLocked);
             }
             m_match.AquireLock();
