@@ -151,6 +151,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToDelete
             // The collection reference is dropped whether or not the lock was ours.
             if (m_ismyLock)
                 m_collection.ReleaseLock();
+            m_ismyLock = false;
 
             m_collection = null;
         }
