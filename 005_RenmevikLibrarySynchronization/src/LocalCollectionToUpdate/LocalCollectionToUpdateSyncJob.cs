@@ -170,6 +170,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToUpdate
 
             if (m_ismyLock)
                 m_collection.ReleaseLock();
+            m_ismyLock = false;
 
             m_collection = null;
         }
