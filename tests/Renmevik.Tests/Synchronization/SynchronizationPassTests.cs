@@ -225,6 +225,21 @@ namespace Renmevik.Tests.Synchronization
         }
 
         [Fact]
+        public async Task ASucceededPassAsksForNoSecondPass()
+        {
+            long channelId = await m_backEnd.CreateAccountAsync("second-pass@example.org", "secret-1");
+            TestSessionContext session = await SignedInSession.CreateAsync(m_backEnd, "second-pass@example.org", false);
+            var a = new Device(Path.Combine(m_root, "deviceA"), session, m_backEnd.Server.Store.FindBySecurityToken(session.SessionManager.SecurityToken).AccountId, channelId);
+            a.NewCollection("Club");
+            a.Use();
+            bool? failed = null;
+            a.Manager.ReconciliationCompleted += (failedOrCancelled, time) => failed = failedOrCancelled;
+
+            Assert.False(await a.Manager.InternalReconciliateAsync().WaitAsync(TimeSpan.FromSeconds(60)));
+            Assert.False(failed);
+        }
+
+        [Fact]
         public async Task AMatchPublishedIntoACollectionTheDeviceSynchronizesComesBackAsNoSecondMatch()
         {
             long channelId = await m_backEnd.CreateAccountAsync("publish-sync@example.org", "secret-1");
