@@ -69,6 +69,19 @@ namespace Renmevik.Tests.AppBase
             Assert.Equal(0, controller.CurrentNavigationRoot);
         }
 
+        [Fact]
+        public void TheFirstNavigationRootCanBeSwitchedBackToByIndex()
+        {
+            var controller = new TestController(new TestSystemUIHandler());
+            controller.Roots.AddRange(new[] { new NavigationRoot(null, "All", null, NavigationRootId.AllVideos), new NavigationRoot(null, "Favorites", null, NavigationRootId.Favorites) });
+            var view = new View();
+            controller.AddGlobalCommandsTo(view.CommandBindings);
+            var command = (RoutedCommand)controller.SwitchNavigationRootCommand;
+            command.Execute(1, view);
+
+            Assert.True(command.CanExecute(0, view));
+        }
+
         [Theory]
         [InlineData(false, false, "Login:True")]
         [InlineData(true, false, "LicenseRequired:OpenApplication")]
