@@ -41,6 +41,24 @@ namespace Renmevik.Tests.Library
         }
 
         [Fact]
+        public void APlayerContextWrittenAtVersionOneKeepsItsKeywordFilter()
+        {
+            var written = new PlayerContext(new DCPReference(12, 34, 56)) { StoryboardKeywordListFilter = new KeywordList { new Keyword(new[] { "Goal" }) } };
+            var stream = new System.IO.MemoryStream();
+            var writer = new System.IO.BinaryWriter(stream);
+            written.SerializeBinaryTo(writer);
+            writer.Flush();
+            // Version 1 has the same fields without the filter mask that ends the current form.
+            byte[] bytes = stream.ToArray();
+            bytes[0] = 1;
+
+            var read = new PlayerContext();
+            read.DeserializeBinaryFrom(new System.IO.BinaryReader(new System.IO.MemoryStream(bytes, 0, bytes.Length - 4)));
+
+            Assert.True(written.ReferToSameContext(read));
+        }
+
+        [Fact]
         public void LinkParserGivesThePlayerContextOfAMatchLinkAndTheOrganizerForACollection()
         {
             var builder = new WebLinkBuilder("https://www.videoportal.example");
