@@ -59,5 +59,18 @@ namespace Renmevik.Tests.Presenter
             Assert.Equal(pro.SerializedPanel, proRead.SerializedPanel);
             Assert.Equal(TaggingTemplateKindEnum.eTaggingPro, proRead.Kind);
         }
+
+        [Fact]
+        public void ACopyOfAProPanelReadFromXmlKeepsThePanel()
+        {
+            var factory = new TaggingPanelWrapperFactory();
+            var pro = (TaggingPanelProWrapper)factory.CreateTaggingPanel(TaggingTemplateKindEnum.eTaggingPro);
+            Read(pro, "<ppro>{\"buttons\":[]}</ppro>");
+
+            var copy = (TaggingPanelProWrapper)factory.CreateTaggingPanel(TaggingTemplateKindEnum.eTaggingPro);
+            pro.DeepCopyTo(copy);
+
+            Assert.Equal(Write(pro), Write(copy));
+        }
     }
 }
