@@ -37,6 +37,29 @@ namespace Renmevik.Tests.Session
         }
 
         [Fact]
+        public void SavingAManuallyEditedKeywordKeepsItsFirstEntries()
+        {
+            var keyword = new Keyword(new[] { "Team", "Home", "Goal" });
+            var edit = new KeywordManualEditViewModel(keyword);
+
+            edit.Tail = "Foul";
+            edit.SaveEditedContent();
+
+            Assert.Equal(new[] { "Team", "Home", "Foul" }, keyword);
+        }
+
+        [Fact]
+        public void AnEmptyValueDoesNotFillARequiredKeyword()
+        {
+            var team = new TemplatedKeywordEditViewModel(new KeywordTemplateItem { CategoryKeyword = "Team", ValueList = new List<string> { "Home", "Away" } });
+
+            team.AddValue("");
+
+            Assert.False(team.IsValid);
+            Assert.Null(team.Keyword);
+        }
+
+        [Fact]
         public void TheSessionStringsAreEmbeddedUnderTheNameTheirClassReads()
         {
             Assert.Equal("OK", Renmevik.ViewModel.Session.Resources.SessionCommonViewModelStrings.IDS_OK);
