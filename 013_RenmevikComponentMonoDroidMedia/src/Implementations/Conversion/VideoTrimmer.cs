@@ -14,7 +14,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
             PrepareStart(conversionDocument);
 
             var passThrough = new PassThroughMediaFormatStrategy();
-            mFutureConversionTask = mAndroidMediaTranscoder.Transcode(conversionDocument.InputPath.AbsolutePath, conversionDocument.OutputPath.AbsolutePath,
+            mFutureConversionTask = mAndroidMediaTranscoder.Transcode(conversionDocument.InputPath.LocalPath, conversionDocument.OutputPath.LocalPath,
                 conversionDocument.CueIn, conversionDocument.CueOut, passThrough, passThrough);
         }
     }
