@@ -35,7 +35,7 @@ namespace Renmevik.Component.MonoDroidMedia
                 }
             }
             MediaFormatStrategyFromEncodingProfile mediaFormatStrategy = new MediaFormatStrategyFromEncodingProfile(encodingProfile, num);
-            this.mFutureConversionTask = this.mAndroidMediaTranscoder.Transcode(conversionDocument.InputPath.AbsolutePath, conversionDocument.OutputPath.AbsolutePath, conversionDocument.CueIn, conversionDocument.CueOut, mediaFormatStrategy, mediaFormatStrategy);
+            this.mFutureConversionTask = this.mAndroidMediaTranscoder.Transcode(conversionDocument.InputPath.LocalPath, conversionDocument.OutputPath.LocalPath, conversionDocument.CueIn, conversionDocument.CueOut, mediaFormatStrategy, mediaFormatStrategy);
         }
 
         protected override void AndroidMediaTranscoder_transcodeCompleted(object sender)
