@@ -21,7 +21,7 @@ namespace Renmevik.Component.MonoDroidMedia
 			var mediaFormatStrategy = new Implementations.Conversion.AudioMediaFormatStrategyFromEncodingProfile(profile);
 			// The transcoding runs as a future task stored for the base class; Start returns
 			// without waiting for it.
-			mFutureConversionTask = mAndroidMediaTranscoder.Transcode(conversionDocument.InputPath.AbsolutePath, conversionDocument.OutputPath.AbsolutePath, conversionDocument.CueIn, conversionDocument.CueOut, null, mediaFormatStrategy);
+			mFutureConversionTask = mAndroidMediaTranscoder.Transcode(conversionDocument.InputPath.LocalPath, conversionDocument.OutputPath.LocalPath, conversionDocument.CueIn, conversionDocument.CueOut, null, mediaFormatStrategy);
 		}
 	}
 }
