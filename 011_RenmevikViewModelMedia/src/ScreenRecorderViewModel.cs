@@ -583,7 +583,7 @@ namespace Renmevik.ViewModel.Media
                 string date = DataFormatter.CreateUniversalSortableNameFromDateTime(DateTime.Now);
                 // The name comes from a new timestamp, not from documentName, so the file name and
                 // the document name are independent.
-                string mediaPath = MediaHelper.BuildMediaFileName(match.MediaRootDir, date, ".mp4", true).AbsolutePath;
+                string mediaPath = MediaHelper.BuildMediaFileName(match.MediaRootDir, date, ".mp4", true).LocalPath;
                 String localRootDir = match.MediaRootDir;
 
                 if (!Directory.Exists(localRootDir))
@@ -619,7 +619,7 @@ namespace Renmevik.ViewModel.Media
         protected String CreateMediaPathFor(IPresenterItemMatch match)
         {
             String fileName = DataFormatter.CreateUniversalSortableNameFromDateTime(DateTime.Now);
-            String newPath = MediaHelper.BuildMediaFileName(match.MediaRootDir, fileName, ".mp4", true).AbsolutePath;
+            String newPath = MediaHelper.BuildMediaFileName(match.MediaRootDir, fileName, ".mp4", true).LocalPath;
             Uri uri = new Uri(newPath);
 
             // Returns a URI string, while SaveRecordingToDocument passes a plain path to
