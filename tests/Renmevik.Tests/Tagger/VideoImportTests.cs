@@ -134,6 +134,35 @@ namespace Renmevik.Tests.Tagger
         }
 
         [Fact]
+        public void TrimmingADocumentWhosePathHasASpaceReplacesItsRecording()
+        {
+            string media = Path.Combine(m_libraryPath, "match 42", "rec 1.mp4");
+            Directory.CreateDirectory(Path.GetDirectoryName(media));
+            File.WriteAllBytes(media, new byte[1000]);
+            var track = new DeviceTrack();
+            track.MediaList.Add(new TrimmedMedia(new Media { LocalURL = media, VideoProperties = new MediaProperties { Duration = S(60) } }));
+            var document = new Document { Id = 42, Name = "Training", MediaRootDir = "match 42", OveralMediaSizeInBytes = 1000 };
+            document.AddScene(new Scene { Id = 1, ReferenceId = 1, DeviceTracks = new DeviceTrackList { track } });
+            TxManager.Instance.SaveMatch(document, true);
+            var context = new PresenterData("en-US", new string[0]);
+            var match = (IPresenterItemMatch)context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 42));
+            var conversions = new List<IConversionDocument>();
+            var trimmer = new DocumentTrimmerViewModel(match, Factory(conversions), null, context, null);
+            var done = new ManualResetEventSlim();
+            bool trimmed = false;
+            trimmer.Finished += (sender, item) => { trimmed = true; done.Set(); };
+            trimmer.Failed += (sender, error) => done.Set();
+
+            trimmer.CueIn = S(10);
+            trimmer.CueOut = S(25);
+            trimmer.Start();
+
+            Assert.True(done.Wait(5000));
+            Assert.True(trimmed);
+            Assert.Equal(100, new FileInfo(media).Length);
+        }
+
+        [Fact]
         public void ExtractingASegmentMakesAMatchOfItsClipWithOneSegmentCoveringIt()
         {
             string media = Path.Combine(m_libraryPath, "rec.mp4");
