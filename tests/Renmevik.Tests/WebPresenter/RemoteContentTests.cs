@@ -68,6 +68,34 @@ namespace Renmevik.Tests.WebPresenter
             Assert.Equal(new[] { "Cup", "Away" }, favorites.Matches.Select(m => m.Name));
         }
 
+        [Fact]
+        public async Task TheFavoriteMatchesAskedForAgainAreServedWholeFromTheCache()
+        {
+            long channel = await m_backEnd.CreateAccountAsync("web-fav-again@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Friendlies" }, "collectionId");
+            long first = await AddMatchAsync(channel, collection, "Away", 1);
+            long second = await AddMatchAsync(channel, collection, "Home", 2);
+            WebPresenterContext context = await SignInAsync("web-fav-again@example.org");
+            var client = WebServiceClient.Create();
+            foreach (long match in new[] { first, second })
+            {
+                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
+                client.AddMatchToFavoriteCompleted += onMarked;
+                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
+                Assert.True(await marked.Task.WaitAsync(Timeout));
+                client.AddMatchToFavoriteCompleted -= onMarked;
+            }
+            var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
+            await RetrieveAsync(retriever, context, 0, 1);
+
+            // The count is known now: the page is answered again, with both of its matches.
+            var again = await RetrieveAsync(retriever, context, 0, 1);
+
+            Assert.Equal(2, again.Count);
+            Assert.Equal(new[] { "Away", "Home" }, again.Matches.Select(m => m.Name));
+        }
+
         /// <summary>Asks a match list retriever for a range (and the count) and waits for the answer.</summary>
         private static async Task<(long Count, List<IPresenterItemMatch> Matches)> RetrieveAsync(IPresenterItemMatchListDataRetriever retriever, WebPresenterContext context, long start, long end)
         {
