@@ -77,6 +77,25 @@ namespace Renmevik.Tests.Organizer
         }
 
         [Fact]
+        public void AListWithNothingSelectedLeavesNoCurrentMatch()
+        {
+            StoreMatch(1, "Derby", 9, "corner");
+            StoreMatch(2, "Cup final", 5, "penalty");
+
+            var organizer = new LocalOrganizerViewModel();
+            organizer.Init(new OrganizerInitParams { PresenterContext = new PresenterData("en-US", new string[0]) });
+            var lister = organizer.BrowsingViewModel.PresenterItemListerViewModel;
+            organizer.Refresh();
+            Assert.Equal(2, lister.PresenterItemList.Count());
+
+            // A list control sets index -1 when nothing is selected.
+            lister.CurrentItemIndex = -1;
+
+            Assert.Null(lister.CurrentItem);
+            Assert.Equal(-1, lister.CurrentItemIndex);
+        }
+
+        [Fact]
         public void AMatchAddedToTheCacheTakesItsPlaceInTheOpenList()
         {
             StoreMatch(1, "Derby", 9, "corner");
