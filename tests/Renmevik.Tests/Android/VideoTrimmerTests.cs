@@ -62,5 +62,40 @@ namespace Renmevik.Tests.DroidMedia
 				Directory.Delete(dir, true);
 			}
 		}
+
+		[Fact]
+		public void AFileWhosePathHasASpaceIsTrimmed()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "droidmedia " + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string input = Path.Combine(dir, "in 1.mp4"), output = Path.Combine(dir, "out 1.mp4");
+			try
+			{
+				var muxer = new MediaMuxer(input, MuxerOutputType.Mpeg4);
+				int track = muxer.AddTrack(MediaFormat.CreateVideoFormat("video/avc", 320, 240));
+				muxer.Start();
+				var info = new MediaCodec.BufferInfo();
+				for (int frame = 0; frame < 10; frame++)
+				{
+					info.Set(0, 1, frame * 100000L, frame % 5 == 0 ? MediaCodecBufferFlags.KeyFrame : MediaCodecBufferFlags.None);
+					muxer.WriteSampleData(track, ByteBuffer.Wrap(new[] { (byte)frame }), info);
+				}
+				muxer.Stop();
+				muxer.Release();
+
+				var trimmer = new VideoTrimmer();
+				var finished = new ManualResetEventSlim();
+				trimmer.StateChanged += (c, d, oldState, newState) => { if (newState != MediaConverterState.Converting) finished.Set(); };
+				trimmer.Start(new ConversionDocument { InputPath = new Uri(input), OutputPath = new Uri(output), CueIn = 6000000, CueOut = 8000000 });
+
+				Assert.True(finished.Wait(TimeSpan.FromSeconds(20)));
+				Assert.Equal(MediaConverterState.Completed, trimmer.State);
+				Assert.True(File.Exists(output));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }
