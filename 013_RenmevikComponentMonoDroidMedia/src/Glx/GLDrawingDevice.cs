@@ -628,7 +628,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
                 }
                 GlPolyline2d glPolyline2d = glShapeVisualObject.Shape2d as GlPolyline2d;
                 glShapeVisualObject.SetLineAttribute(lineAttribute);
-                glPolyline2d.SetPoints(points);
+                glPolyline2d.SetPoints(close && points.Count > 1 ? new List<Vector2>(points) { points[0] } : points);
                 glPolyline2d.Draw(m_flatShadedProgram, m_glMatrix);
             }
         }
