@@ -48,13 +48,13 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 					DeltaMean = 0.0;
 					return;
 				}
-				double num = 0.0;
+				double deltaSum = 0.0;
 				for (int i = 0; i < count; i++)
 				{
-					num += Deltas[i];
+					deltaSum += Deltas[i];
 				}
-				DeltaSum = num;
-				DeltaMean = num / (double)count;
+				DeltaSum = deltaSum;
+				DeltaMean = deltaSum / (double)count;
 				Delta = DeltaMean;
 			}
 
@@ -63,23 +63,23 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 				int count = Deltas.Count;
 				// Keeps the sorted deltas from floor(5%) to ceil(95%). Example: 100 deltas keep
 				// indices 5 through 95.
-				int num = (int)System.Math.Floor((double)count * lowPercentile);
-				int num2 = (int)System.Math.Ceiling((double)count * highPercentile);
-				if (num <= 0 && num2 >= count)
+				int lowIndex = (int)System.Math.Floor((double)count * lowPercentile);
+				int highIndex = (int)System.Math.Ceiling((double)count * highPercentile);
+				if (lowIndex <= 0 && highIndex >= count)
 				{
 					return;
 				}
-				if (num > num2)
+				if (lowIndex > highIndex)
 				{
 					return;
 				}
-				List<double> list = new List<double>();
-				list.AddRange(Deltas);
-				list.Sort();
+				List<double> sortedDeltas = new List<double>();
+				sortedDeltas.AddRange(Deltas);
+				sortedDeltas.Sort();
 				Deltas.Clear();
-				for (int i = num; i <= num2; i++)
+				for (int i = lowIndex; i <= highIndex; i++)
 				{
-					Deltas.Add(list[i]);
+					Deltas.Add(sortedDeltas[i]);
 				}
 				ComputeMean();
 			}
@@ -184,9 +184,9 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			// time has advanced.
 			if (m_lastOutputFrameTime > m_firstOutputFrameTime && m_frameCount > 0)
 			{
-				double num = m_lastOutputFrameTime - m_firstOutputFrameTime;
-				double num2 = num / (double)m_frameCount;
-				return 1.0 / num2;
+				double elapsed = m_lastOutputFrameTime - m_firstOutputFrameTime;
+				double meanPeriod = elapsed / (double)m_frameCount;
+				return 1.0 / meanPeriod;
 			}
 			return 0.0;
 		}
@@ -197,20 +197,20 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 		/// </summary>
 		public int AddFrameTime(long frameTimeNs, FrameTimeFilterAction frameTimeFilterAction)
 		{
-			double num = Util.NsToSecs(frameTimeNs);
+			double frameTime = Util.NsToSecs(frameTimeNs);
 			// double.MinValue marks "no frame yet". The first frame only sets the start, so it
 			// adds no delta.
 			if (m_firstInputFrameTime == double.MinValue)
 			{
-				m_firstInputFrameTime = num;
+				m_firstInputFrameTime = frameTime;
 				m_inputDeltaSum = 0.0;
 				m_inputDeltaMean = 0.0;
 			}
 			else
 			{
-				double item = num - m_lastInputFrameTime;
-				m_inputDeltaSum += item;
-				m_inputDeltas.Add(item);
+				double delta = frameTime - m_lastInputFrameTime;
+				m_inputDeltaSum += delta;
+				m_inputDeltas.Add(delta);
 			}
 			// Runs on every frame until a nonzero rate is found. Before 100 deltas exist it
 			// returns at once.
@@ -218,37 +218,37 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			{
 				ComputeInputFramerate();
 			}
-			m_lastInputFrameTime = num;
+			m_lastInputFrameTime = frameTime;
 			if (m_firstOutputFrameTime == double.MinValue)
 			{
-				m_firstOutputFrameTime = num;
-				m_lastOutputFrameTime = num;
+				m_firstOutputFrameTime = frameTime;
+				m_lastOutputFrameTime = frameTime;
 				frameTimeFilterAction(frameTimeNs, null);
 				return 1;
 			}
 			// With no known rate on either side, every frame passes unchanged.
 			if (m_inputFramerate <= 0.0 || m_outputFramerate <= 0.0)
 			{
-				m_lastOutputFrameTime = num;
+				m_lastOutputFrameTime = frameTime;
 				frameTimeFilterAction(frameTimeNs, null);
 				return 1;
 			}
-			double num2 = 1.0 / m_inputFramerate;
-			double num3 = 1.0 / m_outputFramerate;
-			double num4 = System.Math.Min(num2, num3);
-			double num5 = m_lastOutputFrameTime + num3;
-			double num6 = 0.25 * num4;
+			double inputPeriod = 1.0 / m_inputFramerate;
+			double outputPeriod = 1.0 / m_outputFramerate;
+			double shorterPeriod = System.Math.Min(inputPeriod, outputPeriod);
+			double nextOutputTime = m_lastOutputFrameTime + outputPeriod;
+			double tolerance = 0.25 * shorterPeriod;
 			// The frame comes earlier than the next output slot, by more than a quarter of the
 			// shorter period. Example: input 30 fps and output 24 fps give a slot every 0.04167 s
 			// and a tolerance of 0.25 × 0.03333 = 0.00833 s. So a frame earlier than last + 0.0333
 			// s is dropped.
-			if (num < num5 - num6)
+			if (frameTime < nextOutputTime - tolerance)
 			{
 				return 0;
 			}
-			if (num < num5 + num6)
+			if (frameTime < nextOutputTime + tolerance)
 			{
-				m_lastOutputFrameTime = num;
+				m_lastOutputFrameTime = frameTime;
 				m_frameCount++;
 				frameTimeFilterAction(frameTimeNs, null);
 				return 1;
@@ -256,25 +256,25 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			// Number of output periods since the last passed frame. If this is within 0.1 of a
 			// whole number, the frame keeps its own timestamp, and every slot it spans counts
 			// toward m_frameCount.
-			double num7 = (num - m_lastOutputFrameTime) / num3;
-			double num8 = System.Math.Round(num7);
-			if (System.Math.Abs(num7 - num8) < 0.1)
+			double outputPeriods = (frameTime - m_lastOutputFrameTime) / outputPeriod;
+			double roundedPeriods = System.Math.Round(outputPeriods);
+			if (System.Math.Abs(outputPeriods - roundedPeriods) < 0.1)
 			{
-				m_lastOutputFrameTime = num;
-				m_frameCount += (int)num8;
+				m_lastOutputFrameTime = frameTime;
+				m_frameCount += (int)roundedPeriods;
 				frameTimeFilterAction(frameTimeNs, null);
 				return 1;
 			}
 			// The frame is off-grid. It is passed with its timestamp moved back to the last whole
 			// output slot, so output timestamps stay on multiples of the output period.
-			int num9 = (int)System.Math.Floor(num7);
-			if (num9 >= 1)
+			int wholePeriods = (int)System.Math.Floor(outputPeriods);
+			if (wholePeriods >= 1)
 			{
-				double num10 = m_lastOutputFrameTime + (double)num9 * num3;
-				long frameTimeNs2 = Util.SecsToNs(num10);
-				m_lastOutputFrameTime = num10;
-				m_frameCount += num9;
-				frameTimeFilterAction(frameTimeNs2, null);
+				double snappedTime = m_lastOutputFrameTime + (double)wholePeriods * outputPeriod;
+				long snappedTimeNs = Util.SecsToNs(snappedTime);
+				m_lastOutputFrameTime = snappedTime;
+				m_frameCount += wholePeriods;
+				frameTimeFilterAction(snappedTimeNs, null);
 				return 1;
 			}
 			return 0;
@@ -287,104 +287,104 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			{
 				return;
 			}
-			double num = 0.001;
-			List<InputDeltaDescriptor> list = new List<InputDeltaDescriptor>();
+			double deltaTolerance = 0.001;
+			List<InputDeltaDescriptor> groups = new List<InputDeltaDescriptor>();
 			// Phase 1 groups deltas within 1 ms of a group's running mean. Groups are kept sorted
 			// by ascending delta, so a lower index means a higher frame rate.
 			for (int i = 0; i < count; i++)
 			{
-				InputDeltaDescriptor inputDeltaDescriptor = null;
+				InputDeltaDescriptor group = null;
 				double delta = m_inputDeltas[i];
-				for (int j = 0; j < list.Count; j++)
+				for (int j = 0; j < groups.Count; j++)
 				{
-					InputDeltaDescriptor inputDeltaDescriptor2 = list[j];
-					if (System.Math.Abs(delta - inputDeltaDescriptor2.Delta) < num)
+					InputDeltaDescriptor candidate = groups[j];
+					if (System.Math.Abs(delta - candidate.Delta) < deltaTolerance)
 					{
-						inputDeltaDescriptor = inputDeltaDescriptor2;
+						group = candidate;
 						break;
 					}
 				}
-				if (inputDeltaDescriptor == null)
+				if (group == null)
 				{
-					inputDeltaDescriptor = new InputDeltaDescriptor();
-					inputDeltaDescriptor.Delta = delta;
-					inputDeltaDescriptor.DeltaSum = 0.0;
-					bool flag = false;
-					for (int k = 0; k < list.Count; k++)
+					group = new InputDeltaDescriptor();
+					group.Delta = delta;
+					group.DeltaSum = 0.0;
+					bool inserted = false;
+					for (int k = 0; k < groups.Count; k++)
 					{
-						InputDeltaDescriptor inputDeltaDescriptor3 = list[k];
-						if (inputDeltaDescriptor.Delta < inputDeltaDescriptor3.Delta)
+						InputDeltaDescriptor existing = groups[k];
+						if (group.Delta < existing.Delta)
 						{
-							list.Insert(k, inputDeltaDescriptor);
-							flag = true;
+							groups.Insert(k, group);
+							inserted = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!inserted)
 					{
-						list.Add(inputDeltaDescriptor);
+						groups.Add(group);
 					}
 				}
-				inputDeltaDescriptor.Deltas.Add(delta);
-				inputDeltaDescriptor.DeltaSum += delta;
-				inputDeltaDescriptor.DeltaMean = inputDeltaDescriptor.DeltaSum / (double)inputDeltaDescriptor.Count;
-				inputDeltaDescriptor.Delta = inputDeltaDescriptor.DeltaMean;
+				group.Deltas.Add(delta);
+				group.DeltaSum += delta;
+				group.DeltaMean = group.DeltaSum / (double)group.Count;
+				group.Delta = group.DeltaMean;
 			}
 			Logger.LogInfo("---------------------- ComputeInputFramerate phase 1 ------------------------");
-			for (int l = 0; l < list.Count; l++)
+			for (int l = 0; l < groups.Count; l++)
 			{
-				InputDeltaDescriptor inputDeltaDescriptor4 = list[l];
-				Logger.LogInfo($"InputDeltaDescriptor[{l}] n={inputDeltaDescriptor4.Count} deltaMean={inputDeltaDescriptor4.DeltaMean:F5} frameRate={inputDeltaDescriptor4.Framerate:F5}");
+				InputDeltaDescriptor descriptor = groups[l];
+				Logger.LogInfo($"InputDeltaDescriptor[{l}] n={descriptor.Count} deltaMean={descriptor.DeltaMean:F5} frameRate={descriptor.Framerate:F5}");
 			}
 			Logger.LogInfo("---------------------- ComputeInputFramerate phase 2: merge close neighbors ------------------------");
 			// Neighbours whose means are within 1 ms merge forward into the later group. The
 			// emptied group then reports count 0 and frame rate 0.
-			for (int m = 0; m < list.Count - 1; m++)
+			for (int m = 0; m < groups.Count - 1; m++)
 			{
-				InputDeltaDescriptor inputDeltaDescriptor4 = list[m];
-				InputDeltaDescriptor inputDeltaDescriptor5 = list[m + 1];
-				if (System.Math.Abs(inputDeltaDescriptor4.DeltaMean - inputDeltaDescriptor5.DeltaMean) < num)
+				InputDeltaDescriptor descriptor = groups[m];
+				InputDeltaDescriptor next = groups[m + 1];
+				if (System.Math.Abs(descriptor.DeltaMean - next.DeltaMean) < deltaTolerance)
 				{
 					Logger.LogInfo($"Merge [{m}] into [{m + 1}]");
-					inputDeltaDescriptor5.Merge(inputDeltaDescriptor4);
+					next.Merge(descriptor);
 				}
-				Logger.LogInfo($"InputDeltaDescriptor[{m}] n={inputDeltaDescriptor4.Count} deltaMean={inputDeltaDescriptor4.DeltaMean:F5} frameRate={inputDeltaDescriptor4.Framerate:F5}");
+				Logger.LogInfo($"InputDeltaDescriptor[{m}] n={descriptor.Count} deltaMean={descriptor.DeltaMean:F5} frameRate={descriptor.Framerate:F5}");
 			}
 			Logger.LogInfo("---------------------- ComputeInputFramerate phase 3: remove outliers ------------------------");
-			for (int n = 0; n < list.Count; n++)
+			for (int n = 0; n < groups.Count; n++)
 			{
-				InputDeltaDescriptor inputDeltaDescriptor6 = list[n];
-				inputDeltaDescriptor6.RemoveOutliers(0.05, 0.95);
-				Logger.LogInfo($"InputDeltaDescriptor[{n}] n={inputDeltaDescriptor6.Count} deltaMean={inputDeltaDescriptor6.DeltaMean:F5} frameRate={inputDeltaDescriptor6.Framerate:F5}");
+				InputDeltaDescriptor descriptor = groups[n];
+				descriptor.RemoveOutliers(0.05, 0.95);
+				Logger.LogInfo($"InputDeltaDescriptor[{n}] n={descriptor.Count} deltaMean={descriptor.DeltaMean:F5} frameRate={descriptor.Framerate:F5}");
 			}
 			Logger.LogInfo("---------------------- ComputeInputFramerate phase 4: select best idd ------------------------");
-			int num2 = -1;
-			int num3 = 0;
-			int num4 = -1;
-			for (int num5 = 0; num5 < list.Count; num5++)
+			int quarterIndex = -1;
+			int largestCount = 0;
+			int largestIndex = -1;
+			for (int index = 0; index < groups.Count; index++)
 			{
-				InputDeltaDescriptor inputDeltaDescriptor7 = list[num5];
-				if (inputDeltaDescriptor7.Count > num3)
+				InputDeltaDescriptor descriptor = groups[index];
+				if (descriptor.Count > largestCount)
 				{
-					num3 = inputDeltaDescriptor7.Count;
-					num4 = num5;
+					largestCount = descriptor.Count;
+					largestIndex = index;
 				}
 				// Picks the shortest-delta group that holds over a quarter of all deltas. If no
 				// group qualifies, it picks the largest group. Taking the smaller index favours
 				// the higher frame rate.
-				if (num2 < 0 && inputDeltaDescriptor7.Count > count / 4)
+				if (quarterIndex < 0 && descriptor.Count > count / 4)
 				{
-					num2 = num5;
+					quarterIndex = index;
 				}
 			}
-			int num6 = System.Math.Min(num4, num2);
-			if (num2 < 0)
+			int selectedIndex = System.Math.Min(largestIndex, quarterIndex);
+			if (quarterIndex < 0)
 			{
-				num6 = num4;
+				selectedIndex = largestIndex;
 			}
-			InputDeltaDescriptor inputDeltaDescriptor8 = list[num6];
-			m_computedInputFramerate = inputDeltaDescriptor8.Framerate;
-			Logger.LogInfo($"Selected InputDeltaDescriptor[{num6}]. m_computedInputFramerate={m_computedInputFramerate:F5}");
+			InputDeltaDescriptor selected = groups[selectedIndex];
+			m_computedInputFramerate = selected.Framerate;
+			Logger.LogInfo($"Selected InputDeltaDescriptor[{selectedIndex}]. m_computedInputFramerate={m_computedInputFramerate:F5}");
 			UpdateInputFramerate();
 		}
 	}
