@@ -506,34 +506,34 @@ namespace Renmevik.ViewModel.Session
 				}
 				return new long[0];
 			}
-			long num = pagesCount / 2;
-			long num2 = 0L;
-			long num3 = TotalPageCount - 1;
+			long halfWindow = pagesCount / 2;
+			long firstPage = 0L;
+			long lastPage = TotalPageCount - 1;
 			// An odd window is centred exactly; an even one gets one extra page, since both sides
 			// take the full half.
-			if (CurrentPageIndex - num >= 0 && CurrentPageIndex + num <= TotalPageCount - 1)
+			if (CurrentPageIndex - halfWindow >= 0 && CurrentPageIndex + halfWindow <= TotalPageCount - 1)
 			{
-				num2 = CurrentPageIndex - num;
-				num3 = CurrentPageIndex + num;
+				firstPage = CurrentPageIndex - halfWindow;
+				lastPage = CurrentPageIndex + halfWindow;
 			}
-			else if (CurrentPageIndex - num < 0)
+			else if (CurrentPageIndex - halfWindow < 0)
 			{
-				num3 = System.Math.Min(TotalPageCount - 1, num2 + pagesCount - 1);
+				lastPage = System.Math.Min(TotalPageCount - 1, firstPage + pagesCount - 1);
 			}
-			else if (CurrentPageIndex + num >= TotalPageCount)
+			else if (CurrentPageIndex + halfWindow >= TotalPageCount)
 			{
-				num2 = System.Math.Max(0L, num3 - pagesCount + 1);
+				firstPage = System.Math.Max(0L, lastPage - pagesCount + 1);
 			}
-			long num4 = num3 - num2 + 1;
+			long windowSize = lastPage - firstPage + 1;
 			// A window of one page is dropped, so a single page shows no numbers.
-			if (num4 > 1)
+			if (windowSize > 1)
 			{
-				long[] array = new long[num4];
-				for (long num5 = 0L; num5 < array.Length; num5++)
+				long[] pageIndexes = new long[windowSize];
+				for (long offset = 0L; offset < pageIndexes.Length; offset++)
 				{
-					array[num5] = num2 + num5;
+					pageIndexes[offset] = firstPage + offset;
 				}
-				return array;
+				return pageIndexes;
 			}
 			return new long[0];
 		}

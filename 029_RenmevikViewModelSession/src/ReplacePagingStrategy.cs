@@ -145,9 +145,9 @@ namespace Renmevik.ViewModel.Session
 		public bool CanSelectPage(long pageIndex)
 		{
 			// Selecting the current page or an index that would be clamped is refused.
-			bool flag = CurrentPageIndex == pageIndex;
-			bool flag2 = GetValidPageIndex(pageIndex) == pageIndex;
-			return !flag && flag2;
+			bool isCurrentPage = CurrentPageIndex == pageIndex;
+			bool isValidIndex = GetValidPageIndex(pageIndex) == pageIndex;
+			return !isCurrentPage && isValidIndex;
 		}
 		public void IncrementPageIndex()
 		{
@@ -211,31 +211,31 @@ namespace Renmevik.ViewModel.Session
 				}
 				return new long[0];
 			}
-			long num = pagesCount / 2;
-			long num2 = 0L;
-			long num3 = TotalPageCount - 1;
-			if (CurrentPageIndex - num >= 0 && CurrentPageIndex + num <= TotalPageCount - 1)
+			long halfWindow = pagesCount / 2;
+			long firstPage = 0L;
+			long lastPage = TotalPageCount - 1;
+			if (CurrentPageIndex - halfWindow >= 0 && CurrentPageIndex + halfWindow <= TotalPageCount - 1)
 			{
-				num2 = CurrentPageIndex - num;
-				num3 = CurrentPageIndex + num;
+				firstPage = CurrentPageIndex - halfWindow;
+				lastPage = CurrentPageIndex + halfWindow;
 			}
-			else if (CurrentPageIndex - num < 0)
+			else if (CurrentPageIndex - halfWindow < 0)
 			{
-				num3 = System.Math.Min(TotalPageCount - 1, num2 + pagesCount - 1);
+				lastPage = System.Math.Min(TotalPageCount - 1, firstPage + pagesCount - 1);
 			}
-			else if (CurrentPageIndex + num >= TotalPageCount)
+			else if (CurrentPageIndex + halfWindow >= TotalPageCount)
 			{
-				num2 = System.Math.Max(0L, num3 - pagesCount + 1);
+				firstPage = System.Math.Max(0L, lastPage - pagesCount + 1);
 			}
-			long num4 = num3 - num2 + 1;
-			if (num4 > 1)
+			long windowSize = lastPage - firstPage + 1;
+			if (windowSize > 1)
 			{
-				long[] array = new long[num4];
-				for (long num5 = 0L; num5 < array.Length; num5++)
+				long[] pageIndexes = new long[windowSize];
+				for (long offset = 0L; offset < pageIndexes.Length; offset++)
 				{
-					array[num5] = num2 + num5;
+					pageIndexes[offset] = firstPage + offset;
 				}
-				return array;
+				return pageIndexes;
 			}
 			return new long[0];
 		}
@@ -245,27 +245,27 @@ namespace Renmevik.ViewModel.Session
 			{
 				// Integer page of the item: item 23 at 10 per page is page 2; the current page is
 				// not reloaded.
-				long num = (long)System.Math.Floor((double)(itemIndex * 1.0) / (double)ItemPerPage);
-				if (CurrentPageIndex != num)
+				long itemPageIndex = (long)System.Math.Floor((double)(itemIndex * 1.0) / (double)ItemPerPage);
+				if (CurrentPageIndex != itemPageIndex)
 				{
-					SelectPage(num);
+					SelectPage(itemPageIndex);
 				}
 			}
 		}
 		private long GetValidPageIndex(long pageIndex)
 		{
 			// Negative indexes go to page 0; too high ones go to the last page.
-			long num = 0L;
+			long validIndex = 0L;
 			if (pageIndex >= 0)
 			{
-				num = System.Math.Min(pageIndex, TotalPageCount - 1);
+				validIndex = System.Math.Min(pageIndex, TotalPageCount - 1);
 			}
-			return num;
+			return validIndex;
 		}
 		private void UpdatePageIndex(long oldItemPerPage, long newItemPerPage)
 		{
-			double num = ((oldItemPerPage != 0) ? ((double)oldItemPerPage / (double)newItemPerPage) : 1.0);
-			long pageIndex = (long)System.Math.Floor((double)CurrentPageIndex * num);
+			double sizeRatio = ((oldItemPerPage != 0) ? ((double)oldItemPerPage / (double)newItemPerPage) : 1.0);
+			long pageIndex = (long)System.Math.Floor((double)CurrentPageIndex * sizeRatio);
 			// With no content loaded only the index would change, so the page is not reselected.
 			if (m_contentListerViewModel != null && m_contentListerViewModel.HasContentData)
 			{
