@@ -505,13 +505,13 @@ namespace Renmevik.Application.EasyCapture
             }
 
             string title = Renmevik.Application.EasyCaptureBase.Resources.EasyCaptureStrings.IDS_TELLFRIENDS_TITLE;
-            string text11 = Renmevik.Application.EasyCaptureBase.Resources.EasyCaptureStrings.IDS_TELLFRIENDS_SENTENCE1;
+            string text1 = Renmevik.Application.EasyCaptureBase.Resources.EasyCaptureStrings.IDS_TELLFRIENDS_SENTENCE1;
             string text2 = Renmevik.Application.EasyCaptureBase.Resources.EasyCaptureStrings.IDS_TELLFRIENDS_SENTENCE2Format(appName, iOSlink);
             string text3 = Renmevik.Application.EasyCaptureBase.Resources.EasyCaptureStrings.IDS_TELLFRIENDS_SENTENCE3Format(appName, androidLink);
 
             StringBuilder bodyText = new StringBuilder(title);
             bodyText.AppendLine();
-            bodyText.AppendLine(text11);
+            bodyText.AppendLine(text1);
             bodyText.AppendLine();
             bodyText.AppendLine(text2);
             bodyText.AppendLine();
