@@ -168,9 +168,9 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
             }
             else
             {
-                IDrawing dwrg =
+                IDrawing checkedDrawing =
                     Guard.ArgumentNullOrWrongType<IDrawing>("Drawing", drawing);
-                path = dwrg.ImageUriRemote;
+                path = checkedDrawing.ImageUriRemote;
             }
 
             Uri outUri;
