@@ -450,7 +450,7 @@ namespace Renmevik.Library.Synchronization
                 }
                 else
                 {
-                    // Clear values from settings only if Logout is not due to a temporary error (i.e. userinfo obtained through token stored locally #9672)
+                    // Clear values from settings only if Logout is not due to a temporary error (i.e. userinfo obtained through token stored locally)
                     if (!m_sessionManager.IsUserLoggedIn)
                     {
                         // ChannelId is assigned before AccountId because the AccountId setter

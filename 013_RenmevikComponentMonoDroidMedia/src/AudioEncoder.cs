@@ -223,12 +223,12 @@ namespace Renmevik.Component.MonoDroidMedia
 		// set while the client side enqueue loop has the codec started
 		private readonly System.Threading.ManualResetEventSlim m_encoderStarted = new System.Threading.ManualResetEventSlim(false);
 		// time of the last sample passed to m_muxer.WriteEncodedSample
-		// introduced for EGMLIB-32 Missing Audio on Video Capture
+		// introduced against missing audio on video capture
 		private long m_lastEncodedSampleTimeUs = -1;
 
 		private void DrainEncoder(bool eos, AM.MediaCodec.BufferInfo bufferInfo, long timeoutUs, IAudioEncoderInputCallback inputCallback)
 		{
-			// EGMLIB-32 Missing Audio on Video Capture
+			// against missing audio on video capture
 			var EosSampleTimeThreshold = 10;
 			var m_eosAudioEncoded = false;
 			long eosSampleTimeUs;

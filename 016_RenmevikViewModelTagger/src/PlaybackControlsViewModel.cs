@@ -718,7 +718,7 @@ namespace Renmevik.ViewModel.Tagger
 
             // This is the first here during this touch. Wait before showing or hiding the SectorEditor button.
             // The delay for hiding is greater so that the user can reposition the finger, such as toggling between 2 and 3 bodies.
-            // If the delay before showing is greater, then newly revealed buttons remain disabled during use. (Issue 948)
+            // If the delay before showing is greater, then newly revealed buttons remain disabled during use.
             var delay = areControlsVisible ? 200 : 500;
 
             m_controlsVisibilityTimer.TimedInvoke(delay, () =>

@@ -326,7 +326,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
             }
 
             // Handle an edge case: when previewpdurl to map is empty (possible for web media) but localurlremote has a valid value
-            // then fillup data to keep track of the media as updated. Fixes #6710.
+            // then fillup data to keep track of the media as updated.
             if (PathToMap == PathType.LocalPath)
             {
                 if (string.IsNullOrEmpty(media.PreviewPDURL))
