@@ -236,13 +236,13 @@ namespace VAST.Codecs.Mpeg4
 		private void parse(VisualObjectSequence vos, EndianBinaryReader reader)
         {
 			// The sequence header is a 32-bit start code followed by one profile/level byte.
-			vos.visual_object_sequence_start_code= (int)((EndianBinaryReader)reader).ReadBits(32);
-			vos.profile_and_level_indication = (int)((EndianBinaryReader)reader).ReadBits(8);
+			vos.visual_object_sequence_start_code= (int)reader.ReadBits(32);
+			vos.profile_and_level_indication = (int)reader.ReadBits(8);
 			StartCodes startcode=0;
 			// Each user-data block begins with its own 32-bit start code. The first word that is
 			// not user data ends the loop and has already been consumed by the time the visual
 			// object is parsed.
-			while (((startcode=(StartCodes)((EndianBinaryReader)reader).ReadBits(32))==StartCodes.UserData))	
+			while (((startcode=(StartCodes)reader.ReadBits(32))==StartCodes.UserData))	
 			{
 				vos.nIs_User_data=1;
 				parseUserData(vos.sUser_data, reader);
@@ -257,33 +257,33 @@ namespace VAST.Codecs.Mpeg4
 		/// <param name="reader">BinaryReader</param>
 		private void parseVisualObject(VisualObject vo, EndianBinaryReader reader)
         {
-			vo.visual_object_start_code=(int)((EndianBinaryReader)reader).ReadBits(32);
+			vo.visual_object_start_code=(int)reader.ReadBits(32);
 			// The verid and priority fields exist only when this flag is set; otherwise they keep
 			// their prior values.
-			vo.is_visual_object_identifier=(int)((EndianBinaryReader)reader).ReadBits(1);
+			vo.is_visual_object_identifier=(int)reader.ReadBits(1);
 			if (vo.is_visual_object_identifier!=0)
             {
-				vo.visual_object_verid=(int)((EndianBinaryReader)reader).ReadBits(4);
-				vo.visual_object_priority=(int)((EndianBinaryReader)reader).ReadBits(3);
+				vo.visual_object_verid=(int)reader.ReadBits(4);
+				vo.visual_object_priority=(int)reader.ReadBits(3);
 			}
 			// Only a video-type visual object has a signal type section and a video object layer;
 			// other types stop after the user-data scan.
-			vo.visual_object_type=(int)((EndianBinaryReader)reader).ReadBits(4);
+			vo.visual_object_type=(int)reader.ReadBits(4);
 			// VIDEO_ID
 			if (vo.visual_object_type==(int)VisualObjectType.VideoID)
             {
 				parseVideoSignalType(vo.sVideo_signal_type, reader);
 			}
 			// Fill all remaining bits of a byte with 0 bits
-			if (((EndianBinaryReader)reader).BaseStream.BitPosition!=0)
+			if (reader.BaseStream.BitPosition!=0)
             {
-				((EndianBinaryReader)reader).BaseStream.Position++;
-				((EndianBinaryReader)(reader)).BaseStream.BitPosition=0;
+				reader.BaseStream.Position++;
+				reader.BaseStream.BitPosition=0;
 			}
 			// Same pattern as the sequence level: the word that ends the loop is consumed, and the
 			// next 32 bits are taken as the video object start code.
 			StartCodes startcode=0;
-			while (((startcode=(StartCodes)((EndianBinaryReader)reader).ReadBits(32))==StartCodes.UserData))
+			while (((startcode=(StartCodes)reader.ReadBits(32))==StartCodes.UserData))
             {
 				vo.nIs_User_data=1;
 				parseUserData(vo.sUser_data, reader);
@@ -291,26 +291,26 @@ namespace VAST.Codecs.Mpeg4
 
 			if (vo.visual_object_type==(int)VisualObjectType.VideoID)
             {
-				vo.video_object_start_code= (int)((EndianBinaryReader)reader).ReadBits(32);
+				vo.video_object_start_code= (int)reader.ReadBits(32);
 				parseVideoObjectLayer(vo.sVideoObjectLayer, reader);
 			}
 		}
 	
 		private void parseVideoSignalType(VideoSignalType vst, EndianBinaryReader reader)
         {
-			vst.nvideo_signal_type=(int)((EndianBinaryReader)reader).ReadBits(1);
+			vst.nvideo_signal_type=(int)reader.ReadBits(1);
 			// Format, range and colour fields are present only when the signal type flag is set,
 			// and the three 8-bit colour values only when colour_description is also set.
 			if (vst.nvideo_signal_type!=0)
             {
-				vst.video_format=(int)((EndianBinaryReader)reader).ReadBits(3);
-				vst.video_range=(int)((EndianBinaryReader)reader).ReadBits(1);
-				vst.colour_description=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vst.video_format=(int)reader.ReadBits(3);
+				vst.video_range=(int)reader.ReadBits(1);
+				vst.colour_description=(int)reader.ReadBits(1);
 				if (vst.colour_description!=0)
                 {
-					vst.colour_primaries=(int)((EndianBinaryReader)reader).ReadBits(8);
-					vst.transfer_characteristics=(int)((EndianBinaryReader)reader).ReadBits(8);
-					vst.matrix_coefficients=(int)((EndianBinaryReader)reader).ReadBits(8);
+					vst.colour_primaries=(int)reader.ReadBits(8);
+					vst.transfer_characteristics=(int)reader.ReadBits(8);
+					vst.matrix_coefficients=(int)reader.ReadBits(8);
 				}
 			}
 		}
@@ -320,27 +320,27 @@ namespace VAST.Codecs.Mpeg4
 			ud.user_data_start_code=(int)StartCodes.UserData;
 			// Only the first byte after the user-data start code is stored; the rest of the user
 			// data is not skipped here.
-			ud.user_data=(int)((EndianBinaryReader)reader).ReadBits(8);
+			ud.user_data=(int)reader.ReadBits(8);
 		}
 		private void parseVideoObjectLayer(VideoObjectLayer vol, EndianBinaryReader reader)
 		{
 			// This consumes 32 bits, and only its low byte decides the path. A low byte from 0x20
 			// to 0x2f selects the full layer parse below; anything else takes the short-header
 			// branch at the end.
-			int show_bits=(int)((EndianBinaryReader)reader).ReadBits(32);
+			int show_bits=(int)reader.ReadBits(32);
 			
 			if ((show_bits & 0xff) >= 0x20 
 				&& (show_bits & 0xff) <= 0x2f)
             {
 				vol.short_video_header = 1;
-				vol.video_object_layer_start_code=(int)((EndianBinaryReader)reader).ReadBits(32);
-				vol.random_accessible_vol=(int)((EndianBinaryReader)reader).ReadBits(1);
-				vol.video_object_type_indication=(int)((EndianBinaryReader)reader).ReadBits(8);
-				vol.is_object_layer_identifier=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vol.video_object_layer_start_code=(int)reader.ReadBits(32);
+				vol.random_accessible_vol=(int)reader.ReadBits(1);
+				vol.video_object_type_indication=(int)reader.ReadBits(8);
+				vol.is_object_layer_identifier=(int)reader.ReadBits(1);
 				if (vol.is_object_layer_identifier!=0)
                 {
-					vol.video_object_layer_verid=(int)((EndianBinaryReader)reader).ReadBits(4);
-					vol.video_object_layer_priority=(int)((EndianBinaryReader)reader).ReadBits(3);
+					vol.video_object_layer_verid=(int)reader.ReadBits(4);
+					vol.video_object_layer_priority=(int)reader.ReadBits(3);
 				}
                 else
                 {
@@ -350,51 +350,51 @@ namespace VAST.Codecs.Mpeg4
 					vol.video_object_layer_verid = 0x01;
 				}
 
-				vol.aspect_ratio_info=(int)((EndianBinaryReader)reader).ReadBits(4);
+				vol.aspect_ratio_info=(int)reader.ReadBits(4);
 				if (vol.aspect_ratio_info==15)
 				{
-					vol.par_width=(int)((EndianBinaryReader)reader).ReadBits(8);
-					vol.par_height=(int)((EndianBinaryReader)reader).ReadBits(8);
+					vol.par_width=(int)reader.ReadBits(8);
+					vol.par_height=(int)reader.ReadBits(8);
 				}
 
-				vol.vol_control_parameters=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vol.vol_control_parameters=(int)reader.ReadBits(1);
 				// low_delay is read only inside this block. When vol_control_parameters is 0 it
 				// stays 0, and HaveBFrames then reports true.
 				if (vol.vol_control_parameters!=0)
                 {
-					vol.chroma_format=(int)((EndianBinaryReader)reader).ReadBits(2);
-					vol.low_delay=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vol.vbv_parameters=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.chroma_format=(int)reader.ReadBits(2);
+					vol.low_delay=(int)reader.ReadBits(1);
+					vol.vbv_parameters=(int)reader.ReadBits(1);
 					if (vol.vbv_parameters!=0)
 					{
 						// The bit rate is split into two 15-bit halves, each followed by a marker
 						// bit. Bitrate joins them as (first << 15 | latter) * 400.
-						vol.first_half_bit_rate=(int)((EndianBinaryReader)reader).ReadBits(15);
-						vol.first_half_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.latter_half_bit_rate=(int)((EndianBinaryReader)reader).ReadBits(15);
-						vol.latter_half_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.first_half_vbv_buffer_size=(int)((EndianBinaryReader)reader).ReadBits(15);
-						vol.first_half_vbv_buffer_size_marker_bit = (int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.first_half_bit_rate=(int)reader.ReadBits(15);
+						vol.first_half_marker_bit=(int)reader.ReadBits(1);
+						vol.latter_half_bit_rate=(int)reader.ReadBits(15);
+						vol.latter_half_marker_bit=(int)reader.ReadBits(1);
+						vol.first_half_vbv_buffer_size=(int)reader.ReadBits(15);
+						vol.first_half_vbv_buffer_size_marker_bit = (int)reader.ReadBits(1);
 						// The buffer size's second half is 3 bits wide and the occupancy's first
 						// half is 11 bits, unlike the 15-bit halves around them.
-						vol.latter_half_vbv_buffer_size = (int)((EndianBinaryReader)reader).ReadBits(3);
-						vol.first_half_vbv_occupancy = (int)((EndianBinaryReader)reader).ReadBits(11);
-						vol.first_half_vbv_occupancy_marker_bit = (int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.latter_half_vbv_occupancy = (int)((EndianBinaryReader)reader).ReadBits(15);
-						vol.latter_half_vbv_occupancy_marker_bit = (int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.latter_half_vbv_buffer_size = (int)reader.ReadBits(3);
+						vol.first_half_vbv_occupancy = (int)reader.ReadBits(11);
+						vol.first_half_vbv_occupancy_marker_bit = (int)reader.ReadBits(1);
+						vol.latter_half_vbv_occupancy = (int)reader.ReadBits(15);
+						vol.latter_half_vbv_occupancy_marker_bit = (int)reader.ReadBits(1);
 					}
 				}
 
-				vol.video_object_layer_shape=(VideoObjectLayerShapeTypes)(byte)((EndianBinaryReader)reader).ReadBits(2);
+				vol.video_object_layer_shape=(VideoObjectLayerShapeTypes)(byte)reader.ReadBits(2);
 				if (vol.video_object_layer_shape == VideoObjectLayerShapeTypes.Grayscale && vol.video_object_layer_verid != 1)
                 {
-					vol.video_object_layer_shape_extension=(int)((EndianBinaryReader)reader).ReadBits(4);
+					vol.video_object_layer_shape_extension=(int)reader.ReadBits(4);
 				}
 
-				vol.video_object_layer_shape_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-				vol.vop_time_increment_resolution = (int)((EndianBinaryReader)reader).ReadBits(16);
-				vol.vop_time_increment_resolution_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-				vol.fixed_vop_rate=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vol.video_object_layer_shape_marker_bit=(int)reader.ReadBits(1);
+				vol.vop_time_increment_resolution = (int)reader.ReadBits(16);
+				vol.vop_time_increment_resolution_marker_bit=(int)reader.ReadBits(1);
+				vol.fixed_vop_rate=(int)reader.ReadBits(1);
 				if (vol.fixed_vop_rate!=0)
                 {
 					// nbits counts how many times the resolution can be halved before reaching 0,
@@ -405,7 +405,7 @@ namespace VAST.Codecs.Mpeg4
 					for (int i = vol.vop_time_increment_resolution; i > 0; i /= 2)
 						++nbits;
 
-					vol.fixed_vop_time_increment=(int)((EndianBinaryReader)reader).ReadBits(nbits);
+					vol.fixed_vop_time_increment=(int)reader.ReadBits(nbits);
 				}
 
 				// limit to binary, binary_only and rectangle shape 
@@ -415,21 +415,21 @@ namespace VAST.Codecs.Mpeg4
 					// Height keep their previous value, which is 0 on a fresh parser.
 					if (vol.video_object_layer_shape == VideoObjectLayerShapeTypes.Rectangular)
 					{
-						vol.fixed_vop_time_increment_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.video_object_layer_width=(int)((EndianBinaryReader)reader).ReadBits(13);
-						vol.video_object_layer_width_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.video_object_layer_height=(int)((EndianBinaryReader)reader).ReadBits(13);
-						vol.video_object_layer_height_marker_bit = (int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.fixed_vop_time_increment_marker_bit=(int)reader.ReadBits(1);
+						vol.video_object_layer_width=(int)reader.ReadBits(13);
+						vol.video_object_layer_width_marker_bit=(int)reader.ReadBits(1);
+						vol.video_object_layer_height=(int)reader.ReadBits(13);
+						vol.video_object_layer_height_marker_bit = (int)reader.ReadBits(1);
 					}
-					vol.interlaced=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vol.obmc_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.interlaced=(int)reader.ReadBits(1);
+					vol.obmc_disable=(int)reader.ReadBits(1);
 					if (vol.video_object_layer_verid==1)
                     {
-						vol.sprite_enable=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.sprite_enable=(int)reader.ReadBits(1);
 					}
                     else
                     {
-						vol.sprite_enable=(int)((EndianBinaryReader)reader).ReadBits(2);
+						vol.sprite_enable=(int)reader.ReadBits(2);
 					}
 
 					// Static sprites carry size and position fields, while GMC skips them but adds
@@ -439,21 +439,21 @@ namespace VAST.Codecs.Mpeg4
                     {
 						if (vol.sprite_enable != (int)SpriteModes.GMC)
 						{
-							vol.sprite_width=(int)((EndianBinaryReader)reader).ReadBits(13);
-							vol.sprite_width_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-							vol.sprite_height=(int)((EndianBinaryReader)reader).ReadBits(13);
-							vol.sprite_height_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-							vol.sprite_left_coordinate=(int)((EndianBinaryReader)reader).ReadBits(13);
-							vol.sprite_left_coordinate_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
-							vol.sprite_top_coordinate=(int)((EndianBinaryReader)reader).ReadBits(13);
-							vol.sprite_top_coordinate_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
+							vol.sprite_width=(int)reader.ReadBits(13);
+							vol.sprite_width_marker_bit=(int)reader.ReadBits(1);
+							vol.sprite_height=(int)reader.ReadBits(13);
+							vol.sprite_height_marker_bit=(int)reader.ReadBits(1);
+							vol.sprite_left_coordinate=(int)reader.ReadBits(13);
+							vol.sprite_left_coordinate_marker_bit=(int)reader.ReadBits(1);
+							vol.sprite_top_coordinate=(int)reader.ReadBits(13);
+							vol.sprite_top_coordinate_marker_bit=(int)reader.ReadBits(1);
 						}
-						vol.no_of_sprite_warping_points=(int)((EndianBinaryReader)reader).ReadBits(6);
-						vol.sprite_warping_accuracy=(int)((EndianBinaryReader)reader).ReadBits(2);
-						vol.sprite_brightness_change=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.no_of_sprite_warping_points=(int)reader.ReadBits(6);
+						vol.sprite_warping_accuracy=(int)reader.ReadBits(2);
+						vol.sprite_brightness_change=(int)reader.ReadBits(1);
 						if (vol.sprite_enable == (int)SpriteModes.GMC)
                         {
-							vol.low_latency_sprite_enable=(int)((EndianBinaryReader)reader).ReadBits(1);
+							vol.low_latency_sprite_enable=(int)reader.ReadBits(1);
 						}
 					}
 
@@ -461,35 +461,35 @@ namespace VAST.Codecs.Mpeg4
 					// than rectangle.
 					if (vol.video_object_layer_verid!=1 && (int)vol.video_object_layer_shape!=(int)VideoObjectLayerShapeTypes.Rectangular)
 					{ 
-						vol.sadct_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.sadct_disable=(int)reader.ReadBits(1);
 					}
 
-					vol.not_8_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.not_8_bit=(int)reader.ReadBits(1);
 					if (vol.not_8_bit!=0)
                     {
-						vol.quant_precision=(int)((EndianBinaryReader)reader).ReadBits(4);
-						vol.bits_per_pixel=(int)((EndianBinaryReader)reader).ReadBits(4);
+						vol.quant_precision=(int)reader.ReadBits(4);
+						vol.bits_per_pixel=(int)reader.ReadBits(4);
 					}
 
 					if (vol.video_object_layer_shape == VideoObjectLayerShapeTypes.Grayscale)
                     {
-						vol.no_gray_quant_update=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.composition_method=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.linear_composition=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.no_gray_quant_update=(int)reader.ReadBits(1);
+						vol.composition_method=(int)reader.ReadBits(1);
+						vol.linear_composition=(int)reader.ReadBits(1);
 					}
 
-					vol.quant_type=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.quant_type=(int)reader.ReadBits(1);
 					// The intra and non-intra matrices are read in that order, each only if its
 					// load flag is set. Grayscale shapes add two more matrices after them.
 					if (vol.quant_type!=0)
                     {
-						vol.load_intra_quant_mat=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.load_intra_quant_mat=(int)reader.ReadBits(1);
 						if (vol.load_intra_quant_mat!=0)
 						{
 							parseQuantMat(vol.intra_quant_mat, reader);
 						}
 
-						vol.load_nonintra_quant_mat=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.load_nonintra_quant_mat=(int)reader.ReadBits(1);
 						if (vol.load_nonintra_quant_mat!=0)
 						{
 							parseQuantMat(vol.nonintra_quant_mat, reader);
@@ -497,13 +497,13 @@ namespace VAST.Codecs.Mpeg4
 
                         if (vol.video_object_layer_shape == VideoObjectLayerShapeTypes.Grayscale)
 						{
-							vol.load_intra_quant_mat_grayscale=(int)((EndianBinaryReader)reader).ReadBits(1);
+							vol.load_intra_quant_mat_grayscale=(int)reader.ReadBits(1);
 							if (vol.load_intra_quant_mat_grayscale!=0)
 							{
 								parseQuantMat(vol.intra_quant_mat_grayscale, reader);
 							}
 
-							vol.load_nonintra_quant_mat_grayscale=(int)((EndianBinaryReader)reader).ReadBits(1);
+							vol.load_nonintra_quant_mat_grayscale=(int)reader.ReadBits(1);
 							if (vol.load_nonintra_quant_mat_grayscale!=0)
 							{
 								parseQuantMat(vol.nonintra_quant_mat_grayscale, reader);
@@ -514,41 +514,41 @@ namespace VAST.Codecs.Mpeg4
 					// quarter_sample is fixed to 0 here rather than read from the stream, so its
 					// bit is not consumed.
 					vol.quarter_sample=0;
-					vol.complexity_estimation_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.complexity_estimation_disable=(int)reader.ReadBits(1);
 					if (vol.complexity_estimation_disable==0)
 						parseVopComplexityEstimationHeader(vol.sDefine_vop_complexity_estimation_header, reader);
 
-					vol.resync_marker_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vol.data_partitioned=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.resync_marker_disable=(int)reader.ReadBits(1);
+					vol.data_partitioned=(int)reader.ReadBits(1);
 					if (vol.data_partitioned!=0)
                     {
-						vol.reversible_vlc=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.reversible_vlc=(int)reader.ReadBits(1);
 					}
 
 					// The newpred and reduced-resolution flags exist only for layers after version
 					// 1.
 					if (vol.video_object_layer_verid != 1)
                     {
-						vol.newpred_enable=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.newpred_enable=(int)reader.ReadBits(1);
 						if (vol.newpred_enable!=0)
                         {
-							vol.requested_upstream_message_type=(int)((EndianBinaryReader)reader).ReadBits(2);
-							vol.newpred_segment_type=(int)((EndianBinaryReader)reader).ReadBits(1);
+							vol.requested_upstream_message_type=(int)reader.ReadBits(2);
+							vol.newpred_segment_type=(int)reader.ReadBits(1);
 						}
-						vol.reduced_resolution_vop_enable=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.reduced_resolution_vop_enable=(int)reader.ReadBits(1);
 					}
 
-					vol.scalability=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.scalability=(int)reader.ReadBits(1);
 					if (vol.scalability!=0)
                     {
-						vol.hierarchy_type=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.ref_layer_id=(int)((EndianBinaryReader)reader).ReadBits(4);
-						vol.ref_layer_sampling_direc=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vol.hor_sampling_factor_n=(int)((EndianBinaryReader)reader).ReadBits(5);
-						vol.hor_sampling_factor_m=(int)((EndianBinaryReader)reader).ReadBits(5);
-						vol.vert_sampling_factor_n=(int)((EndianBinaryReader)reader).ReadBits(5);
-						vol.vert_sampling_factor_m=(int)((EndianBinaryReader)reader).ReadBits(5);
-						vol.enhancement_type=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.hierarchy_type=(int)reader.ReadBits(1);
+						vol.ref_layer_id=(int)reader.ReadBits(4);
+						vol.ref_layer_sampling_direc=(int)reader.ReadBits(1);
+						vol.hor_sampling_factor_n=(int)reader.ReadBits(5);
+						vol.hor_sampling_factor_m=(int)reader.ReadBits(5);
+						vol.vert_sampling_factor_n=(int)reader.ReadBits(5);
+						vol.vert_sampling_factor_m=(int)reader.ReadBits(5);
+						vol.enhancement_type=(int)reader.ReadBits(1);
 					}
 				}
                 else
@@ -556,18 +556,18 @@ namespace VAST.Codecs.Mpeg4
 
 					if (vol.video_object_layer_verid != 1)
                     {
-						vol.scalability=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vol.scalability=(int)reader.ReadBits(1);
 						if (vol.scalability!=0)
 						{
-							vol.ref_layer_id=(int)((EndianBinaryReader)reader).ReadBits(4);
-							vol.shape_hor_sampling_factor_n=(int)((EndianBinaryReader)reader).ReadBits(5);
-							vol.shape_hor_sampling_factor_m=(int)((EndianBinaryReader)reader).ReadBits(5);
-							vol.shape_vert_sampling_factor_n=(int)((EndianBinaryReader)reader).ReadBits(5);
-							vol.shape_vert_sampling_factor_m=(int)((EndianBinaryReader)reader).ReadBits(5);	
+							vol.ref_layer_id=(int)reader.ReadBits(4);
+							vol.shape_hor_sampling_factor_n=(int)reader.ReadBits(5);
+							vol.shape_hor_sampling_factor_m=(int)reader.ReadBits(5);
+							vol.shape_vert_sampling_factor_n=(int)reader.ReadBits(5);
+							vol.shape_vert_sampling_factor_m=(int)reader.ReadBits(5);	
 						}
 					}
 
-					vol.resync_marker_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vol.resync_marker_disable=(int)reader.ReadBits(1);
 				}
 
 				// fill these entries with defaults 
@@ -578,16 +578,16 @@ namespace VAST.Codecs.Mpeg4
 				vol.stuffing_byte = 0;
 
 				// Fill all remaining bits of a byte with 0 bits
-				if (((EndianBinaryReader)reader).BaseStream.BitPosition!=0)
+				if (reader.BaseStream.BitPosition!=0)
                 {
-					((EndianBinaryReader)reader).BaseStream.Position++;
-					((EndianBinaryReader)(reader)).BaseStream.BitPosition=0;
+					reader.BaseStream.Position++;
+					reader.BaseStream.BitPosition=0;
 				}
 
                 // After byte alignment, trailing user-data blocks are consumed, and the first word
                 // that is not user data is read and discarded.
                 StartCodes startcode = 0;
-                while (((startcode = (StartCodes)((EndianBinaryReader)reader).ReadBits(32)) == StartCodes.UserData))
+                while (((startcode = (StartCodes)reader.ReadBits(32)) == StartCodes.UserData))
                 {
                     vol.nIs_User_data = 1;
                     parseUserData(vol.sUser_data, reader);
@@ -597,69 +597,69 @@ namespace VAST.Codecs.Mpeg4
             {
 				// On this path only a single bit is stored, so every size, rate and aspect field
 				// keeps its earlier value.
-				vol.short_video_header=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vol.short_video_header=(int)reader.ReadBits(1);
 			}
 		}
 		
 		private void parseVopComplexityEstimationHeader(VopComplexityEstimationHeader vceh, EndianBinaryReader reader)
         {
-			vceh.estimation_method=(int)((EndianBinaryReader)reader).ReadBits(2);
+			vceh.estimation_method=(int)reader.ReadBits(2);
 			// Only the Default and Type1 methods have a body; any other method value reads nothing
 			// beyond its 2 bits.
 			if (vceh.estimation_method==(int)EstimationMethods.Default || vceh.estimation_method==(int)EstimationMethods.Type1)
             {
-				vceh.shape_complexity_estimation_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vceh.shape_complexity_estimation_disable=(int)reader.ReadBits(1);
 				// Each sub-flag group is read only when its enable flag is nonzero, while the
 				// motion compensation group is read only when its flag is 0. A marker bit follows
 				// each texture and motion group regardless.
 				if (vceh.shape_complexity_estimation_disable != 0)
                 {
-					vceh.opaque=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.transparent=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.intra_cae=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.inter_cae=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.no_update=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.upsampling=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vceh.opaque=(int)reader.ReadBits(1);
+					vceh.transparent=(int)reader.ReadBits(1);
+					vceh.intra_cae=(int)reader.ReadBits(1);
+					vceh.inter_cae=(int)reader.ReadBits(1);
+					vceh.no_update=(int)reader.ReadBits(1);
+					vceh.upsampling=(int)reader.ReadBits(1);
 				}
 
-				vceh.texture_complexity_estimation_set_1_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vceh.texture_complexity_estimation_set_1_disable=(int)reader.ReadBits(1);
 				if (vceh.texture_complexity_estimation_set_1_disable!=0)
                 {
-					vceh.intra_blocks=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.inter_blocks=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.inter4v_blocks=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.not_coded_blocks=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vceh.intra_blocks=(int)reader.ReadBits(1);
+					vceh.inter_blocks=(int)reader.ReadBits(1);
+					vceh.inter4v_blocks=(int)reader.ReadBits(1);
+					vceh.not_coded_blocks=(int)reader.ReadBits(1);
 				}
-				vceh.texture_complexity_estimation_set_1_disable_marker_bit = (int)((EndianBinaryReader)reader).ReadBits(1);
+				vceh.texture_complexity_estimation_set_1_disable_marker_bit = (int)reader.ReadBits(1);
 		
-				vceh.texture_complexity_estimation_set_2_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vceh.texture_complexity_estimation_set_2_disable=(int)reader.ReadBits(1);
 				if (vceh.texture_complexity_estimation_set_2_disable!=0)
                 {
-					vceh.dct_coefs=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.dct_lines=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.vlc_symbols=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.vlc_bits=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vceh.dct_coefs=(int)reader.ReadBits(1);
+					vceh.dct_lines=(int)reader.ReadBits(1);
+					vceh.vlc_symbols=(int)reader.ReadBits(1);
+					vceh.vlc_bits=(int)reader.ReadBits(1);
 				}
-				vceh.motion_compensation_complexity_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vceh.motion_compensation_complexity_disable=(int)reader.ReadBits(1);
 				if (vceh.motion_compensation_complexity_disable==0)
                 {
-					vceh.apm=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.npm=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.interpolate_mc_q=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.forw_back_mc_q=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.halfpel2=(int)((EndianBinaryReader)reader).ReadBits(1);
-					vceh.halfpel4=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vceh.apm=(int)reader.ReadBits(1);
+					vceh.npm=(int)reader.ReadBits(1);
+					vceh.interpolate_mc_q=(int)reader.ReadBits(1);
+					vceh.forw_back_mc_q=(int)reader.ReadBits(1);
+					vceh.halfpel2=(int)reader.ReadBits(1);
+					vceh.halfpel4=(int)reader.ReadBits(1);
 				}
-				vceh.halfpel4_marker_bit=(int)((EndianBinaryReader)reader).ReadBits(1);
+				vceh.halfpel4_marker_bit=(int)reader.ReadBits(1);
 
 				// The version 2 fields (sadct, quarterpel) follow only for Type1.
 				if (vceh.estimation_method==(int)EstimationMethods.Type1)
                 {
-					vceh.version2_complexity_estimation_disable=(int)((EndianBinaryReader)reader).ReadBits(1);
+					vceh.version2_complexity_estimation_disable=(int)reader.ReadBits(1);
 					if (vceh.version2_complexity_estimation_disable== 0 )
                     {
-						vceh.sadct=(int)((EndianBinaryReader)reader).ReadBits(1);
-						vceh.quarterpel=(int)((EndianBinaryReader)reader).ReadBits(1);
+						vceh.sadct=(int)reader.ReadBits(1);
+						vceh.quarterpel=(int)reader.ReadBits(1);
 					}
 				}
 			}
@@ -672,7 +672,7 @@ namespace VAST.Codecs.Mpeg4
 			// and setting i to 64 leaves the outer loop.
 			for (int i = 0; i < 64; i++)
             {
-				pmat[i] = (int)((EndianBinaryReader)reader).ReadBits(8);
+				pmat[i] = (int)reader.ReadBits(8);
 				if (pmat[i] == 0)
                 {
 					int j;
