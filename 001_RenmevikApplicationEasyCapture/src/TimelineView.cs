@@ -107,8 +107,8 @@ namespace Renmevik.Application.EasyCapture {
             AddView(m_largeTimelineBgView);
 
 			m_segmentContainerView = new FrameLayout (Context);
-            ((View)m_segmentContainerView).SetBackgroundColor(UIHelper.ColorFromWhiteAlpha(0, 0));
-            AddView ((View)m_segmentContainerView);
+            m_segmentContainerView.SetBackgroundColor(UIHelper.ColorFromWhiteAlpha(0, 0));
+            AddView (m_segmentContainerView);
 
             // This single view stands in for every sector when there are too many to draw one view
             // each. It is only added to the container in that case.
@@ -179,12 +179,12 @@ namespace Renmevik.Application.EasyCapture {
 			set {
 				if (m_selectedSectorView != null) {
 					m_selectedSectorView.Update ();
-                    ((View)m_selectedSectorView).Elevation = 0;
+                    m_selectedSectorView.Elevation = 0;
 				}
 				m_selectedSectorView = value;
 				if (m_selectedSectorView != null) {
 					m_selectedSectorView.Update ();
-                    ((View)m_selectedSectorView).Elevation = 1;
+                    m_selectedSectorView.Elevation = 1;
 				}
 			}
 		}
@@ -226,7 +226,7 @@ namespace Renmevik.Application.EasyCapture {
             // The played bar fills the bottom strip of thin-timeline height, from the left edge to
             // the playhead x.
             var top = y - (int)m_playbackControlsViewModel.StaticThinTimelineHeight;
-            m_timelinePlayheadBarView.Layout((int)0, (int)top,
+            m_timelinePlayheadBarView.Layout(0, (int)top,
                                              (int)x, (int)y);
             m_timelinePlayheadBarView.Invalidate();
 
@@ -294,7 +294,7 @@ namespace Renmevik.Application.EasyCapture {
 			var x = (float)(w * progress);
 			float y = Height;
             var top = y - (int)m_playbackControlsViewModel.StaticThinTimelineHeight;
-            m_progressBarView.Layout((int)0, (int)top,
+            m_progressBarView.Layout(0, (int)top,
                                      (int)x, (int)y);
             m_progressBarView.Invalidate();
 		}
