@@ -64,7 +64,7 @@ namespace Renmevik.Model.RemotePresenter
             {
                 // Reports only 0 or 1, with no intermediate values. Any state other than PENDING
                 // counts as finished, so the UI never shows this job as stuck part-way.
-                return (State == Renmevik.Common.BackgroundWorkerState.PENDING) ? (double)0.0 : (double)(1.0);
+                return (State == Renmevik.Common.BackgroundWorkerState.PENDING) ? 0.0 : 1.0;
             }
         }
         #endregion

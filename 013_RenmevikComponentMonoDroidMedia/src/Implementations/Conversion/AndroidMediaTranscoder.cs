@@ -251,7 +251,7 @@ namespace Renmevik.Component.MonoDroidMedia.Implementations.Conversion
                     // The whole file is kept, so the share of duration processed is always 1.0.
                     if (mTranscodeDurationPercent != null)
                     {
-                        mTranscodeDurationPercent(this, (double)1.0);
+                        mTranscodeDurationPercent(this, 1.0);
                         //nothing else to be done on duration!
                     }
 
