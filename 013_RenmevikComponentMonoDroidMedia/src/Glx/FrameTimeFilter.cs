@@ -54,7 +54,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 					deltaSum += Deltas[i];
 				}
 				DeltaSum = deltaSum;
-				DeltaMean = deltaSum / (double)count;
+				DeltaMean = deltaSum / count;
 				Delta = DeltaMean;
 			}
 
@@ -185,7 +185,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			if (m_lastOutputFrameTime > m_firstOutputFrameTime && m_frameCount > 0)
 			{
 				double elapsed = m_lastOutputFrameTime - m_firstOutputFrameTime;
-				double meanPeriod = elapsed / (double)m_frameCount;
+				double meanPeriod = elapsed / m_frameCount;
 				return 1.0 / meanPeriod;
 			}
 			return 0.0;
@@ -327,7 +327,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 				}
 				group.Deltas.Add(delta);
 				group.DeltaSum += delta;
-				group.DeltaMean = group.DeltaSum / (double)group.Count;
+				group.DeltaMean = group.DeltaSum / group.Count;
 				group.Delta = group.DeltaMean;
 			}
 			Logger.LogInfo("---------------------- ComputeInputFramerate phase 1 ------------------------");
