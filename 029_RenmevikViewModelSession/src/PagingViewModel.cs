@@ -258,7 +258,7 @@ namespace Renmevik.ViewModel.Session
 				// picker always has one entry.
 				if (m_supportedItemPerPageList == null || m_supportedItemPerPageList.Length == 0)
 				{
-					return new long[1] { ItemPerPage };
+					return new long[] { ItemPerPage };
 				}
 				return m_supportedItemPerPageList;
 			}
@@ -502,7 +502,7 @@ namespace Renmevik.ViewModel.Session
 			{
 				if (TotalPageCount != 1)
 				{
-					return new long[1] { CurrentPageIndex };
+					return new long[] { CurrentPageIndex };
 				}
 				return new long[0];
 			}

@@ -207,7 +207,7 @@ namespace Renmevik.ViewModel.Session
 			{
 				if (TotalPageCount != 1)
 				{
-					return new long[1] { CurrentPageIndex };
+					return new long[] { CurrentPageIndex };
 				}
 				return new long[0];
 			}
@@ -245,7 +245,7 @@ namespace Renmevik.ViewModel.Session
 			{
 				// Integer page of the item: item 23 at 10 per page is page 2; the current page is
 				// not reloaded.
-				long itemPageIndex = (long)System.Math.Floor((double)(itemIndex * 1.0) / (double)ItemPerPage);
+				long itemPageIndex = (long)System.Math.Floor(itemIndex / (double)ItemPerPage);
 				if (CurrentPageIndex != itemPageIndex)
 				{
 					SelectPage(itemPageIndex);
@@ -264,7 +264,7 @@ namespace Renmevik.ViewModel.Session
 		}
 		private void UpdatePageIndex(long oldItemPerPage, long newItemPerPage)
 		{
-			double sizeRatio = ((oldItemPerPage != 0) ? ((double)oldItemPerPage / (double)newItemPerPage) : 1.0);
+			double sizeRatio = ((oldItemPerPage != 0) ? ((double)oldItemPerPage / newItemPerPage) : 1.0);
 			long pageIndex = (long)System.Math.Floor((double)CurrentPageIndex * sizeRatio);
 			// With no content loaded only the index would change, so the page is not reselected.
 			if (m_contentListerViewModel != null && m_contentListerViewModel.HasContentData)
