@@ -691,7 +691,7 @@ namespace Renmevik.ViewModel.Media
                 {
                     var thumbnailDescriptor = new ThumbnailDescriptor();
                     // Limits the largest thumbnail dimension to 1280.
-                    thumbnailDescriptor.MaxSize = 1280;
+                    thumbnailDescriptor.MaxSize = MediaHelper.THUMBNAIL_MAX_WIDTH_OR_HEIGHT_FOR_SCENE;
                     thumbnailDescriptor.DestPath = new Uri(System.IO.Path.Combine(scene.MediaRootDir,
                        "SceneThumbnail" + scene.Id.ToString() + ".jpg"));
                     thumbnailCreator.CreateThumbnail(scene, thumbnailDescriptor);

@@ -213,8 +213,8 @@ namespace Renmevik.Publishing.MediaGenerationService
                     // The capture position is the sync offset plus the segment cue-in; for
                     // example, an offset of 2000 and a cue-in of 500 give 2500.
                     descriptor.Position = synchOffset + m_segment.CueIn;
-                    descriptor.MaxSize = 480;
-                    descriptor.Quality = 0.8;
+                    descriptor.MaxSize = MediaHelper.THUMBNAIL_MAX_WIDTH_OR_HEIGHT_FOR_SEGMENT;
+                    descriptor.Quality = MediaHelper.THUMBNAIL_QUALITY;
                     string fileName;
                     // When a device track property is set, it takes precedence over the segment.
                     // This holds both for reading the thumbnail name here and for writing the

@@ -275,7 +275,7 @@ namespace Renmevik.ViewModel.Publisher
           // file.
           ThumbnailDescriptor descriptor = new ThumbnailDescriptor()
           {
-            MaxSize = 1280,
+            MaxSize = MediaHelper.THUMBNAIL_MAX_WIDTH_OR_HEIGHT_FOR_SCENE,
             DestPath = new Uri(System.IO.Path.Combine(scene.MediaRootDir,
             string.Format("SceneThumbnail{0}.jpg", scene.Id.ToString()))),
           };
