@@ -5,7 +5,7 @@ namespace Renmevik.Publishing.MediaGenerationService
     using Renmevik.Component.Media;
     
     /// <summary>
-    /// NOTE: MEDIA-1974: Because this interface can create an ImageCreator which has been made android aware
+    /// NOTE: Because this interface can create an ImageCreator which has been made android aware
     /// this interface as a target for .NET Core conversion. This interface though could well also be used in Android devices
     /// However the present use case is server side thumbnail creation!
     /// </summary>

@@ -202,7 +202,7 @@ namespace Renmevik.Publishing.MediaGenerationService
                     {
                         documentPath = (scene.Parent.Parent as Renmevik.Library.Base.Document).MediaRootDir;
                     }
-                    // MEDIA-1968: sometimes relative paths are returned maybe due to an untimely call when scene's 
+                    // Sometimes relative paths are returned maybe due to an untimely call when scene's 
                     // media root directory has not been resolved yet
                     if (!Path.IsPathRooted(documentPath))
                     {
@@ -308,7 +308,7 @@ namespace Renmevik.Publishing.MediaGenerationService
         }
 
         /// <summary>
-		/// Segment work for MEDIA-959, not used yet
+		/// Segment work, not used yet
         /// </summary>
         /// <param name="segment"></param>
         private void DoWorkForSegment(Renmevik.Library.Base.Segment segment)

@@ -865,7 +865,7 @@ namespace VAST.RTSP
                     // Each parameter name is lowercased before it is compared; only "extensions"
                     // is known, and a request with nothing recognised gets 451 with its body
                     // echoed back.
-                    if (msg.ContentLength > 0) //OT-1809
+                    if (msg.ContentLength > 0)
                     {
                         string[] parameters = msg.Content.Split('&');
                         StringBuilder sb = new StringBuilder();
