@@ -902,14 +902,6 @@ public struct Straight3
           double bx = d2[0], by = d2[1], bz = d2[2];
           double m = 0.0,  k = 0.0;
 
-          double x0_2 = x0 * x0, y0_2 = y0 * y0, z0_2 = z0 * z0;
-          double x2_2 = x2 * x2, y2_2 = y2 * y2, z2_2 = z2 * z2;
-          double x0_x2 = x0 * x2, y0_y2 = y2 * y0, z0_z2 = z2 * z0;
-          double x0_bx = x0 * bx, y0_by = y0 * by, z0_bz = z0 * bz;
-          double x2_bx = bx * x2, y2_by = y2 * by, z2_bz = z2 * bz;
-          double x0_ax = x0 * ax, y0_ay = y0 * ay, z0_az = z0 * az;
-          double x2_ax = x2 * ax, y2_ay = y2 * ay, z2_az = z2 * az;
-
           // both parameters share the same denominator
           double d1d2 = ax * bx + ay * by + az * bz;
           double denom = 1 - d1d2 * d1d2;
@@ -921,16 +913,8 @@ public struct Straight3
             return false;
           }
 
-          double m1 = x0_2 * y2 * by + x0_2 * z2 * bz - x0_x2 * z0_bz - x0_bx * y0_y2 - x0_x2 * y2_by - x0_bx * z0_z2
-            - x0_x2 * z2_bz + x0_bx * y2_2 - x0_x2 * y0_by + x0_bx * z2_2 + x2_2 * z0 * bz - x2_bx * z0_z2;
-          double m2 = x2_bx * z0_2 + x2_bx * y0_2 - x2_bx * y0_y2 - y0_by * z0_z2 + y0_2 * z2 * bz + x2_2 * y0 * by
-            - z0_bz * y0_y2 + z0_bz * y2_2 + z0_2 * y2 * by - y0_y2 * z2_bz + y0_by * z2_2 - z0_z2 * y2_by;
           m = (d1d2 * ((x0 - x2) * bx + (y0 - y2) * by + (z0 - z2) * bz) - ((x0 - x2) * ax + (y0 - y2) * ay + (z0 - z2) * az)) / denom;
 
-          double k1 = z2_az * y0_2 + x2_2 * y0 * ay + x2_2 * z0 * az + y2_2 * x0 * ax + z2_az * x0_2 + y2_ay * z0_2
-            + y2_2 * z0 * az + z2_2 * y0 * ay + x2_ax * y0_2 + z2_2 * x0 * ax + x2_ax * z0_2 + y2_ay * x0_2;
-          double k2 = -x2_ax * y0_y2 - x2_ax * z0_z2 - y2_ay * x0_x2 - y2_ay * z0_z2 - z2_az * x0_x2 - z2_az * y0_y2
-            - x0_x2 * y0_ay - x0_x2 * z0_az - y0_y2 * x0_ax - y0_y2 * z0_az - z0_z2 * x0_ax - z0_z2 * y0_ay;
           k = (((x0 - x2) * bx + (y0 - y2) * by + (z0 - z2) * bz) - d1d2 * ((x0 - x2) * ax + (y0 - y2) * ay + (z0 - z2) * az)) / denom;
 
           p1 = s1[0] + d1 * m;
