@@ -91,8 +91,8 @@ namespace Renmevik.Application.EasyCapture
                 item.SetCheckable(true);
 				item.SetShowAsAction(menuDesc.ShowAsAction);
 			}
-			// Each item is made checkable, then the group is made non-exclusive, so selecting one
-			// item never unchecks the others.
+			// Each item is made checkable, then the group is made non-checkable, so no item shows as
+			// checked (NavigationHelpers also unchecks the item picked).
 			menu.SetGroupCheckable(groupid, false, true);
 		}
 
