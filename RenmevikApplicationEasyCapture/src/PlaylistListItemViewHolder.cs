@@ -14,8 +14,6 @@ namespace Renmevik.Application.EasyCapture
 	{
 		private Renmevik.Model.Presenter.IPlaylistBase m_playlist = null;
 
-		private static Picasso s_picasso;
-
 		private View m_itemView;
 		private Action<int> m_clickCallback;
 
@@ -128,10 +126,7 @@ namespace Renmevik.Application.EasyCapture
 			var thumbnailImage = m_itemView.FindViewById<ImageView>(Resource.Id.thumbnail);
 			if (thumbnailImage != null)
 			{
-				if (s_picasso == null)
-					s_picasso = new Picasso.Builder(thumbnailImage.Context.ApplicationContext)
-						.Build();
-				s_picasso
+				Picasso.With(thumbnailImage.Context)
 					.Load(m_playlist.Thumbnail)
 					.Fit()
 					.CenterCrop()
