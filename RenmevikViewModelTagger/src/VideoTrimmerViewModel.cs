@@ -185,9 +185,7 @@ namespace Renmevik.ViewModel.Tagger
         /// </summary>
         public void Cancel()
         {
-            if (m_trimmer.State == MediaConverterState.Converting)
-                m_trimmer.Cancel();
-            else if(m_trimmer.State == MediaConverterState.Started)
+            if (m_trimmer.State == MediaConverterState.Converting || m_trimmer.State == MediaConverterState.Started)
                 m_trimmer.Cancel();
         }
 
