@@ -74,6 +74,10 @@ namespace Renmevik.Component.MonoDroidMedia
 			m_frameRate = frameRate;
 			m_iFrameIntervalSecs = iFrameIntervalSecs;
 			m_videoKbps = videoKbps;
+			// The end-of-stream time is cleared here, before the encoding thread starts, so a value
+			// left from an earlier run cannot end this one at once, and one signalled before the
+			// encoding loop is reached is kept.
+			m_eosSampleTimeUs = -1;
 
 			var mimeType = MIME_TYPE;
 
@@ -252,9 +256,6 @@ namespace Renmevik.Component.MonoDroidMedia
 			// The encoding loop becomes fully asynchronous.
 			var bufferInfo = new AM.MediaCodec.BufferInfo();
 
-			// The end-of-stream time is cleared before draining so a value left from an earlier
-			// run cannot end this one at once.
-			m_eosSampleTimeUs = -1;
 			m_encoder.Start();
 			DrainEncoder(false, bufferInfo, m_dequeueTimeoutUs);
 			m_encoder.Stop();
