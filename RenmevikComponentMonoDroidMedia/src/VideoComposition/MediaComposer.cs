@@ -263,6 +263,10 @@ namespace Renmevik.Component.MonoDroidMedia.VideoComposition
             // before any thread starts, because the threads use its results.
             ComputeEncodingParameters();
 
+            long videoDurationMergeUs = Util.SecsToUs(0.5);
+            long audioDurationMergeUs = Util.SecsToUs(0.3);
+            m_audioBufferDurationUs = Util.SecsToUs(0.6);
+            m_mediaSampleSmartQueue = new MediaSampleSmartQueue(2, videoDurationMergeUs, audioDurationMergeUs);
 
             m_videoCompositionThread = new Thread(new ParameterizedThreadStart(DoVideoComposition));
             m_videoCompositionThread.Name = "DoVideoComposition";
@@ -276,11 +280,6 @@ namespace Renmevik.Component.MonoDroidMedia.VideoComposition
             m_muxerThread = new Thread(new ParameterizedThreadStart(DoMuxing));
             m_muxerThread.Name = "DoMuxing";
             m_muxerThread.Start();
-
-            long videoDurationMergeUs = Util.SecsToUs(0.5);
-            long audioDurationMergeUs = Util.SecsToUs(0.3);
-            m_audioBufferDurationUs = Util.SecsToUs(0.6);
-            m_mediaSampleSmartQueue = new MediaSampleSmartQueue(2, videoDurationMergeUs, audioDurationMergeUs);
 
 
             return true;
