@@ -314,6 +314,11 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			m_videoEncoderInputSurface = inputSurface;
 			m_videoEncoderInputSurfaceCreated = true;
 
+			// The min and max are passed as 0.5 s and 0.3 s, both converted to microseconds.
+			var minTimeBetweenResetsUs = Util.SecsToUs(0.5);
+			var maxTimeBetweenResetsUs = Util.SecsToUs(0.3);
+			m_mediaSampleSmartQueue = new MediaSampleSmartQueue (RecordMicrophoneAudio ? 2 : 1, minTimeBetweenResetsUs, maxTimeBetweenResetsUs);
+
 			m_videoEncodingThread = new Thread (DoVideoEncoding); 
 			m_videoEncodingThread.Name = "DoVideoEncoding";
 			m_videoEncodingThread.Start ();
@@ -337,11 +342,6 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 			m_muxerThread.Start ();
 
 			m_recordingHasStarted = true;
-
-			// The min and max are passed as 0.5 s and 0.3 s, both converted to microseconds.
-			var minTimeBetweenResetsUs = Util.SecsToUs(0.5);
-			var maxTimeBetweenResetsUs = Util.SecsToUs(0.3);
-			m_mediaSampleSmartQueue = new MediaSampleSmartQueue (m_totalTrackCount, minTimeBetweenResetsUs, maxTimeBetweenResetsUs);
 
 			// If no audio processing will be done, cancel the audio processors wait events
 			if (!RecordMicrophoneAudio) {
