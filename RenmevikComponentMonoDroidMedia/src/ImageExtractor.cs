@@ -184,8 +184,8 @@ namespace Renmevik.Component.MonoDroidMedia
 
 
 					bool success = false;
-					// Configure is retried every second with no limit, so a codec that never
-					// becomes available blocks this thread indefinitely.
+					// Configure is retried every second while it fails for a transient reason
+					// (the codec's resources busy); any other failure ends the call with no image.
 					while (!success)
 					{
 						try
@@ -193,7 +193,7 @@ namespace Renmevik.Component.MonoDroidMedia
 							decoder.Configure(mediaFormat, surface, null, 0);
 							success = true;
 						}
-						catch (Exception )
+						catch (MediaCodec.CodecException e) when (e.IsTransient)
 						{
 							success = false;
 							System.Threading.Thread.Sleep(1000);
