@@ -238,8 +238,8 @@ namespace Renmevik.Application.EasyCapture
 						m_value = (int)((m_length / 2.0f) + 1);
 					m_scrollView.ScrollTo(m_value, 0);
 				});
-				m_isLayouting = false;
 			}
+			m_isLayouting = false;
 		}
 
 		void DoDraw(Canvas canvas)
