@@ -112,9 +112,9 @@ namespace Renmevik.Library.Synchronization.RemoteCollectionToDelete
                     AcknowledgeAsyncCallResponse();
                 };
 
-            // The deletion is sent with the session's document snapshot time in UTC, read once
+            // The deletion is sent with the session's collection snapshot time in UTC, read once
             // before the call and reused on every retry attempt that re-enters this method.
-            DateTime commitedTime      = m_localSessionContext.LibrarySession.DocumentSnapshotTimestamp.UtcDateTime;
+            DateTime commitedTime      = m_localSessionContext.LibrarySession.CollectionSnapshotTimestamp.UtcDateTime;
 
            // re-arm the sync event
             ResetAsyncCallResponse();

@@ -240,6 +240,23 @@ namespace Renmevik.Tests.Synchronization
         }
 
         [Fact]
+        public async Task ACollectionDeletionIsDatedWithTheCollectionSnapshot()
+        {
+            long channelId = await m_backEnd.CreateAccountAsync("delete-collection@example.org", "secret-1");
+            TestSessionContext session = await SignedInSession.CreateAsync(m_backEnd, "delete-collection@example.org", false);
+            var a = new Device(Path.Combine(m_root, "deviceA"), session, m_backEnd.Server.Store.FindBySecurityToken(session.SessionManager.SecurityToken).AccountId, channelId);
+            var collection = a.NewCollection("Club");
+            Assert.True(await a.SynchronizeAsync());
+            long remoteCollectionId = a.Collection("Club").RemoteDBId;
+
+            ((PICollection)a.Context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, collection.Id))).DeleteCollection();
+            Assert.True(await a.SynchronizeAsync());
+
+            Assert.True(m_backEnd.Server.Synch.FindCollection(remoteCollectionId).IsDeleted);
+            Assert.Equal(a.Context.LibrarySession.CollectionSnapshotTimestamp.UtcDateTime, m_backEnd.Server.Synch.FindCollection(remoteCollectionId).ModifiedUTC);
+        }
+
+        [Fact]
         public async Task AMatchPublishedIntoACollectionTheDeviceSynchronizesComesBackAsNoSecondMatch()
         {
             long channelId = await m_backEnd.CreateAccountAsync("publish-sync@example.org", "secret-1");
