@@ -776,7 +776,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
                 return textRectDescriptor1;
             }
 
-            if (!glTextVisualObject.IsDirty(text, pos, textAttribute))
+            if (!glTextVisualObject.IsMeasureDirty(text, pos))
             {
                 return glTextVisualObject.TextRectDescriptor;
             }
@@ -850,9 +850,9 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
 
 
-            // The descriptor is cached on the visual object and returned unchanged while IsDirty
-            // reports no change.
-            glTextVisualObject.TextRectDescriptor = textRectDescriptor;
+            // The descriptor is cached on the visual object with the text and position it was
+            // measured for, and returned unchanged while IsMeasureDirty reports no change.
+            glTextVisualObject.SetTextRectDescriptor(textRectDescriptor, text, pos);
 
             return textRectDescriptor;
         }

@@ -23,6 +23,11 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
         private TextRectDescriptor m_textRectDescriptor;
         private Vector2 m_pos;
         private Rect2 m_boundingBoxForDraw;
+        /// <summary>
+        /// The text and position TextRectDescriptor was measured for; null until measured.
+        /// </summary>
+        private string m_measuredText;
+        private Vector2 m_measuredPos;
 
         #endregion Private members
 
@@ -55,7 +60,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
 
         /// <summary>
         /// Clearing m_text makes IsDirty report true on the next check, forcing the text to be
-        /// rebuilt.
+        /// rebuilt; clearing m_measuredText does the same for IsMeasureDirty.
         /// </summary>
         protected override void Invalidate()
         {
@@ -65,6 +70,7 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
             }
 
             m_text = null;
+            m_measuredText = null;
         }
 
         /// <summary>
@@ -119,6 +125,25 @@ namespace Renmevik.Component.MonoDroidMedia.Glx
         }
 
         #endregion ITextVisualObject
+
+        /// <summary>
+        /// Keeps the descriptor measured for the text and position, which IsMeasureDirty compares.
+        /// </summary>
+        public void SetTextRectDescriptor(TextRectDescriptor textRectDescriptor, string text, Vector2 pos)
+        {
+            m_textRectDescriptor = textRectDescriptor;
+            m_measuredText = text;
+            m_measuredPos = pos;
+        }
+
+        /// <summary>
+        /// Clean only when TextRectDescriptor was measured for this text and position, whatever was
+        /// drawn since; like IsDirty, the attribute is not compared.
+        /// </summary>
+        public bool IsMeasureDirty(string text, Vector2 pos)
+        {
+            return m_measuredText == null || text != m_measuredText || pos != m_measuredPos;
+        }
 
         /// <summary>
         /// Does nothing while no shape exists; the stroke colour is sampled at time zero.
