@@ -66,6 +66,7 @@ namespace Renmevik.Component.MonoDroidMedia
                 {
                     throw new MediaComponentException("SingletonSurfaceViewProvider.Destroy: m_refCount = " + m_data.m_refCount);
                 }
+                m_data.m_providers.Remove(this);
                 // Only the last holder tears down the shared view. Earlier Destroy calls just
                 // decrement, so the other players keep their surface.
                 if (m_data.m_refCount == 1)
@@ -111,6 +112,10 @@ namespace Renmevik.Component.MonoDroidMedia
                         throw new MediaComponentException("SingletonSurfaceViewProvider: anchor must always be the same");
                     }
                 }
+                if (!m_data.m_providers.Contains(this))
+                {
+                    m_data.m_providers.Add(this);
+                }
 
                 if (m_data.m_anchor == null)
                 {
@@ -119,7 +124,8 @@ namespace Renmevik.Component.MonoDroidMedia
                     m_data.m_clipRect = Rect2.Invalid();
                     m_data.m_isVisible = true;
                     // The first Connect builds the view and wires the callbacks to this instance.
-                    // Later providers reuse it and never receive the texture events directly.
+                    // Later providers reuse it; this instance passes the texture events on to
+                    // every connected provider.
                     m_data.m_textureView = new TextureView(m_data.m_anchor.Context);
                     m_data.m_textureView.SurfaceTextureAvailable += m_textureView_SurfaceTextureAvailable;
                     m_data.m_textureView.SurfaceTextureUpdated += m_textureView_SurfaceTextureUpdated;
@@ -148,6 +154,20 @@ namespace Renmevik.Component.MonoDroidMedia
                         SurfaceCreated(this);
                     }
                 });
+            }
+        }
+
+        /// <summary>
+        /// The providers the view's surface events go to, taken under the lock.
+        /// </summary>
+        private SingletonTextureViewProvider[] ConnectedProviders
+        {
+            get
+            {
+                lock (m_data.m_lock)
+                {
+                    return m_data.m_providers.ToArray();
+                }
             }
         }
 
@@ -383,9 +403,14 @@ namespace Renmevik.Component.MonoDroidMedia
                 m_data.m_surfaceTexture = surfaceTexture;
                 m_data.m_surface = new Surface(m_data.m_surfaceTexture);
 
-                if (this.SurfaceCreated != null)
+                foreach (SingletonTextureViewProvider provider in ConnectedProviders)
                 {
-                    this.SurfaceCreated(this);
+                    provider.m_surfaceWidth = width;
+                    provider.m_surfaceHeight = height;
+                    if (provider.SurfaceCreated != null)
+                    {
+                        provider.SurfaceCreated(provider);
+                    }
                 }
             }
         }
@@ -395,9 +420,12 @@ namespace Renmevik.Component.MonoDroidMedia
             LogInfo("===================== ");
             LogInfo("===================== ID={0} IsVisible={1} OnSurfaceTextureDestroyed new={2}", AAID, m_data.m_isVisible, surfaceTexture);
             LogInfo("===================== ");
-            if (this.SurfaceDestroyed != null)
+            foreach (SingletonTextureViewProvider provider in ConnectedProviders)
             {
-                this.SurfaceDestroyed(this);
+                if (provider.SurfaceDestroyed != null)
+                {
+                    provider.SurfaceDestroyed(provider);
+                }
             }
             lock (m_data.m_lock)
             {
@@ -459,9 +487,14 @@ namespace Renmevik.Component.MonoDroidMedia
                     });
                 }
             }
-            if (this.SurfaceChanged != null)
+            foreach (SingletonTextureViewProvider provider in ConnectedProviders)
             {
-                this.SurfaceChanged(this);
+                provider.m_surfaceWidth = width;
+                provider.m_surfaceHeight = height;
+                if (provider.SurfaceChanged != null)
+                {
+                    provider.SurfaceChanged(provider);
+                }
             }
         }
 
@@ -473,9 +506,12 @@ namespace Renmevik.Component.MonoDroidMedia
                 LogInfo("===================== ID={0} IsVisible={1} OnSurfaceTextureUpdated new={2} old={3}", AAID, m_data.m_isVisible, surfaceTexture, m_data.m_surfaceTexture);
                 LogInfo("===================== ");
 
-                if (this.SurfaceChanged != null)
+                foreach (SingletonTextureViewProvider provider in ConnectedProviders)
                 {
-                    this.SurfaceChanged(this);
+                    if (provider.SurfaceChanged != null)
+                    {
+                        provider.SurfaceChanged(provider);
+                    }
                 }
             }
         }

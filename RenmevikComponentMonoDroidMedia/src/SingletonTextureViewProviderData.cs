@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Android.Graphics;
 using Android.Views;
 using Renmevik.Math;
@@ -13,6 +14,10 @@ namespace Renmevik.Component.MonoDroidMedia
     {
         public readonly object m_lock = new object();
         public int m_refCount;
+        /// <summary>
+        /// The providers connected and not destroyed; the view's surface events go to each.
+        /// </summary>
+        public readonly List<SingletonTextureViewProvider> m_providers = new List<SingletonTextureViewProvider>();
 
         public ViewGroup m_anchor;
         public TextureView m_textureView;

@@ -90,5 +90,36 @@ namespace Renmevik.Tests.DroidMedia
 			Assert.Equal(1, container.ChildCount);
 			player.Dispose();
 		}
+
+		[Fact]
+		public void EveryVideoOfTheSharedViewIsToldOfItsSurfaceOnceTheFirstIsGone()
+		{
+			var anchor = new global::Android.Widget.FrameLayout(new global::Android.Content.Context());
+			var data = new SingletonTextureViewProviderData();
+			var first = new SingletonTextureViewProvider(data);
+			var second = new SingletonTextureViewProvider(data);
+			var events = new List<string>();
+			second.SurfaceCreated += provider => events.Add("created");
+			second.SurfaceDestroyed += provider => events.Add("destroyed");
+			Renmevik.Common.ExtendedDispatcher.Dispatcher.Invoke(() =>
+			{
+				first.Connect(anchor);
+				second.Connect(anchor);
+			});
+			Renmevik.Common.ExtendedDispatcher.Dispatcher.Invoke(() => { });
+			Assert.Equal(new[] { "created" }, events);
+
+			// The first video goes; the view leaves the window and comes back (the screen stops and starts again).
+			Renmevik.Common.ExtendedDispatcher.Dispatcher.Invoke(() =>
+			{
+				first.Destroy();
+				var view = second.View;
+				anchor.RemoveView(view);
+				anchor.AddView(view);
+			});
+			Assert.Equal(new[] { "created", "destroyed", "created" }, events);
+			Assert.NotNull(second.Surface);
+			second.Destroy();
+		}
 	}
 }
