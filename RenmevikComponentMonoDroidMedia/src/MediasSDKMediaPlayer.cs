@@ -244,10 +244,14 @@ namespace Renmevik.Component.MonoDroidMedia
 
             // The native seek returns 0 when it completed at once and 1 when it continues in the
             // background; only the second case enters Seeking and waits for OnSeekComplete and
-            // buffering to finish it.
+            // buffering to finish it. Either way the player is left Paused at the target, and
+            // playback that was running is started again, at once here, once buffered there.
             if (ret == 0)
             {
+                bool wasPlaying = (State == TransportState.Playing);
                 State = TransportState.Paused;
+                if (wasPlaying)
+                    Play();
             }
             else if (ret == 1)
             {
