@@ -205,6 +205,9 @@ namespace Renmevik.Component.MonoDroidMedia
             if (State == TransportState.Paused)
                 return;
 
+            // A pause during a seek drops the play that waits for its buffering.
+            m_playingPendingOnSeeking = false;
+
 			int ret = MediaSDKPlayer_Pause(Android.Runtime.JNIEnv.Handle, Handle);
 			if (ret != 0)
 				throw new System.Exception("Pause failed " + ret);
