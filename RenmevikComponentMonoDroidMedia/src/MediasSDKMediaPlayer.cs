@@ -305,6 +305,9 @@ namespace Renmevik.Component.MonoDroidMedia
 
 			m_videoWidth = 0;
 			m_videoHeight = 0;
+			// A seek's pending play and its frame don't carry over to the next open.
+			m_playingPendingOnSeeking = false;
+			m_videoFrameReady = false;
 
 			State = TransportState.Error;
 		}
