@@ -106,6 +106,8 @@ namespace Renmevik.ViewModel.Organizer
                     // shown either.
                     m_navigationTreeDefinitionViewModelList = null;
                 }
+
+                RaisePropertyChanged("NavigationTreeDefinitionList");
             }
         }
 
