@@ -47,6 +47,17 @@ namespace Renmevik.ViewModel.Organizer
         }
 
         #endregion Constructors
+
+        #region Dispose
+
+        protected override void Dispose(bool disposing)
+        {
+            // The global cache outlives this view model, so the browsing view model's handlers leave it.
+            (m_browsingViewModel as LocalBrowsingViewModel)?.DetachFromGlobalCache();
+            base.Dispose(disposing);
+        }
+
+        #endregion Dispose
     }
 
     public class LocalBrowsingViewModel : BrowsingViewModelBase
@@ -65,6 +76,15 @@ namespace Renmevik.ViewModel.Organizer
 
         #region public
 
+        /// <summary>
+        /// Detaches the handlers from the global cache, which outlives this view model.
+        /// </summary>
+        public void DetachFromGlobalCache()
+        {
+            m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchAdded -= HandlePresenterItemMatchAdded;
+            m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchRemoved -= HandlePresenterItemMatchRemoved;
+            m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchMovedTo -= HandlePresenterItemMatchMovedTo;
+        }
 
         #endregion
 
@@ -84,8 +104,7 @@ namespace Renmevik.ViewModel.Organizer
 
             // set the binding action of the collection change
             presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchAdded += HandlePresenterItemMatchAdded;
-            // These handlers are never detached, so the global cache keeps this view model alive
-            // for as long as the cache lives.
+            // These handlers are detached by DetachFromGlobalCache, when the organizer is disposed.
             presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchRemoved += HandlePresenterItemMatchRemoved;
             presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchMovedTo += HandlePresenterItemMatchMovedTo;
 

@@ -123,5 +123,21 @@ namespace Renmevik.Tests.Organizer
                 Assert.Equal(names(), open);
             }
         }
+
+        [Fact]
+        public void ADisposedOrganizerNoLongerFollowsTheCache()
+        {
+            StoreMatch(1, "Derby", 9, "corner");
+            var organizer = new LocalOrganizerViewModel();
+            organizer.Init(new OrganizerInitParams { PresenterContext = new PresenterData("en-US", new string[0]) });
+            organizer.Refresh();
+            var lister = organizer.BrowsingViewModel.PresenterItemListerViewModel;
+            organizer.Dispose();
+
+            // The context's cache lives on (as the schedulers keep it); a match read into it stays out of the disposed list.
+            StoreMatch(2, "Cup final", 5, "penalty");
+            organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 2));
+            Assert.Equal(new[] { "Derby" }, lister.PresenterItemList.Select(item => item.Name).ToArray());
+        }
     }
 }
