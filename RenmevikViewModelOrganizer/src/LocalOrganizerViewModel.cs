@@ -77,13 +77,15 @@ namespace Renmevik.ViewModel.Organizer
         #region public
 
         /// <summary>
-        /// Detaches the handlers from the global cache, which outlives this view model.
+        /// Detaches the handlers from the global cache, which outlives this view model, and the
+        /// lister's from the current local match.
         /// </summary>
         public void DetachFromGlobalCache()
         {
             m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchAdded -= HandlePresenterItemMatchAdded;
             m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchRemoved -= HandlePresenterItemMatchRemoved;
             m_presenterContext.GlobalCacheManager.PresenterDataGlobalCache.PresenterItemMatchMovedTo -= HandlePresenterItemMatchMovedTo;
+            ((LocalPresenterItemListerViewModel)PresenterItemListerViewModel).DetachFromCurrentMatch();
         }
 
         #endregion

@@ -22,16 +22,16 @@ namespace Renmevik.ViewModel.Organizer
         public LocalPresenterItemListerViewModel(IQueryManager queryManager)
         {
             m_queryManager = Guard.ArgumentNull("queryManager", queryManager);
-            // Subscribes to a static event that is never detached, so every lister instance stays
-            // alive and keeps reacting for as long as the process runs.
-            LocalPIMatchViewModel.CurrentMatchChanged += () => UpdateCurrentItem();
+            // Subscribes to a static event, so the lister stays alive and keeps reacting until
+            // DetachFromCurrentMatch.
+            LocalPIMatchViewModel.CurrentMatchChanged += UpdateCurrentItem;
         }
 
         public LocalPresenterItemListerViewModel()
         {
             // This lister owns its own query manager, which refreshes this lister directly.
             m_queryManager = new QueryManagerBase(this);
-            LocalPIMatchViewModel.CurrentMatchChanged += () => UpdateCurrentItem();
+            LocalPIMatchViewModel.CurrentMatchChanged += UpdateCurrentItem;
         }
 
         #endregion
@@ -102,6 +102,14 @@ namespace Renmevik.ViewModel.Organizer
             {
                 ((LocalPresenterItemListerMatchStrategy)m_strategy).RemovePresenterItemMatch(piMatch, index);
             }
+        }
+
+        /// <summary>
+        /// Stops following the current local match (a static event), so a discarded lister can go.
+        /// </summary>
+        public void DetachFromCurrentMatch()
+        {
+            LocalPIMatchViewModel.CurrentMatchChanged -= UpdateCurrentItem;
         }
 
         #endregion

@@ -5,6 +5,7 @@ using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Tests.Presenter;
 using Renmevik.ViewModel.Organizer;
+using Renmevik.ViewModel.Presenter;
 using Xunit;
 
 namespace Renmevik.Tests.Organizer
@@ -138,6 +139,24 @@ namespace Renmevik.Tests.Organizer
             StoreMatch(2, "Cup final", 5, "penalty");
             organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 2));
             Assert.Equal(new[] { "Derby" }, lister.PresenterItemList.Select(item => item.Name).ToArray());
+        }
+
+        [Fact]
+        public void ADisposedOrganizersListNoLongerFollowsTheCurrentMatch()
+        {
+            StoreMatch(1, "Derby", 9, "corner");
+            StoreMatch(2, "Cup final", 5, "penalty");
+            var organizer = new LocalOrganizerViewModel();
+            organizer.Init(new OrganizerInitParams { PresenterContext = new PresenterData("en-US", new string[0]) });
+            organizer.Refresh();
+            var lister = organizer.BrowsingViewModel.PresenterItemListerViewModel;
+            lister.HasAlwaysCurrentItem = true;
+            Assert.Equal(0, lister.CurrentItemIndex);
+            organizer.Dispose();
+
+            // Another screen makes the second match the current one.
+            ((IPresenterItemViewModel)lister.PresenterItemList[1].Extension).IsCurrent2 = true;
+            Assert.Equal(0, lister.CurrentItemIndex);
         }
     }
 }
