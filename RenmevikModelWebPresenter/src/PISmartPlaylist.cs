@@ -64,8 +64,7 @@ namespace Renmevik.Model.WebPresenter
 		private void service_GetSmartPlaylistInfoCompleted(object sender, AsyncCompletedEventArgs<Renmevik.Library.Base.SmartPlayList> e)
 		{
 			var exc = ErrorHelper.ValidateDataServiceWCFClientResult<SmartPlayList>(e);
-			// When the fetch fails, no page is loaded and the pending request is dropped without
-			// notice.
+			// When the fetch fails, no page is loaded and the pending grow is reported as failed.
 			if (exc == null)
 			{
 				m_smartPlayList = e.Result;
@@ -79,6 +78,10 @@ namespace Renmevik.Model.WebPresenter
 				// Loads the pending page even when the result carries no search context.
 				base.RetrieveNextItemPageAsync(m_pendingGrowPosition);
 
+			}
+			else
+			{
+				NotifyGrowFailed();
 			}
 		}
 		#endregion

@@ -163,6 +163,18 @@ namespace Renmevik.Tests.WebPresenter
         }
 
         [Fact]
+        public async Task ASavedSmartPlaylistWhoseSearchTheServerDoesNotGiveFailsItsGrowAndCanGrowAgain()
+        {
+            await SignInWithMatchAsync("search-smart-gone@example.org");
+            // A playlist the server no longer has (deleted since it was listed).
+            var playlist = new Renmevik.Model.WebPresenter.PISmartPlaylist(new PlayListBasicInfo { Id = 999999, Name = "Gone", Kind = PlayListBasicInfo.KindEnum.smart });
+
+            var failed = await Assert.ThrowsAsync<Exception>(() => GrowAsync(playlist, () => playlist.GrowAsync(PlaylistGrowPosition.Current)));
+            Assert.Equal("grow failed", failed.Message);
+            Assert.True(playlist.CanGrow(PlaylistGrowPosition.Current));
+        }
+
+        [Fact]
         public async Task TheUserSubscriptionsAreItsChannelsAndTheCollectionsOthersShare()
         {
             long other = await m_backEnd.CreateAccountAsync("search-subs-other@example.org", "pw");
