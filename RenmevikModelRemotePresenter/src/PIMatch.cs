@@ -385,7 +385,7 @@ namespace Renmevik.Model.RemotePresenter
                             m_libraryDocument.OveralMediaSizeInBytes -= GetRemoteFileSize(fileInfo.DirectUrl);
                         else
                         {
-                            FileInfo localFileInfo = new FileInfo(fileInfo.DirectUrl);
+                            FileInfo localFileInfo = new FileInfo(m_presenterContext.MediaManager.GetFullPath(fileInfo.DirectUrl));
                             m_libraryDocument.OveralMediaSizeInBytes -= localFileInfo.Length;
                         }
                         break;
