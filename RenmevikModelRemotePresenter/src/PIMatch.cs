@@ -388,6 +388,7 @@ namespace Renmevik.Model.RemotePresenter
                             FileInfo localFileInfo = new FileInfo(m_presenterContext.MediaManager.GetFullPath(fileInfo.DirectUrl));
                             m_libraryDocument.OveralMediaSizeInBytes -= localFileInfo.Length;
                         }
+                        this.ModifiedDate = DateTime.UtcNow;
                         break;
                     }
                 }

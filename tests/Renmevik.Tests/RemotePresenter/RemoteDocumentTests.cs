@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Renmevik.Common;
@@ -136,6 +137,39 @@ namespace Renmevik.Tests.RemotePresenter
                 Assert.Empty(match.AttachedFileList);
                 Assert.Empty(match.Document.AttachedFileList);
                 Assert.Equal(size - "Half-time notes".Length, match.Document.OveralMediaSizeInBytes);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public async Task ARemovedAttachmentOfARemoteMatchIsSentBackToTheServer()
+        {
+            var (session, channel, collection) = await SignInWithCollectionAsync("remote-attach-sent@example.org");
+            string token = session.SessionManager.SecurityToken;
+            var client = WebServiceClient.Create();
+            DocUploadUpdateSynchData uploaded = client.SynchronizeDocument(ToXml(NewDocument("Cup", new DateTime(2026, 4, 1, 0, 0, 0, DateTimeKind.Utc), collection)), token, false);
+            string root = Path.Combine(Path.GetTempPath(), "renmevik-remote-" + Guid.NewGuid().ToString("N"));
+            string notes = Path.Combine(root, "notes.txt");
+            Directory.CreateDirectory(root);
+            File.WriteAllText(notes, "Half-time notes");
+            var context = new WebPresenterContext(session.SessionManager) { MediaManager = new MediaManager { MediaRootDirBasePath = root, CachedMediaDirBasePath = Path.Combine(root, "cache") } };
+            DataUpdaterScheduler.Instance.Initialize(context, ApplicationLifeCycle.Instance, null);
+            var match = new PIMatch(new MatchBasic { Id = uploaded.DocumentId, Name = "Cup" }, Renmevik.Model.WebPresenter.PIMatch.Configuration.All) { PresenterContext = context };
+            Func<int> filesOnServer = () => XElement.Parse(client.GetDocumentForSynchronization(uploaded.DocumentId, token)).Element("AttachedFiles")?.Elements("File").Count() ?? 0;
+            try
+            {
+                match.AttachedFileList = new System.Collections.ObjectModel.ObservableCollection<DownloadFileInfo>();
+                match.AddAttachedFile(new FileInfo(notes));
+                match.UpdateDB(PresenterItemPropertyEnum.ModifiedDate);
+                Assert.True(await BackEndFixture.WaitForAsync(() => filesOnServer() == 1));
+
+                match.RemoveAttachedFile(Assert.Single(match.AttachedFileList), true);
+                match.UpdateDB(PresenterItemPropertyEnum.ModifiedDate);
+
+                Assert.True(await BackEndFixture.WaitForAsync(() => filesOnServer() == 0));
             }
             finally
             {
