@@ -254,8 +254,8 @@ namespace Renmevik.Model.WebPresenter
         }
 
         /// <summary>
-        /// Merges the returned details into the match cache at startIndex and sends the whole cache
-        /// to listeners.
+        /// Merges the returned details into the match cache at startIndex and sends the requested
+        /// range to listeners.
         /// </summary>
         private void WebService_GetMatchInfoListFromIdCompleted(object sender, AsyncCompletedEventArgs<MatchBasic[]> e)
         {
@@ -335,7 +335,7 @@ namespace Renmevik.Model.WebPresenter
                     m_cachedFavoriteMatchList.RemoveRange((int)startIndex, (int)(m_cachedFavoriteMatchList.Count - startIndex));
                     m_cachedFavoriteMatchList.AddRange(matchesToNotify);
                 }
-                NotifyFavoriteMatchList(m_cachedFavoriteMatchList.ToArray(), queryToken);
+                NotifyFavoriteMatchList(matchesToNotify, queryToken);
             }
         }
 

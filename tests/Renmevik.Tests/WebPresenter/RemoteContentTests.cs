@@ -96,6 +96,32 @@ namespace Renmevik.Tests.WebPresenter
             Assert.Equal(new[] { "Away", "Home" }, again.Matches.Select(m => m.Name));
         }
 
+        [Fact]
+        public async Task TheNextPageOfFavoriteMatchesHoldsOnlyItsOwnMatches()
+        {
+            long channel = await m_backEnd.CreateAccountAsync("web-fav-next@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Friendlies" }, "collectionId");
+            long first = await AddMatchAsync(channel, collection, "Away", 1);
+            long second = await AddMatchAsync(channel, collection, "Home", 2);
+            WebPresenterContext context = await SignInAsync("web-fav-next@example.org");
+            var client = WebServiceClient.Create();
+            foreach (long match in new[] { first, second })
+            {
+                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
+                client.AddMatchToFavoriteCompleted += onMarked;
+                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
+                Assert.True(await marked.Task.WaitAsync(Timeout));
+                client.AddMatchToFavoriteCompleted -= onMarked;
+            }
+            var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
+            Assert.Equal(new[] { "Away" }, (await RetrieveAsync(retriever, context, 0, 0)).Matches.Select(m => m.Name));
+
+            var next = await RetrieveAsync(retriever, context, 1, 1);
+
+            Assert.Equal(new[] { "Home" }, next.Matches.Select(m => m.Name));
+        }
+
         /// <summary>Asks a match list retriever for a range (and the count) and waits for the answer.</summary>
         private static async Task<(long Count, List<IPresenterItemMatch> Matches)> RetrieveAsync(IPresenterItemMatchListDataRetriever retriever, WebPresenterContext context, long start, long end)
         {
