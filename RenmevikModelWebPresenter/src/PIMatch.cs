@@ -1524,7 +1524,10 @@ namespace Renmevik.Model.WebPresenter
 		/// <param name="videoPosition">The video position.</param>
 		public override void SetThumbnailPosition(IPresenterItemSection section, long videoPosition)
 		{
-			UpdateThumbnailPosition(section, videoPosition);
+			if (section != null)
+			{
+				UpdateThumbnailPosition(section, videoPosition);
+			}
 		}
 
 		#endregion

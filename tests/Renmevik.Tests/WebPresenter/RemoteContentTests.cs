@@ -226,6 +226,21 @@ namespace Renmevik.Tests.WebPresenter
             Assert.Equal(match, Assert.Single(await favorites.Task.WaitAsync(Timeout)).MatchId);
         }
 
+        [Fact]
+        public async Task AThumbnailPositionSetWithoutASectionLeavesTheMatchThumbnailAsItIs()
+        {
+            long channel = await m_backEnd.CreateAccountAsync("web-thumb@example.org", "pw");
+            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "League" }, "collectionId");
+            long match = await AddMatchAsync(channel, collection, "Derby", 3);
+            WebPresenterContext context = await SignInAsync("web-thumb@example.org");
+            var piMatch = (Renmevik.Model.WebPresenter.PIMatch)context.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(channel, collection, match));
+            string thumbnail = await WhenRetrievedAsync(piMatch, "Thumbnail", () => piMatch.Thumbnail);
+
+            piMatch.SetThumbnailPosition(null, 0);
+
+            Assert.Equal(thumbnail, piMatch.Thumbnail);
+        }
+
         /// <summary>
         /// Reads a value of a presenter item that fetches it on first read: when the first read
         /// gives nothing, waits for the item to tell the property changed and reads it again
