@@ -169,12 +169,12 @@ namespace VAST.Common
 
         public static void Debug(string message)
         {
-            append(Level.Debug, 3, Guid.Empty, message);
+            append(Level.Debug, 3, Guid.Empty, "{0}", message);
         }
 
         public static void Debug(Guid objectId, string message)
         {
-            append(Level.Debug, 3, objectId, message);
+            append(Level.Debug, 3, objectId, "{0}", message);
         }
 
         public static void DebugFormat(string format, params object[] args)
@@ -189,12 +189,12 @@ namespace VAST.Common
 
         public static void Error(string message)
         {
-            append(Level.Error, 3, Guid.Empty, message);
+            append(Level.Error, 3, Guid.Empty, "{0}", message);
         }
 
         public static void Error(Guid objectId, string message)
         {
-            append(Level.Error, 3, objectId, message);
+            append(Level.Error, 3, objectId, "{0}", message);
         }
 
         public static void ErrorFormat(string format, params object[] args)
@@ -209,12 +209,12 @@ namespace VAST.Common
 
         public static void Info(string message)
         {
-            append(Level.Info, 3, Guid.Empty, message);
+            append(Level.Info, 3, Guid.Empty, "{0}", message);
         }
 
         public static void Info(Guid objectId, string message)
         {
-            append(Level.Info, 3, objectId, message);
+            append(Level.Info, 3, objectId, "{0}", message);
         }
 
         public static void InfoFormat(string format, params object[] args)
@@ -229,12 +229,12 @@ namespace VAST.Common
 
         public static void Warn(string message)
         {
-            append(Level.Warning, 3, Guid.Empty, message);
+            append(Level.Warning, 3, Guid.Empty, "{0}", message);
         }
 
         public static void Warn(Guid objectId, string message)
         {
-            append(Level.Warning, 3, objectId, message);
+            append(Level.Warning, 3, objectId, "{0}", message);
         }
 
         public static void WarnFormat(string format, params object[] args)
@@ -249,12 +249,12 @@ namespace VAST.Common
 
         public static void Trace(string message)
         {
-            append(Level.Trace, 3, Guid.Empty, message);
+            append(Level.Trace, 3, Guid.Empty, "{0}", message);
         }
 
         public static void Trace(Guid objectId, string message)
         {
-            append(Level.Trace, 3, objectId, message);
+            append(Level.Trace, 3, objectId, "{0}", message);
         }
 
         public static void TraceFormat(string format, params object[] args)

@@ -189,5 +189,41 @@ namespace Renmevik.Tests.Vast
             Assert.Equal(401, server.Authenticate("DESCRIBE", "rtsp://127.0.0.1/live", header, wrong));
             Assert.Equal(400, server.Authenticate("DESCRIBE", "rtsp://127.0.0.1/live", "Basic YWRtaW46c2VjcmV0", users));
         }
+
+        class RecordingLogger : Renmevik.Component.ReporterLib.IComponentLogger
+        {
+            public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+            public Renmevik.Component.ReporterLib.LoggingLevel InternalLoggingLevel => Renmevik.Component.ReporterLib.LoggingLevel.Info;
+            public void LogError(string message, int skipFramesCount = 0) { lock (Lines) Lines.Add(message); }
+            public void LogError(string message, Exception exception) { lock (Lines) Lines.Add(message); }
+            public void LogError(Exception exception) { }
+            public void LogWarning(string message, int skipFramesCount = 0) { lock (Lines) Lines.Add(message); }
+            public void LogInfo(string message, int skipFramesCount = 0) { lock (Lines) Lines.Add(message); }
+            public void LogVerbose(string message, int skipFramesCount = 0) { lock (Lines) Lines.Add(message); }
+        }
+
+        [Fact]
+        public void PlainLogMessageWithBracesIsKeptAndFormattedOnesStillFormat()
+        {
+            var logger = new RecordingLogger();
+            var previous = Log.ComponentLogger;
+            Log.ComponentLogger = logger;
+            try
+            {
+                Log.Error("SDP line a=x-json:{\"id\":1}");
+                Log.Info("range {0-}");
+                Log.ErrorFormat("session {0}", 7);
+            }
+            finally
+            {
+                Log.ComponentLogger = previous;
+            }
+
+            string[] lines;
+            lock (logger.Lines) lines = logger.Lines.ToArray();
+            Assert.Contains("SDP line a=x-json:{\"id\":1}", lines);
+            Assert.Contains("range {0-}", lines);
+            Assert.Contains("session 7", lines);
+        }
     }
 }
