@@ -322,6 +322,7 @@ namespace VAST.Media
 
 				startCalled = false;
 				allSinksOpened = false;
+				streamIndexCounter = 0;
 				state = State.Stopped;
 				Log.DebugFormat("Media session Stopped");
 			}

@@ -126,5 +126,77 @@ namespace Renmevik.Tests.Vast
                 client.Dispose();
             }
         }
+    
+
+        class OneStreamSource : VAST.Media.IMediaSource
+        {
+            public Guid UniqueId { get; set; }
+            public string Uri { get; set; }
+            public VAST.Media.MediaState State { get; private set; }
+            public bool IsNetworkSource => false;
+            public int StreamCount => 1;
+            public bool IsDisposed => false;
+            public event EventHandler<VAST.Media.ErrorEventArgs> Error;
+            public event EventHandler<VAST.Media.NewStreamEventArgs> NewStream;
+            public event EventHandler<VAST.Media.NewSampleEventArgs> NewSample;
+            public event EventHandler<VAST.Media.MediaState> StateChanged;
+            public void Open() { State = VAST.Media.MediaState.Opened; }
+            public void Start() { State = VAST.Media.MediaState.Started; }
+            public void Stop() { State = VAST.Media.MediaState.Stopped; }
+            public MediaType GetMediaType(int streamIndex) => new MediaType { ContentType = ContentType.Video };
+            public void Discard(Dictionary<int, bool> values) { }
+            public void SetDesiredOutputType(int streamIndex, MediaType mediaType) { }
+            public void AddRef() { }
+            public void Release() { }
+            public void Dispose() { }
+        }
+
+        class StreamRecordingSink : VAST.Media.IMediaSink
+        {
+            public readonly List<int> Added = new List<int>();
+            public Guid UniqueId { get; set; }
+            public string Uri { get; set; }
+            public Func<string> NextUri { get; set; }
+            public VAST.Media.MediaState State { get; private set; }
+            public bool IsNetworkSink => false;
+            public int RotationPeriod { get; set; }
+            public event EventHandler<VAST.Media.ErrorEventArgs> Error;
+            public event EventHandler<VAST.Media.MediaState> StateChanged;
+            public event EventHandler<VAST.Media.UriRotatedEventArgs> UriRotated;
+            public void Open() { State = VAST.Media.MediaState.Opened; }
+            public void Start(bool delayedStart = false) { }
+            public void Stop() { }
+            public void AddStream(int streamIndex, MediaType mediaType) { lock (Added) Added.Add(streamIndex); }
+            public void PushMedia(int streamIndex, PacketBuffer sample) { }
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void MediaSessionStartedAgainNumbersItsStreamsFromZero()
+        {
+            var sink = new StreamRecordingSink();
+            var session = new VAST.Media.MediaSession();
+            session.AddSource(new OneStreamSource());
+            session.AddSink(sink);
+            try
+            {
+                for (int run = 1; run <= 2; run++)
+                {
+                    session.Start();
+                    var watch = Stopwatch.StartNew();
+                    while (sink.Added.Count < run && watch.Elapsed.TotalSeconds < 5)
+                    {
+                        System.Threading.Thread.Sleep(10);
+                    }
+                    session.Stop();
+                }
+
+                Assert.Equal(new[] { 0, 0 }, sink.Added);
+            }
+            finally
+            {
+                session.Dispose();
+            }
+        }
     }
 }
