@@ -73,21 +73,18 @@ namespace VAST.Capture
             // The recorder session runs only when MonStart asks for it.
             if (startCapture)
             {
+                // Counted under the same lock as the recorder's creation, so a Stop on another
+                // thread cannot see a zero count and delete the recorder this session is about to
+                // use; Stop deletes the shared recorder when the count reaches zero.
                 lock (MFAudioCaptureSource.staticLock)
                 {
                     MFAudioCaptureSource.createRecorder();
+                    MFAudioCaptureSource.activeSessions++;
                 }
                 NativeMethods.RecCreateSession(MFAudioCaptureSource.recorder, ref captureSession);
                 NativeMethods.RecSetAudioParameters(MFAudioCaptureSource.recorder, captureSession, Guid.Empty, 128000, 44100, 1);
                 NativeMethods.RecSetAudioSource(MFAudioCaptureSource.recorder, captureSession, DeviceId, 1.0f);
                 NativeMethods.RecStart(MFAudioCaptureSource.recorder, captureSession);
-
-                // Counted only after the session has started; Stop deletes the shared recorder
-                // when the count reaches zero.
-                lock (MFAudioCaptureSource.staticLock)
-                {
-                    MFAudioCaptureSource.activeSessions++;
-                }
             }
         }
 
