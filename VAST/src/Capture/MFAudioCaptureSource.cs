@@ -1149,7 +1149,17 @@ namespace VAST.Capture
 
                     callbackState = CallbackState.Initializing;
 
-                    NativeMethods.RecCreateSession(recorder, ref captureSession);
+                    // A session is counted only if the engine returned an id, under the lock that
+                    // makes the shared recorder, so another holder's Stop cannot see a zero count
+                    // and delete the recorder this session goes on to use. Stop decrements the
+                    // count only when captureSession was set, so the two stay paired.
+                    lock (staticLock)
+                    {
+                        createRecorder();
+                        NativeMethods.RecCreateSession(recorder, ref captureSession);
+                        if (captureSession > 0)
+                            ++activeSessions;
+                    }
 
                     Guid audioSubtype = Guid.Empty;
 
@@ -1174,22 +1184,11 @@ namespace VAST.Capture
 
                     NativeMethods.RecStart(recorder, captureSession);
                 }
-
-                // A session is counted only if the engine returned an id. Stop decrements the
-                // count only when captureSession was set, so the two stay paired.
-                if (captureSession > 0)
-                    lock (staticLock)
-                        ++activeSessions;
             }
 
             catch (Exception e)
             {
                 Log.ErrorFormat("Unexpected capture start exception: {0}\n{1}", e.Message, e.StackTrace);
-
-                // The session was created but not yet counted, and Stop will decrement for it.
-                if (captureSession > 0)
-                    lock (staticLock)
-                        ++activeSessions;
 
                 State = MediaState.Error;
 
