@@ -72,7 +72,7 @@ namespace Renmevik.Tests.Organizer
             organizer.Refresh();
             Assert.Equal(new[] { "Cup final", "Émile cup" }, names());
 
-            // Left empty: the lister follows the (static) current match for as long as the process runs.
+            // Left empty: the lister follows the (static) current match until the organizer is disposed.
             organizer.SearchViewModel.Search("no such match");
             Assert.Empty(lister.PresenterItemList);
         }
@@ -126,23 +126,7 @@ namespace Renmevik.Tests.Organizer
         }
 
         [Fact]
-        public void ADisposedOrganizerNoLongerFollowsTheCache()
-        {
-            StoreMatch(1, "Derby", 9, "corner");
-            var organizer = new LocalOrganizerViewModel();
-            organizer.Init(new OrganizerInitParams { PresenterContext = new PresenterData("en-US", new string[0]) });
-            organizer.Refresh();
-            var lister = organizer.BrowsingViewModel.PresenterItemListerViewModel;
-            organizer.Dispose();
-
-            // The context's cache lives on (as the schedulers keep it); a match read into it stays out of the disposed list.
-            StoreMatch(2, "Cup final", 5, "penalty");
-            organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 2));
-            Assert.Equal(new[] { "Derby" }, lister.PresenterItemList.Select(item => item.Name).ToArray());
-        }
-
-        [Fact]
-        public void ADisposedOrganizersListNoLongerFollowsTheCurrentMatch()
+        public void ADisposedOrganizersListNoLongerFollowsTheCacheNorTheCurrentMatch()
         {
             StoreMatch(1, "Derby", 9, "corner");
             StoreMatch(2, "Cup final", 5, "penalty");
@@ -157,6 +141,11 @@ namespace Renmevik.Tests.Organizer
             // Another screen makes the second match the current one.
             ((IPresenterItemViewModel)lister.PresenterItemList[1].Extension).IsCurrent2 = true;
             Assert.Equal(0, lister.CurrentItemIndex);
+
+            // The context's cache lives on (as the schedulers keep it); a match read into it stays out of the disposed list.
+            StoreMatch(3, "Émile cup", 2, "goal");
+            organizer.PresenterContext.GlobalCacheManager.PresenterDataGlobalCache.FindOrCreatePresenterItem(new DCPReference(PIMatch.LocalPoolId, 0, 3));
+            Assert.Equal(new[] { "Derby", "Cup final" }, lister.PresenterItemList.Select(item => item.Name).ToArray());
         }
     }
 }

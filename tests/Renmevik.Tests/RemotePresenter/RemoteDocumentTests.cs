@@ -116,36 +116,7 @@ namespace Renmevik.Tests.RemotePresenter
         }
 
         [Fact]
-        public async Task ALocalAttachmentOfARemoteMatchUnderTheMediaRootIsRemovedWithItsSize()
-        {
-            var (session, channel, collection) = await SignInWithCollectionAsync("remote-attach@example.org");
-            DocUploadUpdateSynchData uploaded = WebServiceClient.Create().SynchronizeDocument(ToXml(NewDocument("Cup", new DateTime(2026, 4, 1, 0, 0, 0, DateTimeKind.Utc), collection)), session.SessionManager.SecurityToken, false);
-            string root = Path.Combine(Path.GetTempPath(), "renmevik-remote-" + Guid.NewGuid().ToString("N"));
-            string notes = Path.Combine(root, "attachments", "notes.txt");
-            Directory.CreateDirectory(Path.GetDirectoryName(notes));
-            File.WriteAllText(notes, "Half-time notes");
-            var context = new WebPresenterContext(session.SessionManager) { MediaManager = new MediaManager { MediaRootDirBasePath = root, CachedMediaDirBasePath = Path.Combine(root, "cache") } };
-            var match = new PIMatch(new MatchBasic { Id = uploaded.DocumentId, Name = "Cup" }, Renmevik.Model.WebPresenter.PIMatch.Configuration.All) { PresenterContext = context };
-            try
-            {
-                match.AttachedFileList = new System.Collections.ObjectModel.ObservableCollection<DownloadFileInfo>();
-                match.AddAttachedFile(new FileInfo(notes));
-                long size = match.Document.OveralMediaSizeInBytes;
-
-                match.RemoveAttachedFile(Assert.Single(match.AttachedFileList), true);
-
-                Assert.Empty(match.AttachedFileList);
-                Assert.Empty(match.Document.AttachedFileList);
-                Assert.Equal(size - "Half-time notes".Length, match.Document.OveralMediaSizeInBytes);
-            }
-            finally
-            {
-                Directory.Delete(root, true);
-            }
-        }
-
-        [Fact]
-        public async Task ARemovedAttachmentOfARemoteMatchIsSentBackToTheServer()
+        public async Task ARemovedLocalAttachmentOfARemoteMatchIsTakenFromItsSizeAndSentBackToTheServer()
         {
             var (session, channel, collection) = await SignInWithCollectionAsync("remote-attach-sent@example.org");
             string token = session.SessionManager.SecurityToken;
@@ -166,9 +137,15 @@ namespace Renmevik.Tests.RemotePresenter
                 match.UpdateDB(PresenterItemPropertyEnum.ModifiedDate);
                 Assert.True(await BackEndFixture.WaitForAsync(() => filesOnServer() == 1));
 
+                long size = match.Document.OveralMediaSizeInBytes;
+
+                // The stored path is relative to the media root, where the size is read.
                 match.RemoveAttachedFile(Assert.Single(match.AttachedFileList), true);
                 match.UpdateDB(PresenterItemPropertyEnum.ModifiedDate);
 
+                Assert.Empty(match.AttachedFileList);
+                Assert.Empty(match.Document.AttachedFileList);
+                Assert.Equal(size - "Half-time notes".Length, match.Document.OveralMediaSizeInBytes);
                 Assert.True(await BackEndFixture.WaitForAsync(() => filesOnServer() == 0));
             }
             finally

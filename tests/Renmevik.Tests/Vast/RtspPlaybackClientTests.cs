@@ -126,7 +126,6 @@ namespace Renmevik.Tests.Vast
                 client.Dispose();
             }
         }
-    
 
         class OneStreamSource : VAST.Media.IMediaSource
         {

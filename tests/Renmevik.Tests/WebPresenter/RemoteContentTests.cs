@@ -41,6 +41,21 @@ namespace Renmevik.Tests.WebPresenter
             return m_backEnd.AdminAsync("matches", new { ChannelId = channel, CollectionId = collection, Name = name, Date = new DateTime(2026, 3, day), Scenes = scenes }, "matchId");
         }
 
+        /// <summary>Marks the matches as the user's favourites, in that order.</summary>
+        private static async Task MarkFavoritesAsync(WebPresenterContext context, long channel, long collection, params long[] matches)
+        {
+            var client = WebServiceClient.Create();
+            foreach (long match in matches)
+            {
+                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
+                client.AddMatchToFavoriteCompleted += onMarked;
+                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
+                Assert.True(await marked.Task.WaitAsync(Timeout));
+                client.AddMatchToFavoriteCompleted -= onMarked;
+            }
+        }
+
         [Fact]
         public async Task TheFavoriteMatchesOfTheUserAreListedInTheOrderTheyWereMarked()
         {
@@ -50,16 +65,7 @@ namespace Renmevik.Tests.WebPresenter
             await AddMatchAsync(channel, collection, "Home", 2);
             long third = await AddMatchAsync(channel, collection, "Cup", 3);
             WebPresenterContext context = await SignInAsync("web-fav@example.org");
-            var client = WebServiceClient.Create();
-            foreach (long match in new[] { third, first })
-            {
-                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
-                client.AddMatchToFavoriteCompleted += onMarked;
-                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
-                Assert.True(await marked.Task.WaitAsync(Timeout));
-                client.AddMatchToFavoriteCompleted -= onMarked;
-            }
+            await MarkFavoritesAsync(context, channel, collection, third, first);
             var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
 
             var favorites = await RetrieveAsync(retriever, context, 0, 1);
@@ -76,16 +82,7 @@ namespace Renmevik.Tests.WebPresenter
             long first = await AddMatchAsync(channel, collection, "Away", 1);
             long second = await AddMatchAsync(channel, collection, "Home", 2);
             WebPresenterContext context = await SignInAsync("web-fav-again@example.org");
-            var client = WebServiceClient.Create();
-            foreach (long match in new[] { first, second })
-            {
-                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
-                client.AddMatchToFavoriteCompleted += onMarked;
-                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
-                Assert.True(await marked.Task.WaitAsync(Timeout));
-                client.AddMatchToFavoriteCompleted -= onMarked;
-            }
+            await MarkFavoritesAsync(context, channel, collection, first, second);
             var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
             await RetrieveAsync(retriever, context, 0, 1);
 
@@ -104,16 +101,7 @@ namespace Renmevik.Tests.WebPresenter
             long first = await AddMatchAsync(channel, collection, "Away", 1);
             long second = await AddMatchAsync(channel, collection, "Home", 2);
             WebPresenterContext context = await SignInAsync("web-fav-next@example.org");
-            var client = WebServiceClient.Create();
-            foreach (long match in new[] { first, second })
-            {
-                var marked = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-                EventHandler<AsyncCompletedEventArgs> onMarked = (s, e) => marked.TrySetResult(e.Error == null);
-                client.AddMatchToFavoriteCompleted += onMarked;
-                client.AddMatchToFavoriteAsync(channel, collection, match, context.SessionManager.SecurityToken);
-                Assert.True(await marked.Task.WaitAsync(Timeout));
-                client.AddMatchToFavoriteCompleted -= onMarked;
-            }
+            await MarkFavoritesAsync(context, channel, collection, first, second);
             var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
             Assert.Equal(new[] { "Away" }, (await RetrieveAsync(retriever, context, 0, 0)).Matches.Select(m => m.Name));
 
