@@ -6,18 +6,18 @@ namespace Renmevik.Component.Media
     /// <summary>
     /// Generic class for passing events from the audio player
     /// </summary>
-    public class AudioEventArgs: EventArgs
+    public partial class AudioEventArgs: EventArgs
     {
     }
 
     /// <summary>
     /// Event arguments for an exception from the audio player
     /// </summary>
-    public class AudioExceptionEventArgs : AudioEventArgs
+    public partial class AudioExceptionEventArgs : AudioEventArgs
     {
         /// <summary>
         /// The exception that triggered this event
         /// </summary>
-        public Exception ErrorException { get; set; }
+        public Exception ErrorException { get { return Exception; } set { Exception = value; } }
     }
 }

@@ -14,11 +14,11 @@ namespace Renmevik.Component.Media
     }
 
     #region Audio Event
-    public class AudioEventArgs : EventArgs
+    public partial class AudioEventArgs : EventArgs
     {
     }
 
-    public class AudioExceptionEventArgs : AudioEventArgs
+    public partial class AudioExceptionEventArgs : AudioEventArgs
     {
         public AudioExceptionEventArgs(Exception ex)
         {
