@@ -11,8 +11,6 @@ using Java.Nio;
 
 namespace Renmevik.Component.MonoDroidMedia.VideoComposition
 {
-    public delegate void MediaComposerFinishedEvent(MediaComposer mediaComposer, bool wasCancelled, Exception exception);
-
     /// <summary>
     /// Owns one muxer, one video encoder, one audio encoder and two extractor/decoder pairs. It
     /// runs five threads of its own: video composition, video encoding, audio composition, audio
