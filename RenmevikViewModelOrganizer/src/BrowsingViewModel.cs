@@ -10,12 +10,6 @@ using Renmevik.ViewModel.Presenter;
 
 namespace Renmevik.ViewModel.Organizer
 {
-    public enum OrganizerModuleLayoutEnum
-    {
-        Large,
-        Small
-    }
-    
     /// <summary>
     /// Screen model for browsing the session library. It keeps the Large/Small layout, the editing
     /// state and the managing/defining sub-mode in step with filters, the navigation tree editor,
