@@ -74,16 +74,23 @@ namespace Renmevik.Tests.WebPresenter
             Assert.Equal(new[] { "Cup", "Away" }, favorites.Matches.Select(m => m.Name));
         }
 
-        [Fact]
-        public async Task TheFavoriteMatchesAskedForAgainAreServedWholeFromTheCache()
+        /// <summary>Signs in a new account whose favourites are Away and Home, marked in that order, and gives its favourites retriever.</summary>
+        private async Task<(WebPresenterContext Context, FavoriteMatchListDataRetriever Retriever)> AwayAndHomeMarkedFavoriteAsync(string email)
         {
-            long channel = await m_backEnd.CreateAccountAsync("web-fav-again@example.org", "pw");
+            long channel = await m_backEnd.CreateAccountAsync(email, "pw");
             long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Friendlies" }, "collectionId");
             long first = await AddMatchAsync(channel, collection, "Away", 1);
             long second = await AddMatchAsync(channel, collection, "Home", 2);
-            WebPresenterContext context = await SignInAsync("web-fav-again@example.org");
+            WebPresenterContext context = await SignInAsync(email);
             await MarkFavoritesAsync(context, channel, collection, first, second);
             var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
+            return (context, retriever);
+        }
+
+        [Fact]
+        public async Task TheFavoriteMatchesAskedForAgainAreServedWholeFromTheCache()
+        {
+            var (context, retriever) = await AwayAndHomeMarkedFavoriteAsync("web-fav-again@example.org");
             await RetrieveAsync(retriever, context, 0, 1);
 
             // The count is known now: the page is answered again, with both of its matches.
@@ -96,13 +103,7 @@ namespace Renmevik.Tests.WebPresenter
         [Fact]
         public async Task TheNextPageOfFavoriteMatchesHoldsOnlyItsOwnMatches()
         {
-            long channel = await m_backEnd.CreateAccountAsync("web-fav-next@example.org", "pw");
-            long collection = await m_backEnd.AdminAsync("collections", new { ChannelId = channel, Name = "Friendlies" }, "collectionId");
-            long first = await AddMatchAsync(channel, collection, "Away", 1);
-            long second = await AddMatchAsync(channel, collection, "Home", 2);
-            WebPresenterContext context = await SignInAsync("web-fav-next@example.org");
-            await MarkFavoritesAsync(context, channel, collection, first, second);
-            var retriever = new FavoriteMatchListDataRetriever(context.GlobalCacheManager.PresenterDataGlobalCache);
+            var (context, retriever) = await AwayAndHomeMarkedFavoriteAsync("web-fav-next@example.org");
             Assert.Equal(new[] { "Away" }, (await RetrieveAsync(retriever, context, 0, 0)).Matches.Select(m => m.Name));
 
             var next = await RetrieveAsync(retriever, context, 1, 1);
